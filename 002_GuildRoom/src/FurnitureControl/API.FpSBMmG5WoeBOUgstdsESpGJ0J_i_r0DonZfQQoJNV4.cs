@@ -1,0 +1,7 @@
+using UnityEngine;
+using GuildRoom;
+namespace FurnitureControl {
+    public interface ISelectFurnitureObjectManager {
+        GuildRoomEdit.FurnitureObject furniture_object { get; set; }
+    }
+}

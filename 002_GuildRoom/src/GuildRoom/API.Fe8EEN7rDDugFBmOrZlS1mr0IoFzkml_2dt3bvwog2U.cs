@@ -1,0 +1,8 @@
+using UnityEngine;
+namespace GuildRoom
+{
+    public interface IGoFacilityManager
+    {
+        void GoFacility();
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+namespace GuildRoom
+{
+    public interface ISelectCategoryManager
+    {
+        int furniture_category { get; set; }
+    }
+}

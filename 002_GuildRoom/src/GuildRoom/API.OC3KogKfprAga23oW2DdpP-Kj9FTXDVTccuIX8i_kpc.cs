@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+namespace GuildRoom
+{
+    public interface ICanRentalFacilityManager
+    {
+        Coroutine GetCanRentalFacility(Action<Facility[]> dst);
+    }
+}

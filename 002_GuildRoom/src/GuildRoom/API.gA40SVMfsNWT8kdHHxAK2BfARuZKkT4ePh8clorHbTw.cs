@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+namespace GuildRoom
+{
+    public interface IFacilityFrameManager
+    {
+        Coroutine GetFacilityFrameInfo(Action<FacilityRentalInfo[]> dst);
+    }
+}

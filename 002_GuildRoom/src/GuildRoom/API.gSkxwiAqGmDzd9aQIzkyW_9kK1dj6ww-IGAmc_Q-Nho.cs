@@ -1,0 +1,8 @@
+using UnityEngine;
+namespace GuildRoom
+{
+    public interface ISelectProductionSituationManager
+    {
+        ProductionSituation situation { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+namespace GuildRoom
+{
+    public interface IGoLayoutMapManager
+    {
+        void GoLayoutMap(Action<ServerApiResult> dst);
+    }
+}

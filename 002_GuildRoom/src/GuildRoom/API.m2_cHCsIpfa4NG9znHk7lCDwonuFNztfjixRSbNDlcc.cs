@@ -1,0 +1,9 @@
+using UnityEngine;
+namespace GuildRoom
+{
+    public interface IAuthorityManager
+    {
+        Coroutine Update();
+        bool authority { get; }
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace GuildRoomEdit
+{
+    public interface IGoGuildRoomManager
+    {
+        void GoGuildRoom();
+    }
+}

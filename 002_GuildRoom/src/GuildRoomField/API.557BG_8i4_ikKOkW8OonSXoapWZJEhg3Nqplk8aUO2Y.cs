@@ -1,0 +1,8 @@
+using UnityEngine;
+namespace GuildRoomField
+{
+    public interface IFrameManager
+    {
+        FrameSituation[] situations { get; }
+    }
+}

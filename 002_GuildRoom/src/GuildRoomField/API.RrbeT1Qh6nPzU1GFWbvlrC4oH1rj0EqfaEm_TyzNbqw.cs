@@ -1,0 +1,8 @@
+using UnityEngine;
+namespace GuildRoomField
+{
+    public interface ISelectSeedSet
+    {
+        void SetSeedInfo(int seed_id);
+    }
+}

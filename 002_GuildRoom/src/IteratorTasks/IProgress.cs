@@ -1,0 +1,7 @@
+namespace IteratorTasks
+{
+    public interface IProgress<T>
+    {
+        void Report(T value);
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+namespace MobBook
+{
+    public interface IRaceListAcquisition
+    {
+        RaceBar.BarMetaData[] races { get; }
+        void Update();
+    }
+}

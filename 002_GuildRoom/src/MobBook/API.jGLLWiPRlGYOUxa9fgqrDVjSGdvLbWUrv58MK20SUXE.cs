@@ -1,0 +1,10 @@
+using UnityEngine;
+namespace MobBook
+{
+    public interface IElementListAcquisition
+    {
+        ElementBar.BarMetaData[] elements { get; }
+
+        void Update();
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+using UnityEngine;
+namespace MyRoom
+{
+    public interface ILevelAcquisition
+    {
+        int level { get; }
+        Coroutine UpdateStart(Action dst);
+    }
+}

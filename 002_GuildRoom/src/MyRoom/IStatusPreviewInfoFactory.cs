@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace MyRoom
+{
+    public interface IStatusPreviewInfoFactory
+    {
+        StatusPreviewInfo CreateStatusPreviewInfo(int furniture_id);
+    }
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Tacticsoft;
+using FoodParadise;
+
+namespace PaidShop
+{
+    public class PaidShopIndexCell : MonoBehaviour
+    {
+        void Start()
+        {
+            
+        }
+
+        void Update()
+        {
+
+        }
+    }
+}

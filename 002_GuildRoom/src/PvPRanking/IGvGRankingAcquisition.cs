@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace PvPRanking
+{
+    public interface IGvGRankingAcquisition : IRankingListAcquisition
+    {
+        PeriodType period_type{ get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace PvPRanking
+{
+    public interface IOperationFactory
+    {
+        IPvPRankingAcquisition CreatePvPRankingAcquisition();
+        IGvGRankingAcquisition CreateGvGRankingAcquisition();
+        ILeagueRankingAcquisition CreateLeagueRankingAcquisition();
+    }
+}

@@ -1,0 +1,5 @@
+/// <summary>
+/// 転生 メソッド
+/// </summary>
+public sealed class ReincarnationUtil : ReincarnationUtilBase {
+}

@@ -1,0 +1,8 @@
+namespace UGUI
+{
+    public enum EventIconGridType
+    {
+        Sale = 0,
+        Room = 1,
+    }
+}

@@ -1,0 +1,8 @@
+namespace UGUI
+{
+    public interface ILoadImage
+    {
+        string imageName { get; }
+        AtlasImage atlasImage { get; }
+    }
+}

@@ -1,0 +1,12 @@
+namespace WvWMenu
+{
+    public interface IOperationFactory
+    {
+        IForceInfoAcquisition CreateForceInfoAcquisition();
+        IRacentLogListAcquisition CreateRacentLogListAcquisition();
+        ISimpleCommandListAcquisition[] CreateSimpleCommandListAcquisitions();
+        IFieldInfoAcquisition CreateFieldInfoAcquisition();
+        ISimpleCommandManager CreateSimpleCommandManager();
+        IRescueCommandManager CreateRescueCommandManager();
+    }
+}

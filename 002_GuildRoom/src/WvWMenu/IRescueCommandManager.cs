@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace WvWMenu
+{
+    public interface IRescueCommandManager
+    {
+        int field_no { set; }
+
+        void Remark();
+    }
+}

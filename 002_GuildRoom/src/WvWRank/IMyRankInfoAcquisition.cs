@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+
+namespace WvWRank
+{
+    public interface IMyRankInfoAcquisition
+    {
+        MyRankInfo my_rank_info { get; }
+        Coroutine UpdateStart(Action dst);
+    }
+}
