@@ -11,7 +11,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Collections;
 using System;
-using Network;
 
 /// <summary>
 /// 実績システムのマネージャー

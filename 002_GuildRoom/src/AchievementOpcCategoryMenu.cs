@@ -10,8 +10,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UI;
-using SpriteCache;
 using System;
 
 public class AchievementOpcCategoryMenu : UiPanelControl

@@ -8,8 +8,6 @@
  */
 using System.Collections.Generic;
 using UnityEngine;
-using UI;
-using SpriteCache;
 using System;
 
 public class AchievementOpcResult : UiPanelControl

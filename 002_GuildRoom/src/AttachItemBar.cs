@@ -5,7 +5,6 @@
  * and unselected looks.
  */
 using UnityEngine;
-using CommonItem;
 
 /// <summary>
 /// アイテムの並んでいるリストの一列

@@ -2,12 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using SceneSystem;
-using Global = TryNet.Global;
-using VRAddFunc;
-using AvabelEventUtil;
-using AvabelStorageUtil;
-using AvabelSensor;
 
 /// <summary>
 /// シェーダ管理クラス

@@ -11,7 +11,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Collections;
-using ChrListResponsePacket;
+using static ChrListResponsePacket;
 
 public class ChannelSelectWindow : UiPanelControl
 {

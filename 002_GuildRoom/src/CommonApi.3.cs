@@ -15,8 +15,6 @@ using UnityEngine;
 using System.Collections;
 using System.IO;
 using System.Collections.Generic;
-using GameContent.InventorySystem;
-using GameContent.EquipmentSystem;
 
 /// <summary>
 /// 共通API

@@ -12,7 +12,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Effect;
-using GameDB;
 
 public partial class CommonApi : CommonUtil {
 	/// <summary>

@@ -17,7 +17,6 @@ using System.Linq;
 
 using UnityEngine;
 
-using live;
 
 /// <summary>
 /// API関数群

@@ -5,10 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
-using CuteCharacter;
-using FieldRangeTask;
-using Nana;
-using Network;
  
 public partial class CommonApi : CommonUtil
 {
@@ -481,7 +477,7 @@ public partial class CommonApi : CommonUtil
 		return PlayerPrefs.GetInt(key, defaultNo);
 	}
 
-	public static int LoadLastLoginField(int playerNo, int defaultNo)
+	public static int LoadLastLoginField(int playerNo, int defaultNo = 0)
 	{
 		var key = "LastLoginedField-" + playerNo;
 		return PlayerPrefs.GetInt(key, defaultNo);

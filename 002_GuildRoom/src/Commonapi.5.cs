@@ -8,20 +8,11 @@
  * SetObjRecieveRadius writes onto PlayerController.inst, and mail paging chains several packet
  * calls inside one iterator.
  */
-using NetProtocol.PlayerController;
 using System.Collections.Generic;
 using UnityEngine;
-using NetProtocol;
 using System;
 using System.Collections;
-using NetProtocol.Map.handler;
-using NetProtocol.TradeServer;
-using NetProtocol.Formula.handler;
-using NetProtocol.Mail.handler;
-using NetProtocol.ServerDebug;
-using NetProtocol.Dungeon.handler;
-using Unity.Tasks;
-using Avabel.Services;
+using static Avabel.Services;
 
 public partial class CommonApi : CommonUtil {
 

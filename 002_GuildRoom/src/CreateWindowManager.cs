@@ -11,8 +11,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using UnityEngine;
-using OutGameConstants;
-using Monster;
 
 public class CreateWindowManager : MonoBehaviour {
     /// <summary>

@@ -7,7 +7,6 @@
  * BuildupItem2Start send the request and show success effects or an error, with the back key
  * blocked while it runs. No and the back key return to the screen the upgrade came from.
  */
-using SubmitProfile;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

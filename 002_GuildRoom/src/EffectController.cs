@@ -1,5 +1,4 @@
 using UnityEngine;
-using DynamicTool;
 
 /// <summary>
 /// class for count effect time.

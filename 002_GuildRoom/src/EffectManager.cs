@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using ScriptableObjectExtend;
 using Object = UnityEngine.Object;
 
 

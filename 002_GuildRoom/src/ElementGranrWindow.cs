@@ -10,7 +10,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using GameConstants = PacketStructWebUtil.GameConstants;
 
 public class ElementGranrWindow : UiPanelControl
 {

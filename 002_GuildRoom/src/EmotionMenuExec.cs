@@ -9,7 +9,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Network;
 
 /// <summary>
 /// GUIの表示処理

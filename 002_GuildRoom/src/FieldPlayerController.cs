@@ -14,7 +14,6 @@ using System;
 using System.Collections;
 using UnityEngine.AI;
 using System.Collections.Generic;
-using CommonStructure;
 using Avabel.AutoGuide;
 
 using UnityEngine;

@@ -13,8 +13,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using Bright;
-using Quest.SaveData;
 
 /// <summary>
 /// Click, press and submit events from child widgets arrive through the UiPanelControl overrides

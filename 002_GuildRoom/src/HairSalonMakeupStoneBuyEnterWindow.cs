@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using System;
-using I2.Loc;
 
 /// <summary>
 /// ドレスアップ化粧石購入結果ウインドウ

@@ -13,8 +13,6 @@ using System.Collections.Generic;
 using System;
 using System.Linq;
 using System.IO;
-using GameDataEditor;
-using GameDataEditor.UI;
 
 /// <summary>
 /// 理容画面

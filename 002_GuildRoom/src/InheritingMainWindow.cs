@@ -10,7 +10,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UGUI;
 
-public class InheritingMainWindow : UIPanel
+public class InheritingMainWindow : UGUI.UIPanel
 {
 	[SerializeField]
 	Text _titleLabel;

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.IO;
 
 using Avabel;
+using Context = Avabel.Context;
 using UGUI;
 using UnityEngine.Networking;
 using ICSharpCode.SharpZipLib.Zip;
@@ -1328,7 +1329,7 @@ public class InitGameSystem:MonoBehaviour
 
                 // まれに WebView 起動に失敗する端末がある
                 // その場合は処理を抜ける
-                var webViewShopWin = Avabel.PaidShop.PaidShopWebViewWindow.CreateAndOpenWebView(regUrl
+                var webViewShopWin = PaidShop.PaidShopWebViewWindow.CreateAndOpenWebView(regUrl
                                                                                       , webApiRequestParam
                                                                                       // SMP-8277 ダイアログ起動時UIの汎用化対応で、ここで初期化中のWebViewをオープン対指定すると描画順が正しく取れなく前面に表示が出来なかったので2Dの最前面に表示するように固定指定とした
                                                                                       , CanvasManager.Layer.DIALOG_FAR);

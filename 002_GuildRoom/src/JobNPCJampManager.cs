@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using UI;
 
 /// <summary>
 /// 初心者転職NPCジャンプ管理クラス

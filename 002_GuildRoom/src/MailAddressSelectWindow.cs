@@ -11,7 +11,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using Monster;
 
 public class MailAddressSelectWindow : UiPanelControl
 {

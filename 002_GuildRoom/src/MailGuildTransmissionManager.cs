@@ -3,7 +3,6 @@
  * the server result to dst after closing it.
  */
 using UnityEngine;
-using Monster;
 
 public class MailGuildTransmissionManager : IMailMultiTransmissionManager
 {

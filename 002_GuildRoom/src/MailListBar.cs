@@ -6,7 +6,6 @@
  * icons and never an attachment icon.
  */
 using UnityEngine;
-using Monster;
 
 public class MailListBar : MonoBehaviour
 {

@@ -8,7 +8,6 @@
  */
 using System.Collections.Generic;
 using UnityEngine;
-using OutGameConstants;
 
 public class MaterialSelectItemBagWindow : UiPanelControl
 {

@@ -6,7 +6,6 @@
  * confirmation, then runs ReturnHome's countdown before requesting a mapchange. The two Check
  * methods recompute whether their icon should show from the current field and option settings.
  */
-using Mobile;
 using MobBook;
 
 using System;

@@ -7,8 +7,6 @@
  */
 using UnityEngine;
 
-using PreviewLabs;
-using DebugMobData;
 
 public class MobBookPreviewStarterBuilder : IPreviewStarterAssetBundleBuilder
 {

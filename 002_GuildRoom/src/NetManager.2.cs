@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using PlayerUtils;
 using ExitGames.Client.Photon;
 using System.IO;
 using System.Net.Sockets;
@@ -11,7 +10,6 @@ using System.Net.Sockets;
 using UnityEngine.Networking;
 using System.Security.Cryptography.X509Certificates;
 
-using HashStructs = Structs;
 
 
 public partial class NetManager : MonoBehaviour {

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Message;
-using Map;
-using ProtocolHelper;
 using Object = UnityEngine.Object;
 
 public partial class NetManager : MonoBehaviour
@@ -436,7 +433,7 @@ public partial class NetManager : MonoBehaviour
             default:
                 if (EvolutionDungeonController.m_inst != null && EvolutionDungeonController.m_inst.GetState() == PvController.PvState.Playing)
                 {
-                    UGUI.InformTextWindow.ShowText(Message.StringTable.GetStringTable((StringTable.TableData)2990), true);
+                    UGUI.InformTextWindow.ShowText(StringTable.GetStringTable((StringTable.TableData)2990), true);
                     if (RewardBoxIcon.inst != null)
                     {
                         RewardBoxIcon.inst.ShakeStart();
@@ -534,10 +531,10 @@ public partial class NetManager : MonoBehaviour
         {
             case ServerApiResult.PET_GACHA_OUT_OF_STOCK: // ペット錬金ガチャ排出済み
             case ServerApiResult.APPEAR_WEAPON_AMOUNT_OVER:
-                UGUI.InformTextWindow.ShowText(Message.StringTable.SystemUI13, true);
+                UGUI.InformTextWindow.ShowText(StringTable.SystemUI13, true);
                 break;
             case ServerApiResult.CREATION_ONLY_APPEAR_WEAPON:
-                UGUI.InformTextWindow.ShowText(Message.StringTable.SystemUI13, false);
+                UGUI.InformTextWindow.ShowText(StringTable.SystemUI13, false);
                 break;
             case ServerApiResult.SUCCESS:
                 ItemElement result_item = GlobalResources.GLOBAL_RESOURCES.itemData.find(item_no);

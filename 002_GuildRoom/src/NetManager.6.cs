@@ -4,14 +4,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using DG.Tweening;
 using UnityEngine.SceneManagement;
-using RGSR;
 using UnityStandardAssets.ImageEffects;
-using skill;
-using Pvp;
-using MarchenEnemyController;
-using MarchenChatWrapper;
 
 public partial class NetManager : MonoBehaviour
 {
@@ -67,7 +61,7 @@ public partial class NetManager : MonoBehaviour
         int accessory3Id = res.avatarAccessory3ItemNo;
         int accessory4Id = res.avatarAccessory4ItemNo;
 
-        var avatarParam = new skill.AvatarDisplay(
+        var avatarParam = new AvatarDisplay(
             sexNo, faceId, hairId, capsId, topsId, bottomsId, bodyColorId, hairColorId, weapon1Id, weapon2Id,
             accessory1Id, accessory2Id, accessory3Id, accessory4Id);
         var weaponElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(res.Weapon1ItemNo);

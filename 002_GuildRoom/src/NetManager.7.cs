@@ -28,6 +28,8 @@ public partial class NetManager : MonoBehaviour
     {
         public bool show_staff_hitpoint; // スタッフの現HP表示フラグ
         public bool force_send_self_collision; // 当たり判定データの強制送信
+
+        public static readonly MapSpecialState NONE = new MapSpecialState();
     }
 
     private enum CharaInfoPlayerType
@@ -47,6 +49,7 @@ public partial class NetManager : MonoBehaviour
     private enum ReloginState
     {
         Observe = 0,            // 切断処理放置
+        Off = Observe,
         WaitInput = 1,          // 再ログイン問い合わせダイアログ表示中
         Relogining = 2,         // 再ログイン処理中
     }
@@ -84,9 +87,9 @@ public partial class NetManager : MonoBehaviour
             bool isTraped = false;
             // Only a reply that passes the filter sets isTraped and reaches successDest; others
             // are ignored and waiting continues.
-            PacketRecieveHandler handler = new PacketRecieveHandler((ResponsePacket res) =>
+            PacketRecieveHandler handler = new PacketRecieveHandler((PacketType type, ResponsePacket res) =>
             {
-                if (match((T)res))
+                if (res is T && match((T)res))
                 {
                     isTraped = true;
                     successDest((T)res);

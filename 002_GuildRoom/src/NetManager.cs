@@ -9,7 +9,6 @@
  * their display caps, evicting the farthest ranked one when a cap is full. The loading window, its
  * progress counters and the throttled ping share state with the send paths.
  */
-using LANVANIA.NetworkConfig;
 using UnityEngine;
 using System;
 using System.Collections;
@@ -17,9 +16,7 @@ using System.Collections.Generic;
 using ExitGames.Client.Photon;
 using System.Diagnostics;
 using Debug = UnityEngine.Debug;
-using Firebase.Auth;
 
-using LANVANIA;
 /**
  * サーバー通信の始点
  * 外部から通信を行う際は、このクラスのpublicメソッドを使用する
@@ -769,7 +766,7 @@ public partial class NetManager : MonoBehaviour
     private const string loginStateReporterKey = "LonginStatusReporter_State";
     public const int tutorialMapNo = 40000;
 
-    private void MoveCharacter(SeatNo inSeatNumber, Vector3? pos, Vector3? rot, bool force_prefer = false, bool ignore_range = false)
+    private void MoveCharacter(SeatNo inSeatNumber, Vector3? pos = null, Vector3? rot = null, bool force_prefer = false, bool ignore_range = false)
     {
         if (!isLogined) return;
 

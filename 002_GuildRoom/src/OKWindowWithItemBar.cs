@@ -6,8 +6,6 @@
  */
 using System.Collections.Generic;
 using UnityEngine;
-using Scm.Common.GameParameter;
-using Scm.Common.Packet;
 
 public class OKWindowWithItemBar : UiPanelControl
 {

@@ -9,7 +9,6 @@ using UnityEngine;
 using System;
 using UGUI;
 using System.Collections.Generic;
-using DungeonGateDataNameSpace;
 
 public class OfficialPvEndMenuWindow : UiPanelControl
 {

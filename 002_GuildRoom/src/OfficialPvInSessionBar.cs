@@ -5,7 +5,6 @@
  * values back through GetInfo.
  */
 using UnityEngine;
-using DungeonGateDataNameSpace;
 using System;
 
 public class OfficialPvInSessionBar : MonoBehaviour

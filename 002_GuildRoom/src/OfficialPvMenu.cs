@@ -10,7 +10,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Extensions;
 using UGUI;
 using UnityEngine;
 

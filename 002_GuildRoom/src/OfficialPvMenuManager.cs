@@ -8,7 +8,7 @@
  * details through callbacks.
  */
 using System.Collections;
-using GameConstants;
+using static GameConstants;
 using UGUI;
 using System;
 using UnityEngine;

@@ -3,7 +3,7 @@
  * labels, a click sends the team type as an int to that method, and BackColorCheck highlights the
  * row whose type matches the current selection.
  */
-using GameConstants;
+using static GameConstants;
 using UnityEngine;
 /// <summary>
 /// 対戦相手チームデータバー

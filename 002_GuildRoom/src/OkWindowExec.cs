@@ -9,10 +9,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Scm.BattleUnit;
-using Scm.Common.Master;
-using Scm.Common.GameParameter;
-using Scm.Common.Packet;
 
 /// <summary>
 /// OKウィンドウ

@@ -7,10 +7,6 @@
  */
 using System;
 using UnityEngine;
-using Scm.BattleUnit;
-using Scm.Common.Master;
-using Scm.Common.GameParameter;
-using Scm.Common.Packet;
 
 //OkWindowLoginBonusNotifyはOkWindowExec（基底クラス）を継承。
 //OkWindowLoginBonusNotifyの方からOkWindowExecのメソッドを呼び出す。

@@ -1,4 +1,4 @@
-using GraphicsQualityDetailAccess;
+using static GraphicsQualityDetailAccess;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

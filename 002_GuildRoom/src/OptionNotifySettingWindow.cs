@@ -1,8 +1,5 @@
 using UnityEngine;
 using System;
-using XUI.ItemBook;
-using HaremSystem;
-using Wizardry;
 
 public class OptionNotifySettingWindow : UiPanelControl
 {

@@ -11,7 +11,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using GameConstants;
+using static GameConstants;
 
 /// <summary>
 /// ペット合成＆進化選択ウィンドウ

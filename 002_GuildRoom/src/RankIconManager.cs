@@ -3,7 +3,6 @@
  * few stay active.
  */
 using UnityEngine;
-using Scm.Common.Master;
 
 /// <summary>ランク星アイコンマネージャー</summary>
 public class RankIconManager : MonoBehaviour

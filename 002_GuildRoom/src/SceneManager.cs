@@ -3,19 +3,14 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using System.IO;
-using DataLinks;
-using Avatar;
-using avatargen;
+using static avatargen;
 using UnityEngine.SceneManagement;
-using Network.Code;
-using StringTable = GameConstants.StringTable;
 using WindowResult = GameConstants.WindowResult;
-using UGUI.CanvasManager;
+using static UGUI.CanvasManager;
 using JsonObject = System.Collections.Generic.Dictionary<string, object>;
 using JsonArray = System.Collections.Generic.List<object>;
 using PaidShop;
 using MovieSystem;
-using EasyFileSave;
 
 /// scene management 
 public class SceneManager : MonoBehaviour

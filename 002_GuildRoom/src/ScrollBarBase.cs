@@ -4,7 +4,6 @@
  * and ColChange then compares the row's position against them.
  */
 using UnityEngine;
-using Scm.Common.Master;
 
 /// <summary>スクロールバー基底クラス</summary>
 public class ScrollBarBase : MonoBehaviour

@@ -11,7 +11,7 @@ using UGUI;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class SelectSignInWindow : UIPanel
+public class SelectSignInWindow : UGUI.UIPanel
 {
     [SerializeField]
     private Text _titleLabel;

@@ -6,9 +6,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
 
-using UGUI = UnityEngine.UI;
 
-using FieldVsRule = GlobalResources.ClientFieldData.FieldVsRule;
 
 /// <summary>
 /// ショートカット管理クラス

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using System.IO;
-using Boomlagoon.JSON;
-using JsonFx.Json;
 using UnityEngine;
 using SkillBoost;
 

@@ -1,5 +1,5 @@
 using System;
-using UGUI.CanvasManager;
+using static UGUI.CanvasManager;
 using UnityEngine;
 
 /// <summary>

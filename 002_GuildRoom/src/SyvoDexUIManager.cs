@@ -6,7 +6,7 @@
  * and ItemRetrieveTask send one request each, rebuild the lists on success and show the result.
  * ExecSendKp and AllDelete end the screen by destroying this object and showing the main UI again.
  */
-using GameConstants;
+using static GameConstants;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

@@ -7,11 +7,9 @@
  * dungeon-point (DP) text and the repair button every 0.1 s, and UpdateLinks rebuilds keyboard
  * focus links each time the visible bars change.
  */
-using FormulaBase;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using HelpContent;
 
 /// <summary>
 /// ミニゲーム選択UIのクラス

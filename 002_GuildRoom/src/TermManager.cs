@@ -5,13 +5,11 @@
  * any newly returned state, and publishes isAgree. Each state only polls fields that its dialog's
  * callback wrote.
  */
-using FormulaBase;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using UGUI;
-using AssetBankAddress;
 
 public class TermManager : MonoBehaviour {
 

@@ -1,4 +1,3 @@
-using LineupData;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -2,12 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Gsc.Network;
-using ZenviTia.SDKPlugin;
-using ZenviTia.NetworkAuth;
 using Avabel;
-using Avabel.ResourceDownloader;
-using Avabel.ResourceDownload;
 
 public class TitleWindowExec : UiPanelControl
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameDataTable;
 using System.Collections;
 
 public class TotalPointRankingEventDebug : MonoBehaviour

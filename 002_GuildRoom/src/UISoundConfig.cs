@@ -1,4 +1,4 @@
-using UGUI.CanvasManager;
+using static UGUI.CanvasManager;
 using UnityEngine;
 
 /// <summary>

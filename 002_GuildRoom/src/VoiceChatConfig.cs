@@ -1,5 +1,4 @@
 using UnityEngine;
-using Avabel.WebApi;
 
 /// <summary>
 /// ボイスチャットデータ
@@ -63,7 +62,7 @@ public class VoiceChatConfig {
                 if (isYes)
                     isShownSendWarning = true;
                 act(isShownSendWarning);
-            }, string.Empty, GameConstants.StringTable.GetStringTable(GameConstants.StringTable.TableData.VOICE_CHAT_WARNING_PARTY));
+            }, string.Empty, StringTable.GetStringTable(StringTable.TableData.VOICE_CHAT_WARNING_PARTY));
         }
         else
         {

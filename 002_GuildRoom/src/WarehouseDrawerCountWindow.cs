@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using FieldBattleSystem;
-using Packet;
 
 /// <summary>
 /// ドロワーからの取り出し画面のカウント部分を管理するクラス

@@ -10,7 +10,7 @@ using GachaResult;
 
 namespace GachaDirection
 {
-    public class GachaDirectionGrid : UIPanel
+    public class GachaDirectionGrid : UGUI.UIPanel
     {
         [SerializeField]
         private GameObject _fadePanel;

@@ -11,7 +11,7 @@ using UnityEngine.UI;
 
 namespace GachaResult
 {
-	public class GachaResultWindow : UIPanel
+	public class GachaResultWindow : UGUI.UIPanel
 	{
 		public enum PREVIEW_TYPE
 		{

@@ -7,6 +7,7 @@
 #pragma warning disable 1591
 using System.Collections.Generic;
 using UnityEngine;
+using UGUI;
 
 namespace GuildRoom
 {

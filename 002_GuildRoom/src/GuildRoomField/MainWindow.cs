@@ -8,7 +8,6 @@
  */
 using UnityEngine;
 using System.Collections.Generic;
-using TALVORA.HelpBook.Exec;
 
 namespace GuildRoomField
 {

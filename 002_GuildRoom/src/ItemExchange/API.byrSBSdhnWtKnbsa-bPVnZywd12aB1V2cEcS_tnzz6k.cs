@@ -1,4 +1,3 @@
-using MasterData;
 using System;
 using UnityEngine;
 namespace ItemExchange

@@ -1,6 +1,3 @@
-using MasterData;
-using OperationEvent;
-using QuestMain;
 using UnityEngine;
 namespace ItemExchange
 {

@@ -6,7 +6,6 @@
  */
 using UnityEngine;
 
-using DebugMobData;
 
 namespace MobBook
 {

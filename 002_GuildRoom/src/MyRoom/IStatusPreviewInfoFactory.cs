@@ -1,4 +1,5 @@
 using UnityEngine;
+using UGUI;
 
 namespace MyRoom
 {

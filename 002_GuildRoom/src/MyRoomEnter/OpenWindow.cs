@@ -8,7 +8,6 @@
  * again depending on the answer.
  */
 using UnityEngine;
-using Constants;
 using MyRoom;
 
 namespace MyRoomEnter

@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Tacticsoft;
-using FoodParadise;
 
 namespace PaidShop
 {

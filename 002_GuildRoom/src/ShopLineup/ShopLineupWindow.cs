@@ -4,11 +4,10 @@ using System;
 using UGUI;
 using UnityEngine;
 using UnityEngine.UI;
-using dataAccess;
 
 namespace ShopLineup {
 
-	public class ShopLineupWindow : UIPanel {
+	public class ShopLineupWindow : UGUI.UIPanel {
 
 		private readonly static string WINDOW_PATH = "UGUI/ShopLineupWindow/ShopLineupWindow";
 		private readonly static string CANVAS_PATH = "UGUI/ShopLineupWindow/ShopLineupCanvas";

@@ -8,7 +8,7 @@ using UGUI;
 
 namespace ShopPreview
 {
-    public class ShopPreviewWindow : UIPanel
+    public class ShopPreviewWindow : UGUI.UIPanel
     {
         private static readonly string WINDOW_PATH = "UGUI/ShopPreviewWindow/ShopPreviewWindow";
 

@@ -1,9 +1,6 @@
-using DeviceIdUtil;
 using System.Collections;
 using System;
 using UnityEngine;
-using MainMenu;
-using Network;
 
 namespace SkillBoost
 {

@@ -1,8 +1,6 @@
-using DeviceIdUtil;
 using System.Collections.Generic;
 using System;
 using UnityEngine;
-using MainMenu;
 
 namespace SkillBoost
 {

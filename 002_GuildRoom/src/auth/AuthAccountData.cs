@@ -8,7 +8,6 @@ using UnityEngine;
 using System.Text;
 using System;
 using System.Security.Cryptography;
-using Rijndael256;
 
 namespace auth
 {

@@ -1,0 +1,9 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+public struct AchieveStatus
+{
+    public int achive_no;
+    public long value_a;
+}

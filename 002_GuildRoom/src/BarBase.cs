@@ -1,0 +1,36 @@
+/*
+ * One row of a list. The list that builds it sets parentScroll to itself, and a click on the row
+ * goes there as OnBarClick(bar). MetaData is the row's data; rows override it to fill their
+ * labels. IsSelected is the row's selection state.
+ */
+using UnityEngine;
+
+public abstract class BarBase : MonoBehaviour
+{
+	/// <summary>このバーを並べているリスト</summary>
+	public GameObject parentScroll;
+
+	object m_meta_data;
+	bool m_is_selected;
+
+	public virtual object MetaData
+	{
+		get { return m_meta_data; }
+		set { m_meta_data = value; }
+	}
+
+	public virtual bool IsSelected
+	{
+		get { return m_is_selected; }
+		set { m_is_selected = value; }
+	}
+
+	// クリックは並べているリストへ
+	protected virtual void OnClick()
+	{
+		if (parentScroll != null)
+		{
+			parentScroll.SendMessage("OnBarClick", this, SendMessageOptions.DontRequireReceiver);
+		}
+	}
+}

@@ -1,0 +1,10 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+public class CatalogItemInfo
+{
+    public void ToFullItem() {  }
+    public int item_amount;
+    public int item_no;
+}

@@ -1,0 +1,19 @@
+public enum ChatType
+{
+    ALL,
+    ALLIANCE,
+    ANNOUNCE,
+    GAME_MASTER,
+    GUILD,
+    LINE,
+    NOT_USE,
+    PARTY,
+    SAY,
+    SHOUT,
+    SYSTEM,
+    TWITTER,
+    WHIS,
+    WVWFIXED,
+    WVWFIXED_AREA,
+    WVWTEAMAll
+}

@@ -1,0 +1,223 @@
+/*
+ * Root of the static helper chain CommonApi : CommonUtil : CommonUtilBase : CommonApiBase.
+ * CreateUi instantiates a UI prefab (from Resources, or a prefab object that is handed in) under a
+ * parent, or under the root object found by name; unless multipleOk is set, an earlier copy with
+ * the same name under that parent is destroyed first, so a window exists once. CreatePreUI clones a
+ * bar prefab under a transform. MessageBoxTask / YesNoDialogTask show a dialog and end when it is
+ * answered, then hand the answer on. AddDeleteUIObject keeps the list of windows that are
+ * closed together when play leaves the screen.
+ */
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class CommonApiBase
+{
+    /// <summary>Windows registered to be destroyed together.</summary>
+    static readonly List<GameObject> s_DeleteUIObjects = new List<GameObject>();
+
+    public static GameObject CreateUi(string rootPath, string resourcePath)
+    {
+        return CreateUi(null, rootPath, resourcePath, false);
+    }
+
+    public static GameObject CreateUi(string rootPath, string resourcePath, bool multipleOk)
+    {
+        return CreateUi(null, rootPath, resourcePath, multipleOk);
+    }
+
+    public static GameObject CreateUi(string resourcePath, bool multipleOk)
+    {
+        return CreateUi(null, GameConstants.UI_ROOT_PATH, resourcePath, multipleOk);
+    }
+
+    public static GameObject CreateUi(GameObject parent, string rootPath, string resourcePath)
+    {
+        return CreateUi(parent, rootPath, resourcePath, false);
+    }
+
+    public static GameObject CreateUi(GameObject parent, string rootPath, string resourcePath, bool multipleOk)
+    {
+        GameObject prefab = Resources.Load(resourcePath) as GameObject;
+        if (prefab == null)
+        {
+            Debug.LogError("CreateUi: no prefab at " + resourcePath);
+            return null;
+        }
+        return CreateUi(parent != null ? parent : FindRoot(rootPath), prefab, multipleOk);
+    }
+
+    public static GameObject CreateUi(string rootPath, GameObject prefab)
+    {
+        return CreateUi(FindRoot(rootPath), prefab, false);
+    }
+
+    public static GameObject CreateUi(GameObject parent, GameObject prefab)
+    {
+        return CreateUi(parent, prefab, false);
+    }
+
+    public static GameObject CreateUi(GameObject parent, GameObject prefab, bool multipleOk)
+    {
+        if (prefab == null)
+        {
+            return null;
+        }
+        if (!multipleOk && parent != null)
+        {
+            Transform old = parent.transform.Find(prefab.name);
+            if (old != null)
+            {
+                UnityEngine.Object.DestroyImmediate(old.gameObject);
+            }
+        }
+        GameObject obj = UnityEngine.Object.Instantiate(prefab) as GameObject;
+        obj.name = prefab.name;
+        if (parent != null)
+        {
+            obj.transform.parent = parent.transform;
+            obj.transform.localPosition = prefab.transform.localPosition;
+            obj.transform.localRotation = prefab.transform.localRotation;
+            obj.transform.localScale = prefab.transform.localScale;
+            obj.layer = parent.layer;
+        }
+        return obj;
+    }
+
+    /// <summary>Clones a bar prefab under parent, keeping the prefab's local placement.</summary>
+    public static GameObject CreatePreUI(GameObject prefab, Transform parent)
+    {
+        return CreateUi(parent != null ? parent.gameObject : null, prefab, true);
+    }
+
+    static GameObject FindRoot(string rootPath)
+    {
+        if (string.IsNullOrEmpty(rootPath))
+        {
+            return null;
+        }
+        GameObject root = GameObject.Find(rootPath);
+        if (root == null)
+        {
+            // The UI root of the engine scene: made on first use when no scene holds it.
+            root = new GameObject(rootPath);
+            UnityEngine.Object.DontDestroyOnLoad(root);
+        }
+        return root;
+    }
+
+    /// <summary>Registers a window to be destroyed with the others.</summary>
+    public static void AddDeleteUIObject(GameObject obj)
+    {
+        s_DeleteUIObjects.RemoveAll(o => o == null);
+        if (obj != null && !s_DeleteUIObjects.Contains(obj))
+        {
+            s_DeleteUIObjects.Add(obj);
+        }
+    }
+
+    /// <summary>A text of a web API response; null when the value is missing.</summary>
+    public static string GetWebAPIResponseText(string text)
+    {
+        if (text == null)
+        {
+            return null;
+        }
+        return Uri.UnescapeDataString(text.Replace("+", " "));
+    }
+
+    /// <summary>Sets the layer of a transform and all its children.</summary>
+    public static void SetLayer(Transform trans, int layer)
+    {
+        if (trans == null)
+        {
+            return;
+        }
+        trans.gameObject.layer = layer;
+        foreach (Transform child in trans)
+        {
+            SetLayer(child, layer);
+        }
+    }
+
+    /// <summary>Shows an OK window and ends when it is closed; then runs onOk.</summary>
+    public static IEnumerator MessageBoxTask(Action onOk, string title, string message, bool opacity)
+    {
+        return MessageBoxTask(onOk, title, message, opacity, null);
+    }
+
+    public static IEnumerator MessageBoxTask(Action onOk, string title, string message, bool opacity, GameObject parent)
+    {
+        bool closed = false;
+        OkWindowExec window = OkWindowExec.Create(_ => closed = true, title, message, opacity, true);
+        if (parent != null && window != null)
+        {
+            window.transform.parent = parent.transform;
+        }
+        while (!closed && window != null)
+        {
+            yield return null;
+        }
+        if (onOk != null)
+        {
+            onOk();
+        }
+    }
+
+    public static Coroutine MessageBoxStart(string message)
+    {
+        return MessageBoxStart(null, string.Empty, message, true);
+    }
+
+    public static Coroutine MessageBoxStart(string message, bool opacity)
+    {
+        return MessageBoxStart(null, string.Empty, message, opacity);
+    }
+
+    public static Coroutine MessageBoxStart(Action onOk, string title, string message)
+    {
+        return MessageBoxStart(onOk, title, message, true);
+    }
+
+    public static Coroutine MessageBoxStart(Action onOk, string title, string message, bool opacity)
+    {
+        return CommonUtilBase.StartCoroutine(MessageBoxTask(onOk, title, message, opacity));
+    }
+
+    /// <summary>Shows a yes/no dialog and ends when it is answered; dst gets true for yes.</summary>
+    public static IEnumerator YesNoDialogTask(Action<bool> dst, string title, string message, bool opacity)
+    {
+        return YesNoDialogTask(dst, title, message,
+            StringTable.GetStringTable(StringTable.TableData.YesNoUI1), StringTable.GetStringTable(StringTable.TableData.YesNoUI2), opacity, null);
+    }
+
+    public static IEnumerator YesNoDialogTask(Action<bool> dst, string title, string message, string yesText, string noText)
+    {
+        return YesNoDialogTask(dst, title, message, yesText, noText, true, null);
+    }
+
+    public static IEnumerator YesNoDialogTask(Action<bool> dst, string title, string message, string yesText, string noText, bool opacity, GameObject parent)
+    {
+        bool answered = false;
+        bool result = false;
+        UGUI.YesNoDialog dialog = UGUI.YesNoDialog.Create(yes =>
+        {
+            result = yes;
+            answered = true;
+        }, title, message, yesText, noText,
+        opacity ? UGUI.DialogBase.BackgroundType.BlurButton : UGUI.DialogBase.BackgroundType.Invisible);
+        if (parent != null && dialog != null)
+        {
+            dialog.transform.SetParent(parent.transform, false);
+        }
+        while (!answered && dialog != null)
+        {
+            yield return null;
+        }
+        if (dst != null)
+        {
+            dst(result);
+        }
+    }
+}

@@ -1,0 +1,10 @@
+public enum CommonItemKind
+{
+    AVATAR,
+    CLOTH,
+    COORDINATE,
+    OTHER,
+    SKILL,
+    STORY,
+    WEAPON
+}

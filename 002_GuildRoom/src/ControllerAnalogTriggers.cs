@@ -1,0 +1,8 @@
+/*
+ * The two analogue triggers of a game pad.
+ */
+public enum ControllerAnalogTriggers
+{
+    LT = 0,
+    RT = 1,
+}

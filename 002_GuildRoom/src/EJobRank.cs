@@ -1,0 +1,5 @@
+public enum EJobRank
+{
+    FIRST_GRADUATE,
+    SECONDARY_GRADUATE
+}

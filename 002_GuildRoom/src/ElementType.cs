@@ -1,0 +1,4 @@
+public enum ElementType
+{
+    NORMAL
+}

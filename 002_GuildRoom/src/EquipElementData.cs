@@ -1,0 +1,10 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+public class EquipElementData
+{
+    public ItemElement equipElement;
+    public ItemInfo itemInfo;
+    public long uniqueID;
+}

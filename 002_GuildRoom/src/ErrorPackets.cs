@@ -1,0 +1,11 @@
+/*
+ * Error packets: what the client sends and what the server answers (see Packet for the format).
+ */
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class ErrorResponsePacket : ResponsePacket
+{
+    public override PacketType packetType { get { return PacketType.PACKET_TYPE_ERROR; } }
+}

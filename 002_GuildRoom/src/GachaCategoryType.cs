@@ -1,0 +1,4 @@
+public enum GachaCategoryType
+{
+    LOGIN_TICKET
+}

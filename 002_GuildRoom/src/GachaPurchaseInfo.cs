@@ -1,0 +1,8 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+public class GachaPurchaseInfo
+{
+    public List<int> gacha_prize;
+}

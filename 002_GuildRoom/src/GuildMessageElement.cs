@@ -1,0 +1,10 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+public class GuildMessageElement
+{
+    public string message;
+    public string name;
+    public int update_date;
+}

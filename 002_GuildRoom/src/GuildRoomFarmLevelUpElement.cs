@@ -1,0 +1,9 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+public class GuildRoomFarmLevelUpElement
+{
+    public int exp;
+    public int level;
+}

@@ -1,0 +1,6 @@
+public enum GuildRoomHouseSloteState
+{
+    COMPLETED,
+    LOCKED,
+    UNDER_PRODUCTION
+}

@@ -1,0 +1,12 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+public class HairSalonColorListElement : IHairSatonTypeElement
+{
+    public int clear_quest;
+    public int ID { get; set; }
+    public int ItemCount { get; set; }
+    public int ItemNo { get; set; }
+    public int Price { get; set; }
+}

@@ -1,0 +1,11 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+public class HelpBookElement
+{
+    public string helpItemName;
+    public byte helpNo;
+    public bool released;
+    public HelpBookElement url;
+}

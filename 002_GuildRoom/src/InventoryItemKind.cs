@@ -1,0 +1,9 @@
+public enum InventoryItemKind
+{
+    AvaCloth,
+    AvaWeapon,
+    Cloth,
+    CollectItem,
+    UseItem,
+    Weapon
+}

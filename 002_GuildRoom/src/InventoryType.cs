@@ -1,0 +1,16 @@
+public enum InventoryType
+{
+    Bag,
+    Box,
+    COMMON,
+    EVOLUTION_BAG,
+    Evolution_Item,
+    GUILD_GARAGE,
+    Garage,
+    ITEM,
+    Item,
+    MY_BAG,
+    NORMAL,
+    PET,
+    Runebox
+}

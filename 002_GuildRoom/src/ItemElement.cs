@@ -1,0 +1,127 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+public class ItemElement : ItemElementBase
+{
+    public bool CheckEquipJobAllTree(int a0) {  return default; }
+    public ItemElementFixEquipElement GetElementFixEquipElement() {  return default; }
+    public string GetFixElementIconPath() {  return default; }
+    public string GetModelPath(int a0) {  return default; }
+    public bool IsDigialCurrencyCoin;
+    public bool IsElementFixEquip() {  return default; }
+    public bool IsRareDrop;
+    public int ItemSubKindId;
+    public string JpNameWithColor;
+    public float cooltime;
+    public float cost;
+    public string def;
+    public bool dualEquip;
+    public int equipLv;
+    public bool fixing_owner_flg;
+    public int gender;
+    public int generalValue1;
+    public string iconPath;
+    public bool isAccessory;
+    public bool isArmor;
+    public bool isArmorCategory;
+    public bool isAstra;
+    public bool isAvatarArmor;
+    public bool isAvatarWeapon;
+    public bool isBottom;
+    public bool isCompositeALL;
+    public bool isCompositeArmor;
+    public bool isCompositeHT;
+    public bool isCompositeHTU;
+    public bool isCompositeTU;
+    public int isDeposit;
+    public bool isEmotion;
+    public bool isEnhanceStoneItem;
+    public bool isEquipItem;
+    public bool isEquipUniqueInfo;
+    public bool isFaceDisp;
+    public bool isFurniture;
+    public bool isGpExcahngeItem;
+    public byte isHairDisp;
+    public bool isHairWigDisp;
+    public bool isHead;
+    public bool isJewel;
+    public bool isPet;
+    public bool isPrev;
+    public bool isRandomStatusItem;
+    public bool isRecycle;
+    public int isSale;
+    public bool isSellItem;
+    public bool isShield;
+    public int isShortCut;
+    public bool isTop;
+    public int isTrade;
+    public bool isTradeMaster;
+    public bool isTwoHandWeapon;
+    public bool isVoice;
+    public bool isWeapon;
+    public bool isWeaponCategory;
+    public byte itemKind;
+    public int itemLv;
+    public int itemNo;
+    public byte itemsubKind;
+    public string jpDescription;
+    public string jpName;
+    public int magdef;
+    public int maxATK;
+    public int maxMATK;
+    public int maxStack;
+    public int max_atk;
+    public int max_magatk;
+    public string minATK;
+    public string minMATK;
+    public string min_atk;
+    public int min_magatk;
+    public int modelGroupID;
+    public int paymentValue;
+    public int rare;
+    public int sellPrice;
+    public int slot_cap;
+    public int upgExp;
+    public int upgMaxLv;
+    public int weight;
+    public enum ClothingPosition
+    {
+        BOOTS,
+        HEAD,
+        LHAND,
+        WEAPON
+    }
+    public enum ClothingSubKind
+    {
+        ACCESSORY,
+        BODY,
+        BOOTS,
+        HEAD
+    }
+    public enum ITEM_KIND
+    {
+        KIND_CLOTHING,
+        KIND_WEAPON
+    }
+    public static class ItemID
+    {
+        public const int WEAPON = 0;
+    }
+    public static class ItemMaterialKind
+    {
+        public const int KIND_INGOT = 0;
+        public const int KIND_WOOD = 1;
+    }
+    public enum ItemsubKind
+    {
+        ARMOR_ACCESSORIES,
+        ARMOR_ATTIRE,
+        ARMOR_AVATAR,
+        ARMOR_SHOES
+    }
+    public enum RARITY
+    {
+        RARE_EPIC
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+public class ItemTypeEnhanceElement
+{
+    public TypeEnhanceCostItemInfo cost_item1;
+    public TypeEnhanceCostItemInfo cost_item2;
+    public TypeEnhanceCostItemInfo cost_item3;
+    public byte type;
+}

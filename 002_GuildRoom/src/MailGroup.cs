@@ -1,0 +1,21 @@
+public enum MailGroup
+{
+    BAG,
+    BLACK_COAT,
+    Callable,
+    EVOLUTION_DUNGEON_AUTO_REPAIR,
+    FRIEND,
+    GAIN_ITEM,
+    GIFT,
+    GROUP_HAIRSALON,
+    GROUP_SHOP,
+    GUILD,
+    GUILD_SEND,
+    GainItem,
+    ITEM_SHOPBOX,
+    MANUAL_MAIL_ATTACHMENT,
+    PARTY,
+    PLAYER,
+    SEND_FRIEND,
+    SYSTEM
+}

@@ -1,0 +1,11 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+public class MyRoomRecipeElement
+{
+    public enum MaterialInfo
+    {
+
+    }
+}

@@ -1,0 +1,136 @@
+/*
+ * A non-player character on the field. NPCManager makes it from its master row (Init), shows it
+ * when its conditions allow (period and locale of the row; CheckDisp / CheckDispAtLevelAndTime),
+ * names it and attaches its resident effect. Tapping it (ExecNPCTap) runs its function: the main
+ * UI is hidden while the NPC talks (its message in a window), then play goes on.
+ */
+using System.Collections;
+using UnityEngine;
+
+public class NPCController : FieldPlayerController
+{
+    public NPCElement NpcElement;
+
+    bool m_Visible = true;
+    GameObject m_EffectObj;
+    string m_FirstLoginMessage;
+
+    /// <summary>True while the NPC is shown in full (not hidden or only far away), so it can be tapped and talked to.</summary>
+    public bool IsForceDisp
+    {
+        get { return m_Visible; }
+    }
+
+    public void Init(NPCElement element)
+    {
+        NpcElement = element;
+        FieldPlayer fp = GetComponent<FieldPlayer>();
+        if (fp == null)
+        {
+            fp = gameObject.AddComponent<FieldPlayer>();
+        }
+        fieldPlayer = fp;
+        fp.Init(GameConstants.PlayerType.NPC, GameConstants.TeamType.NONE);
+        fp.playerNo = element.npcNo;
+        fp.playerName = element.name;
+        transform.rotation = Quaternion.Euler(0f, element.directionY, 0f);
+        Init();
+    }
+
+    /// <summary>An NPC shown with an avatar: its animation is the avatar's.</summary>
+    public void InitCustomNPC()
+    {
+        charAnim = GetComponentInChildren<Animation>();
+        SetVisible(true);
+    }
+
+    public void SetName(string name)
+    {
+        if (fieldPlayer != null)
+        {
+            fieldPlayer.playerName = name;
+        }
+        gameObject.name = "NPC" + name;
+    }
+
+    public void SetVisible(bool visible)
+    {
+        m_Visible = visible;
+        CommonUtilBase.RenderChange(gameObject, visible);
+    }
+
+    /// <summary>Attaches prefab as the NPC's effect, replacing an earlier one.</summary>
+    public void SetEffectObj(GameObject prefab)
+    {
+        if (m_EffectObj != null)
+        {
+            Destroy(m_EffectObj);
+        }
+        if (prefab == null)
+        {
+            return;
+        }
+        m_EffectObj = Instantiate(prefab) as GameObject;
+        m_EffectObj.transform.SetParent(transform, false);
+    }
+
+    bool IsDisplayable()
+    {
+        if (NpcElement == null || !NpcElement.isPermitLocale)
+        {
+            return false;
+        }
+        return SceneManager.serverTimeManager == null || NpcElement.CheckDispTime(SceneManager.serverTimeManager.SeverTime);
+    }
+
+    /// <summary>Shows or hides the NPC after a change of the given condition.</summary>
+    public void CheckDisp(NPCConditionType condition)
+    {
+        SetVisible(IsDisplayable());
+    }
+
+    /// <summary>Shows or hides the NPC by its period and the player's level.</summary>
+    public void CheckDispAtLevelAndTime()
+    {
+        bool visible = IsDisplayable();
+        if (visible && PlayerController.inst != null)
+        {
+            visible = GlobalResources.GLOBAL_RESOURCES.npcFilterData.IsDisplay(NpcElement.npcNo, 0, PlayerController.inst.ReincarnationCount, PlayerController.inst.playerStatus.level);
+        }
+        SetVisible(visible);
+    }
+
+    /// <summary>Prepares the NPC's greeting for a first login (its second message); false when it has none.</summary>
+    public bool CreateFirstLoginMessage()
+    {
+        if (NpcElement == null || string.IsNullOrEmpty(NpcElement.message2))
+        {
+            return false;
+        }
+        m_FirstLoginMessage = NpcElement.message2;
+        return true;
+    }
+
+    public void ExecNPCTap()
+    {
+        if (NpcElement == null || !IsForceDisp)
+        {
+            return;
+        }
+        SceneManager.invalidGamePlay = !NpcElement.receive_damage;
+        UIManager.MainUIVisible = false;
+        CommonUtilBase.StartCoroutine(ExecNPCFunctionTask(NpcElement, GeneralValue, PlayerController.inst));
+    }
+
+    /// <summary>Runs an NPC's function for player: the NPC talks, then the main UI comes back.</summary>
+    public static IEnumerator ExecNPCFunctionTask(NPCElement element, int generalValue, PlayerController player)
+    {
+        string message = element.message1;
+        if (!string.IsNullOrEmpty(message))
+        {
+            yield return CommonUtilBase.MessageBoxTask(null, element.name, message, true);
+        }
+        SceneManager.invalidGamePlay = false;
+        UIManager.MainUIVisible = true;
+    }
+}

@@ -1,0 +1,6 @@
+public enum NPCType
+{
+    Casino,
+    ItemShop,
+    WeaponAndArmorShop
+}

@@ -1,0 +1,4 @@
+public static class NPC_TYPE
+{
+    public const int FURNITURE = 0;
+}

@@ -1,0 +1,410 @@
+/*
+ * The parts of NetManager that the other NetManager files call and that were missing: the packet
+ * exchange (send a request, wait for its response), authentication over a TcpSocketWrapper,
+ * login and logout state, the receive buffers and the async process queue.
+ */
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public partial class NetManager : MonoBehaviour
+{
+    /// <summary>受信した全パケットが通知される</summary>
+    public event PacketRecieveHandler packetRecieveEvent;
+
+    private Dictionary<PacketType, SystemPacketMeta> systemPacketMetaDictionary { get { return _systemPacketMetaDictionary; } }
+    private List<ReceivePacketInfo> responsePacketBufferNext { get { return _responsePacketBufferNext; } }
+    private List<ReceivePacketInfo> responsePacketBufferCurrent { get { return _responsePacketBufferCurrent; } }
+
+    /// <summary>ログイン処理中</summary>
+    public bool isLoginWorking
+    {
+        get { return b_login_task_working; }
+        private set { b_login_task_working = value; }
+    }
+
+    private ReloginState reloginState { get; set; }
+
+    public ReturnHomePointDialog returnHomeDialog
+    {
+        get { return _returnHomeDialog; }
+    }
+
+    /// <summary>今回処理しきれなかったパケットを次フレームの処理対象にする</summary>
+    private void SwitchPacketBuffer()
+    {
+        var next = _responsePacketBufferNext;
+        _responsePacketBufferNext = _responsePacketBufferCurrent;
+        _responsePacketBufferCurrent = next;
+    }
+
+    private void ClearResponsePacket()
+    {
+        _responsePacketBufferCurrent.Clear();
+        _responsePacketBufferNext.Clear();
+    }
+
+    /// <summary>パケットを送るだけ（応答を待たない）</summary>
+    public void SendPacket(RequestPacket packet, bool isNoProgress)
+    {
+        if (socketWapper == null) return;
+        if (!isNoProgress) progress_max++;
+        socketWapper.sendPacket(packet);
+    }
+
+    #region ExchangePacket
+
+    public Coroutine ExchangePacket<T>(Action<T> dst, RequestPacket<T> request) where T : ResponsePacket
+    {
+        return ExchangePacket<T>(dst, (RequestPacket)request);
+    }
+
+    /// <summary>リクエストを送り、T型の応答をdstに渡す。時間切れでは待ち続けるか確認する</summary>
+    public Coroutine ExchangePacket<T>(Action<T> dst, RequestPacket request) where T : ResponsePacket
+    {
+        return StartCoroutine(CountProgress(SendRequestPacket<T>(request, dst, null, null, packetExchangeWaitToDialog, packetExchangeAddWaitTime)));
+    }
+
+    /// <summary>確認なしで timeout 秒待ち、来なければ retryCount 回まで送り直す。最後まで来なければdstは呼ばれない</summary>
+    public Coroutine ExchangePacket<T>(Action<T> dst, RequestPacket request, float timeout, int retryCount = 0) where T : ResponsePacket
+    {
+        return StartCoroutine(CountProgress(ExchangePacketTimeoutTask<T>(dst, request, timeout, retryCount)));
+    }
+
+    public Coroutine ExchangePacketWithDialog<T>(Action<T> dst, Action cancel, RequestPacket<T> request) where T : ResponsePacket
+    {
+        return ExchangePacketWithDialog<T>(dst, cancel, (RequestPacket)request);
+    }
+
+    /// <summary>ExchangePacketと同じだが、キャンセル時にcancelも呼ぶ</summary>
+    public Coroutine ExchangePacketWithDialog<T>(Action<T> dst, Action cancel, RequestPacket request) where T : ResponsePacket
+    {
+        return StartCoroutine(CountProgress(SendRequestPacket<T>(request, dst, cancel, null, packetExchangeWaitToDialog, packetExchangeAddWaitTime)));
+    }
+
+    /// <summary>ownerのコルーチンとして実行する（ownerが消えれば止まる）</summary>
+    public Coroutine ExchangePacketWithOwner<T>(Action<T> dst, RequestPacket request, MonoBehaviour owner) where T : ResponsePacket
+    {
+        return owner.StartCoroutine(SendRequestPacket<T>(request, dst, null, null, packetExchangeWaitToDialog, packetExchangeAddWaitTime));
+    }
+
+    /// <summary>trapを満たすT型の応答だけを受け取る</summary>
+    public Coroutine ExchangePacketWithTrap<T>(Action<T> dst, RequestPacket request, Predicate<T> trap) where T : ResponsePacket
+    {
+        return StartCoroutine(CountProgress(SendRequestPacket<T>(request, dst, null, trap, packetExchangeWaitToDialog, packetExchangeAddWaitTime)));
+    }
+
+    public Coroutine ExchangePacketWithTrapAndDialog<T>(Action<T> dst, Action cancel, RequestPacket request, Predicate<T> trap) where T : ResponsePacket
+    {
+        return StartCoroutine(CountProgress(SendRequestPacket<T>(request, dst, cancel, trap, packetExchangeWaitToDialog, packetExchangeAddWaitTime)));
+    }
+
+    IEnumerator CountProgress(IEnumerator task)
+    {
+        progress_max++;
+        yield return task;
+        progress_current++;
+    }
+
+    IEnumerator ExchangePacketTimeoutTask<T>(Action<T> dst, RequestPacket request, float timeout, int retryCount) where T : ResponsePacket
+    {
+        T received = null;
+        PacketRecieveHandler handler = (type, packet) =>
+        {
+            if (received == null && packet is T) received = (T)packet;
+        };
+        packetRecieveEvent += handler;
+        // Waits are measured in wall-clock time: the reply comes from another process.
+        for (int i = 0; i <= retryCount && received == null && socketWapper != null; i++)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            SendPacket(request, true);
+            yield return new WaitUntil(() => received != null || clock.Elapsed.TotalSeconds > timeout || socketWapper == null);
+        }
+        packetRecieveEvent -= handler;
+        if (received != null && dst != null)
+        {
+            dst(received);
+        }
+    }
+
+    #endregion
+
+    #region 認証
+
+    /// <summary>未接続なら設定のサーバーへ接続して認証する</summary>
+    public Coroutine StartAuth()
+    {
+        return StartAuth(null, null, false);
+    }
+
+    public Coroutine StartAuth(Action<AuthResponse, bool> dst, HostAndPort host)
+    {
+        return StartAuth(dst, new HostAndPort[] { host }, false);
+    }
+
+    /// <summary>
+    /// hostS（nullなら現在のサーバーのタイトルサーバー）へ接続して認証する。dstには認証の応答とGMかどうか。
+    /// 直前の失敗から authTryTimeIgnoreDuration 秒の間は、isForce でなければ接続を試さない
+    /// </summary>
+    public Coroutine StartAuth(Action<AuthResponse, bool> dst, HostAndPort[] hostS, bool isForce)
+    {
+        return StartCoroutine(StartAuthTask(dst, hostS, isForce));
+    }
+
+    IEnumerator StartAuthTask(Action<AuthResponse, bool> dst, HostAndPort[] hostS, bool isForce)
+    {
+        if (socketWapper != null && socketWapper.Connected)
+        {
+            if (dst != null) dst(null, CommonApi.isLastAuthGm);
+            yield break;
+        }
+        if (!isForce && lastAuthTryTime.HasValue && Time.time - lastAuthTryTime.Value < authTryTimeIgnoreDuration)
+        {
+            if (dst != null) dst(null, false);
+            yield break;
+        }
+        CloseSocket();
+
+        if (hostS == null)
+        {
+            if (ServerInfo.currentServerInfo.serverMappingInfoList.Count == 0)
+            {
+                yield return StartCoroutine(CommonApi.UpdateServerMappingTask());
+            }
+            hostS = ServerInfo.currentServerInfo.serverMappingInfoList.GetTitleServerHostArray(true);
+        }
+
+        AuthResponse response = null;
+        TcpSocketWrapper socket = null;
+        yield return StartCoroutine(CommonApi.AuthLoginTask((res, s) =>
+        {
+            response = res;
+            socket = s;
+        }, accinfo, hostS, authTimeOutWaitTime, this));
+
+        if (socket != null)
+        {
+            socketWapper = socket;
+            lastAuthTryTime = null;
+        }
+        else
+        {
+            lastAuthTryTime = Time.time;
+        }
+
+        if (dst != null) dst(response, response != null && response.gmFlag);
+    }
+
+    /// <summary>ログインしていなければ認証用の接続を閉じる</summary>
+    public void EndAuth()
+    {
+        if (isLogined) return;
+        CloseSocket();
+    }
+
+    #endregion
+
+    #region ログイン・ログアウト
+
+    public Coroutine StartLogin(PlayerInfo playerInfo, bool isLogin, int requestChannel, int mapNo)
+    {
+        return StartCoroutine(StartLoginInternal(playerInfo, isLogin, requestChannel, mapNo, false, true, 0));
+    }
+
+    /// <summary>
+    /// playerInfoのキャラクターでチャンネルに入り、mapNo（0なら前回のフィールド）へ移動を要求する（mapchangeの6番目の引数がキャラクター番号）。
+    /// ログイン中に届いたフィールド移動通知（fieldChangePacket）を待って、そのフィールドに入る
+    /// </summary>
+    IEnumerator StartLoginInternal(PlayerInfo playerInfo, bool isLogin, int requestChannel, int mapNo, bool isAvaUpdate, bool isCheckAppVersion, int retryCount)
+    {
+        isLoginWorking = true;
+        isLoginProgress = true;
+        fieldChangePacket = null;
+        InitProgressIndex();
+
+        yield return StartAuth();
+        if (socketWapper == null)
+        {
+            isLoginWorking = false;
+            isLoginProgress = false;
+            yield return LogoutStart();
+            yield break;
+        }
+
+        isTitleLogin = isLogin;
+        _channelNo = requestChannel;
+        GameCommandApi.RequestCommand("mapchange", mapNo, 0, 0, 0, 0, playerInfo.PlayerNo);
+
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        yield return new WaitUntil(() => fieldChangePacket != null || socketWapper == null || clock.Elapsed.TotalSeconds > LoginTaskMaxTimeOutTime);
+        isLoginProgress = false;
+        if (fieldChangePacket == null)
+        {
+            isLoginWorking = false;
+            yield return LogoutStart();
+            yield break;
+        }
+
+        isLogined = true;
+        reloginState = ReloginState.Off;
+        yield return ChangeFieldTask(fieldChangePacket);
+        isLoginWorking = false;
+    }
+
+    /// <summary>サーバーからのフィールド移動通知を受け取る</summary>
+    void StartChangeField(MobfieldChangeResponsePacket packet)
+    {
+        StartCoroutine(ChangeFieldTask(packet));
+    }
+
+    /// <summary>移動先フィールドの情報を受け取り、現在のフィールドとして記録する</summary>
+    IEnumerator ChangeFieldTask(MobfieldChangeResponsePacket packet)
+    {
+        fieldChangePacket = packet;
+        duringFieldChange = true;
+        MobfieldInResponse fieldIn = null;
+        yield return ExchangePacket<MobfieldInResponse>(res => fieldIn = res, new MobfieldInRequest());
+        if (fieldIn != null && fieldIn.inFieldNumber != 0)
+        {
+            channelFieldNo = fieldIn.inFieldNumber;
+            if (playerCtrl != null)
+            {
+                LastEnteredFieldNo = fieldIn.inFieldNumber;
+            }
+        }
+        duringFieldChange = false;
+    }
+
+    public Coroutine ChannelChange(int requestChannel)
+    {
+        return StartCoroutine(ChannelChangeTask(requestChannel));
+    }
+
+    IEnumerator ChannelChangeTask(int requestChannel)
+    {
+        channelNo = requestChannel;
+        GameCommandApi.RequestCommand("mapchange", channelFieldNo);
+        yield break;
+    }
+
+    IEnumerator ResCoWindowMoveToNextChannelTask(int mapNo)
+    {
+        GameCommandApi.RequestCommand("mapchange", mapNo);
+        yield break;
+    }
+
+    /// <summary>ログアウトしてタイトルへ戻る</summary>
+    public Coroutine LogoutStart()
+    {
+        return StartCoroutine(LogoutTask());
+    }
+
+    IEnumerator LogoutTask()
+    {
+        isLogined = false;
+        isLoginWorking = false;
+        reloginState = ReloginState.Off;
+        CloseSocket();
+        DestroyLoadingWindowNow();
+        UnityEngine.SceneManagement.SceneManager.LoadScene("SceneTitle");
+        yield break;
+    }
+
+    /// <summary>接続が切れたとき、再ログインするかを尋ねる</summary>
+    void StartReloginWithConfirmation()
+    {
+        if (reloginState != ReloginState.Off) return;
+        reloginState = ReloginState.WaitInput;
+        YesNoExec.Create((res) =>
+        {
+            if (res)
+            {
+                ReloginStart();
+            }
+            else
+            {
+                LogoutStart();
+            }
+        }, StringTable.GetStringTable(StringTable.TableData.MsgConnectTimeoutTitle), StringTable.GetStringTable(StringTable.TableData.MsgConnectTimeoutDesc));
+    }
+
+    /// <summary>接続し直して同じキャラクターで入り直す</summary>
+    public Coroutine ReloginStart()
+    {
+        return StartCoroutine(ReloginTask());
+    }
+
+    IEnumerator ReloginTask()
+    {
+        reloginState = ReloginState.Relogining;
+        isLogined = false;
+        CloseSocket();
+        yield return StartAuth(null, null, true);
+        if (socketWapper == null)
+        {
+            reloginState = ReloginState.Off;
+            yield return LogoutStart();
+            yield break;
+        }
+        isLogined = true;
+        GameCommandApi.RequestCommand("mapchange", LastEnteredFieldNo);
+        reloginState = ReloginState.Off;
+    }
+
+    public void StartReturnHomePointDialog()
+    {
+        if (_returnHomeDialog != null) return;
+        _returnHomeDialog = ReturnHomePointDialog.CreateDialog((type) =>
+        {
+            _returnHomeDialog = null;
+            if (type == ReturnType.Return)
+            {
+                GameCommandApi.RequestCommand("mapchange", homeFieldNo);
+            }
+        });
+    }
+
+    /// <summary>起動の各段階をサーバーのログに残す（未接続なら何もしない）</summary>
+    public IEnumerator FirstLoginLog(Avabel.Context.Config.LaunchState state)
+    {
+        if (socketWapper != null && socketWapper.Connected)
+        {
+            GameCommandApi.RequestCommand("clientlog", "launch," + state);
+        }
+        yield break;
+    }
+
+    /// <summary>サーバーから届いたコマンドを実行する</summary>
+    void DoCommand(string command, string[] argS)
+    {
+        DoSystemNotifyChatLog(command, argS);
+    }
+
+    /// <summary>ダンジョン外で届いたPvP通知を、ダンジョンに入ってから渡す</summary>
+    IEnumerator CheckPvReserveInternal()
+    {
+        if (pvpNotifyResponsePacket == null) yield break;
+        yield return new WaitUntil(() => pvpNotifyResponsePacket == null || GameSystem.inst.dungeonController);
+        if (pvpNotifyResponsePacket == null) yield break;
+        GameSystem.inst.dungeonController.ResponseNotify(pvpNotifyResponsePacket.type);
+        pvpNotifyResponsePacket = null;
+    }
+
+    #endregion
+
+    /// <summary>順番待ちの非同期処理を1つずつ実行する</summary>
+    void CheckStartAsyncProcess()
+    {
+        if (isDuringAsyncProcessing || asyncProcessOrderQueue.Count == 0) return;
+        StartCoroutine(RunAsyncProcess(asyncProcessOrderQueue.Dequeue()));
+    }
+
+    IEnumerator RunAsyncProcess(IEnumerator process)
+    {
+        isDuringAsyncProcessing = true;
+        yield return process;
+        isDuringAsyncProcessing = false;
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+public class OPvPGetAffTableData
+{
+    public int final_flg;
+    public int possTimes;
+}

@@ -1,0 +1,11 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace PaidShop
+{
+    public class PaidShopManager
+    {
+    }
+}

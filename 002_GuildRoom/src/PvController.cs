@@ -1,0 +1,116 @@
+/*
+ * The free PvP / guild-versus-guild room on the client, on the group room state machine of
+ * DungeonControllerSuperClass (PvState). While it exists (m_inst, isEnable) ground is computed for
+ * every character, names change colour during the fight, and a team may be shown with a fixed
+ * avatar (isMonsterAvatarRules / the team's fixed avatar). Team leaders come from the room's team
+ * infos; TeamRank pairs a team with its place for the result. Leaving returns the player to the
+ * PvP reception at PV_RETURN_CENTER_POS.
+ */
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class PvController : DungeonControllerSuperClass
+{
+    public enum PvState
+    {
+        Non,
+        Create,
+        Stundby,
+        Waiting,
+        Playing,
+        ExitWait,
+        End,
+    }
+
+    /// <summary>A team and its place in the result.</summary>
+    public class TeamRank
+    {
+        public int rank;
+        public PvpRoomTeamInfo teamInfo;
+    }
+
+    /// <summary>Where the player appears in the reception field after the room.</summary>
+    public static readonly Vector3 PV_RETURN_CENTER_POS = new Vector3(0f, 0f, 0f);
+
+    public static PvController m_inst;
+
+    public static bool isEnable
+    {
+        get { return m_inst != null; }
+    }
+
+    /// <summary>Players of the room are shown as monsters.</summary>
+    public bool isMonsterAvatarRules;
+
+    /// <summary>The fixed avatar each team is shown with, for teams that use one.</summary>
+    public readonly Dictionary<GameConstants.TeamType, AvatarsElement> fixedAvatars = new Dictionary<GameConstants.TeamType, AvatarsElement>();
+
+    public override RoomType roomType
+    {
+        get { return RoomType.PvGv; }
+    }
+
+    protected override bool isMemberDisp
+    {
+        get { return true; }
+    }
+
+    public override bool enableNameColorChange
+    {
+        get { return IsGameFighting(); }
+    }
+
+    public override bool isWatching
+    {
+        get { return false; }
+    }
+
+    public override byte returnEntranceNo
+    {
+        get { return 0; }
+    }
+
+    protected override void Awake()
+    {
+        base.Awake();
+        m_inst = this;
+    }
+
+    public bool IsGameFighting()
+    {
+        return state == PvState.Playing;
+    }
+
+    public bool IsUseFixedAvatar(GameConstants.TeamType team)
+    {
+        return fixedAvatars.ContainsKey(team);
+    }
+
+    /// <summary>Dresses target in its team's fixed avatar.</summary>
+    public IEnumerator LoadFixedAvatar(FieldPlayerController target)
+    {
+        AvatarsElement element;
+        if (target == null || !fixedAvatars.TryGetValue(target.fieldPlayer.teamType, out element))
+        {
+            yield break;
+        }
+        yield return AvatarUtil.SetFixedAvatarTask(element, target);
+    }
+
+    public bool IsTeamLeader(int playerNo, GameConstants.TeamType team)
+    {
+        if (myRoomDetailInfo.teamInfoS == null)
+        {
+            return false;
+        }
+        foreach (PvpRoomTeamInfo info in myRoomDetailInfo.teamInfoS)
+        {
+            if (info != null && (int)info.team_type == (int)team)
+            {
+                return info.leader_character_no == playerNo;
+            }
+        }
+        return false;
+    }
+}

@@ -1,0 +1,5 @@
+public enum PvpRoomSerchOrganizeType
+{
+    MISSION_INTRUDE,
+    RECRUIT
+}

@@ -1,0 +1,7 @@
+public enum PvpTimetableId
+{
+    Exiting,
+    None,
+    Playing,
+    Waiting
+}

@@ -1,0 +1,8 @@
+public enum ShortCutDataType
+{
+    EMOTION,
+    ITEM,
+    NONE,
+    SKILL,
+    SPECIAL
+}

@@ -1,0 +1,11 @@
+public enum ShortcutKind
+{
+    Attack,
+    Emotion,
+    Item,
+    Jump,
+    Non,
+    Skill,
+    SkillBoost,
+    Step
+}

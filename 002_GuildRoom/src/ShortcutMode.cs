@@ -1,0 +1,6 @@
+public enum ShortcutMode
+{
+    Boarding,
+    Emotion,
+    Normal
+}

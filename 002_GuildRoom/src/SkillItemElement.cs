@@ -1,0 +1,57 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+public class SkillItemElement
+{
+    public List<string> GetSkillIds() {  return default; }
+    public bool IsActiveSkill;
+    public bool IsDefaultSKill;
+    public bool IsUsedSkill(byte a0, byte a1, byte a2) {  return default; }
+    public string branchType;
+    public string charge0_normal_skill_id;
+    public int clear_quest_no;
+    public int condition_display;
+    public int consume_skill_point;
+    public int costPoint;
+    public string icon_texture_name;
+    public int isMasterRegist;
+    public bool is_not_exec_lobby;
+    public string japanese_name;
+    public int limitLv;
+    public int limit_reincarnation_count_min;
+    public int precondition_skill_item_no;
+    public int skill_item_no;
+    public int skill_level;
+    public int skill_no;
+    public int skillboost_buff_id;
+    public int skillboost_cost_jexp;
+    public int trigger;
+    public bool unique_flg;
+    public enum SkillTrigger
+    {
+        ATTACK_NORMAL,
+        CHARGE,
+        CHARGE_COST,
+        CHARGE_COST_SWITCH,
+        Dash,
+        Jump,
+        LISTEN,
+        MUSIC,
+        NormalAttack,
+        OTHER,
+        PASSIVE,
+        PLAYER_APP,
+        PLAYER_SMASH,
+        REFRESH,
+        SKILL_BOOST,
+        SP,
+        SP_BOOST,
+        jump,
+        step
+    }
+    public enum DualWeaponType
+    {
+
+    }
+}

@@ -1,0 +1,7 @@
+public enum SkillState
+{
+    Appears,
+    AutoApproach,
+    Casting,
+    DelayAfterCast
+}

@@ -1,0 +1,12 @@
+/*
+ * Sys packets: what the client sends and what the server answers (see Packet for the format).
+ */
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class SysMsgResponsePacket : ResponsePacket
+{
+    public override PacketType packetType { get { return PacketType.PACKET_TYPE_SYSMSG; } }
+    public string inMessage;
+}

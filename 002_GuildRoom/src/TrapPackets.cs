@@ -1,0 +1,12 @@
+/*
+ * Trap packets: what the client sends and what the server answers (see Packet for the format).
+ */
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class TrapInfoResponsePacket : ResponsePacket
+{
+    public override PacketType packetType { get { return PacketType.PACKET_TYPE_TRAP_KBN; } }
+    public int[] trapInfoS;
+}

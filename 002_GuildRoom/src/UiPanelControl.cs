@@ -1,0 +1,113 @@
+/*
+ * Base of the game's NGUI windows. Buttons of a window carry a UiComponentControl whose
+ * panelControll is the window, so their click, press, submit, scroll and drag arrive here in the
+ * OnChild* methods that the windows override. The device back key (Escape) goes once per frame
+ * to the newest open window that sits inside no other window; by default it runs inputEvent,
+ * which windows fill with their own back action.
+ */
+using System;
+using UnityEngine;
+
+public class UiPanelControl : MonoBehaviour
+{
+	// フレーム毎に一度だけバックキーを配る
+	static int s_back_key_frame = -1;
+
+	/// <summary>バックキーで呼ばれる処理（既定の OnBackKey が呼ぶ）</summary>
+	protected Action inputEvent;
+
+	protected virtual void Awake()
+	{
+	}
+
+	protected virtual void LateUpdate()
+	{
+		if (!Input.GetKeyDown(KeyCode.Escape) || s_back_key_frame == Time.frameCount)
+		{
+			return;
+		}
+		s_back_key_frame = Time.frameCount;
+		UiPanelControl top = FindTopPanel();
+		if (top != null)
+		{
+			top.OnBackKey();
+		}
+	}
+
+	// 一番新しく開いた、他のウィンドウの中にないウィンドウ
+	static UiPanelControl FindTopPanel()
+	{
+		UiPanelControl top = null;
+		foreach (UiPanelControl panel in FindObjectsOfType<UiPanelControl>())
+		{
+			if (!panel.isActiveAndEnabled || panel.transform.parent != null && panel.transform.parent.GetComponentInParent<UiPanelControl>() != null)
+			{
+				continue;
+			}
+			if (top == null || panel.GetInstanceID() > top.GetInstanceID())
+			{
+				top = panel;
+			}
+		}
+		return top;
+	}
+
+	/// <summary>バックキー処理</summary>
+	public virtual void OnBackKey()
+	{
+		if (inputEvent != null)
+		{
+			inputEvent();
+		}
+	}
+
+	/// <summary>子供クリック処理</summary>
+	public virtual void OnChildClick(GameObject component)
+	{
+	}
+
+	/// <summary>子供の決定（サブミット）処理</summary>
+	public virtual void OnChildSubmit(GameObject component)
+	{
+	}
+
+	/// <summary>子供の押下処理</summary>
+	public virtual void OnChildPress(GameObject component, bool isPressed)
+	{
+	}
+
+	/// <summary>子供のスクロール処理</summary>
+	public virtual void OnChildScroll(GameObject component, float delta)
+	{
+	}
+
+	/// <summary>子供のドラッグ処理</summary>
+	public virtual void OnChildDrag(GameObject component, Vector2 delta)
+	{
+	}
+
+	/// <summary>
+	/// child とその下の全てのオブジェクトの入力をこのウィンドウへ回す
+	/// </summary>
+	protected void AddRedirectComponentToChild(GameObject child)
+	{
+		UiComponentControl control = child.GetComponent<UiComponentControl>();
+		if (control == null)
+		{
+			control = child.AddComponent<UiComponentControl>();
+		}
+		control.panelControll = this;
+		AddRedirectComponentToAllChild(child);
+	}
+
+	/// <summary>
+	/// parent の下の全てのオブジェクトの入力をこのウィンドウへ回す
+	/// </summary>
+	protected void AddRedirectComponentToAllChild(GameObject parent)
+	{
+		for (int i = 0; i < parent.transform.childCount; ++i)
+		{
+			AddRedirectComponentToChild(parent.transform.GetChild(i).gameObject);
+		}
+	}
+}

@@ -1,0 +1,10 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+public class UserRaidElement
+{
+    public int portal_pos;
+    public int reward_pos;
+    public int reward_rot;
+}

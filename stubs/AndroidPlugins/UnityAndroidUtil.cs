@@ -1,0 +1,45 @@
+// Stand-in for the game's Android device plug-in (Java class com.garnorex.avabel.UnityAndroidUtil,
+// reached through AndroidJavaClass): answers as this machine would, with only the calls the game
+// makes outside its Android-only blocks. The app's version name is the engine's Application.version;
+// memory comes from /proc/meminfo (0 where it cannot be read); a machine without a battery reports
+// it full; the time is the local clock.
+using System;
+using System.IO;
+
+namespace com.garnorex.avabel
+{
+    public static class UnityAndroidUtil
+    {
+        public static string getVersionName() { return UnityEngine.Application.version; }
+
+        /// <summary>Free memory in bytes: MemFree + Buffers + Cached.</summary>
+        public static long GetLinuxHeapAvailableSize()
+        {
+            return (MemInfoKb("MemFree") + MemInfoKb("Buffers") + MemInfoKb("Cached")) * 1024L;
+        }
+
+        /// <summary>Total memory in kB.</summary>
+        public static int GetPssHeapTotalSize() { return (int)Math.Min(int.MaxValue, MemInfoKb("MemTotal")); }
+
+        public static float getBatteryPar() { return 100f; }
+
+        public static string getTimeString() { return DateTime.Now.ToString("HH:mm"); }
+
+        static long MemInfoKb(string key)
+        {
+            try
+            {
+                foreach (string line in File.ReadAllLines("/proc/meminfo"))
+                {
+                    if (!line.StartsWith(key + ":")) continue;
+                    string[] parts = line.Substring(key.Length + 1).Trim().Split(' ');
+                    long kb;
+                    return long.TryParse(parts[0], out kb) ? kb : 0;
+                }
+            }
+            catch (IOException) { }
+            catch (UnauthorizedAccessException) { }
+            return 0;
+        }
+    }
+}

@@ -1,0 +1,191 @@
+// Stand-in for the game engine's asset loading (UnityEngine.Resources, ResourceRequest, AssetBundle,
+// AssetBundleRequest, AssetBundleCreateRequest). There is no art: a load gives a blank placeholder named
+// after the path (a GameObject placeholder prefab answers GetComponent<T>() by adding T). A TextAsset reads
+// the real file when one exists under the resource folder the host names, else it is blank.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public static class Resources
+    {
+        static string s_folder;
+        static readonly Dictionary<string, Object> s_cache = new Dictionary<string, Object>();
+        static readonly string[] s_dataExts = { ".zip", ".txt", ".bytes", ".json", ".xml", ".csv", ".dat", ".bin" };
+        static readonly string[] s_textExts = { "", ".txt", ".bytes", ".json", ".xml", ".csv", ".html", ".htm", ".yaml", ".fnt" };
+
+        internal static void Reset(string folder) { s_folder = folder; s_cache.Clear(); }
+
+        internal static string FindFile(string path)
+        {
+            foreach (var root in new[] { s_folder, Path.Combine(Application.RunFolder, "Resources") })
+            {
+                if (string.IsNullOrEmpty(root)) continue;
+                foreach (var ext in s_textExts)
+                {
+                    var f = Path.Combine(root, path + ext);
+                    if (File.Exists(f)) return f;
+                }
+            }
+            return null;
+        }
+
+        static string Leaf(string path) { int i = path.LastIndexOf('/'); return i >= 0 ? path.Substring(i + 1) : path; }
+
+        /// <summary>The placeholder asset for path and type: the same object each time while it lives.</summary>
+        internal static Object Make(string path, Type type)
+        {
+            if (path == null) return null;
+            if (type == null || type == typeof(Object))
+                type = FindFile(path) != null || s_dataExts.Contains(Path.GetExtension(path).ToLowerInvariant()) ? typeof(TextAsset) : typeof(GameObject);
+            if (typeof(Component).IsAssignableFrom(type))
+            {
+                var prefab = (GameObject)Make(path, typeof(GameObject));
+                return prefab.GetComponent(type);
+            }
+            string key = type.FullName + ":" + path;
+            if (s_cache.TryGetValue(key, out var cached) && Object.Alive(cached)) return cached;
+            Object o;
+            if (type == typeof(GameObject)) o = EngineLoop.NewPlaceholder(Leaf(path), null, true);
+            else if (type == typeof(TextAsset))
+            {
+                var f = FindFile(path);
+                o = f != null ? new TextAsset(File.ReadAllBytes(f)) : new TextAsset(new byte[0]);
+            }
+            else if (type.IsAbstract || type.GetConstructor(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null)
+                return null;
+            else o = (Object)Activator.CreateInstance(type, true);
+            o.name = Leaf(path);
+            s_cache[key] = o;
+            return o;
+        }
+
+        public static Object Load(string path) { return Make(path, null); }
+        public static Object Load(string path, Type systemTypeInstance) { return Make(path, systemTypeInstance); }
+        public static T Load<T>(string path) where T : Object { return Make(path, typeof(T)) as T; }
+        public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
+        public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
+        public static ResourceRequest LoadAsync(string path, Type type)
+        {
+            var r = new ResourceRequest { m_asset = Make(path, type) };
+            r.Finish();
+            return r;
+        }
+        public static Object[] LoadAll(string path) { return new Object[0]; }
+        public static Object[] LoadAll(string path, Type systemTypeInstance) { return (Object[])Array.CreateInstance(systemTypeInstance, 0); }
+        public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
+        public static void UnloadAsset(Object assetToUnload) { }
+        public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Finish(); return op; }
+    }
+
+    public class ResourceRequest : AsyncOperation
+    {
+        internal Object m_asset;
+        public Object asset { get { return m_asset; } }
+    }
+
+    /// <summary>An asset bundle: a blank one loaded from any file; its assets are placeholders named after the asked name.</summary>
+    public class AssetBundle : Object
+    {
+        static readonly List<AssetBundle> s_loaded = new List<AssetBundle>();
+        readonly Dictionary<string, Object> m_assets = new Dictionary<string, Object>();
+        internal string m_path;
+
+        public bool isStreamedSceneAssetBundle { get { return false; } }
+        public Object mainAsset { get { return Get(name, typeof(GameObject)); } }
+
+        static AssetBundle Open(string name)
+        {
+            var b = new AssetBundle { m_path = name };
+            b.name = Path.GetFileName(name ?? "");
+            s_loaded.Add(b);
+            return b;
+        }
+        public static AssetBundle LoadFromFile(string path) { return File.Exists(path) ? Open(path) : null; }
+        public static AssetBundle LoadFromFile(string path, uint crc) { return LoadFromFile(path); }
+        public static AssetBundle LoadFromMemory(byte[] binary) { return binary != null ? Open("memory") : null; }
+        public static AssetBundle LoadFromMemory(byte[] binary, uint crc) { return LoadFromMemory(binary); }
+        public static AssetBundleCreateRequest LoadFromFileAsync(string path) { var r = new AssetBundleCreateRequest { m_bundle = LoadFromFile(path) }; r.Finish(); return r; }
+        public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) { var r = new AssetBundleCreateRequest { m_bundle = LoadFromMemory(binary) }; r.Finish(); return r; }
+        public static AssetBundle[] GetAllLoadedAssetBundles() { return s_loaded.Where(Alive).ToArray(); }
+        public static void UnloadAllAssetBundles(bool unloadAllObjects) { foreach (var b in s_loaded.ToArray()) b.Unload(unloadAllObjects); }
+
+        public bool Contains(string name) { return true; }
+        public string[] GetAllAssetNames() { return m_assets.Keys.ToArray(); }
+        public string[] GetAllScenePaths() { return new string[0]; }
+        Object Get(string name, Type type)
+        {
+            if (type == null || type == typeof(Object)) type = typeof(GameObject);
+            string key = type.FullName + ":" + name;
+            if (m_assets.TryGetValue(key, out var o) && Alive(o)) return o;
+            o = Resources.Make(m_path + "/" + name, type);
+            if (o != null) o.name = Path.GetFileNameWithoutExtension(name);
+            m_assets[key] = o;
+            return o;
+        }
+        public Object LoadAsset(string name) { return Get(name, null); }
+        public Object LoadAsset(string name, Type type) { return Get(name, type); }
+        public T LoadAsset<T>(string name) where T : Object { return Get(name, typeof(T)) as T; }
+        public AssetBundleRequest LoadAssetAsync(string name) { return LoadAssetAsync(name, typeof(Object)); }
+        public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object { return LoadAssetAsync(name, typeof(T)); }
+        public AssetBundleRequest LoadAssetAsync(string name, Type type) { var r = new AssetBundleRequest { m_asset = Get(name, type) }; r.Finish(); return r; }
+        public Object[] LoadAllAssets() { return m_assets.Values.ToArray(); }
+        public T[] LoadAllAssets<T>() where T : Object { return m_assets.Values.OfType<T>().ToArray(); }
+        public void Unload(bool unloadAllLoadedObjects)
+        {
+            s_loaded.Remove(this);
+            if (unloadAllLoadedObjects) foreach (var o in m_assets.Values) if (o != null) o.m_destroyed = true;
+            m_destroyed = true;
+        }
+    }
+
+    public class AssetBundleRequest : ResourceRequest
+    {
+        public Object[] allAssets { get { return m_asset != null ? new[] { m_asset } : new Object[0]; } }
+    }
+
+    public class AssetBundleCreateRequest : AsyncOperation
+    {
+        internal AssetBundle m_bundle;
+        public AssetBundle assetBundle { get { return m_bundle; } }
+    }
+
+    /// <summary>Text or bytes: what a file held, or blank.</summary>
+    public class TextAsset : Object
+    {
+        readonly byte[] m_bytes;
+        public TextAsset() : this(new byte[0]) { }
+        public TextAsset(string text) { m_bytes = System.Text.Encoding.UTF8.GetBytes(text ?? ""); }
+        internal TextAsset(byte[] bytes) { m_bytes = bytes; }
+        public byte[] bytes { get { return (byte[])m_bytes.Clone(); } }
+        public string text
+        {
+            get
+            {
+                int start = m_bytes.Length >= 3 && m_bytes[0] == 0xEF && m_bytes[1] == 0xBB && m_bytes[2] == 0xBF ? 3 : 0;
+                return System.Text.Encoding.UTF8.GetString(m_bytes, start, m_bytes.Length - start);
+            }
+        }
+        public long dataSize { get { return m_bytes.Length; } }
+        public override string ToString() { return text; }
+    }
+
+    public class ScriptableObject : Object
+    {
+        /// <summary>Makes the asset and runs its Awake and OnEnable, as the engine does.</summary>
+        public static ScriptableObject CreateInstance(Type type)
+        {
+            var o = (ScriptableObject)Activator.CreateInstance(type, true);
+            o.name = "";
+            foreach (var n in new[] { "Awake", "OnEnable" })
+            {
+                var m = EngineLoop.FindMethod(type, n, 0);
+                if (m != null) try { m.Invoke(o, null); } catch (System.Reflection.TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
+            }
+            return o;
+        }
+        public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
+    }
+}

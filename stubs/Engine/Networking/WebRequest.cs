@@ -1,0 +1,337 @@
+// Stand-in for the game engine's web access (UnityEngine.Networking.UnityWebRequest, DownloadHandler*,
+// UploadHandler*, UnityEngine.WWW, WWWForm). Only file:// urls and loopback http(s) (127.0.0.1, localhost,
+// [::1]) are served; any other url fails with an error string, as an unreachable host would. A request is
+// done when it is sent (synchronously), so runs repeat exactly.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+using UnityEngine.Networking;
+
+namespace UnityEngine.Networking
+{
+    internal static class Transport
+    {
+        static readonly HttpClient s_http = new HttpClient(new HttpClientHandler { UseCookies = false, AllowAutoRedirect = true }) { Timeout = TimeSpan.FromSeconds(30) };
+
+        internal sealed class Result
+        {
+            public long code; public byte[] body = new byte[0]; public string error; public bool networkError;
+            public Dictionary<string, string> headers = new Dictionary<string, string>();
+        }
+
+        internal static bool IsLoopback(Uri u)
+        {
+            return u.IsLoopback || u.Host == "127.0.0.1" || u.Host == "localhost" || u.Host == "[::1]" || u.Host == "::1";
+        }
+
+        internal static Result Send(string url, string method, byte[] body, string contentType, IDictionary<string, string> headers, int timeoutSeconds)
+        {
+            var r = new Result();
+            if (string.IsNullOrEmpty(url) || !Uri.TryCreate(url, UriKind.Absolute, out var uri)) { r.error = "Malformed URL"; r.networkError = true; return r; }
+            if (uri.IsFile)
+            {
+                string path = uri.LocalPath;
+                if (File.Exists(path)) { r.body = File.ReadAllBytes(path); r.code = 200; }
+                else { r.error = "Cannot connect to destination host"; r.networkError = true; }
+                return r;
+            }
+            if ((uri.Scheme != "http" && uri.Scheme != "https") || !IsLoopback(uri))
+            {
+                r.error = "Cannot resolve destination host"; r.networkError = true;
+                return r;
+            }
+            try
+            {
+                var req = new HttpRequestMessage(new HttpMethod(method ?? "GET"), uri);
+                if (body != null)
+                {
+                    req.Content = new ByteArrayContent(body);
+                    if (!string.IsNullOrEmpty(contentType)) req.Content.Headers.TryAddWithoutValidation("Content-Type", contentType);
+                }
+                if (headers != null)
+                    foreach (var h in headers)
+                        if (!req.Headers.TryAddWithoutValidation(h.Key, h.Value) && req.Content != null)
+                        { req.Content.Headers.Remove(h.Key); req.Content.Headers.TryAddWithoutValidation(h.Key, h.Value); }
+                using (var cts = new System.Threading.CancellationTokenSource(TimeSpan.FromSeconds(timeoutSeconds > 0 ? timeoutSeconds : 30)))
+                {
+                    var resp = s_http.SendAsync(req, cts.Token).GetAwaiter().GetResult();
+                    r.code = (long)resp.StatusCode;
+                    r.body = resp.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
+                    foreach (var h in resp.Headers.Concat(resp.Content.Headers)) r.headers[h.Key] = string.Join(", ", h.Value);
+                    if (r.code >= 400) r.error = "HTTP/1.1 " + r.code + " " + resp.ReasonPhrase;
+                }
+            }
+            catch (OperationCanceledException) { r.error = "Request timeout"; r.networkError = true; }
+            catch (HttpRequestException e) { r.error = "Cannot connect to destination host: " + e.Message; r.networkError = true; }
+            return r;
+        }
+    }
+
+    public class DownloadHandler : IDisposable
+    {
+        internal byte[] m_data;
+        internal bool m_done;
+        public bool isDone { get { return m_done; } }
+        public byte[] data { get { return GetData(); } }
+        public string text { get { return GetText(); } }
+        protected virtual byte[] GetData() { return m_data; }
+        protected virtual string GetText()
+        {
+            var d = GetData();
+            if (d == null) return null;
+            int start = d.Length >= 3 && d[0] == 0xEF && d[1] == 0xBB && d[2] == 0xBF ? 3 : 0;
+            return Encoding.UTF8.GetString(d, start, d.Length - start);
+        }
+        internal virtual void Receive(byte[] body) { m_data = body; m_done = true; }
+        public void Dispose() { }
+    }
+
+    public sealed class DownloadHandlerBuffer : DownloadHandler
+    {
+        public static string GetContent(UnityWebRequest www) { return www.downloadHandler?.text; }
+    }
+
+    public sealed class DownloadHandlerFile : DownloadHandler
+    {
+        readonly string m_path;
+        public DownloadHandlerFile(string path) { m_path = path; }
+        public bool removeFileOnAbort { get; set; }
+        internal override void Receive(byte[] body)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(m_path)));
+            File.WriteAllBytes(m_path, body);
+            m_done = true;
+        }
+        protected override byte[] GetData() { return null; }
+    }
+
+    public sealed class DownloadHandlerTexture : DownloadHandler
+    {
+        public DownloadHandlerTexture() { }
+        public DownloadHandlerTexture(bool readable) { }
+        public Texture2D texture { get { var t = new Texture2D(2, 2); if (m_data != null) t.LoadImage(m_data); return t; } }
+        public static Texture2D GetContent(UnityWebRequest www) { return (www.downloadHandler as DownloadHandlerTexture)?.texture; }
+    }
+
+    public sealed class DownloadHandlerAssetBundle : DownloadHandler
+    {
+        public DownloadHandlerAssetBundle(string url, uint crc) { }
+        public DownloadHandlerAssetBundle(string url, uint version, uint crc) { }
+        public AssetBundle assetBundle { get { return m_data != null ? AssetBundle.LoadFromMemory(m_data) : null; } }
+        public static AssetBundle GetContent(UnityWebRequest www) { return (www.downloadHandler as DownloadHandlerAssetBundle)?.assetBundle; }
+    }
+
+    public class UploadHandler : IDisposable
+    {
+        internal byte[] m_data;
+        public byte[] data { get { return m_data; } }
+        public string contentType { get; set; }
+        public float progress { get { return 1f; } }
+        public void Dispose() { }
+    }
+    public sealed class UploadHandlerRaw : UploadHandler
+    {
+        public UploadHandlerRaw(byte[] data) { m_data = data; }
+    }
+
+    public sealed class UnityWebRequestAsyncOperation : AsyncOperation
+    {
+        public UnityWebRequest webRequest { get; internal set; }
+    }
+
+    public class UnityWebRequest : IDisposable
+    {
+        public enum Result { InProgress = 0, Success = 1, ConnectionError = 2, ProtocolError = 3, DataProcessingError = 4 }
+        public const string kHttpVerbGET = "GET", kHttpVerbHEAD = "HEAD", kHttpVerbPOST = "POST", kHttpVerbPUT = "PUT", kHttpVerbCREATE = "CREATE", kHttpVerbDELETE = "DELETE";
+
+        readonly Dictionary<string, string> m_headers = new Dictionary<string, string>();
+        Dictionary<string, string> m_responseHeaders;
+        bool m_sent;
+
+        public UnityWebRequest() { }
+        public UnityWebRequest(string url) { this.url = url; }
+        public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
+        public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler) { this.url = url; this.method = method; this.downloadHandler = downloadHandler; this.uploadHandler = uploadHandler; }
+        public UnityWebRequest(Uri uri) : this(uri.ToString()) { }
+
+        public string url { get; set; }
+        public Uri uri { get { return new Uri(url); } set { url = value.ToString(); } }
+        public string method { get; set; } = kHttpVerbGET;
+        public DownloadHandler downloadHandler { get; set; }
+        public UploadHandler uploadHandler { get; set; }
+        public int timeout { get; set; }
+        public int redirectLimit { get; set; } = 32;
+        public bool chunkedTransfer { get; set; }
+        public bool useHttpContinue { get; set; } = true;
+        public bool disposeDownloadHandlerOnDispose { get; set; } = true;
+        public bool disposeUploadHandlerOnDispose { get; set; } = true;
+        public long responseCode { get; private set; }
+        public string error { get; private set; }
+        public bool isDone { get; private set; }
+        public bool isNetworkError { get; private set; }
+        public bool isHttpError { get { return !isNetworkError && responseCode >= 400; } }
+        public Result result { get { return !isDone ? Result.InProgress : isNetworkError ? Result.ConnectionError : isHttpError ? Result.ProtocolError : Result.Success; } }
+        public float downloadProgress { get { return isDone ? 1f : 0f; } }
+        public float uploadProgress { get { return isDone ? 1f : 0f; } }
+        public ulong downloadedBytes { get { return (ulong)(downloadHandler?.m_data?.Length ?? 0); } }
+        public ulong uploadedBytes { get { return (ulong)(uploadHandler?.m_data?.Length ?? 0); } }
+        public bool isModifiable { get { return !m_sent; } }
+
+        public void SetRequestHeader(string name, string value) { m_headers[name] = value; }
+        public string GetRequestHeader(string name) { return m_headers.TryGetValue(name, out var v) ? v : null; }
+        public string GetResponseHeader(string name) { return m_responseHeaders != null && m_responseHeaders.TryGetValue(name, out var v) ? v : null; }
+        public Dictionary<string, string> GetResponseHeaders() { return m_responseHeaders; }
+
+        public UnityWebRequestAsyncOperation SendWebRequest()
+        {
+            var op = new UnityWebRequestAsyncOperation { webRequest = this };
+            if (!m_sent)
+            {
+                m_sent = true;
+                var r = Transport.Send(url, method, uploadHandler?.m_data, uploadHandler?.contentType ?? GetRequestHeader("Content-Type"), m_headers, timeout);
+                responseCode = r.code; error = r.error; isNetworkError = r.networkError;
+                m_responseHeaders = r.headers;
+                if (!r.networkError) downloadHandler?.Receive(r.body);
+                isDone = true;
+            }
+            op.Finish();
+            return op;
+        }
+        [Obsolete] public UnityWebRequestAsyncOperation Send() { return SendWebRequest(); }
+        public void Abort() { if (!isDone) { error = "Request aborted"; isNetworkError = true; isDone = true; } }
+        public void Dispose() { }
+
+        public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null); }
+        public static UnityWebRequest Delete(string uri) { return new UnityWebRequest(uri, kHttpVerbDELETE); }
+        public static UnityWebRequest Head(string uri) { return new UnityWebRequest(uri, kHttpVerbHEAD); }
+        public static UnityWebRequest Put(string uri, byte[] bodyData) { return new UnityWebRequest(uri, kHttpVerbPUT, new DownloadHandlerBuffer(), new UploadHandlerRaw(bodyData)); }
+        public static UnityWebRequest Put(string uri, string bodyData) { return Put(uri, Encoding.UTF8.GetBytes(bodyData ?? "")); }
+        public static UnityWebRequest Post(string uri, string postData)
+        {
+            var body = Encoding.UTF8.GetBytes(postData ?? "");
+            return new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), new UploadHandlerRaw(body) { contentType = "application/x-www-form-urlencoded" });
+        }
+        public static UnityWebRequest Post(string uri, WWWForm formData)
+        {
+            var req = new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), new UploadHandlerRaw(formData.data) { contentType = formData.headers["Content-Type"] });
+            return req;
+        }
+        public static UnityWebRequest Post(string uri, Dictionary<string, string> formFields)
+        {
+            var f = new WWWForm();
+            foreach (var kv in formFields) f.AddField(kv.Key, kv.Value);
+            return Post(uri, f);
+        }
+        public static string EscapeURL(string s) { return WWW.EscapeURL(s); }
+        public static string UnEscapeURL(string s) { return WWW.UnEscapeURL(s); }
+    }
+
+    public static class UnityWebRequestTexture
+    {
+        public static UnityWebRequest GetTexture(string uri) { return new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerTexture(), null); }
+        public static UnityWebRequest GetTexture(string uri, bool nonReadable) { return GetTexture(uri); }
+    }
+
+    public static class UnityWebRequestAssetBundle
+    {
+        public static UnityWebRequest GetAssetBundle(string uri) { return GetAssetBundle(uri, 0u); }
+        public static UnityWebRequest GetAssetBundle(string uri, uint crc) { return new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerAssetBundle(uri, crc), null); }
+        public static UnityWebRequest GetAssetBundle(string uri, uint version, uint crc) { return new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerAssetBundle(uri, version, crc), null); }
+    }
+}
+
+namespace UnityEngine
+{
+    public class WWWForm
+    {
+        readonly List<KeyValuePair<string, byte[]>> m_fields = new List<KeyValuePair<string, byte[]>>();
+        public void AddField(string fieldName, string value) { m_fields.Add(new KeyValuePair<string, byte[]>(fieldName, Encoding.UTF8.GetBytes(value ?? ""))); }
+        public void AddField(string fieldName, string value, Encoding e) { m_fields.Add(new KeyValuePair<string, byte[]>(fieldName, e.GetBytes(value ?? ""))); }
+        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
+        public void AddBinaryData(string fieldName, byte[] contents) { m_fields.Add(new KeyValuePair<string, byte[]>(fieldName, contents)); }
+        public void AddBinaryData(string fieldName, byte[] contents, string fileName) { AddBinaryData(fieldName, contents); }
+        public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType) { AddBinaryData(fieldName, contents); }
+        public Dictionary<string, string> headers { get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; } }
+        public byte[] data
+        {
+            get
+            {
+                var s = string.Join("&", m_fields.Select(f => WWW.EscapeURL(f.Key) + "=" + Uri.EscapeDataString(Encoding.UTF8.GetString(f.Value))));
+                return Encoding.UTF8.GetBytes(s);
+            }
+        }
+    }
+
+    /// <summary>The older web access: done when made (synchronously), see UnityWebRequest above.</summary>
+    public class WWW : CustomYieldInstruction, IDisposable
+    {
+        readonly Transport.Result m_result;
+        public WWW(string url) : this(url, null, null) { }
+        public WWW(string url, WWWForm form) : this(url, form?.data, form?.headers) { }
+        public WWW(string url, byte[] postData) : this(url, postData, null) { }
+        public WWW(string url, byte[] postData, Dictionary<string, string> headers)
+        {
+            this.url = url;
+            m_result = Transport.Send(url, postData != null ? "POST" : "GET", postData,
+                headers != null && headers.TryGetValue("Content-Type", out var ct) ? ct : (postData != null ? "application/x-www-form-urlencoded" : null), headers, 30);
+        }
+        public string url { get; private set; }
+        public bool isDone { get { return true; } }
+        public float progress { get { return 1f; } }
+        public float uploadProgress { get { return 1f; } }
+        public int bytesDownloaded { get { return m_result.body.Length; } }
+        public string error { get { return m_result.error; } }
+        public byte[] bytes { get { return m_result.body; } }
+        public int size { get { return m_result.body.Length; } }
+        public string text
+        {
+            get
+            {
+                var d = m_result.body;
+                int start = d.Length >= 3 && d[0] == 0xEF && d[1] == 0xBB && d[2] == 0xBF ? 3 : 0;
+                return Encoding.UTF8.GetString(d, start, d.Length - start);
+            }
+        }
+        public Dictionary<string, string> responseHeaders { get { return m_result.headers; } }
+        public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(m_result.body); return t; } }
+        public Texture2D textureNonReadable { get { return texture; } }
+        public AssetBundle assetBundle { get { return error == null ? AssetBundle.LoadFromMemory(m_result.body) : null; } }
+        public AudioClip GetAudioClip() { return AudioClip.Create(url, 0, 1, 44100, false); }
+        public AudioClip GetAudioClip(bool threeD) { return GetAudioClip(); }
+        public AudioClip GetAudioClip(bool threeD, bool stream) { return GetAudioClip(); }
+        public void LoadImageIntoTexture(Texture2D tex) { tex.LoadImage(m_result.body); }
+        public override bool keepWaiting { get { return false; } }
+        public void Dispose() { }
+
+        public static WWW LoadFromCacheOrDownload(string url, int version) { return Cached(url, version.ToString()); }
+        public static WWW LoadFromCacheOrDownload(string url, int version, uint crc) { return Cached(url, version.ToString()); }
+        public static WWW LoadFromCacheOrDownload(string url, Hash128 hash) { return Cached(url, hash.ToString()); }
+        public static WWW LoadFromCacheOrDownload(string url, Hash128 hash, uint crc) { return Cached(url, hash.ToString()); }
+        static WWW Cached(string url, string version)
+        {
+            var w = new WWW(url);
+            if (w.error == null) Caching.Add(url, version);
+            return w;
+        }
+
+        public static string EscapeURL(string s) { return EscapeURL(s, Encoding.UTF8); }
+        public static string EscapeURL(string s, Encoding e)
+        {
+            if (s == null) return null;
+            var sb = new StringBuilder();
+            foreach (byte b in e.GetBytes(s))
+            {
+                char c = (char)b;
+                if ((c >= 'a' && c <= 'z') || (c >= 'A' && c <= 'Z') || (c >= '0' && c <= '9') || c == '-' || c == '_' || c == '.' || c == '*') sb.Append(c);
+                else if (c == ' ') sb.Append('+');
+                else sb.Append('%').Append(b.ToString("x2"));
+            }
+            return sb.ToString();
+        }
+        public static string UnEscapeURL(string s) { return s == null ? null : Uri.UnescapeDataString(s.Replace('+', ' ')); }
+        public static string UnEscapeURL(string s, Encoding e) { return UnEscapeURL(s); }
+    }
+}

@@ -1,0 +1,79 @@
+// Stand-in for the game engine's scene loading (UnityEngine.SceneManagement): scenes are the table of
+// scene name -> root component types that the host registers with EngineLoop.RegisterScene. Loading a
+// scene ends the old scene's objects (not DontDestroyOnLoad ones) and creates a GameObject named after the
+// scene holding its root components. Loads asked by the game happen at the start of the next frame.
+using System;
+using System.Linq;
+using UnityEngine.Events;
+
+namespace UnityEngine.SceneManagement
+{
+    public enum LoadSceneMode { Single = 0, Additive = 1 }
+
+    public struct Scene : IEquatable<Scene>
+    {
+        internal string m_name;
+        public string name { get { return m_name; } }
+        public string path { get { return m_name != null ? "Assets/Scenes/" + m_name + ".unity" : null; } }
+        public int buildIndex { get { return m_name != null ? EngineLoop.SceneIndex(m_name) : -1; } }
+        public int handle { get { return m_name != null ? m_name.GetHashCode() : 0; } }
+        public bool isLoaded { get { string n = m_name; return n != null && (n == EngineLoop.ActiveScene || n == "DontDestroyOnLoad" || EngineLoop.SceneObjects().Any(g => g.transform.parent == null && g.name == n)); } }
+        public bool IsValid() { return m_name != null; }
+        public int rootCount { get { return GetRootGameObjects().Length; } }
+        public GameObject[] GetRootGameObjects()
+        {
+            var self = this;
+            return EngineLoop.SceneObjects().Where(g => g.transform.parent == null && SceneManager.SceneOf(g) == self).ToArray();
+        }
+        public static bool operator ==(Scene a, Scene b) { return a.m_name == b.m_name; }
+        public static bool operator !=(Scene a, Scene b) { return a.m_name != b.m_name; }
+        public bool Equals(Scene o) { return this == o; }
+        public override bool Equals(object o) { return o is Scene s && Equals(s); }
+        public override int GetHashCode() { return handle; }
+    }
+
+    public static class SceneManager
+    {
+        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
+        public static event UnityAction<Scene> sceneUnloaded;
+        public static event UnityAction<Scene, Scene> activeSceneChanged;
+
+        internal static void RaiseLoaded(Scene s, LoadSceneMode m) { sceneLoaded?.Invoke(s, m); }
+        internal static void RaiseUnloaded(Scene s) { sceneUnloaded?.Invoke(s); }
+        internal static void RaiseActiveChanged(Scene a, Scene b)
+        {
+            if (a.IsValid()) RaiseUnloaded(a);
+            activeSceneChanged?.Invoke(a, b);
+        }
+        internal static Scene SceneOf(GameObject g)
+        {
+            if (EngineLoop.IsDontDestroy(g)) return new Scene { m_name = "DontDestroyOnLoad" };
+            return GetActiveScene();
+        }
+
+        public static int sceneCount { get { return 1; } }
+        public static int sceneCountInBuildSettings { get { return EngineLoop.SceneCount; } }
+        public static Scene GetActiveScene() { return new Scene { m_name = string.IsNullOrEmpty(EngineLoop.ActiveScene) ? null : EngineLoop.ActiveScene }; }
+        public static bool SetActiveScene(Scene scene) { return scene.IsValid(); }
+        public static Scene GetSceneByName(string name) { return new Scene { m_name = EngineLoop.SceneIndex(name) >= 0 ? name : null }; }
+        public static Scene GetSceneByBuildIndex(int index) { return new Scene { m_name = EngineLoop.SceneName(index) }; }
+        public static Scene GetSceneAt(int index) { return GetActiveScene(); }
+
+        public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
+        public static void LoadScene(string sceneName, LoadSceneMode mode) { EngineLoop.QueueScene(sceneName, mode == LoadSceneMode.Additive); }
+        public static void LoadScene(int sceneBuildIndex) { LoadScene(EngineLoop.SceneName(sceneBuildIndex) ?? ("#" + sceneBuildIndex)); }
+        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { LoadScene(EngineLoop.SceneName(sceneBuildIndex) ?? ("#" + sceneBuildIndex), mode); }
+        public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return EngineLoop.QueueScene(sceneName, mode == LoadSceneMode.Additive); }
+        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return LoadSceneAsync(EngineLoop.SceneName(sceneBuildIndex) ?? ("#" + sceneBuildIndex)); }
+        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) { return LoadSceneAsync(EngineLoop.SceneName(sceneBuildIndex) ?? ("#" + sceneBuildIndex), mode); }
+        public static AsyncOperation UnloadSceneAsync(string sceneName)
+        {
+            foreach (var g in EngineLoop.SceneObjects().Where(g => g.transform.parent == null && g.name == sceneName).ToArray()) Object.DestroyImmediate(g);
+            RaiseUnloaded(new Scene { m_name = sceneName });
+            var op = new AsyncOperation(); op.Finish(); return op;
+        }
+        public static AsyncOperation UnloadSceneAsync(Scene scene) { return UnloadSceneAsync(scene.name); }
+        public static void MoveGameObjectToScene(GameObject go, Scene scene) { }
+    }
+}

@@ -1,0 +1,719 @@
+// Stand-in for the game's server: the state of one run and the answer to each request.
+// Accounts are created on their first authentication; characters are created, listed, chosen and
+// deleted through the client's character packets; each character's bag is filled by the debug
+// commands cheatItem/cheatMoney, listed (whole or by page) and emptied by item dumps; guilds are
+// founded, read, changed, left and broken up; mails go from character to character, with an
+// item taken from the sender's bag, and are listed, marked, emptied and deleted; a request that has no handler of its own is
+// answered with its response type, result set to success and empty lists, so the screen goes on.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Reflection;
+
+class GameState
+{
+    public const int MaxCharacters = 4;
+
+    public class Character
+    {
+        public int no;
+        public string name;
+        public int sexNo, faceNo, hairType, hairColorNo, bodyColorNo, jobNo;
+        public short level = 1;
+        public int fieldNo;
+        public int money;
+        public List<InventoryListResponsePacket.Bag> bag = new List<InventoryListResponsePacket.Bag>();
+        public int guildNo;
+        public List<Mail> mails = new List<Mail>();
+    }
+
+    public class Mail
+    {
+        public long no;
+        public MailGroup group;
+        public int senderNo;
+        public string senderName;
+        public string title;
+        public string message;
+        public int itemNo;
+        public int itemCount;
+        public bool isRead;
+        public bool isProtected;
+        public DateTime created;
+    }
+
+    public class Guild
+    {
+        public int no;
+        public string name;
+        public int leaderNo;
+        public string message = string.Empty;
+        public int lv = 1;
+        public List<int> memberNos = new List<int>();
+    }
+
+    public const int BagCapacity = 100;
+    public const int BagPageSize = 100;
+
+    public class Account
+    {
+        public string uniqueId;
+        public List<Character> characters = new List<Character>();
+        public int lastLoginCharacterNo;
+    }
+
+    /// <summary>Start-up flags the web API reports.</summary>
+    public bool isUnderReview;
+    public string reviewVersion = string.Empty;
+    public bool isGameMaintenance;
+
+    readonly object gate = new object();
+    readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
+    int nextCharacterNo = 1;
+    int nextItemUniqueNo = 1;
+    int nextGuildNo = 1;
+    long nextMailNo = 1;
+    readonly Dictionary<int, Guild> guilds = new Dictionary<int, Guild>();
+
+    public List<ResponsePacket> Handle(Session session, RequestPacket request)
+    {
+        lock (gate)
+        {
+            var answers = new List<ResponsePacket>();
+            Console.WriteLine("<- " + request.GetType().Name);
+            if (request is AuthRequest)
+            {
+                answers.Add(Auth(session, (AuthRequest)request));
+            }
+            else if (session.account == null)
+            {
+                answers.Add(new ErrorResponsePacket());
+            }
+            else if (request is ChrListRequestPacket)
+            {
+                CharacterList(session, answers);
+            }
+            else if (request is ChrAddRequestPacket)
+            {
+                answers.Add(AddCharacter(session, (ChrAddRequestPacket)request));
+            }
+            else if (request is CharaDelRequest)
+            {
+                answers.Add(DeleteCharacter(session, (CharaDelRequest)request));
+            }
+            else if (request is ChrStatRequestPacket)
+            {
+                answers.Add(Status(session));
+            }
+            else if (request is CommandRequestPacket)
+            {
+                Command(session, (CommandRequestPacket)request, answers);
+            }
+            else if (session.character != null && request is InventoryListRequestPacket)
+            {
+                answers.Add(InventoryList(session.character));
+            }
+            else if (session.character != null && request is InventoryListByPageRequest)
+            {
+                answers.Add(InventoryPage(session.character, ((InventoryListByPageRequest)request).idx));
+            }
+            else if (session.character != null && request is InventoryDumpRequestPacket)
+            {
+                answers.Add(InventoryDump(session.character, (InventoryDumpRequestPacket)request));
+            }
+            else if (session.character != null && request is GuildCreateRequest)
+            {
+                answers.Add(GuildCreate(session.character, (GuildCreateRequest)request));
+            }
+            else if (request is GuildInfoGetRequest)
+            {
+                answers.Add(GuildInfoGet(session, (GuildInfoGetRequest)request));
+            }
+            else if (session.character != null && request is GuildInfoSetRequest)
+            {
+                answers.Add(GuildInfoSet(session.character, (GuildInfoSetRequest)request));
+            }
+            else if (session.character != null && request is GuildMemberRemoveRequest)
+            {
+                answers.Add(GuildMemberRemove(session.character, (GuildMemberRemoveRequest)request));
+            }
+            else if (session.character != null && request is GuildDeleteRequest)
+            {
+                answers.Add(GuildDelete(session.character));
+            }
+            else if (session.character != null && request is MailPostRequest)
+            {
+                answers.Add(MailPost(session.character, (MailPostRequest)request));
+            }
+            else if (session.character != null && request is MailLoadRequest)
+            {
+                var response = new MailLoadResponse();
+                response.infoS = MailInfos(session.character, ((MailLoadRequest)request).group, 0, short.MaxValue).ToArray();
+                answers.Add(response);
+            }
+            else if (session.character != null && request is FriendMailRequestPacket)
+            {
+                var r = (FriendMailRequestPacket)request;
+                var response = new FriendMailResponsePacket();
+                response.MailInfos = MailInfos(session.character, MailGroup.FRIEND, r.startIndex, r.count);
+                answers.Add(response);
+            }
+            else if (session.character != null && request is FriendSendMailRequestPacket)
+            {
+                var r = (FriendSendMailRequestPacket)request;
+                var response = new FriendSendMailResponsePacket();
+                response.MailInfos = MailInfos(session.character, MailGroup.SEND_FRIEND, r.startIndex, r.count);
+                answers.Add(response);
+            }
+            else if (session.character != null && request is MailModifyRequest)
+            {
+                answers.Add(MailModify(session.character, (MailModifyRequest)request));
+            }
+            else if (session.character != null && request is MailGainItemRequest)
+            {
+                answers.Add(MailGainItem(session.character, (MailGainItemRequest)request));
+            }
+            else if (session.character != null && request is MailDeleteRequest)
+            {
+                answers.Add(MailDelete(session.character, (MailDeleteRequest)request));
+            }
+            else if (request is MobfieldInRequest)
+            {
+                answers.Add(FieldIn(session));
+            }
+            else if (request is PingRequestPacket)
+            {
+            }
+            else
+            {
+                var answer = DefaultAnswer(request);
+                if (answer != null) answers.Add(answer);
+            }
+            foreach (var a in answers) Console.WriteLine("-> " + a.GetType().Name);
+            return answers;
+        }
+    }
+
+    AuthResponse Auth(Session session, AuthRequest request)
+    {
+        var response = new AuthResponse();
+        if (string.IsNullOrEmpty(request.unique_id))
+        {
+            response.inResult = (int)ServerApiResult.NO_CERTIFICATION;
+            return response;
+        }
+        Account account;
+        if (!accounts.TryGetValue(request.unique_id, out account))
+        {
+            account = new Account { uniqueId = request.unique_id };
+            accounts.Add(request.unique_id, account);
+        }
+        session.account = account;
+        response.inResult = (int)ServerApiResult.TCP_SUCCEED;
+        response.gmFlag = false;
+        return response;
+    }
+
+    void CharacterList(Session session, List<ResponsePacket> answers)
+    {
+        var account = session.account;
+        // The avatars go first: the client collects them while it waits for the list.
+        foreach (var c in account.characters)
+        {
+            var avatar = new ChrAvatar2ResponsePacket();
+            avatar.inCharactorNumber = c.no;
+            Set(avatar, "inSexNo", c.sexNo);
+            Set(avatar, "inFaceNo", c.faceNo);
+            Set(avatar, "inHairType", c.hairType);
+            Set(avatar, "inHairColorNo", c.hairColorNo);
+            Set(avatar, "inBodyColorNo", c.bodyColorNo);
+            answers.Add(avatar);
+        }
+        var list = new ChrListResponsePacket();
+        list.inChrNum = (byte)account.characters.Count;
+        list.inLastLoginCharacterNo = account.lastLoginCharacterNo;
+        list.inCharaInfo = account.characters.ConvertAll(c =>
+        {
+            var info = new ChrListResponsePacket.LoginCharacterInfo();
+            info.inCharaNo = c.no;
+            info.inCharaName = c.name;
+            info.inFieldNo = c.fieldNo;
+            object boxed = info;
+            Set(boxed, "inLevel", (int)c.level);
+            Set(boxed, "inJobNo", c.jobNo);
+            Set(boxed, "inSexNo", c.sexNo);
+            return (ChrListResponsePacket.LoginCharacterInfo)boxed;
+        }).ToArray();
+        answers.Add(list);
+    }
+
+    ChrAddResponsePacket AddCharacter(Session session, ChrAddRequestPacket request)
+    {
+        var response = new ChrAddResponsePacket();
+        var account = session.account;
+        bool nameTaken = false;
+        foreach (var a in accounts.Values)
+            foreach (var c in a.characters)
+                if (c.name == request.name) nameTaken = true;
+        if (string.IsNullOrEmpty(request.name) || nameTaken || account.characters.Count >= MaxCharacters)
+        {
+            Set(response, "result", ServerApiResult.FAILED);
+            return response;
+        }
+        var chara = new Character
+        {
+            no = nextCharacterNo++,
+            name = request.name,
+            sexNo = request.sexNo,
+            faceNo = request.faceNo,
+            hairType = request.hairType,
+            hairColorNo = request.hairColorNo,
+            bodyColorNo = request.bodyColorNo,
+            jobNo = request.jobNo,
+        };
+        account.characters.Add(chara);
+        Set(response, "result", ServerApiResult.SUCCESS);
+        Set(response, "inCharaNo", chara.no);
+        return response;
+    }
+
+    CharaDelResponse DeleteCharacter(Session session, CharaDelRequest request)
+    {
+        var response = new CharaDelResponse();
+        int removed = session.account.characters.RemoveAll(c => c.no == request.playerNo);
+        if (removed > 0 && session.account.lastLoginCharacterNo == request.playerNo)
+        {
+            session.account.lastLoginCharacterNo = 0;
+        }
+        response.result = removed > 0 ? PacketResult.SUCCESS : PacketResult.FAILURE;
+        return response;
+    }
+
+    ChrStatResponsePacket Status(Session session)
+    {
+        var response = new ChrStatResponsePacket();
+        var c = session.character;
+        if (c != null)
+        {
+            response.inBaseLv = c.level;
+            response.inJobNo = (byte)c.jobNo;
+            response.inHaveMoney = c.money;
+            Set(response, "inName", c.name);
+            Guild guild;
+            if (guilds.TryGetValue(c.guildNo, out guild)) Set(response, "inGuildName", guild.name);
+        }
+        return response;
+    }
+
+    /// <summary>
+    /// mapchange FIELD [x y z angle [CHARACTER]]: chooses the character (when given) and moves it
+    /// to FIELD; other commands are acknowledged with zeros.
+    /// </summary>
+    void Command(Session session, CommandRequestPacket request, List<ResponsePacket> answers)
+    {
+        var args = string.IsNullOrEmpty(request.args) ? new string[0] : request.args.Split(' ');
+        if (request.command == "mapchange" && args.Length > 0)
+        {
+            int field = int.Parse(args[0], CultureInfo.InvariantCulture);
+            if (args.Length > 5)
+            {
+                int no = int.Parse(args[5], CultureInfo.InvariantCulture);
+                session.character = session.account.characters.Find(c => c.no == no) ?? session.character;
+            }
+            if (session.character == null && session.account.characters.Count > 0)
+            {
+                session.character = session.account.characters.Find(c => c.no == session.account.lastLoginCharacterNo) ?? session.account.characters[0];
+            }
+            if (session.character != null)
+            {
+                if (field != 0) session.character.fieldNo = field;
+                session.account.lastLoginCharacterNo = session.character.no;
+            }
+            var change = new MobfieldChangeResponsePacket();
+            Set(change, "mapNo", session.character != null ? session.character.fieldNo : field);
+            answers.Add(change);
+            return;
+        }
+        if (request.isDebug && session.character != null && request.command == "cheatItem" && args.Length >= 2)
+        {
+            AddItem(session.character, int.Parse(args[0], CultureInfo.InvariantCulture), int.Parse(args[1], CultureInfo.InvariantCulture));
+            return;
+        }
+        if (request.isDebug && session.character != null && request.command == "cheatMoney" && args.Length >= 1)
+        {
+            session.character.money += int.Parse(args[0], CultureInfo.InvariantCulture);
+            return;
+        }
+        var response = new CommandResponsePacket();
+        response.command = request.command;
+        response.resultS = new[] { "0", "0", "0" };
+        answers.Add(response);
+    }
+
+    /// <summary>Adds amount to the stack of itemNo, or a new stack.</summary>
+    void AddItem(Character c, int itemNo, int amount)
+    {
+        int index = c.bag.FindIndex(b => b.itemNo == itemNo);
+        if (index >= 0)
+        {
+            var stack = c.bag[index];
+            stack.itemCount += amount;
+            c.bag[index] = stack;
+            return;
+        }
+        var bag = new InventoryListResponsePacket.Bag();
+        bag.itemNo = itemNo;
+        bag.itemCount = amount;
+        bag.itemUniqueNo = nextItemUniqueNo++;
+        bag.index = c.bag.Count;
+        c.bag.Add(bag);
+    }
+
+    InventoryListResponsePacket InventoryList(Character c)
+    {
+        var response = new InventoryListResponsePacket();
+        response.inBag = c.bag.ToArray();
+        response.inBagItemCount = c.bag.Count;
+        response.inBagFrameCount = BagCapacity;
+        return response;
+    }
+
+    /// <summary>Page page of the bag, BagPageSize stacks a page.</summary>
+    InventoryListByPageResponsePacket InventoryPage(Character c, int page)
+    {
+        var response = new InventoryListByPageResponsePacket();
+        int start = Math.Min(page * BagPageSize, c.bag.Count);
+        response.dataS = c.bag.GetRange(start, Math.Min(BagPageSize, c.bag.Count - start)).ToArray();
+        response.splitIdx = page;
+        response.maxSplit = Math.Max(1, (c.bag.Count + BagPageSize - 1) / BagPageSize);
+        response.capacity = BagCapacity;
+        return response;
+    }
+
+    /// <summary>Throws away count of the stack itemUniqueNo.</summary>
+    InventoryDumpResponsePacket InventoryDump(Character c, InventoryDumpRequestPacket request)
+    {
+        var response = new InventoryDumpResponsePacket();
+        int index = c.bag.FindIndex(b => b.itemUniqueNo == request.itemUniqueNo);
+        if (index < 0)
+        {
+            response.inResult = InventoryDumpResponsePacket.Result.NOT_FOUND;
+        }
+        else if (request.m_NowCount <= 0 || request.m_NowCount > c.bag[index].itemCount)
+        {
+            response.inResult = InventoryDumpResponsePacket.Result.FAIL_AMOUNT_OVER;
+        }
+        else
+        {
+            var stack = c.bag[index];
+            stack.itemCount -= request.m_NowCount;
+            if (stack.itemCount == 0) c.bag.RemoveAt(index);
+            else c.bag[index] = stack;
+            response.inResult = InventoryDumpResponsePacket.Result.SUCCESS;
+        }
+        return response;
+    }
+
+    Character FindCharacter(int no)
+    {
+        foreach (var a in accounts.Values)
+            foreach (var c in a.characters)
+                if (c.no == no) return c;
+        return null;
+    }
+
+    /// <summary>Founds a guild led by c, paying cost_money.</summary>
+    GuildCreateRespons GuildCreate(Character c, GuildCreateRequest request)
+    {
+        var response = new GuildCreateRespons();
+        bool nameTaken = false;
+        foreach (var g in guilds.Values) if (g.name == request.name) nameTaken = true;
+        if (c.guildNo != 0) response.result = ServerApiResult.ALREADY_JOINED;
+        else if (string.IsNullOrEmpty(request.name) || nameTaken) response.result = ServerApiResult.GUILD_ALREADY_EXIST;
+        else if (c.money < request.cost_money) response.result = ServerApiResult.not_enough_money;
+        else
+        {
+            c.money -= request.cost_money;
+            var guild = new Guild { no = nextGuildNo++, name = request.name, leaderNo = c.no };
+            guild.memberNos.Add(c.no);
+            guilds.Add(guild.no, guild);
+            c.guildNo = guild.no;
+            response.result = ServerApiResult.SUCCESS;
+        }
+        return response;
+    }
+
+    /// <summary>The guild guild_no (0: the asker's own), with its members when asked.</summary>
+    GuildInfoGetRespons GuildInfoGet(Session session, GuildInfoGetRequest request)
+    {
+        var response = new GuildInfoGetRespons();
+        int no = request.guild_no != 0 ? request.guild_no : (session.character != null ? session.character.guildNo : 0);
+        Guild guild;
+        var info = new GuildInfo();
+        var members = new List<GuildMemberInfo>();
+        if (guilds.TryGetValue(no, out guild))
+        {
+            Set(info, "guild_no", guild.no);
+            Set(info, "name", guild.name);
+            Set(info, "leader_no", guild.leaderNo);
+            Set(info, "message", guild.message);
+            Set(info, "lv", guild.lv);
+            Set(info, "enable", true);
+            if (request.include_member)
+            {
+                foreach (var memberNo in guild.memberNos)
+                {
+                    var c = FindCharacter(memberNo);
+                    if (c == null) continue;
+                    var member = new GuildMemberInfo();
+                    Set(member, "charactor_no", c.no);
+                    Set(member, "name", c.name);
+                    Set(member, "lv", (int)c.level);
+                    Set(member, "job_no", c.jobNo);
+                    members.Add(member);
+                }
+            }
+        }
+        response.info = info;
+        response.member_infoS = members.ToArray();
+        return response;
+    }
+
+    /// <summary>The leader changes the message or hands the lead to a member.</summary>
+    GuildInfoSetRespons GuildInfoSet(Character c, GuildInfoSetRequest request)
+    {
+        var response = new GuildInfoSetRespons();
+        Guild guild;
+        if (!guilds.TryGetValue(c.guildNo, out guild) || guild.leaderNo != c.no)
+        {
+            response.result = ServerApiResult.FAILED;
+            return response;
+        }
+        if (request.leader_no.HasValue)
+        {
+            if (!guild.memberNos.Contains(request.leader_no.Value))
+            {
+                response.result = ServerApiResult.FAILED;
+                return response;
+            }
+            guild.leaderNo = request.leader_no.Value;
+        }
+        if (request.message != null) guild.message = request.message;
+        response.result = ServerApiResult.SUCCESS;
+        return response;
+    }
+
+    /// <summary>A member leaves, or the leader removes one; the leader can't leave (delete instead).</summary>
+    GuildMemberRemoveRespons GuildMemberRemove(Character c, GuildMemberRemoveRequest request)
+    {
+        var response = new GuildMemberRemoveRespons();
+        Guild guild;
+        var target = FindCharacter(request.charactor_no);
+        bool allowed = guilds.TryGetValue(c.guildNo, out guild) && target != null && target.guildNo == guild.no
+            && target.no != guild.leaderNo && (target.no == c.no || c.no == guild.leaderNo);
+        if (!allowed)
+        {
+            response.result = ServerApiResult.FAILED;
+            return response;
+        }
+        guild.memberNos.Remove(target.no);
+        target.guildNo = 0;
+        response.result = ServerApiResult.SUCCESS;
+        return response;
+    }
+
+    /// <summary>The leader breaks the guild up.</summary>
+    GuildDeleteRespons GuildDelete(Character c)
+    {
+        var response = new GuildDeleteRespons();
+        Guild guild;
+        if (!guilds.TryGetValue(c.guildNo, out guild) || guild.leaderNo != c.no)
+        {
+            response.result = ServerApiResult.FAILED;
+            return response;
+        }
+        foreach (var memberNo in guild.memberNos)
+        {
+            var member = FindCharacter(memberNo);
+            if (member != null) member.guildNo = 0;
+        }
+        guilds.Remove(guild.no);
+        response.result = ServerApiResult.SUCCESS;
+        return response;
+    }
+
+    /// <summary>
+    /// Sends a mail from c to character tgt_no, with item_count of the bag stack item_uid attached
+    /// (taken from c's bag); c keeps a copy among its sent mails.
+    /// </summary>
+    MailPostResponse MailPost(Character c, MailPostRequest request)
+    {
+        var response = new MailPostResponse();
+        var target = FindCharacter(request.tgt_no);
+        int stack = c.bag.FindIndex(b => b.itemUniqueNo == request.item_uid);
+        if (target == null)
+        {
+            response.result = ServerApiResult.NOT_FOUND;
+            return response;
+        }
+        if (request.item_count > 0 && (stack < 0 || c.bag[stack].itemCount < request.item_count))
+        {
+            response.result = ServerApiResult.not_enough_item;
+            return response;
+        }
+        int itemNo = 0;
+        if (request.item_count > 0)
+        {
+            var bag = c.bag[stack];
+            itemNo = bag.itemNo;
+            bag.itemCount -= request.item_count;
+            if (bag.itemCount == 0) c.bag.RemoveAt(stack);
+            else c.bag[stack] = bag;
+        }
+        var mail = new Mail
+        {
+            no = nextMailNo++, group = request.group, senderNo = c.no, senderName = c.name, title = request.title, message = request.message,
+            itemNo = itemNo, itemCount = request.item_count > 0 ? request.item_count : 0, created = DateTime.Now,
+        };
+        target.mails.Add(mail);
+        c.mails.Add(new Mail
+        {
+            no = nextMailNo++, group = MailGroup.SEND_FRIEND, senderNo = target.no, senderName = target.name, title = mail.title, message = mail.message,
+            created = mail.created, isRead = true,
+        });
+        response.result = ServerApiResult.SUCCESS;
+        return response;
+    }
+
+    /// <summary>count mails of group from startIndex, newest first, as the client's MailInfo.</summary>
+    List<MailInfo> MailInfos(Character c, MailGroup group, int startIndex, int count)
+    {
+        var found = c.mails.FindAll(m => m.group == group);
+        found.Reverse();
+        var infos = new List<MailInfo>();
+        for (int i = Math.Max(0, startIndex); i < found.Count && infos.Count < count; i++)
+        {
+            var m = found[i];
+            var info = new MailInfo();
+            Set(info, "mail_no", m.no);
+            Set(info, "group", (int)m.group);
+            Set(info, "player_no", m.senderNo);
+            Set(info, "player_name", m.senderName);
+            Set(info, "title", m.title);
+            Set(info, "messsage", m.message);
+            Set(info, "appended_item_no", m.itemNo);
+            Set(info, "appended_item_count", m.itemCount);
+            Set(info, "is_already_read", m.isRead);
+            Set(info, "protected_flg", m.isProtected);
+            var created = typeof(MailInfo).GetField("create_time");
+            if (created != null && created.FieldType == typeof(DateTime)) created.SetValue(info, m.created);
+            infos.Add(info);
+        }
+        return infos;
+    }
+
+    MailModifyResponse MailModify(Character c, MailModifyRequest request)
+    {
+        var response = new MailModifyResponse();
+        var mail = c.mails.Find(m => m.no == request.id);
+        if (mail == null)
+        {
+            response.result = ServerApiResult.NOT_FOUND;
+            return response;
+        }
+        if (request.protected_flg.HasValue) mail.isProtected = request.protected_flg.Value;
+        if (request.already_flg.HasValue) mail.isRead = request.already_flg.Value;
+        response.result = ServerApiResult.SUCCESS;
+        return response;
+    }
+
+    /// <summary>Moves amount of the attached item into c's bag.</summary>
+    MailGainItemResponse MailGainItem(Character c, MailGainItemRequest request)
+    {
+        var response = new MailGainItemResponse();
+        var mail = c.mails.Find(m => m.no == request.id);
+        if (mail == null || mail.itemCount <= 0)
+        {
+            response.result = ServerApiResult.NOT_FOUND;
+            return response;
+        }
+        int amount = request.amount > 0 ? Math.Min(request.amount, mail.itemCount) : mail.itemCount;
+        AddItem(c, mail.itemNo, amount);
+        mail.itemCount -= amount;
+        response.result = ServerApiResult.SUCCESS;
+        return response;
+    }
+
+    /// <summary>Deletes a mail that is neither protected nor still carrying an item.</summary>
+    MailDeleteResponse MailDelete(Character c, MailDeleteRequest request)
+    {
+        var response = new MailDeleteResponse();
+        var mail = c.mails.Find(m => m.no == request.id);
+        if (mail == null) response.result = ServerApiResult.NOT_FOUND;
+        else if (mail.isProtected || mail.itemCount > 0) response.result = ServerApiResult.FAILED;
+        else
+        {
+            c.mails.Remove(mail);
+            response.result = ServerApiResult.SUCCESS;
+        }
+        return response;
+    }
+
+    /// <summary>The field the chosen character stands in (the last mapchange).</summary>
+    MobfieldInResponse FieldIn(Session session)
+    {
+        var response = new MobfieldInResponse();
+        int field = session.character != null ? session.character.fieldNo : 0;
+        response.inFieldNumber = field;
+        response.inFieldGeometryNumber = field;
+        response.mob_idS = new int[0];
+        return response;
+    }
+
+    /// <summary>The request's own response type with result success and empty lists.</summary>
+    static ResponsePacket DefaultAnswer(RequestPacket request)
+    {
+        for (var t = request.GetType(); t != null; t = t.BaseType)
+        {
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(RequestPacket<>))
+            {
+                var response = (ResponsePacket)Activator.CreateInstance(t.GetGenericArguments()[0], true);
+                FillEmpty(response, 0);
+                Set(response, "result", ServerApiResult.SUCCESS);
+                return response;
+            }
+        }
+        return null;
+    }
+
+    /// <summary>Empty lists and strings, and empty objects for class fields, so a reader finds no null.</summary>
+    static void FillEmpty(object target, int depth)
+    {
+        foreach (var f in target.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+        {
+            var type = f.FieldType;
+            if (f.IsInitOnly || f.GetValue(target) != null) continue;
+            if (type.IsArray) f.SetValue(target, Array.CreateInstance(type.GetElementType(), 0));
+            else if (type == typeof(string)) f.SetValue(target, string.Empty);
+            else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(type));
+            else if (depth < 3 && type.IsClass && !type.IsAbstract && !typeof(UnityEngine.Object).IsAssignableFrom(type) && !typeof(Delegate).IsAssignableFrom(type)
+                && type.GetConstructor(Type.EmptyTypes) != null)
+            {
+                var inner = Activator.CreateInstance(type);
+                FillEmpty(inner, depth + 1);
+                f.SetValue(target, inner);
+            }
+        }
+    }
+
+    /// <summary>Sets a public field when the packet has it, converting the value to its type.</summary>
+    static void Set(object target, string name, object value)
+    {
+        var f = target.GetType().GetField(name, BindingFlags.Public | BindingFlags.Instance);
+        if (f == null) return;
+        var type = Nullable.GetUnderlyingType(f.FieldType) ?? f.FieldType;
+        if (type.IsEnum) f.SetValue(target, Enum.ToObject(type, Convert.ToInt32(value)));
+        else if (type.IsPrimitive || type == typeof(string)) f.SetValue(target, Convert.ChangeType(value, type, CultureInfo.InvariantCulture));
+    }
+}

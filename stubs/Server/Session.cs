@@ -1,0 +1,62 @@
+// Stand-in for the game's server: one client connection. Reads request frames, lets GameState
+// answer them and writes the answers back in order.
+using System;
+using System.Net.Sockets;
+
+class Session
+{
+    readonly TcpClient client;
+    readonly GameState state;
+    readonly NetworkStream stream;
+
+    /// <summary>Account this connection authenticated as; null until an AuthRequest succeeds.</summary>
+    public GameState.Account account;
+
+    /// <summary>Character this connection plays; null until one is chosen (mapchange).</summary>
+    public GameState.Character character;
+
+    public Session(TcpClient client, GameState state)
+    {
+        this.client = client;
+        this.state = state;
+        stream = client.GetStream();
+    }
+
+    public void Run()
+    {
+        try
+        {
+            PacketType type;
+            byte[] body;
+            while (Packet.ReadFrame(stream, out type, out body))
+            {
+                RequestPacket request;
+                try
+                {
+                    request = Packet.FromBody(type, body, false) as RequestPacket;
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine("request " + type + " could not be read: " + e.Message);
+                    continue;
+                }
+                if (request == null)
+                {
+                    Console.WriteLine("unknown request type " + type);
+                    continue;
+                }
+                foreach (var response in state.Handle(this, request))
+                {
+                    var frame = response.ToFrame();
+                    stream.Write(frame, 0, frame.Length);
+                }
+                stream.Flush();
+            }
+        }
+        catch (Exception e)
+        {
+            Console.WriteLine("session ended: " + e.Message);
+        }
+        client.Close();
+    }
+}
