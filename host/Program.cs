@@ -11,12 +11,13 @@ public static class Program
     public static int Main(string[] args)
     {
         string runFolder = Path.GetFullPath(args.Length > 0 ? args[0] : "run");
-        string resourceFolder = args.Length > 1 ? Path.GetFullPath(args[1]) : FindResources();
+        string shipped = args.Length > 1 ? Path.GetFullPath(args[1]) : FindShipped();
         Directory.CreateDirectory(runFolder);
-        EngineLoop.Init(runFolder, resourceFolder);
+        EngineLoop.Init(runFolder, Path.Combine(shipped, "Resources"));
+        CopyFolder(Path.Combine(shipped, "StreamingAssets"), Application.streamingAssetsPath);
         RegisterScenes();
         EngineLoop.LoadScene("GameLogoScene");
-        EngineLoop.Frame();
+        Frames(1);
         Console.WriteLine(Help);
         string line;
         while ((line = Console.ReadLine()) != null)
@@ -30,6 +31,7 @@ public static class Program
     public static void RegisterScenes()
     {
         EngineLoop.RegisterScene("GameLogoScene", typeof(GameLogoScene));
+        EngineLoop.RegisterScene("SceneInitGameSystem", typeof(GameSystem));
         EngineLoop.RegisterScene("SceneTitle", typeof(TitleWindowExec));
         EngineLoop.RegisterScene("SceneCharaSelect", typeof(CharacterSelectWindowManager));
         EngineLoop.RegisterScene("SceneCharaMaking", typeof(CharacterCreateWindowManager));
@@ -47,18 +49,18 @@ public static class Program
             case "quit": return false;
             case "tap":
                 Console.WriteLine(EngineLoop.Tap(arg) ? "tapped " + arg : "no active object " + arg);
-                EngineLoop.Frame();
+                Frames(1);
                 break;
             case "type":
                 Console.WriteLine(EngineLoop.TypeText(arg) ? "typed" : "nothing selected takes text");
-                EngineLoop.Frame();
+                Frames(1);
                 break;
             case "key":
-                if (Enum.TryParse(arg, true, out KeyCode key)) { EngineLoop.PressKey(key); EngineLoop.Frames(2); }
+                if (Enum.TryParse(arg, true, out KeyCode key)) { EngineLoop.PressKey(key); Frames(2); }
                 else Console.WriteLine("no key " + arg);
                 break;
             case "wait":
-                EngineLoop.Frames(int.TryParse(arg, out int n) ? n : 1);
+                Frames(int.TryParse(arg, out int n) ? n : 1);
                 break;
             case "list":
                 Console.WriteLine("scene: " + EngineLoop.ActiveScene);
@@ -72,13 +74,39 @@ public static class Program
         return true;
     }
 
-    static string FindResources()
+    /// <summary>Runs frames no faster than the frame step in wall-clock time, so that the server's
+    /// replies arrive within the game's own time-outs, as on a device.</summary>
+    public static void Frames(int n)
+    {
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        for (int i = 1; i <= n; i++)
+        {
+            EngineLoop.Frame();
+            int ahead = (int)(i * EngineLoop.FrameStep * 1000 - clock.ElapsedMilliseconds);
+            if (ahead > 0) System.Threading.Thread.Sleep(ahead);
+        }
+    }
+
+    /// <summary>The files that ship with the game (its Resources and StreamingAssets folders).</summary>
+    static string FindShipped()
     {
         for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
         {
-            string candidate = Path.Combine(dir.FullName, "002_GuildRoom", "Resources");
+            string candidate = Path.Combine(dir.FullName, "002_GuildRoom", "resources");
             if (Directory.Exists(candidate)) return candidate;
         }
-        return null;
+        throw new DirectoryNotFoundException("002_GuildRoom/resources");
+    }
+
+    /// <summary>Installs the shipped StreamingAssets into the run folder, as installing the app does.</summary>
+    static void CopyFolder(string from, string to)
+    {
+        if (!Directory.Exists(from)) return;
+        foreach (var file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+        {
+            string target = Path.Combine(to, Path.GetRelativePath(from, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(target));
+            File.Copy(file, target, true);
+        }
     }
 }

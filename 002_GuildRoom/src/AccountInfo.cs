@@ -4,12 +4,19 @@ using System.Linq;
 
 public class AccountInfo
 {
-    public static void SetGarnorexToken(string a0) {  }
     public static string default_garnorex_id;
     public static string default_garnorex_token;
-    public static AccountInfo inst;
     public bool is_charged_course;
     public string token;
     public string unique_id;
     public int user_course_types;
+    /// <summary>The account of this device; filled by the sign-in.</summary>
+    public static AccountInfo inst = new AccountInfo();
+
+    /// <summary>Takes a new sign-in token for the account.</summary>
+    public static void SetGarnorexToken(string token)
+    {
+        default_garnorex_token = token;
+        inst.token = token;
+    }
 }

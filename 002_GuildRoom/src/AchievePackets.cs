@@ -67,7 +67,7 @@ public class AchieveGainAllRequest : RequestPacket<AchieveGainAllResponsePacket>
 public class AchieveGainAllResponsePacket : ResponsePacket
 {
     public override PacketType packetType { get { return PacketType.ACHIEVE_GAIN_ALL; } }
-    public int GainInventoryType;
+    public InventoryType GainInventoryType;
     public int gain_exp;
     public int gain_gacha_coin;
     public MinimumItemInfo[] gain_itemS;

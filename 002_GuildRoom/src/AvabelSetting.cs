@@ -74,17 +74,36 @@ public class AvabelSetting
 	public int CachingExpirationDelayDay = -1;
 	public bool NeedForceOptionSetting;
 
-	/// <summary>Reads the settings file's text and makes it the one in use; the first server is the current one until one is chosen.</summary>
+	/// <summary>Host (and port) of the game's web API (GameConstants.WebAPIHttpHost).</summary>
+	public string WebAPIHttpHost = string.Empty;
+
+	/// <summary>
+	/// Reads the settings file's text and makes it the one in use; the first server is the current one until one is chosen.
+	/// A resource URL without a scheme is a folder under the streaming assets.
+	/// </summary>
 	public static void Load(string xml)
 	{
+		var overrides = new XmlAttributeOverrides();
+		overrides.Add(typeof(ServerInfo), "serverMappingInfoList", new XmlAttributes { XmlIgnore = true });
 		using (var reader = new StringReader(xml))
 		{
-			Instance = (AvabelSetting)new XmlSerializer(typeof(AvabelSetting)).Deserialize(reader);
+			Instance = (AvabelSetting)new XmlSerializer(typeof(AvabelSetting), overrides).Deserialize(reader);
+		}
+		foreach (var server in Instance.ServerInfoList)
+		{
+			server.ResourceServerUrl = LocalUrl(server.ResourceServerUrl);
+			server.ResourceServerXmlUrl = LocalUrl(server.ResourceServerXmlUrl);
 		}
 		if (ServerInfo.currentServerInfo == null && Instance.ServerInfoList.Count > 0)
 		{
 			ServerInfo.currentServerInfo = Instance.ServerInfoList[0];
 		}
+	}
+
+	static string LocalUrl(string url)
+	{
+		if (string.IsNullOrEmpty(url) || url.Contains("://")) return url;
+		return "file://" + Application.streamingAssetsPath + "/" + url;
 	}
 
 	/// <summary>The values of the platform this runs on (the entry without a platform name if none names it).</summary>

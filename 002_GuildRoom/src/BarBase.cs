@@ -8,6 +8,7 @@ using UnityEngine;
 public abstract class BarBase : MonoBehaviour
 {
 	/// <summary>このバーを並べているリスト</summary>
+	[System.NonSerialized]
 	public GameObject parentScroll;
 
 	object m_meta_data;

@@ -4,7 +4,7 @@ using System.Linq;
 
 public class CatalogItemInfo
 {
-    public void ToFullItem() {  }
+    public FullItemInfo ToFullItem() {  return default; }
     public int item_amount;
     public int item_no;
 }

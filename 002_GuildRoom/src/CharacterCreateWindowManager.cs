@@ -556,7 +556,7 @@ public class CharacterCreateWindowManager : MonoBehaviour
         // ウィンドウをフェードアウトしてシーン廃棄
         yield return FadeView.instance.FadeOutTask(CAMERA_MOVE_TIME);
 
-        SceneManager.LoadScene("SceneCharaSelect");
+        UnityEngine.SceneManagement.SceneManager.LoadScene("SceneCharaSelect");
     }
 
     /// <summary>
@@ -567,7 +567,7 @@ public class CharacterCreateWindowManager : MonoBehaviour
         // ウィンドウをフェードアウトしてシーン廃棄
         yield return FadeView.instance.FadeOutTask(CAMERA_MOVE_TIME);
 
-        SceneManager.LoadScene("SceneTitle");
+        UnityEngine.SceneManagement.SceneManager.LoadScene("SceneTitle");
     }
 
     /// <summary>

@@ -43,6 +43,20 @@ public class ChrAvatar2ResponsePacket : ResponsePacket
 {
     public override PacketType packetType { get { return PacketType.PACKET_TYPE_CHR_AVATAR2; } }
     public int inCharactorNumber;
+    public int inSexNo;
+    public int inFaceNo;
+    public int inHairType;
+    public int inHairColorNo;
+    public int inBody_color_no;
+    public int avatarHead_no;
+    public int avatarTops_no;
+    public int avatarBottoms_no;
+    public int avatarRightweapon_no;
+    public int avatarLeftweapon_no;
+    public int avatarAccessoryA_no;
+    public int avatarAccessoryB_no;
+    public int avatarAccessoryC_no;
+    public int avatarAccessoryD_no;
 }
 
 public class ChrAvatarResponsePacket : ResponsePacket

@@ -11,7 +11,6 @@ public class ClientRecipesElement
     public string failue_effect_id;
     public int hide;
     public bool isMaterialDuplicate(ref int a0, ref int a1) {  return default; }
-    public bool isPeriod(DateTime a0) {  return default; }
     public bool isPermitLocale;
     public string key_material_info;
     public ClientRecipesElement.RecipeType recipeType;
@@ -37,5 +36,13 @@ public class ClientRecipesElement
     {
         public int item_no;
         public int max_num;
+    }
+    /// <summary>When the recipe can be used; empty ends mean no limit.</summary>
+    public DateTime start_date;
+    public DateTime end_date;
+
+    public bool isPeriod(DateTime now)
+    {
+        return (start_date == default(DateTime) || start_date <= now) && (end_date == default(DateTime) || now <= end_date);
     }
 }

@@ -1,5 +1,6 @@
 /*
- * Root of the static helper chain CommonApi : CommonUtil : CommonUtilBase : CommonApiBase.
+ * Root of the static helper chain CommonApi : CommonUtil : CommonUtilBase : CommonApiBase; it
+ * derives from the engine's MonoBehaviour, whose statics (FindObjectOfType, Destroy) the chain calls.
  * CreateUi instantiates a UI prefab (from Resources, or a prefab object that is handed in) under a
  * parent, or under the root object found by name; unless multipleOk is set, an earlier copy with
  * the same name under that parent is destroyed first, so a window exists once. CreatePreUI clones a
@@ -12,7 +13,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class CommonApiBase
+public class CommonApiBase : MonoBehaviour
 {
     /// <summary>Windows registered to be destroyed together.</summary>
     static readonly List<GameObject> s_DeleteUIObjects = new List<GameObject>();
@@ -165,6 +166,27 @@ public class CommonApiBase
         }
     }
 
+    /// <summary>As above, with okText on the button (null: the usual one); such a dialog sits on the dialog layer.</summary>
+    public static IEnumerator MessageBoxTask(Action onOk, string title, string message, string okText, bool opacity, GameObject parent)
+    {
+        if (okText == null)
+        {
+            yield return MessageBoxTask(onOk, title, message, opacity, parent);
+            yield break;
+        }
+        bool closed = false;
+        UGUI.OkDialog dialog = UGUI.OkDialog.Create(_ => closed = true, title, message, okText,
+            opacity ? UGUI.DialogBase.BackgroundType.BlurButton : UGUI.DialogBase.BackgroundType.Invisible);
+        while (!closed && dialog != null)
+        {
+            yield return null;
+        }
+        if (onOk != null)
+        {
+            onOk();
+        }
+    }
+
     public static Coroutine MessageBoxStart(string message)
     {
         return MessageBoxStart(null, string.Empty, message, true);
@@ -183,6 +205,17 @@ public class CommonApiBase
     public static Coroutine MessageBoxStart(Action onOk, string title, string message, bool opacity)
     {
         return CommonUtilBase.StartCoroutine(MessageBoxTask(onOk, title, message, opacity));
+    }
+
+    /// <summary>Starts YesNoDialogTask (no title, opaque background).</summary>
+    public static Coroutine YesNoDialogStart(Action<bool> dst, string message)
+    {
+        return YesNoDialogStart(dst, string.Empty, message);
+    }
+
+    public static Coroutine YesNoDialogStart(Action<bool> dst, string title, string message)
+    {
+        return CommonUtilBase.StartCoroutine(YesNoDialogTask(dst, title, message, true));
     }
 
     /// <summary>Shows a yes/no dialog and ends when it is answered; dst gets true for yes.</summary>

@@ -13,6 +13,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using static Avabel.Services;
+using SkillBoost;
 
 public partial class CommonApi : CommonUtil {
 

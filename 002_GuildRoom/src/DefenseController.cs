@@ -1,8 +1,40 @@
-using System;
-using System.Collections;
+/*
+ * The defense (tower defense) room on the group room state machine; instance is the room being played.
+ */
 using System.Collections.Generic;
-using UnityEngine;
 
-public class DefenseController : MonoBehaviour
+public class DefenseController : DungeonControllerSuperClass
 {
+    public static DefenseController instance;
+
+    public override RoomType roomType
+    {
+        get { return RoomType.Defense; }
+    }
+
+    protected override bool isMemberDisp
+    {
+        get { return true; }
+    }
+
+    public override bool enableNameColorChange
+    {
+        get { return false; }
+    }
+
+    public override bool isWatching
+    {
+        get { return false; }
+    }
+
+    public override byte returnEntranceNo
+    {
+        get { return 1; }
+    }
+
+    protected override void Awake()
+    {
+        base.Awake();
+        instance = this;
+    }
 }

@@ -151,7 +151,7 @@ public class EQUpgradeCheckWindow : UiPanelControl
 		NO_MONEY,
 		NO_COUNT
 	}
-	protected ItemBarCommonParts CommonParts = null;
+	protected ItemBarCommonParts CommonParts;
 	/// <summary>
 	/// NGUI colour tags put in front of label text; owned money turns red when it can't cover the
 	/// price.

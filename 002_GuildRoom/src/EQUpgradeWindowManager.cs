@@ -1159,7 +1159,7 @@ public class EQUpgradeWindowManager : MonoBehaviour
 	/// <summary>
 	/// 決戦兵器・属性武器用のバー
 	/// </summary>
-	public void SetUpgradeItemInfoDispBar(EQUpgradeDispItemBar bar, int upGradeExp, System.Action<int, int> dst)
+	public void SetUpgradeItemInfoDispBar(EQUpgradeDispItemBar bar, int upGradeExp = 0, System.Action<int, int> dst = null)
 	{
 		ItemElement tergetItem = upgradeTargetItem.itemElement;
 		bar.SetItemInfo(upgradeTargetItem.itemElement, upgradeTargetItem, false);

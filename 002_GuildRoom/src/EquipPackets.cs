@@ -59,18 +59,18 @@ public class EquipListResponsePacket : ResponsePacket
 public class EquipPutOnRequestPacket : RequestPacket<EquipPutOnResponsePacket>
 {
     public override PacketType packetType { get { return PacketType.EQUIP_PUT_ON; } }
-    public long itemUniqueNo;
-    public int point;
+    public long itemUid;
+    public int targetEquipSite;
     public bool arg2;
 
     private EquipPutOnRequestPacket()
     {
     }
 
-    public EquipPutOnRequestPacket(long itemUniqueNo, int point, bool arg2)
+    public EquipPutOnRequestPacket(long itemUid, int targetEquipSite, bool arg2)
     {
-        this.itemUniqueNo = itemUniqueNo;
-        this.point = point;
+        this.itemUid = itemUid;
+        this.targetEquipSite = targetEquipSite;
         this.arg2 = arg2;
     }
 

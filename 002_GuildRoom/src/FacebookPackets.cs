@@ -19,5 +19,5 @@ public class FacebookGainCheckResponse : ResponsePacket
     public override PacketType packetType { get { return PacketType.FACEBOOK_GAIN_CHECK; } }
     public bool facebook;
     public bool google_review;
-    public int ios_review;
+    public bool ios_review;
 }

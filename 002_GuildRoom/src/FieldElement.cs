@@ -18,4 +18,6 @@ public class FieldElement
     public bool is_non_rule_map;
     public bool is_random_dungeon;
     public bool is_revive;
+    /// <summary>The field is shared by all servers.</summary>
+    public bool isInternationalSpecialMap;
 }

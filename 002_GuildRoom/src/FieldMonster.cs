@@ -1,8 +1,10 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using UnityEngine;
+using System.Linq;
 
 public class FieldMonster
 {
+    public int monster_no;
+    /// <summary>The field the monster is placed in.</summary>
+    public int field_no;
 }

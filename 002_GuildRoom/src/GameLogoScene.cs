@@ -137,12 +137,12 @@ public class GameLogoScene : MonoBehaviour {
         if (!charaNum.HasValue || charaNum.Value > 0 || NetManager.inst.banLv >= 2)
         {
             //キャラクター数が1以上ならタイトル画面へ進む
-            yield return SceneManager.LoadSceneAsync(SCENE_TITLE);
+            yield return UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(SCENE_TITLE);
         }
         else
         {
             //キャラクター数が0ならキャラクター作成画面へ進む
-            yield return SceneManager.LoadSceneAsync(SCENE_CHARA_MAKING);
+            yield return UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(SCENE_CHARA_MAKING);
         }
     }
 

@@ -25,8 +25,18 @@ public class GameGachaDoRequest : RequestPacket<GameGachaDoResponse>
 public class GameGachaDoResponse : ResponsePacket
 {
     public override PacketType packetType { get { return PacketType.GAME_GACHA_DO; } }
-    public int[] gain_item_infoS;
-    public int[] gain_pet_infoS;
+    public GainItemInfo[] gain_item_infoS;
+    public GainPetInfo[] gain_pet_infoS;
+
+    public class GainItemInfo
+    {
+        public int item_no;
+    }
+
+    public class GainPetInfo
+    {
+        public int pet_symbol_item_no;
+    }
 }
 
 public class GameGachaListLineupResponse : ResponsePacket

@@ -10,6 +10,7 @@
  * and reinitialises the bag list.
  */
 using UnityEngine;
+using UGUI;
 using System.Collections;
 using System.Collections.Generic;
 using System;

@@ -679,7 +679,7 @@ public class InitGameSystem:MonoBehaviour
         var result = ServerApiResult.Success;
         yield return CommonApi.TermsAgreeReportStart(dest => result = dest.result);
 
-        if (result != ServerApiResult.InconsistentDatum)
+        if (result == ServerApiResult.InconsistentDatum)
         {
             yield return CommonApi.MessageBoxTask(null, "", StringTable.SystemUI1 + "\n" + StringTable.SystemUI5, null, true, GameSystemBase.UIRoot.gameObject);
             Application.Quit();

@@ -8,14 +8,14 @@ using UnityEngine;
 public class InventoryDumpRequestPacket : RequestPacket<InventoryDumpResponsePacket>
 {
     public override PacketType packetType { get { return PacketType.INVENTORY_DUMP; } }
-    public int itemUniqueNo;
+    public long itemUniqueNo;
     public short m_NowCount;
 
     private InventoryDumpRequestPacket()
     {
     }
 
-    public InventoryDumpRequestPacket(int itemUniqueNo, short m_NowCount)
+    public InventoryDumpRequestPacket(long itemUniqueNo, short m_NowCount)
     {
         this.itemUniqueNo = itemUniqueNo;
         this.m_NowCount = m_NowCount;
@@ -157,7 +157,7 @@ public class InventoryListResponsePacket : ResponsePacket
         public int itemCount;
         public ItemElement itemElement;
         public int itemNo;
-        public int itemUniqueNo;
+        public long itemUniqueNo;
         public bool locked;
         public int magdef;
         public int max_atk;
@@ -184,7 +184,7 @@ public class InventoryUseRequestPacket : RequestPacket<InventoryUseResponsePacke
 {
     public override PacketType packetType { get { return PacketType.INVENTORY_USE; } }
     public long m_itemUniqueID;
-    public int itemUniqueNo;
+    public long itemUniqueNo;
     public bool arg1;
 
     private InventoryUseRequestPacket()
@@ -196,7 +196,7 @@ public class InventoryUseRequestPacket : RequestPacket<InventoryUseResponsePacke
         this.m_itemUniqueID = m_itemUniqueID;
     }
 
-    public InventoryUseRequestPacket(int itemUniqueNo, bool arg1)
+    public InventoryUseRequestPacket(long itemUniqueNo, bool arg1)
     {
         this.itemUniqueNo = itemUniqueNo;
         this.arg1 = arg1;

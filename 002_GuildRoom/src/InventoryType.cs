@@ -3,6 +3,7 @@ public enum InventoryType
     Bag,
     Box,
     COMMON,
+    CRYSTAL_CASE,
     EVOLUTION_BAG,
     Evolution_Item,
     GUILD_GARAGE,

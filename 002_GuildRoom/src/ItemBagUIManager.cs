@@ -71,11 +71,11 @@ public class ItemBagUIManager : MonoBehaviour
     /// <summary>
     /// The element upgrade on an item: dst gets whether it has one, its type and how long it lasts.
     /// </summary>
-    public void GetElementUpgradeType(long itemUid, Action<bool, int, float> dst)
+    public void GetElementUpgradeType(long itemUid, Action<bool, ElementType, float> dst)
     {
         StartCoroutine(CreateWindowManager.weaponUniqueInfoGet(res =>
         {
-            dst(res != null && res.element_no != 0, res != null ? res.element_no : 0, 0f);
+            dst(res != null && res.element_no != 0, (ElementType)(res != null ? res.element_no : 0), 0f);
         }, itemUid));
     }
 

@@ -9,12 +9,13 @@
  */
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
 
 public static class ItemDescription
 {
-    public struct ItemDescInfo
+    public class ItemDescInfo
     {
         public string name;
         public string param;
@@ -24,6 +25,10 @@ public static class ItemDescription
         public string attIconName;
         /// <summary>Experience towards the next upgrade, 0-100.</summary>
         public int exp_per;
+        /// <summary>Item numbers set in the item's slots; slotCap slots, slotCnt of them open.</summary>
+        public List<int> slotInfo = new List<int>();
+        public int slotCap;
+        public int slotCnt;
     }
 
     public struct EQItemDesc
@@ -34,6 +39,19 @@ public static class ItemDescription
         public string iconPath;
         public string iconwakuName;
         public string attIconName;
+
+        public static implicit operator ItemDescInfo(EQItemDesc desc)
+        {
+            return new ItemDescInfo
+            {
+                name = desc.name,
+                param = desc.param,
+                desc = desc.desc,
+                iconPath = desc.iconPath,
+                iconwakuName = desc.iconwakuName,
+                attIconName = desc.attIconName,
+            };
+        }
     }
 
     /// <summary>The equipment site the described item is compared against (-1: none).</summary>
@@ -80,6 +98,12 @@ public static class ItemDescription
             }
         }
         info.desc = sb.ToString();
+        info.slotCap = item.slot_cap;
+        info.slotCnt = item.slot_cnt;
+        if (item.slot_item_no != 0)
+        {
+            info.slotInfo.Add(item.slot_item_no);
+        }
         info.exp_per = item.adjusted_exp > 0 ? Mathf.Clamp(item.exp * 100 / item.adjusted_exp, 0, 100) : 0;
         dst(info);
         yield break;

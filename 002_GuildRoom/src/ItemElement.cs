@@ -7,14 +7,13 @@ public class ItemElement : ItemElementBase
     public bool CheckEquipJobAllTree(int a0) {  return default; }
     public ItemElementFixEquipElement GetElementFixEquipElement() {  return default; }
     public string GetFixElementIconPath() {  return default; }
-    public string GetModelPath(int a0) {  return default; }
     public bool IsDigialCurrencyCoin;
     public bool IsElementFixEquip() {  return default; }
     public bool IsRareDrop;
     public int ItemSubKindId;
     public string JpNameWithColor;
     public float cooltime;
-    public float cost;
+    public int cost;
     public string def;
     public bool dualEquip;
     public int equipLv;
@@ -123,5 +122,10 @@ public class ItemElement : ItemElementBase
     public enum RARITY
     {
         RARE_EPIC
+    }
+    /// <summary>Path of the item's model for a sex (0 male, 1 female): the models are kept per model group.</summary>
+    public string GetModelPath(int sexNo)
+    {
+        return "model/item/" + modelGroupID + (sexNo == 0 ? "_m" : "_f");
     }
 }

@@ -1,8 +1,9 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-
-public class ItemFinder
+/*
+ * Finds the items of a list that meet its rules (ItemFinderOr: any rule).
+ */
+public interface ItemFinder
 {
+    void AddItemFindRule(ItemFindRule item_find_rule);
+
+    FullItemInfo[] FindItems(FullItemInfo[] items);
 }

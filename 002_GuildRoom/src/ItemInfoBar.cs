@@ -184,7 +184,7 @@ public class ItemInfoBar : MonoBehaviour
         m_CallMethodName = in_methodName;
     }
 
-    public void SetLabel(string in_name, string in_effect)
+    public void SetLabel(string in_name, string in_effect = "")
     {
         m_ItemNameLabel.text = in_name;
         m_ItemEffectLabel.text = in_effect;

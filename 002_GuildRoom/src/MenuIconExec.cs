@@ -337,7 +337,7 @@ public static class MenuIconExec
 	}
 
 	//クエスト受注アイコンの表示をチェック・表示を作る
-	public static void CheckCreateQuestAcceptIcon( FieldElement ele )
+	public static void CheckCreateQuestAcceptIcon( FieldElement ele = null )
 	{
 		//必ず状態をリセットしてから正しい状態にする
 		DeleteIcon( MenuIconDatas.IconKind.QuestAccept );

@@ -4,9 +4,14 @@ using System.Linq;
 
 public class MinimumItemInfo
 {
-    public MinimumItemInfo() { }
-    public MinimumItemInfo(int a0, int a1) {  }
     public int item_amount;
     public int item_no;
-    public int item_uid;
+    public long item_uid;
+    public MinimumItemInfo() { }
+
+    public MinimumItemInfo(int itemNo, int amount)
+    {
+        item_no = itemNo;
+        item_amount = amount;
+    }
 }

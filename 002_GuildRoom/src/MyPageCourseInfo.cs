@@ -7,7 +7,7 @@ public class MyPageCourseInfo
 {
     public string[] CourseTypeCodeList;
     public static int GetBagItemStackAddValue(object a0) {  return default; }
-    public static void GetEnableCourseType_1Day(System.Action a0, object a1) {  }
+    public static void GetEnableCourseType_1Day(System.Action<object> a0, object a1) {  }
     public bool IsCourseType_Normal300;
     public static bool IsCourseType_Normal300_(int a0) {  return default; }
     public bool IsCourseType_Normal350;
@@ -22,7 +22,7 @@ public class MyPageCourseInfo
     public DateTime TimeLimit_Normal300;
     public DateTime TimeLimit_Normal500;
     public DateTime TimeLimit_Normal700;
-    public static System.Collections.IEnumerator UpdateCourseInfo(System.Action a0, UnityEngine.MonoBehaviour a1) {  return default; }
+    public static System.Collections.IEnumerator UpdateCourseInfo(System.Action<object> a0, UnityEngine.MonoBehaviour a1) {  return default; }
     public enum CourseType_
     {
         NONE_

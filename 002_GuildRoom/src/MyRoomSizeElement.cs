@@ -4,5 +4,6 @@ using System.Linq;
 
 public class MyRoomSizeElement
 {
-    public void GetResourcePath(FurnitureElement a0) {  }
+    public PreviewSettingElement GetPreviewSetting(FurnitureElement a0) {  return default; }
+    public string GetResourcePath(FurnitureElement a0) {  return default; }
 }

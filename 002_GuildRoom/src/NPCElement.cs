@@ -4,8 +4,6 @@ using System.Linq;
 
 public class NPCElement
 {
-    public bool CheckDispTime(object a0) {  return default; }
-    public bool ContainShopNo(object a0) {  return default; }
     public CustomNPCElement custom_element;
     public int directionY;
     public int fieldNo;
@@ -22,4 +20,23 @@ public class NPCElement
     public int objType;
     public bool receive_damage;
     public string resident_effect_id;
+    /// <summary>First and last moment the NPC is shown; both empty means always.</summary>
+    public DateTime dispStartTime;
+    public DateTime dispEndTime;
+
+    /// <summary>The shops the NPC keeps, split at ','.</summary>
+    public int[] shopNoS = new int[0];
+
+    /// <summary>Whether the NPC is shown at a time.</summary>
+    public bool CheckDispTime(DateTime now)
+    {
+        if (dispStartTime != default(DateTime) && now < dispStartTime) return false;
+        if (dispEndTime != default(DateTime) && now > dispEndTime) return false;
+        return true;
+    }
+
+    public bool ContainShopNo(int shopNo)
+    {
+        return Array.IndexOf(shopNoS, shopNo) >= 0;
+    }
 }

@@ -386,7 +386,7 @@ public partial class NetManager : MonoBehaviour
 		mobMob.overheadPanel.InitAll();
 		
 		SceneManager.mobManager.CheckCreateSeatIDMob(mobMob);
-		SceneManager.mobManager.onAdd(mobMob);
+		SceneManager.mobManager.onAdd.Invoke(mobMob);
 	}
 	
 	private void ExcuteSystemPacketEvent_PACKET_TYPE_CHRINFO(PacketType packetType, ResponsePacket packet)
@@ -478,6 +478,6 @@ public partial class NetManager : MonoBehaviour
 		opcOpc.ShowAutoIcon(0 != res.autorun_status);
 
 		BlackListManager.BlackListSeatNos.Remove(res.inSeatNumber);
-		SceneManager.opcManager.onAdd(opcOpc);
+		SceneManager.opcManager.onAdd.Invoke(opcOpc);
 	}
 }

@@ -14,7 +14,7 @@ public class OfficialPvElement
     public int qualifying_end_date;
     public int qualifying_rule_no;
     public DateTime qualifying_start_date;
-    public string tournament_end_date;
+    public DateTime tournament_end_date;
     public string tournament_name;
     public int tournament_no;
     public DateTime tournament_start_date;
@@ -58,4 +58,8 @@ public class OfficialPvElement
         public int reward_item_no;
         public int reward_item_num;
     }
+    /// <summary>The shop (NPC) that takes entries, and when the tournament's icon is shown.</summary>
+    public int shop_no;
+    public DateTime icon_start_date;
+    public DateTime icon_end_date;
 }

@@ -672,7 +672,7 @@ public class OptionWindowManager : MonoBehaviour
         // 通信開始
         CommonUtilBase.CreateConnectDialog();
         yield return SaveSetting();
-        GameSystem.inst.mainUISetting.onUpdate(GameSystem.inst.mainUISetting);
+        GameSystem.inst.mainUISetting.onUpdate.Invoke(GameSystem.inst.mainUISetting);
         GameSystem.inst.fixedChatMessageList.LoadAllSettings();
 
         // カメラ速度調整

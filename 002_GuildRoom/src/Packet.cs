@@ -115,6 +115,16 @@ public abstract class Packet
         }
     }
 
+    /// <summary>The Dictionary&lt;,&gt; that t is or derives from (CompactDictionary), else null.</summary>
+    static Type DictionaryBase(Type t)
+    {
+        for (var c = t; c != null; c = c.BaseType)
+        {
+            if (c.IsGenericType && c.GetGenericTypeDefinition() == typeof(Dictionary<,>)) return c;
+        }
+        return null;
+    }
+
     /// <summary>
     /// Engine objects, delegates and types that can't be made from their fields (interfaces,
     /// abstract classes, object) are not carried; both ends skip the same fields.
@@ -169,12 +179,16 @@ public abstract class Packet
             w.Write(list == null ? -1 : list.Count);
             if (list != null) foreach (var e in list) WriteValue(w, e, elem);
         }
-        else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Dictionary<,>))
+        else if (DictionaryBase(t) != null)
         {
             var dict = (IDictionary)v;
-            var args = t.GetGenericArguments();
+            var args = DictionaryBase(t).GetGenericArguments();
             w.Write(dict == null ? -1 : dict.Count);
             if (dict != null) foreach (DictionaryEntry e in dict) { WriteValue(w, e.Key, args[0]); WriteValue(w, e.Value, args[1]); }
+        }
+        else if (t.IsValueType && NumberForm(t) != null)
+        {
+            WriteValue(w, NumberForm(t).Invoke(null, new object[] { v }), NumberForm(t).ReturnType);
         }
         else if (t.IsValueType)
         {
@@ -185,6 +199,24 @@ public abstract class Packet
             w.Write(v != null);
             if (v != null) WriteObject(w, v, t);
         }
+    }
+
+    /// <summary>
+    /// A struct that keeps its value private (like SeatNo) travels as the number it converts to:
+    /// its implicit conversion to a primitive, read back through its constructor.
+    /// </summary>
+    static MethodInfo NumberForm(Type t)
+    {
+        if (t.GetFields(BindingFlags.Public | BindingFlags.Instance).Length > 0) return null;
+        foreach (var m in t.GetMethods(BindingFlags.Public | BindingFlags.Static))
+        {
+            if (m.Name == "op_Implicit" && m.ReturnType.IsPrimitive && m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType == t
+                && t.GetConstructor(new[] { m.ReturnType }) != null)
+            {
+                return m;
+            }
+        }
+        return null;
     }
 
     static object ReadObject(BinaryReader r, Type t, bool boxedStruct)
@@ -241,14 +273,19 @@ public abstract class Packet
             for (int i = 0; i < count; i++) list.Add(ReadValue(r, elem));
             return list;
         }
-        if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Dictionary<,>))
+        if (DictionaryBase(t) != null)
         {
             int count = BinaryPrimitives.ReadInt32BigEndian(ReadBytes(r, 4));
             if (count < 0) return null;
-            var args = t.GetGenericArguments();
+            var args = DictionaryBase(t).GetGenericArguments();
             var dict = (IDictionary)Activator.CreateInstance(t);
             for (int i = 0; i < count; i++) { var k = ReadValue(r, args[0]); dict[k] = ReadValue(r, args[1]); }
             return dict;
+        }
+        if (t.IsValueType && NumberForm(t) != null)
+        {
+            var number = ReadValue(r, NumberForm(t).ReturnType);
+            return t.GetConstructor(new[] { NumberForm(t).ReturnType }).Invoke(new[] { number });
         }
         if (t.IsValueType) return ReadObject(r, t, true);
         return r.ReadByte() == 0 ? null : ReadObject(r, t, false);

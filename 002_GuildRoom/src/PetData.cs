@@ -7,7 +7,7 @@ public struct PetData
     public bool lock_flg;
     public int pet_no;
     public long pet_uid;
-    public float st_exp;
+    public int st_exp;
     public int st_lv;
     public int taking_character_no;
     public int taking_mode;

@@ -7,16 +7,16 @@ public class PickupEventElement
     public string bannerImageURL;
     public string description;
     public string detailsWebURL;
-    public string? dispEndDate;
+    public string dispEndDate;
     public int dispMaxLv;
     public int dispMinLv;
-    public string? dispStartDate;
-    public int endDate;
+    public string dispStartDate;
+    public string endDate;
     public int eventNo;
     public int gachaId;
     public string locale;
     public int npcNo;
-    public int startDate;
+    public string startDate;
     public string title;
     public string titleSize;
 }

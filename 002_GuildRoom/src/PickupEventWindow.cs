@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using UGUI;
 
 /// <summary>
 /// 期間限定イベント詳細.

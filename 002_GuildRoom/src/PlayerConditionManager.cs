@@ -1,8 +1,6 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
-public class PlayerConditionManager
+/// <summary>The own player's condition manager: the field player's conditions, on the own player.</summary>
+public class PlayerConditionManager : FieldPlayerConditionManager
 {
 }

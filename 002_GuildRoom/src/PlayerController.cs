@@ -922,7 +922,7 @@ public class PlayerController : FieldPlayerController
                                 StartCoroutine(SkillBoost.SkillBoostExec.UseSkillBoostExec((bool isok) =>
                                     {
                                         UIManager.MainUIVisible = true;
-                                    }));
+                                    }, null, true));
                             }
 
                             break;

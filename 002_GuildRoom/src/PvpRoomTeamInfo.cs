@@ -9,6 +9,6 @@ public class PvpRoomTeamInfo
     public int guild_no;
     public int leader_character_no;
     public int rankingScore;
-    public string score;
+    public int score;
     public GameConstants.TeamType team_type;
 }

@@ -33,7 +33,7 @@ public class ReliefListResponsePacket : ResponsePacket
         public int maxJoin;
         public int portNo;
         public int questNo;
-        public int room_uid;
+        public long room_uid;
     }
 }
 
@@ -43,13 +43,13 @@ public class ReliefMoveMapRequestPacket : RequestPacket<ReliefMoveMapResponsePac
     public int crossFieldNo;
     public int baseFieldNo;
     public int portNo;
-    public int room_uid;
+    public long room_uid;
 
     private ReliefMoveMapRequestPacket()
     {
     }
 
-    public ReliefMoveMapRequestPacket(int crossFieldNo, int baseFieldNo, int portNo, int room_uid)
+    public ReliefMoveMapRequestPacket(int crossFieldNo, int baseFieldNo, int portNo, long room_uid)
     {
         this.crossFieldNo = crossFieldNo;
         this.baseFieldNo = baseFieldNo;

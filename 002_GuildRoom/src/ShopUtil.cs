@@ -4,9 +4,9 @@
  */
 public static class ShopUtil
 {
-    public static long CalcUsingStyleSellPrice(int styleEffect, int sellPrice, int count)
+    public static int CalcUsingStyleSellPrice(int styleEffect, int sellPrice, int count)
     {
         long unit = (long)sellPrice * (100 + styleEffect) / 100;
-        return unit * count;
+        return (int)(unit * count);
     }
 }

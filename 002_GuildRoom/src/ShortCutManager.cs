@@ -1008,7 +1008,7 @@ public class ShortCutManager : MonoBehaviour
 	/// デフォルトのショートカットにリセットする
 	/// </summary>
 	/// <param name="_bag">インベントリのデータ。nullの場合は装備を復旧しない</param>
-	public void SetDefaultShortcutData(InventoryListResponsePacket.Bag[] _bag)
+	public void SetDefaultShortcutData(InventoryListResponsePacket.Bag[] _bag = null)
 	{
 		var defaultElements = GlobalResources.GLOBAL_RESOURCES.defaultShortcutData.elements;
 		SetShortcutData(_bag, defaultElements);

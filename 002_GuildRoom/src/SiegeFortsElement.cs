@@ -4,9 +4,9 @@ using System.Linq;
 
 public class SiegeFortsElement
 {
-    public string fort_field_no;
+    public int[] fort_field_no;
     public string fort_name;
     public int fort_no;
     public string owner_icon_path;
-    public int released_field_no;
+    public int[] released_field_no;
 }

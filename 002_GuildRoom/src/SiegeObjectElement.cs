@@ -4,6 +4,7 @@ using System.Linq;
 
 public class SiegeObjectElement
 {
+    public int Count;
     public int fieldNo;
     public int id;
     public int portalNo;

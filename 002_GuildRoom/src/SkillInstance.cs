@@ -36,6 +36,28 @@ public class SkillInstance
         Init(item, 0, 0);
     }
 
+    /// <summary>The item's skills as used with a weapon category and left-hand weapon type.</summary>
+    public SkillInstance(SkillItemElement item, int weaponCategory, int leftWeaponType)
+    {
+        m_WeaponCategory = weaponCategory;
+        m_LeftWeaponType = leftWeaponType;
+        Init(item, 0, 0);
+    }
+
+    /// <summary>One skill on its own, without a skill item: a single charge level.</summary>
+    public SkillInstance(SkillElement skill)
+    {
+        if (skill != null)
+        {
+            m_ChargeSkills.Add(skill);
+        }
+        normalSkill = skill;
+    }
+
+    /// <summary>Weapon the skills are looked up for (-1: any).</summary>
+    readonly int m_WeaponCategory = -1;
+    readonly int m_LeftWeaponType = -1;
+
     /// <summary>True when the cool down is over.</summary>
     public bool IsReadyInput
     {
@@ -50,14 +72,24 @@ public class SkillInstance
         m_ChargeSkills.Clear();
         if (item != null)
         {
-            List<string> ids = item.GetSkillIds();
-            if (ids == null || ids.Count == 0)
+            List<int> ids = new List<int>();
+            foreach (string text in item.GetSkillIds() ?? new List<string>())
             {
-                ids = new List<string> { item.charge0_normal_skill_id };
+                int parsed;
+                if (int.TryParse(text, out parsed))
+                {
+                    ids.Add(parsed);
+                }
             }
-            foreach (string id in ids)
+            if (ids.Count == 0)
             {
-                SkillElement skill = GlobalResources.GLOBAL_RESOURCES.skillData.find(id);
+                ids.Add(item.charge0_normal_skill_id);
+            }
+            foreach (int id in ids)
+            {
+                SkillElement skill = m_WeaponCategory < 0
+                    ? GlobalResources.GLOBAL_RESOURCES.skillData.find(id)
+                    : GlobalResources.GLOBAL_RESOURCES.skillData.find(id, m_WeaponCategory, m_LeftWeaponType);
                 if (skill != null)
                 {
                     m_ChargeSkills.Add(skill);

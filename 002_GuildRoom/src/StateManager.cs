@@ -1,8 +1,11 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-
-public class StateManager
+/*
+ * The windows of the guild room building flow, numbered for the window factory
+ * (ChangeWindowComponent.Set(window, (int)StateName.X)).
+ */
+public static class StateManager
 {
+    public enum StateName
+    {
+        MAIN_MENU,
+    }
 }

@@ -1,8 +1,114 @@
+/*
+ * The stall (player trade) screen: its texts (by TEXT_KEY), the player's money, the premium
+ * ticket the player holds for listing (GameConstants.PREMIUM_TICKET_ITEM_NO, counted in the bag), and switching
+ * between its windows: the stall menu, the buy search and the sell item check. AllClose ends the
+ * screen.
+ */
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
 public class StreetStallManager : MonoBehaviour
 {
+    public enum TEXT_KEY
+    {
+        SELECT_TITLE,
+        SELECT_BUY,
+        SELECT_SELL,
+        BACK,
+        CLOSE,
+        OK,
+        BPI_TITLE,
+        BPI_MSG,
+        BPI_PLEASE_TAP,
+        RITEM_TITLE,
+        RITEM_MESSAGE,
+        RITEM_GMESSAGE,
+        RITEM_CMESSAGE,
+    }
+
+    public static StreetStallManager inst;
+
+    public CompactDictionary<int, string> m_TextDict;
+    public long HaveMoney;
+    /// <summary>The premium ticket item the player holds, if any, and how many.</summary>
+    public int? PremiumTicketItemNo;
+    public int PremiumTicketCount;
+
+    GameObject m_Window;
+
+    void Awake()
+    {
+        inst = this;
+        m_TextDict = new CompactDictionary<int, string>();
+        foreach (TEXT_KEY key in Enum.GetValues(typeof(TEXT_KEY)))
+        {
+            StringTable.TableData data;
+            m_TextDict.Add((int)key, Enum.TryParse("STALL_" + key, out data) ? StringTable.GetStringTable(data) : key.ToString());
+        }
+    }
+
+    void OnDestroy()
+    {
+        if (inst == this)
+        {
+            inst = null;
+        }
+    }
+
+    public string GetText(TEXT_KEY key)
+    {
+        return m_TextDict[(int)key];
+    }
+
+    /// <summary>Reads the player's money and premium tickets again.</summary>
+    public IEnumerator UpdateHaveMoney()
+    {
+        yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>(res => HaveMoney = res.inHaveMoney, new ChrStatRequestPacket());
+        yield return CommonApi.ListupBagStart((bag, max) =>
+        {
+            PremiumTicketItemNo = null;
+            PremiumTicketCount = 0;
+            if (bag == null)
+            {
+                return;
+            }
+            foreach (InventoryListResponsePacket.Bag item in bag)
+            {
+                if (item.itemNo.ToString() == GameConstants.PREMIUM_TICKET_ITEM_NO.ToString())
+                {
+                    PremiumTicketItemNo = item.itemNo;
+                    PremiumTicketCount += item.itemCount;
+                }
+            }
+        });
+    }
+
+    void ChangeWindow(string path)
+    {
+        if (m_Window != null)
+        {
+            Destroy(m_Window);
+        }
+        m_Window = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, path);
+    }
+
+    public void ChangeBuySearchSelect()
+    {
+        ChangeWindow("ui/StreetStall/StStallBuySearchSelectWindow");
+    }
+
+    public void ChangeSellCheckItem()
+    {
+        ChangeWindow("ui/StreetStall/StStallSellCheckItemWindow");
+    }
+
+    public void AllClose()
+    {
+        if (m_Window != null)
+        {
+            Destroy(m_Window);
+        }
+        Destroy(gameObject);
+    }
 }

@@ -71,12 +71,13 @@ public static class StringTable
 
 	public static string GetLanguageZipName()
 	{
-		return "multilingual_" + GetLanguageCode() + ".zip";
+		return "multilingual_" + GetLanguageCode(languageType) + ".zip";
 	}
 
-	static string GetLanguageCode()
+	/// <summary>The short name of a language in the names of the data files (ja, en, ...).</summary>
+	public static string GetLanguageCode(LanguageType language)
 	{
-		switch (languageType)
+		switch (language)
 		{
 		case LanguageType.English: return "en";
 		case LanguageType.Korean: return "ko";
@@ -198,6 +199,7 @@ public static class StringTable
 		public override string ToString() { return number.ToString(); }
 
 		public static readonly TableData ACCEPT_TEXT = new TableData(1);
+		public static readonly TableData SystemUI1 = new TableData(2706);
 		public static readonly TableData VOICE_CHAT_WARNING_PARTY = new TableData(120005);
 		public static readonly TableData ACCESSORY_UPGRADE_0 = new TableData(2);
 		public static readonly TableData ACCESSORY_UPGRADE_3 = new TableData(3);

@@ -5,7 +5,6 @@ using UnityEngine;
 
 public class SysmotionElement
 {
-    public void GetAnimationClip(System.Action a0) {  }
     public AnimationClip animClip;
     public string motion_name;
     public string motion_type;
@@ -13,4 +12,25 @@ public class SysmotionElement
     public int voiceStartTime;
     public string voiceType;
     public byte weapon_category;
+    /// <summary>Gets the element's motion clip (kept once loaded) and hands it to dst; the loading runs as a coroutine.</summary>
+    public Coroutine GetAnimationClip(System.Action<AnimationClip> dst)
+    {
+        return CommonUtilBase.StartCoroutine(LoadAnimationClip(dst));
+    }
+
+    System.Collections.IEnumerator LoadAnimationClip(System.Action<AnimationClip> dst)
+    {
+        if (animClip == null)
+        {
+            var clips = GlobalResources.GLOBAL_RESOURCES.motionAnimClip;
+            if (!clips.TryGetValue(motion_name, out animClip))
+            {
+                var request = Resources.LoadAsync<AnimationClip>("Motion/" + motion_name);
+                yield return request;
+                animClip = request.asset as AnimationClip;
+                if (animClip != null) clips[motion_name] = animClip;
+            }
+        }
+        if (dst != null) dst(animClip);
+    }
 }

@@ -23,13 +23,13 @@ public class SyvodexAchivePointSyncResponsePacket : ResponsePacket
 public class SyvodexDepositRequestPacket : RequestPacket<SyvodexDepositResponsePacket>
 {
     public override PacketType packetType { get { return PacketType.SYVODEX_DEPOSIT; } }
-    public int itemUniqueNo;
+    public long itemUniqueNo;
 
     private SyvodexDepositRequestPacket()
     {
     }
 
-    public SyvodexDepositRequestPacket(int itemUniqueNo)
+    public SyvodexDepositRequestPacket(long itemUniqueNo)
     {
         this.itemUniqueNo = itemUniqueNo;
     }

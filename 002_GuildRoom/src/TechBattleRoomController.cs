@@ -1,8 +1,55 @@
-using System;
-using System.Collections;
+/*
+ * The tech battle room on the group room state machine: the monsters killed (by all and by the
+ * player) and left, and the rewards the server announces. instance is the room being played.
+ */
 using System.Collections.Generic;
-using UnityEngine;
 
-public class TechBattleRoomController : MonoBehaviour
+public class TechBattleRoomController : DungeonControllerSuperClass
 {
+    public static TechBattleRoomController instance;
+
+    public override RoomType roomType
+    {
+        get { return RoomType.TechBattle; }
+    }
+
+    protected override bool isMemberDisp
+    {
+        get { return true; }
+    }
+
+    public override bool enableNameColorChange
+    {
+        get { return false; }
+    }
+
+    public override bool isWatching
+    {
+        get { return false; }
+    }
+
+    public override byte returnEntranceNo
+    {
+        get { return 1; }
+    }
+
+    public int MobKillCount;
+    public int MobMyKillCount;
+    public int MobRemainCount;
+    /// <summary>Rewards announced: item, amount and where it goes.</summary>
+    public readonly List<KeyValuePair<InventoryType, MinimumItemInfo>> rewardItems = new List<KeyValuePair<InventoryType, MinimumItemInfo>>();
+
+    public void AddRewardItem(int itemNo, int amount, InventoryType inventory)
+    {
+        MinimumItemInfo item = new MinimumItemInfo();
+        item.item_no = itemNo;
+        item.item_amount = amount;
+        rewardItems.Add(new KeyValuePair<InventoryType, MinimumItemInfo>(inventory, item));
+    }
+
+    protected override void Awake()
+    {
+        base.Awake();
+        instance = this;
+    }
 }

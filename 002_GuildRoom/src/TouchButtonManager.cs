@@ -110,7 +110,7 @@ public class TouchButtonManager : MonoBehaviour {
 	/// アナログスティック値を取得
 	/// </summary>
 	/// <param name="index">データを参照するスティック番号を取得する</param>
-	public static Vector2 GetAnalogData( int index ) {
+	public static Vector2 GetAnalogData( int index = 0 ) {
 		Vector2 v = Vector2.zero;
 		if( index < (int)StyckTipe.MAX ) {
 			v = m_analog[ index ];

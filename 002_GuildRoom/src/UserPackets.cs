@@ -8,13 +8,13 @@ using UnityEngine;
 public class UserRaidAcceptRequestPacket : RequestPacket<UserRaidAcceptResponsePacket>
 {
     public override PacketType packetType { get { return PacketType.USER_RAID_ACCEPT; } }
-    public int raid_uid;
+    public long raid_uid;
 
     private UserRaidAcceptRequestPacket()
     {
     }
 
-    public UserRaidAcceptRequestPacket(int raid_uid)
+    public UserRaidAcceptRequestPacket(long raid_uid)
     {
         this.raid_uid = raid_uid;
     }
@@ -29,13 +29,13 @@ public class UserRaidAcceptResponsePacket : ResponsePacket
 public class UserRaidInfoRequestPacket : RequestPacket<UserRaidInfoResponsePacket>
 {
     public override PacketType packetType { get { return PacketType.USER_RAID_INFO; } }
-    public int raid_uid;
+    public long raid_uid;
 
     private UserRaidInfoRequestPacket()
     {
     }
 
-    public UserRaidInfoRequestPacket(int raid_uid)
+    public UserRaidInfoRequestPacket(long raid_uid)
     {
         this.raid_uid = raid_uid;
     }
@@ -58,13 +58,13 @@ public class UserRaidInfoResponsePacket : ResponsePacket
 public class UserRaidRewardRequestPacket : RequestPacket<UserRaidRewardResponsePacket>
 {
     public override PacketType packetType { get { return PacketType.USER_RAID_REWARD; } }
-    public int raid_uid;
+    public long raid_uid;
 
     private UserRaidRewardRequestPacket()
     {
     }
 
-    public UserRaidRewardRequestPacket(int raid_uid)
+    public UserRaidRewardRequestPacket(long raid_uid)
     {
         this.raid_uid = raid_uid;
     }
@@ -89,6 +89,6 @@ public class UserRaidStartUIDRequestPacket : RequestPacket<UserRaidStartUIDRespo
 public class UserRaidStartUIDResponsePacket : ResponsePacket
 {
     public override PacketType packetType { get { return PacketType.USER_RAID_START_UID; } }
-    public int raid_uid;
+    public long raid_uid;
     public ServerApiResult result;
 }

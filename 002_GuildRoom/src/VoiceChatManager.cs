@@ -1,10 +1,10 @@
 /*
  * Voice chat of the party: one persistent object (Initialize / Kill) that connects to the voice
  * service, joins the party's room, sends the player's voice while Transmit is set, plays the
- * others at the chosen volume and mutes blocked players. The voice service here is the local one:
- * connecting and joining succeed at once.
+ * others at the chosen volume and mutes blocked players, all through the voice service
+ * (PhotonVoiceNetwork).
  */
-using System.Collections.Generic;
+using ExitGames.Client.Photon.Voice;
 using UnityEngine;
 
 public class VoiceChatManager : MonoBehaviour
@@ -17,18 +17,33 @@ public class VoiceChatManager : MonoBehaviour
 
     public static VoiceChatManager Instance { get; private set; }
 
-    public bool IsConnecting { get; private set; }
-    public bool IsConnected { get; private set; }
+    public bool IsConnecting
+    {
+        get { return PhotonVoiceNetwork.IsConnecting; }
+    }
+
+    public bool IsConnected
+    {
+        get { return PhotonVoiceNetwork.IsConnected; }
+    }
+
     public bool InRoom
     {
-        get { return m_RoomName != null; }
+        get { return PhotonVoiceNetwork.InRoom; }
     }
-    public RoomType CurrentRoomType { get; private set; }
-    public bool Transmit { get; set; }
-    public float Volume { get; private set; } = 1f;
 
-    readonly HashSet<int> m_BlockUsers = new HashSet<int>();
-    string m_RoomName;
+    public RoomType CurrentRoomType { get; private set; }
+
+    public bool Transmit
+    {
+        get { return PhotonVoiceNetwork.Transmit; }
+        set { PhotonVoiceNetwork.Transmit = value; }
+    }
+
+    public float Volume
+    {
+        get { return PhotonVoiceNetwork.Volume; }
+    }
 
     public static void Initialize()
     {
@@ -54,49 +69,49 @@ public class VoiceChatManager : MonoBehaviour
 
     public void ConnectServer()
     {
-        IsConnecting = false;
-        IsConnected = true;
+        PhotonVoiceNetwork.Connect();
     }
 
     public void DisconnectServer()
     {
-        LeaveCurrentRoom();
-        IsConnecting = false;
-        IsConnected = false;
+        PhotonVoiceNetwork.Disconnect();
     }
 
+    /// <summary>Joins the voice room of the party or guild called name (connecting first when needed).</summary>
     public void JoinRoom(RoomType type, string name)
     {
-        if (!IsConnected)
+        if (!PhotonVoiceNetwork.IsConnected)
         {
-            ConnectServer();
+            PhotonVoiceNetwork.Connect();
         }
-        CurrentRoomType = type;
-        m_RoomName = name;
+        if (PhotonVoiceNetwork.JoinRoom(type + ":" + name))
+        {
+            CurrentRoomType = type;
+        }
     }
 
     public void LeaveCurrentRoom()
     {
-        m_RoomName = null;
+        PhotonVoiceNetwork.LeaveRoom();
     }
 
     public void SetVolume(float volume)
     {
-        Volume = Mathf.Clamp01(volume);
+        PhotonVoiceNetwork.Volume = Mathf.Clamp01(volume);
     }
 
     public void AddBlockUser(int userNo)
     {
-        m_BlockUsers.Add(userNo);
+        PhotonVoiceNetwork.Block(userNo);
     }
 
     public void RemoveBlockUser(int userNo)
     {
-        m_BlockUsers.Remove(userNo);
+        PhotonVoiceNetwork.Unblock(userNo);
     }
 
     public bool IsBlocked(int userNo)
     {
-        return m_BlockUsers.Contains(userNo);
+        return PhotonVoiceNetwork.IsBlocked(userNo);
     }
 }

@@ -1,6 +1,6 @@
-// Stand-in for the MediaPlayerCtrl movie plug-in: no decoding or picture. Load makes the movie ready
-// on the next frame (OnReady), Play plays it, and with no frames to show it ends on the frame after
-// (OnEnd). Stop returns to the stopped state.
+// Stand-in for the MediaPlayerCtrl movie plug-in: no decoding, picture or sound. Load makes the movie
+// ready on the next frame (OnReady), Play plays it, and with no frames to show it ends on the frame
+// after (OnEnd). Stop returns to the stopped state, UnLoad forgets the movie; the volume is kept.
 using UnityEngine;
 
 public class MediaPlayerCtrl : MonoBehaviour
@@ -23,6 +23,8 @@ public class MediaPlayerCtrl : MonoBehaviour
     MEDIAPLAYER_STATE state = MEDIAPLAYER_STATE.NOT_READY;
     bool loading;
 
+    public float Volume { get; private set; } = 1f;
+
     public MEDIAPLAYER_STATE GetCurrentState() { return state; }
 
     public void Load(string fileName)
@@ -42,6 +44,15 @@ public class MediaPlayerCtrl : MonoBehaviour
     {
         if (state == MEDIAPLAYER_STATE.PLAYING || state == MEDIAPLAYER_STATE.PAUSED) state = MEDIAPLAYER_STATE.STOPPED;
     }
+
+    public void UnLoad()
+    {
+        m_strFileName = null;
+        loading = false;
+        state = MEDIAPLAYER_STATE.NOT_READY;
+    }
+
+    public void SetVolume(float volume) { Volume = volume; }
 
     void Update()
     {

@@ -1,19 +1,15 @@
 // Stand-in for the NGUI UI kit (engine add-on): the controls. A host tap reaches them as the
 // engine's "OnClick" message; typed text reaches UIInput through the engine's text-input hook.
 // Values are held and raised to the delegate and to the receiver object's named method.
-using System;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 public class UICheckbox : MonoBehaviour
 {
 	public delegate void OnStateChange(bool state);
 
-	public static UICheckbox current;
-
 	public UISprite checkSprite;
 	public bool startsChecked = true;
-	public bool optionCanBeNone;
-	public Transform radioButtonRoot;
 	public GameObject eventReceiver;
 	public string functionName = "OnActivate";
 	public OnStateChange onStateChange;
@@ -21,20 +17,20 @@ public class UICheckbox : MonoBehaviour
 	bool mChecked = true;
 	bool mStarted;
 
+	// Setting it to a new value shows the check mark and raises the change.
 	public bool isChecked
 	{
-		get { return mChecked; }
-		set { if (radioButtonRoot == null || value || optionCanBeNone || !mStarted) Set(value); }
+		get { return mStarted ? mChecked : startsChecked; }
+		set { Set(value); }
 	}
 
+	// Shows the starting state without raising it.
 	void Start()
 	{
-		if (!mStarted)
-		{
-			mStarted = true;
-			mChecked = !startsChecked;
-			Set(startsChecked);
-		}
+		if (mStarted) return;
+		mStarted = true;
+		mChecked = startsChecked;
+		if (checkSprite != null) checkSprite.alpha = mChecked ? 1f : 0f;
 	}
 
 	void OnClick()
@@ -47,24 +43,14 @@ public class UICheckbox : MonoBehaviour
 		if (!mStarted)
 		{
 			mStarted = true;
-			mChecked = !state;
+			mChecked = startsChecked;
 		}
 		if (mChecked == state) return;
-
-		// Checking one box of a radio group clears the others under the same root.
-		if (radioButtonRoot != null && state)
-		{
-			foreach (UICheckbox cb in radioButtonRoot.GetComponentsInChildren<UICheckbox>(true))
-				if (cb != this && cb.radioButtonRoot == radioButtonRoot && cb.mChecked) cb.Set(false);
-		}
 		mChecked = state;
 		if (checkSprite != null) checkSprite.alpha = state ? 1f : 0f;
-
-		current = this;
 		if (onStateChange != null) onStateChange(state);
 		if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
 			eventReceiver.SendMessage(functionName, state, SendMessageOptions.DontRequireReceiver);
-		current = null;
 	}
 }
 
@@ -72,10 +58,7 @@ public class UISlider : MonoBehaviour
 {
 	public delegate void OnValueChange(float val);
 
-	public static UISlider current;
-
 	public Transform foreground;
-	public Transform thumb;
 	public GameObject eventReceiver;
 	public string functionName = "OnSliderChange";
 	public OnValueChange onValueChange;
@@ -83,8 +66,9 @@ public class UISlider : MonoBehaviour
 	[SerializeField] int mSteps;
 
 	// Number of steps the value snaps to (0 or 1: no snapping).
-	public int numberOfSteps { get { return mSteps; } set { mSteps = value; Set(rawValue, true); } }
+	public int numberOfSteps { get { return mSteps; } set { mSteps = value; } }
 
+	// 0..1, snapped to the steps; a new value stretches the foreground and is raised.
 	public float sliderValue
 	{
 		get
@@ -93,79 +77,74 @@ public class UISlider : MonoBehaviour
 			if (mSteps > 1) v = Mathf.Round(v * (mSteps - 1)) / (mSteps - 1);
 			return v;
 		}
-		set { Set(value, false); }
-	}
-
-	void Set(float input, bool force)
-	{
-		float before = sliderValue;
-		rawValue = Mathf.Clamp01(input);
-		float after = sliderValue;
-		if (!force && before == after) return;
-		if (foreground != null)
+		set
 		{
-			Vector3 s = foreground.localScale;
-			foreground.localScale = new Vector3(after, s.y, s.z);
+			float before = sliderValue;
+			rawValue = Mathf.Clamp01(value);
+			float after = sliderValue;
+			if (before == after) return;
+			if (foreground != null)
+			{
+				Vector3 s = foreground.localScale;
+				foreground.localScale = new Vector3(after, s.y, s.z);
+			}
+			if (onValueChange != null) onValueChange(after);
+			if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
+				eventReceiver.SendMessage(functionName, after, SendMessageOptions.DontRequireReceiver);
 		}
-		current = this;
-		if (onValueChange != null) onValueChange(after);
-		if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
-			eventReceiver.SendMessage(functionName, after, SendMessageOptions.DontRequireReceiver);
-		current = null;
 	}
 }
 
+// Tints the widget on its object; the game uses it to drop a pressed tint.
 public class UIButtonColor : MonoBehaviour
 {
-	public GameObject tweenTarget;
-	public Color hover = new Color(0.6f, 1f, 0.2f, 1f);
-	public Color pressed = Color.grey;
-
 	bool mInit;
 	Color mColor;
 
-	GameObject target { get { return tweenTarget != null ? tweenTarget : gameObject; } }
-
-	// Colour of the target widget while idle.
+	// Colour of the widget while idle.
 	public Color defaultColor
 	{
 		get
 		{
-			if (!mInit) { mInit = true; UIWidget w = target.GetComponent<UIWidget>(); mColor = w != null ? w.color : Color.white; }
+			if (!mInit)
+			{
+				mInit = true;
+				UIWidget w = NGUITools.Existing<UIWidget>(gameObject);
+				mColor = w != null ? w.color : Color.white;
+			}
 			return mColor;
 		}
 		set { mInit = true; mColor = value; }
 	}
 
-	// Drops any hover or press tint and shows the given colour on the target.
+	// Drops any press tint and shows the given colour.
 	public void Cancel(Color color)
 	{
-		UIWidget w = target.GetComponent<UIWidget>();
-		if (w != null) w.color = color;
+		SetColor(color);
 	}
 
 	protected void SetColor(Color color)
 	{
-		UIWidget w = target.GetComponent<UIWidget>();
+		UIWidget w = NGUITools.Existing<UIWidget>(gameObject);
 		if (w != null) w.color = color;
 	}
 }
 
-// A button: enabled follows its collider (a tap reaches only objects whose collider is on).
+// A button: it is enabled while its collider is on (a tap reaches only objects whose collider is on).
 public class UIButton : UIButtonColor
 {
-	public Color disabledColor = Color.grey;
+	static readonly Color DisabledColor = Color.grey;
 
 	public bool isEnabled
 	{
 		get
 		{
-			Collider col = GetComponent<Collider>();
+			Collider col = NGUITools.Existing<Collider>(gameObject);
 			return enabled && (col == null || col.enabled);
 		}
 		set
 		{
-			Collider col = GetComponent<Collider>();
+			Collider col = NGUITools.Existing<Collider>(gameObject);
 			if (col != null) col.enabled = value;
 			UpdateColor(value, false);
 		}
@@ -173,32 +152,31 @@ public class UIButton : UIButtonColor
 
 	public void UpdateColor(bool shouldBeEnabled, bool immediate)
 	{
-		SetColor(shouldBeEnabled ? defaultColor : disabledColor);
+		SetColor(shouldBeEnabled ? defaultColor : DisabledColor);
 	}
 }
 
-// A text field. Text the host types arrives through the engine's text-input hook (ReceiveText).
-public class UIInput : MonoBehaviour, UnityEngine.EventSystems.ITextInputReceiver
+// A text field. A tap selects it; text the host then types (the engine's text-input hook) replaces
+// the text, cut to maxChars, and is submitted: onSubmit, and "OnSubmit" to the field's object and
+// its parents (the window that holds the field).
+public class UIInput : MonoBehaviour, ITextInputReceiver
 {
 	public delegate void OnSubmit(string inputString);
-
-	public static UIInput current;
 
 	public UILabel label;
 	public int maxChars;
 	public Color activeColor = Color.white;
-	public GameObject eventReceiver;
-	public string functionName = "OnSubmit";
 	public OnSubmit onSubmit;
 
 	[SerializeField] string mDefaultText = "";
 	string mText = "";
 	bool mSelected;
 
+	// Shown in the label while the field is empty and not selected.
 	public string defaultText
 	{
 		get { return mDefaultText; }
-		set { mDefaultText = value ?? ""; if (mText.Length == 0 && label != null) label.text = mDefaultText; }
+		set { mDefaultText = value ?? ""; Show(); }
 	}
 
 	public string text
@@ -208,43 +186,37 @@ public class UIInput : MonoBehaviour, UnityEngine.EventSystems.ITextInputReceive
 		{
 			mText = value ?? "";
 			if (maxChars > 0 && mText.Length > maxChars) mText = mText.Substring(0, maxChars);
-			if (label != null) label.text = (mText.Length == 0 && !mSelected) ? mDefaultText : mText;
+			Show();
 		}
 	}
 
-	public bool selected { get { return mSelected; } set { OnSelect(value); } }
-
-	void OnSelect(bool isSelected)
+	public bool selected
 	{
-		mSelected = isSelected;
-		if (label != null)
+		get { return mSelected; }
+		set
 		{
-			if (isSelected) { label.text = mText; label.color = activeColor; }
-			else if (mText.Length == 0) label.text = mDefaultText;
+			mSelected = value;
+			if (value && label != null) label.color = activeColor;
+			Show();
 		}
+	}
+
+	void Show()
+	{
+		if (label != null) label.text = (mText.Length == 0 && !mSelected) ? mDefaultText : mText;
 	}
 
 	void OnClick()
 	{
-		if (enabled) OnSelect(true);
+		if (enabled) selected = true;
 	}
 
-	// Text the host types while this field is selected: it replaces the text (cut to maxChars),
-	// then the field reports the change and submits, as a finished edit does.
 	public void ReceiveText(string input)
 	{
 		if (!enabled) return;
 		text = input;
 		gameObject.SendMessage("OnInputChanged", this, SendMessageOptions.DontRequireReceiver);
-		Submit();
-	}
-
-	void Submit()
-	{
-		current = this;
 		if (onSubmit != null) onSubmit(mText);
-		if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
-			eventReceiver.SendMessage(functionName, mText, SendMessageOptions.DontRequireReceiver);
-		current = null;
+		gameObject.SendMessageUpwards("OnSubmit", mText, SendMessageOptions.DontRequireReceiver);
 	}
 }

@@ -67,10 +67,17 @@ public static class NGUITools
 		if (go == null) return null;
 		for (Transform t = go.transform; t != null; t = t.parent)
 		{
-			T comp = t.GetComponent<T>();
+			T comp = Existing<T>(t.gameObject);
 			if (comp != null) return comp;
 		}
 		return null;
+	}
+
+	// The component of that type the object holds, without a placeholder adding one.
+	internal static T Existing<T>(GameObject go) where T : Component
+	{
+		T[] all = go.GetComponents<T>();
+		return all.Length > 0 ? all[0] : null;
 	}
 
 	// Instantiates the prefab under the parent, keeping the prefab's local placement and the parent's layer.

@@ -1,7 +1,6 @@
 // Stand-in for the NGUI UI kit (engine add-on): clipping panels, drag-scrolled lists, scroll bars,
 // springs and viewports. Nothing is drawn; positions, clip ranges and scroll values are kept and
-// worked out from the children's local positions.
-using System;
+// worked out from the children's local positions and (for widgets) sizes.
 using UnityEngine;
 
 public class UIPanel : MonoBehaviour
@@ -13,12 +12,10 @@ public class UIPanel : MonoBehaviour
 }
 
 // Scrolls the panel on its object by moving it and shifting the clip range the opposite way, so the
-// clip area stays put and the content slides under it.
+// clip area stays put on screen and the content slides under it.
 public class UIDraggablePanel : MonoBehaviour
 {
-	public UIScrollBar horizontalScrollBar;
 	public UIScrollBar verticalScrollBar;
-	public float scrollWheelFactor;
 
 	UIPanel mPanel;
 
@@ -32,46 +29,60 @@ public class UIDraggablePanel : MonoBehaviour
 		}
 	}
 
-	// Area of the content in the panel's space: the local positions of every descendant.
+	// Area of the content in the panel's space: every active descendant's position, and for a
+	// widget the rectangle it covers (its local scale, placed by its pivot). Scroll bars are not content.
 	public Bounds bounds
 	{
 		get
 		{
 			Bounds b = new Bounds(Vector3.zero, Vector3.zero);
 			bool first = true;
-			Encapsulate(transform, Vector3.zero, ref b, ref first);
+			Encapsulate(transform, Vector3.zero, Vector3.one, ref b, ref first);
 			return b;
 		}
 	}
 
-	static void Encapsulate(Transform parent, Vector3 offset, ref Bounds b, ref bool first)
+	static void Encapsulate(Transform parent, Vector3 offset, Vector3 scale, ref Bounds b, ref bool first)
 	{
 		for (int i = 0; i < parent.childCount; i++)
 		{
 			Transform child = parent.GetChild(i);
-			if (!child.gameObject.activeSelf) continue;
-			Vector3 p = offset + child.localPosition;
-			if (first) { b = new Bounds(p, Vector3.zero); first = false; }
-			else b.Encapsulate(p);
-			Encapsulate(child, p, ref b, ref first);
+			if (!child.gameObject.activeSelf || NGUITools.Existing<UIScrollBar>(child.gameObject) != null) continue;
+			Vector3 p = offset + Vector3.Scale(scale, child.localPosition);
+			Vector3 s = Vector3.Scale(scale, child.localScale);
+			UIWidget w = NGUITools.Existing<UIWidget>(child.gameObject);
+			if (w != null)
+			{
+				int px = (int)w.pivot % 3, py = (int)w.pivot / 3;   // 0 left/top, 1 centre, 2 right/bottom
+				Vector3 min = new Vector3(p.x - s.x * px * 0.5f, p.y - s.y + s.y * py * 0.5f, p.z);
+				Add(ref b, ref first, min);
+				Add(ref b, ref first, min + new Vector3(s.x, s.y, 0f));
+			}
+			else Add(ref b, ref first, p);
+			Encapsulate(child, p, s, ref b, ref first);
 		}
 	}
 
-	public bool shouldMoveHorizontally { get { return bounds.size.x > panel.clipRange.z; } }
+	static void Add(ref Bounds b, ref bool first, Vector3 p)
+	{
+		if (first) { b = new Bounds(p, Vector3.zero); first = false; }
+		else b.Encapsulate(p);
+	}
+
 	public bool shouldMoveVertically { get { return bounds.size.y > panel.clipRange.w; } }
 
 	// Moves the content by a local offset, keeping the clip area where it was on screen.
-	public void MoveRelative(Vector3 relative)
+	void MoveRelative(Vector3 relative)
 	{
 		transform.localPosition += relative;
 		Vector4 cr = panel.clipRange;
 		cr.x -= relative.x;
 		cr.y -= relative.y;
 		panel.clipRange = cr;
-		UpdateScrollbars(false);
 	}
 
-	// Places the view at the given fraction (0..1) of the scrollable range on each axis.
+	// Places the view at the given fraction (0..1) of the scrollable range on each axis:
+	// x 0 is the left end, y 0 the top.
 	public void SetDragAmount(float x, float y, bool updateScrollbars)
 	{
 		DisableSpring();
@@ -91,43 +102,39 @@ public class UIDraggablePanel : MonoBehaviour
 		SetDragAmount(0f, 0f, true);
 	}
 
-	// Scroll wheel: moves along the axis that can move, in steps of the wheel factor.
+	// Scroll wheel: a notch moves the content a tenth of the view, within the content.
 	public void Scroll(float delta)
 	{
-		if (!enabled || !gameObject.activeInHierarchy) return;
-		float step = delta * (scrollWheelFactor != 0f ? scrollWheelFactor : 1f) * 100f;
-		if (shouldMoveVertically) MoveRelative(new Vector3(0f, -step, 0f));
-		else if (shouldMoveHorizontally) MoveRelative(new Vector3(step, 0f, 0f));
+		if (!enabled || !gameObject.activeInHierarchy || !shouldMoveVertically) return;
+		Bounds b = bounds;
+		Vector4 cr = panel.clipRange;
+		float range = b.size.y - cr.w;
+		float now = Mathf.Clamp01((b.max.y - (cr.y + cr.w * 0.5f)) / range);
+		SetDragAmount(0f, Mathf.Clamp01(now - delta * cr.w * 0.1f / range), true);
 	}
 
 	public void DisableSpring()
 	{
-		SpringPanel sp = GetComponent<SpringPanel>();
+		SpringPanel sp = NGUITools.Existing<SpringPanel>(gameObject);
 		if (sp != null) sp.enabled = false;
 	}
 
-	// Sets each scroll bar's value to where the clip area sits within the content.
+	// Sets the scroll bar to where the clip area sits within the content, and its bar size to the
+	// part of the content that shows.
 	public void UpdateScrollbars(bool recalculateBounds)
 	{
+		if (verticalScrollBar == null) return;
 		Bounds b = bounds;
 		Vector4 cr = panel.clipRange;
-		if (verticalScrollBar != null)
-		{
-			float range = b.size.y - cr.w;
-			verticalScrollBar.SetValueSilently(range > 0f ? Mathf.Clamp01((b.max.y - (cr.y + cr.w * 0.5f)) / range) : 0f);
-		}
-		if (horizontalScrollBar != null)
-		{
-			float range = b.size.x - cr.z;
-			horizontalScrollBar.SetValueSilently(range > 0f ? Mathf.Clamp01(((cr.x - cr.z * 0.5f) - b.min.x) / range) : 0f);
-		}
+		float range = b.size.y - cr.w;
+		verticalScrollBar.SetValueSilently(range > 0f ? Mathf.Clamp01((b.max.y - (cr.y + cr.w * 0.5f)) / range) : 0f);
+		verticalScrollBar.barSize = b.size.y > 0f ? Mathf.Clamp01(cr.w / b.size.y) : 1f;
 	}
 
-	// A scroll bar moved: follow it.
+	// The scroll bar moved: follow it.
 	internal void OnScrollBar(UIScrollBar bar)
 	{
 		if (bar == verticalScrollBar) SetDragAmount(0f, bar.scrollValue, false);
-		else if (bar == horizontalScrollBar) SetDragAmount(bar.scrollValue, 0f, false);
 	}
 }
 
@@ -135,14 +142,9 @@ public class UIDraggablePanel : MonoBehaviour
 public class UIDragPanelContents : MonoBehaviour
 {
 	public UIDraggablePanel draggablePanel;
-
-	void OnScroll(float delta)
-	{
-		if (enabled && draggablePanel != null) draggablePanel.Scroll(delta);
-	}
 }
 
-// Drags a target object.
+// Drags a target object (drag settings; the host does not drag).
 public class UIDragObject : MonoBehaviour
 {
 	public Transform target;
@@ -150,12 +152,6 @@ public class UIDragObject : MonoBehaviour
 	public float scrollWheelFactor;
 	public bool restrictWithinPanel;
 	public float momentumAmount = 35f;
-
-	void OnDrag(Vector2 delta)
-	{
-		if (!enabled || target == null) return;
-		target.localPosition += Vector3.Scale(new Vector3(delta.x, delta.y, 0f), scale);
-	}
 }
 
 public class UIScrollBar : MonoBehaviour
@@ -165,6 +161,7 @@ public class UIScrollBar : MonoBehaviour
 	[SerializeField] float mScroll;
 	[SerializeField] float mSize = 1f;
 
+	// Part of the content that shows (1: all of it).
 	public float barSize { get { return mSize; } set { mSize = Mathf.Clamp01(value); } }
 
 	// 0..1; setting it scrolls the draggable panel that uses this bar.
@@ -182,66 +179,19 @@ public class UIScrollBar : MonoBehaviour
 
 	internal void SetValueSilently(float value) { mScroll = value; }
 
+	// Brings the panels that use this bar to its value.
 	public void ForceUpdate()
 	{
-		foreach (UIDraggablePanel dp in UnityEngine.Object.FindObjectsOfType<UIDraggablePanel>())
-			if (dp.verticalScrollBar == this || dp.horizontalScrollBar == this) dp.OnScrollBar(this);
+		foreach (UIDraggablePanel dp in Object.FindObjectsOfType<UIDraggablePanel>())
+			if (dp.verticalScrollBar == this) dp.OnScrollBar(this);
 	}
 }
 
-// Moves its object's local position toward a target, faster the further it is, then stops.
-public class SpringPosition : MonoBehaviour
-{
-	public Vector3 target = Vector3.zero;
-	public float strength = 10f;
+// The spring that eases a dragged list back into place; the host does not drag, so it only
+// holds its switch.
+public class SpringPosition : MonoBehaviour { }
 
-	public static SpringPosition Begin(GameObject go, Vector3 pos, float strength)
-	{
-		SpringPosition sp = go.GetComponent<SpringPosition>();
-		if (sp == null) sp = go.AddComponent<SpringPosition>();
-		sp.target = pos;
-		sp.strength = strength;
-		sp.enabled = true;
-		return sp;
-	}
-
-	void Update()
-	{
-		transform.localPosition = Vector3.Lerp(transform.localPosition, target, Mathf.Clamp01(strength * Time.deltaTime));
-		if ((transform.localPosition - target).sqrMagnitude < 0.0001f)
-		{
-			transform.localPosition = target;
-			enabled = false;
-		}
-	}
-}
-
-// Springs a draggable panel to a target local position, shifting its clip range to match.
-public class SpringPanel : MonoBehaviour
-{
-	public Vector3 target = Vector3.zero;
-	public float strength = 10f;
-
-	public static SpringPanel Begin(GameObject go, Vector3 pos, float strength)
-	{
-		SpringPanel sp = go.GetComponent<SpringPanel>();
-		if (sp == null) sp = go.AddComponent<SpringPanel>();
-		sp.target = pos;
-		sp.strength = strength;
-		sp.enabled = true;
-		return sp;
-	}
-
-	void Update()
-	{
-		Vector3 before = transform.localPosition;
-		Vector3 after = Vector3.Lerp(before, target, Mathf.Clamp01(strength * Time.deltaTime));
-		if ((after - target).sqrMagnitude < 0.0001f) { after = target; enabled = false; }
-		UIDraggablePanel dp = GetComponent<UIDraggablePanel>();
-		if (dp != null) dp.MoveRelative(after - before);
-		else transform.localPosition = after;
-	}
-}
+public class SpringPanel : MonoBehaviour { }
 
 // Fits a camera's view to the screen area between two corner objects, zoomed by fullSize.
 public class UIViewport : MonoBehaviour
@@ -255,8 +205,14 @@ public class UIViewport : MonoBehaviour
 
 	void LateUpdate()
 	{
-		Camera cam = GetComponent<Camera>();
+		Camera cam = NGUITools.Existing<Camera>(gameObject);
 		if (cam == null) return;
+		if (sourceCamera != null && topLeft != null && bottomRight != null && Screen.width > 0 && Screen.height > 0)
+		{
+			Vector3 tl = sourceCamera.WorldToScreenPoint(topLeft.position);
+			Vector3 br = sourceCamera.WorldToScreenPoint(bottomRight.position);
+			cam.rect = new Rect(tl.x / Screen.width, br.y / Screen.height, (br.x - tl.x) / Screen.width, (tl.y - br.y) / Screen.height);
+		}
 		cam.orthographicSize = fullSize * cam.rect.height;
 	}
 }

@@ -32,8 +32,8 @@ public class UIGrid : MonoBehaviour
 		}
 	}
 
-	// Puts the children in cells: along a line (x for horizontal, y downward for vertical),
-	// starting a new line after maxPerLine cells when it is set. Called before Start, it waits for Start.
+	// Puts the children in cells: along a line (x rightward for horizontal, y downward for
+	// vertical), starting a new line after maxPerLine cells when it is set. Before Start it waits for Start.
 	public void Reposition()
 	{
 		if (!mStarted)
@@ -45,7 +45,7 @@ public class UIGrid : MonoBehaviour
 		for (int i = 0; i < transform.childCount; i++)
 		{
 			Transform t = transform.GetChild(i);
-			if (t != null && (!hideInactive || t.gameObject.activeSelf)) list.Add(t);
+			if (!hideInactive || t.gameObject.activeSelf) list.Add(t);
 		}
 		if (sorted) list.Sort((a, b) => string.Compare(a.name, b.name, StringComparison.Ordinal));
 

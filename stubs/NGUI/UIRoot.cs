@@ -3,10 +3,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class UIRoot : MonoBehaviour
-{
-	public int manualHeight = 720;
-}
+public class UIRoot : MonoBehaviour { }
 
 public class UICamera : MonoBehaviour
 {
@@ -14,32 +11,30 @@ public class UICamera : MonoBehaviour
 
 	public LayerMask eventReceiverMask = -1;
 
-	Camera mCam;
-	public Camera cachedCamera { get { if (mCam == null) mCam = GetComponent<Camera>(); return mCam; } }
-
-	// The first enabled UI camera's Camera.
+	// The Camera of the first active UI camera.
 	public static Camera mainCamera
 	{
 		get
 		{
-			foreach (UICamera c in mList) if (c != null && c.enabled && c.gameObject.activeInHierarchy && c.cachedCamera != null) return c.cachedCamera;
+			foreach (UICamera c in mList)
+			{
+				if (c == null || !c.enabled || !c.gameObject.activeInHierarchy) continue;
+				Camera cam = NGUITools.Existing<Camera>(c.gameObject);
+				if (cam != null) return cam;
+			}
 			return null;
 		}
 	}
 
-	// The camera the current event came through; taps come through the main UI camera.
+	// The camera the current event came through: taps come through the main UI camera.
 	public static Camera currentCamera { get { return mainCamera; } }
 
 	void Awake() { mList.Add(this); }
 	void OnDestroy() { mList.Remove(this); }
 }
 
-// Keeps its object at a side of the screen or of a container.
+// Keeps its object at a side of the screen (the camera it measures the screen with).
 public class UIAnchor : MonoBehaviour
 {
-	public enum Side { BottomLeft, Left, TopLeft, Top, TopRight, Right, BottomRight, Bottom, Center }
-
 	public Camera uiCamera;
-	public Side side = Side.Center;
-	public Vector2 relativeOffset = Vector2.zero;
 }

@@ -1,8 +1,8 @@
 // Stand-in for the NGUI UI kit (engine add-on): the drawn widgets. Nothing is drawn; each widget
-// keeps what is set on it (text, sprite, colour, alpha, depth, pivot, enabled) so the game reads it back.
+// keeps what is set on it (text, sprite, colour, alpha, depth, pivot, enabled) so the game reads it
+// back. As in the kit, a widget's size is its local scale (a label's scale is its font size).
 using System;
 using System.Collections.Generic;
-using System.Text;
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour
@@ -42,10 +42,10 @@ public class UILabel : UIWidget
 	public Color effectColor { get { return mEffectColor; } set { mEffectColor = value; } }
 
 	// The text as shown: colour codes removed when encoding is on, wrapped at lineWidth and cut
-	// to maxLineCount lines. A character counts one font unit wide, the label's x scale being its size.
+	// to maxLineCount lines.
 	public string processedText { get { return string.Join("\n", Lines()); } }
 
-	// Size in font units: x is the widest line in characters, y the number of lines.
+	// Size in font units: x is the widest shown line in characters, y the number of lines.
 	public Vector2 relativeSize
 	{
 		get
@@ -53,10 +53,11 @@ public class UILabel : UIWidget
 			List<string> lines = Lines();
 			int width = 0;
 			foreach (string line in lines) width = Math.Max(width, line.Length);
-			return new Vector2(width, Math.Max(1, lines.Count));
+			return new Vector2(width, lines.Count);
 		}
 	}
 
+	// A character counts one font unit wide; lineWidth is in pixels, the x scale is the font size.
 	List<string> Lines()
 	{
 		string shown = mEncoding ? NGUITools.StripSymbols(mText, "") : mText;

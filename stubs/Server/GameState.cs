@@ -3,7 +3,9 @@
 // deleted through the client's character packets; each character's bag is filled by the debug
 // commands cheatItem/cheatMoney, listed (whole or by page) and emptied by item dumps; guilds are
 // founded, read, changed, left and broken up; mails go from character to character, with an
-// item taken from the sender's bag, and are listed, marked, emptied and deleted; a request that has no handler of its own is
+// item taken from the sender's bag, and are listed, marked, emptied and deleted; friend requests
+// reach the asked character's connection and its answer reaches the asker; party invitations work
+// the same way, and members join, leave and are expelled with the client's party notices; a request that has no handler of its own is
 // answered with its response type, result set to success and empty lists, so the screen goes on.
 using System;
 using System.Collections;
@@ -22,11 +24,25 @@ class GameState
         public int sexNo, faceNo, hairType, hairColorNo, bodyColorNo, jobNo;
         public short level = 1;
         public int fieldNo;
+        public int channelNo = 1;
         public int money;
         public List<InventoryListResponsePacket.Bag> bag = new List<InventoryListResponsePacket.Bag>();
         public int guildNo;
         public List<Mail> mails = new List<Mail>();
+        public List<int> friendNos = new List<int>();
+        public List<int> friendAskerNos = new List<int>();
+        public long partyId;
+        public List<int> partyInviterNos = new List<int>();
     }
+
+    public class Party
+    {
+        public long id;
+        public int leaderNo;
+        public List<int> memberNos = new List<int>();
+    }
+
+    public const int PartyMax = 4;
 
     public class Mail
     {
@@ -53,6 +69,8 @@ class GameState
         public List<int> memberNos = new List<int>();
     }
 
+    public const int ChannelCount = 3;
+    public const int ChannelCapacity = 50;
     public const int BagCapacity = 100;
     public const int BagPageSize = 100;
 
@@ -74,12 +92,26 @@ class GameState
     int nextItemUniqueNo = 1;
     int nextGuildNo = 1;
     long nextMailNo = 1;
+    long nextPartyId = 1;
+    readonly Dictionary<long, Party> parties = new Dictionary<long, Party>();
     readonly Dictionary<int, Guild> guilds = new Dictionary<int, Guild>();
+
+    readonly HashSet<Session> sessions = new HashSet<Session>();
+
+    /// <summary>The connection closed: its character is no longer in the field.</summary>
+    public void Leave(Session session)
+    {
+        lock (gate)
+        {
+            sessions.Remove(session);
+        }
+    }
 
     public List<ResponsePacket> Handle(Session session, RequestPacket request)
     {
         lock (gate)
         {
+            sessions.Add(session);
             var answers = new List<ResponsePacket>();
             Console.WriteLine("<- " + request.GetType().Name);
             if (request is AuthRequest)
@@ -178,6 +210,51 @@ class GameState
             {
                 answers.Add(MailDelete(session.character, (MailDeleteRequest)request));
             }
+            else if (session.character != null && request is FrinedAskRequest)
+            {
+                FriendAsk(session, (FrinedAskRequest)request, answers);
+            }
+            else if (session.character != null && request is FrinedAnswerRequest)
+            {
+                answers.Add(FriendAnswer(session, (FrinedAnswerRequest)request));
+            }
+            else if (session.character != null && request is FrinedDelRequest)
+            {
+                answers.Add(FriendDelete(session.character, ((FrinedDelRequest)request).charactor_no));
+            }
+            else if (session.character != null && request is FriendInfoRequestPacket)
+            {
+                answers.Add(FriendList(session.character));
+            }
+            else if (session.character != null && request is PartyInviteAskRequest)
+            {
+                PartyInvite(session, (PartyInviteAskRequest)request, answers);
+            }
+            else if (session.character != null && request is PartyInviteAnswerRequest)
+            {
+                answers.Add(PartyAnswer(session, (PartyInviteAnswerRequest)request));
+            }
+            else if (session.character != null && request is PartyInfoRequest)
+            {
+                answers.Add(PartyInfo(session.character));
+            }
+            else if (session.character != null && request is PartyLeaveRequest)
+            {
+                PartyRemove(session.character, session.character, "notify_party_leave");
+            }
+            else if (session.character != null && request is PartyExpelRequest)
+            {
+                Party party;
+                var target = FindCharacter(((PartyExpelRequest)request).tgt_playerNo);
+                if (target != null && parties.TryGetValue(session.character.partyId, out party) && party.leaderNo == session.character.no && target.partyId == party.id && target != session.character)
+                {
+                    PartyRemove(target, session.character, "notify_party_expel");
+                }
+            }
+            else if (request is MobfieldInfoRequest)
+            {
+                answers.Add(Channels(((MobfieldInfoRequest)request).field_no));
+            }
             else if (request is MobfieldInRequest)
             {
                 answers.Add(FieldIn(session));
@@ -223,11 +300,11 @@ class GameState
         {
             var avatar = new ChrAvatar2ResponsePacket();
             avatar.inCharactorNumber = c.no;
-            Set(avatar, "inSexNo", c.sexNo);
-            Set(avatar, "inFaceNo", c.faceNo);
-            Set(avatar, "inHairType", c.hairType);
-            Set(avatar, "inHairColorNo", c.hairColorNo);
-            Set(avatar, "inBodyColorNo", c.bodyColorNo);
+            avatar.inSexNo = c.sexNo;
+            avatar.inFaceNo = c.faceNo;
+            avatar.inHairType = c.hairType;
+            avatar.inHairColorNo = c.hairColorNo;
+            avatar.inBody_color_no = c.bodyColorNo;
             answers.Add(avatar);
         }
         var list = new ChrListResponsePacket();
@@ -450,7 +527,7 @@ class GameState
         var response = new GuildInfoGetRespons();
         int no = request.guild_no != 0 ? request.guild_no : (session.character != null ? session.character.guildNo : 0);
         Guild guild;
-        var info = new GuildInfo();
+        object info = new GuildInfo();
         var members = new List<GuildMemberInfo>();
         if (guilds.TryGetValue(no, out guild))
         {
@@ -466,16 +543,16 @@ class GameState
                 {
                     var c = FindCharacter(memberNo);
                     if (c == null) continue;
-                    var member = new GuildMemberInfo();
+                    object member = new GuildMemberInfo();
                     Set(member, "charactor_no", c.no);
                     Set(member, "name", c.name);
                     Set(member, "lv", (int)c.level);
                     Set(member, "job_no", c.jobNo);
-                    members.Add(member);
+                    members.Add((GuildMemberInfo)member);
                 }
             }
         }
-        response.info = info;
+        response.info = (GuildInfo)info;
         response.member_infoS = members.ToArray();
         return response;
     }
@@ -577,6 +654,15 @@ class GameState
             itemNo = itemNo, itemCount = request.item_count > 0 ? request.item_count : 0, created = DateTime.Now,
         };
         target.mails.Add(mail);
+        var targetSession = SessionOf(target.no);
+        if (targetSession != null)
+        {
+            // The client's own notice command (NetManager.DoCommand) raises the new-mail marks.
+            var notice = new CommandPacket();
+            notice.command = request.group == MailGroup.GUILD ? "notify_guild_mail_recieve" : "notify_mail_recieve";
+            notice.all_args = string.Empty;
+            targetSession.Push(notice);
+        }
         c.mails.Add(new Mail
         {
             no = nextMailNo++, group = MailGroup.SEND_FRIEND, senderNo = target.no, senderName = target.name, title = mail.title, message = mail.message,
@@ -595,7 +681,7 @@ class GameState
         for (int i = Math.Max(0, startIndex); i < found.Count && infos.Count < count; i++)
         {
             var m = found[i];
-            var info = new MailInfo();
+            object info = new MailInfo();
             Set(info, "mail_no", m.no);
             Set(info, "group", (int)m.group);
             Set(info, "player_no", m.senderNo);
@@ -608,7 +694,7 @@ class GameState
             Set(info, "protected_flg", m.isProtected);
             var created = typeof(MailInfo).GetField("create_time");
             if (created != null && created.FieldType == typeof(DateTime)) created.SetValue(info, m.created);
-            infos.Add(info);
+            infos.Add((MailInfo)info);
         }
         return infos;
     }
@@ -660,6 +746,264 @@ class GameState
         return response;
     }
 
+    Session SessionOf(int characterNo)
+    {
+        foreach (var s in sessions)
+            if (s.character != null && s.character.no == characterNo) return s;
+        return null;
+    }
+
+    /// <summary>
+    /// Asks character charactor_no to be friends: the asked one, when connected, is prompted
+    /// (FriendPromptRespons); the asker hears the outcome (FriendAskRespons) when it answers.
+    /// </summary>
+    void FriendAsk(Session session, FrinedAskRequest request, List<ResponsePacket> answers)
+    {
+        var c = session.character;
+        var target = FindCharacter(request.charactor_no);
+        var targetSession = SessionOf(request.charactor_no);
+        ServerApiResult refusal = ServerApiResult.SUCCESS;
+        if (target == null || target == c) refusal = ServerApiResult.NOT_FOUND;
+        else if (c.friendNos.Contains(target.no)) refusal = ServerApiResult.ALREADY_JOINED;
+        else if (targetSession == null) refusal = ServerApiResult.Friend_NG;
+        if (refusal != ServerApiResult.SUCCESS)
+        {
+            var response = new FriendAskRespons();
+            response.charactor_no = request.charactor_no;
+            response.result = refusal;
+            answers.Add(response);
+            return;
+        }
+        if (!target.friendAskerNos.Contains(c.no)) target.friendAskerNos.Add(c.no);
+        var prompt = new FriendPromptRespons();
+        prompt.charactor_no = c.no;
+        prompt.charactor_name = c.name;
+        prompt.message = request.message;
+        targetSession.Push(prompt);
+    }
+
+    /// <summary>The asked character answers; both become friends on yes, and the asker is told.</summary>
+    FriendAnswerRespons FriendAnswer(Session session, FrinedAnswerRequest request)
+    {
+        var c = session.character;
+        var response = new FriendAnswerRespons();
+        var asker = FindCharacter(request.charactor_no);
+        if (asker == null || !c.friendAskerNos.Remove(asker.no))
+        {
+            response.result = ServerApiResult.NOT_FOUND;
+            return response;
+        }
+        if (request.answer)
+        {
+            if (!c.friendNos.Contains(asker.no)) c.friendNos.Add(asker.no);
+            if (!asker.friendNos.Contains(c.no)) asker.friendNos.Add(c.no);
+        }
+        var askerSession = SessionOf(asker.no);
+        if (askerSession != null)
+        {
+            var outcome = new FriendAskRespons();
+            outcome.charactor_no = c.no;
+            outcome.result = ServerApiResult.SUCCESS;
+            outcome.userResult = request.answer;
+            askerSession.Push(outcome);
+        }
+        response.result = ServerApiResult.SUCCESS;
+        return response;
+    }
+
+    FriendDelRespons FriendDelete(Character c, int friendNo)
+    {
+        var response = new FriendDelRespons();
+        var friend = FindCharacter(friendNo);
+        if (friend == null || !c.friendNos.Remove(friendNo))
+        {
+            response.result = ServerApiResult.NOT_FOUND;
+            return response;
+        }
+        friend.friendNos.Remove(c.no);
+        response.result = ServerApiResult.SUCCESS;
+        return response;
+    }
+
+    FriendInfoResponsePacket FriendList(Character c)
+    {
+        var response = new FriendInfoResponsePacket();
+        var infos = new List<FriendInfo>();
+        foreach (var no in c.friendNos)
+        {
+            var friend = FindCharacter(no);
+            if (friend == null) continue;
+            object info = new FriendInfo();
+            Set(info, "inCharaNo", friend.no);
+            Set(info, "inCharaName", friend.name);
+            Set(info, "inJobNo", friend.jobNo);
+            Set(info, "inLevel", (int)friend.level);
+            Set(info, "inLogined", SessionOf(friend.no) != null);
+            infos.Add((FriendInfo)info);
+        }
+        response.infoS = infos.ToArray();
+        return response;
+    }
+
+    void Notify(int characterNo, string command, string args)
+    {
+        var session = SessionOf(characterNo);
+        if (session == null) return;
+        var notice = new CommandPacket();
+        notice.command = command;
+        notice.all_args = args;
+        session.Push(notice);
+    }
+
+    /// <summary>Invites a connected character without a party; it is prompted and answers later.</summary>
+    void PartyInvite(Session session, PartyInviteAskRequest request, List<ResponsePacket> answers)
+    {
+        var c = session.character;
+        var target = FindCharacter(request.charactor_no);
+        var targetSession = SessionOf(request.charactor_no);
+        Party party;
+        bool full = parties.TryGetValue(c.partyId, out party) && party.memberNos.Count >= PartyMax;
+        ServerApiResult refusal = ServerApiResult.SUCCESS;
+        if (target == null || target == c || targetSession == null) refusal = ServerApiResult.NOT_FOUND;
+        else if (target.partyId != 0) refusal = ServerApiResult.CE_CHARACTER_IS_ALREADY_AFFILIATED_PARTY;
+        else if (full) refusal = ServerApiResult.CE_PARTY_FULL;
+        if (refusal != ServerApiResult.SUCCESS)
+        {
+            var response = new PartyInviteAskRespons();
+            response.charactor_no = request.charactor_no;
+            response.result = refusal;
+            answers.Add(response);
+            return;
+        }
+        if (!target.partyInviterNos.Contains(c.no)) target.partyInviterNos.Add(c.no);
+        var prompt = new PartyInvitePromptRespons();
+        prompt.charactor_no = c.no;
+        prompt.charactor_name = c.name;
+        prompt.message = request.message;
+        prompt.party_no = c.partyId;
+        targetSession.Push(prompt);
+    }
+
+    /// <summary>The invited character answers; on yes it joins (the inviter's party, or a new one it leads).</summary>
+    PartyInviteAnswerRespons PartyAnswer(Session session, PartyInviteAnswerRequest request)
+    {
+        var c = session.character;
+        var response = new PartyInviteAnswerRespons();
+        var inviter = FindCharacter(request.charactor_no);
+        if (inviter == null || !c.partyInviterNos.Remove(inviter.no))
+        {
+            response.result = ServerApiResult.NOT_FOUND;
+            return response;
+        }
+        Party party = null;
+        if (request.answer)
+        {
+            if (!parties.TryGetValue(inviter.partyId, out party))
+            {
+                party = new Party { id = nextPartyId++, leaderNo = inviter.no };
+                party.memberNos.Add(inviter.no);
+                parties.Add(party.id, party);
+                inviter.partyId = party.id;
+            }
+            if (party.memberNos.Count >= PartyMax || c.partyId != 0)
+            {
+                response.result = ServerApiResult.CE_PARTY_FULL;
+                return response;
+            }
+            party.memberNos.Add(c.no);
+            c.partyId = party.id;
+            foreach (var no in party.memberNos) Notify(no, "notify_party_join", c.name);
+        }
+        var inviterSession = SessionOf(inviter.no);
+        if (inviterSession != null)
+        {
+            var outcome = new PartyInviteAskRespons();
+            outcome.charactor_no = c.no;
+            outcome.result = ServerApiResult.SUCCESS;
+            outcome.userResult = request.answer;
+            inviterSession.Push(outcome);
+        }
+        response.result = ServerApiResult.SUCCESS;
+        return response;
+    }
+
+    object PartyMember(Character m)
+    {
+        object info = new PartyMemberInfo();
+        Set(info, "playerNo", m.no);
+        Set(info, "name", m.name);
+        Set(info, "lv", (int)m.level);
+        Set(info, "jobNo", m.jobNo);
+        Set(info, "logined", SessionOf(m.no) != null);
+        Set(info, "hpRate", 1f);
+        Set(info, "mpRate", 1f);
+        return info;
+    }
+
+    PartyInfoResponse PartyInfo(Character c)
+    {
+        var response = new PartyInfoResponse();
+        Party party;
+        var members = new List<PartyMemberInfo>();
+        if (parties.TryGetValue(c.partyId, out party))
+        {
+            response.party_id = party.id;
+            var leader = FindCharacter(party.leaderNo);
+            if (leader != null) response.leaderInfo = (PartyMemberInfo)PartyMember(leader);
+            foreach (var no in party.memberNos)
+            {
+                var m = FindCharacter(no);
+                if (m != null) members.Add((PartyMemberInfo)PartyMember(m));
+            }
+        }
+        response.memberInfoS = members.ToArray();
+        return response;
+    }
+
+    /// <summary>target leaves (or is expelled from) its party; the lead passes on, a party of one ends.</summary>
+    void PartyRemove(Character target, Character by, string command)
+    {
+        Party party;
+        if (!parties.TryGetValue(target.partyId, out party)) return;
+        party.memberNos.Remove(target.no);
+        target.partyId = 0;
+        Notify(target.no, command, target.name);
+        foreach (var no in party.memberNos) Notify(no, "notify_party_leave", target.name);
+        if (party.leaderNo == target.no && party.memberNos.Count > 0) party.leaderNo = party.memberNos[0];
+        if (party.memberNos.Count <= 1)
+        {
+            foreach (var no in party.memberNos)
+            {
+                var m = FindCharacter(no);
+                if (m != null) m.partyId = 0;
+            }
+            parties.Remove(party.id);
+        }
+    }
+
+    /// <summary>The channels of field_no, each with how full it is from the connected characters standing there.</summary>
+    MobfieldInfoRespons Channels(int fieldNo)
+    {
+        var response = new MobfieldInfoRespons();
+        var infos = new List<MobfieldInfo>();
+        for (int channel = 1; channel <= ChannelCount; channel++)
+        {
+            int players = 0;
+            foreach (var session in sessions)
+            {
+                var c = session.character;
+                if (c != null && c.fieldNo == fieldNo && c.channelNo == channel) players++;
+            }
+            object info = new MobfieldInfo();
+            Set(info, "channel", channel);
+            Set(info, "field_no", fieldNo);
+            Set(info, "connection_status_percent", players * 100 / ChannelCapacity);
+            infos.Add((MobfieldInfo)info);
+        }
+        response.infoS = infos.ToArray();
+        return response;
+    }
+
     /// <summary>The field the chosen character stands in (the last mapchange).</summary>
     MobfieldInResponse FieldIn(Session session)
     {
@@ -707,7 +1051,10 @@ class GameState
         }
     }
 
-    /// <summary>Sets a public field when the packet has it, converting the value to its type.</summary>
+    /// <summary>
+    /// Sets a public field when the packet has it, converting the value to its type (a struct must
+    /// be passed boxed, and unboxed after the last Set).
+    /// </summary>
     static void Set(object target, string name, object value)
     {
         var f = target.GetType().GetField(name, BindingFlags.Public | BindingFlags.Instance);

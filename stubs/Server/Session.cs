@@ -15,6 +15,19 @@ class Session
     /// <summary>Character this connection plays; null until one is chosen (mapchange).</summary>
     public GameState.Character character;
 
+    readonly object writeLock = new object();
+
+    /// <summary>Sends a packet to this client (answers, and notices other sessions cause).</summary>
+    public void Push(ResponsePacket packet)
+    {
+        var frame = packet.ToFrame();
+        lock (writeLock)
+        {
+            stream.Write(frame, 0, frame.Length);
+            stream.Flush();
+        }
+    }
+
     public Session(TcpClient client, GameState state)
     {
         this.client = client;
@@ -47,16 +60,15 @@ class Session
                 }
                 foreach (var response in state.Handle(this, request))
                 {
-                    var frame = response.ToFrame();
-                    stream.Write(frame, 0, frame.Length);
+                    Push(response);
                 }
-                stream.Flush();
             }
         }
         catch (Exception e)
         {
             Console.WriteLine("session ended: " + e.Message);
         }
+        state.Leave(this);
         client.Close();
     }
 }

@@ -1,5 +1,6 @@
-// Stand-in for the engine's UI package (UnityEngine.UI): layout groups. They place their active
-// children one after another (or in grid cells) by the children's sizes and the spacing.
+// Stand-in for the engine's UI package (UnityEngine.UI): layout groups. Each frame (and when a
+// rebuild is asked for) they place their active children one after another, or in grid cells,
+// by the children's sizes and the spacing.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -16,7 +17,7 @@ namespace UnityEngine.UI
 				for (int i = 0; i < transform.childCount; i++)
 				{
 					RectTransform rt = transform.GetChild(i) as RectTransform;
-					if (rt != null && rt.gameObject.activeInHierarchy) list.Add(rt);
+					if (rt != null && rt.gameObject.activeSelf) list.Add(rt);
 				}
 				return list;
 			}
@@ -25,61 +26,46 @@ namespace UnityEngine.UI
 		public abstract void SetLayoutHorizontal();
 		public abstract void SetLayoutVertical();
 
-		protected override void OnEnable()
+		void LateUpdate()
 		{
-			base.OnEnable();
 			SetLayoutHorizontal();
 			SetLayoutVertical();
 		}
 	}
 
-	public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
+	// Children side by side from the left, spacing apart (a placeholder's group is laid out so).
+	public class HorizontalOrVerticalLayoutGroup : LayoutGroup
 	{
-		[SerializeField] protected float m_Spacing;
+		[SerializeField] float m_Spacing;
 
 		public float spacing { get { return m_Spacing; } set { m_Spacing = value; } }
 
-		// Lays the children along one axis: x grows rightward, y downward.
-		protected void SetChildrenAlongAxis(int axis)
+		public override void SetLayoutHorizontal()
 		{
-			float pos = 0f;
+			float x = 0f;
 			foreach (RectTransform child in rectChildren)
 			{
-				Vector2 p = child.anchoredPosition;
-				if (axis == 0) { p.x = pos; pos += child.sizeDelta.x + m_Spacing; }
-				else { p.y = -pos; pos += child.sizeDelta.y + m_Spacing; }
-				child.anchoredPosition = p;
+				child.anchoredPosition = new Vector2(x, child.anchoredPosition.y);
+				x += child.sizeDelta.x + m_Spacing;
 			}
 		}
-	}
 
-	public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
-	{
-		public override void SetLayoutHorizontal() { SetChildrenAlongAxis(0); }
 		public override void SetLayoutVertical() { }
 	}
 
-	public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
-	{
-		public override void SetLayoutHorizontal() { }
-		public override void SetLayoutVertical() { SetChildrenAlongAxis(1); }
-	}
-
-	// Cells of cellSize left to right, then downward, as many per row as fit the group's width.
+	// Cells left to right, then downward, as many to a row as fit the group's width.
 	public class GridLayoutGroup : LayoutGroup
 	{
 		[SerializeField] Vector2 m_CellSize = new Vector2(100f, 100f);
 		[SerializeField] Vector2 m_Spacing = Vector2.zero;
 
-		public Vector2 cellSize { get { return m_CellSize; } set { m_CellSize = value; } }
 		public Vector2 spacing { get { return m_Spacing; } set { m_Spacing = value; } }
 
 		public override void SetLayoutHorizontal() { }
 
 		public override void SetLayoutVertical()
 		{
-			RectTransform self = transform as RectTransform;
-			float width = self != null ? self.rect.width : 0f;
+			float width = ((RectTransform)transform).rect.width;
 			int perRow = Mathf.Max(1, Mathf.FloorToInt((width + m_Spacing.x) / (m_CellSize.x + m_Spacing.x)));
 			List<RectTransform> children = rectChildren;
 			for (int i = 0; i < children.Count; i++)
@@ -98,7 +84,6 @@ namespace UnityEngine.UI
 			if (rect == null) return;
 			foreach (LayoutGroup g in rect.GetComponentsInChildren<LayoutGroup>())
 			{
-				if (!g.IsActive()) continue;
 				g.SetLayoutHorizontal();
 				g.SetLayoutVertical();
 			}

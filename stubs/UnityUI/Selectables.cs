@@ -1,4 +1,4 @@
-// Stand-in for the engine's UI package (UnityEngine.UI): the controls. A host tap reaches them
+// Stand-in for the engine's UI package (UnityEngine.UI): the controls. A host tap reaches a Button
 // through the engine's event system as a pointer click; values are held and raised to listeners.
 using System;
 using UnityEngine;
@@ -10,20 +10,16 @@ namespace UnityEngine.UI
 	public class Selectable : UIBehaviour
 	{
 		[SerializeField] bool m_Interactable = true;
-		[SerializeField] Graphic m_TargetGraphic;
 
 		public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
-		public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; } }
 
-		// Interactable unless this or a parent CanvasGroup blocks it.
+		// Interactable unless switched off here or by a CanvasGroup above.
 		public virtual bool IsInteractable()
 		{
 			if (!m_Interactable) return false;
 			for (Transform t = transform; t != null; t = t.parent)
-			{
-				CanvasGroup g = t.GetComponent<CanvasGroup>();
-				if (g != null && !g.interactable) return false;
-			}
+				foreach (CanvasGroup g in t.GetComponents<CanvasGroup>())
+					if (!g.interactable) return false;
 			return true;
 		}
 
@@ -34,6 +30,7 @@ namespace UnityEngine.UI
 		}
 	}
 
+	// Raises onClick on a click or submit while it is active, enabled and interactable.
 	public class Button : Selectable, IPointerClickHandler, ISubmitHandler
 	{
 		[Serializable]
@@ -63,70 +60,34 @@ namespace UnityEngine.UI
 
 	public class Scrollbar : Selectable
 	{
-		[Serializable]
-		public class ScrollEvent : UnityEvent<float> { }
-
 		[SerializeField] float m_Value;
-		[SerializeField] float m_Size = 0.2f;
-		[SerializeField] ScrollEvent m_OnValueChanged = new ScrollEvent();
 
-		public ScrollEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-		public float size { get { return m_Size; } set { m_Size = Mathf.Clamp01(value); } }
-
-		public float value
-		{
-			get { return m_Value; }
-			set
-			{
-				float v = Mathf.Clamp01(value);
-				if (v == m_Value) return;
-				m_Value = v;
-				m_OnValueChanged.Invoke(v);
-			}
-		}
+		public float value { get { return m_Value; } set { m_Value = Mathf.Clamp01(value); } }
 	}
 
-	// A scrolled view: its content slides inside the viewport. Normalized positions run 0..1
-	// (vertical: 1 is the top) and move the content's anchored position over the part that overflows.
+	// A scrolled view: its content slides inside the view. verticalNormalizedPosition runs 0..1
+	// (1: the top) over the part of the content that overflows, moving the content's anchored position.
 	public class ScrollRect : UIBehaviour
 	{
-		[Serializable]
-		public class ScrollRectEvent : UnityEvent<Vector2> { }
-
 		[SerializeField] RectTransform m_Content;
-		[SerializeField] RectTransform m_Viewport;
-		[SerializeField] bool m_Horizontal = true;
-		[SerializeField] bool m_Vertical = true;
-		[SerializeField] Scrollbar m_VerticalScrollbar;
-		[SerializeField] ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
 
 		public RectTransform content { get { return m_Content; } set { m_Content = value; } }
-		public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
-		public bool horizontal { get { return m_Horizontal; } set { m_Horizontal = value; } }
-		public bool vertical { get { return m_Vertical; } set { m_Vertical = value; } }
-		public Scrollbar verticalScrollbar { get { return m_VerticalScrollbar; } set { m_VerticalScrollbar = value; } }
-		public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 
-		RectTransform viewRect { get { return m_Viewport != null ? m_Viewport : transform as RectTransform; } }
+		float Overflow { get { return m_Content == null ? 0f : Mathf.Max(0f, m_Content.rect.height - ((RectTransform)transform).rect.height); } }
 
 		public float verticalNormalizedPosition
 		{
 			get
 			{
-				if (m_Content == null) return 0f;
-				float overflow = m_Content.rect.height - viewRect.rect.height;
-				if (overflow <= 0f) return 0f;
-				return Mathf.Clamp01(1f - m_Content.anchoredPosition.y / overflow);
+				float overflow = Overflow;
+				return overflow > 0f ? Mathf.Clamp01(1f - m_Content.anchoredPosition.y / overflow) : 0f;
 			}
 			set
 			{
 				if (m_Content == null) return;
-				float overflow = Mathf.Max(0f, m_Content.rect.height - viewRect.rect.height);
 				Vector2 p = m_Content.anchoredPosition;
-				p.y = (1f - Mathf.Clamp01(value)) * overflow;
+				p.y = (1f - Mathf.Clamp01(value)) * Overflow;
 				m_Content.anchoredPosition = p;
-				if (m_VerticalScrollbar != null) m_VerticalScrollbar.value = Mathf.Clamp01(value);
-				m_OnValueChanged.Invoke(new Vector2(0f, Mathf.Clamp01(value)));
 			}
 		}
 	}

@@ -1,23 +1,21 @@
 // Stand-in for uTools, an outside tween library for the engine's UI (the first commit holds only
-// its enums, 001_UGUI/src/uTools/Types.cs). Tweens move their value from 'from' to 'to' over
-// 'duration' seconds of the engine's (virtual) time after 'delay', in Update, and raise onFinished.
+// its enums, 001_UGUI/src/uTools/Types.cs, which this does not need). A playing tween moves its
+// value between 'from' and 'to' over 'duration' seconds of the engine's (virtual) time after
+// 'delay', in Update, and switches itself off at the end. The base class animates nothing itself
+// (a placeholder may hand one out).
 using UnityEngine;
-using UnityEngine.Events;
 
 namespace uTools
 {
-	public abstract class Tweener : MonoBehaviour
+	public class Tweener : MonoBehaviour
 	{
 		public AnimationCurve animationCurve = new AnimationCurve(new Keyframe(0f, 0f, 0f, 1f), new Keyframe(1f, 1f, 1f, 0f));
 		public float delay;
 		public float duration = 1f;
-		public UnityEvent onFinished = new UnityEvent();
 
 		float mFactor;
 		float mDelayLeft;
 		int mDirection = 1;
-
-		public float factor { get { return mFactor; } }
 
 		void Update()
 		{
@@ -29,14 +27,13 @@ namespace uTools
 				dt = -mDelayLeft;
 			}
 			mFactor += (duration > 0f ? dt / duration : 1f) * mDirection;
-			if (mFactor >= 1f || mFactor <= 0f)
+			if (mFactor > 0f && mFactor < 1f)
 			{
-				mFactor = Mathf.Clamp01(mFactor);
-				Sample(mFactor, true);
-				enabled = false;
-				onFinished.Invoke();
+				Sample(mFactor, false);
+				return;
 			}
-			else Sample(mFactor, false);
+			Sample(mFactor, true);
+			enabled = false;
 		}
 
 		// Applies the value at the given point (0..1).
@@ -47,6 +44,7 @@ namespace uTools
 			OnUpdate(val, isFinished);
 		}
 
+		// Runs toward 'to' (forward) or back toward 'from', from where it is now, after the delay.
 		public void Play(bool forward)
 		{
 			mDirection = forward ? 1 : -1;
@@ -56,15 +54,7 @@ namespace uTools
 
 		public void PlayForward() { Play(true); }
 
-		public void PlayReverse() { Play(false); }
-
-		// Back to the start, showing the 'from' value.
-		public void ResetToBeginning()
-		{
-			Sample(0f, false);
-		}
-
-		protected abstract void OnUpdate(float value, bool isFinished);
+		protected virtual void OnUpdate(float value, bool isFinished) { }
 
 		protected static T Begin<T>(GameObject go, float duration) where T : Tweener
 		{
@@ -84,15 +74,12 @@ namespace uTools
 		public Vector3 from;
 		public Vector3 to;
 
-		public Vector3 value
-		{
-			get { RectTransform rt = transform as RectTransform; return rt != null ? rt.anchoredPosition3D : transform.localPosition; }
-			set { RectTransform rt = transform as RectTransform; if (rt != null) rt.anchoredPosition3D = value; else transform.localPosition = value; }
-		}
-
 		protected override void OnUpdate(float v, bool isFinished)
 		{
-			value = Vector3.LerpUnclamped(from, to, v);
+			Vector3 p = Vector3.LerpUnclamped(from, to, v);
+			RectTransform rt = transform as RectTransform;
+			if (rt != null) rt.anchoredPosition3D = p;
+			else transform.localPosition = p;
 		}
 
 		public static TweenPosition Begin(GameObject go, Vector3 from, Vector3 to, float duration)

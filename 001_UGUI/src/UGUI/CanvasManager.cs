@@ -161,7 +161,7 @@ namespace UGUI
 
         private void Awake()
         {
-            SceneManager.sceneUnloaded += this.OnSceneUnloaded;
+            UnityEngine.SceneManagement.SceneManager.sceneUnloaded += this.OnSceneUnloaded;
         }
 
         private void LateUpdate()

@@ -1,8 +1,10 @@
 /*
  * Extension helpers of the Unity UI side: the CanvasGroup and RectTransform of an object (a
- * CanvasGroup is added when the object has none), and the UV rectangle of a sprite within its
- * texture, for a RawImage that shows the sprite.
+ * CanvasGroup is added when the object has none), fading an object in or out (UIUtil.Display /
+ * Hide), and the UV rectangle of a sprite within its texture, for a RawImage that shows the
+ * sprite.
  */
+using System.Collections;
 using UnityEngine;
 
 namespace UGUI
@@ -28,6 +30,31 @@ namespace UGUI
         public static RectTransform RectTransform(this Component component)
         {
             return component.transform as RectTransform;
+        }
+
+        public static IEnumerator Display(this GameObject obj, float time)
+        {
+            return UIUtil.Display(obj, time);
+        }
+
+        public static IEnumerator Hide(this GameObject obj, float time)
+        {
+            return UIUtil.Hide(obj, time);
+        }
+
+        public static IEnumerator Wakeup(this GameObject obj)
+        {
+            return UIUtil.Wakeup(obj);
+        }
+
+        public static void SetAnchoredPosY(this RectTransform rect, float y)
+        {
+            rect.anchoredPosition = new Vector2(rect.anchoredPosition.x, y);
+        }
+
+        public static void SetSizeDeltaX(this RectTransform rect, float x)
+        {
+            rect.sizeDelta = new Vector2(x, rect.sizeDelta.y);
         }
 
         public static Rect GetNGUITextureUVRect(this Sprite sprite)

@@ -32,9 +32,9 @@ namespace Avabel
             get { return Get<auth.AuthManager>(); }
         }
 
-        public static alvotoPushSDK alvotoPushService
+        public static com.garnorex.push.AlvotoPushService alvotoPushService
         {
-            get { return Get<alvotoPushSDK>(); }
+            get { return Get<com.garnorex.push.AlvotoPushService>(); }
         }
 
         public static AppsFlyerService appsFlyerService

@@ -934,7 +934,7 @@ namespace UGUI
             }
         }
 
-        public void StartEmotion(int emotionNo, float startTime)
+        public void StartEmotion(int emotionNo, float startTime = 0f)
         {
             ResetEmotion();
             emotionId = emotionNo;

@@ -117,8 +117,8 @@ public class MenuIconPanel : MonoBehaviour
     /// 位置を変更するTween
     /// </summary>
     [SerializeField]
-    private TweenPosition _tween = null;
-    private TweenPosition tween { get { return _tween; } }
+    private uTools.TweenPosition _tween = null;
+    private uTools.TweenPosition tween { get { return _tween; } }
 
     /// <summary>
     /// サイズを変更するTween

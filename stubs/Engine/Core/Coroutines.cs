@@ -1,5 +1,5 @@
 // Stand-in for the game engine's coroutine and yield types (UnityEngine.Coroutine, YieldInstruction,
-// WaitForSeconds, WaitForSecondsRealtime, WaitForEndOfFrame, WaitForFixedUpdate, CustomYieldInstruction,
+// WaitForSeconds, WaitForEndOfFrame, WaitForFixedUpdate, CustomYieldInstruction,
 // WaitUntil, WaitWhile, AsyncOperation). EngineLoop resumes coroutines each frame.
 using System;
 using System.Collections;
@@ -38,23 +38,6 @@ namespace UnityEngine
         public virtual void Reset() { }
     }
 
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        float m_until = -1f;
-        public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (m_until < 0f) m_until = Time.realtimeSinceStartup + waitTime;
-                bool wait = Time.realtimeSinceStartup < m_until;
-                if (!wait) m_until = -1f;
-                return wait;
-            }
-        }
-    }
-
     public sealed class WaitUntil : CustomYieldInstruction
     {
         readonly Func<bool> m_predicate;
@@ -73,7 +56,6 @@ namespace UnityEngine
     {
         internal bool m_isDone;
         internal float m_progress;
-        internal Action m_onActivate;   // run when the operation may finish (allowSceneActivation)
         bool m_allow = true;
         public bool isDone { get { return m_isDone; } }
         public float progress { get { return m_isDone ? 1f : m_progress; } }
@@ -82,11 +64,6 @@ namespace UnityEngine
         {
             get { return m_allow; }
             set { m_allow = value; }
-        }
-        public event Action<AsyncOperation> completed
-        {
-            add { if (m_isDone) value(this); else m_completed += value; }
-            remove { m_completed -= value; }
         }
         Action<AsyncOperation> m_completed;
         internal void Finish()

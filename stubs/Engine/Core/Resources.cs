@@ -65,7 +65,6 @@ namespace UnityEngine
         public static Object Load(string path) { return Make(path, null); }
         public static Object Load(string path, Type systemTypeInstance) { return Make(path, systemTypeInstance); }
         public static T Load<T>(string path) where T : Object { return Make(path, typeof(T)) as T; }
-        public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
         public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
         public static ResourceRequest LoadAsync(string path, Type type)
         {
@@ -73,9 +72,6 @@ namespace UnityEngine
             r.Finish();
             return r;
         }
-        public static Object[] LoadAll(string path) { return new Object[0]; }
-        public static Object[] LoadAll(string path, Type systemTypeInstance) { return (Object[])Array.CreateInstance(systemTypeInstance, 0); }
-        public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
         public static void UnloadAsset(Object assetToUnload) { }
         public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Finish(); return op; }
     }
@@ -104,15 +100,8 @@ namespace UnityEngine
             return b;
         }
         public static AssetBundle LoadFromFile(string path) { return File.Exists(path) ? Open(path) : null; }
-        public static AssetBundle LoadFromFile(string path, uint crc) { return LoadFromFile(path); }
         public static AssetBundle LoadFromMemory(byte[] binary) { return binary != null ? Open("memory") : null; }
-        public static AssetBundle LoadFromMemory(byte[] binary, uint crc) { return LoadFromMemory(binary); }
-        public static AssetBundleCreateRequest LoadFromFileAsync(string path) { var r = new AssetBundleCreateRequest { m_bundle = LoadFromFile(path) }; r.Finish(); return r; }
         public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) { var r = new AssetBundleCreateRequest { m_bundle = LoadFromMemory(binary) }; r.Finish(); return r; }
-        public static AssetBundle[] GetAllLoadedAssetBundles() { return s_loaded.Where(Alive).ToArray(); }
-        public static void UnloadAllAssetBundles(bool unloadAllObjects) { foreach (var b in s_loaded.ToArray()) b.Unload(unloadAllObjects); }
-
-        public bool Contains(string name) { return true; }
         public string[] GetAllAssetNames() { return m_assets.Keys.ToArray(); }
         public string[] GetAllScenePaths() { return new string[0]; }
         Object Get(string name, Type type)
@@ -126,13 +115,8 @@ namespace UnityEngine
             return o;
         }
         public Object LoadAsset(string name) { return Get(name, null); }
-        public Object LoadAsset(string name, Type type) { return Get(name, type); }
         public T LoadAsset<T>(string name) where T : Object { return Get(name, typeof(T)) as T; }
-        public AssetBundleRequest LoadAssetAsync(string name) { return LoadAssetAsync(name, typeof(Object)); }
-        public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object { return LoadAssetAsync(name, typeof(T)); }
         public AssetBundleRequest LoadAssetAsync(string name, Type type) { var r = new AssetBundleRequest { m_asset = Get(name, type) }; r.Finish(); return r; }
-        public Object[] LoadAllAssets() { return m_assets.Values.ToArray(); }
-        public T[] LoadAllAssets<T>() where T : Object { return m_assets.Values.OfType<T>().ToArray(); }
         public void Unload(bool unloadAllLoadedObjects)
         {
             s_loaded.Remove(this);
@@ -143,7 +127,6 @@ namespace UnityEngine
 
     public class AssetBundleRequest : ResourceRequest
     {
-        public Object[] allAssets { get { return m_asset != null ? new[] { m_asset } : new Object[0]; } }
     }
 
     public class AssetBundleCreateRequest : AsyncOperation
@@ -157,7 +140,6 @@ namespace UnityEngine
     {
         readonly byte[] m_bytes;
         public TextAsset() : this(new byte[0]) { }
-        public TextAsset(string text) { m_bytes = System.Text.Encoding.UTF8.GetBytes(text ?? ""); }
         internal TextAsset(byte[] bytes) { m_bytes = bytes; }
         public byte[] bytes { get { return (byte[])m_bytes.Clone(); } }
         public string text
@@ -168,7 +150,6 @@ namespace UnityEngine
                 return System.Text.Encoding.UTF8.GetString(m_bytes, start, m_bytes.Length - start);
             }
         }
-        public long dataSize { get { return m_bytes.Length; } }
         public override string ToString() { return text; }
     }
 

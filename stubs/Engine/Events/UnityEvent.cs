@@ -10,9 +10,7 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
     public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
     public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
-
-    public enum PersistentListenerMode { EventDefined = 0, Void = 1, Object = 2, Int = 3, Float = 4, String = 5, Bool = 6 }
-    public enum UnityEventCallState { Off = 0, EditorAndRuntime = 1, RuntimeOnly = 2 }
+    public enum UnityEventCallState { Off = 0 }
 
     [Serializable]
     public abstract class UnityEventBase
@@ -22,12 +20,6 @@ namespace UnityEngine.Events
         protected void RemoveCall(Delegate d) { int i = m_calls.LastIndexOf(d); if (i >= 0) m_calls.RemoveAt(i); }
         protected Delegate[] Calls() { return m_calls.ToArray(); }
         public void RemoveAllListeners() { m_calls.Clear(); }
-        public int GetPersistentEventCount() { return 0; }
-        public string GetPersistentMethodName(int index) { return ""; }
-        public Object GetPersistentTarget(int index) { return null; }
-        public void SetPersistentListenerState(int index, UnityEventCallState state) { }
-        /// <summary>The number of listeners added at run time (a stand-in helper for the host).</summary>
-        public int listenerCount { get { return m_calls.Count; } }
     }
 
     [Serializable]

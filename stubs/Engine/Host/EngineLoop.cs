@@ -257,10 +257,20 @@ namespace UnityEngine
                     f.SetValue(c, NewPlaceholder(f.Name, go, go.m_isAsset));
                 else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)
                 {
+                    // a scene keeps one object of a class that holds a static instance of itself (a manager):
+                    // a reference to such a class is wired to the live one, not to a second copy
+                    var live = IsSingleton(ft) ? FindObjects(ft, true).FirstOrDefault() : null;
+                    if (live != null) { f.SetValue(c, live); continue; }
                     var child = NewPlaceholder(f.Name, go, go.m_isAsset);
                     f.SetValue(c, child.GetComponent(ft));
                 }
             }
+        }
+
+        static bool IsSingleton(Type t)
+        {
+            const BindingFlags all = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy;
+            return t.GetFields(all).Any(f => f.FieldType == t) || t.GetProperties(all).Any(p => p.PropertyType == t);
         }
 
         // ================= instantiate =================
@@ -511,8 +521,6 @@ namespace UnityEngine
         {
             s_invokes.Add(new InvokeEntry { owner = mb, method = method, at = Time.time + time, repeat = repeat });
         }
-        internal static void CancelInvoke(MonoBehaviour mb, string method) { s_invokes.RemoveAll(i => i.owner == mb && (method == null || i.method == method)); }
-        internal static bool IsInvoking(MonoBehaviour mb, string method) { return s_invokes.Any(i => i.owner == mb && (method == null || i.method == method)); }
 
         static void RunInvokes()
         {
@@ -553,14 +561,6 @@ namespace UnityEngine
             if (!found && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + method + " has no receiver!");
             return found;
-        }
-
-        internal static void BroadcastMessage(GameObject go, string method, object value, bool hasValue, SendMessageOptions options)
-        {
-            bool found = false;
-            foreach (var g in Walk(go, false).ToArray()) found |= SendMessage(g, method, value, hasValue, SendMessageOptions.DontRequireReceiver);
-            if (!found && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("BroadcastMessage " + method + " has no receiver!");
         }
 
         // ================= scenes =================
@@ -651,6 +651,7 @@ namespace UnityEngine
             Random.InitState(0);
             Input.Reset();
             ImGui.Reset();
+            Caching.ClearCache();
             TouchScreenKeyboard.s_open = null;
             Resources.Reset(resourceFolder);
             Application.Init(runFolder);
@@ -727,8 +728,10 @@ namespace UnityEngine
         }
 
         /// <summary>Taps the active object: pointer down/up/click through the event handler interfaces
-        /// (bubbling to the nearest parent that handles each, as the engine's event system does),
-        /// then the UI kit's messages OnPress(true), OnPress(false), OnClick on the object itself.
+        /// (bubbling to the nearest parent that handles each, as the engine's event system does; not when a
+        /// CanvasGroup above it has blocksRaycasts off, as the engine's UI ray cast passes through then),
+        /// then the UI kit's messages OnPress(true), OnPress(false), OnClick on the object itself (not when it
+        /// has a Collider that is switched off, as NGUI reaches objects through their colliders).
         /// The object becomes the selected one (ISelectHandler/IDeselectHandler, and the UI kit's OnSelect(bool)
         /// message). False when no active object has that name.</summary>
         public static bool Tap(string nameOrPath)
@@ -738,9 +741,20 @@ namespace UnityEngine
             Select(go);
             var es = EventSystem.current;
             var data = new PointerEventData(es) { button = PointerEventData.InputButton.Left, clickCount = 1, pointerEnter = go, pointerPress = go, rawPointerPress = go, position = Input.mousePosition, pressPosition = Input.mousePosition, eligibleForClick = true };
-            ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(go, data, (h, d) => h.OnPointerDown((PointerEventData)d));
-            ExecuteEvents.ExecuteHierarchy<IPointerUpHandler>(go, data, (h, d) => h.OnPointerUp((PointerEventData)d));
-            if (go.activeInHierarchy) ExecuteEvents.ExecuteHierarchy<IPointerClickHandler>(go, data, (h, d) => h.OnPointerClick((PointerEventData)d));
+            // the engine's UI ray cast passes through objects under a CanvasGroup that does not block rays
+            bool blocked = false;
+            for (var t = go.transform; t != null && !blocked; t = t.parent)
+                blocked = t.gameObject.Find(typeof(CanvasGroup)) is CanvasGroup g && g.enabled && !g.blocksRaycasts;
+            if (blocked) Debug.LogWarning("Tap: " + PathOf(go) + " takes no pointer input now (CanvasGroup.blocksRaycasts is off)");
+            else
+            {
+                ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(go, data, (h, d) => h.OnPointerDown((PointerEventData)d));
+                ExecuteEvents.ExecuteHierarchy<IPointerUpHandler>(go, data, (h, d) => h.OnPointerUp((PointerEventData)d));
+                if (go.activeInHierarchy) ExecuteEvents.ExecuteHierarchy<IPointerClickHandler>(go, data, (h, d) => h.OnPointerClick((PointerEventData)d));
+            }
+            // the UI kit (NGUI) reaches only objects whose collider is on
+            var col = go.Find(typeof(Collider)) as Collider;
+            if (col != null && !col.enabled) return true;
             if (go.activeInHierarchy) SendMessage(go, "OnPress", true, true, SendMessageOptions.DontRequireReceiver);
             if (go.activeInHierarchy) SendMessage(go, "OnPress", false, true, SendMessageOptions.DontRequireReceiver);
             if (go.activeInHierarchy) SendMessage(go, "OnClick", null, false, SendMessageOptions.DontRequireReceiver);

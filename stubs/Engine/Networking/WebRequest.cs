@@ -74,7 +74,6 @@ namespace UnityEngine.Networking
     {
         internal byte[] m_data;
         internal bool m_done;
-        public bool isDone { get { return m_done; } }
         public byte[] data { get { return GetData(); } }
         public string text { get { return GetText(); } }
         protected virtual byte[] GetData() { return m_data; }
@@ -91,14 +90,11 @@ namespace UnityEngine.Networking
 
     public sealed class DownloadHandlerBuffer : DownloadHandler
     {
-        public static string GetContent(UnityWebRequest www) { return www.downloadHandler?.text; }
     }
 
     public sealed class DownloadHandlerFile : DownloadHandler
     {
         readonly string m_path;
-        public DownloadHandlerFile(string path) { m_path = path; }
-        public bool removeFileOnAbort { get; set; }
         internal override void Receive(byte[] body)
         {
             Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(m_path)));
@@ -111,9 +107,7 @@ namespace UnityEngine.Networking
     public sealed class DownloadHandlerTexture : DownloadHandler
     {
         public DownloadHandlerTexture() { }
-        public DownloadHandlerTexture(bool readable) { }
         public Texture2D texture { get { var t = new Texture2D(2, 2); if (m_data != null) t.LoadImage(m_data); return t; } }
-        public static Texture2D GetContent(UnityWebRequest www) { return (www.downloadHandler as DownloadHandlerTexture)?.texture; }
     }
 
     public sealed class DownloadHandlerAssetBundle : DownloadHandler
@@ -121,7 +115,6 @@ namespace UnityEngine.Networking
         public DownloadHandlerAssetBundle(string url, uint crc) { }
         public DownloadHandlerAssetBundle(string url, uint version, uint crc) { }
         public AssetBundle assetBundle { get { return m_data != null ? AssetBundle.LoadFromMemory(m_data) : null; } }
-        public static AssetBundle GetContent(UnityWebRequest www) { return (www.downloadHandler as DownloadHandlerAssetBundle)?.assetBundle; }
     }
 
     public class UploadHandler : IDisposable
@@ -129,7 +122,6 @@ namespace UnityEngine.Networking
         internal byte[] m_data;
         public byte[] data { get { return m_data; } }
         public string contentType { get; set; }
-        public float progress { get { return 1f; } }
         public void Dispose() { }
     }
     public sealed class UploadHandlerRaw : UploadHandler
@@ -144,7 +136,7 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequest : IDisposable
     {
-        public enum Result { InProgress = 0, Success = 1, ConnectionError = 2, ProtocolError = 3, DataProcessingError = 4 }
+        public enum Result { InProgress = 0, Success = 1, ConnectionError = 2, ProtocolError = 3 }
         public const string kHttpVerbGET = "GET", kHttpVerbHEAD = "HEAD", kHttpVerbPOST = "POST", kHttpVerbPUT = "PUT", kHttpVerbCREATE = "CREATE", kHttpVerbDELETE = "DELETE";
 
         readonly Dictionary<string, string> m_headers = new Dictionary<string, string>();
@@ -155,35 +147,21 @@ namespace UnityEngine.Networking
         public UnityWebRequest(string url) { this.url = url; }
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
         public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler) { this.url = url; this.method = method; this.downloadHandler = downloadHandler; this.uploadHandler = uploadHandler; }
-        public UnityWebRequest(Uri uri) : this(uri.ToString()) { }
 
         public string url { get; set; }
-        public Uri uri { get { return new Uri(url); } set { url = value.ToString(); } }
         public string method { get; set; } = kHttpVerbGET;
         public DownloadHandler downloadHandler { get; set; }
         public UploadHandler uploadHandler { get; set; }
         public int timeout { get; set; }
-        public int redirectLimit { get; set; } = 32;
-        public bool chunkedTransfer { get; set; }
-        public bool useHttpContinue { get; set; } = true;
-        public bool disposeDownloadHandlerOnDispose { get; set; } = true;
-        public bool disposeUploadHandlerOnDispose { get; set; } = true;
         public long responseCode { get; private set; }
         public string error { get; private set; }
         public bool isDone { get; private set; }
         public bool isNetworkError { get; private set; }
         public bool isHttpError { get { return !isNetworkError && responseCode >= 400; } }
-        public Result result { get { return !isDone ? Result.InProgress : isNetworkError ? Result.ConnectionError : isHttpError ? Result.ProtocolError : Result.Success; } }
         public float downloadProgress { get { return isDone ? 1f : 0f; } }
-        public float uploadProgress { get { return isDone ? 1f : 0f; } }
-        public ulong downloadedBytes { get { return (ulong)(downloadHandler?.m_data?.Length ?? 0); } }
-        public ulong uploadedBytes { get { return (ulong)(uploadHandler?.m_data?.Length ?? 0); } }
-        public bool isModifiable { get { return !m_sent; } }
 
         public void SetRequestHeader(string name, string value) { m_headers[name] = value; }
         public string GetRequestHeader(string name) { return m_headers.TryGetValue(name, out var v) ? v : null; }
-        public string GetResponseHeader(string name) { return m_responseHeaders != null && m_responseHeaders.TryGetValue(name, out var v) ? v : null; }
-        public Dictionary<string, string> GetResponseHeaders() { return m_responseHeaders; }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
@@ -201,45 +179,26 @@ namespace UnityEngine.Networking
             return op;
         }
         [Obsolete] public UnityWebRequestAsyncOperation Send() { return SendWebRequest(); }
-        public void Abort() { if (!isDone) { error = "Request aborted"; isNetworkError = true; isDone = true; } }
         public void Dispose() { }
 
         public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null); }
         public static UnityWebRequest Delete(string uri) { return new UnityWebRequest(uri, kHttpVerbDELETE); }
-        public static UnityWebRequest Head(string uri) { return new UnityWebRequest(uri, kHttpVerbHEAD); }
         public static UnityWebRequest Put(string uri, byte[] bodyData) { return new UnityWebRequest(uri, kHttpVerbPUT, new DownloadHandlerBuffer(), new UploadHandlerRaw(bodyData)); }
-        public static UnityWebRequest Put(string uri, string bodyData) { return Put(uri, Encoding.UTF8.GetBytes(bodyData ?? "")); }
-        public static UnityWebRequest Post(string uri, string postData)
-        {
-            var body = Encoding.UTF8.GetBytes(postData ?? "");
-            return new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), new UploadHandlerRaw(body) { contentType = "application/x-www-form-urlencoded" });
-        }
         public static UnityWebRequest Post(string uri, WWWForm formData)
         {
             var req = new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), new UploadHandlerRaw(formData.data) { contentType = formData.headers["Content-Type"] });
             return req;
         }
-        public static UnityWebRequest Post(string uri, Dictionary<string, string> formFields)
-        {
-            var f = new WWWForm();
-            foreach (var kv in formFields) f.AddField(kv.Key, kv.Value);
-            return Post(uri, f);
-        }
-        public static string EscapeURL(string s) { return WWW.EscapeURL(s); }
-        public static string UnEscapeURL(string s) { return WWW.UnEscapeURL(s); }
     }
 
     public static class UnityWebRequestTexture
     {
         public static UnityWebRequest GetTexture(string uri) { return new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerTexture(), null); }
-        public static UnityWebRequest GetTexture(string uri, bool nonReadable) { return GetTexture(uri); }
     }
 
     public static class UnityWebRequestAssetBundle
     {
-        public static UnityWebRequest GetAssetBundle(string uri) { return GetAssetBundle(uri, 0u); }
         public static UnityWebRequest GetAssetBundle(string uri, uint crc) { return new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerAssetBundle(uri, crc), null); }
-        public static UnityWebRequest GetAssetBundle(string uri, uint version, uint crc) { return new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerAssetBundle(uri, version, crc), null); }
     }
 }
 
@@ -249,11 +208,6 @@ namespace UnityEngine
     {
         readonly List<KeyValuePair<string, byte[]>> m_fields = new List<KeyValuePair<string, byte[]>>();
         public void AddField(string fieldName, string value) { m_fields.Add(new KeyValuePair<string, byte[]>(fieldName, Encoding.UTF8.GetBytes(value ?? ""))); }
-        public void AddField(string fieldName, string value, Encoding e) { m_fields.Add(new KeyValuePair<string, byte[]>(fieldName, e.GetBytes(value ?? ""))); }
-        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-        public void AddBinaryData(string fieldName, byte[] contents) { m_fields.Add(new KeyValuePair<string, byte[]>(fieldName, contents)); }
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName) { AddBinaryData(fieldName, contents); }
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType) { AddBinaryData(fieldName, contents); }
         public Dictionary<string, string> headers { get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; } }
         public byte[] data
         {
@@ -270,8 +224,6 @@ namespace UnityEngine
     {
         readonly Transport.Result m_result;
         public WWW(string url) : this(url, null, null) { }
-        public WWW(string url, WWWForm form) : this(url, form?.data, form?.headers) { }
-        public WWW(string url, byte[] postData) : this(url, postData, null) { }
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             this.url = url;
@@ -281,11 +233,9 @@ namespace UnityEngine
         public string url { get; private set; }
         public bool isDone { get { return true; } }
         public float progress { get { return 1f; } }
-        public float uploadProgress { get { return 1f; } }
         public int bytesDownloaded { get { return m_result.body.Length; } }
         public string error { get { return m_result.error; } }
         public byte[] bytes { get { return m_result.body; } }
-        public int size { get { return m_result.body.Length; } }
         public string text
         {
             get
@@ -295,21 +245,11 @@ namespace UnityEngine
                 return Encoding.UTF8.GetString(d, start, d.Length - start);
             }
         }
-        public Dictionary<string, string> responseHeaders { get { return m_result.headers; } }
         public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(m_result.body); return t; } }
-        public Texture2D textureNonReadable { get { return texture; } }
         public AssetBundle assetBundle { get { return error == null ? AssetBundle.LoadFromMemory(m_result.body) : null; } }
-        public AudioClip GetAudioClip() { return AudioClip.Create(url, 0, 1, 44100, false); }
-        public AudioClip GetAudioClip(bool threeD) { return GetAudioClip(); }
-        public AudioClip GetAudioClip(bool threeD, bool stream) { return GetAudioClip(); }
-        public void LoadImageIntoTexture(Texture2D tex) { tex.LoadImage(m_result.body); }
         public override bool keepWaiting { get { return false; } }
         public void Dispose() { }
-
-        public static WWW LoadFromCacheOrDownload(string url, int version) { return Cached(url, version.ToString()); }
         public static WWW LoadFromCacheOrDownload(string url, int version, uint crc) { return Cached(url, version.ToString()); }
-        public static WWW LoadFromCacheOrDownload(string url, Hash128 hash) { return Cached(url, hash.ToString()); }
-        public static WWW LoadFromCacheOrDownload(string url, Hash128 hash, uint crc) { return Cached(url, hash.ToString()); }
         static WWW Cached(string url, string version)
         {
             var w = new WWW(url);
@@ -332,6 +272,5 @@ namespace UnityEngine
             return sb.ToString();
         }
         public static string UnEscapeURL(string s) { return s == null ? null : Uri.UnescapeDataString(s.Replace('+', ' ')); }
-        public static string UnEscapeURL(string s, Encoding e) { return UnEscapeURL(s); }
     }
 }

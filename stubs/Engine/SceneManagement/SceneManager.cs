@@ -14,12 +14,9 @@ namespace UnityEngine.SceneManagement
     {
         internal string m_name;
         public string name { get { return m_name; } }
-        public string path { get { return m_name != null ? "Assets/Scenes/" + m_name + ".unity" : null; } }
         public int buildIndex { get { return m_name != null ? EngineLoop.SceneIndex(m_name) : -1; } }
         public int handle { get { return m_name != null ? m_name.GetHashCode() : 0; } }
-        public bool isLoaded { get { string n = m_name; return n != null && (n == EngineLoop.ActiveScene || n == "DontDestroyOnLoad" || EngineLoop.SceneObjects().Any(g => g.transform.parent == null && g.name == n)); } }
         public bool IsValid() { return m_name != null; }
-        public int rootCount { get { return GetRootGameObjects().Length; } }
         public GameObject[] GetRootGameObjects()
         {
             var self = this;
@@ -50,30 +47,18 @@ namespace UnityEngine.SceneManagement
             if (EngineLoop.IsDontDestroy(g)) return new Scene { m_name = "DontDestroyOnLoad" };
             return GetActiveScene();
         }
-
-        public static int sceneCount { get { return 1; } }
-        public static int sceneCountInBuildSettings { get { return EngineLoop.SceneCount; } }
         public static Scene GetActiveScene() { return new Scene { m_name = string.IsNullOrEmpty(EngineLoop.ActiveScene) ? null : EngineLoop.ActiveScene }; }
-        public static bool SetActiveScene(Scene scene) { return scene.IsValid(); }
         public static Scene GetSceneByName(string name) { return new Scene { m_name = EngineLoop.SceneIndex(name) >= 0 ? name : null }; }
-        public static Scene GetSceneByBuildIndex(int index) { return new Scene { m_name = EngineLoop.SceneName(index) }; }
-        public static Scene GetSceneAt(int index) { return GetActiveScene(); }
 
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
         public static void LoadScene(string sceneName, LoadSceneMode mode) { EngineLoop.QueueScene(sceneName, mode == LoadSceneMode.Additive); }
-        public static void LoadScene(int sceneBuildIndex) { LoadScene(EngineLoop.SceneName(sceneBuildIndex) ?? ("#" + sceneBuildIndex)); }
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { LoadScene(EngineLoop.SceneName(sceneBuildIndex) ?? ("#" + sceneBuildIndex), mode); }
         public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return EngineLoop.QueueScene(sceneName, mode == LoadSceneMode.Additive); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return LoadSceneAsync(EngineLoop.SceneName(sceneBuildIndex) ?? ("#" + sceneBuildIndex)); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) { return LoadSceneAsync(EngineLoop.SceneName(sceneBuildIndex) ?? ("#" + sceneBuildIndex), mode); }
         public static AsyncOperation UnloadSceneAsync(string sceneName)
         {
             foreach (var g in EngineLoop.SceneObjects().Where(g => g.transform.parent == null && g.name == sceneName).ToArray()) Object.DestroyImmediate(g);
             RaiseUnloaded(new Scene { m_name = sceneName });
             var op = new AsyncOperation(); op.Finish(); return op;
         }
-        public static AsyncOperation UnloadSceneAsync(Scene scene) { return UnloadSceneAsync(scene.name); }
-        public static void MoveGameObjectToScene(GameObject go, Scene scene) { }
     }
 }

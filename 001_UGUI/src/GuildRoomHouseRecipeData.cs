@@ -1,0 +1,8 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+public class GuildRoomHouseRecipeData
+{
+    public void dispose() {  }
+}

@@ -1,0 +1,194 @@
+/*
+ * Character select screen. The character list the server sent (m_ChrListResPacket) is kept here
+ * for the whole session; FindCharacter looks a character up in it. SetMane builds one bar per
+ * character and a bar for a new character, and selects the character that logged in last. The
+ * login button opens the channel select over this window for the selected character (its back
+ * button returns here); the new-character bar goes to character making, the title button asks and
+ * then goes back to the title. Texts come from the manager's text table.
+ */
+using System.Collections.Generic;
+using UnityEngine;
+
+public class CharacterSelectWindow : UiPanelControl
+{
+	public const string kBarResourcePath = "ui/CharacterSelectWindow/CharacterSelectBar";
+
+	/// <summary>キャラクター選択バーの種類</summary>
+	public enum ChrSelectBarType
+	{
+		CHARACTER,
+		NEW_CREATE,
+		EXTENSION,
+	}
+
+	/// <summary>サーバーから受け取ったキャラクター一覧</summary>
+	public static ChrListResponsePacket m_ChrListResPacket;
+
+	[SerializeField]
+	UILabel m_TitleLabel;
+	[SerializeField]
+	UILabel m_LoginButtonLabel;
+	[SerializeField]
+	UILabel m_TitleButtonLabel;
+	[SerializeField]
+	ScrollBarPanel m_ScrollBarPanel;
+
+	CharacterSelectWindowManager m_Mane;
+	readonly List<CharacterSelectBar> m_BarList = new List<CharacterSelectBar>();
+	CharacterSelectBar m_NowSelectBar;
+	UIFocusableComponent m_FocusCom;
+
+	/// <summary>キャラクター番号からキャラクター情報を探す（無ければ既定値）</summary>
+	public static ChrListResponsePacket.LoginCharacterInfo FindCharacter(int charaNo)
+	{
+		if (m_ChrListResPacket != null && m_ChrListResPacket.inCharaInfo != null)
+		{
+			foreach (ChrListResponsePacket.LoginCharacterInfo info in m_ChrListResPacket.inCharaInfo)
+			{
+				if (info.inCharaNo == charaNo)
+				{
+					return info;
+				}
+			}
+		}
+		return default(ChrListResponsePacket.LoginCharacterInfo);
+	}
+
+	protected override void Awake()
+	{
+		base.Awake();
+		m_LoginButtonLabel.transform.parent.gameObject.AddComponent<UiComponentControl>().panelControll = this;
+		m_TitleButtonLabel.transform.parent.gameObject.AddComponent<UiComponentControl>().panelControll = this;
+	}
+
+	/// <summary>マネージャーを受け取ってバーを作る</summary>
+	public void SetMane(CharacterSelectWindowManager mane)
+	{
+		m_Mane = mane;
+		m_TitleLabel.text = Text(CharacterSelectWindowManager.TEXT_KEY.CHR_SELECT_TITLE);
+		m_TitleButtonLabel.text = Text(CharacterSelectWindowManager.TEXT_KEY.TITLE_BUTTON);
+		m_LoginButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.CS708);
+
+		DeleteCharacterObj();
+		ChrListResponsePacket.LoginCharacterInfo[] infos = (m_ChrListResPacket != null && m_ChrListResPacket.inCharaInfo != null)
+			? m_ChrListResPacket.inCharaInfo : new ChrListResponsePacket.LoginCharacterInfo[0];
+		CharacterSelectBar last_login = null;
+		for (int i = 0; i < infos.Length; ++i)
+		{
+			CharacterSelectBar bar = CreateBar(i, ChrSelectBarType.CHARACTER);
+			bar.PlayerNo = infos[i].inCharaNo;
+			bar.NameLabel = infos[i].inCharaName;
+			bar.InfoInputLabel = string.Format(StringTable.GetStringTable(StringTable.TableData.SELECTCHARA_PLAYERNAME), string.Format("{0:#,0}", infos[i].inCharaNo));
+			if (infos[i].inCharaNo == m_ChrListResPacket.inLastLoginCharacterNo)
+			{
+				last_login = bar;
+			}
+		}
+		CharacterSelectBar create_bar = CreateBar(infos.Length, ChrSelectBarType.NEW_CREATE);
+		create_bar.NotPlayerInfo();
+		create_bar.InfoInputLabel = Text(CharacterSelectWindowManager.TEXT_KEY.NEW_CREATE_BAR_NAME);
+		m_ScrollBarPanel.ScrollReset(true);
+
+		SelectBar(last_login != null ? last_login : m_BarList[0]);
+		UpdateFocus();
+	}
+
+	CharacterSelectBar CreateBar(int bar_no, ChrSelectBarType type)
+	{
+		GameObject obj = (GameObject)Instantiate(Resources.Load<GameObject>(kBarResourcePath));
+		obj.name = "CharacterSelectBar" + bar_no.ToString();
+		m_ScrollBarPanel.AddBar(obj, this);
+		CharacterSelectBar bar = obj.GetComponent<CharacterSelectBar>();
+		bar.BarNo = bar_no;
+		bar.BarType = type;
+		m_BarList.Add(bar);
+		return bar;
+	}
+
+	string Text(CharacterSelectWindowManager.TEXT_KEY key)
+	{
+		return m_Mane.m_TextDict[(int)key];
+	}
+
+	void SelectBar(CharacterSelectBar bar)
+	{
+		foreach (CharacterSelectBar it in m_BarList)
+		{
+			it.NotSelect();
+		}
+		m_NowSelectBar = bar;
+		bar.Select();
+		// 新規作成は決定ボタンがいらない
+		m_LoginButtonLabel.transform.parent.gameObject.SetActive(bar.BarType == ChrSelectBarType.CHARACTER);
+	}
+
+	void UpdateFocus()
+	{
+		List<GameObject> objects = m_BarList.ConvertAll(bar => bar.gameObject);
+		objects.Add(m_LoginButtonLabel.transform.parent.gameObject);
+		objects.Add(m_TitleButtonLabel.transform.parent.gameObject);
+		if (m_FocusCom != null)
+		{
+			DestroyImmediate(m_FocusCom.gameObject);
+		}
+		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(objects.ToArray(), UIFocusableComponent.OperationMode.VERTICAL, gameObject);
+	}
+
+	public override void OnChildClick(GameObject component)
+	{
+		CharacterSelectBar bar = component.GetComponent<CharacterSelectBar>();
+		if (bar != null)
+		{
+			if (bar.BarType == ChrSelectBarType.NEW_CREATE)
+			{
+				UnityEngine.SceneManagement.SceneManager.LoadScene("SceneCharaMaking");
+				return;
+			}
+			SelectBar(bar);
+		}
+		else if (component == m_LoginButtonLabel.transform.parent.gameObject)
+		{
+			OpenChannelSelect();
+		}
+		else if (component == m_TitleButtonLabel.transform.parent.gameObject)
+		{
+			OnBackKey();
+		}
+	}
+
+	// 選んだキャラクターでチャンネル選択を開く
+	void OpenChannelSelect()
+	{
+		if (m_NowSelectBar == null || m_NowSelectBar.BarType != ChrSelectBarType.CHARACTER)
+		{
+			return;
+		}
+		ChrListResponsePacket.LoginCharacterInfo info = FindCharacter(m_NowSelectBar.PlayerNo);
+		PlayerInfo player_info = new PlayerInfo();
+		player_info.PlayerNo = info.inCharaNo;
+		player_info.mapNo = info.inFieldNo.HasValue ? info.inFieldNo.Value : 0;
+		ChannelSelectWindow window = ChannelSelectWindow.CreateFromTitle();
+		window.CharaInfo = info;
+		window.PlayerInfo = player_info;
+	}
+
+	// タイトルへ戻るか確認する
+	public override void OnBackKey()
+	{
+		YesNoExec.Create(res =>
+		{
+			if (res)
+			{
+				UnityEngine.SceneManagement.SceneManager.LoadScene("SceneTitle");
+			}
+		}, Text(CharacterSelectWindowManager.TEXT_KEY.TITLE_TITLE), Text(CharacterSelectWindowManager.TEXT_KEY.TITLE_SHIFT));
+	}
+
+	/// <summary>作ったキャラクターのオブジェクト（バー）を消す</summary>
+	public void DeleteCharacterObj()
+	{
+		m_ScrollBarPanel.AllBarDestroy();
+		m_BarList.Clear();
+		m_NowSelectBar = null;
+	}
+}

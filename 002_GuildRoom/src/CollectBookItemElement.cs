@@ -1,0 +1,9 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+public class CollectBookItemElement
+{
+    public string cat1_name;
+    public string cat2_name;
+}

@@ -1,0 +1,15 @@
+/*
+ * One row of the MobBook lists. MetaData holds the row's BarMetaData; the list that builds
+ * the row hands it over, and the row's command reads it back when the row is picked.
+ */
+namespace MobBook
+{
+	public class FieldBar : HighlightBarBase
+	{
+		public class BarMetaData
+		{
+			/// <summary>フィールド番号</summary>
+			public int id;
+		}
+	}
+}

@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace PaidShop
+{
+public class AvatarPreviewPack
+{
+    public int playerIndex;
+    public PlayerInfo[] playerInfo;
+    public int sexNo;
+}
+}

@@ -1,0 +1,10 @@
+/*
+ * One row of the MyRoom / MyRoomEnter lists. MetaData holds the row's BarMetaData; the list that builds
+ * the row hands it over, and the row's command reads it back when the row is picked.
+ */
+public class PermissionBar : HighlightBarBase
+{
+	public class BarMetaData
+	{
+	}
+}
