@@ -14,7 +14,7 @@ public static class Program
         string shipped = args.Length > 1 ? Path.GetFullPath(args[1]) : FindShipped();
         Directory.CreateDirectory(runFolder);
         EngineLoop.Init(runFolder, Path.Combine(shipped, "Resources"));
-        CopyFolder(Path.Combine(shipped, "StreamingAssets"), Application.streamingAssetsPath);
+        Install(Path.Combine(shipped, "StreamingAssets"), Application.streamingAssetsPath);
         RegisterScenes();
         EngineLoop.LoadScene("GameLogoScene");
         Frames(1);
@@ -98,15 +98,22 @@ public static class Program
         throw new DirectoryNotFoundException("002_GuildRoom/resources");
     }
 
-    /// <summary>Installs the shipped StreamingAssets into the run folder, as installing the app does.</summary>
-    static void CopyFolder(string from, string to)
+    /// <summary>Installs the shipped StreamingAssets into the run folder, as installing the app does. The data
+    /// and text tables ship as plain files; the game reads them as archives (xml/dat.zip, xml/multilingual_XX.zip).</summary>
+    static void Install(string from, string to)
     {
-        if (!Directory.Exists(from)) return;
         foreach (var file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
         {
             string target = Path.Combine(to, Path.GetRelativePath(from, file));
             Directory.CreateDirectory(Path.GetDirectoryName(target));
             File.Copy(file, target, true);
+        }
+        foreach (var folder in Directory.GetDirectories(Path.Combine(to, "xml")))
+        {
+            string name = Path.GetFileName(folder);
+            if (name != "dat" && !name.StartsWith("multilingual_")) continue;
+            File.Delete(folder + ".zip");
+            System.IO.Compression.ZipFile.CreateFromDirectory(folder, folder + ".zip");
         }
     }
 }

@@ -4,5 +4,5 @@ using System.Linq;
 
 public class TutorialTextData : DatTable<TutorialTextElement>
 {
-    public TutorialTextElement find(string a0) { return FindRow(a0); }
+    public TutorialTextElement find(int a0) { return FindRow(a0); }
 }

@@ -4,5 +4,5 @@ using System.Linq;
 
 public class AvatarsElement
 {
-    public int avatarDisplay;
+    public AvatarDisplay avatarDisplay;
 }

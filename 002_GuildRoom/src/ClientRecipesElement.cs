@@ -10,9 +10,31 @@ public class ClientRecipesElement
     public int create_cost;
     public string failue_effect_id;
     public int hide;
-    public bool isMaterialDuplicate(ref int a0, ref int a1) {  return default; }
+    /// <summary>Whether two material rows (up to the first empty one) name the same item; gives that item and the count all its rows need.</summary>
+    public bool isMaterialDuplicate(ref int itemNo, ref int needCount)
+    {
+        if (createMaterialInfos == null) return false;
+        for (int i = 0; i < createMaterialInfos.Length && createMaterialInfos[i].item_no != 0; i++)
+        {
+            int total = createMaterialInfos[i].need_count;
+            bool repeated = false;
+            for (int j = i + 1; j < createMaterialInfos.Length && createMaterialInfos[j].item_no != 0; j++)
+            {
+                if (createMaterialInfos[j].item_no != createMaterialInfos[i].item_no) continue;
+                total += createMaterialInfos[j].need_count;
+                repeated = true;
+            }
+            if (repeated)
+            {
+                itemNo = createMaterialInfos[i].item_no;
+                needCount = total;
+                return true;
+            }
+        }
+        return false;
+    }
     public bool isPermitLocale;
-    public string key_material_info;
+    public ClientRecipesElement.CreateMaterialInfo key_material_info = new ClientRecipesElement.CreateMaterialInfo();
     public ClientRecipesElement.RecipeType recipeType;
     public string recipe_name;
     public int recipe_no;

@@ -144,7 +144,7 @@ public class CommonUtil : CommonUtilBase
         packet.adjusted_exp = item.adjusted_exp;
         packet.slot_cap = item.slot_cap;
         packet.slot_cnt = item.slot_cnt;
-        packet.slot_item_no = new int[] { item.slot_item_no };
+        packet.slot_item_no = item.slot_item_no;
         packet.weapon_type = item.weapon_type;
         return packet;
     }
@@ -167,7 +167,7 @@ public class CommonUtil : CommonUtilBase
         packet.adjusted_exp = item.adjusted_exp;
         packet.slot_cap = item.slot_cap;
         packet.slot_cnt = item.slot_cnt;
-        packet.slot_item_no = new int[] { item.slot_item_no };
+        packet.slot_item_no = item.slot_item_no;
         return packet;
     }
 
@@ -375,7 +375,7 @@ public class CommonUtil : CommonUtilBase
                 info.arousal_count = (byte?)item.arousal_count;
                 info.element_item_no = item.element;
                 info.monster_type = item.monster_type;
-                info.extend_item_noS = item.slot_item_no != 0 ? new int[] { item.slot_item_no } : new int[0];
+                info.extend_item_noS = item.slot_item_no ?? new int[0];
                 result.Add(info);
                 break;
             }

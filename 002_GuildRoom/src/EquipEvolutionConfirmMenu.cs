@@ -35,7 +35,7 @@ public class EquipEvolutionConfirmMenu : UiPanelControl
 	private UILabel m_AuxiliaryItemLabel = null;
 	[SerializeField]
 	private BarListManager m_AuxiliaryItemList = null;
-	private InventoryListResponsePacket.Bag m_SelectItem = null;
+	private InventoryListResponsePacket.Bag m_SelectItem;
 	private ClientRecipesElement m_ExecRecipie = null;
 	private List<InventoryListResponsePacket.Bag> m_ItemList = null;
 	/// <summary>

@@ -58,7 +58,7 @@ public class EquipEvolutionEquipSelectBar : HighlightBarBase
 	//--------------------------------------------
 	public class BarMetaData
 	{
-		public InventoryListResponsePacket.Bag item_info = null;
+		public InventoryListResponsePacket.Bag item_info;
 		public ItemInfoWeaponResponsePacket weapon_info = null;
 		public ItemInfoClothingResponsePacket clothing_info = null;
 		public bool is_equipped = false;

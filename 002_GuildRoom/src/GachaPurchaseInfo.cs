@@ -4,5 +4,5 @@ using System.Linq;
 
 public class GachaPurchaseInfo
 {
-    public List<int> gacha_prize;
+    public List<GachaProductObtain> gacha_prize;
 }

@@ -139,29 +139,42 @@ public static class GameConstants
     public static int WebAPIPlatformCode;
     public static string WebResURL;
     public static string developAppName;
-    public static int eConstDefineValue;
-    public static int eConstDefineValueIndex;
-    public static int eMyLifeBarControl;
-    public static int eOptionControlBlackListDisp;
-    public static int eOptionControlGuerrillaQuestNotify;
-    public static int eOptionControlGuidelineDisp;
-    public static int eOptionControlInspection;
-    public static int eOptionControlPartyBarState;
-    public static int eOptionControlPushNotifyType;
-    public static int eOptionControlSalonIsFirst;
-    public static int eOptionControlScreenShot;
-    public static string eOptionControlScreenshotNPCMonsterName;
-    public static int eOptionControlShowDrop;
-    public static int eOptionControlSiegeNotify;
-    public static bool eOptionControlSkillBoostSettingFlag;
-    public static int eOptionControlUserRaidNotify;
-    public static string eOptionCtrlLifeBarIcon;
-    public static int eOptionCtrlSleepStop;
-    public static string eOptionCtrlStampIcon;
+    /// <summary>Fallback values of constants (ConstData row named like the nested enum).</summary>
+    public static class eConstDefineValue
+    {
+        public enum ShortcutPageMax { Default = 3, Course = 5 }
+        public enum Emo_SC { Off = 0, On = 1 }
+        public enum Quest_SC { Off = 0, On = 1 }
+        public enum HomeReturn_SC { Off = 0, On = 1 }
+    }
+    /// <summary>Column of a value in a ConstData row.</summary>
+    public static class eConstDefineValueIndex
+    {
+        public enum ShortcutPageMax { Default = 0, Course = 1 }
+    }
+    // Saved option values (PlayerPrefs); the option windows save a switch as 1 (on) or 0 (off).
+    public enum eMyLifeBarControl { Off = 0, On = 1 }
+    public enum eOptionControlBlackListDisp { Off = 0, On = 1, Default = Off }
+    public enum eOptionControlGuerrillaQuestNotify { Off = 0, On = 1 }
+    public enum eOptionControlGuidelineDisp { Off = 0, On = 1, Default = On }
+    public enum eOptionControlInspection { Off = 0, On = 1 }
+    public enum eOptionControlPartyBarState { Visible_Off = 0, Visible_On = 1 }
+    /// <summary>Push notices received: 3 is all (OptionControlSettingWindow.DefaultSetting).</summary>
+    public enum eOptionControlPushNotifyType { Default = 3 }
+    /// <summary>0 until the hair salon's guide was shown (hairSalonDialog).</summary>
+    public enum eOptionControlSalonIsFirst { Default = 0 }
+    public enum eOptionControlScreenShot { off = 0, on = 1 }
+    public enum eOptionControlScreenshotNPCMonsterName { off = 0, on = 1 }
+    public enum eOptionControlShowDrop { Off = 0, On = 1 }
+    public enum eOptionControlSiegeNotify { Off = 0, On = 1 }
+    /// <summary>Skill boost table row chosen (SkillBoostExec finds it with FindIdx; the first row at the start).</summary>
+    public enum eOptionControlSkillBoostSettingFlag { All = 1 }
+    public enum eOptionControlUserRaidNotify { Off = 0, On = 1 }
+    public enum eOptionCtrlLifeBarIcon { Off = 0, On = 1 }
+    public enum eOptionCtrlSleepStop { Off = 0, On = 1 }
+    public enum eOptionCtrlStampIcon { Off = 0, On = 1 }
     public static string iPhoneAppID;
     public static string iPhoneAppName;
-    public static int off;
-    public static int on;
     public static class EquipCategory
     {
         public const int ARMOUR = 0;

@@ -72,7 +72,7 @@ public class GuildDetailExec : UiPanelControl {
 	
 	private GuildRecruitListRespons.GuildRecruitInfo	recruitInfo			= null;
 	private GuildListExec.ApplyInfo						applyInfo			= null;
-	private GuildInfo									m_guildInfo			= null;
+	private GuildInfo									m_guildInfo;
 	private System.Action<GuildManager.Result>			result;
 	private Kind										applyKind;
 	private string[]									guildPolicyList;

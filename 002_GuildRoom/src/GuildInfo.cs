@@ -2,9 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-public class GuildInfo
+public struct GuildInfo
 {
-    public int Value;
     public int create_date;
     public long deliveryPoint;
     public bool enable;

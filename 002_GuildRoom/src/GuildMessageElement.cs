@@ -6,5 +6,5 @@ public class GuildMessageElement
 {
     public string message;
     public string name;
-    public int update_date;
+    public DateTime update_date;
 }

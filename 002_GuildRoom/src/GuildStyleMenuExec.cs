@@ -21,7 +21,7 @@ public class GuildStyleMenuExec : UiPanelControl
 	// バー
 	GameObject m_barPrefab = null;
 	// ギルド情報
-	GuildInfo m_guildInfo = null;
+	GuildInfo m_guildInfo;
 	// スタイル利用可能情報(鑑定結果)
 	GuildStyleEnableInfo[] m_styleEnableInfo = null;
 	// スタイルステータス情報

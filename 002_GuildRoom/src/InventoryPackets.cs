@@ -168,7 +168,7 @@ public class InventoryListResponsePacket : ResponsePacket
         public int released_character_no;
         public int slot_cap;
         public int slot_cnt;
-        public int slot_item_no;
+        public int[] slot_item_no;
         public int tradeState;
         public int uneven_reduce;
         public int upgrade_count;

@@ -100,9 +100,9 @@ public static class ItemDescription
         info.desc = sb.ToString();
         info.slotCap = item.slot_cap;
         info.slotCnt = item.slot_cnt;
-        if (item.slot_item_no != 0)
+        if (item.slot_item_no != null)
         {
-            info.slotInfo.Add(item.slot_item_no);
+            info.slotInfo.AddRange(item.slot_item_no);
         }
         info.exp_per = item.adjusted_exp > 0 ? Mathf.Clamp(item.exp * 100 / item.adjusted_exp, 0, 100) : 0;
         dst(info);

@@ -83,7 +83,7 @@ public class ItemElement : ItemElementBase
     public int slot_cap;
     public int upgExp;
     public int upgMaxLv;
-    public int weight;
+    public short weight;
     public enum ClothingPosition
     {
         BOOTS,

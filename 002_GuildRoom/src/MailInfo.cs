@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-public class MailInfo
+public struct MailInfo
 {
-    public bool HasValue;
-    public int Value;
     public int appended_item_count;
     public int appended_item_no;
     public DateTime create_time;

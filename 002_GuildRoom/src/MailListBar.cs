@@ -15,7 +15,7 @@ public class MailListBar : MonoBehaviour
 	[SerializeField] private UISprite m_Icon2Sprite = null;
 	[SerializeField] private Collider m_Collider = null;
 
-	MailInfo m_MailInfo = null;
+	MailInfo m_MailInfo;
 	public MailInfo MailInfo
 	{
 		get

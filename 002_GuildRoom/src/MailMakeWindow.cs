@@ -129,7 +129,7 @@ public class MailMakeWindow : UiPanelControl
 	/// the default address text, and before Start on the next frame, so reply values overwrite the
 	/// defaults.
 	/// </summary>
-	public static MailMakeWindow Create(Action<MailMenuWindow.Result> res, string quote_text, string subject)
+	public static MailMakeWindow Create(Action<MailMenuWindow.Result> res, string quote_text, string subject = "")
 	{
 		MailMakeWindow component = CommonApiBase.CreateUi("UI Root (2D)", "ui/MailWindow/MailMakeWindow").GetComponent<MailMakeWindow>();
 		component.SetInfo(res, quote_text, subject);

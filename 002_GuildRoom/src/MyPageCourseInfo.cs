@@ -7,7 +7,7 @@ public class MyPageCourseInfo
 {
     public string[] CourseTypeCodeList;
     public static int GetBagItemStackAddValue(object a0) {  return default; }
-    public static void GetEnableCourseType_1Day(System.Action<object> a0, object a1) {  }
+    public static object GetEnableCourseType_1Day(System.Action<int> a0, object a1) {  return default; }
     public bool IsCourseType_Normal300;
     public static bool IsCourseType_Normal300_(int a0) {  return default; }
     public bool IsCourseType_Normal350;

@@ -517,10 +517,10 @@ public class MyPageStatusEffectWindow : UiPanelControl
 		// Filled by the callback. It is read only after the exchange coroutine completes.
 		BuffExListResponsePacket _buffExResPacket = null;
 		// Waits for the buff list response before anything below runs.
-		yield return StartCoroutine(NetManager.inst.ExchangePacket((BuffExListResponsePacket obj) =>
+		yield return NetManager.inst.ExchangePacket((BuffExListResponsePacket obj) =>
 		{
 			_buffExResPacket = obj;
-		}, new BuffExListRequestPacket()));
+		}, new BuffExListRequestPacket());
 
         // The course buff ids come from constant data: the first value of each entry, parsed as an
         // integer. A non-numeric value makes int.Parse throw.
@@ -773,7 +773,7 @@ public class MyPageStatusEffectWindow : UiPanelControl
 	IEnumerator GetPartyBonusBuff()
 	{
 		// The callback sets partyBonusInfo, which SetTotalBonusParameter also reads later.
-		yield return StartCoroutine(CommonApi.PartyGetBonusInfoStart((PartyGetBonusInfoResponse res) => { partyBonusInfo = res; }));
+		yield return CommonApi.PartyGetBonusInfoStart((PartyGetBonusInfoResponse res) => { partyBonusInfo = res; });
 
 		// Without a response no party bars are added, and the totals leave the party sums out.
 		if (partyBonusInfo == null) {

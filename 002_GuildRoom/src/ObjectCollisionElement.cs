@@ -4,6 +4,7 @@ using System.Linq;
 
 public class ObjectCollisionElement
 {
+    public int id;
     public bool friend_collision;
-    public int shape;
+    public UnityEngine.Vector2 shape;
 }

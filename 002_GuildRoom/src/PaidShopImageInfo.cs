@@ -1,13 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using UnityEngine;
 
 public class PaidShopImageInfo
 {
     public int onLoadFinish;
     public string path;
     public int refCount;
-    public UnityEngine.Object texture;
+    public Texture2D texture;
     public PaidShopImageInfo.ImageType type;
     public enum ImageType
     {

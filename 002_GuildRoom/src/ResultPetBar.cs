@@ -68,7 +68,7 @@ public class ResultPetBar : MonoBehaviour
 	/// <summary>
 	/// ペットデータ
 	/// <summary>
-	private PetData		petData = null;
+	private PetData		petData;
 
 	private void Awake()
 	{

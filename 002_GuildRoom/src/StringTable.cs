@@ -2905,6 +2905,16 @@ public static class StringTable
 		public static readonly TableData window_title_guild_push_notifications = new TableData(2703);
 		public static readonly TableData window_title_guild_status = new TableData(2704);
 		public static readonly TableData yes = new TableData(2705);
+		public static readonly TableData MailWindow_023 = new TableData(2707);
+		public static readonly TableData MailWindow_024 = new TableData(2708);
+		public static readonly TableData MailWindow_031 = new TableData(2709);
+		public static readonly TableData MailWindow_032 = new TableData(2710);
+		public static readonly TableData STRING_1141 = new TableData(2711);
+		public static readonly TableData Screenshot_Save_Error_Message = new TableData(2712);
+		public static readonly TableData Screenshot_Save_Failed_Message = new TableData(2713);
+		public static readonly TableData Screenshot_Save_Message = new TableData(2714);
+		public static readonly TableData TRADE_REFUSED_MESSAGE = new TableData(2715);
+		public static readonly TableData TRADE_REFUSE_TITLE = new TableData(2716);
 
 		public enum ID
 		{

@@ -89,7 +89,7 @@ public class SynthesisPetBar : MonoBehaviour
 	/// <summary>
 	/// ペットデータ
 	/// <summary>
-	private PetData		m_PetData = null;
+	private PetData		m_PetData;
 
 	/// <summary>
 	/// 次のレベルまでの残り経験値 / レベル最大フラグ

@@ -3,7 +3,7 @@
  * panelControll is the window, so their click, press, submit, scroll and drag arrive here in the
  * OnChild* methods that the windows override. The device back key (Escape) goes once per frame
  * to the newest open window that sits inside no other window; by default it runs inputEvent,
- * which windows fill with their own back action.
+ * which windows fill with their own back action. Windows make their prefabs with CreateUi.
  */
 using System;
 using UnityEngine;
@@ -84,6 +84,17 @@ public class UiPanelControl : MonoBehaviour
 	/// <summary>子供のドラッグ処理</summary>
 	public virtual void OnChildDrag(GameObject component, Vector2 delta)
 	{
+	}
+
+	/// <summary>UI を作る（CommonApiBase.CreateUi と同じ）</summary>
+	protected static GameObject CreateUi(string rootPath, string resourcePath)
+	{
+		return CommonApiBase.CreateUi(rootPath, resourcePath);
+	}
+
+	protected static GameObject CreateUi(string rootPath, string resourcePath, bool multipleOk)
+	{
+		return CommonApiBase.CreateUi(rootPath, resourcePath, multipleOk);
 	}
 
 	/// <summary>

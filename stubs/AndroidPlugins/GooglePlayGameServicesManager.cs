@@ -15,24 +15,16 @@ namespace com.garnorex.avabel
         public static string ListenerMethod { get; private set; }
         public static string DisplayMessages { get; private set; }
         public static bool DebugLog { get; private set; }
-        public static bool Started { get; private set; }
 
         public static void setDisplayMessages(string messages) { DisplayMessages = messages; }
 
         public static void enableDebugLog(bool enable) { DebugLog = enable; }
-
-        /// <summary>-1: Google Play services cannot be reached on this device.</summary>
-        public static int isGooglePlayServicesAvailable() { return -1; }
 
         public static void create(string listenerObject, string listenerMethod)
         {
             ListenerObject = listenerObject;
             ListenerMethod = listenerMethod;
         }
-
-        public static void onStart() { Started = true; }
-
-        public static void onStop() { Started = false; }
 
         public static bool isSignedInGooglePlus() { return false; }
 
@@ -46,8 +38,6 @@ namespace com.garnorex.avabel
         public static void logoutGooglePlus() { }
 
         public static void showAchievements() { }
-
-        public static void revealAchievement(string id) { }
 
         public static void unlockAchievement(string id) { }
 
@@ -66,7 +56,5 @@ namespace com.garnorex.avabel
         }
 
         public static void showAllLeaderboards() { }
-
-        public static void submitLeaderboardScore(string leaderboardId, long score) { }
     }
 }

@@ -16,8 +16,6 @@ namespace com.garnorex.avabel.util
 
         const string ReplyMethod = "OnRecieve";
 
-        public static bool DebugLogging { get; private set; }
-
         public static void startSetup(string recieverName, string base64PublicKey)
         {
             UnityPlayer.UnitySendMessage(recieverName, ReplyMethod, "0");
@@ -47,10 +45,6 @@ namespace com.garnorex.avabel.util
             UnityPlayer.UnitySendMessage(recieverName, ReplyMethod, RESULT_NOT_PURCHASED.ToString());
         }
 
-        public static bool enable() { return true; }
-
         public static void dispose() { }
-
-        public static void enableDebugLogging(bool enable) { DebugLogging = enable; }
     }
 }

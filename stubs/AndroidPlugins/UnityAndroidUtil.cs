@@ -1,8 +1,7 @@
 // Stand-in for the game's Android device plug-in (Java class com.garnorex.avabel.UnityAndroidUtil,
-// reached through AndroidJavaClass): answers as this machine would, with only the calls the game
-// makes outside its Android-only blocks. The app's version name is the engine's Application.version;
-// memory comes from /proc/meminfo (0 where it cannot be read); a machine without a battery reports
-// it full; the time is the local clock.
+// reached through AndroidJavaClass): answers as this machine would, for the calls the game reaches
+// outside its Android-only blocks. The app's version name is the engine's Application.version; free
+// memory comes from /proc/meminfo (0 where it cannot be read).
 using System;
 using System.IO;
 
@@ -17,13 +16,6 @@ namespace com.garnorex.avabel
         {
             return (MemInfoKb("MemFree") + MemInfoKb("Buffers") + MemInfoKb("Cached")) * 1024L;
         }
-
-        /// <summary>Total memory in kB.</summary>
-        public static int GetPssHeapTotalSize() { return (int)Math.Min(int.MaxValue, MemInfoKb("MemTotal")); }
-
-        public static float getBatteryPar() { return 100f; }
-
-        public static string getTimeString() { return DateTime.Now.ToString("HH:mm"); }
 
         static long MemInfoKb(string key)
         {

@@ -18,7 +18,7 @@ public class MediaPlayerCtrl : MonoBehaviour
 
     /// <summary>Folder where downloaded movies are kept.</summary>
     public string saveFileRoot;
-    public string m_strFileName;
+    string fileName;
 
     MEDIAPLAYER_STATE state = MEDIAPLAYER_STATE.NOT_READY;
     bool loading;
@@ -29,7 +29,7 @@ public class MediaPlayerCtrl : MonoBehaviour
 
     public void Load(string fileName)
     {
-        m_strFileName = fileName;
+        this.fileName = fileName;
         state = MEDIAPLAYER_STATE.NOT_READY;
         loading = true;
     }
@@ -47,7 +47,7 @@ public class MediaPlayerCtrl : MonoBehaviour
 
     public void UnLoad()
     {
-        m_strFileName = null;
+        fileName = null;
         loading = false;
         state = MEDIAPLAYER_STATE.NOT_READY;
     }

@@ -25,7 +25,6 @@ namespace ExitGames.Client.Photon.Voice
     /// <summary>A voice sent by this client; it only sends while TransmitEnabled.</summary>
     public class LocalVoice
     {
-        public VoiceInfo Info { get; } = new VoiceInfo();
         public bool TransmitEnabled { get; set; }
     }
 
@@ -39,8 +38,9 @@ namespace ExitGames.Client.Photon.Voice
         public static bool IsConnecting { get { return false; } }
         public static bool InRoom { get { return CurrentRoomName != null; } }
         public static string CurrentRoomName { get; private set; }
-        public static LocalVoice Voice { get; } = new LocalVoice();
-        public static bool Transmit { get { return Voice.TransmitEnabled; } set { Voice.TransmitEnabled = value; } }
+        static readonly LocalVoice voice = new LocalVoice();
+        /// <summary>Whether this client's voice is sent while in the room.</summary>
+        public static bool Transmit { get { return voice.TransmitEnabled; } set { voice.TransmitEnabled = value; } }
         public static float Volume { get; set; } = 1f;
 
         public static void Connect() { IsConnected = true; }

@@ -25,6 +25,24 @@ namespace UGUI
             ConnectDialog = 1 << 8, // 256
             Fade = 1 << 9, // 512
             Alert = 1 << 10, // 1024
+            WebView = 1 << 11,
+            UI_EFFECT = 1 << 12,
+            System = 1 << 13,
+            LEVEL_WINDOW = 1 << 14,
+            CAMERA_TOP = 1 << 15,
+            Window = 1 << 16,
+            UI_CANVAS_4_WAIT_WINDOW = 1 << 17,
+            SystemMenu = 1 << 18,
+            SHOP_LINEUP = 1 << 19,
+            Resource = 1 << 20,
+            OVERHEAD = 1 << 21,
+            Movie = 1 << 22,
+            MODAL_WINDOW_3 = 1 << 23,
+            MODAL = 1 << 24,
+            High = 1 << 25,
+            DIALOG_FAR = 1 << 26,
+            CUTIN = 1 << 27,
+            PLATE = 1 << 28,
             TapEffect = 1 << 29, // 536870912
             Debug = 1 << 30,
         }

@@ -24,6 +24,7 @@ namespace UGUI
             TintButton,
             Invisible,
             InvisibleButton,
+            Transparent,
         }
 
         protected Text titleText

@@ -395,7 +395,7 @@ namespace GachaResult
 		private IEnumerator FurniturePreviewStart(ItemElement element)
 		{
 			CommonUtilBase.CreateConnectDialog();
-			MyRoomFurnitureStatusPreveiwInfo myRoomFurnitureStatusPreveiwInfo = new MyRoomFurnitureStatusPreveiwInfo(element.itemNo, myRoomSize);
+			UGUI.MyRoomFurnitureStatusPreveiwInfo myRoomFurnitureStatusPreveiwInfo = new UGUI.MyRoomFurnitureStatusPreveiwInfo(element.itemNo, myRoomSize);
 			preview.FurnitureViewer.PreviewStart(myRoomFurnitureStatusPreveiwInfo.preview_starter);
 			CommonUtilBase.DeleteConnectDialog();
 			ViewerCommonSetting(preview.FurnitureViewer);

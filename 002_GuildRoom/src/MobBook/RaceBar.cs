@@ -8,6 +8,8 @@ namespace MobBook
 	{
 		public class BarMetaData
 		{
+			/// <summary>種族ID</summary>
+			public byte race_id;
 		}
 	}
 }

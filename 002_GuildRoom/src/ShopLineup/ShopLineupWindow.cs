@@ -546,7 +546,7 @@ namespace ShopLineup {
 			preview.StopAllViewer();
 
 			ViewerCommonSetting(preview.FurnitureViewer);
-            preview.FurnitureViewer.PreviewStart(new MyRoomFurnitureStatusPreveiwInfo(bar.ItemElement.itemNo, myRoomSize).preview_starter);
+            preview.FurnitureViewer.PreviewStart(new UGUI.MyRoomFurnitureStatusPreveiwInfo(bar.ItemElement.itemNo, myRoomSize).preview_starter);
 
 			if (IsPermitEnabledPreview(bar)) {
                 CommonUtilBase.DeleteConnectDialog();

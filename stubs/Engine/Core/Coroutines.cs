@@ -16,7 +16,8 @@ namespace UnityEngine
         internal string m_methodName;
         internal readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
         internal object m_wait;          // what the coroutine waits on
-        internal float m_resumeAt;       // for WaitForSeconds (scaled) / Realtime
+        internal float m_resumeAt;       // for WaitForSeconds (scaled time)
+        internal int m_yieldFrame;       // the frame the coroutine yielded in
         internal bool m_done;
         internal Coroutine() { }
     }

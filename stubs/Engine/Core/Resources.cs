@@ -28,6 +28,17 @@ namespace UnityEngine
                     var f = Path.Combine(root, path + ext);
                     if (File.Exists(f)) return f;
                 }
+                // the engine's resource paths ignore case
+                string dir = root;
+                var parts = path.Split('/');
+                for (int i = 0; i < parts.Length - 1 && dir != null; i++)
+                    dir = Directory.Exists(dir) ? Directory.GetDirectories(dir).FirstOrDefault(d => string.Equals(Path.GetFileName(d), parts[i], StringComparison.OrdinalIgnoreCase)) : null;
+                if (dir == null || !Directory.Exists(dir)) continue;
+                foreach (var ext in s_textExts)
+                {
+                    var hit = Directory.GetFiles(dir).FirstOrDefault(x => string.Equals(Path.GetFileName(x), parts[parts.Length - 1] + ext, StringComparison.OrdinalIgnoreCase));
+                    if (hit != null) return hit;
+                }
             }
             return null;
         }

@@ -23,6 +23,7 @@ namespace UnityEngine
         static readonly List<KeyValuePair<Object, float>> s_pendingDestroy = new List<KeyValuePair<Object, float>>();
         static readonly HashSet<GameObject> s_dontDestroy = new HashSet<GameObject>();
         static readonly List<KeyValuePair<string, Type[]>> s_scenes = new List<KeyValuePair<string, Type[]>>();
+        static readonly List<KeyValuePair<string, KeyValuePair<string, Type[]>>> s_sceneObjects = new List<KeyValuePair<string, KeyValuePair<string, Type[]>>>();
         static readonly Dictionary<(Type, string, int), MethodInfo> s_methods = new Dictionary<(Type, string, int), MethodInfo>();
         static bool s_inEndOfFrame;
         static GameObject s_selected;
@@ -290,7 +291,6 @@ namespace UnityEngine
             root.name = srcGo.name + "(Clone)";
             foreach (var kv in map.ToArray())
                 if (kv.Key is Component sc && !(sc is Transform)) { CopyFields(sc, (Component)kv.Value, map); ((Component)kv.Value).Attached(); }
-            bool wasActive = root.activeInHierarchy;
             if (parent != null)
             {
                 root.transform.m_parent = parent;
@@ -339,9 +339,14 @@ namespace UnityEngine
                 if (typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
                 object v = f.GetValue(src);
                 if (v is Events.UnityEventBase) continue;
-                f.SetValue(dst, CopyValue(v, map, 0));
+                var copy = CopyValue(v, map, 0);
+                if (copy != s_notSerialized) f.SetValue(dst, copy);
             }
         }
+
+        /// <summary>What the engine does not serialize (dictionaries, sets, other system objects): the clone
+        /// keeps its own value.</summary>
+        static readonly object s_notSerialized = new object();
 
         static object CopyValue(object v, Dictionary<object, object> map, int depth)
         {
@@ -352,23 +357,28 @@ namespace UnityEngine
             if (v is Array arr)
             {
                 var copy = Array.CreateInstance(t.GetElementType(), arr.Length);
-                for (int i = 0; i < arr.Length; i++) copy.SetValue(CopyValue(arr.GetValue(i), map, depth + 1), i);
+                for (int i = 0; i < arr.Length; i++) { var e = CopyValue(arr.GetValue(i), map, depth + 1); copy.SetValue(e == s_notSerialized ? arr.GetValue(i) : e, i); }
                 return copy;
             }
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
             {
                 var list = (IList)Activator.CreateInstance(t);
-                foreach (var e in (IList)v) list.Add(CopyValue(e, map, depth + 1));
+                foreach (var e in (IList)v) { var c = CopyValue(e, map, depth + 1); list.Add(c == s_notSerialized ? e : c); }
                 return list;
             }
-            if (t.IsSerializable && depth < 6 && !(v is Delegate) && t.GetConstructor(Type.EmptyTypes) != null)
+            if ((t.Namespace ?? "").StartsWith("System")) return s_notSerialized;
+            if (t.IsSerializable && depth < 6 && t.GetConstructor(Type.EmptyTypes) != null)
             {
                 var copy = Activator.CreateInstance(t);
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                    if (!f.IsNotSerialized && !f.IsInitOnly) f.SetValue(copy, CopyValue(f.GetValue(v), map, depth + 1));
+                {
+                    if (f.IsNotSerialized || f.IsInitOnly) continue;
+                    var fv = CopyValue(f.GetValue(v), map, depth + 1);
+                    if (fv != s_notSerialized) f.SetValue(copy, fv);
+                }
                 return copy;
             }
-            return v;
+            return s_notSerialized;
         }
 
         // ================= destroy =================
@@ -437,7 +447,7 @@ namespace UnityEngine
             if (routine == null) throw new NullReferenceException("routine is null");
             if (owner.m_gameObject == null || (!owner.m_gameObject.activeInHierarchy && !owner.m_gameObject.m_isAsset) || owner.m_destroyed)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+                Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 return null;
             }
             var co = new Coroutine { m_owner = owner, m_root = routine, m_methodName = methodName };
@@ -474,10 +484,10 @@ namespace UnityEngine
                 switch (y)
                 {
                     case null: co.m_wait = new NextFrame { frame = f + 1 }; return;
-                    case WaitForSeconds ws: co.m_resumeAt = Time.time + ws.m_seconds; co.m_wait = ws; return;
+                    case WaitForSeconds ws: co.m_resumeAt = Time.time + ws.m_seconds; co.m_yieldFrame = f; co.m_wait = ws; return;
                     case WaitForEndOfFrame _: co.m_wait = new EndOfFrame { frame = s_inEndOfFrame ? f + 1 : f }; return;
-                    case Coroutine c: co.m_wait = c; return;
-                    case AsyncOperation op: co.m_wait = op; return;
+                    case Coroutine c: co.m_yieldFrame = f; co.m_wait = c; return;
+                    case AsyncOperation op: co.m_yieldFrame = f; co.m_wait = op; return;
                     case IEnumerator e: co.m_stack.Push(e); continue;
                     default: co.m_wait = new NextFrame { frame = f + 1 }; return;
                 }
@@ -498,6 +508,8 @@ namespace UnityEngine
                 case null: return false;
                 default:
                     if (endOfFrame) return false;
+                    // a wait lasts at least until the next frame, as in the engine
+                    if (!(co.m_wait is NextFrame) && Time.frameCount <= co.m_yieldFrame) return false;
                     switch (co.m_wait)
                     {
                         case NextFrame n: return Time.frameCount >= n.frame;
@@ -609,10 +621,22 @@ namespace UnityEngine
                 s_activeScene = name;
                 Time.s_levelLoadTime = Time.time;
             }
-            // the scene's root object stands in for the scene file: like a placeholder prefab, its
-            // components' wired (serialized) parts exist as blank children
-            var root = new GameObject(name) { m_placeholder = true };
-            foreach (var t in s_scenes[idx].Value) root.AddComponent(t);
+            // the scene's objects stand in for the scene file: like placeholder prefabs, their components'
+            // wired (serialized) parts exist as blank children. All are made first, then woken, as a scene loads.
+            var made = new List<GameObject>();
+            var contents = s_sceneObjects.Where(o => o.Key == name).Select(o => o.Value).ToList();
+            contents.Add(new KeyValuePair<string, Type[]>(name, s_scenes[idx].Value));
+            foreach (var o in contents)
+            {
+                // "Parent/Child" names a child of an object made before it
+                int cut = o.Key.LastIndexOf('/');
+                var parent = cut > 0 ? made.FirstOrDefault(m => PathOf(m) == o.Key.Substring(0, cut)) : null;
+                var g = new GameObject(parent != null ? o.Key.Substring(cut + 1) : o.Key) { m_placeholder = true, m_activeSelf = false };
+                if (parent != null) { g.transform.m_parent = parent.transform; parent.transform.m_children.Add(g.transform); }
+                foreach (var t in o.Value) g.AddComponent(t);
+                made.Add(g);
+            }
+            foreach (var g in made) g.SetActive(true);
             var scene = SceneManagement.SceneManager.GetSceneByName(name);
             SceneManagement.SceneManager.RaiseLoaded(scene, additive ? LoadSceneMode.Additive : LoadSceneMode.Single);
             if (!additive) SceneManagement.SceneManager.RaiseActiveChanged(old, scene);
@@ -645,7 +669,7 @@ namespace UnityEngine
         {
             foreach (var g in SceneObjects()) if (g.transform.parent == null) DoDestroy(g);
             s_objects.Clear(); s_behaviours.Clear(); s_coroutines.Clear(); s_invokes.Clear(); s_pendingDestroy.Clear();
-            s_dontDestroy.Clear(); s_scenes.Clear(); s_pendingScenes.Clear(); s_pendingAdditive.Clear();
+            s_dontDestroy.Clear(); s_scenes.Clear(); s_sceneObjects.Clear(); s_pendingScenes.Clear(); s_pendingAdditive.Clear();
             s_activeScene = ""; s_selected = null; s_inEndOfFrame = false;
             Time.Reset();
             Random.InitState(0);
@@ -666,6 +690,14 @@ namespace UnityEngine
         {
             s_scenes.RemoveAll(s => s.Key == sceneName);
             s_scenes.Add(new KeyValuePair<string, Type[]>(sceneName, rootComponents));
+        }
+
+        /// <summary>Adds another object to a registered scene's contents (e.g. the UI kit's "UI Root (2D)" that
+        /// the game finds by name; "UI Root (2D)/Camera" makes a child of an object registered before it):
+        /// made, like the scene's own object, each time the scene loads, and woken before it.</summary>
+        public static void RegisterSceneObject(string sceneName, string objectName, params Type[] components)
+        {
+            s_sceneObjects.Add(new KeyValuePair<string, KeyValuePair<string, Type[]>>(sceneName, new KeyValuePair<string, Type[]>(objectName, components)));
         }
 
         /// <summary>Loads a registered scene now (what SceneManager.LoadScene does on the next frame).</summary>

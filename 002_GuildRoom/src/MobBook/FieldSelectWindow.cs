@@ -1,0 +1,70 @@
+/*
+ * Lists the fields of the encyclopedia, one FieldBar each. Picking a bar runs the bar command with
+ * its BarMetaData; back runs the back command. Hide keeps the window for a later return.
+ */
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace MobBook
+{
+	public class FieldSelectWindow : UiPanelControl
+	{
+		[SerializeField]
+		private BarListManager m_bar_list;
+		[SerializeField]
+		private GameObject m_back_button;
+
+		private UIFocusableComponent m_focus;
+
+		public static FieldSelectWindow Create()
+		{
+			return CommonApiBase.CreateUi( GameConstants.UI_ROOT_PATH, "ui/MobBook/FieldSelectWindow", false ).GetComponent<FieldSelectWindow>();
+		}
+
+		protected override void Awake()
+		{
+			base.Awake();
+			m_back_button.AddComponent<ActionCommandComponent>();
+			m_bar_list.list_chagne_event = UpdateFocusObjects;
+		}
+
+		void Start()
+		{
+			UpdateFocusObjects();
+		}
+
+		public void SetFieldBarCommand( Action<FieldBar.BarMetaData> dst )
+		{
+			m_bar_list.SetBarClickAction( bar => dst( ( FieldBar.BarMetaData )bar.MetaData ) );
+		}
+
+		public void SetBackButtonCommand( Action dst ) { m_back_button.GetComponent<ActionCommandComponent>().action = dst; }
+
+		public void SetFields( FieldBar.BarMetaData[] fields ) { m_bar_list.meta_datas = fields; }
+
+		public void Hide()
+		{
+			this.gameObject.SetActive( false );
+		}
+
+		private void UpdateFocusObjects()
+		{
+			List<GameObject> objects = new List<GameObject>( m_bar_list.GetFocusObjects() );
+			objects.Add( m_back_button );
+			if( m_focus != null ){ Destroy( m_focus.gameObject ); }
+			m_focus = UIFocusableComponent.CreateAndSetFocus( objects.ToArray(), UIFocusableComponent.OperationMode.CURSOR_KEY, this.gameObject );
+		}
+
+		public override void OnChildClick( GameObject component )
+		{
+			ButtonCommandComponent command = component.GetComponent<ButtonCommandComponent>();
+			if( command != null ){ command.Execute(); }
+		}
+
+		public override void OnBackKey()
+		{
+			OnChildClick( m_back_button );
+		}
+	}
+}

@@ -1,0 +1,10 @@
+/*
+ * The furniture shop window of a player's own room. The program names it only as what
+ * IFurnitureBuyWindowBuilder hands back, so it holds no members of its own yet.
+ */
+namespace MyRoom
+{
+	public class FurnitureBuyWindow : UiPanelControl
+	{
+	}
+}

@@ -1,0 +1,17 @@
+/*
+ * One row of the room lists: whose room it is. MetaData holds the row's BarMetaData; the list that
+ * builds the row hands it over, and the row's command reads it back when the row is picked.
+ */
+namespace MyRoom
+{
+	public class PermissionBar : HighlightBarBase
+	{
+		public class BarMetaData
+		{
+			/// <summary>部屋の持ち主のキャラクター番号</summary>
+			public int character_id;
+			/// <summary>部屋の持ち主の名前</summary>
+			public string name;
+		}
+	}
+}

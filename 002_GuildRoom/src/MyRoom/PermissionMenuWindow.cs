@@ -1,0 +1,10 @@
+/*
+ * The entry permission menu of a player's own room. The program names it only as what
+ * IPermissionMenuWindowBuilder hands back, so it holds no members of its own yet.
+ */
+namespace MyRoom
+{
+	public class PermissionMenuWindow : UiPanelControl
+	{
+	}
+}
