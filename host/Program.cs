@@ -27,10 +27,10 @@ public static class Program
         return 0;
     }
 
-    /// <summary>Each scene name the game loads, and the game's own class that runs that scene.</summary>
+    /// <summary>Each scene name the game loads, and the game's own classes that its scene holds.</summary>
     public static void RegisterScenes()
     {
-        EngineLoop.RegisterScene("GameLogoScene", typeof(GameLogoScene));
+        EngineLoop.RegisterScene("GameLogoScene", typeof(GameLogoScene), typeof(AtlasResourcesLoader));
         EngineLoop.RegisterScene("SceneInitGameSystem", typeof(GameSystem));
         EngineLoop.RegisterScene("SceneTitle", typeof(TitleWindowExec));
         EngineLoop.RegisterScene("SceneCharaSelect", typeof(CharacterSelectWindowManager));

@@ -4,5 +4,10 @@ using System.Linq;
 
 public class ItemAvatarSetsData : DatTable<ItemAvatarSetsElement>
 {
-    public ItemAvatarSetsElement FindFromItemNoArray(object a0) { return FindRow(a0); }
+    /// <summary>The sets that hold an item, or null when none does.</summary>
+    public List<ItemAvatarSetsElement> FindFromItemNoArray(int itemNo)
+    {
+        var sets = elements.Where(e => e.itemNo != null && Array.IndexOf(e.itemNo, itemNo) >= 0).ToList();
+        return sets.Count > 0 ? sets : null;
+    }
 }

@@ -4,5 +4,10 @@ using System.Linq;
 
 public class JobDefaultSkillData : DatTable<JobDefaultSkillElement>
 {
-    public JobDefaultSkillElement Find(byte a0) { return FindRow(a0); }
+    /// <summary>The skill item numbers a job starts with, or null when the job has no row.</summary>
+    public int[] Find(byte a0)
+    {
+        var ele = Array.Find(elements, e => e.job_no == a0);
+        return ele != null ? ele.skill_item_noS : null;
+    }
 }

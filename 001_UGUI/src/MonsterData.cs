@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-public class MonsterData : DatTable<MonsterElement>
+public class MonsterData : DatTable<Monster>
 {
-    public Monster find(int a0) {  return default; }
+    public Monster find(int a0) { return Array.Find(elements, m => m.monster_no == a0); }
 }

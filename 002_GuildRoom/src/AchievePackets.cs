@@ -29,18 +29,24 @@ public class AchieveClearListResponsePacket : ResponsePacket
 public class AchieveEventRequest : RequestPacket<AchieveEventResponsePacket>
 {
     public override PacketType packetType { get { return PacketType.ACHIEVE_EVENT; } }
-    public int MAP_TALK_NPC;
+    public AchieveEvent eventType;
     public int npc_id;
 
     private AchieveEventRequest()
     {
     }
 
-    public AchieveEventRequest(int MAP_TALK_NPC, int npc_id)
+    public AchieveEventRequest(AchieveEvent eventType, int npc_id)
     {
-        this.MAP_TALK_NPC = MAP_TALK_NPC;
+        this.eventType = eventType;
         this.npc_id = npc_id;
     }
+}
+
+/// <summary>What the player did that an achievement may count (AchieveEventRequest).</summary>
+public enum AchieveEvent
+{
+    MAP_TALK_NPC
 }
 
 public class AchieveEventResponsePacket : ResponsePacket

@@ -104,6 +104,9 @@ public class AssetBundleManager : MonoBehaviour
         get { return curWWWS; }
     }
 
+    /// <summary>The asset bundles of the revision list (file names with ".unity3d").</summary>
+    public ICollection<string> versionTableKeys { get { return versionTable.Keys; } }
+
     private static int state_version420 = -1;
 
     public static float GetUnityVersion()

@@ -161,7 +161,7 @@ public class AvatarUtil : AvatarUtilBase
 	{
 		GameObject avatar = null;
 		bool isEventStaff = targetPlayer.EventstaffType != 0;
-		AssetBundleManager.LOAD_PRIORITY loadPriorityType = targetPlayer.isOPC && !isEventStaff ? AssetBundleManager.LOAD_PRIORITY.Low : AssetBundleManager.LOAD_PRIORITY.Standard;
+		AssetBundleManager.LOAD_PRIORITY loadPriorityType = targetPlayer.isOPC && !isEventStaff ? AssetBundleManager.LOAD_PRIORITY.LOW : AssetBundleManager.LOAD_PRIORITY.NORMAL;
 		if (gQuality == GraphicsQualityType.Disable && !isEventStaff)
 		{
 			//低表示OFFはランダムな一時モデル
@@ -247,7 +247,7 @@ public class AvatarUtil : AvatarUtilBase
 
 		GameObject avatar = null;
 		bool isEventStaff = targetPlayer.EventstaffType != 0;
-		AssetBundleManager.LOAD_PRIORITY loadPriorityType = targetPlayer.isOPC && !isEventStaff ? AssetBundleManager.LOAD_PRIORITY.Low : AssetBundleManager.LOAD_PRIORITY.Standard;
+		AssetBundleManager.LOAD_PRIORITY loadPriorityType = targetPlayer.isOPC && !isEventStaff ? AssetBundleManager.LOAD_PRIORITY.LOW : AssetBundleManager.LOAD_PRIORITY.NORMAL;
         
 		bool isLow = targetPlayer.UsingGraphicsQuality != GraphicsQualityType.High;
 
@@ -396,7 +396,7 @@ public class AvatarUtil : AvatarUtilBase
 	                                         AvatarDisplay ava ){
 		
 		GameObject avatar = null;
-		AssetBundleManager.LOAD_PRIORITY loadPriorityType = targetPlayer.isOPC ? AssetBundleManager.LOAD_PRIORITY.Low : AssetBundleManager.LOAD_PRIORITY.Standard;
+		AssetBundleManager.LOAD_PRIORITY loadPriorityType = targetPlayer.isOPC ? AssetBundleManager.LOAD_PRIORITY.LOW : AssetBundleManager.LOAD_PRIORITY.NORMAL;
 
 		yield return avatargen.AvatarGenerateStart(
 			(arg1, arg2) => {avatar = arg1;},

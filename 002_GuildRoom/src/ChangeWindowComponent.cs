@@ -8,11 +8,12 @@ public class ChangeWindowComponent : ButtonCommandComponent
 {
     public IWindowFactory window_factory;
     public int next_window_type;
-    GameObject m_current_window;
+    /// <summary>The window closed after the change.</summary>
+    public GameObject window_object;
 
     public void Set(GameObject current_window, int window_type)
     {
-        m_current_window = current_window;
+        window_object = current_window;
         next_window_type = window_type;
     }
 
@@ -27,9 +28,9 @@ public class ChangeWindowComponent : ButtonCommandComponent
         {
             window_factory.CreateWindow(next_window_type);
         }
-        if (m_current_window != null)
+        if (window_object != null)
         {
-            Destroy(m_current_window);
+            Destroy(window_object);
         }
     }
 }

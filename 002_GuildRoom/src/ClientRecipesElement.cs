@@ -50,7 +50,7 @@ public class ClientRecipesElement
     }
     public class CreateMaterialInfo
     {
-        public int item_level;
+        public byte item_level;
         public int item_no;
         public int need_count;
     }

@@ -80,7 +80,7 @@ public class CollectBookMenuManager : MonoBehaviour
             }
             foreach (CollectBookUI.CollectBookItemInfo info in pair.Value)
             {
-                if (IsRegistItem(info.item_no))
+                if (IsRegistItem(info.itemNo))
                 {
                     count++;
                 }

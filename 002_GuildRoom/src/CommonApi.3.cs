@@ -571,7 +571,7 @@ public partial class CommonApi : CommonUtil
 	/// <returns>The lerning skill load list start.</returns>
 	/// <param name="dst">Destination.</param>
 	/// <param name="request_all">romCommandが入っていないスキルも取ってくるか</param>
-	public static Coroutine LerningSkillLoadListStart( Action<int[], int[], int[]> dst, bool request_all, bool request_gage ){
+	public static Coroutine LerningSkillLoadListStart( Action<int[], int[], int[]> dst, bool request_all = false, bool request_gage = false ){
 		// dst receives three arrays in this order: skillitem_noS, slot_skillitem_noS and
 		// reincarnation_bonus_skillitem_noS. The same player filter as above applies.
 		return NetManager.inst.ExchangePacketWithTrap<LerningSkillLoadResponsePacket>((obj) =>

@@ -19,6 +19,22 @@ public partial class CommonApi : CommonUtil
     /// <summary>インベントリリスト取得中（重複要求を待たせる）</summary>
     private static bool isRequestedInventoryItemList;
 
+    /// <summary>
+    /// ギルド情報取得: the guild of the player (playerNo 0, the player's own: the server answers guild number 0 with the asker's guild)
+    /// with its members, always from the server (forceNetAccess; nothing is cached); m_IsBusyHome shows the connect dialog while it waits.
+    /// </summary>
+    public static Coroutine GetGuildInfoStart(Action<GuildInfo, GuildMemberInfo[]> dst, int playerNo = 0, bool forceNetAccess = false, bool m_IsBusyHome = true)
+    {
+        return CommonUtilBase.StartCoroutine(GetOwnGuildInfoTask(dst, m_IsBusyHome));
+    }
+
+    private static IEnumerator GetOwnGuildInfoTask(Action<GuildInfo, GuildMemberInfo[]> dst, bool showConnectDialog)
+    {
+        if (showConnectDialog) CreateConnectDialog();
+        yield return GetGuildInfoStart(dst, 0, true, false, false);
+        if (showConnectDialog) DeleteConnectDialog();
+    }
+
     private static IEnumerator GetWeaponUniqueInfo(long uniqueId, Action<long, ItemInfoWeaponResponsePacket> dst)
     {
         return CreateWindowManager.weaponUniqueInfoGet(res => dst(uniqueId, res), uniqueId);

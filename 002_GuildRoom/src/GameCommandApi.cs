@@ -25,7 +25,13 @@ public static class GameCommandApi
 
     public static Coroutine CallCommand_WaitDialog(Action<string[]> dst, string command, params object[] args)
     {
-        return NetManager.inst.ExchangePacketWithTrapAndDialog<CommandResponsePacket>(res => dst(res.resultS), null, new CommandRequestPacket(command, JoinArgs(args), false), res => res.command == command);
+        return CallCommand_WaitDialog(dst, null, command, args);
+    }
+
+    /// <summary>As above; cancel runs when the player gives up waiting in the dialog.</summary>
+    public static Coroutine CallCommand_WaitDialog(Action<string[]> dst, Action cancel, string command, params object[] args)
+    {
+        return NetManager.inst.ExchangePacketWithTrapAndDialog<CommandResponsePacket>(res => dst(res.resultS), cancel, new CommandRequestPacket(command, JoinArgs(args), false), res => res.command == command);
     }
 
     public static void RequestDebugCommand(string command, params object[] args)

@@ -147,7 +147,7 @@ public class InventoryListResponsePacket : ResponsePacket
     public struct Bag
     {
         public int adjusted_exp;
-        public int? arousal_count;
+        public byte? arousal_count;
         public int def;
         public int element;
         public bool enable_mail_attach;

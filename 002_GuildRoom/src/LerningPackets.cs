@@ -76,7 +76,7 @@ public class LerningSkillLoadResponsePacket : ResponsePacket
     public struct LerningSkillInfo
     {
         public TimeSpan charged_time;
-        public int? enable;
+        public bool? enable;
         public int skillitem_no;
         public class ValueData
         {

@@ -29,7 +29,7 @@ public class MapRadarResponsePacket : ResponsePacket
 
     public class MapRadarElement
     {
-        public int pos;
+        public Vector3 pos;
         public SeatNo seatNo;
         public GameConstants.TeamType teamType;
     }

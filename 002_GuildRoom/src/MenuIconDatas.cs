@@ -81,6 +81,11 @@ public class MenuIconDatas
 		All,
 	}
 
+	// Menu icons named by what they switch: the shortcut icon is the one the emotion mode is shown on.
+	public enum IconMenu : byte {
+		ShortCut = IconKind.EmotionShortCutOff,
+	}
+
 	public MenuIconDatas()
 	{
 		this.iconExistData = new List<MenuIconDatas.IconKind>();

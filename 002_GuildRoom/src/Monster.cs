@@ -24,7 +24,7 @@ public class Monster
     public int race;
     public int atk_element_no;
     public int def_element_no;
-    public int ai_skill_set_id;
+    public string ai_skill_set_id;
     public int collision_id;
     public float model_scale = 1f;
     public float tall = 2f;

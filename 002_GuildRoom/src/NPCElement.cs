@@ -7,7 +7,7 @@ public class NPCElement
     public CustomNPCElement custom_element;
     public int directionY;
     public int fieldNo;
-    public string iconAdjust;
+    public UnityEngine.Vector2 iconAdjust;
     public string iconName;
     public bool isPermitLocale;
     public bool is_custom_npc;

@@ -4,14 +4,15 @@ using System.Linq;
 
 public class OfficialPvElement
 {
-    public bool IsLimitSetting() {  return default; }
+    /// <summary>Whether the tournament limits the level of who may enter.</summary>
+    public bool IsLimitSetting() { return limit_level_lower > 0 || limit_level_upper > 0; }
     public bool IsTournament;
-    public int finalselection_end_date;
+    public DateTime finalselection_end_date;
     public int finalselection_rule_no;
     public DateTime finalselection_start_date;
     public int limit_level_lower;
     public int limit_level_upper;
-    public int qualifying_end_date;
+    public DateTime qualifying_end_date;
     public int qualifying_rule_no;
     public DateTime qualifying_start_date;
     public DateTime tournament_end_date;

@@ -5,7 +5,7 @@ using UnityEngine;
 
 public class PaidShopImageInfo
 {
-    public int onLoadFinish;
+    public UnityEngine.Events.UnityEvent<Texture2D> onLoadFinish = new UnityEngine.Events.UnityEvent<Texture2D>();
     public string path;
     public int refCount;
     public Texture2D texture;

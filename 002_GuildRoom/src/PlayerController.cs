@@ -2182,7 +2182,7 @@ public class PlayerController : FieldPlayerController
                 Vector3 serverPosition = objectInRange.transform.position;
 
                 var type = ObjectManager.GetObjType(ele.action_tag_name);
-                if ((int)type == (int)ObjectManager.ObjType.CHAIR) {
+                if ((int)type == (int)ObjectManager.ObjType.Chair) {
                     serverPosition = ObjectManager.GetSitInChairPos(objectInRange.transform);
                 }
 

@@ -17,14 +17,20 @@ public class QuestElement
     public bool isWorldQuest;
     public int quest_id;
     public string quest_name;
-    public int rankingReward;
-    public QuestRewardItemInfo rewardItem1;
-    public QuestRewardItemInfo rewardItem2;
-    public QuestRewardItemInfo rewardItem3;
-    public QuestTargetInfo targetItem1;
-    public QuestTargetInfo targetItem2;
-    public QuestTargetInfo targetItem3;
-    public QuestTargetInfo targetMob1;
-    public QuestTargetInfo targetMob2;
-    public QuestTargetInfo targetMob3;
+    public QuestElement.RankingReward rankingReward;
+    public QuestRewardItemInfo rewardItem1 = new QuestRewardItemInfo();
+    public QuestRewardItemInfo rewardItem2 = new QuestRewardItemInfo();
+    public QuestRewardItemInfo rewardItem3 = new QuestRewardItemInfo();
+    public QuestTargetInfo targetItem1 = new QuestTargetInfo();
+    public QuestTargetInfo targetItem2 = new QuestTargetInfo();
+    public QuestTargetInfo targetItem3 = new QuestTargetInfo();
+    public QuestTargetInfo targetMob1 = new QuestTargetInfo();
+    public QuestTargetInfo targetMob2 = new QuestTargetInfo();
+    public QuestTargetInfo targetMob3 = new QuestTargetInfo();
+    /// <summary>The item a ranking quest gives (world, world boss and guerrilla raid quests) and how many.</summary>
+    public struct RankingReward
+    {
+        public int itemID;
+        public int num;
+    }
 }

@@ -1112,7 +1112,7 @@ public class ShortCutManager : MonoBehaviour
 	private void SkillInfoCreate(int in_skillItemNo, ref SkillShortcutData skillShortcutData)
 	{
 		var skillItem = GlobalResources.GLOBAL_RESOURCES.skillItemData.find(in_skillItemNo);
-		var skill = GlobalResources.GLOBAL_RESOURCES.skillData.find((int)skillItem.charge0_normal_skill_id);
+		var skill = GlobalResources.GLOBAL_RESOURCES.skillData.find(skillItem.charge0_normal_skill_id);
 
 		SkillInfo skillInfo = new SkillInfo(skillItem.japanese_name, skillItem.skill_level, skill.consume_skill_point, skillItem.icon_texture_name);
 		skillInfo.skillNo = skill.skill_no;

@@ -4,10 +4,11 @@ using System.Linq;
 
 public class SiegeObjectElement
 {
-    public int Count;
     public int fieldNo;
     public int id;
     public int portalNo;
-    public int pos;
+    public UnityEngine.Vector3 pos;
     public int rot;
+    /// <summary>What the object is (e.g. GuildGardian, Gardian, GateDef).</summary>
+    public string var_name;
 }

@@ -4,7 +4,13 @@ using System.Linq;
 
 public class SkillItemElement
 {
-    public List<string> GetSkillIds() {  return default; }
+    /// <summary>The skills the item gives (its skill id column).</summary>
+    public List<string> GetSkillIds()
+    {
+        var ids = new List<string>();
+        if (!string.IsNullOrEmpty(charge0_normal_skill_id)) ids.Add(charge0_normal_skill_id);
+        return ids;
+    }
     public bool IsActiveSkill;
     public bool IsDefaultSKill;
     public bool IsUsedSkill(byte a0, byte a1, byte a2) {  return default; }

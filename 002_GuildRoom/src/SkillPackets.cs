@@ -43,7 +43,7 @@ public class SkillBoostListRequestPacket : RequestPacket<SkillBoostListResponseP
 public class SkillBoostListResponsePacket : ResponsePacket
 {
     public override PacketType packetType { get { return PacketType.SKILL_BOOST_LIST; } }
-    public SkillBoost.SkillBoostInfo[] SkillBoostArray;
+    public SkillBoostInfo[] SkillBoostArray;
 }
 
 public class SkillBoostUseRequestPacket : RequestPacket<SkillBoostUseResponsePacket>

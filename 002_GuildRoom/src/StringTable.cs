@@ -128,6 +128,11 @@ public static class StringTable
 		return textByNo.TryGetValue(no, out text) ? text : string.Empty;
 	}
 
+	public static string GetStringTable(uint no)
+	{
+		return GetStringTable((int)no);
+	}
+
 	public static string GetStringTable(int tableBase, int no)
 	{
 		return GetStringTable(tableBase + no);

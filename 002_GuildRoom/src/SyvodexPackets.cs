@@ -69,7 +69,14 @@ public class SyvodexItemListResponsePacket : ResponsePacket
 {
     public override PacketType packetType { get { return PacketType.SYVODEX_ITEM_LIST; } }
     public ServerApiResult result;
-    public int[] retrieveItems;
+    public RetrieveItem[] retrieveItems;
+
+    /// <summary>An item kept in the SyvoDex: its number and the serial code that retrieves it.</summary>
+    public struct RetrieveItem
+    {
+        public int itemNo;
+        public string serialCode;
+    }
 }
 
 public class SyvodexRetrieveRequestPacket : RequestPacket<SyvodexRetrieveResponsePacket>

@@ -4,5 +4,7 @@ using System.Linq;
 
 public class TutorialTextElement
 {
+    public int id;
+    public string name;
     public string text;
 }

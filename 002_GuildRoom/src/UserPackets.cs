@@ -89,6 +89,6 @@ public class UserRaidStartUIDRequestPacket : RequestPacket<UserRaidStartUIDRespo
 public class UserRaidStartUIDResponsePacket : ResponsePacket
 {
     public override PacketType packetType { get { return PacketType.USER_RAID_START_UID; } }
-    public long raid_uid;
+    public int raid_uid;
     public ServerApiResult result;
 }

@@ -5,6 +5,6 @@ using System.Linq;
 public class UserRaidElement
 {
     public int portal_pos;
-    public int reward_pos;
+    public UnityEngine.Vector3 reward_pos;
     public int reward_rot;
 }

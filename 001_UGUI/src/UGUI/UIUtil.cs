@@ -178,7 +178,7 @@ namespace UGUI
         static readonly Regex s_ColorTag = new Regex(@"\[([0-9A-Fa-f]{6}|[0-9A-Fa-f]{8})\]");
 
         /// <summary>A message written for NGUI labels as Unity UI rich text: [RRGGBB]..[-] become colour tags.</summary>
-        public static string GetModifiedMessage(string message)
+        public static string GetModifiedMessage(this string message)
         {
             if (string.IsNullOrEmpty(message))
             {

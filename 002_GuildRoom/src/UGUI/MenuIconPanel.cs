@@ -68,7 +68,7 @@ public class MenuIconPanel : MonoBehaviour
         {MenuIconDatas.IconKind.Quest, new IconSetting("QueCheck", 10, InformMarkType.Normal) },
         {MenuIconDatas.IconKind.EmotionShortCutOn, new IconSetting("emo_mode", 0, InformMarkType.Normal) },
         {MenuIconDatas.IconKind.EmotionShortCutOff, new IconSetting("emo_mode_2", 0) },
-        {MenuIconDatas.IconKind.TutorialMovie, new IconSetting("TutorialMovie", 14) },
+        {MenuIconDatas.IconKind.TutorialVideo, new IconSetting("TutorialMovie", 14) },
         {MenuIconDatas.IconKind.HomeReturn, new IconSetting("windowFrameBlack", 15) },
         {MenuIconDatas.IconKind.GuildRoomEdit, new IconSetting("Return", 2) },
         {MenuIconDatas.IconKind.MyRoomEdit, new IconSetting("QueCheck", 3) },
