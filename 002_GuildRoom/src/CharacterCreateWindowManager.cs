@@ -423,7 +423,7 @@ public class CharacterCreateWindowManager : MonoBehaviour
         // All ids must be set before SetFromIds runs.
         disp.SetFromIds();
 
-        yield return CommonUtilBase.StartCoroutine(AvatarUtil.SetAvatarTask(tgtPl, disp));
+        yield return CommonUtilBase.StartCoroutine(AvatarUtil.SetAvatarTask(tgtPl, disp, tgtPl.UsingGraphicsQuality));
 
         CommonUtilBase.DeleteConnectDialog();
 

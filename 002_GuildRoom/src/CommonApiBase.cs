@@ -166,8 +166,8 @@ public class CommonApiBase : MonoBehaviour
         }
     }
 
-    /// <summary>As above, with okText on the button (null: the usual one); such a dialog sits on the dialog layer.</summary>
-    public static IEnumerator MessageBoxTask(Action onOk, string title, string message, string okText, bool opacity, GameObject parent)
+    /// <summary>As above, with okText on the button (null: the usual one); such a dialog sits on the dialog layer. name, when given, names the dialog's object.</summary>
+    public static IEnumerator MessageBoxTask(Action onOk, string title, string message, string okText, bool opacity, GameObject parent, string name = null, bool multiOk = true)
     {
         if (okText == null)
         {
@@ -177,6 +177,10 @@ public class CommonApiBase : MonoBehaviour
         bool closed = false;
         UGUI.OkDialog dialog = UGUI.OkDialog.Create(_ => closed = true, title, message, okText,
             opacity ? UGUI.DialogBase.BackgroundType.BlurButton : UGUI.DialogBase.BackgroundType.Invisible);
+        if (name != null && dialog != null)
+        {
+            dialog.gameObject.name = name;
+        }
         while (!closed && dialog != null)
         {
             yield return null;
@@ -230,7 +234,7 @@ public class CommonApiBase : MonoBehaviour
         return YesNoDialogTask(dst, title, message, yesText, noText, true, null);
     }
 
-    public static IEnumerator YesNoDialogTask(Action<bool> dst, string title, string message, string yesText, string noText, bool opacity, GameObject parent)
+    public static IEnumerator YesNoDialogTask(Action<bool> dst, string title, string message, string yesText, string noText, bool opacity, GameObject parent = null)
     {
         bool answered = false;
         bool result = false;

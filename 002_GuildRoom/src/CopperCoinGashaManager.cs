@@ -23,7 +23,7 @@ public class CopperCoinGashaManager : WindowManager {
 	//		Create
 	// ========================================
 	public static CopperCoinGashaManager Create(Action<GameConstants.WindowResult> result) {
-		CopperCoinGashaManager manager = CreateUi ("UI Root (2D)", RESOURCE_PATH).GetComponent<CopperCoinGashaManager>();
+		CopperCoinGashaManager manager = CommonApiBase.CreateUi ("UI Root (2D)", RESOURCE_PATH).GetComponent<CopperCoinGashaManager>();
 		manager.m_result = result;
 		manager.transform.localPosition = Vector3.zero;
 		return manager;

@@ -377,7 +377,7 @@ public class CreateCategoryWindow : UiPanelControl
         }
 
         // 装備錬金
-        if ((CreateWindowManager.m_inst.createType == CreateWindowManager.CreateType.BUILDER) && (CreateWindowManager.EventNo == ADD_WEAPON_CUSTOM_EVENT_NO))
+        if ((CreateWindowManager.m_inst.createType == CreateWindowManager.CreateType.NPC) && (CreateWindowManager.EventNo == ADD_WEAPON_CUSTOM_EVENT_NO))
         {
             GameObject bar = CommonApiBase.CreatePreUI(barPrefab, Grid.transform);
             if (bar != null)
@@ -549,7 +549,7 @@ public class CreateCategoryWindow : UiPanelControl
         {
             if (ele == null || ele.category_name == string.Empty) continue;
 
-            if (CreateWindowManager.m_inst.createType == CreateWindowManager.CreateType.BUILDER)
+            if (CreateWindowManager.m_inst.createType == CreateWindowManager.CreateType.NPC)
             {
                 if (ele.recipeType != ClientRecipesElement.RecipeType.BUILDER || (ele.usable_skill > 0)) continue;
             }

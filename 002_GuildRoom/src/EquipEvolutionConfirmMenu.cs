@@ -43,7 +43,7 @@ public class EquipEvolutionConfirmMenu : UiPanelControl
 	/// caller's list.
 	/// </summary>
 	private List<MinimumItemInfo> m_UseBonusItemList = null;
-	private EquipEvolutionMenu.EvolutionRecipeInfo m_EvoInfo = null;
+	private EquipEvolutionMenu.EvolutionRecipeInfo m_EvoInfo;
 	/// <summary>
 	/// False until Init finishes and while ClickEvolutionButton is running, so the back key cannot
 	/// leave mid-request.

@@ -71,7 +71,7 @@ public class GuildDetailExec : UiPanelControl {
 	#region private members
 	
 	private GuildRecruitListRespons.GuildRecruitInfo	recruitInfo			= null;
-	private GuildListExec.ApplyInfo						applyInfo			= null;
+	private GuildListExec.ApplyInfo						applyInfo;
 	private GuildInfo									m_guildInfo;
 	private System.Action<GuildManager.Result>			result;
 	private Kind										applyKind;

@@ -378,7 +378,7 @@ public class GuildInfoExec : UiPanelControl
                 CommonUtilBase.SetActiveRecursively(this.gameObject, false);
 				GuildMemberInfoExec.Create((res) =>
 				{
-                    if (res == GuildManager.Result.NERU)
+                    if (res == GuildManager.Result.Close)
 					{
 						guildMenu.AllDelete();
 					}

@@ -195,7 +195,7 @@ public class GuildNpcMenu : UiPanelControl
 			{
 				GuildCreateExec.Create(res =>
 				{
-					if (res == GuildManager.Result.SUCCESS)
+					if (res == GuildManager.Result.Close)
 					{
 						UIManager.MainUIVisible = true;
 						DestroyImmediate(this.gameObject);
@@ -210,7 +210,7 @@ public class GuildNpcMenu : UiPanelControl
 			{
 				GuildBreakupExec.Create(res =>
 				{
-					if (res == GuildManager.Result.SUCCESS)
+					if (res == GuildManager.Result.Close)
 					{
 						UIManager.MainUIVisible = true;
 						DestroyImmediate(this.gameObject);
@@ -388,7 +388,7 @@ public class GuildNpcMenu : UiPanelControl
 		{
 			GuildRoomCreateExec.Create(result =>
 			{
-				if (result == GuildManager.Result.SUCCESS)
+				if (result == GuildManager.Result.Close)
 				{
 					UIManager.MainUIVisible = true;
 					DestroyImmediate(gameObject);

@@ -4,11 +4,34 @@ using System.Linq;
 
 public class ItemElement : ItemElementBase
 {
-    public bool CheckEquipJobAllTree(int a0) {  return default; }
-    public ItemElementFixEquipElement GetElementFixEquipElement() {  return default; }
-    public string GetFixElementIconPath() {  return default; }
+    /// <summary>The jobs that may wear the item (empty: every job).</summary>
+    public int[] equip_jobs = new int[0];
+    /// <summary>The element the item is fixed to (0: none).</summary>
+    public int fix_element_no;
+
+    /// <summary>Whether the job, or a job it grew from, may wear the item.</summary>
+    public bool CheckEquipJobAllTree(int jobNo)
+    {
+        if (equip_jobs == null || equip_jobs.Length == 0) return true;
+        if (Array.IndexOf(equip_jobs, jobNo) >= 0) return true;
+        var job = GlobalResources.GLOBAL_RESOURCES.jobData.FindByJobID(jobNo);
+        for (int depth = 0; job != null && job.formerJobId != 0 && depth < 16; depth++)
+        {
+            if (Array.IndexOf(equip_jobs, job.formerJobId) >= 0) return true;
+            job = GlobalResources.GLOBAL_RESOURCES.jobData.FindByJobID(job.formerJobId);
+        }
+        return false;
+    }
+    public ItemElementFixEquipElement GetElementFixEquipElement()
+    {
+        return IsElementFixEquip() ? new ItemElementFixEquipElement { element_no = fix_element_no } : null;
+    }
+    public string GetFixElementIconPath()
+    {
+        return IsElementFixEquip() ? GetElementFixEquipElement().GetElementIconPath() : string.Empty;
+    }
     public bool IsDigialCurrencyCoin;
-    public bool IsElementFixEquip() {  return default; }
+    public bool IsElementFixEquip() { return fix_element_no != 0; }
     public bool IsRareDrop;
     public int ItemSubKindId;
     public string JpNameWithColor;

@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
+/// <summary>The fixed element of an element-fixed item.</summary>
 public class ItemElementFixEquipElement
 {
-    public string GetElementIconPath() {  return default; }
+    public int element_no;
+    public string GetElementIconPath() { return CommonUtil.GetElementIconName(CommonUtil.GetElemntType(element_no)); }
 }

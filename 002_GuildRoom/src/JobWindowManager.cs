@@ -701,7 +701,7 @@ public class JobWindowManager : MonoBehaviour
 		{
 			IShortcutElement element = elements[i];
 			// スキル以外ならば無視
-			if (element.kind != (byte)ShortCutManager.eKind.ITEM_SKILL) { continue; }
+			if (element.kind != (byte)ShortcutKind.Skill) { continue; }
 			// スキルのデータからそのスキルの情報を取得
 			var skillEle = GlobalResources.GLOBAL_RESOURCES.skillItemData.find(element.id);
 			if (null == skillEle) { continue; }

@@ -53,7 +53,7 @@ public partial class NPCManager : MonoBehaviour {
 		this.renderJudgeCount = 0.0f;
 
 		this.opDisNum = (OptionGraphicSettingWindow.DistanceNum)PlayerPrefs.GetInt("OptionGraphicDistance");
-		if (this.opDisNum == OptionGraphicSettingWindow.DistanceNum.NON) {
+		if (this.opDisNum == OptionGraphicSettingWindow.DistanceNum.NONE) {
 			this.opDisNum = OptionGraphicSettingWindow.DistanceNum.SHORT;
 		}
 

@@ -106,6 +106,7 @@ public class OptionGraphicSettingWindow : UiPanelControl
     }
     public enum DistanceNum
     {
+        NONE = 0,
         SHORT = 1,
         MIDDLE,
         LONG

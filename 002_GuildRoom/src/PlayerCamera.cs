@@ -743,7 +743,7 @@ public class PlayerCamera : MonoBehaviour
         /// <param name="reverceTime">戻る間の時間</param>
         public void SetWeaponShake(float time,float length,float reverceTime)
         {
-                if(ShakeScaleType == OptionControlSettingWindow.CameraShakeType.Off)
+                if(ShakeScaleType == OptionControlSettingWindow.CameraShakeType.NONE)
                 {
                         return;
                 }

@@ -331,7 +331,7 @@ public class PlayerController : FieldPlayerController
         fieldPlayer = gameObject.AddComponent<FieldPlayer>();
         this.fieldPlayer.Init(this);
         this.ava = AvatarDisplay.CreateNull();
-        SetAvatar(this.avatargen.GetNullAvatarModel(), this.ava);
+        SetAvatar(avatargen.GetNullAvatarModel(), this.ava);
         netManager = SceneManager.netManager;
         fldPlManager = SceneManager.fieldPlayerManager;
         effManager = SceneManager.effectManager;

@@ -27,7 +27,7 @@ public class PortalController : MonoBehaviour
     /// <summary>Fixed arrival point in the next field; null to use the entrance.</summary>
     public Vector3? sendPosition;
     public int NextQuestID;
-    public long UserRaidUID;
+    public int UserRaidUID;
     /// <summary>Quest that must be cleared before the portal opens (0: always open).</summary>
     public int unlockQuestNo;
     public bool UnlockPortal = true;

@@ -2282,7 +2282,7 @@ public class ShortCutManager : MonoBehaviour
 		yield return ShortcutSkillLearningCheck(null, null, 0.0f, false);
 	}
 
-	public IEnumerator ShortcutSkillLearningCheck(InventoryListResponsePacket.Bag[] bags, EquipListResponsePacket equipResponse, float use_eqlist_time_skillbtn, bool _jobchange)
+	public IEnumerator ShortcutSkillLearningCheck(InventoryListResponsePacket.Bag[] bags, EquipListResponsePacket equipResponse, float use_eqlist_time_skillbtn = 0.0f, bool _jobchange = false)
 	{
 		// 習得済みスキルチェック
 		int[] learnSkill = new int[0];

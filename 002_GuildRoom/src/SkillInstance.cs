@@ -81,9 +81,10 @@ public class SkillInstance
                     ids.Add(parsed);
                 }
             }
-            if (ids.Count == 0)
+            int normal_id;
+            if (ids.Count == 0 && int.TryParse(item.charge0_normal_skill_id, out normal_id))
             {
-                ids.Add(item.charge0_normal_skill_id);
+                ids.Add(normal_id);
             }
             foreach (int id in ids)
             {

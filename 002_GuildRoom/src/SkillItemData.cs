@@ -4,7 +4,13 @@ using System.Linq;
 
 public class SkillItemData : DatTable<SkillItemElement>
 {
-    public bool CompareSkill_Node(int a0, int a1) {  return default; }
+    /// <summary>Whether two skill items are one node of the skill tree: levels of the same skill (one skill_no).</summary>
+    public bool CompareSkill_Node(int skillItemNoA, int skillItemNoB)
+    {
+        var a = find(skillItemNoA);
+        var b = find(skillItemNoB);
+        return a != null && b != null && a.skill_no == b.skill_no;
+    }
     public SkillItemElement FindByTriggerType(object a0) { return FindRow(a0); }
     public List<SkillItemElement> FindDefaultSkill() { return FindRows(); }
     public SkillItemElement FindSkill(object a0) { return FindRow(a0); }

@@ -6,6 +6,7 @@ using UnityEngine.UI;
 using UGUI;
 using UGUI.DungeonController;
 using UnityEngine.SceneManagement;
+using PvState = PvController.PvState;
 
 /// <summary>
 /// 砦戦の戦い部分のコントローラーです。

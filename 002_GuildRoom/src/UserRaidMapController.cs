@@ -10,6 +10,7 @@
 using System.Collections;
 using UnityEngine;
 using UnityEngine.Events;
+using PvState = PvController.PvState;
 
 public class UserRaidMapController : DungeonControllerSuperClass
 {

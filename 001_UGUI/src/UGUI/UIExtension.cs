@@ -47,6 +47,11 @@ namespace UGUI
             return UIUtil.Wakeup(obj);
         }
 
+        public static IEnumerator Sleep(this GameObject obj, System.Action onEnd)
+        {
+            return UIUtil.Sleep(onEnd, obj);
+        }
+
         public static void SetAnchoredPosY(this RectTransform rect, float y)
         {
             rect.anchoredPosition = new Vector2(rect.anchoredPosition.x, y);

@@ -1,6 +1,6 @@
 /*
  * The paid shop (gems, gachas, packs): Create opens its window on a category — and on one gacha
- * when gachaId is given — and the manager ends when the window is closed, handing the result
+ * when gachaId is given (null or 0: none) — and the manager ends when the window is closed, handing the result
  * (BACK) to dst. Purchases go through the billing service, which answers unpaid here.
  */
 using System;
@@ -18,12 +18,12 @@ namespace PaidShop
 
         Action<GameConstants.WindowResult> m_Result;
 
-        public static PaidShopManager Create(Action<GameConstants.WindowResult> result, PaidShopCategory category, int gachaId = 0)
+        public static PaidShopManager Create(Action<GameConstants.WindowResult> result, PaidShopCategory category, int? gachaId = 0)
         {
             PaidShopManager manager = new GameObject("PaidShopManager").AddComponent<PaidShopManager>();
             manager.m_Result = result;
             manager.category = category;
-            manager.gachaId = gachaId;
+            manager.gachaId = gachaId ?? 0;
             return manager;
         }
 

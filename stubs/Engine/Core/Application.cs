@@ -145,14 +145,5 @@ namespace UnityEngine
     public static class SystemInfo
     {
         public static string deviceModel { get { return "Stand-in device"; } }
-        /// <summary>Stable for this machine, as a device's id is.</summary>
-        public static string deviceUniqueIdentifier
-        {
-            get
-            {
-                using (var md5 = System.Security.Cryptography.MD5.Create())
-                    return BitConverter.ToString(md5.ComputeHash(Encoding.UTF8.GetBytes(Environment.MachineName))).Replace("-", "").ToLowerInvariant();
-            }
-        }
     }
 }

@@ -76,11 +76,6 @@ namespace UnityEngine
             if (c == null && m_placeholder) c = EngineLoop.AddForPlaceholder(this, type);
             return c;
         }
-        public Component GetComponent(string type)
-        {
-            foreach (var c in m_components) if (Alive(c) && c.GetType().Name == type) return c;
-            return null;
-        }
         public T[] GetComponents<T>() { return m_components.Where(c => Alive(c) && c is T).Cast<T>().ToArray(); }
 
         public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T), false); }

@@ -8,22 +8,18 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0,
         Backspace = 8,
-        Clear = 12,
         Return = 13,
         Escape = 27,
         I = 105,
         K = 107,
         L = 108,
         O = 111,
-        Delete = 127,
         KeypadEnter = 271,
         UpArrow = 273,
         DownArrow = 274,
         RightArrow = 275,
         LeftArrow = 276,
-        End = 279,
         F1 = 282,
         Mouse0 = 323,
         JoystickButton0 = 330,

@@ -7,7 +7,7 @@ namespace UnityEngine
     public static class Time
     {
         internal static float s_step = 1f / 30f;
-        internal static float s_time, s_unscaledTime, s_deltaTime, s_unscaledDeltaTime, s_levelLoadTime, s_fixedTime;
+        internal static float s_time, s_unscaledTime, s_deltaTime, s_unscaledDeltaTime, s_fixedTime;
         internal static int s_frameCount;
 
         internal static void Advance()
@@ -19,7 +19,7 @@ namespace UnityEngine
             s_time += s_deltaTime;
             s_fixedTime = s_time;
         }
-        internal static void Reset() { s_time = s_unscaledTime = s_deltaTime = s_unscaledDeltaTime = s_levelLoadTime = s_fixedTime = 0f; s_frameCount = 0; timeScale = 1f; }
+        internal static void Reset() { s_time = s_unscaledTime = s_deltaTime = s_unscaledDeltaTime = s_fixedTime = 0f; s_frameCount = 0; timeScale = 1f; }
 
         public static float time { get { return s_time; } }
         public static float unscaledTime { get { return s_unscaledTime; } }
@@ -49,7 +49,6 @@ namespace UnityEngine
         public static void Log(object message) { Write(LogType.Log, message); }
         public static void LogWarning(object message) { Write(LogType.Warning, message); }
         public static void LogError(object message) { Write(LogType.Error, message); }
-        public static void LogError(object message, Object context) { Write(LogType.Error, message); }
         public static void LogException(Exception exception) { Write(LogType.Exception, exception); }
         public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
         public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message); }

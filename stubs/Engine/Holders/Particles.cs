@@ -27,11 +27,10 @@ namespace UnityEngine
 
         sealed class Settings
         {
-            public float duration = 5f, simulationSpeed = 1f, rateOverTime = 10f, rateOverDistance;
+            public float duration = 5f, simulationSpeed = 1f, rateOverTime = 10f;
             public bool loop = true, playOnAwake = true, emissionEnabled = true, shapeEnabled = true;
             public MinMaxCurve startLifetime = 5f, startSpeed = 5f, startSize = 1f, startDelay = 0f, startRotation = 0f, gravityModifier = 0f;
             public MinMaxGradient startColor = Color.white;
-            public bool useUnscaledTime;
         }
         readonly Settings m_s = new Settings();
 
@@ -45,10 +44,8 @@ namespace UnityEngine
         public MainModule main { get { return new MainModule(this); } }
 
         float m_startedAt = -1f, m_pausedTime = -1f;
-        bool m_emitting;
-        float Elapsed { get { return m_pausedTime >= 0f ? m_pausedTime : m_startedAt < 0f ? 0f : ((m_s.useUnscaledTime ? Time.unscaledTime : Time.time) - m_startedAt) * m_s.simulationSpeed; } }
-        bool Alive { get { return m_startedAt >= 0f && (m_s.loop || Elapsed < m_s.duration + m_s.startDelay.constant + m_s.startLifetime.constant); } }
-        public float time { get { return m_s.loop && m_s.duration > 0f ? Elapsed % m_s.duration : Math.Min(Elapsed, m_s.duration); } set { m_startedAt = Time.time - value; } }
+        float Elapsed { get { return m_pausedTime >= 0f ? m_pausedTime : m_startedAt < 0f ? 0f : (Time.time - m_startedAt) * m_s.simulationSpeed; } }
+        bool Running { get { return m_startedAt >= 0f && (m_s.loop || Elapsed < m_s.duration + m_s.startDelay.constant + m_s.startLifetime.constant); } }
         public float playbackSpeed { get { return m_s.simulationSpeed; } set { m_s.simulationSpeed = value; } }
         public float startSize { get { return m_s.startSize.constant; } set { m_s.startSize = value; } }
         public Color startColor { get { return m_s.startColor.color; } set { m_s.startColor = value; } }
@@ -60,8 +57,7 @@ namespace UnityEngine
             foreach (var p in Family(withChildren))
             {
                 if (p.m_pausedTime >= 0f) { p.m_startedAt = Time.time - p.m_pausedTime; p.m_pausedTime = -1f; }
-                else if (!p.Alive) p.m_startedAt = Time.time;
-                p.m_emitting = true;
+                else if (!p.Running) p.m_startedAt = Time.time;
             }
         }
         public void Stop() { Stop(true, ParticleSystemStopBehavior.StopEmitting); }
@@ -69,12 +65,12 @@ namespace UnityEngine
         {
             foreach (var p in Family(withChildren))
             {
-                p.m_emitting = false; p.m_pausedTime = -1f;
+                p.m_pausedTime = -1f;
                 if (stopBehavior == ParticleSystemStopBehavior.StopEmittingAndClear || p.m_s.loop) p.m_startedAt = -1f;
             }
         }
         public void Pause() { Pause(true); }
-        public void Pause(bool withChildren) { foreach (var p in Family(withChildren)) if (p.Alive) p.m_pausedTime = p.Elapsed; }
+        public void Pause(bool withChildren) { foreach (var p in Family(withChildren)) if (p.Running) p.m_pausedTime = p.Elapsed; }
         public void Clear() { Clear(true); }
         public void Clear(bool withChildren) { }
         public void Simulate(float t, bool withChildren, bool restart) { Simulate(t, withChildren, restart, true); }
@@ -82,6 +78,5 @@ namespace UnityEngine
         {
             foreach (var p in Family(withChildren)) { p.m_pausedTime = (restart ? 0f : p.Elapsed) + t; if (p.m_startedAt < 0f) p.m_startedAt = Time.time; }
         }
-        public void Emit(int count) { if (m_startedAt < 0f) m_startedAt = Time.time; }
     }
 }

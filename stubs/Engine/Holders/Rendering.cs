@@ -60,8 +60,7 @@ namespace UnityEngine
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { this.format = format; }
         public int depth { get; set; }
         public RenderTextureFormat format { get; set; }
-        public bool Create() { created = true; return true; }
-        bool created;
+        public bool Create() { return true; }
     }
 
     public class Shader : Object
@@ -125,7 +124,6 @@ namespace UnityEngine
         public Vector3[] vertices { get; set; } = new Vector3[0];
         public Vector3[] normals { get; set; } = new Vector3[0];
         public Vector2[] uv { get; set; } = new Vector2[0];
-        public Color[] colors { get; set; } = new Color[0];
         public Color32[] colors32 { get; set; } = new Color32[0];
         public Vector4[] tangents { get; set; } = new Vector4[0];
         public int[] triangles { get; set; } = new int[0];
@@ -133,7 +131,6 @@ namespace UnityEngine
         public Matrix4x4[] bindposes { get; set; } = new Matrix4x4[0];
         public int vertexCount { get { return vertices.Length; } }
         public int subMeshCount { get; set; } = 1;
-        public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; colors = new Color[0]; triangles = new int[0]; }
         public void RecalculateBounds()
         {
             if (vertices.Length == 0) { bounds = new Bounds(); return; }
@@ -186,7 +183,6 @@ namespace UnityEngine
     }
     public class TrailRenderer : Renderer
     {
-        public float time { get; set; } = 5f;
         public void Clear() { }
     }
 

@@ -1,5 +1,5 @@
 // Stand-in for the game engine's runtime (the player loop): object registry, component lifecycle,
-// coroutines, Invoke, SendMessage, Instantiate/Destroy, placeholders and scene loading.
+// coroutines, SendMessage, Instantiate/Destroy, placeholders and scene loading.
 // The host program drives it through the public members at the bottom (Init, RegisterScene, LoadScene,
 // Frame, Frames, Tap, TypeText, PressKey, ListOpen); see /tmp/gaps/engine-api.md.
 using System;
@@ -19,7 +19,6 @@ namespace UnityEngine
         static readonly List<GameObject> s_objects = new List<GameObject>();
         static readonly List<MonoBehaviour> s_behaviours = new List<MonoBehaviour>();
         static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
-        static readonly List<InvokeEntry> s_invokes = new List<InvokeEntry>();
         static readonly List<KeyValuePair<Object, float>> s_pendingDestroy = new List<KeyValuePair<Object, float>>();
         static readonly HashSet<GameObject> s_dontDestroy = new HashSet<GameObject>();
         static readonly List<KeyValuePair<string, Type[]>> s_scenes = new List<KeyValuePair<string, Type[]>>();
@@ -27,8 +26,6 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string, int), MethodInfo> s_methods = new Dictionary<(Type, string, int), MethodInfo>();
         static bool s_inEndOfFrame;
         static GameObject s_selected;
-
-        class InvokeEntry { public MonoBehaviour owner; public string method; public float at; public float repeat; }
 
         // ================= registry =================
         internal static void Register(GameObject go) { go.m_registered = true; s_objects.Add(go); }
@@ -215,7 +212,7 @@ namespace UnityEngine
 
         static bool IsSerialized(FieldInfo f)
         {
-            if (f.IsStatic || f.IsInitOnly || f.IsLiteral || f.IsNotSerialized) return false;
+            if (f.IsStatic || f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false)) return false;
             return f.IsPublic || f.IsDefined(typeof(SerializeField), false);
         }
 
@@ -228,7 +225,7 @@ namespace UnityEngine
             {
                 bool all = engineState && (t.Namespace ?? "").StartsWith("UnityEngine");
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (all ? !f.IsInitOnly && !f.IsNotSerialized : IsSerialized(f)) yield return f;
+                    if (all ? !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) : IsSerialized(f)) yield return f;
             }
         }
 
@@ -367,12 +364,12 @@ namespace UnityEngine
                 return list;
             }
             if ((t.Namespace ?? "").StartsWith("System")) return s_notSerialized;
-            if (t.IsSerializable && depth < 6 && t.GetConstructor(Type.EmptyTypes) != null)
+            if (t.IsDefined(typeof(SerializableAttribute), false) && depth < 6 && t.GetConstructor(Type.EmptyTypes) != null)
             {
                 var copy = Activator.CreateInstance(t);
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                 {
-                    if (f.IsNotSerialized || f.IsInitOnly) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly) continue;
                     var fv = CopyValue(f.GetValue(v), map, depth + 1);
                     if (fv != s_notSerialized) f.SetValue(copy, fv);
                 }
@@ -427,7 +424,6 @@ namespace UnityEngine
             if (c is MonoBehaviour mb)
             {
                 StopCoroutines(mb, x => true);
-                s_invokes.RemoveAll(i => i.owner == mb);
                 if (mb.m_awoken) Message(mb, "OnDestroy");
             }
             c.m_destroyed = true;
@@ -528,26 +524,6 @@ namespace UnityEngine
             s_coroutines.RemoveAll(c => c.m_done);
         }
 
-        // ================= invoke =================
-        internal static void AddInvoke(MonoBehaviour mb, string method, float time, float repeat)
-        {
-            s_invokes.Add(new InvokeEntry { owner = mb, method = method, at = Time.time + time, repeat = repeat });
-        }
-
-        static void RunInvokes()
-        {
-            foreach (var i in s_invokes.ToArray())
-            {
-                if (!s_invokes.Contains(i) || Time.time < i.at) continue;
-                if (i.owner.m_destroyed) { s_invokes.Remove(i); continue; }
-                if (i.repeat > 0f) i.at += i.repeat; else s_invokes.Remove(i);
-                var m = FindMethod(i.owner.GetType(), i.method, 0);
-                if (m == null) { Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.method + " couldn't be called."); continue; }
-                var r = Call(i.owner, m, null);
-                if (r is IEnumerator e) StartCoroutine(i.owner, e, i.method);
-            }
-        }
-
         // ================= messages =================
         internal static bool SendMessage(GameObject go, string method, object value, bool hasValue, SendMessageOptions options)
         {
@@ -581,8 +557,6 @@ namespace UnityEngine
         static readonly List<bool> s_pendingAdditive = new List<bool>();
 
         internal static int SceneIndex(string name) { return s_scenes.FindIndex(s => s.Key == name); }
-        internal static string SceneName(int index) { return index >= 0 && index < s_scenes.Count ? s_scenes[index].Key : null; }
-        internal static int SceneCount { get { return s_scenes.Count; } }
 
         internal static AsyncOperation QueueScene(string name, bool additive)
         {
@@ -619,7 +593,6 @@ namespace UnityEngine
                     if (g.transform.parent == null && !s_dontDestroy.Contains(g)) DoDestroy(g);
                 s_pendingDestroy.RemoveAll(p => !Object.Alive(p.Key));
                 s_activeScene = name;
-                Time.s_levelLoadTime = Time.time;
             }
             // the scene's objects stand in for the scene file: like placeholder prefabs, their components'
             // wired (serialized) parts exist as blank children. All are made first, then woken, as a scene loads.
@@ -668,7 +641,7 @@ namespace UnityEngine
         public static void Init(string runFolder, string resourceFolder)
         {
             foreach (var g in SceneObjects()) if (g.transform.parent == null) DoDestroy(g);
-            s_objects.Clear(); s_behaviours.Clear(); s_coroutines.Clear(); s_invokes.Clear(); s_pendingDestroy.Clear();
+            s_objects.Clear(); s_behaviours.Clear(); s_coroutines.Clear(); s_pendingDestroy.Clear();
             s_dontDestroy.Clear(); s_scenes.Clear(); s_sceneObjects.Clear(); s_pendingScenes.Clear(); s_pendingAdditive.Clear();
             s_activeScene = ""; s_selected = null; s_inEndOfFrame = false;
             Time.Reset();
@@ -706,7 +679,7 @@ namespace UnityEngine
         /// <summary>The name of the active scene.</summary>
         public static string ActiveScene { get { return s_activeScene; } }
 
-        /// <summary>Runs one frame: pending scene loads, Start, Update, Invoke, coroutines, LateUpdate,
+        /// <summary>Runs one frame: pending scene loads, Start, FixedUpdate, Update, coroutines, LateUpdate,
         /// end-of-frame coroutines, deferred Destroy. Time advances by a fixed step (Time.s_step seconds).</summary>
         public static void Frame()
         {
@@ -720,7 +693,6 @@ namespace UnityEngine
                 if (mb.m_started && Runs(mb)) { var m = FindMethod(mb.GetType(), "FixedUpdate", 0); if (m != null) Call(mb, m, null); }
             foreach (var mb in list)
                 if (mb.m_started && Runs(mb)) { var m = FindMethod(mb.GetType(), "Update", 0); if (m != null) Call(mb, m, null); }
-            RunInvokes();
             RunCoroutines(false);
             foreach (var mb in list)
                 if (mb.m_started && Runs(mb)) { var m = FindMethod(mb.GetType(), "LateUpdate", 0); if (m != null) Call(mb, m, null); }
@@ -827,7 +799,6 @@ namespace UnityEngine
 
         /// <summary>The object last tapped or selected.</summary>
         public static GameObject Selected { get { var es = EventSystem.current; return es != null ? es.currentSelectedGameObject : (Object.Alive(s_selected) ? s_selected : null); } }
-        internal static GameObject SelectedRaw { get { return Object.Alive(s_selected) ? s_selected : null; } set { s_selected = value; } }
 
         /// <summary>Types text into the selected object: every ITextInputReceiver on it gets ReceiveText(text);
         /// when it takes none, the open TouchScreenKeyboard gets the text and is done, else the focused OnGUI

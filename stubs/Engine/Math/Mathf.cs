@@ -41,10 +41,9 @@ namespace UnityEngine
     public static class Random
     {
         static System.Random s_rng = new System.Random(0);
-        static int s_seed, s_calls;
-        static double Next() { s_calls++; return s_rng.NextDouble(); }
+        static double Next() { return s_rng.NextDouble(); }
 
-        public static void InitState(int seed) { s_seed = seed; s_calls = 0; s_rng = new System.Random(seed); }
+        public static void InitState(int seed) { s_rng = new System.Random(seed); }
         /// <summary>Int range: min inclusive, max exclusive (min when max &lt;= min).</summary>
         public static int Range(int min, int max) { return max <= min ? min : min + (int)(Next() * (max - min)); }
     }

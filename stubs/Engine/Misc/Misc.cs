@@ -42,7 +42,7 @@ namespace UnityEngine
         public static T FromJson<T>(string json) { return string.IsNullOrEmpty(json) ? default(T) : JsonSerializer.Deserialize<T>(json, s_opts); }
     }
 
-    public enum TouchScreenKeyboardType { Default = 0, URL = 3 }
+    public enum TouchScreenKeyboardType { Default = 0 }
 
     /// <summary>The on-screen keyboard: Open shows it; the host's EngineLoop.TypeText fills the open one
     /// (when the selected object takes no text) and finishes it.</summary>
@@ -131,8 +131,6 @@ namespace UnityEngine
     public static class GUI
     {
         public static GUISkin skin { get; set; } = ScriptableObject.CreateInstance<GUISkin>();
-        public static Color color { get; set; } = Color.white;
-        public static bool enabled { get; set; } = true;
         public static bool Button(Rect position, string text) { return ImGui.Button(text); }
     }
 

@@ -1,5 +1,5 @@
-// Stand-in for the game engine's web access (UnityEngine.Networking.UnityWebRequest, DownloadHandler*,
-// UploadHandler*, UnityEngine.WWW, WWWForm). Only file:// urls and loopback http(s) (127.0.0.1, localhost,
+// Stand-in for the game engine's web access (UnityEngine.Networking.UnityWebRequest, DownloadHandler(Buffer),
+// UploadHandler(Raw), UnityEngine.WWW, WWWForm). Only file:// urls and loopback http(s) (127.0.0.1, localhost,
 // [::1]) are served; any other url fails with an error string, as an unreachable host would. A request is
 // done when it is sent (synchronously), so runs repeat exactly.
 using System;
@@ -92,35 +92,11 @@ namespace UnityEngine.Networking
     {
     }
 
-    public sealed class DownloadHandlerFile : DownloadHandler
-    {
-        readonly string m_path;
-        internal override void Receive(byte[] body)
-        {
-            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(m_path)));
-            File.WriteAllBytes(m_path, body);
-            m_done = true;
-        }
-        protected override byte[] GetData() { return null; }
-    }
 
-    public sealed class DownloadHandlerTexture : DownloadHandler
-    {
-        public DownloadHandlerTexture() { }
-        public Texture2D texture { get { var t = new Texture2D(2, 2); if (m_data != null) t.LoadImage(m_data); return t; } }
-    }
-
-    public sealed class DownloadHandlerAssetBundle : DownloadHandler
-    {
-        public DownloadHandlerAssetBundle(string url, uint crc) { }
-        public DownloadHandlerAssetBundle(string url, uint version, uint crc) { }
-        public AssetBundle assetBundle { get { return m_data != null ? AssetBundle.LoadFromMemory(m_data) : null; } }
-    }
 
     public class UploadHandler : IDisposable
     {
         internal byte[] m_data;
-        public byte[] data { get { return m_data; } }
         public string contentType { get; set; }
         public void Dispose() { }
     }
@@ -136,7 +112,6 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequest : IDisposable
     {
-        public enum Result { InProgress = 0, Success = 1, ConnectionError = 2, ProtocolError = 3 }
         public const string kHttpVerbGET = "GET", kHttpVerbHEAD = "HEAD", kHttpVerbPOST = "POST", kHttpVerbPUT = "PUT", kHttpVerbCREATE = "CREATE", kHttpVerbDELETE = "DELETE";
 
         readonly Dictionary<string, string> m_headers = new Dictionary<string, string>();
@@ -145,7 +120,6 @@ namespace UnityEngine.Networking
 
         public UnityWebRequest() { }
         public UnityWebRequest(string url) { this.url = url; }
-        public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
         public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler) { this.url = url; this.method = method; this.downloadHandler = downloadHandler; this.uploadHandler = uploadHandler; }
 
         public string url { get; set; }
@@ -157,7 +131,6 @@ namespace UnityEngine.Networking
         public string error { get; private set; }
         public bool isDone { get; private set; }
         public bool isNetworkError { get; private set; }
-        public bool isHttpError { get { return !isNetworkError && responseCode >= 400; } }
         public float downloadProgress { get { return isDone ? 1f : 0f; } }
 
         public void SetRequestHeader(string name, string value) { m_headers[name] = value; }
@@ -182,42 +155,11 @@ namespace UnityEngine.Networking
         public void Dispose() { }
 
         public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null); }
-        public static UnityWebRequest Delete(string uri) { return new UnityWebRequest(uri, kHttpVerbDELETE); }
-        public static UnityWebRequest Put(string uri, byte[] bodyData) { return new UnityWebRequest(uri, kHttpVerbPUT, new DownloadHandlerBuffer(), new UploadHandlerRaw(bodyData)); }
-        public static UnityWebRequest Post(string uri, WWWForm formData)
-        {
-            var req = new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), new UploadHandlerRaw(formData.data) { contentType = formData.headers["Content-Type"] });
-            return req;
-        }
-    }
-
-    public static class UnityWebRequestTexture
-    {
-        public static UnityWebRequest GetTexture(string uri) { return new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerTexture(), null); }
-    }
-
-    public static class UnityWebRequestAssetBundle
-    {
-        public static UnityWebRequest GetAssetBundle(string uri, uint crc) { return new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerAssetBundle(uri, crc), null); }
     }
 }
 
 namespace UnityEngine
 {
-    public class WWWForm
-    {
-        readonly List<KeyValuePair<string, byte[]>> m_fields = new List<KeyValuePair<string, byte[]>>();
-        public void AddField(string fieldName, string value) { m_fields.Add(new KeyValuePair<string, byte[]>(fieldName, Encoding.UTF8.GetBytes(value ?? ""))); }
-        public Dictionary<string, string> headers { get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; } }
-        public byte[] data
-        {
-            get
-            {
-                var s = string.Join("&", m_fields.Select(f => WWW.EscapeURL(f.Key) + "=" + Uri.EscapeDataString(Encoding.UTF8.GetString(f.Value))));
-                return Encoding.UTF8.GetBytes(s);
-            }
-        }
-    }
 
     /// <summary>The older web access: done when made (synchronously), see UnityWebRequest above.</summary>
     public class WWW : CustomYieldInstruction, IDisposable
@@ -271,6 +213,5 @@ namespace UnityEngine
             }
             return sb.ToString();
         }
-        public static string UnEscapeURL(string s) { return s == null ? null : Uri.UnescapeDataString(s.Replace('+', ' ')); }
     }
 }

@@ -17,11 +17,6 @@ namespace UnityEngine.SceneManagement
         public int buildIndex { get { return m_name != null ? EngineLoop.SceneIndex(m_name) : -1; } }
         public int handle { get { return m_name != null ? m_name.GetHashCode() : 0; } }
         public bool IsValid() { return m_name != null; }
-        public GameObject[] GetRootGameObjects()
-        {
-            var self = this;
-            return EngineLoop.SceneObjects().Where(g => g.transform.parent == null && SceneManager.SceneOf(g) == self).ToArray();
-        }
         public static bool operator ==(Scene a, Scene b) { return a.m_name == b.m_name; }
         public static bool operator !=(Scene a, Scene b) { return a.m_name != b.m_name; }
         public bool Equals(Scene o) { return this == o; }
@@ -42,11 +37,6 @@ namespace UnityEngine.SceneManagement
             if (a.IsValid()) RaiseUnloaded(a);
             activeSceneChanged?.Invoke(a, b);
         }
-        internal static Scene SceneOf(GameObject g)
-        {
-            if (EngineLoop.IsDontDestroy(g)) return new Scene { m_name = "DontDestroyOnLoad" };
-            return GetActiveScene();
-        }
         public static Scene GetActiveScene() { return new Scene { m_name = string.IsNullOrEmpty(EngineLoop.ActiveScene) ? null : EngineLoop.ActiveScene }; }
         public static Scene GetSceneByName(string name) { return new Scene { m_name = EngineLoop.SceneIndex(name) >= 0 ? name : null }; }
 
@@ -54,11 +44,5 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(string sceneName, LoadSceneMode mode) { EngineLoop.QueueScene(sceneName, mode == LoadSceneMode.Additive); }
         public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return EngineLoop.QueueScene(sceneName, mode == LoadSceneMode.Additive); }
-        public static AsyncOperation UnloadSceneAsync(string sceneName)
-        {
-            foreach (var g in EngineLoop.SceneObjects().Where(g => g.transform.parent == null && g.name == sceneName).ToArray()) Object.DestroyImmediate(g);
-            RaiseUnloaded(new Scene { m_name = sceneName });
-            var op = new AsyncOperation(); op.Finish(); return op;
-        }
     }
 }

@@ -6,15 +6,10 @@ using System;
 namespace UnityEngine.Video
 {
     public enum VideoSource { VideoClip = 0, Url = 1 }
-    public enum VideoRenderMode { }
-    public enum VideoAudioOutputMode { None = 0 }
-    public enum VideoAspectRatio { }
 
     public sealed class VideoClip : Object
     {
         public double length { get; set; }
-        public ulong frameCount { get; set; }
-        public double frameRate { get; set; } = 30.0;
     }
 
     public sealed class VideoPlayer : MonoBehaviour
@@ -32,7 +27,6 @@ namespace UnityEngine.Video
         public string url { get; set; }
         public VideoClip clip { get; set; }
         public Camera targetCamera { get; set; }
-        public RenderTexture targetTexture { get; set; }
         public bool isLooping { get; set; }
         public float playbackSpeed { get; set; } = 1f;
         public double length { get { return clip != null ? clip.length : 0.0; } }

@@ -237,7 +237,7 @@ namespace RescueBoard.Ctrl {
 			switch (nextAction) {
 				case 2: {
 						FriendProfileExec.Create((result) => {
-							if (result == FriendManager.Result.Back || result == FriendManager.Result.Exit) {
+							if (result == FriendManager.Result.Back || result == FriendManager.Result.Close) {
 								//もどる
 								this.StartCoroutine(CheckDoRescue(rescueinfo));
 							}
