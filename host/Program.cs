@@ -35,6 +35,12 @@ public static class Program
         EngineLoop.RegisterScene("SceneTitle", typeof(TitleWindowExec));
         EngineLoop.RegisterScene("SceneCharaSelect", typeof(CharacterSelectWindowManager));
         EngineLoop.RegisterScene("SceneCharaMaking", typeof(CharacterCreateWindowManager));
+        // Each of these scenes holds the UI kit's root, which the game finds by name.
+        foreach (var scene in new[] { "GameLogoScene", "SceneTitle", "SceneCharaSelect", "SceneCharaMaking" })
+        {
+            EngineLoop.RegisterSceneObject(scene, "UI Root (2D)", typeof(UIRoot), typeof(UIPanel));
+            EngineLoop.RegisterSceneObject(scene, "UI Root (2D)/Camera", typeof(Camera), typeof(UICamera));
+        }
     }
 
     /// <summary>Runs one typed command; false ends the program.</summary>

@@ -5,6 +5,9 @@ using System.Xml;
 using SystemExtension.Collections.Generic.Queue;
 using Xunit;
 
+// The engine stand-in is one static world: tests that use it run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 // Job 37 (utilities) and job 22 (sealed skills): the first commit's own code that runs without the engine.
 public class UtilityTests
 {

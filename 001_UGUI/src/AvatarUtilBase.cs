@@ -18,6 +18,8 @@ public class AvatarUtilBase
 		LOD = 2,
 		DEFAULT = 3,
 		MIDDLE = 4,
+		Disable = 5,
+		FullQualityNoShadow = 6,
 	}
 
 	public static int GetDefaultFaceId(int sex)

@@ -4,5 +4,9 @@ using System.Linq;
 
 public class WvWWeaponSkillTableData : DatTable<WvWWeaponSkillTableElement>
 {
-    public List<WvWWeaponSkillTableElement> FindTableList(int a0, System.Action<object> a1, bool a2) { return FindRows(a0, a1, a2); }
+    /// <summary>The rows of one skill table whose team passes the filter.</summary>
+    public List<WvWWeaponSkillTableElement> FindTableList(int tableId, Func<int, bool> teamFilter, bool a2)
+    {
+        return FindRows(tableId).FindAll(e => teamFilter(e.team));
+    }
 }

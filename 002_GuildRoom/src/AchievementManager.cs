@@ -521,7 +521,7 @@ public class AchievementManager : MonoBehaviour
         // the visible feedback below is skipped for them.
         GameSystem.inst.questManager.OnClearAchievement(response.achive_no);
 
-        AppMovieSystem.GetInstance().HandleRequest( MovieSystem.Phenomenon.Achieve, ele.achive_no);
+        AppMovieSystem.GetInstance().HandleRequest( MovieSystem.Phenomenon.Achievement, ele.achive_no);
 
 		// クエスト進行状況更新チェック予約
 		SceneManager.questProgressManager.ReservationAchieveQuestProgressCheck(0.0f);

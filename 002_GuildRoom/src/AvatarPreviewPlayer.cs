@@ -83,7 +83,7 @@ public class AvatarPreviewPlayer : FieldPlayerController
 
     IEnumerator Display(AvatarDisplay _avatar)
     {
-        AvatarUtil.GraphicsQualityType graphicQuality = AvatarUtil.GraphicsQualityType.UseData;
+        AvatarUtil.GraphicsQualityType graphicQuality = AvatarUtil.GraphicsQualityType.DEFAULT;
         // In development builds the local player's graphics quality is used instead of this
         // object's own setting.
         if ( GameSystem.DevelopFlag) graphicQuality = PlayerController.inst.UsingGraphicsQuality;

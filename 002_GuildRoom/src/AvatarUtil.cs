@@ -174,7 +174,7 @@ public class AvatarUtil : AvatarUtilBase
 				},
 				ava,
 				targetPlayer.gameObject,
-				gQuality == GraphicsQualityType.Low, // 低表示かどうか
+				gQuality == GraphicsQualityType.LOW, // 低表示かどうか
 				loadPriorityType
 			);
 		}
@@ -182,7 +182,7 @@ public class AvatarUtil : AvatarUtilBase
 		if (targetPlayer == null || !targetPlayer.gameObject.activeInHierarchy) {
 			//ここに来たらターゲットプレイヤーがシーンチェンジなどによって破棄された
 			//生成したアバターを破棄して処理を終了する
-			if( gQuality != GraphicsQualityType.Normal &&
+			if( gQuality != GraphicsQualityType.LOW &&
 			    gQuality != GraphicsQualityType.Disable ){
 				UnloadAvatar(avatar);
 			}
@@ -249,7 +249,7 @@ public class AvatarUtil : AvatarUtilBase
 		bool isEventStaff = targetPlayer.EventstaffType != 0;
 		AssetBundleManager.LOAD_PRIORITY loadPriorityType = targetPlayer.isOPC && !isEventStaff ? AssetBundleManager.LOAD_PRIORITY.LOW : AssetBundleManager.LOAD_PRIORITY.NORMAL;
         
-		bool isLow = targetPlayer.UsingGraphicsQuality != GraphicsQualityType.High;
+		bool isLow = targetPlayer.UsingGraphicsQuality != GraphicsQualityType.HIGH;
 
 		GameObject prefab = null;
 		string mobResPath = GameConstants.RESOURCE_PATH_MOB + monsterElement.msh_name 

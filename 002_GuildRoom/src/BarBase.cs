@@ -1,7 +1,7 @@
 /*
  * One row of a list. The list that builds it sets parentScroll to itself, and a click on the row
  * goes there as OnBarClick(bar). MetaData is the row's data; rows override it to fill their
- * labels. IsSelected is the row's selection state.
+ * labels. IsSelected is the row's selection state. Remove takes the row out of its list.
  */
 using UnityEngine;
 
@@ -24,6 +24,20 @@ public abstract class BarBase : MonoBehaviour
 	{
 		get { return m_is_selected; }
 		set { m_is_selected = value; }
+	}
+
+	/// <summary>並べているリストからこのバーを外して破棄する</summary>
+	protected void Remove()
+	{
+		BarListManager list = parentScroll != null ? parentScroll.GetComponent<BarListManager>() : null;
+		if (list != null)
+		{
+			list.RemoveBar(this);
+		}
+		else
+		{
+			Destroy(gameObject);
+		}
 	}
 
 	// クリックは並べているリストへ

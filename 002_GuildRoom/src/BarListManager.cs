@@ -113,6 +113,25 @@ public class BarListManager : MonoBehaviour
 		m_bar_list.Clear();
 	}
 
+	/// <summary>バーを一覧から外して破棄する（行データも外す）</summary>
+	public void RemoveBar(BarBase bar)
+	{
+		if (!m_bar_list.Remove(bar))
+		{
+			return;
+		}
+		m_meta_datas = Array.FindAll(m_meta_datas, meta_data => meta_data != bar.MetaData);
+		Destroy(bar.gameObject);
+		if (m_grid != null)
+		{
+			m_grid.repositionNow = true;
+		}
+		if (list_chagne_event != null)
+		{
+			list_chagne_event();
+		}
+	}
+
 	/// <summary>表示中のバーの内容を行データから描き直す</summary>
 	public void UpdateBar()
 	{

@@ -165,8 +165,7 @@ public class CharacterSelectWindow : UiPanelControl
 		}
 		ChrListResponsePacket.LoginCharacterInfo info = FindCharacter(m_NowSelectBar.PlayerNo);
 		PlayerInfo player_info = new PlayerInfo();
-		player_info.PlayerNo = info.inCharaNo;
-		player_info.mapNo = info.inFieldNo.HasValue ? info.inFieldNo.Value : 0;
+		player_info.SetInfo(info);
 		ChannelSelectWindow window = ChannelSelectWindow.CreateFromTitle();
 		window.CharaInfo = info;
 		window.PlayerInfo = player_info;

@@ -773,7 +773,7 @@ public partial class CommonApi : CommonUtil
     /// <summary>
     /// 部屋部分取得
     /// </summary>
-    public static Coroutine DefenseListRoomStart(Action<Int64, PvpRoomInfo[]> dst , int serch_organize_type)
+    public static Coroutine DefenseListRoomStart(Action<Int64, PvpRoomInfo[]> dst , int serch_organize_type = 0)
     {
         // Returns the reserved map uid and the room array; the request always asks for
         // Defense-mode rooms with team type None, filtered by serch_organize_type.

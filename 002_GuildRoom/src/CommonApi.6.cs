@@ -396,7 +396,7 @@ public partial class CommonApi : CommonUtil {
 	}
 	//攻城戦_連合機能修正_2020/01/7_ここまで
 	//連合情報取得
-	public static Coroutine SiegeGetAllianceInfo( Action<AllianceData> dst, int alli_no ) {
+	public static Coroutine SiegeGetAllianceInfo( Action<AllianceData> dst, int alli_no = 0 ) {
 		return NetManager.inst.ExchangePacket<SiegeGetAllianceInfoResponse>( obj => {
 			dst( obj.info );
 		}, new SiegeGetAllianceInfoRequest( alli_no ) );

@@ -287,7 +287,7 @@ public partial class CommonApi : CommonUtil
     /// <summary>
     /// スキル攻撃衝突生成
     /// </summary>
-    public static void GenerateSkillAttackCollisions(FieldPlayerController owner, SkillElement skill, float invokeStartTime, FieldPlayer targetPlayer, bool tgtPosSelected, Vector3 selectedPosition, float speed, SkillAdjustStatus? skill_adjust, Vector3? Direction = null)
+    public static void GenerateSkillAttackCollisions(FieldPlayerController owner, SkillElement skill, float invokeStartTime, FieldPlayer targetPlayer, bool tgtPosSelected, Vector3 selectedPosition, float speed = 1.0f, SkillAdjustStatus? skill_adjust = null, Vector3? Direction = null)
     {
         GenerateSkillAttackCollisions(owner.attackCollisionManager, 0, owner.fieldPlayer.teamType, owner.fieldPlayer.SeatId, owner.fieldPlayer, skill, invokeStartTime, targetPlayer, tgtPosSelected, selectedPosition, speed, null, null, skill_adjust, Direction);
     }
@@ -502,7 +502,7 @@ public partial class CommonApi : CommonUtil
     /// <param name="dst"></param>
     /// <param name="request_login"></param>
     /// <returns></returns>
-    public static Coroutine ListingFriend(Action<FriendInfo[]> dst, bool request_login)
+    public static Coroutine ListingFriend(Action<FriendInfo[]> dst, bool request_login = false)
     {
         NetManager mane = NetManager.inst;
         return mane.ExchangePacket<FriendInfoResponsePacket>((obj) =>

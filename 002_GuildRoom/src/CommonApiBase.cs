@@ -257,4 +257,28 @@ public class CommonApiBase : MonoBehaviour
             dst(result);
         }
     }
+
+    /// <summary>Shows the text entry dialog and ends when it closes; dst gets the text on OK (left), null on cancel or back.</summary>
+    public static Coroutine InputTextStart(Action<string> dst, string title, string defaultText)
+    {
+        return CommonUtilBase.StartCoroutine(InputTextTask(dst, title, defaultText));
+    }
+
+    static IEnumerator InputTextTask(Action<string> dst, string title, string defaultText)
+    {
+        string result = null;
+        InputWindowExec ui = InputWindowExec.Create();
+        ui.titleLabelText = title;
+        ui.leftButtonAction = text => { result = text; GameObject.Destroy(ui.gameObject); };
+        ui.rightButtonAction = text => GameObject.Destroy(ui.gameObject);
+        ui.backKeyAction = text => GameObject.Destroy(ui.gameObject);
+        while (ui)
+        {
+            yield return null;
+        }
+        if (dst != null)
+        {
+            dst(result);
+        }
+    }
 }

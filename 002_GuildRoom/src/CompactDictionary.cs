@@ -7,4 +7,10 @@ public class CompactDictionary<TKey, TValue> : Dictionary<TKey, TValue>
 	{
 		return this;
 	}
+
+	/// <summary>The values in the order their keys were added.</summary>
+	public new List<TValue> Values
+	{
+		get { return new List<TValue>(base.Values); }
+	}
 }

@@ -86,6 +86,15 @@ public class DispItemBarBase : MonoBehaviour
 		}
 	}
 
+	/// <summary>アイテムデータのアイテムを所持品 item のスロットで表示する（show_count で個数も）</summary>
+	public void SetItemInfo(ItemElement element, InventoryListResponsePacket.Bag item, bool show_count)
+	{
+		SetItemIcon(element);
+		m_ItemCountLabel.enabled = show_count;
+		m_ItemCountLabel.text = item.itemCount.ToString();
+		CommonParts.SetInfoEx(item);
+	}
+
 	/// <summary>アイコンと名前を表示する</summary>
 	public void SetItemIcon(ItemElement element)
 	{

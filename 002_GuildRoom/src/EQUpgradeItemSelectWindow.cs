@@ -1121,7 +1121,7 @@ public class EQUpgradeItemSelectWindow : UiPanelControl
 				}
 			}
 
-			if (sortFilterSettings.SortMode == FilterSortWindow.SortMode.Default)
+			if (sortFilterSettings.SortMode == SortFilterUtil.SortKind.OLDER)
 			{
 				//	デフォルトの並び順なら指定並び
 				SortUpgExp();

@@ -1,5 +1,75 @@
+/*
+ * The first window of equipment upgrade: the items that can be upgraded (the manager's
+ * m_EquipUpgradeItemInfo). A tap on one makes it the upgrade target and opens the material
+ * choice; close or the back key end the upgrade screens. Init refreshes the list (after an
+ * upgrade, or when coming back from the material choice).
+ */
+using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 public class EQUpgradeSelectWindow : UiPanelControl
 {
+	public const string kResourcePath = "ui/EquipUpgrade/EQUpgradeSelectWindow";
+
+	[SerializeField]
+	ScrollBarPanel_lambda m_ItemList;
+	[SerializeField]
+	GameObject m_CloseButton;
+
+	List<InventoryListResponsePacket.Bag> m_Items = new List<InventoryListResponsePacket.Bag>();
+
+	public EQUpgradeWindowManager manager { get; set; }
+
+	public static EQUpgradeSelectWindow Create()
+	{
+		return CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, kResourcePath).GetComponent<EQUpgradeSelectWindow>();
+	}
+
+	protected override void Awake()
+	{
+		base.Awake();
+		AddRedirectComponentToChild(m_CloseButton);
+		m_ItemList.BarClickFunc = OnBarClick;
+	}
+
+	public IEnumerator Init(bool is_after_upgrade, bool is_back)
+	{
+		if (is_after_upgrade)
+		{
+			CommonUtilBase.CreateConnectDialog();
+			yield return manager.GetItemInfo();
+			CommonUtilBase.DeleteConnectDialog();
+		}
+		m_Items = manager.m_EquipUpgradeItemInfo != null ? new List<InventoryListResponsePacket.Bag>(manager.m_EquipUpgradeItemInfo) : new List<InventoryListResponsePacket.Bag>();
+		m_ItemList.AllBarDestroy();
+		m_ItemList.CreateAndSetBar<ItemBarBase>((bar, i) => bar.SetItem(m_Items[i]), null, m_Items.Count, ItemBarBase.ResPath, m_ItemList);
+	}
+
+	void OnBarClick(GameObject obj)
+	{
+		ItemBarBase bar = obj.GetComponent<ItemBarBase>();
+		if (bar == null || manager == null)
+		{
+			return;
+		}
+		manager.upgradeTargetItem = bar.ItemInfo;
+		manager.ChangeItemSelectWindow(true);
+	}
+
+	public override void OnChildClick(GameObject component)
+	{
+		if (component == m_CloseButton)
+		{
+			OnBackKey();
+		}
+	}
+
+	public override void OnBackKey()
+	{
+		if (manager != null)
+		{
+			manager.AllClose();
+		}
+	}
 }

@@ -443,7 +443,7 @@ public class EffectManager : MonoBehaviour
 		switch (quality)
 		{
 		case AvatarUtilBase.GraphicsQualityType.HIGH:
-		case AvatarUtilBase.GraphicsQualityType.HIGH_4:
+		case AvatarUtilBase.GraphicsQualityType.MIDDLE:
 			available_path = effEle.effect_path;
 			break;
 
@@ -494,7 +494,7 @@ public class EffectManager : MonoBehaviour
 			switch (quality)
 			{
 			case AvatarUtilBase.GraphicsQualityType.HIGH:
-			case AvatarUtilBase.GraphicsQualityType.HIGH_4:
+			case AvatarUtilBase.GraphicsQualityType.MIDDLE:
 				available_path = effEle.effect_path;
 				break;
 				
@@ -545,7 +545,7 @@ public class EffectManager : MonoBehaviour
 		switch (quality)
 		{
 		case AvatarUtilBase.GraphicsQualityType.HIGH:
-		case AvatarUtilBase.GraphicsQualityType.HIGH_4:
+		case AvatarUtilBase.GraphicsQualityType.MIDDLE:
 			available_path = effEle.effect_path;
 			break;
 			
@@ -631,7 +631,7 @@ public class EffectManager : MonoBehaviour
 		switch (quality)
 		{
 		case AvatarUtilBase.GraphicsQualityType.HIGH:
-		case AvatarUtilBase.GraphicsQualityType.HIGH_4:
+		case AvatarUtilBase.GraphicsQualityType.MIDDLE:
 			available_path = effect_element.effect_path;
 			break;
 			
@@ -702,7 +702,7 @@ public class EffectManager : MonoBehaviour
 			switch (quality)
 			{
 			case AvatarUtilBase.GraphicsQualityType.HIGH:
-			case AvatarUtilBase.GraphicsQualityType.HIGH_4:
+			case AvatarUtilBase.GraphicsQualityType.MIDDLE:
 				available_path = effEle.effect_path;
 				break;
 				

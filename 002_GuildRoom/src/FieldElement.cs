@@ -18,6 +18,8 @@ public class FieldElement
     public bool is_non_rule_map;
     public bool is_random_dungeon;
     public bool is_revive;
+    /// <summary>Bundle path of the field's map (a prefab, or a content map scene), loaded by CommonApi.LoadMapScene.</summary>
+    public string map_path;
     /// <summary>The field is shared by all servers.</summary>
     public bool isInternationalSpecialMap;
 }

@@ -4636,7 +4636,7 @@ public class FieldPlayerController : MonoBehaviour
         FieldPlayerController.updateSetAvatarCount -= 1;
         this.generatingAvatarInfo = null;
 
-        if (avatarInfo.gQuality != AvatarUtilBase.GraphicsQualityType.LowQuality && avatarInfo.gQuality != AvatarUtilBase.GraphicsQualityType.MiddleQuality)
+        if (avatarInfo.gQuality != AvatarUtilBase.GraphicsQualityType.LOW && avatarInfo.gQuality != AvatarUtilBase.GraphicsQualityType.MIDDLE)
         {
             this.tempAvatarSexNo = null;
         }
@@ -4696,7 +4696,7 @@ public class FieldPlayerController : MonoBehaviour
         GraphicsQualityDetailAccess.DetailElements currentElements)
     {
         //オプション変更.
-        AvatarUtilBase.GraphicsQualityType gQulity = AvatarUtilBase.GraphicsQualityType.FullQuality;
+        AvatarUtilBase.GraphicsQualityType gQulity = AvatarUtilBase.GraphicsQualityType.HIGH;
 
         //自分のPCか？
         if (this.fieldPlayer.playerType == GameConstants.PlayerType.OWN_PC)
@@ -4720,11 +4720,11 @@ public class FieldPlayerController : MonoBehaviour
             if (!isPartyMember && currentElements.opc == GraphicsQualityDetailAccess.DETAIL_CATEGORY.LOW)
             {
                 //ローポリ.
-                gQulity = AvatarUtilBase.GraphicsQualityType.LowQuality;
+                gQulity = AvatarUtilBase.GraphicsQualityType.LOW;
             }
             else if (!isPartyMember && currentElements.opc == GraphicsQualityDetailAccess.DETAIL_CATEGORY.MIDDLE)
             {
-                gQulity = AvatarUtilBase.GraphicsQualityType.MiddleQuality;
+                gQulity = AvatarUtilBase.GraphicsQualityType.MIDDLE;
             }
             else if (currentElements.opc != GraphicsQualityDetailAccess.DETAIL_CATEGORY.HIGH)
             {
@@ -5238,7 +5238,7 @@ public class FieldPlayerController : MonoBehaviour
         {
             return;
         }
-        if (this.tempAvatarSexNo != null || this.currentGraphicQuality == AvatarUtilBase.GraphicsQualityType.LowQuality || this.isMob)
+        if (this.tempAvatarSexNo != null || this.currentGraphicQuality == AvatarUtilBase.GraphicsQualityType.LOW || this.isMob)
         {
             Renderer[] renderers = this.m_avatar.GetComponentsInChildren<Renderer>(true);
             foreach (var r in renderers)

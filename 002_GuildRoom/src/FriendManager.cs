@@ -428,7 +428,7 @@ public class FriendManager : MonoBehaviour
 				null,
 				StringTable.GetStringTable( StringTable.TableData.ERROR_MASSAGE_011 ), 
 				StringTable.GetStringTable( StringTable.TableData.NEWS_ALREADY_APPLIED ),
-				UGUI.DialogBase.BackgroundType.SolidOneSize
+				UGUI.DialogBase.BackgroundType.BlurButton
 			);
 		}
 		else
@@ -437,7 +437,7 @@ public class FriendManager : MonoBehaviour
 				null,
 				StringTable.GetStringTable( StringTable.TableData.ERROR_MASSAGE_011 ), 
 				string.Format( StringTable.GetStringTable( StringTable.TableData.NEWS_FRIEND_FAILED ) , prof.character_name),
-				UGUI.DialogBase.BackgroundType.SolidOneSize
+				UGUI.DialogBase.BackgroundType.BlurButton
 			);
 		}
 	}

@@ -98,7 +98,7 @@ public class GuildLevelUpExec : UiPanelControl
 			}
 
             m_backEventSkip = true;
-			yield return GuildManager.CreateOkWindowTask(_title , _msg, null);
+			yield return GuildManager.CreateOkWindowTask(_title , _msg);
 
             yield return WindowClose();
 		}

@@ -181,7 +181,7 @@ public class GuildLevelUpInfoExec : UiPanelControl
             string _title = StringTable.GetStringTable(StringTable.TableData.guild_levelup_info_title);
             string _msg = StringTable.GetStringTable(StringTable.TableData.guild_levelup_result_msg_other);
 
-            yield return GuildManager.CreateOkWindowTask(_title, _msg, null);
+            yield return GuildManager.CreateOkWindowTask(_title, _msg);
 
             yield return WindowClose();
         }

@@ -1,6 +1,7 @@
 /*
  * One guild style in the style list. InfoUpdate gives it its style and the object and method
- * that a click on it reports to (with the bar); SelectExec shows whether it is the selected one.
+ * that a click on it reports to (with the bar), and whether the guild can use it (greyed when
+ * not) with its experience; SelectExec shows whether it is the selected one.
  */
 using UnityEngine;
 
@@ -26,6 +27,18 @@ public class GuildStyleBar : MonoBehaviour
 		m_NameLabel.text = element != null ? element.style_description : string.Empty;
 		SelectExec(false);
 	}
+
+	/// <summary>使えるか（enable_info）と経験値（status_info）も表示する。使えないスタイルは暗くする</summary>
+	public void InfoUpdate(GameObject event_receiver, string call_when_selected, GuildStyleElement element, GuildStyleEnableInfo? enable_info, GuildStyleStatusInfo? status_info)
+	{
+		InfoUpdate(event_receiver, call_when_selected, element);
+		EnableInfo = enable_info;
+		StatusInfo = status_info;
+		m_NameLabel.color = enable_info.HasValue ? Color.white : Color.gray;
+	}
+
+	public GuildStyleEnableInfo? EnableInfo { get; private set; }
+	public GuildStyleStatusInfo? StatusInfo { get; private set; }
 
 	public void SelectExec(bool is_select)
 	{

@@ -1022,7 +1022,7 @@ public class HairSalonMenu : UiPanelControl
 			data.SetupCharaModel( wk );
 		}
 		// The preview is always built at low graphics quality.
-		yield return AvatarUtil.SetAvatarTask( HairSalonManager.Instance.Model, wk, AvatarUtilBase.GraphicsQualityType.Low);
+		yield return AvatarUtil.SetAvatarTask( HairSalonManager.Instance.Model, wk, AvatarUtilBase.GraphicsQualityType.LOW);
 
 		//アップデートのアニメーションを切れ目なく行うためにSkinMeshRendererが非アクティブの時もコマ送りするように有効化。
 		SkinnedMeshRenderer sMesh = HairSalonManager.Instance.Model.gameObject.GetComponentInChildren<SkinnedMeshRenderer>();

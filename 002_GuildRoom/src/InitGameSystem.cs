@@ -1005,11 +1005,11 @@ public class InitGameSystem:MonoBehaviour
         {
             PlayerPrefs.SetInt("OptionGraphicPersonNum", 1);   // 低
             PlayerPrefs.SetInt("OptionGraphicDistance", 1);        // 低
-            PlayerPrefs.SetInt("OptionGraphicShadowNum", (int)OptionGraphicSettingWindow.GraphicShadow.Off);
-            PlayerPrefs.SetInt("OptionGraphicEffect", (int)OptionGraphicSettingWindow.GraphicEffect.Min);
-            PlayerPrefs.SetInt("OptionDamageEffect", (int)OptionGraphicSettingWindow.GraphicDamageEffect.Min);
-            PlayerPrefs.SetInt("OptionGraphicDamage", (int)OptionGraphicSettingWindow.GraphicDamage.Min);
-            PlayerPrefs.SetInt(OptionGraphicSettingWindow.GRA_PET_DISP_PREFS_KEY, (int)OptionGraphicSettingWindow.GraphicPetDisp.Off);
+            PlayerPrefs.SetInt("OptionGraphicShadowNum", (int)OptionGraphicSettingWindow.ShadowNum.LOW);
+            PlayerPrefs.SetInt("OptionGraphicEffect", (int)OptionGraphicSettingWindow.EffectDraw.ME);
+            PlayerPrefs.SetInt("OptionDamageEffect", (int)OptionGraphicSettingWindow.PvAttackDamageDisp.OFF);
+            PlayerPrefs.SetInt("OptionGraphicDamage", (int)OptionGraphicSettingWindow.DamageDraw.ME);
+            PlayerPrefs.SetInt(OptionGraphicSettingWindow.GRA_PET_DISP_PREFS_KEY, (int)OptionGraphicSettingWindow.PetDisp.PARTY);
         }
 
     }

@@ -106,7 +106,7 @@ public struct ItemBarCommonParts
 		}
 	}
 
-	public void SetInfoEx(InventoryListResponsePacket.Bag bag, int slot_cap, int slot_cnt, int slot_item_no)
+	public void SetInfoEx(InventoryListResponsePacket.Bag bag, int slot_cap, int slot_cnt, int[] slot_item_no)
 	{
 		SetSlotIcon(slot_cap, slot_cnt);
 	}
@@ -114,6 +114,11 @@ public struct ItemBarCommonParts
 	public void SetInfoEx(FullItemInfo info, int slot_item_no)
 	{
 		SetSlotIcon(info.slot_capcity, info.slot_amount);
+	}
+
+	public void SetInfoEx(EquipEvolutionMenu.EvolutionRecipeInfo info)
+	{
+		SetSlotIcon(info.slotCap, info.slotCnt);
 	}
 
 	/// <summary>アイテムのスロット数だけ空きで表示する</summary>

@@ -42,7 +42,7 @@ public class LoginBonusDispExec : MonoBehaviour {
 			int i = 0;
 			while (i < comebacks.Length)
 			{
-				var comeBackWindow = UGUI.OkDialog.Create (null, string.Empty, comebacks [i].message, UGUI.DialogBase.BackgroundType.PLAYER_LOG_NEW_INFO);
+				var comeBackWindow = UGUI.OkDialog.Create (null, string.Empty, comebacks [i].message, UGUI.DialogBase.BackgroundType.BlurButton);
 				while (comeBackWindow)
 				{
 					yield return null;
@@ -52,7 +52,7 @@ public class LoginBonusDispExec : MonoBehaviour {
 		}
 		if (extraLoginResponse != null && extraLoginResponse.result == ServerApiResult.OK_TRUE && !string.IsNullOrEmpty(extraLoginResponse.message))
 		{
-			var exLoginBonusWIndow = UGUI.OkDialog.Create (null, string.Empty, extraLoginResponse.message, UGUI.DialogBase.BackgroundType.PLAYER_LOG_NEW_INFO);
+			var exLoginBonusWIndow = UGUI.OkDialog.Create (null, string.Empty, extraLoginResponse.message, UGUI.DialogBase.BackgroundType.BlurButton);
 			while (exLoginBonusWIndow)
 			{
 				yield return null;

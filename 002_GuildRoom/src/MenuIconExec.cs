@@ -185,7 +185,7 @@ public static class MenuIconExec
 						PlayerPrefs.SetInt( "ShowEmotionShortcutDesc", 1 );
 
 						var dialog = UGUI.OkDialog.Create( tf => {}, StringTable.GetStringTable( 188 ), 
-															StringTable.GetStringTable( 189 ), UGUI.DialogBase.BackgroundType.Descript );
+															StringTable.GetStringTable( 189 ), UGUI.DialogBase.BackgroundType.BlurButton );
 						// Tracking the dialog blocks other icon clicks until it is closed.
 						executeGameObj = dialog.gameObject;
 					}

@@ -520,7 +520,7 @@ public class MobManager : MonoBehaviour, IEnumerable<FieldPlayerController>
         {
             Transform targetBone = fieldPlCtrl.getBone("Hips");
             if (targetBone == null) { targetBone = fieldPlCtrl.transform; }
-            EffectManager.inst.MakeEffect(fxEle, targetBone.position, targetBone.rotation, LIFEBAR_DISP_DISTANCE, 0f, 1f, null, AvatarUtilBase.GraphicsQualityType.Normal);
+            EffectManager.inst.MakeEffect(fxEle, targetBone.position, targetBone.rotation, LIFEBAR_DISP_DISTANCE, 0f, 1f, null, AvatarUtilBase.GraphicsQualityType.HIGH);
         }
     }
     

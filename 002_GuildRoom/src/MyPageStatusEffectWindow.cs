@@ -584,7 +584,7 @@ public class MyPageStatusEffectWindow : UiPanelControl
             // 戻りで復活できるようにMyPageCourseInfoを取得しておく
             DateTime nowTime = new DateTime();
             // Server time is the reference for converting course end dates into remaining seconds.
-            yield return StartCoroutine(CommonApi.GetServerTime((DateTime arg1 ) => { nowTime = arg1; }));
+            yield return CommonApi.GetServerTime((DateTime arg1 ) => { nowTime = arg1; });
             
             MyPageCourseInfo _courseInfo = new MyPageCourseInfo();
             // Started on GameSystem rather than this window, so the request is driven by that

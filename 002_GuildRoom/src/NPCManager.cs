@@ -21,6 +21,11 @@ public partial class NPCManager : MonoBehaviour {
 		LONG = 40
 	}
 
+	/// <summary>Object kinds of NPCElement.objType; 0 is an ordinary NPC.</summary>
+	public enum NpcKind {
+		shop = 1
+	}
+
 	private readonly float RENDER_CHECK_INTERVAL = 1.0f;
 	private readonly float DISP_CHECK_INTERVAL = 5.0f;
 

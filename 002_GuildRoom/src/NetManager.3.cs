@@ -570,7 +570,7 @@ public partial class NetManager : MonoBehaviour
 					break;
 				}
 
-				UGUI.OkDialog.Create((Action<bool>)null, string.Empty, argS[0], UGUI.DialogBase.BackgroundType.LoginBonus);
+				UGUI.OkDialog.Create((Action<bool>)null, string.Empty, argS[0], UGUI.DialogBase.BackgroundType.BlurButton);
 				break;
 			}
 

@@ -235,6 +235,11 @@ public partial class NetManager : MonoBehaviour
 
         isTitleLogin = isLogin;
         _channelNo = requestChannel;
+        if (playerCtrl != null)
+        {
+            mainPlayer.playerNo = playerInfo.PlayerNo;
+            mainPlayer.playerName = playerInfo.CharaName;
+        }
         GameCommandApi.RequestCommand("mapchange", mapNo, 0, 0, 0, 0, playerInfo.PlayerNo);
 
         var clock = System.Diagnostics.Stopwatch.StartNew();
@@ -259,7 +264,7 @@ public partial class NetManager : MonoBehaviour
         StartCoroutine(ChangeFieldTask(packet));
     }
 
-    /// <summary>移動先フィールドの情報を受け取り、現在のフィールドとして記録する</summary>
+    /// <summary>移動先フィールドの情報を受け取り、現在のフィールドとして記録して、そのフィールドに入る</summary>
     IEnumerator ChangeFieldTask(MobfieldChangeResponsePacket packet)
     {
         fieldChangePacket = packet;
@@ -273,8 +278,59 @@ public partial class NetManager : MonoBehaviour
             {
                 LastEnteredFieldNo = fieldIn.inFieldNumber;
             }
+            yield return EnterFieldTask(fieldIn);
         }
         duringFieldChange = false;
+    }
+
+    /// <summary>今いるフィールドのマップ</summary>
+    GameObject m_FieldMap;
+
+    /// <summary>
+    /// フィールドに入る: 開いている画面（キャラクター選択・チャンネル選択・前のフィールドの窓）を閉じ、前のフィールドを片付け、
+    /// 新しいフィールドのリソースとマップを読み込み、自分のアバターとそのフィールドのNPCを置いてメインUIを出す
+    /// </summary>
+    IEnumerator EnterFieldTask(MobfieldInResponse fieldIn)
+    {
+        CharacterSelectWindowManager charaSelect = FindObjectOfType<CharacterSelectWindowManager>();
+        if (charaSelect != null)
+        {
+            charaSelect.CloseAll();
+        }
+        UIManager.inst.AllUIDelete();
+        if (SceneManager.currentField != null)
+        {
+            SceneManager.Reset();
+        }
+        if (m_FieldMap != null)
+        {
+            Destroy(m_FieldMap);
+        }
+        CreateLoadingWindow(true);
+        SceneManager.currentField = GlobalResources.GLOBAL_RESOURCES.fieldData.find(fieldIn.inFieldGeometryNumber);
+        yield return CommonApi.LoadMapResourceStart(res => { }, fieldIn, false);
+        yield return StartCoroutine(CommonApi.LoadMapScene(map => m_FieldMap = map, SceneManager.currentField.map_path, this));
+        if (m_FieldMap != null)
+        {
+            SceneManager.inst.SyncMapAnimation(m_FieldMap);
+            UIManager.inst.mainUI.UpdateMap(m_FieldMap);
+        }
+        if (playerCtrl != null)
+        {
+            yield return AvatarUpdate(playerCtrl);
+        }
+        foreach (NPCElement npc in GlobalResources.GLOBAL_RESOURCES.npcData.elements)
+        {
+            if (npc.fieldNo == fieldIn.inFieldNumber)
+            {
+                yield return StartCoroutine(SceneManager.npcManager.AddNPCTask(npcCtrl => { }, npc));
+            }
+        }
+        yield return portalManager.PortalUnlockCheck();
+        SceneManager.inst.CheckChannelDisp();
+        DestroyLoadingWindow();
+        UIManager.MainUIVisible = true;
+        SceneManager.inst.ReserveMapNamePlateShow(SceneManager.currentField.field_jname, 0f);
     }
 
     public Coroutine ChannelChange(int requestChannel)

@@ -12,7 +12,6 @@ using static GameConstants;
 using UGUI;
 using System;
 using UnityEngine;
-using static CommonObjects;
 
 /// <summary>
 /// 大武闘大会メニュー

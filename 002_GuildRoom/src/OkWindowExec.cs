@@ -36,6 +36,11 @@ public class OkWindowExec : OverlayUiPanelControl
     /// <param name='res'>ユーザーが「OK」を選択したかどうかを指定する引数</param>
     /// <param name='title'>タイトルラベルテキスト</param>
     /// <param name='message'>メッセージラベルテキスト</param>
+    public static OkWindowExec Create(Action<bool> res)
+    {
+        return Create(res, string.Empty, string.Empty);
+    }
+
     public static OkWindowExec Create(Action<bool> res, string title, string message)
     {
         OkWindowExec result = CommonApiBase.CreateUi("UI Root (2D)", "ui/PartyWindow/OkWindow").GetComponent<OkWindowExec>();

@@ -168,9 +168,9 @@ public class OptionChatSettingWindow : UiPanelControl
     {
         m_Setting.charaSize = (m_Setting.charaSize + 1) % ((int)UGUI.MainUISetting.ChatLogCharaSizeType.Max);
 
-        if (m_Setting.charaSize < (int)UGUI.MainUISetting.ChatLogCharaSizeType.BIG)
+        if (m_Setting.charaSize < (int)UGUI.MainUISetting.ChatLogCharaSizeType.Small)
         {
-            m_Setting.charaSize = (int)UGUI.MainUISetting.ChatLogCharaSizeType.BIG;
+            m_Setting.charaSize = (int)UGUI.MainUISetting.ChatLogCharaSizeType.Small;
         }
 
         SetCharaSizeButtonLabel();
@@ -180,13 +180,13 @@ public class OptionChatSettingWindow : UiPanelControl
     {
         switch (m_Setting.charaSize)
         {
-            case (int)UGUI.MainUISetting.ChatLogCharaSizeType.BIG:
+            case (int)UGUI.MainUISetting.ChatLogCharaSizeType.Large:
                 m_CharaSize_Button_Label.text = m_Mane.m_TextDict[(int)PLAYER_DATA_INDEX.CHAT_LOG_SETTING_CHARA_SIZE_BUTTON_BIG];
                 break;
-            case (int)UGUI.MainUISetting.ChatLogCharaSizeType.MIDDLE:
+            case (int)UGUI.MainUISetting.ChatLogCharaSizeType.Medium:
                 m_CharaSize_Button_Label.text = m_Mane.m_TextDict[(int)PLAYER_DATA_INDEX.CHAT_LOG_SETTING_CHARA_SIZE_BUTTON_MIDDLE];
                 break;
-            case (int)UGUI.MainUISetting.ChatLogCharaSizeType.SMALL:
+            case (int)UGUI.MainUISetting.ChatLogCharaSizeType.Small:
                 m_CharaSize_Button_Label.text = m_Mane.m_TextDict[(int)PLAYER_DATA_INDEX.CHAT_LOG_SETTING_CHARA_SIZE_BUTTON_SMALL];
                 break;
             default:

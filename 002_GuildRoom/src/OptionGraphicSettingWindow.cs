@@ -146,6 +146,7 @@ public class OptionGraphicSettingWindow : UiPanelControl
     {
         PARTY = 0,
         ALL,
+        NONE,
     }
     public struct GraphicSetting
     {

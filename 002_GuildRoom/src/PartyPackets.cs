@@ -176,7 +176,7 @@ public class PartyInfoByCharacterResponse : ResponsePacket
 {
     public override PacketType packetType { get { return PacketType.PARTY_INFO_BY_CHARACTER; } }
     public int count;
-    public int info;
+    public PartyAcceptInfo info;
 }
 
 public class PartyInfoFromPartyNoResponse : ResponsePacket

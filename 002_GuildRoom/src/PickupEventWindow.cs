@@ -326,7 +326,7 @@ public class  PickupEventWindow : UiPanelControl
                     return (gacha.gacha_id == this.gachaId);
                 });
                 var     category = (targetGacha == null) ?
-                        PaidShop.PaidShopCategory.CATEGORY_RARE :
+                        PaidShop.PaidShopCategory.Pickup :
                         PaidShop.PaidShopWindow.GetGachaCategory(targetGacha);
 
                 // ガチャへジャンプ

@@ -732,7 +732,7 @@ public class PlayerController : FieldPlayerController
                         }
                         //------------------------------------------------------
 
-                        AppMovieSystem.GetInstance().HandleRequest(MovieSystem.Phenomenon.LEVEL_UP, playerStatus.level);
+                        AppMovieSystem.GetInstance().HandleRequest(MovieSystem.Phenomenon.LevelUp, playerStatus.level);
                         break;
                     case (int)EffectType.Achieve:
                         StartAchieveEff();

@@ -74,6 +74,15 @@ public class PullDownListButton : UiPanelControl
 		}
 	}
 
+	/// <summary>今選ばれている項目で選択時の処理を一度行う</summary>
+	public void ExecuteCallBack()
+	{
+		if (m_SelectFunc != null)
+		{
+			m_SelectFunc(m_ButtonLabel.text);
+		}
+	}
+
 	public override void OnChildClick(GameObject component)
 	{
 		if (component == ButtonObj)

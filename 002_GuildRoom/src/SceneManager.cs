@@ -209,31 +209,31 @@ public class SceneManager : MonoBehaviour
     /// <returns></returns>
     public AvatarUtilBase.GraphicsQualityType GetEffectQualityType(int player_no)
     {
-        if (GameSystemBase.DevelopFlag && _dbg_own_eff_low) return AvatarUtilBase.GraphicsQualityType.Low;
+        if (GameSystemBase.DevelopFlag && _dbg_own_eff_low) return AvatarUtilBase.GraphicsQualityType.LOW;
         GraphicsQualityDetailAccess.DetailElements elements = GQAccess_Current;
 
         //自プレイヤーの場合
         if (player_no == PlayerController.inst.fieldPlayer.playerNo)
         {
-            return elements.player == GraphicsQualityDetailAccess.DETAIL_CATEGORY.HIGHEST ? AvatarUtilBase.GraphicsQualityType.High : AvatarUtilBase.GraphicsQualityType.Middle;
+            return elements.player == GraphicsQualityDetailAccess.DETAIL_CATEGORY.HIGHEST ? AvatarUtilBase.GraphicsQualityType.HIGH : AvatarUtilBase.GraphicsQualityType.MIDDLE;
         }
         //設定が「全体」の場合
         if (effDrawSetting == OptionGraphicSettingWindow.EffectDraw.ALL)
         {
-            return elements.opc == GraphicsQualityDetailAccess.DETAIL_CATEGORY.HIGHEST ? AvatarUtilBase.GraphicsQualityType.High : AvatarUtilBase.GraphicsQualityType.Middle;
+            return elements.opc == GraphicsQualityDetailAccess.DETAIL_CATEGORY.HIGHEST ? AvatarUtilBase.GraphicsQualityType.HIGH : AvatarUtilBase.GraphicsQualityType.MIDDLE;
         }
         //他プレイヤー&設定が「全体以外(パーティ)」の場合
         else
         {
-            if (player_no <= 0 || PlayerController.inst == null) return AvatarUtilBase.GraphicsQualityType.Low;
+            if (player_no <= 0 || PlayerController.inst == null) return AvatarUtilBase.GraphicsQualityType.LOW;
 
             if (SceneManager.inst.EffectDrawSetting == OptionGraphicSettingWindow.EffectDraw.PARTY && PartyManager.inst.IsPartyMember(player_no) == true)
             {
-                return elements.opc == GraphicsQualityDetailAccess.DETAIL_CATEGORY.HIGHEST ? AvatarUtilBase.GraphicsQualityType.High : AvatarUtilBase.GraphicsQualityType.Middle;
+                return elements.opc == GraphicsQualityDetailAccess.DETAIL_CATEGORY.HIGHEST ? AvatarUtilBase.GraphicsQualityType.HIGH : AvatarUtilBase.GraphicsQualityType.MIDDLE;
             }
             else
             {
-                return AvatarUtilBase.GraphicsQualityType.Low;
+                return AvatarUtilBase.GraphicsQualityType.LOW;
             }
         }
     }
@@ -295,7 +295,7 @@ public class SceneManager : MonoBehaviour
                     }
                 }
                 // ALL -> OFF
-                else if (value == OptionGraphicSettingWindow.PetDisp.OFF)
+                else if (value == OptionGraphicSettingWindow.PetDisp.PARTY)
                 {
                     foreach (var opc in opcMgr)
                     {
@@ -558,7 +558,7 @@ public class SceneManager : MonoBehaviour
             // ムービー呼び出し(持ち物がいっぱいになり、通知されたとき)
             {
                 AppMovieSystem messageBox = AppMovieSystem.GetInstance();
-                messageBox.HandleRequest(MovieSystem.Phenomenon.BAGOVERFLOW, 0);
+                messageBox.HandleRequest(MovieSystem.Phenomenon.BagFull, 0);
             }
         }
 

@@ -33,7 +33,7 @@ public class TermManager : MonoBehaviour {
 		private readonly string LABEL_NO_BUTTON = StringTable.GetStringTable(StringTable.TABLE_NO_TITLE.TERM_MANAGER_SELECT_WINDOW_NO_BUTTON);
 		private YesNoCancelDialog ynWnd;
 		private bool bAgree;
-		private YesNoCancelDialog.Result sbState = YesNoCancelDialog.Result.NONE;
+		private YesNoCancelDialog.Result sbState = YesNoCancelDialog.Result.None;
 
 		public SelectState()
 		{
@@ -44,7 +44,7 @@ public class TermManager : MonoBehaviour {
 			this.ynWnd = YesNoCancelDialog.Create(delegate (YesNoCancelDialog.Result res) 
 			{
 				this.sbState = res;
-			}, this.LABEL_TITLE, this.LABEL_WINDOW, this.LABEL_YES_BUTTON, this.LABEL_BUTTON, this.LABEL_NO_BUTTON, YesNoCancelDialog.Result.CANCEL, DialogBase.BackgroundType.TYPE_FULL_SCREEN_BUTTON, CanvasManager.Layer.LEVEL_WINDOW);
+			}, this.LABEL_TITLE, this.LABEL_WINDOW, this.LABEL_YES_BUTTON, this.LABEL_BUTTON, this.LABEL_NO_BUTTON, YesNoCancelDialog.Result.Cancel, DialogBase.BackgroundType.BlurButton, CanvasManager.Layer.LEVEL_WINDOW);
 		}
 
 		/// <summary>
@@ -55,12 +55,12 @@ public class TermManager : MonoBehaviour {
 		{
 			switch (this.sbState)
 			{
-				case YesNoCancelDialog.Result.YES:
+				case YesNoCancelDialog.Result.Yes:
 					this.bAgree = true;
 					break;
-				case YesNoCancelDialog.Result.NO:
+				case YesNoCancelDialog.Result.No:
 					return new ViewTermState();
-				case YesNoCancelDialog.Result.CANCEL:
+				case YesNoCancelDialog.Result.Cancel:
 					return new DisAgreeState();
 			}
 			return this;

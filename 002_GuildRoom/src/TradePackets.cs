@@ -84,7 +84,7 @@ public class TradeListResponse : ResponsePacket
     public bool exist_repeat;
     public TradeListResponse.TradeDisplayInfo[] infoS;
 
-    public class TradeDisplayInfo
+    public struct TradeDisplayInfo
     {
         public int commission_amount;
         public long display_no;

@@ -195,6 +195,11 @@ public class UIFocusableComponent : MonoBehaviour
 	}
 
 	/// <summary>フォーカスを作成する（フォーカスは与えない）</summary>
+	public static UIFocusableComponent Create(List<GameObject> objects, OperationMode mode, GameObject parent)
+	{
+		return Create(objects.ToArray(), mode, parent);
+	}
+
 	public static UIFocusableComponent Create(GameObject[] objects, OperationMode mode, GameObject parent)
 	{
 		GameObject obj = new GameObject("UIFocusableComponent");

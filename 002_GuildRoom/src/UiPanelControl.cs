@@ -3,7 +3,8 @@
  * panelControll is the window, so their click, press, submit, scroll and drag arrive here in the
  * OnChild* methods that the windows override. The device back key (Escape) goes once per frame
  * to the newest open window that sits inside no other window; by default it runs inputEvent,
- * which windows fill with their own back action. Windows make their prefabs with CreateUi.
+ * which windows fill with their own back action. Windows make their prefabs with CreateUi and
+ * show the connecting dialog with CreateConnectDialog / DeleteConnectDialog.
  */
 using System;
 using UnityEngine;
@@ -61,6 +62,20 @@ public class UiPanelControl : MonoBehaviour
 		}
 	}
 
+	bool m_in_back_event;
+
+	/// <summary>バックキーと同じ処理を行う（inputEvent から呼ぶ窓用）</summary>
+	protected void BackEvent()
+	{
+		if (m_in_back_event)
+		{
+			return;
+		}
+		m_in_back_event = true;
+		OnBackKey();
+		m_in_back_event = false;
+	}
+
 	/// <summary>子供クリック処理</summary>
 	public virtual void OnChildClick(GameObject component)
 	{
@@ -95,6 +110,17 @@ public class UiPanelControl : MonoBehaviour
 	protected static GameObject CreateUi(string rootPath, string resourcePath, bool multipleOk)
 	{
 		return CommonApiBase.CreateUi(rootPath, resourcePath, multipleOk);
+	}
+
+	/// <summary>通信中ダイアログ（CommonUtilBase と同じ）</summary>
+	protected static void CreateConnectDialog()
+	{
+		CommonUtilBase.CreateConnectDialog();
+	}
+
+	protected static void DeleteConnectDialog()
+	{
+		CommonUtilBase.DeleteConnectDialog();
 	}
 
 	/// <summary>

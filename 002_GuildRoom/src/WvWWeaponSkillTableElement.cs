@@ -4,5 +4,7 @@ using System.Linq;
 
 public class WvWWeaponSkillTableElement
 {
+    public int tableId;
+    public int team;
     public List<int> skillIDList;
 }

@@ -1,6 +1,9 @@
 // Stand-in for the game's server: the state of one run and the answer to each request.
 // Accounts are created on their first authentication; characters are created, listed, chosen and
-// deleted through the client's character packets; each character's bag is filled by the debug
+// deleted through the client's character packets; a character enters the first field of the client's
+// field table until it moves (mapchange), and entering answers with that field (MobfieldIn) and gives it a
+// seat; the characters of one field see each other move (their moves go to the others, the first one also
+// brings the others' places), are told who sits in a seat (ChrInfo) and that one left (MobfieldOut); each character's bag is filled by the debug
 // commands cheatItem/cheatMoney, listed (whole or by page) and emptied by item dumps; guilds are
 // founded, read, changed, left and broken up; mails go from character to character, with an
 // item taken from the sender's bag, and are listed, marked, emptied and deleted; friend requests
@@ -69,6 +72,9 @@ class GameState
         public List<int> memberNos = new List<int>();
     }
 
+    /// <summary>Field a character enters first (the first field of the client's field table).</summary>
+    public int startFieldNo = 1;
+
     public const int ChannelCount = 3;
     public const int ChannelCapacity = 50;
     public const int BagCapacity = 100;
@@ -103,6 +109,7 @@ class GameState
     {
         lock (gate)
         {
+            LeaveField(session);
             sessions.Remove(session);
         }
     }
@@ -259,6 +266,15 @@ class GameState
             {
                 answers.Add(FieldIn(session));
             }
+            else if (session.character != null && request is MoveDetailRequestPacket)
+            {
+                Move(session, (MoveDetailRequestPacket)request, answers);
+            }
+            else if (request is ChrInfoRequestPacket)
+            {
+                var info = ChrInfo(((ChrInfoRequestPacket)request).seatId);
+                if (info != null) answers.Add(info);
+            }
             else if (request is PingRequestPacket)
             {
             }
@@ -404,7 +420,9 @@ class GameState
             }
             if (session.character != null)
             {
+                LeaveField(session);
                 if (field != 0) session.character.fieldNo = field;
+                else if (session.character.fieldNo == 0) session.character.fieldNo = startFieldNo;
                 session.account.lastLoginCharacterNo = session.character.no;
             }
             var change = new MobfieldChangeResponsePacket();
@@ -1012,7 +1030,85 @@ class GameState
         response.inFieldNumber = field;
         response.inFieldGeometryNumber = field;
         response.mob_idS = new int[0];
+        if (session.seatNo == 0) session.seatNo = nextSeatNo++;
         return response;
+    }
+
+    /// <summary>Seats of the players: above the monster seats of every field (the field's capacity) and at most
+    /// 1000, the range the client reads as other players.</summary>
+    int nextSeatNo = 901;
+
+    /// <summary>The other connections whose characters stand, seen, in the field and channel of session's.</summary>
+    List<Session> Neighbours(Session session)
+    {
+        var list = new List<Session>();
+        var me = session.character;
+        if (me == null) return list;
+        foreach (var other in sessions)
+        {
+            var c = other.character;
+            if (other != session && other.inField && c != null && c.fieldNo == me.fieldNo && c.channelNo == me.channelNo) list.Add(other);
+        }
+        return list;
+    }
+
+    static MoveDetailResponsePacket MoveOf(Session session)
+    {
+        var move = new MoveDetailResponsePacket();
+        move.inSeatNumber = session.seatNo;
+        move.inPos = session.position;
+        move.inRot = session.rotation;
+        return move;
+    }
+
+    /// <summary>A character moved: the others in its field see it there; on its first move in a field it sees them.</summary>
+    void Move(Session session, MoveDetailRequestPacket request, List<ResponsePacket> answers)
+    {
+        session.position = new UnityEngine.Vector3(request.x, request.y, request.z);
+        session.rotation = new UnityEngine.Vector3(request.arg3, request.arg4, request.arg5);
+        foreach (var other in Neighbours(session))
+        {
+            other.Push(MoveOf(session));
+            if (!session.inField) answers.Add(MoveOf(other));
+        }
+        session.inField = true;
+    }
+
+    /// <summary>The character leaves its field: the others there lose sight of it.</summary>
+    void LeaveField(Session session)
+    {
+        if (!session.inField) return;
+        foreach (var other in Neighbours(session))
+        {
+            var gone = new MobfieldOutResponse();
+            gone.seatId = session.seatNo;
+            other.Push(gone);
+        }
+        session.inField = false;
+    }
+
+    /// <summary>Who sits in a seat (null when nobody does: the client stops waiting by itself).</summary>
+    ChrInfoResponsePacket ChrInfo(SeatNo seat)
+    {
+        foreach (var other in sessions)
+        {
+            var c = other.character;
+            if (c == null || !other.inField || other.seatNo != seat) continue;
+            var info = new ChrInfoResponsePacket();
+            info.inSeatNumber = seat;
+            info.inPlayerNo = c.no;
+            info.inCharaName = c.name;
+            info.inProfession = c.jobNo;
+            info.level = c.level;
+            info.hp_rate_100 = 100;
+            info.teamType = GameConstants.TeamType.GOOD;
+            info.move_speed_rate = 1f;
+            info.guild_no = c.guildNo;
+            Guild guild;
+            info.guild_name = guilds.TryGetValue(c.guildNo, out guild) ? guild.name : string.Empty;
+            return info;
+        }
+        return null;
     }
 
     /// <summary>The request's own response type with result success and empty lists.</summary>

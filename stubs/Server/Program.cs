@@ -29,6 +29,13 @@ static class Program
         }
 
         var state = new GameState();
+        string fields = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(args[0])), "xml", "dat", "FieldData.txt");
+        if (File.Exists(fields))
+        {
+            var fieldData = new FieldData();
+            fieldData.Load(File.ReadAllText(fields));
+            if (fieldData.Count > 0) state.startFieldNo = fieldData.elements[0].field_no;
+        }
         new WebApi(port + 1, state).Start();
         var listener = new TcpListener(IPAddress.Loopback, port);
         listener.Start();

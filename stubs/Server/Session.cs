@@ -15,6 +15,13 @@ class Session
     /// <summary>Character this connection plays; null until one is chosen (mapchange).</summary>
     public GameState.Character character;
 
+    /// <summary>Seat of this connection's character in the field (given when it first enters one), where it
+    /// stands and faces, and whether the others in its field see it (after its first move there).</summary>
+    public SeatNo seatNo;
+    public UnityEngine.Vector3 position;
+    public UnityEngine.Vector3 rotation;
+    public bool inField;
+
     readonly object writeLock = new object();
 
     /// <summary>Sends a packet to this client (answers, and notices other sessions cause).</summary>

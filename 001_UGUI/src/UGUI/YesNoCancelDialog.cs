@@ -29,7 +29,7 @@ namespace UGUI
 
         public enum Result
         {
-            Yes, No, Cancel
+            Yes, No, Cancel, None
         }
 
         private Button yesButton { get { return _yesButton; } }

@@ -30,7 +30,7 @@ namespace PaidShop
         IEnumerator Start()
         {
             UIManager.MainUIVisible = false;
-            GameObject window = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, WINDOW_PATH);
+            GameObject window = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, WINDOW_PATH).GetComponent<PaidShopWindow>().gameObject;
             while (window != null)
             {
                 yield return null;

@@ -18,6 +18,8 @@ namespace UGUI
 
         protected Button button { get { return _button; } }
         protected GameObject contentPanel { get { return _contentPanel; } }
+        protected RectTransform contentRectTra { get { return contentPanel.GetComponent<RectTransform>(); } }
+        protected CanvasGroup contentCanvasGroup { get { return contentPanel.GetComponent<CanvasGroup>(); } }
 
         protected bool isOpen { get; set; }
         protected bool animationing { get; private set; }

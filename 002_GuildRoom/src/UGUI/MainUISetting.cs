@@ -53,7 +53,8 @@ public class MainUISetting
         None = 0,
         Small,    
         Medium,   
-        Large   
+        Large,
+        Max
     }
 
     #region UI

@@ -65,7 +65,7 @@ namespace UGUI
         public void SetItem(ItemInfo item)
         {
             SetIcon(item != null ? item.m_itemTexture : null);
-            SetItemCount(item != null ? item.m_itemNum : 0);
+            SetItemCount((item != null ? item.m_itemNum : 0).ToString());
         }
 
         public void SetEmotion(EmotionElement emotion)
@@ -84,9 +84,9 @@ namespace UGUI
             SetSkillBoostEnable(false);
         }
 
-        public void SetItemCount(int count)
+        public void SetItemCount(string count)
         {
-            _countText.text = count.ToString();
+            _countText.text = count;
         }
 
         public void SetButtonIndex(string index)

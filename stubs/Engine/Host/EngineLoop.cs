@@ -435,7 +435,6 @@ namespace UnityEngine
             if (go == null || go.m_isAsset) return;
             s_dontDestroy.Add(go.transform.root.gameObject);
         }
-        internal static bool IsDontDestroy(GameObject go) { return s_dontDestroy.Contains(go.transform.root.gameObject); }
 
         // ================= coroutines =================
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
@@ -609,7 +608,11 @@ namespace UnityEngine
                 foreach (var t in o.Value) g.AddComponent(t);
                 made.Add(g);
             }
-            foreach (var g in made) g.SetActive(true);
+            // every object of the scene is active before any of them wakes, so an Awake finds the others
+            foreach (var g in made) g.m_activeSelf = true;
+            foreach (var g in made)
+                foreach (var x in Walk(g, false).ToArray())
+                    foreach (var mb in x.m_components.OfType<MonoBehaviour>().ToArray()) AwakeAndEnable(mb);
             var scene = SceneManagement.SceneManager.GetSceneByName(name);
             SceneManagement.SceneManager.RaiseLoaded(scene, additive ? LoadSceneMode.Additive : LoadSceneMode.Single);
             if (!additive) SceneManagement.SceneManager.RaiseActiveChanged(old, scene);

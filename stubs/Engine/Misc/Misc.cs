@@ -70,13 +70,12 @@ namespace UnityEngine
         }
     }
     public enum TextAnchor { }
-    public enum FontStyle { Normal = 0 }
+    public enum FontStyle { }
 
     public class GUIStyle
     {
         public GUIStyle() { }
         public GUIStyle(GUIStyle other) { if (other != null) { fontSize = other.fontSize; alignment = other.alignment; fontStyle = other.fontStyle; wordWrap = other.wordWrap; richText = other.richText; fixedHeight = other.fixedHeight; fixedWidth = other.fixedWidth; } }
-        public string name { get; set; } = "";
         public int fontSize { get; set; }
         public FontStyle fontStyle { get; set; }
         public TextAnchor alignment { get; set; }

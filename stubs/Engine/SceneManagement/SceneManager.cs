@@ -13,7 +13,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene : IEquatable<Scene>
     {
         internal string m_name;
-        public string name { get { return m_name; } }
         public int buildIndex { get { return m_name != null ? EngineLoop.SceneIndex(m_name) : -1; } }
         public int handle { get { return m_name != null ? m_name.GetHashCode() : 0; } }
         public bool IsValid() { return m_name != null; }

@@ -1,0 +1,283 @@
+/*
+ * The field's main HUD on the MainUI layer: menu, shortcut menu, main menu, chat, skill buttons,
+ * stick, touch screen, portrait and the PvP panel, each shown or hidden by its flag (and all of
+ * it by active / visible). RegistEvent joins the skill buttons to the shortcut controllers of
+ * ShortCutManager (one button per controller, in order; missing buttons are made from the
+ * button prefab). It also keeps an exit button (label and
+ * action) while a dungeon needs one, the event icons of its two grids, the map, the channel and
+ * the field name, and the guide focus that the tutorial puts on a menu button.
+ */
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+namespace UGUI
+{
+    public class MainUI : UIPanel, IMainUI
+    {
+        public const string ResourcePath = "UGUI/MainUI/MainUI";
+        public const string SkillButtonResourcePath = "UGUI/MainUI/SkillTouchButton";
+
+        /// <summary>チュートリアルでガイドを出すボタン</summary>
+        public enum FocusIndex
+        {
+            SHORTCUT_EQUIP_OPTIMIZE,
+            SHORTCUT_AUTO_STATUS_UP,
+        }
+
+        [SerializeField] GameObject _root;
+        [SerializeField] GameObject _menu;
+        [SerializeField] GameObject _shortcutMenu;
+        [SerializeField] GameObject _mainMenu;
+        [SerializeField] GameObject _chat;
+        [SerializeField] GameObject _skill;
+        [SerializeField] GameObject _stick;
+        [SerializeField] GameObject _touchScreen;
+        [SerializeField] GameObject _controlPad;
+        [SerializeField] GameObject _portrait;
+        [SerializeField] GameObject _pvpPanelRoot;
+        [SerializeField] GameObject _partyJoinButton;
+        [SerializeField] GameObject _partyAcceptButton;
+        [SerializeField] GameObject _saleIconGrid;
+        [SerializeField] GameObject _roomIconGrid;
+        [SerializeField] GameObject _mapRoot;
+        [SerializeField] GameObject _guideFocus;
+        [SerializeField] Text _channelText;
+        [SerializeField] Text _fieldText;
+        [SerializeField] Button _exitButton;
+        [SerializeField] Text _exitButtonText;
+        [SerializeField] SkillTouchButton[] _skillButtons = new SkillTouchButton[0];
+
+        readonly List<GameObject> _eventIcons = new List<GameObject>();
+        GameObject _pvpPanel;
+        Action _guideCallBack;
+        byte _mainMenuMask = byte.MaxValue;
+        int _shopMenuMask = -1;
+        readonly Dictionary<int, int> _subMenuMasks = new Dictionary<int, int>();
+
+        public MainUISetting setting { get; private set; }
+        public int? channel { get; private set; }
+        public FieldElement field { get; private set; }
+        public object guideFocus { get; private set; }
+
+        public static MainUI Create()
+        {
+            MainUI ui = UIUtil.CreatePanelUI<MainUI>(ResourcePath, CanvasManager.Layer.MainUI);
+            ui._exitButton.gameObject.SetActive(false);
+            ui._guideFocus.SetActive(false);
+            return ui;
+        }
+
+        public bool active { get { return gameObject.activeSelf; } set { gameObject.SetActive(value); } }
+        public bool visible { get { return _root.activeSelf; } set { _root.SetActive(value); } }
+        public bool pvpPanelActive { get { return _pvpPanelRoot.activeSelf; } set { _pvpPanelRoot.SetActive(value); } }
+        public bool menuActive { get { return _menu.activeSelf; } set { _menu.SetActive(value); } }
+        public bool shortcutMenuActive { get { return _shortcutMenu.activeSelf; } set { _shortcutMenu.SetActive(value); } }
+        public bool mainMenuActive { get { return _mainMenu.activeSelf; } set { _mainMenu.SetActive(value); } }
+        public bool chatActive { get { return _chat.activeSelf; } set { _chat.SetActive(value); } }
+        public bool skillActive { get { return _skill.activeSelf; } set { _skill.SetActive(value); } }
+        public bool stickActive { get { return _stick.activeSelf; } set { _stick.SetActive(value); } }
+        public bool touchScreenActive { get { return _touchScreen.activeSelf; } set { _touchScreen.SetActive(value); } }
+        public bool controlPadEnable { get { return _controlPad.activeSelf; } set { _controlPad.SetActive(value); } }
+        public bool portraitEnable { get { return _portrait.activeSelf; } set { _portrait.SetActive(value); } }
+
+        public bool exitButtonExist { get { return _exitButton.gameObject.activeSelf; } }
+
+        public void CreateExitButton(string label, UnityAction clickAction)
+        {
+            _exitButtonText.text = label;
+            _exitButton.onClick.RemoveAllListeners();
+            _exitButton.onClick.AddListener(clickAction);
+            _exitButton.gameObject.SetActive(true);
+        }
+
+        public void DestroyExitButton()
+        {
+            _exitButton.onClick.RemoveAllListeners();
+            _exitButton.gameObject.SetActive(false);
+        }
+
+        public void RegistEventIcon(EventIconGridType gridType, GameObject icon)
+        {
+            icon.transform.SetParent(gridType == EventIconGridType.Sale ? _saleIconGrid.transform : _roomIconGrid.transform, false);
+            _eventIcons.Add(icon);
+        }
+
+        public void DestroyEventIcon()
+        {
+            foreach (GameObject icon in _eventIcons)
+            {
+                if (icon != null)
+                {
+                    Destroy(icon);
+                }
+            }
+            _eventIcons.Clear();
+        }
+
+        public void RegistPvpPanel(GameObject panel)
+        {
+            DestroyPvpPanel();
+            _pvpPanel = panel;
+            panel.transform.SetParent(_pvpPanelRoot.transform, false);
+        }
+
+        public void DestroyPvpPanel()
+        {
+            if (_pvpPanel != null)
+            {
+                Destroy(_pvpPanel);
+            }
+            _pvpPanel = null;
+        }
+
+        /// <summary>メニューアイコンの画面位置（表示中の物のみ）</summary>
+        public Vector2? GetMenuIconScreenPosition(MenuIconDatas.IconKind type)
+        {
+            Transform icon = _mainMenu.transform.Find(type.ToString());
+            if (icon == null || !icon.gameObject.activeInHierarchy)
+            {
+                return null;
+            }
+            return new Vector2(icon.position.x, icon.position.y);
+        }
+
+        public void CheckMenuButtonEnable()
+        {
+            SetMainMenuVisible(_mainMenuMask);
+            SetShopMenuVisible(_shopMenuMask);
+        }
+
+        public void RegistEvent()
+        {
+            SkillTouchButtonController[] controllers = ShortCutManager.m_inst != null ? ShortCutManager.m_inst.shortcutControllers : new SkillTouchButtonController[0];
+            // ボタンが足りなければ作る
+            if (_skillButtons.Length < controllers.Length)
+            {
+                List<SkillTouchButton> buttons = new List<SkillTouchButton>(_skillButtons);
+                GameObject prefab = Resources.Load<GameObject>(SkillButtonResourcePath);
+                while (buttons.Count < controllers.Length)
+                {
+                    GameObject obj = (GameObject)Instantiate(prefab);
+                    obj.name = "SkillTouchButton" + (buttons.Count + 1);
+                    obj.transform.SetParent(_skill.transform, false);
+                    buttons.Add(obj.GetComponent<SkillTouchButton>());
+                }
+                _skillButtons = buttons.ToArray();
+            }
+            for (int i = 0; i < controllers.Length; ++i)
+            {
+                controllers[i].RegistEvent(_skillButtons[i]);
+            }
+        }
+
+        public void UnregistEvent()
+        {
+            SkillTouchButtonController[] controllers = ShortCutManager.m_inst != null ? ShortCutManager.m_inst.shortcutControllers : new SkillTouchButtonController[0];
+            for (int i = 0; i < controllers.Length && i < _skillButtons.Length; ++i)
+            {
+                controllers[i].UnRegistEvent(_skillButtons[i]);
+            }
+        }
+
+        public void UpdateSetting(MainUISetting setting)
+        {
+            this.setting = setting;
+        }
+
+        public void UpdateMap(GameObject mapObject)
+        {
+            if (mapObject != null)
+            {
+                mapObject.transform.SetParent(_mapRoot.transform, false);
+            }
+        }
+
+        public void UpdateChannel(int? channel)
+        {
+            this.channel = channel;
+            _channelText.text = channel.HasValue ? channel.Value.ToString() : string.Empty;
+        }
+
+        public void UpdateField(FieldElement element)
+        {
+            field = element;
+        }
+
+        public void SetMainMenuGuideFocus(object parameter)
+        {
+            SetMainMenuGuideFocus(parameter, null);
+        }
+
+        public void SetMainMenuGuideFocus(object parameter, Action callBack)
+        {
+            guideFocus = parameter;
+            _guideCallBack = callBack;
+            _guideFocus.SetActive(true);
+        }
+
+        public void SetShortcutMenuGuideFocus(object parameter)
+        {
+            SetMainMenuGuideFocus(parameter, null);
+        }
+
+        public void SetShortcutMenuGuideFocus(object parameter, Action callBack)
+        {
+            SetMainMenuGuideFocus(parameter, callBack);
+        }
+
+        public void DestroyGuideFocus()
+        {
+            guideFocus = null;
+            _guideFocus.SetActive(false);
+            Action callBack = _guideCallBack;
+            _guideCallBack = null;
+            if (callBack != null)
+            {
+                callBack();
+            }
+        }
+
+        /// <summary>メインメニューのボタンを mask のビットで出す（i 番目の子がビット i）</summary>
+        public void SetMainMenuVisible(byte mask)
+        {
+            _mainMenuMask = mask;
+            SetChildrenVisible(_mainMenu.transform, mask);
+        }
+
+        public void SetSubMenuVisible(int pageIndex, int mask)
+        {
+            _subMenuMasks[pageIndex] = mask;
+            if (pageIndex < _menu.transform.childCount)
+            {
+                SetChildrenVisible(_menu.transform.GetChild(pageIndex), mask);
+            }
+        }
+
+        public void SetShopMenuVisible(int mask)
+        {
+            _shopMenuMask = mask;
+            SetChildrenVisible(_shortcutMenu.transform, mask);
+        }
+
+        static void SetChildrenVisible(Transform parent, int mask)
+        {
+            for (int i = 0; i < parent.childCount && i < 32; ++i)
+            {
+                parent.GetChild(i).gameObject.SetActive((mask & (1 << i)) != 0);
+            }
+        }
+
+        public void SetPartyButtonActive(MainMenuExec.UIManagerKind kind, bool value)
+        {
+            (kind == MainMenuExec.UIManagerKind.PARTY_JOIN ? _partyJoinButton : _partyAcceptButton).SetActive(value);
+        }
+
+        public GameObject GetFirstFocusObject()
+        {
+            return _skillButtons.Length > 0 ? _skillButtons[0].gameObject : _mainMenu;
+        }
+    }
+}
