@@ -269,6 +269,7 @@ public class CommonApiBase : MonoBehaviour
         string result = null;
         InputWindowExec ui = InputWindowExec.Create();
         ui.titleLabelText = title;
+        ui.inputText = defaultText;
         ui.leftButtonAction = text => { result = text; GameObject.Destroy(ui.gameObject); };
         ui.rightButtonAction = text => GameObject.Destroy(ui.gameObject);
         ui.backKeyAction = text => GameObject.Destroy(ui.gameObject);

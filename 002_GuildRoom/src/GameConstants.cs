@@ -292,6 +292,7 @@ public static class GameConstants
         OUT_OK,
         Other,
         Positive,
+        RELOAD,
         RESULT_OK,
         RESULT_YES,
         RETRY,

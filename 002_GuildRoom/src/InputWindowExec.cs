@@ -35,6 +35,7 @@ public class InputWindowExec : UiPanelControl
 	public string desc3LabelText { set { m_Desc3Label.text = value; } }
 	public string leftButtonLabelText { set { m_LeftButtonLabel.text = value; } }
 	public string rightButtonLabelText { set { m_RightButtonLabel.text = value; } }
+	public string inputText { get { return m_Input.text; } set { m_Input.text = value; } }
 
 	public static InputWindowExec Create()
 	{

@@ -84,8 +84,10 @@ public class PetChooseMenu : UiPanelControl
 		{
 			gameObject.SetActive(false);
 			List<PetData> chosen = new List<PetData>(m_Chosen);
-			PetSellConfirmMenu.Create(res =>
+			PetSellConfirmMenu sell_menu = null;
+			sell_menu = PetSellConfirmMenu.Create(res =>
 			{
+				Destroy(sell_menu.gameObject);
 				gameObject.SetActive(true);
 				if (res != GameConstants.WindowResult.Cancel)
 				{

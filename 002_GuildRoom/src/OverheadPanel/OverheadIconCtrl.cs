@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UGUI;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Scripting;
 
 namespace OverheadPanel
 {

@@ -26,7 +26,3 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
 }
 
-namespace UnityEngine.Scripting
-{
-    // game files import this namespace (using UnityEngine.Scripting;) but call nothing in it
-}

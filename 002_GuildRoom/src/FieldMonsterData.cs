@@ -1,9 +1,0 @@
-using System;
-using System.Collections.Generic;
-using System.Linq;
-
-public class FieldMonsterData
-{
-    public void Clear() {  }
-    public List<FieldMonster> GetMobsInField(object a0) {  return default; }
-}

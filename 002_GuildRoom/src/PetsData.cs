@@ -1,9 +1,0 @@
-using System;
-using System.Collections.Generic;
-using System.Linq;
-
-public class PetsData : DatTable<PetsElement>
-{
-    public void FindNextRankPet(PetsElement a0) {  }
-    public PetsElement find(int a0) { return FindRow(a0); }
-}

@@ -1,8 +1,0 @@
-using System;
-using System.Collections.Generic;
-using System.Linq;
-
-public class SwitchActionData
-{
-    public void dispose() {  }
-}
