@@ -23,6 +23,7 @@ public class UiPanelControl : MonoBehaviour
 
 	protected virtual void LateUpdate()
 	{
+		RedirectUnwiredChildren(transform);
 		if (!Input.GetKeyDown(KeyCode.Escape) || s_back_key_frame == Time.frameCount)
 		{
 			return;
@@ -32,6 +33,25 @@ public class UiPanelControl : MonoBehaviour
 		if (top != null)
 		{
 			top.OnBackKey();
+		}
+	}
+
+	// A prefab's buttons carry a UiComponentControl that points at their window; a blank prefab has
+	// none, so each child without one is pointed at the nearest window above it.
+	void RedirectUnwiredChildren(Transform parent)
+	{
+		for (int i = 0; i < parent.childCount; ++i)
+		{
+			Transform child = parent.GetChild(i);
+			if (child.GetComponents<UiPanelControl>().Length > 0)
+			{
+				continue;
+			}
+			if (child.GetComponents<UiComponentControl>().Length == 0)
+			{
+				child.gameObject.AddComponent<UiComponentControl>().panelControll = this;
+			}
+			RedirectUnwiredChildren(child);
 		}
 	}
 

@@ -50,6 +50,8 @@ namespace UnityEngine
             {
                 Transform next = null;
                 foreach (var c in cur.m_children) if (c.name == part) { next = c; break; }
+                // A blank placeholder prefab holds whatever child the game looks for, as a blank object.
+                if (next == null && cur.gameObject.m_placeholder) next = EngineLoop.NewPlaceholder(part, cur.gameObject, cur.gameObject.m_isAsset).transform;
                 if (next == null) return null;
                 cur = next;
             }

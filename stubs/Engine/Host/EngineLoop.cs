@@ -744,7 +744,7 @@ namespace UnityEngine
         public static bool Tap(string nameOrPath)
         {
             var go = FindActive(nameOrPath);
-            if (go == null) return TapGui(nameOrPath);
+            if (go == null) return TapGui(nameOrPath) || TapWiredMethod(nameOrPath);
             Select(go);
             var es = EventSystem.current;
             var data = new PointerEventData(es) { button = PointerEventData.InputButton.Left, clickCount = 1, pointerEnter = go, pointerPress = go, rawPointerPress = go, position = Input.mousePosition, pressPosition = Input.mousePosition, eligibleForClick = true };
@@ -770,6 +770,25 @@ namespace UnityEngine
 
         /// <summary>A button or text field drawn by OnGUI in the last frame ("GUI:label", "GUI:field0"):
         /// a button is pressed in the next frame's GUI pass, a field takes the focus for TypeText.</summary>
+        /// <summary>"Window/Method": a button of a blank prefab, wired in the prefab to a public method of the
+        /// window's component that takes no argument, is pressed by naming that method after the window.</summary>
+        static bool TapWiredMethod(string path)
+        {
+            int cut = path.LastIndexOf('/');
+            if (cut <= 0) return false;
+            var owner = FindActive(path.Substring(0, cut));
+            if (owner == null) return false;
+            string method = path.Substring(cut + 1);
+            foreach (var c in owner.m_components.OfType<MonoBehaviour>().ToArray())
+            {
+                var m = c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public, null, Type.EmptyTypes, null);
+                if (m == null || !c.isActiveAndEnabled) continue;
+                Call(c, m, null);
+                return true;
+            }
+            return false;
+        }
+
         static bool TapGui(string name)
         {
             string key = name.StartsWith("GUI:") ? name : "GUI:" + name;
