@@ -70,7 +70,7 @@ public static class Program
                 break;
             case "list":
                 Console.WriteLine("scene: " + EngineLoop.ActiveScene);
-                foreach (var path in EngineLoop.ListOpen()) Console.WriteLine("  " + path);
+                foreach (var path in EngineLoop.ListOpen()) Console.WriteLine("  " + path + TextOf(path));
                 break;
             default:
                 Console.WriteLine(Help);
@@ -78,6 +78,20 @@ public static class Program
         }
         if (Application.isQuitting) return false;
         return true;
+    }
+
+    /// <summary>What a label on the object shows, so that a person can read the screen.</summary>
+    static string TextOf(string path)
+    {
+        var go = EngineLoop.FindActive(path);
+        if (go == null) return "";
+        foreach (var c in go.GetComponents<Component>())
+        {
+            var text = c.GetType().GetProperty("text", typeof(string));
+            string value = text == null ? null : text.GetValue(c) as string;
+            if (!string.IsNullOrEmpty(value)) return "  \"" + value.Replace("\n", " ") + "\"";
+        }
+        return "";
     }
 
     /// <summary>Runs frames no faster than the frame step in wall-clock time, so that the server's
