@@ -3,8 +3,8 @@
 # tap NAME | type TEXT | key KEYCODE | wait N | list | quit. The run folder is ./run unless one is given.
 set -e
 cd "$(dirname "$0")"
-dotnet build -nologo -v:q host/Host.csproj
-dotnet build -nologo -v:q stubs/Server/Server.csproj
+dotnet build -nologo -v:q -clp:ErrorsOnly host/Host.csproj
+dotnet build -nologo -v:q -clp:ErrorsOnly stubs/Server/Server.csproj
 dotnet stubs/Server/bin/Debug/net10.0/Server.dll 002_GuildRoom/resources/StreamingAssets/AvabelSetting.xml &
 server=$!
 trap 'kill $server 2>/dev/null' EXIT
