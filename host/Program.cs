@@ -2,6 +2,7 @@
 // game's class that runs it), loads the start-up logo scene, runs frames and reads commands from standard input.
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 
 public static class Program
@@ -15,6 +16,7 @@ public static class Program
         Directory.CreateDirectory(runFolder);
         EngineLoop.Init(runFolder, Path.Combine(shipped, "Resources"));
         Install(Path.Combine(shipped, "StreamingAssets"), Application.streamingAssetsPath);
+        Pack(Path.Combine(shipped, "Resources", "data", "InternalRevisionInfo"), Path.Combine(runFolder, "Resources", "data", "InternalRevisionInfo.zip"));
         RegisterScenes();
         EngineLoop.LoadScene("GameLogoScene");
         Frames(1);
@@ -32,6 +34,10 @@ public static class Program
     {
         EngineLoop.RegisterScene("GameLogoScene", typeof(GameLogoScene), typeof(AtlasResourcesLoader));
         EngineLoop.RegisterScene("SceneInitGameSystem", typeof(GameSystem));
+        // The UI manager that InitGameSystem uses once this scene is in (UIManager.inst.CreateMainUI).
+        EngineLoop.RegisterSceneObject("SceneInitGameSystem", "UIManager", typeof(UIManager));
+        // The player's own character, found by name ("MyPlayer"); InitGameSystem waits for PlayerController.inst.
+        EngineLoop.RegisterSceneObject("SceneInitGameSystem", "MyPlayer", typeof(PlayerController));
         EngineLoop.RegisterScene("SceneTitle", typeof(TitleWindowExec));
         EngineLoop.RegisterScene("SceneCharaSelect", typeof(CharacterSelectWindowManager));
         EngineLoop.RegisterScene("SceneCharaMaking", typeof(CharacterCreateWindowManager));
@@ -119,7 +125,8 @@ public static class Program
     }
 
     /// <summary>Installs the shipped StreamingAssets into the run folder, as installing the app does. The data
-    /// and text tables ship as plain files; the game reads them as archives (xml/dat.zip, xml/multilingual_XX.zip).</summary>
+    /// and text tables and the asset bundles' revision list ship as plain files; the game reads them as archives
+    /// (xml/dat.zip, xml/multilingual_XX.zip, assets/RevisionInfo.zip).</summary>
     static void Install(string from, string to)
     {
         foreach (var file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
@@ -128,12 +135,20 @@ public static class Program
             Directory.CreateDirectory(Path.GetDirectoryName(target));
             File.Copy(file, target, true);
         }
-        foreach (var folder in Directory.GetDirectories(Path.Combine(to, "xml")))
+        foreach (var folder in Directory.GetDirectories(Path.Combine(to, "xml")).Concat(Directory.GetDirectories(Path.Combine(to, "assets"))))
         {
             string name = Path.GetFileName(folder);
-            if (name != "dat" && !name.StartsWith("multilingual_")) continue;
-            File.Delete(folder + ".zip");
-            System.IO.Compression.ZipFile.CreateFromDirectory(folder, folder + ".zip");
+            if (name != "dat" && name != "RevisionInfo" && !name.StartsWith("multilingual_")) continue;
+            Pack(folder, folder + ".zip");
         }
+    }
+
+    /// <summary>Packs a shipped folder of plain files into the archive the game reads (the app's own resources
+    /// hold the internal revision list as data/InternalRevisionInfo.zip).</summary>
+    static void Pack(string folder, string zip)
+    {
+        Directory.CreateDirectory(Path.GetDirectoryName(zip));
+        File.Delete(zip);
+        System.IO.Compression.ZipFile.CreateFromDirectory(folder, zip);
     }
 }
