@@ -78,4 +78,26 @@ public class DialogTests
         EngineLoop.Frames(10);
         Assert.True(ok);
     }
+
+    [Fact]
+    public void SafeRectFillsTheScreenAtASmallerRenderSize()
+    {
+        NewWorld();
+        try
+        {
+            ScreenResolution.SetResolution(ScreenResolution.ScreenSizeType.SMALL);
+            var panel = new GameObject("panel");
+            var rect = panel.GetComponent<RectTransform>();
+            rect.anchorMin = Vector2.zero;
+            rect.anchorMax = Vector2.one;
+            panel.AddComponent<SafeRect>();
+            Assert.Equal(0f, rect.anchorMin.x, 3);
+            Assert.Equal(1f, rect.anchorMax.x, 3);
+            Assert.Equal(1f, rect.anchorMax.y, 3);
+        }
+        finally
+        {
+            ScreenResolution.SetResolution(ScreenResolution.ScreenSizeType.LARGE);
+        }
+    }
 }

@@ -2,7 +2,7 @@
  * Screen size of the device and the render resolution the options choose: the device's own size
  * is kept at start, and the small / default / large setting renders at 60 %, 80 % or 100 % of it.
  * The setting is offered where the device is larger than the default size. safeArea is the part
- * of the screen that is not covered by notches.
+ * of the screen that is not covered by notches, in the device's pixels.
  */
 using UnityEngine;
 
@@ -40,9 +40,16 @@ public static class ScreenResolution
         get { Init(); return s_DeviceHeight; }
     }
 
+    /// <summary>The safe area in the device's own pixels, whatever the render resolution.</summary>
     public static Rect safeArea
     {
-        get { return Screen.safeArea; }
+        get
+        {
+            Rect area = Screen.safeArea;
+            float scaleX = (float)DeviceScreenWidth / Screen.width;
+            float scaleY = (float)DeviceScreenHeight / Screen.height;
+            return new Rect(area.x * scaleX, area.y * scaleY, area.width * scaleX, area.height * scaleY);
+        }
     }
 
     public static bool IsEnableScreenSizeSetting()
