@@ -33,11 +33,13 @@ public static class Program
     public static void RegisterScenes()
     {
         EngineLoop.RegisterScene("GameLogoScene", typeof(GameLogoScene), typeof(AtlasResourcesLoader));
-        EngineLoop.RegisterScene("SceneInitGameSystem", typeof(GameSystem));
-        // The UI manager that InitGameSystem uses once this scene is in (UIManager.inst.CreateMainUI).
+        // The game system scene holds "GameSystem" (found as "GameSystem/..."), with the shortcuts that open its
+        // start-up steps, the UI manager that InitGameSystem uses (UIManager.inst.CreateMainUI), and the player's
+        // own character "GameSystem/MyPlayer" (found by name; InitGameSystem waits for PlayerController.inst).
+        EngineLoop.RegisterScene("SceneInitGameSystem");
+        EngineLoop.RegisterSceneObject("SceneInitGameSystem", "GameSystem", typeof(GameSystem), typeof(ShortCutManager));
+        EngineLoop.RegisterSceneObject("SceneInitGameSystem", "GameSystem/MyPlayer", typeof(PlayerController), typeof(CharacterController), typeof(PlayerCamera));
         EngineLoop.RegisterSceneObject("SceneInitGameSystem", "UIManager", typeof(UIManager));
-        // The player's own character, found by name ("MyPlayer"); InitGameSystem waits for PlayerController.inst.
-        EngineLoop.RegisterSceneObject("SceneInitGameSystem", "MyPlayer", typeof(PlayerController));
         EngineLoop.RegisterScene("SceneTitle", typeof(TitleWindowExec));
         EngineLoop.RegisterScene("SceneCharaSelect", typeof(CharacterSelectWindowManager));
         EngineLoop.RegisterScene("SceneCharaMaking", typeof(CharacterCreateWindowManager));

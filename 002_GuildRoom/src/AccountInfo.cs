@@ -13,6 +13,14 @@ public class AccountInfo
     /// <summary>The account of this device; filled by the sign-in.</summary>
     public static AccountInfo inst = new AccountInfo();
 
+    /// <summary>A new account info (NetManager makes one as it starts) is of the signed-in account: it takes the
+    /// default id and token that the sign-in left.</summary>
+    public AccountInfo()
+    {
+        unique_id = default_garnorex_id;
+        token = default_garnorex_token;
+    }
+
     /// <summary>Takes a new sign-in token for the account.</summary>
     public static void SetGarnorexToken(string token)
     {

@@ -29,6 +29,8 @@ public class AuthResponse : ResponsePacket
     public override PacketType packetType { get { return PacketType.AUTH; } }
     public bool gmFlag;
     public int inResult;
+    /// <summary>When the account agreed to the terms of service; empty if it has not.</summary>
+    public string termAgreeTime;
 }
 
 public class AuthSmsUpdateRequest : RequestPacket<AuthSmsUpdateResponse>

@@ -188,6 +188,7 @@ public partial class NetManager : MonoBehaviour
         {
             socketWapper = socket;
             lastAuthTryTime = null;
+            termAgreeTime = response.termAgreeTime;
         }
         else
         {

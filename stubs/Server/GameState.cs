@@ -85,6 +85,7 @@ class GameState
         public string uniqueId;
         public List<Character> characters = new List<Character>();
         public int lastLoginCharacterNo;
+        public string termAgreeTime = string.Empty;
     }
 
     /// <summary>Start-up flags the web API reports.</summary>
@@ -128,6 +129,11 @@ class GameState
             else if (session.account == null)
             {
                 answers.Add(new ErrorResponsePacket());
+            }
+            else if (request is TermsAgreeReportRequest)
+            {
+                session.account.termAgreeTime = DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss");
+                answers.Add(new TermsAgreeReportResponse { result = ServerApiResult.Success });
             }
             else if (request is ChrListRequestPacket)
             {
@@ -305,6 +311,7 @@ class GameState
         session.account = account;
         response.inResult = (int)ServerApiResult.TCP_SUCCEED;
         response.gmFlag = false;
+        response.termAgreeTime = account.termAgreeTime;
         return response;
     }
 

@@ -257,7 +257,8 @@ namespace UnityEngine
                 {
                     // a scene keeps one object of a class that holds a static instance of itself (a manager):
                     // a reference to such a class is wired to the live one, not to a second copy
-                    var live = IsSingleton(ft) ? FindObjects(ft, true).FirstOrDefault() : null;
+                    // likewise a reference to a class that this object or one above it holds points at that one
+                    var live = go.GetComponentInParent(ft) ?? (IsSingleton(ft) ? FindObjects(ft, true).FirstOrDefault() : null);
                     if (live != null) { f.SetValue(c, live); continue; }
                     var child = NewPlaceholder(f.Name, go, go.m_isAsset);
                     f.SetValue(c, child.GetComponent(ft));
@@ -603,9 +604,12 @@ namespace UnityEngine
                 // "Parent/Child" names a child of an object made before it
                 int cut = o.Key.LastIndexOf('/');
                 var parent = cut > 0 ? made.FirstOrDefault(m => PathOf(m) == o.Key.Substring(0, cut)) : null;
-                var g = new GameObject(parent != null ? o.Key.Substring(cut + 1) : o.Key) { m_placeholder = true, m_activeSelf = false };
+                var g = new GameObject(parent != null ? o.Key.Substring(cut + 1) : o.Key) { m_activeSelf = false };
                 if (parent != null) { g.transform.m_parent = parent.transform; parent.transform.m_children.Add(g.transform); }
                 foreach (var t in o.Value) g.AddComponent(t);
+                // wired parts are filled once the object holds all its components, so they can point at each other
+                g.m_placeholder = true;
+                foreach (var c in g.m_components.ToArray()) FillSerializedFields(c, g);
                 made.Add(g);
             }
             // every object of the scene is active before any of them wakes, so an Awake finds the others
