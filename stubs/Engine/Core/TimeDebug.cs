@@ -49,7 +49,16 @@ namespace UnityEngine
         public static void Log(object message) { Write(LogType.Log, message); }
         public static void LogWarning(object message) { Write(LogType.Warning, message); }
         public static void LogError(object message) { Write(LogType.Error, message); }
-        public static void LogException(Exception exception) { Write(LogType.Exception, exception); }
+        // Like the engine console's collapse: an exception thrown again from the same place (a fault that
+        // repeats every frame) is printed the first time only; each is still handed to the log listeners.
+        static readonly System.Collections.Generic.HashSet<string> s_printedExceptions = new System.Collections.Generic.HashSet<string>();
+        public static void LogException(Exception exception)
+        {
+            string trace = exception == null ? null : exception.StackTrace;
+            string place = exception == null ? "" : exception.GetType().FullName + (trace ?? "").Split('\n')[0];
+            if (s_printedExceptions.Add(place)) { Write(LogType.Exception, exception); return; }
+            Application.RaiseLog(exception.Message, exception.ToString(), LogType.Exception);
+        }
         public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
         public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message); }
         public static void Assert(bool condition, string message) { if (!condition) Write(LogType.Assert, message); }
