@@ -1,5 +1,5 @@
 /// <summary>A character as the login hands it on: its number, name and field from the character list, its looks and gear from its avatar.</summary>
-public class PlayerInfo
+public struct PlayerInfo
 {
 	public int PlayerNo;
 	public string CharaName;

@@ -44,7 +44,8 @@ namespace auth
         {
             if (string.IsNullOrEmpty(UUID))
             {
-                PlayerPrefs.SetString(UuidKey, Guid.NewGuid().ToString("N"));
+                // an account id is 10 digits long (the game's web requests accept 10 or 11 characters)
+                PlayerPrefs.SetString(UuidKey, new System.Random().Next(1000000000, int.MaxValue).ToString());
                 PlayerPrefs.SetString(TokenKey, Guid.NewGuid().ToString("N"));
                 PlayerPrefs.Save();
             }

@@ -450,6 +450,11 @@ class GameState
         var response = new CommandResponsePacket();
         response.command = request.command;
         response.resultS = new[] { "0", "0", "0" };
+        if (request.command == "GetSrvTime")
+        {
+            // the server's clock, in Unix seconds
+            response.resultS[0] = DateTimeOffset.UtcNow.ToUnixTimeSeconds().ToString(CultureInfo.InvariantCulture);
+        }
         answers.Add(response);
     }
 

@@ -1,0 +1,168 @@
+// Test helper: starts the game as the host does (run folder, installed StreamingAssets, scene table, logo
+// scene) against the server stand-in, run in this process on a free port, and runs frames until a
+// condition holds. The server's classes are internal to its program, so they are reached by reflection.
+using System;
+using System.Collections;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+static class GameStart
+{
+    const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+    static readonly Assembly Server = Assembly.Load("Server");
+
+    /// <summary>The server stand-in's state (its GameState), one for all the tests: the game keeps the server it
+    /// first reached in static fields. Each boot signs in with a new guest, so each has an account of its own.</summary>
+    public static object State { get { if (state == null) port = StartServer(); return state; } }
+    static object state;
+    static int port;
+
+    /// <summary>The run folder of the last boot.</summary>
+    public static string Folder;
+
+    public static string Shipped
+    {
+        get
+        {
+            for (var dir = new DirectoryInfo(AppContext.BaseDirectory); ; dir = dir.Parent)
+            {
+                string candidate = Path.Combine(dir.FullName, "002_GuildRoom", "resources");
+                if (Directory.Exists(candidate)) return candidate;
+            }
+        }
+    }
+
+    /// <summary>A new run folder (or the given one, as the app starts again on the same device), the shipped files
+    /// installed in it and pointed at the server stand-in (editSettings may change the settings file further),
+    /// the scene table and the logo scene.</summary>
+    public static void Boot(string run = null, Func<string, string> editSettings = null)
+    {
+        string runs = Path.Combine(Path.GetTempPath(), "game-tests-start");
+        if (Folder == null && Directory.Exists(runs)) Directory.Delete(runs, true);
+        run = Folder = run ?? Path.Combine(runs, Guid.NewGuid().ToString("N"));
+        EngineLoop.Init(run, Path.Combine(Shipped, "Resources"));
+        // Managers that the game makes once for its whole run: a new world needs new ones.
+        typeof(UGUI.CanvasManager).GetField("_instance", All).SetValue(null, null);
+        Host("Install", Path.Combine(Shipped, "StreamingAssets"), Application.streamingAssetsPath);
+        Host("Pack", Path.Combine(Shipped, "Resources", "data", "InternalRevisionInfo"), Path.Combine(run, "Resources", "data", "InternalRevisionInfo.zip"));
+        var server = State;
+        string settings = Path.Combine(Application.streamingAssetsPath, "AvabelSetting.xml");
+        string xml = File.ReadAllText(settings);
+        xml = Regex.Replace(xml, "<port>\\d+</port>", "<port>" + port + "</port>");
+        xml = Regex.Replace(xml, "<WebAPIHttpHost>[^<]*</WebAPIHttpHost>", "<WebAPIHttpHost>127.0.0.1:" + (port + 1) + "</WebAPIHttpHost>");
+        File.WriteAllText(settings, editSettings == null ? xml : editSettings(xml));
+        Program.RegisterScenes();
+        EngineLoop.LoadScene("GameLogoScene");
+        EngineLoop.Frame();
+    }
+
+    static void Host(string method, params object[] args)
+    {
+        typeof(Program).GetMethod(method, All).Invoke(null, args);
+    }
+
+    /// <summary>Starts the server stand-in on a free port whose next port is free too (its web API); gives the port.</summary>
+    static int StartServer()
+    {
+        for (;;)
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            var state = Activator.CreateInstance(Server.GetType("GameState"), true);
+            var web = Activator.CreateInstance(Server.GetType("WebApi"), All, null, new object[] { port + 1, state }, null);
+            try
+            {
+                web.GetType().GetMethod("Start").Invoke(web, null);
+            }
+            catch (TargetInvocationException)
+            {
+                listener.Stop();
+                continue;
+            }
+            GameStart.state = state;
+            var accept = new Thread(() =>
+            {
+                while (true)
+                {
+                    var session = Activator.CreateInstance(Server.GetType("Session"), All, null, new object[] { listener.AcceptTcpClient(), state }, null);
+                    new Thread(() => session.GetType().GetMethod("Run").Invoke(session, null)) { IsBackground = true }.Start();
+                }
+            });
+            accept.IsBackground = true;
+            accept.Start();
+            return port;
+        }
+    }
+
+    /// <summary>The accounts the server keeps, by the id they signed in with.</summary>
+    public static IDictionary Accounts { get { return (IDictionary)State.GetType().GetField("accounts", All).GetValue(State); } }
+
+    /// <summary>The server's account of this device's guest (the id the sign-in gave), or null.</summary>
+    public static object Account { get { return Accounts[Avabel.Context.AlvotoAuthService.garnorexID]; } }
+
+    public static object Field(object o, string name) { return o.GetType().GetField(name, All).GetValue(o); }
+
+    /// <summary>Runs frames until done holds; fails after maxFrames. Frames run ten times faster than on a device;
+    /// some of the game's network waits count game time, so each frame still leaves the server's threads a moment.</summary>
+    public static void Until(Func<bool> done, int maxFrames, string what)
+    {
+        for (int i = 0; i < maxFrames; i++)
+        {
+            if (done()) return;
+            EngineLoop.Frame();
+            Thread.Sleep(3);
+        }
+        Assert.True(done(), "not reached in " + maxFrames + " frames: " + what + "; scene " + EngineLoop.ActiveScene + " shows:\n" + string.Join("\n", EngineLoop.ListOpen()) + "\nsaying:\n" + Screen());
+    }
+
+    /// <summary>Runs frames until the active object (or for "Window/Method", the window) is there and has
+    /// opened, then taps it as the host does.</summary>
+    public static void Tap(string path, int maxFrames = 600)
+    {
+        string owner = path.Substring(0, Math.Max(0, path.LastIndexOf('/')));
+        Until(() => EngineLoop.FindActive(path) != null || EngineLoop.FindActive(owner) != null, maxFrames, path);
+        EngineLoop.Frames(15);
+        Assert.True(EngineLoop.Tap(path), path);
+        EngineLoop.Frame();
+    }
+
+    /// <summary>Boots and goes through the version notice and the account screen to the terms of use.</summary>
+    public static void ToTerms()
+    {
+        Boot();
+        Tap("UI Root (2D)/OkWindow/Button");
+        Tap("InheritingMainWindow/OnCloseButton");
+        Until(() => EngineLoop.FindActive("YesNoCancelDialog/_yesButton") != null, 3000, "terms of use");
+    }
+
+    /// <summary>Runs a coroutine of the game on one of its objects until it ends.</summary>
+    public static void Run(MonoBehaviour owner, IEnumerator task, int maxFrames = 600)
+    {
+        bool done = false;
+        owner.StartCoroutine(Ended(task, () => done = true));
+        Until(() => done, maxFrames, task.ToString());
+    }
+
+    static IEnumerator Ended(IEnumerator task, Action done)
+    {
+        yield return task;
+        done();
+    }
+
+    /// <summary>What the labels of the open objects say.</summary>
+    public static string Screen()
+    {
+        var texts = EngineLoop.ListOpen().Select(EngineLoop.FindActive).Where(g => g != null)
+            .SelectMany(g => g.GetComponents<Component>())
+            .Select(c => c.GetType().GetProperty("text", typeof(string))?.GetValue(c) as string);
+        return string.Join("\n", texts.Where(t => !string.IsNullOrEmpty(t)));
+    }
+}
