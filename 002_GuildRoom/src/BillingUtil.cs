@@ -229,6 +229,7 @@ public class BillingUtil
 
 					}
 				}
+				else { yield return ShowRequestBillingResultDialog(PaymentRequestResult.failed, sku); }//ストアで購入されなかった
 			}
 		} else {
 			
