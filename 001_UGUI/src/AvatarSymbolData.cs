@@ -13,6 +13,12 @@ public class AvatarSymbolData : DatTable<AvatarSymbolData.Row>
 		public string symbol;
 	}
 
+	/// <summary>The avatar code turns model names into part ids with these symbols.</summary>
+	protected override void OnLoaded()
+	{
+		AvatarDisplay.CreateStaticMember(this);
+	}
+
 	public string[] getSiteSymS() { return Symbols("site"); }
 
 	public string[] getSexSymS() { return Symbols("sex"); }

@@ -1,7 +1,9 @@
 // Stand-in for the game engine's asset loading (UnityEngine.Resources, ResourceRequest, AssetBundle,
 // AssetBundleRequest, AssetBundleCreateRequest). There is no art: a load gives a blank placeholder named
 // after the path (a GameObject placeholder prefab answers GetComponent<T>() by adding T). A TextAsset reads
-// the real file when one exists under the resource folder the host names, else it is blank.
+// the real file when one exists under the resource folder the host names, else it is blank. Where the code
+// finds parts of a model by name (bones), a plain text file PATH.prefab beside it names the placeholder's
+// children, one path a line, each followed by the engine components it holds (see ReadPrefab).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -59,7 +61,7 @@ namespace UnityEngine
             string key = type.FullName + ":" + path;
             if (s_cache.TryGetValue(key, out var cached) && Object.Alive(cached)) return cached;
             Object o;
-            if (type == typeof(GameObject)) o = EngineLoop.NewPlaceholder(Leaf(path), null, true);
+            if (type == typeof(GameObject)) o = ReadPrefab(EngineLoop.NewPlaceholder(Leaf(path), null, true), FindFile(path + ".prefab"));
             else if (type == typeof(TextAsset))
             {
                 var f = FindFile(path);
@@ -71,6 +73,32 @@ namespace UnityEngine
             o.name = Leaf(path);
             s_cache[key] = o;
             return o;
+        }
+
+        /// <summary>Gives a placeholder prefab the children and components that its .prefab file names: each line
+        /// "A/B/C Type Type ..." ("." the root itself; '#' starts a comment), Type a class of the engine.</summary>
+        static GameObject ReadPrefab(GameObject root, string file)
+        {
+            if (file == null) return root;
+            foreach (var raw in File.ReadAllLines(file))
+            {
+                var words = raw.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                if (words.Length == 0 || words[0].StartsWith("#")) continue;
+                var go = root;
+                if (words[0] != ".")
+                    foreach (var part in words[0].Split('/'))
+                    {
+                        var child = go.transform.m_children.FirstOrDefault(c => c.name == part);
+                        go = child != null ? child.gameObject : EngineLoop.NewPlaceholder(part, go, true);
+                    }
+                for (int i = 1; i < words.Length; i++)
+                {
+                    var type = typeof(Object).Assembly.GetType("UnityEngine." + words[i]);
+                    if (type == null) Debug.LogError(file + ": no engine class " + words[i]);
+                    else go.GetComponent(type);
+                }
+            }
+            return root;
         }
 
         public static Object Load(string path) { return Make(path, null); }

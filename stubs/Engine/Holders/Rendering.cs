@@ -177,6 +177,8 @@ namespace UnityEngine
     public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer
     {
+        /// <summary>On a placeholder (missing art) the mesh is a blank one.</summary>
+        internal override void Attached() { if (sharedMesh == null && gameObject.m_placeholder) sharedMesh = new Mesh { name = gameObject.name }; }
         public Mesh sharedMesh { get; set; }
         public Transform[] bones { get; set; } = new Transform[0];
         public bool updateWhenOffscreen { get; set; }

@@ -35,7 +35,8 @@ namespace UnityEngine.Networking
             {
                 string path = uri.LocalPath;
                 if (File.Exists(path)) { r.body = File.ReadAllBytes(path); r.code = 200; }
-                else { r.error = "Cannot connect to destination host"; r.networkError = true; }
+                // the shipped folders stand in for the game's resource server, where a missing file is not found
+                else { r.error = "404 Not Found"; r.code = 404; }
                 return r;
             }
             if ((uri.Scheme != "http" && uri.Scheme != "https") || !IsLoopback(uri))
