@@ -45,7 +45,7 @@ public class ScrollBarPanel : UiPanelControl
 		for (int i = 0; i < count; ++i)
 		{
 			GameObject obj = (GameObject)Instantiate(prefab);
-			obj.name = prefab.name + i.ToString();
+			obj.name = prefab.name;
 			T bar = obj.GetComponent<T>();
 			AddBar(obj, owner);
 			if (set_func != null)
