@@ -8,6 +8,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using System.Threading;
 using UnityEngine;
@@ -23,6 +24,14 @@ static class GameStart
     public static object State { get { if (state == null) port = StartServer(); return state; } }
     static object state;
     static int port;
+
+    /// <summary>The game is its Android build and runs as on an Android device, as the host runs it: set before
+    /// any test touches GameSystemBase, whose platform flags are read once.</summary>
+    [ModuleInitializer]
+    internal static void OnAnAndroidDevice()
+    {
+        Application.platform = RuntimePlatform.Android;
+    }
 
     /// <summary>The run folder of the last boot.</summary>
     public static string Folder;
@@ -44,12 +53,16 @@ static class GameStart
     /// the scene table and the logo scene.</summary>
     public static void Boot(string run = null, Func<string, string> editSettings = null)
     {
-        string runs = Path.Combine(Path.GetTempPath(), "game-tests-start");
+        string runs = Path.Combine(AppContext.BaseDirectory, "runs");
         if (Folder == null && Directory.Exists(runs)) Directory.Delete(runs, true);
         run = Folder = run ?? Path.Combine(runs, Guid.NewGuid().ToString("N"));
         EngineLoop.Init(run, Path.Combine(Shipped, "Resources"));
         // Managers that the game makes once for its whole run: a new world needs new ones.
         typeof(UGUI.CanvasManager).GetField("_instance", All).SetValue(null, null);
+        // The field start order and the end of init are process-wide: a new start begins them again.
+        GameSystemBase.isInitFinished = false;
+        GameSystemBase.shaderLoadFinished = false;
+        typeof(GameSystemBase).GetMethod("ResetInitSceneState", All).Invoke(null, null);
         Host("Install", Path.Combine(Shipped, "StreamingAssets"), Application.streamingAssetsPath);
         Host("Pack", Path.Combine(Shipped, "Resources", "data", "InternalRevisionInfo"), Path.Combine(run, "Resources", "data", "InternalRevisionInfo.zip"));
         var server = State;
@@ -142,6 +155,41 @@ static class GameStart
         Tap("InheritingMainWindow/OnCloseButton");
         Until(() => EngineLoop.FindActive("YesNoCancelDialog/_yesButton") != null, 3000, "terms of use");
     }
+
+    /// <summary>Boots, agrees to the terms, skips the opening and closes character creation's first-time help.</summary>
+    public static void ToCreation()
+    {
+        ToTerms();
+        Tap("YesNoCancelDialog/_yesButton");
+        Tap("DirectionSkipPanel/_skipButton");
+        Tap("UI Root (2D)/OKWindow/OKButton");
+    }
+
+    /// <summary>Boots with a new account that gets a character named name, then starts again on the same device,
+    /// which goes past the terms and the opening to the title.</summary>
+    public static void ToTitle(string name)
+    {
+        ToTerms();
+        Run(NetManager.inst, Made(name));
+        Tap("YesNoCancelDialog/_yesButton");
+        Tap("DirectionSkipPanel/_skipButton");
+        Until(() => EngineLoop.ActiveScene == "SceneCharaMaking", 600, "character creation");
+        PlayerPrefs.Save();
+        Boot(Folder);
+        Tap("UI Root (2D)/OkWindow/Button");
+        Tap("DirectionSkipPanel/_skipButton", 3000);
+        Until(() => EngineLoop.ActiveScene == "SceneTitle", 600, "title");
+    }
+
+    static IEnumerator Made(string name)
+    {
+        ChrAddResponsePacket made = null;
+        yield return CommonApi.MakePlayerStart(r => made = r, name, 1, 2, 2, 1, 1, 1);
+        Assert.NotNull(made);
+    }
+
+    /// <summary>The characters the server keeps for this device's account.</summary>
+    public static IList Characters { get { return (IList)Field(Account, "characters"); } }
 
     /// <summary>Runs a coroutine of the game on one of its objects until it ends.</summary>
     public static void Run(MonoBehaviour owner, IEnumerator task, int maxFrames = 600)
