@@ -1,11 +1,13 @@
 /*
  * Character select screen. The character list the server sent (m_ChrListResPacket) is kept here
- * for the whole session; FindCharacter looks a character up in it. SetMane builds one bar per
+ * for the whole session; FindCharacter looks a character up in it. SetMane asks the server for the
+ * list again (a character made or deleted since the title changes it), then builds one bar per
  * character and a bar for a new character, and selects the character that logged in last. The
  * login button opens the channel select over this window for the selected character (its back
  * button returns here); the new-character bar goes to character making, the title button asks and
  * then goes back to the title. Texts come from the manager's text table.
  */
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -27,7 +29,11 @@ public class CharacterSelectWindow : UiPanelControl
 	[SerializeField]
 	UILabel m_TitleLabel;
 	[SerializeField]
+	GameObject m_LoginButton;
+	[SerializeField]
 	UILabel m_LoginButtonLabel;
+	[SerializeField]
+	GameObject m_TitleButton;
 	[SerializeField]
 	UILabel m_TitleButtonLabel;
 	[SerializeField]
@@ -57,18 +63,30 @@ public class CharacterSelectWindow : UiPanelControl
 	protected override void Awake()
 	{
 		base.Awake();
-		m_LoginButtonLabel.transform.parent.gameObject.AddComponent<UiComponentControl>().panelControll = this;
-		m_TitleButtonLabel.transform.parent.gameObject.AddComponent<UiComponentControl>().panelControll = this;
+		AddRedirectComponentToChild(m_LoginButton);
+		AddRedirectComponentToChild(m_TitleButton);
 	}
 
-	/// <summary>マネージャーを受け取ってバーを作る</summary>
+	/// <summary>マネージャーを受け取り、キャラクター一覧を取り直してバーを作る</summary>
 	public void SetMane(CharacterSelectWindowManager mane)
 	{
 		m_Mane = mane;
 		m_TitleLabel.text = Text(CharacterSelectWindowManager.TEXT_KEY.CHR_SELECT_TITLE);
 		m_TitleButtonLabel.text = Text(CharacterSelectWindowManager.TEXT_KEY.TITLE_BUTTON);
 		m_LoginButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.CS708);
+		StartCoroutine(LoadCharacterList());
+	}
 
+	IEnumerator LoadCharacterList()
+	{
+		yield return NetManager.inst.StartAuth();
+		yield return NetManager.inst.ExchangePacket<ChrListResponsePacket>(res => m_ChrListResPacket = res, new ChrListRequestPacket());
+		NetManager.inst.EndAuth();
+		CreateBars();
+	}
+
+	void CreateBars()
+	{
 		DeleteCharacterObj();
 		ChrListResponsePacket.LoginCharacterInfo[] infos = (m_ChrListResPacket != null && m_ChrListResPacket.inCharaInfo != null)
 			? m_ChrListResPacket.inCharaInfo : new ChrListResponsePacket.LoginCharacterInfo[0];
@@ -119,14 +137,14 @@ public class CharacterSelectWindow : UiPanelControl
 		m_NowSelectBar = bar;
 		bar.Select();
 		// 新規作成は決定ボタンがいらない
-		m_LoginButtonLabel.transform.parent.gameObject.SetActive(bar.BarType == ChrSelectBarType.CHARACTER);
+		m_LoginButton.SetActive(bar.BarType == ChrSelectBarType.CHARACTER);
 	}
 
 	void UpdateFocus()
 	{
 		List<GameObject> objects = m_BarList.ConvertAll(bar => bar.gameObject);
-		objects.Add(m_LoginButtonLabel.transform.parent.gameObject);
-		objects.Add(m_TitleButtonLabel.transform.parent.gameObject);
+		objects.Add(m_LoginButton);
+		objects.Add(m_TitleButton);
 		if (m_FocusCom != null)
 		{
 			DestroyImmediate(m_FocusCom.gameObject);
@@ -136,24 +154,27 @@ public class CharacterSelectWindow : UiPanelControl
 
 	public override void OnChildClick(GameObject component)
 	{
-		CharacterSelectBar bar = component.GetComponent<CharacterSelectBar>();
-		if (bar != null)
-		{
-			if (bar.BarType == ChrSelectBarType.NEW_CREATE)
-			{
-				UnityEngine.SceneManagement.SceneManager.LoadScene("SceneCharaMaking");
-				return;
-			}
-			SelectBar(bar);
-		}
-		else if (component == m_LoginButtonLabel.transform.parent.gameObject)
+		if (component == m_LoginButton)
 		{
 			OpenChannelSelect();
+			return;
 		}
-		else if (component == m_TitleButtonLabel.transform.parent.gameObject)
+		if (component == m_TitleButton)
 		{
 			OnBackKey();
+			return;
 		}
+		CharacterSelectBar bar = m_BarList.Find(it => it.gameObject == component);
+		if (bar == null)
+		{
+			return;
+		}
+		if (bar.BarType == ChrSelectBarType.NEW_CREATE)
+		{
+			UnityEngine.SceneManagement.SceneManager.LoadScene("SceneCharaMaking");
+			return;
+		}
+		SelectBar(bar);
 	}
 
 	// 選んだキャラクターでチャンネル選択を開く

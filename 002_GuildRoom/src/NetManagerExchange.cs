@@ -289,7 +289,8 @@ public partial class NetManager : MonoBehaviour
 
     /// <summary>
     /// フィールドに入る: 開いている画面（キャラクター選択・チャンネル選択・前のフィールドの窓）を閉じ、前のフィールドを片付け、
-    /// 新しいフィールドのリソースとマップを読み込み、自分のアバターとそのフィールドのNPCを置いてメインUIを出す
+    /// 新しいフィールドのリソースとマップを読み込み、自分のアバターとそのフィールドのNPCを置いて、
+    /// メインUI（ミニマップ・チャンネル・フィールド名、ワールドとチュートリアルのアイコン）を出す
     /// </summary>
     IEnumerator EnterFieldTask(MobfieldInResponse fieldIn)
     {
@@ -329,6 +330,10 @@ public partial class NetManager : MonoBehaviour
         }
         yield return portalManager.PortalUnlockCheck();
         SceneManager.inst.CheckChannelDisp();
+        UIManager.inst.mainUI.UpdateChannel(channelNo);
+        UIManager.inst.mainUI.UpdateField(SceneManager.currentField);
+        yield return SettingWvW();
+        SettingTutorialMovieIcon();
         DestroyLoadingWindow();
         UIManager.MainUIVisible = true;
         SceneManager.inst.ReserveMapNamePlateShow(SceneManager.currentField.field_jname, 0f);

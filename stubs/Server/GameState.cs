@@ -1,8 +1,9 @@
 // Stand-in for the game's server: the state of one run and the answer to each request.
 // Accounts are created on their first authentication; characters are created, listed, chosen and
 // deleted through the client's character packets; a character enters the first field of the client's
-// field table until it moves (mapchange), and entering answers with that field (MobfieldIn) and gives it a
-// seat; the characters of one field see each other move (their moves go to the others, the first one also
+// field table until it moves (mapchange), and entering answers with that field (MobfieldIn), gives it a
+// seat and tells it its status (level, HP, SP, money) and what it wears (nothing until it equips);
+// the characters of one field see each other move (their moves go to the others, the first one also
 // brings the others' places), are told who sits in a seat (ChrInfo) and that one left (MobfieldOut); each character's bag is filled by the debug
 // commands cheatItem/cheatMoney, listed (whole or by page) and emptied by item dumps; guilds are
 // founded, read, changed, left and broken up; mails go from character to character, with an
@@ -26,6 +27,7 @@ class GameState
         public string name;
         public int sexNo, faceNo, hairType, hairColorNo, bodyColorNo, jobNo;
         public short level = 1;
+        public int hp = StartHp, maxHp = StartHp, sp = StartSp, maxSp = StartSp;
         public int fieldNo;
         public int channelNo = 1;
         public int money;
@@ -36,7 +38,18 @@ class GameState
         public List<int> friendAskerNos = new List<int>();
         public long partyId;
         public List<int> partyInviterNos = new List<int>();
+        /// <summary>Bag unique numbers of what is worn, by EquipListResponsePacket.EquipParts, and of the avatar items over them (0: none).</summary>
+        public long[] equipUids = new long[EquipSlots];
+        public long[] avatarUids = new long[AvatarSlots];
     }
+
+    /// <summary>HP and SP a new character starts with (full).</summary>
+    public const int StartHp = 100;
+    public const int StartSp = 50;
+
+    /// <summary>Equipment slots (EquipListResponsePacket.EquipParts) and avatar slots the client reads.</summary>
+    public const int EquipSlots = 11;
+    public const int AvatarSlots = 9;
 
     public class Party
     {
@@ -155,6 +168,13 @@ class GameState
             {
                 Command(session, (CommandRequestPacket)request, answers);
             }
+            else if (session.character != null && request is EquipListRequestPacket)
+            {
+                var response = new EquipListResponsePacket();
+                response.inEquipItemList = (long[])session.character.equipUids.Clone();
+                response.avatarItemList = (long[])session.character.avatarUids.Clone();
+                answers.Add(response);
+            }
             else if (session.character != null && request is InventoryListRequestPacket)
             {
                 answers.Add(InventoryList(session.character));
@@ -271,6 +291,8 @@ class GameState
             else if (request is MobfieldInRequest)
             {
                 answers.Add(FieldIn(session));
+                // Entering the field, the character is told its status, as after each change of it.
+                if (session.character != null) answers.Add(Status(session));
             }
             else if (session.character != null && request is MoveDetailRequestPacket)
             {
@@ -399,6 +421,10 @@ class GameState
             response.inBaseLv = c.level;
             response.inJobNo = (byte)c.jobNo;
             response.inHaveMoney = c.money;
+            response.inHP = c.hp;
+            response.inMaxHP = c.maxHp;
+            response.inSP = c.sp;
+            response.inMaxSP = c.maxSp;
             Set(response, "inName", c.name);
             Guild guild;
             if (guilds.TryGetValue(c.guildNo, out guild)) Set(response, "inGuildName", guild.name);

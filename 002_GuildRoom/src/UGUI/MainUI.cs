@@ -4,8 +4,9 @@
  * it by active / visible). RegistEvent joins the skill buttons to the shortcut controllers of
  * ShortCutManager (one button per controller, in order; missing buttons are made from the
  * button prefab). It also keeps an exit button (label and
- * action) while a dungeon needs one, the event icons of its two grids, the map, the channel and
- * the field name, and the guide focus that the tutorial puts on a menu button.
+ * action) while a dungeon needs one, the event icons of its two grids, the mini map (which reads
+ * each new field map), the channel and the field name, and the guide focus that the tutorial puts
+ * on a menu button.
  */
 using System;
 using System.Collections.Generic;
@@ -42,7 +43,7 @@ namespace UGUI
         [SerializeField] GameObject _partyAcceptButton;
         [SerializeField] GameObject _saleIconGrid;
         [SerializeField] GameObject _roomIconGrid;
-        [SerializeField] GameObject _mapRoot;
+        [SerializeField] MiniMap _miniMap;
         [SerializeField] GameObject _guideFocus;
         [SerializeField] Text _channelText;
         [SerializeField] Text _fieldText;
@@ -191,7 +192,7 @@ namespace UGUI
         {
             if (mapObject != null)
             {
-                mapObject.transform.SetParent(_mapRoot.transform, false);
+                _miniMap.OnUpdateMap(mapObject);
             }
         }
 
@@ -204,6 +205,7 @@ namespace UGUI
         public void UpdateField(FieldElement element)
         {
             field = element;
+            _fieldText.text = element != null ? element.field_jname : string.Empty;
         }
 
         public void SetMainMenuGuideFocus(object parameter)
