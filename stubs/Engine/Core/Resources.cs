@@ -131,7 +131,7 @@ namespace UnityEngine
         public bool isStreamedSceneAssetBundle { get { return false; } }
         public Object mainAsset { get { return Get(name, typeof(GameObject)); } }
 
-        static AssetBundle Open(string name)
+        internal static AssetBundle Open(string name)
         {
             var b = new AssetBundle { m_path = name };
             b.name = Path.GetFileName(name ?? "");
@@ -141,7 +141,8 @@ namespace UnityEngine
         public static AssetBundle LoadFromFile(string path) { return File.Exists(path) ? Open(path) : null; }
         public static AssetBundle LoadFromMemory(byte[] binary) { return binary != null ? Open("memory") : null; }
         public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) { var r = new AssetBundleCreateRequest { m_bundle = LoadFromMemory(binary) }; r.Finish(); return r; }
-        public string[] GetAllAssetNames() { return m_assets.Keys.ToArray(); }
+        /// <summary>A blank bundle holds one prefab named after the bundle (its main asset).</summary>
+        public string[] GetAllAssetNames() { return m_assets.Count > 0 ? m_assets.Keys.ToArray() : new[] { Path.GetFileNameWithoutExtension(m_path) + ".prefab" }; }
         public string[] GetAllScenePaths() { return new string[0]; }
         Object Get(string name, Type type)
         {

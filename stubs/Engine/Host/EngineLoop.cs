@@ -260,7 +260,9 @@ namespace UnityEngine
                     // likewise a reference to a class that this object or one above it holds points at that one
                     var live = go.GetComponentInParent(ft) ?? (IsSingleton(ft) ? FindObjects(ft, true).FirstOrDefault() : null);
                     if (live != null) { f.SetValue(c, live); continue; }
-                    var child = NewPlaceholder(f.Name, go, go.m_isAsset);
+                    // a text sits on a blank holder of its own, as a label sits on its button in a layout
+                    bool text = ft.Name.EndsWith("Label") || typeof(UI.Text).IsAssignableFrom(ft);
+                    var child = NewPlaceholder(f.Name, text ? NewPlaceholder(f.Name, go, go.m_isAsset) : go, go.m_isAsset);
                     f.SetValue(c, child.GetComponent(ft));
                 }
             }
@@ -748,7 +750,17 @@ namespace UnityEngine
         public static bool Tap(string nameOrPath)
         {
             var go = FindActive(nameOrPath);
-            if (go == null) return TapGui(nameOrPath) || TapWiredMethod(nameOrPath);
+            if (go == null && (TapGui(nameOrPath) || TapWiredMethod(nameOrPath))) return true;
+            if (go == null)
+            {
+                // a button that a blank placeholder prefab lacks, matched by its name in the window's code:
+                // made as Transform.Find makes it on a placeholder, let the window wire it for a frame, then tapped
+                int cut = nameOrPath.LastIndexOf('/');
+                var owner = cut > 0 ? FindActive(nameOrPath.Substring(0, cut)) : null;
+                if (owner == null || !owner.m_placeholder) return false;
+                go = owner.transform.Find(nameOrPath.Substring(cut + 1)).gameObject;
+                Frame();
+            }
             Select(go);
             var es = EventSystem.current;
             var data = new PointerEventData(es) { button = PointerEventData.InputButton.Left, clickCount = 1, pointerEnter = go, pointerPress = go, rawPointerPress = go, position = Input.mousePosition, pressPosition = Input.mousePosition, eligibleForClick = true };
