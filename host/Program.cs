@@ -11,6 +11,8 @@ public static class Program
 
     public static int Main(string[] args)
     {
+        // The game is its Android build (its store and plug-ins are Android's): it runs as on an Android device.
+        Application.platform = RuntimePlatform.Android;
         string runFolder = Path.GetFullPath(args.Length > 0 ? args[0] : "run");
         string shipped = args.Length > 1 ? Path.GetFullPath(args[1]) : FindShipped();
         Directory.CreateDirectory(runFolder);
