@@ -54,10 +54,9 @@ namespace UnityEngine
         static readonly System.Collections.Generic.HashSet<string> s_printedExceptions = new System.Collections.Generic.HashSet<string>();
         public static void LogException(Exception exception)
         {
-            string trace = exception == null ? null : exception.StackTrace;
-            string place = exception == null ? "" : exception.GetType().FullName + (trace ?? "").Split('\n')[0];
-            if (s_printedExceptions.Add(place)) { Write(LogType.Exception, exception); return; }
-            Application.RaiseLog(exception.Message, exception.ToString(), LogType.Exception);
+            string place = exception.GetType().FullName + (exception.StackTrace ?? "").Split('\n')[0];
+            if (s_printedExceptions.Add(place)) Write(LogType.Exception, exception);
+            else Application.RaiseLog(exception.ToString(), exception.ToString(), LogType.Exception);
         }
         public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
         public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message); }

@@ -261,7 +261,7 @@ namespace UnityEngine
                     var live = go.GetComponentInParent(ft) ?? (IsSingleton(ft) ? FindObjects(ft, true).FirstOrDefault() : null);
                     if (live != null) { f.SetValue(c, live); continue; }
                     // a text sits on a blank holder of its own, as a label sits on its button in a layout
-                    bool text = ft.Name.EndsWith("Label") || typeof(UI.Text).IsAssignableFrom(ft);
+                    bool text = typeof(global::UILabel).IsAssignableFrom(ft) || typeof(UI.Text).IsAssignableFrom(ft);
                     var child = NewPlaceholder(f.Name, text ? NewPlaceholder(f.Name, go, go.m_isAsset) : go, go.m_isAsset);
                     f.SetValue(c, child.GetComponent(ft));
                 }
@@ -750,9 +750,9 @@ namespace UnityEngine
         public static bool Tap(string nameOrPath)
         {
             var go = FindActive(nameOrPath);
-            if (go == null && (TapGui(nameOrPath) || TapWiredMethod(nameOrPath))) return true;
             if (go == null)
             {
+                if (TapGui(nameOrPath) || TapWiredMethod(nameOrPath)) return true;
                 // a button that a blank placeholder prefab lacks, matched by its name in the window's code:
                 // made as Transform.Find makes it on a placeholder, let the window wire it for a frame, then tapped
                 int cut = nameOrPath.LastIndexOf('/');
