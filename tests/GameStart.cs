@@ -25,6 +25,9 @@ static class GameStart
     static object state;
     static int port;
 
+    /// <summary>The server stand-in's packet port.</summary>
+    public static int Port { get { var s = State; return port; } }
+
     /// <summary>The game is its Android build and runs as on an Android device, as the host runs it: set before
     /// any test touches GameSystemBase, whose platform flags are read once.</summary>
     [ModuleInitializer]
@@ -179,6 +182,29 @@ static class GameStart
         Tap("UI Root (2D)/OkWindow/Button");
         Tap("DirectionSkipPanel/_skipButton", 3000);
         Until(() => EngineLoop.ActiveScene == "SceneTitle", 600, "title");
+    }
+
+    /// <summary>Boots with a new account, makes a character named name at character creation, logs it in from
+    /// selection through the channel choice and waits for the field's main UI, as the README's start does.</summary>
+    public static void ToField(string name)
+    {
+        ToCreation();
+        var creation = UnityEngine.Object.FindObjectOfType<CharacterCreateWindowManager>();
+        Until(() => !creation.IsAvatarUpdating, 300, "preview dressed");
+        Tap("UI Root (2D)/CharacterCreateMainWindow/m_NameInput");
+        Assert.True(EngineLoop.TypeText(name));
+        Tap("UI Root (2D)/CharacterCreateMainWindow/m_CreateButton");
+        Until(() => EngineLoop.ActiveScene == "SceneCharaSelect" && EngineLoop.FindActive("UI Root (2D)/CharacterSelectWindow/m_LoginButton") != null
+            && Screen().Contains(name), 1200, "character selection lists " + name);
+        Tap("UI Root (2D)/CharacterSelectWindow/m_LoginButton");
+        Tap("UI Root (2D)/ChannelSelectWindow/OKButton");
+        Until(() => UIManager.inst != null && UIManager.inst.mainUI != null && MainUIShowsField(), 3000, "field");
+    }
+
+    static bool MainUIShowsField()
+    {
+        var field = EngineLoop.FindActive("UGUI(Clone)/_canvas/MainUI/MainUI/_fieldText/_fieldText");
+        return field != null && Screen().Contains("Starting Town");
     }
 
     static IEnumerator Made(string name)

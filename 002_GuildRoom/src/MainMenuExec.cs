@@ -1,6 +1,7 @@
 /*
- * Main menu. UIManagerKind names the party windows that the menu's UI manager keeps: the party
- * join request and the party accept.
+ * Main menu of the field's main UI (MainUI._mainMenu): one button per window that the player opens
+ * themselves (each a public method below, pressed by its button). UIManagerKind names the party
+ * windows that the menu's UI manager keeps: the party join request and the party accept.
  */
 public class MainMenuExec : UiPanelControl
 {

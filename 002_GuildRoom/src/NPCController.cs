@@ -122,7 +122,8 @@ public class NPCController : FieldPlayerController
         CommonUtilBase.StartCoroutine(ExecNPCFunctionTask(NpcElement, GeneralValue, PlayerController.inst));
     }
 
-    /// <summary>Runs an NPC's function for player: the NPC talks, then the main UI comes back.</summary>
+    /// <summary>Runs an NPC's function for player: the NPC talks, offers what its type (NPC_TYPE) offers, then
+    /// the main UI comes back.</summary>
     public static IEnumerator ExecNPCFunctionTask(NPCElement element, int generalValue, PlayerController player)
     {
         string message = element.message1;
@@ -130,7 +131,18 @@ public class NPCController : FieldPlayerController
         {
             yield return CommonUtilBase.MessageBoxTask(null, element.name, message, true);
         }
+        yield return ExecFunction(element, generalValue, player);
         SceneManager.invalidGamePlay = false;
         UIManager.MainUIVisible = true;
+    }
+
+    /// <summary>What the NPC offers, by its type.</summary>
+    static IEnumerator ExecFunction(NPCElement element, int generalValue, PlayerController player)
+    {
+        switch (element.npcType)
+        {
+            default:
+                yield break;
+        }
     }
 }

@@ -9,15 +9,18 @@
 // founded, read, changed, left and broken up; mails go from character to character, with an
 // item taken from the sender's bag, and are listed, marked, emptied and deleted; friend requests
 // reach the asked character's connection and its answer reaches the asker; party invitations work
-// the same way, and members join, leave and are expelled with the client's party notices; a request that has no handler of its own is
-// answered with its response type, result set to success and empty lists, so the screen goes on.
+// the same way, and members join, leave and are expelled with the client's party notices. Other requests are
+// answered in the files beside this one (one a part of the game), each by a method
+// `void On(Session session, SomeRequest request, List<ResponsePacket> answers)` that Handle finds by the
+// request's type; a request that has no handler of its own is answered with its response type, result set
+// to success and empty lists, so the screen goes on.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
 
-class GameState
+partial class GameState
 {
     public const int MaxCharacters = 4;
 
@@ -305,6 +308,17 @@ class GameState
             }
             else if (request is PingRequestPacket)
             {
+            }
+            else if (Handlers.TryGetValue(request.GetType(), out var handler))
+            {
+                try
+                {
+                    handler.Invoke(this, new object[] { session, request, answers });
+                }
+                catch (TargetInvocationException e)
+                {
+                    Console.WriteLine("handler of " + request.GetType().Name + " failed: " + e.InnerException);
+                }
             }
             else
             {
@@ -1147,6 +1161,24 @@ class GameState
             return info;
         }
         return null;
+    }
+
+    /// <summary>The handlers of the other files: each method On(Session, a request type, List of answers), by that type.</summary>
+    static readonly Dictionary<Type, MethodInfo> Handlers = FindHandlers();
+
+    static Dictionary<Type, MethodInfo> FindHandlers()
+    {
+        var handlers = new Dictionary<Type, MethodInfo>();
+        foreach (var m in typeof(GameState).GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public))
+        {
+            var p = m.GetParameters();
+            if (m.Name == "On" && p.Length == 3 && p[0].ParameterType == typeof(Session) && typeof(RequestPacket).IsAssignableFrom(p[1].ParameterType)
+                && p[2].ParameterType == typeof(List<ResponsePacket>))
+            {
+                handlers.Add(p[1].ParameterType, m);
+            }
+        }
+        return handlers;
     }
 
     /// <summary>The request's own response type with result success and empty lists.</summary>

@@ -31,7 +31,7 @@ namespace UGUI
         [SerializeField] GameObject _root;
         [SerializeField] GameObject _menu;
         [SerializeField] GameObject _shortcutMenu;
-        [SerializeField] GameObject _mainMenu;
+        [SerializeField] MainMenuExec _mainMenu;
         [SerializeField] GameObject _chat;
         [SerializeField] GameObject _skill;
         [SerializeField] GameObject _stick;
@@ -76,7 +76,7 @@ namespace UGUI
         public bool pvpPanelActive { get { return _pvpPanelRoot.activeSelf; } set { _pvpPanelRoot.SetActive(value); } }
         public bool menuActive { get { return _menu.activeSelf; } set { _menu.SetActive(value); } }
         public bool shortcutMenuActive { get { return _shortcutMenu.activeSelf; } set { _shortcutMenu.SetActive(value); } }
-        public bool mainMenuActive { get { return _mainMenu.activeSelf; } set { _mainMenu.SetActive(value); } }
+        public bool mainMenuActive { get { return _mainMenu.gameObject.activeSelf; } set { _mainMenu.gameObject.SetActive(value); } }
         public bool chatActive { get { return _chat.activeSelf; } set { _chat.SetActive(value); } }
         public bool skillActive { get { return _skill.activeSelf; } set { _skill.SetActive(value); } }
         public bool stickActive { get { return _stick.activeSelf; } set { _stick.SetActive(value); } }
@@ -279,7 +279,7 @@ namespace UGUI
 
         public GameObject GetFirstFocusObject()
         {
-            return _skillButtons.Length > 0 ? _skillButtons[0].gameObject : _mainMenu;
+            return _skillButtons.Length > 0 ? _skillButtons[0].gameObject : _mainMenu.gameObject;
         }
     }
 }
