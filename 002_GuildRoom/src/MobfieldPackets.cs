@@ -37,6 +37,9 @@ public class MobfieldInResponse : ResponsePacket
     public int inFieldGeometryNumber;
     public int inFieldNumber;
     public int[] mob_idS;
+    /// <summary>The entering character's own seat in the field, and where it stands.</summary>
+    public SeatNo inSeatNumber;
+    public Vector3 inPos;
 }
 
 public class MobfieldInfoRequest : RequestPacket<MobfieldInfoRespons>

@@ -21,6 +21,12 @@ public class NPCController : FieldPlayerController
         get { return m_Visible; }
     }
 
+    /// <summary>An NPC stands where it is placed: the frame work of a player or a mob (walking, gravity,
+    /// sheathing, skills) does not run for it.</summary>
+    void Update()
+    {
+    }
+
     public void Init(NPCElement element)
     {
         NpcElement = element;

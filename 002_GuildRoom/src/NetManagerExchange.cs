@@ -289,7 +289,7 @@ public partial class NetManager : MonoBehaviour
 
     /// <summary>
     /// フィールドに入る: 開いている画面（キャラクター選択・チャンネル選択・前のフィールドの窓）を閉じ、前のフィールドを片付け、
-    /// 新しいフィールドのリソースとマップを読み込み、自分のアバターとそのフィールドのNPCを置いて、
+    /// 新しいフィールドのリソースとマップを読み込み、自分を答えの席と位置に置いてアバターとそのフィールドのNPCを置き、
     /// メインUI（ミニマップ・チャンネル・フィールド名、ワールドとチュートリアルのアイコン）を出す
     /// </summary>
     IEnumerator EnterFieldTask(MobfieldInResponse fieldIn)
@@ -299,6 +299,8 @@ public partial class NetManager : MonoBehaviour
         {
             charaSelect.CloseAll();
         }
+        // the selection's backdrop map (CharacterSelectWindowManager.LoadBackMap) goes with it
+        Destroy(GameObject.Find("CharaSelectMap(Clone)"));
         UIManager.inst.AllUIDelete();
         if (SceneManager.currentField != null)
         {
@@ -317,6 +319,8 @@ public partial class NetManager : MonoBehaviour
             SceneManager.inst.SyncMapAnimation(m_FieldMap);
             UIManager.inst.mainUI.UpdateMap(m_FieldMap);
         }
+        m_seatNo = fieldIn.inSeatNumber;
+        SetCharacterPosition(fieldIn.inPos, false);
         if (playerCtrl != null)
         {
             yield return AvatarUpdate(playerCtrl);

@@ -12,7 +12,7 @@ public class SysmotionElement
     public int voiceStartTime;
     public string voiceType;
     public byte weapon_category;
-    /// <summary>Gets the element's motion clip (kept once loaded) and hands it to dst; the loading runs as a coroutine.</summary>
+    /// <summary>Gets the element's motion clip (kept once loaded) and hands it to dst, before the coroutine returns.</summary>
     public Coroutine GetAnimationClip(System.Action<AnimationClip> dst)
     {
         return CommonUtilBase.StartCoroutine(LoadAnimationClip(dst));
@@ -25,12 +25,12 @@ public class SysmotionElement
             var clips = GlobalResources.GLOBAL_RESOURCES.motionAnimClip;
             if (!clips.TryGetValue(motion_name, out animClip))
             {
-                var request = Resources.LoadAsync<AnimationClip>("Motion/" + motion_name);
-                yield return request;
-                animClip = request.asset as AnimationClip;
+                // loaded at once: a caller such as SheatheMotionPlay reads the clip right after asking for it
+                animClip = Resources.Load<AnimationClip>("Motion/" + motion_name);
                 if (animClip != null) clips[motion_name] = animClip;
             }
         }
         if (dst != null) dst(animClip);
+        yield break;
     }
 }

@@ -468,6 +468,11 @@ partial class GameState
             if (session.character != null)
             {
                 LeaveField(session);
+                // it stands where the command says (a portal's or the return point's spot; 0 0 0: none), else where it
+                // stood in a field it stays in, else at the field's start
+                var spot = args.Length > 3 ? new UnityEngine.Vector3(float.Parse(args[1], CultureInfo.InvariantCulture), float.Parse(args[2], CultureInfo.InvariantCulture), float.Parse(args[3], CultureInfo.InvariantCulture)) : UnityEngine.Vector3.zero;
+                if (spot != UnityEngine.Vector3.zero) session.position = spot;
+                else if (field != 0 && field != session.character.fieldNo) session.position = UnityEngine.Vector3.zero;
                 if (field != 0) session.character.fieldNo = field;
                 else if (session.character.fieldNo == 0) session.character.fieldNo = startFieldNo;
                 session.account.lastLoginCharacterNo = session.character.no;
@@ -1083,6 +1088,8 @@ partial class GameState
         response.inFieldGeometryNumber = field;
         response.mob_idS = new int[0];
         if (session.seatNo == 0) session.seatNo = nextSeatNo++;
+        response.inSeatNumber = session.seatNo;
+        response.inPos = session.position;
         return response;
     }
 

@@ -9,6 +9,7 @@ namespace OverheadPanel
     /// </summary>
     public class OverheadLifebar : MonoBehaviour
     {
+        [HideInInspector]
         public FieldPlayerController owner;
 
         Text m_NameLabel;

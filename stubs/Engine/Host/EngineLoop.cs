@@ -251,6 +251,8 @@ namespace UnityEngine
                 }
                 if (go.m_placeholderDepth >= MaxPlaceholderDepth) continue;
                 if (cur is Object o && Object.Alive(o)) continue;
+                // a field hidden from the editor is not wired in a scene or prefab: it stays empty until the code sets it
+                if (f.IsDefined(typeof(HideInInspector), false)) continue;
                 if (ft == typeof(GameObject))
                     f.SetValue(c, NewPlaceholder(f.Name, go, go.m_isAsset));
                 else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)
