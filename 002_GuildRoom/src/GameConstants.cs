@@ -377,13 +377,13 @@ public static class GameConstants
     }
 
     /// <summary>
-    /// The pages of the terms of use in a language: term/&lt;language&gt;/term1.txt, term2.txt, ... beside the game's data files
+    /// The pages of the terms of use in a language, on the game's web host: /term/&lt;language&gt;/term1.txt, term2.txt, ...
     /// (the review build reads the review pages, review1.txt, ...).
     /// </summary>
     public static string[] GetTermURL(LanguageType language, LanguageType userLanguage, bool isUnderReview)
     {
         const int pageCount = 2;
-        string folder = ServerInfo.currentServerInfo.ResourceServerXmlUrl + "term/" + global::StringTable.GetLanguageCode(language) + "/";
+        string folder = "http://" + WebAPIHttpHost + "/term/" + global::StringTable.GetLanguageCode(language) + "/";
         var urls = new string[pageCount];
         for (int i = 0; i < pageCount; i++)
         {

@@ -1,7 +1,9 @@
 // Stand-in for the game's server: the web API the client asks at start-up (WWWUtil.WebAPIRequestTask
 // on GameConstants.WebAPIHttpHost). Plain http on 127.0.0.1 at the packet port + 1; each
-// /ignition/ question is answered as JSON from the run's GameState flags.
+// /ignition/ question is answered as JSON from the run's GameState flags, and /term/ serves the terms of use
+// that ship with the client (StreamingAssets/xml/term).
 using System;
+using System.IO;
 using System.Net;
 using System.Text;
 using System.Threading;
@@ -48,8 +50,25 @@ class WebApi
         }
     }
 
+    /// <summary>The shipped terms of use: found above the program, in the client's StreamingAssets.</summary>
+    static string TermFolder()
+    {
+        for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
+        {
+            string candidate = Path.Combine(dir.FullName, "002_GuildRoom", "resources", "StreamingAssets", "xml", "term");
+            if (Directory.Exists(candidate)) return candidate;
+        }
+        return null;
+    }
+
     string Answer(string path)
     {
+        if (path.StartsWith("/term/") && !path.Contains(".."))
+        {
+            string folder = TermFolder();
+            string file = folder == null ? null : Path.Combine(folder, path.Substring("/term/".Length));
+            return file != null && File.Exists(file) ? File.ReadAllText(file) : null;
+        }
         switch (path.TrimEnd('/'))
         {
             case "/ignition/reviewinformation":
