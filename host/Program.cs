@@ -7,7 +7,7 @@ using UnityEngine;
 
 public static class Program
 {
-    const string Help = "commands: tap NAME | type TEXT | key KEYCODE | wait N | list | quit";
+    const string Help = "commands: tap NAME | hold N NAME | drag DX DY N NAME | type TEXT | key KEYCODE | wait N | list | quit";
 
     public static int Main(string[] args)
     {
@@ -66,6 +66,15 @@ public static class Program
             case "tap":
                 Console.WriteLine(EngineLoop.Tap(arg) ? "tapped " + arg : "no active object " + arg);
                 Frames(1);
+                break;
+            case "hold":
+            case "drag":
+                // hold N NAME: a finger on NAME for N frames; drag DX DY N NAME: moved DX, DY pixels meanwhile
+                var words = arg.Split(' ', verb == "hold" ? 2 : 4);
+                int at = words.Length - 2;
+                var drag = verb == "drag" && words.Length == 4 && float.TryParse(words[0], out float dx) && float.TryParse(words[1], out float dy) ? new Vector2(dx, dy) : Vector2.zero;
+                bool held = at >= 0 && int.TryParse(words[at], out int frames) && EngineLoop.Hold(words[at + 1], frames, drag, () => Frames(1));
+                Console.WriteLine(held ? "held " + words[at + 1] : "no active object " + arg);
                 break;
             case "type":
                 Console.WriteLine(EngineLoop.TypeText(arg) ? "typed" : "nothing selected takes text");

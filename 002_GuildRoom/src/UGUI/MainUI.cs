@@ -34,7 +34,7 @@ namespace UGUI
         [SerializeField] MainMenuExec _mainMenu;
         [SerializeField] GameObject _chat;
         [SerializeField] GameObject _skill;
-        [SerializeField] GameObject _stick;
+        [SerializeField] TouchStick _stick;
         [SerializeField] GameObject _touchScreen;
         [SerializeField] GameObject _controlPad;
         [SerializeField] GameObject _portrait;
@@ -79,7 +79,7 @@ namespace UGUI
         public bool mainMenuActive { get { return _mainMenu.gameObject.activeSelf; } set { _mainMenu.gameObject.SetActive(value); } }
         public bool chatActive { get { return _chat.activeSelf; } set { _chat.SetActive(value); } }
         public bool skillActive { get { return _skill.activeSelf; } set { _skill.SetActive(value); } }
-        public bool stickActive { get { return _stick.activeSelf; } set { _stick.SetActive(value); } }
+        public bool stickActive { get { return _stick.gameObject.activeSelf; } set { _stick.gameObject.SetActive(value); } }
         public bool touchScreenActive { get { return _touchScreen.activeSelf; } set { _touchScreen.SetActive(value); } }
         public bool controlPadEnable { get { return _controlPad.activeSelf; } set { _controlPad.SetActive(value); } }
         public bool portraitEnable { get { return _portrait.activeSelf; } set { _portrait.SetActive(value); } }

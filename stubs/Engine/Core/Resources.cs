@@ -76,8 +76,9 @@ namespace UnityEngine
         }
 
         /// <summary>Gives a placeholder prefab the children and components that its .prefab file names: each line
-        /// "A/B/C Type Type ..." ("." the root itself; '#' starts a comment), Type a class of the engine.</summary>
-        static GameObject ReadPrefab(GameObject root, string file)
+        /// "A/B/C Type Type ..." ("." the root itself; '#' starts a comment), Type a class of the engine; a word
+        /// "layer=N" puts the object on layer N, and "name=x,y,z" (or a number) sets that property of the component before it.</summary>
+        internal static GameObject ReadPrefab(GameObject root, string file)
         {
             if (file == null) return root;
             foreach (var raw in File.ReadAllLines(file))
@@ -91,11 +92,21 @@ namespace UnityEngine
                         var child = go.transform.m_children.FirstOrDefault(c => c.name == part);
                         go = child != null ? child.gameObject : EngineLoop.NewPlaceholder(part, go, true);
                     }
+                Component last = null;
                 for (int i = 1; i < words.Length; i++)
                 {
+                    int eq = words[i].IndexOf('=');
+                    if (eq > 0)
+                    {
+                        var key = words[i].Substring(0, eq);
+                        var nums = words[i].Substring(eq + 1).Split(',').Select(n => float.Parse(n, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+                        if (key == "layer") go.layer = (int)nums[0];
+                        else last?.GetType().GetProperty(key)?.SetValue(last, nums.Length == 3 ? new Vector3(nums[0], nums[1], nums[2]) : (object)nums[0]);
+                        continue;
+                    }
                     var type = typeof(Object).Assembly.GetType("UnityEngine." + words[i]);
                     if (type == null) Debug.LogError(file + ": no engine class " + words[i]);
-                    else go.GetComponent(type);
+                    else last = go.GetComponent(type);
                 }
             }
             return root;
@@ -150,6 +161,9 @@ namespace UnityEngine
             string key = type.FullName + ":" + name;
             if (m_assets.TryGetValue(key, out var o) && Alive(o)) return o;
             o = Resources.Make(m_path + "/" + name, type);
+            // a text file beside the bundle file (X.unity3d: X.prefab) describes its prefab as Resources' .prefab files do
+            string described = m_path == null ? null : Path.ChangeExtension(m_path.StartsWith("file://") ? new Uri(m_path).LocalPath : m_path, ".prefab");
+            if (o is GameObject go && File.Exists(described)) Resources.ReadPrefab(go, described);
             if (o != null) o.name = Path.GetFileNameWithoutExtension(name);
             m_assets[key] = o;
             return o;

@@ -1,6 +1,6 @@
 // Stand-in for the game engine's physics (UnityEngine.Physics, Collider, BoxCollider, CharacterController,
-// RaycastHit, LayerMask): there is no physics world; colliders keep what is set, ray casts hit nothing,
-// CharacterController.Move moves.
+// RaycastHit, LayerMask): there is no physics world; colliders keep what is set, ray casts hit the box
+// colliders of the layers asked (a placeholder map's ground), CharacterController.Move moves.
 using System;
 using System.Collections.Generic;
 
@@ -17,6 +17,7 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point { get; set; }
+        public float distance { get; set; }
         public Collider collider { get; set; }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
     }
@@ -56,7 +57,28 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = new RaycastHit(); return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = new RaycastHit(); return false; }
+        /// <summary>The nearest active box collider on a layer of layerMask that the ray meets within maxDistance.</summary>
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
+        {
+            hitInfo = new RaycastHit();
+            var dir = direction.normalized;
+            foreach (var box in Object.FindObjectsOfType<BoxCollider>())
+            {
+                if (!box.enabled || (layerMask & (1 << box.gameObject.layer)) == 0) continue;
+                Vector3 half = Vector3.Scale(box.size, box.transform.lossyScale) * 0.5f, c = box.transform.position + box.center;
+                float near = 0f, far = maxDistance;
+                for (int a = 0; a < 3 && near <= far; a++)
+                {
+                    if (Mathf.Abs(dir[a]) < 1e-6f) { if (Mathf.Abs(origin[a] - c[a]) > half[a]) near = far + 1f; continue; }
+                    float t1 = (c[a] - half[a] - origin[a]) / dir[a], t2 = (c[a] + half[a] - origin[a]) / dir[a];
+                    near = Mathf.Max(near, Mathf.Min(t1, t2));
+                    far = Mathf.Min(far, Mathf.Max(t1, t2));
+                }
+                if (near > far || (hitInfo.collider != null && near >= hitInfo.distance)) continue;
+                hitInfo = new RaycastHit { point = origin + dir * near, distance = near, collider = box };
+            }
+            return hitInfo.collider != null;
+        }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask); }
     }
 }

@@ -786,6 +786,24 @@ namespace UnityEngine
             return true;
         }
 
+        /// <summary>Host: a finger put down on the active object nameOrPath, held there for frames frames (each run by
+        /// frame) while moved drag pixels from where it went down (IDragHandler each frame), then lifted without a click.</summary>
+        public static bool Hold(string nameOrPath, int frames, Vector2 drag, Action frame)
+        {
+            var go = FindActive(nameOrPath);
+            if (go == null) return false;
+            var data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, pointerPress = go, rawPointerPress = go, position = Input.mousePosition, pressPosition = Input.mousePosition };
+            ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(go, data, (h, d) => h.OnPointerDown((PointerEventData)d));
+            for (int i = 0; i < frames; i++)
+            {
+                data.position = data.pressPosition + drag;
+                if (drag != Vector2.zero) ExecuteEvents.ExecuteHierarchy<IDragHandler>(go, data, (h, d) => h.OnDrag((PointerEventData)d));
+                frame();
+            }
+            ExecuteEvents.ExecuteHierarchy<IPointerUpHandler>(go, data, (h, d) => h.OnPointerUp((PointerEventData)d));
+            return true;
+        }
+
         /// <summary>A button or text field drawn by OnGUI in the last frame ("GUI:label", "GUI:field0"):
         /// a button is pressed in the next frame's GUI pass, a field takes the focus for TypeText.</summary>
         /// <summary>"Window/Method": a button of a blank prefab, wired in the prefab to a public method of the
