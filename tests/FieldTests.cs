@@ -32,4 +32,24 @@ public class FieldTests
             other.Receive<MoveDetailResponsePacket>(m => m.inPos.Value.z > 3f);
         }
     }
+
+    [Fact]
+    public void AMobOfTheFieldIsTargetedAndFallsToTheAttackButton()
+    {
+        GameStart.ToField("Hawk");
+        FieldPlayerController slime = null;
+        GameStart.Until(() => (slime = SceneManager.mobManager.FirstOrDefault(m => m.monster.monster_jname == "Slime")) != null, 300, "the slime stands");
+        Assert.Equal(100, slime.stHpRate);
+        Assert.True(EngineLoop.Hold("MainUI/_stick", 30, new Vector2(0, 100), () => Frames(1)));
+        // each press of the attack button hits it: the answers' HP rate falls, it is the target, then it falls
+        Assert.True(EngineLoop.Hold("MainUI/_skill/SkillTouchButton1", 10, Vector2.zero, () => Frames(1)));
+        GameStart.Until(() => slime.stHpRate < 100, 120, "the slime hit");
+        Assert.Same(slime, PlayerController.inst.TargetCameraWork.target);
+        for (int i = 0; i < 10 && slime.stHpRate > 0; i++)
+        {
+            EngineLoop.Hold("MainUI/_skill/SkillTouchButton1", 10, Vector2.zero, () => Frames(1));
+            Frames(30);
+        }
+        Assert.True(slime.IsDead);
+    }
 }

@@ -2,7 +2,7 @@
  * One group of attack collisions of a skill or trap in flight: who put it out (team, seat, the
  * character), the skill, where it starts and points, and when it is active. Each update it looks
  * for characters of other teams within the skill's reach around its point, records each hit once
- * (hitHistry) and ends after its active time.
+ * (hitHistry), tells the server of each hit the own player's attack makes, and ends after its active time.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -33,8 +33,11 @@ public class AttackCollisionGroupInstance
     public float speed = 1f;
     public readonly List<HitInfo> hitHistry = new List<HitInfo>();
 
+    /// <summary>Game time (Time.time, as startTime) the group has reached.</summary>
     float m_Time;
     FieldPlayerManager m_PlayerManager;
+    NetManager m_Net;
+    int m_HitAreaNo;
 
     public bool isFinished
     {
@@ -56,6 +59,9 @@ public class AttackCollisionGroupInstance
         group.startTime = invokeStartTime;
         group.speed = speed > 0f ? speed : 1f;
         group.m_PlayerManager = playerManager;
+        group.m_Net = net;
+        group.m_Time = Time.time;
+        group.m_HitAreaNo = groups != null && groups.Length > 0 ? groups[0].hit_area_no : 0;
         if (tgtPosSelected)
         {
             group.position = selectedPosition;
@@ -85,7 +91,7 @@ public class AttackCollisionGroupInstance
         {
             return hits;
         }
-        foreach (FieldPlayerController player in m_PlayerManager.GetTargets(0, ownerTeamType, ownerSeatId))
+        foreach (FieldPlayerController player in m_PlayerManager.GetTargets((int)GameConstants.TargetType.ENEMY, ownerTeamType, ownerSeatId))
         {
             if (player == null || player.fieldPlayer == null || player.fieldPlayer.teamType == ownerTeamType)
             {
@@ -101,6 +107,10 @@ public class AttackCollisionGroupInstance
             {
                 hitHistry.Add(new HitInfo { player = player, hitLastTime = Time.time });
                 hits.Add(player);
+                if (m_Net != null && skill != null && owner != null && owner.FieldPlayerCtrl != null && owner.FieldPlayerCtrl.isOwnPC)
+                {
+                    m_Net.SendAttack(skill.skill_no, m_HitAreaNo, player.fieldPlayer.SeatId, diff.magnitude, player.transform.position, direction, 0);
+                }
             }
         }
         return hits;

@@ -15,7 +15,13 @@ public class FieldPlayer : MonoBehaviour
     public string playerName = string.Empty;
     public GameConstants.PlayerType playerType;
     public GameConstants.TeamType teamType;
-    public SeatNo SeatId;
+    /// <summary>The seat, kept by its controller (FieldPlayerController.seatId, which the managers set).</summary>
+    public SeatNo SeatId
+    {
+        get { return FieldPlayerCtrl != null ? FieldPlayerCtrl.seatId : m_SeatId; }
+        set { if (FieldPlayerCtrl != null) FieldPlayerCtrl.seatId = value; else m_SeatId = value; }
+    }
+    SeatNo m_SeatId;
     public int guildNo;
     public int alliNo;
     /// <summary>Height of the character, for labels and effects above it.</summary>

@@ -216,12 +216,13 @@ public static class GameConstants
     {
         SwitchingEquip
     }
+    /// <summary>Whom an attack reaches: flags (FieldPlayerManager.GetTargets tests each bit).</summary>
     public enum TargetType
     {
-        ENEMY,
-        FRIEND,
-        SELF,
-        WITH_PARTY
+        ENEMY = 1,
+        FRIEND = 2,
+        SELF = 4,
+        WITH_PARTY = 8
     }
     public enum TeamType
     {

@@ -241,6 +241,8 @@ public partial class NetManager : MonoBehaviour
             mainPlayer.playerNo = playerInfo.PlayerNo;
             mainPlayer.playerName = playerInfo.CharaName;
         }
+        // the shortcuts are the logged-in character's (new slots, filled on entering the field)
+        ShortCutManager.m_inst.loginCharaNo = playerInfo.PlayerNo;
         GameCommandApi.RequestCommand("mapchange", mapNo, 0, 0, 0, 0, playerInfo.PlayerNo);
 
         var clock = System.Diagnostics.Stopwatch.StartNew();
@@ -319,12 +321,14 @@ public partial class NetManager : MonoBehaviour
             SceneManager.inst.SyncMapAnimation(m_FieldMap);
             UIManager.inst.mainUI.UpdateMap(m_FieldMap);
         }
-        m_seatNo = fieldIn.inSeatNumber;
+        m_seatNo = mainPlayer.SeatId = fieldIn.inSeatNumber;
         SetCharacterPosition(fieldIn.inPos, false);
         if (playerCtrl != null)
         {
             yield return AvatarUpdate(playerCtrl);
         }
+        // the character's shortcut buttons (as kept on the device, or the defaults), which the field's fixed shortcuts may replace
+        yield return ShortCutManager.m_inst.LoadShortCut(() => { }, mainPlayer.playerNo);
         foreach (NPCElement npc in GlobalResources.GLOBAL_RESOURCES.npcData.elements)
         {
             if (npc.fieldNo == fieldIn.inFieldNumber)

@@ -1,6 +1,7 @@
+/// <summary>What the shortcut bar shows: the normal shortcuts (the first, as a character starts), the emotions, or a boarded weapon's skills.</summary>
 public enum ShortcutMode
 {
-    Boarding,
+    Normal,
     Emotion,
-    Normal
+    Boarding
 }

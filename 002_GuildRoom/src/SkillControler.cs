@@ -1,8 +1,9 @@
 /*
  * The skill a character is using and its phase: Appears (the skill's start), AutoApproach (walking
  * into range, when the skill asks for it), Casting (spellcasting_time of the skill), then
- * DelayAfterCast (the skill's motion delay) until the skill ends. Update advances the phases with
- * the frame time; StopSkill ends the skill at once. The attack, cast and move speed callbacks
+ * DelayAfterCast (the skill's motion delay) until the skill ends. When the cast ends the skill acts:
+ * its attack collisions go out, and the own player tells the server that it used the skill. Update
+ * advances the phases with the frame time; StopSkill ends the skill at once. The attack, cast and move speed callbacks
  * handed in through ParamAT are told the speed rates while a skill runs (1 when none).
  */
 using System;
@@ -126,6 +127,7 @@ public class SkillControler
                 if (m_StateTime >= UsingSkillElement.spellcasting_time)
                 {
                     NextState(SkillState.DelayAfterCast);
+                    Invoke();
                 }
                 break;
             case SkillState.DelayAfterCast:
@@ -134,6 +136,20 @@ public class SkillControler
                     StopSkill();
                 }
                 break;
+        }
+    }
+
+    void Invoke()
+    {
+        if (m_Owner == null || m_Owner.fieldPlayer == null)
+        {
+            return;
+        }
+        CommonApi.GenerateSkillAttackCollisions(m_Owner, UsingSkillElement, Time.time, null, TargetPositionSelected, TargetPosition, 1f, AdjustStatus, Direction);
+        if (m_Owner.isOwnPC && NetManager.inst != null)
+        {
+            Vector3 pos = m_Owner.transform.position;
+            NetManager.inst.SendInvokeSkill(UsingSkillElement.skill_no, TargetPosition.x, TargetPosition.y, TargetPosition.z, pos.x, pos.y, pos.z, TargetPositionSelected, Direction);
         }
     }
 

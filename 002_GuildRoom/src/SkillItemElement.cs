@@ -34,27 +34,29 @@ public class SkillItemElement
     public int skillboost_cost_jexp;
     public int trigger;
     public bool unique_flg;
+    /// <summary>What starts the skill (the trigger column); the normal attack, jump, step (dash) and skill boost
+    /// have the numbers SpecialShortcutData reads (7, 8, 9, 11).</summary>
     public enum SkillTrigger
     {
-        ATTACK_NORMAL,
-        CHARGE,
-        CHARGE_COST,
-        CHARGE_COST_SWITCH,
-        Dash,
-        Jump,
-        LISTEN,
-        MUSIC,
-        NormalAttack,
-        OTHER,
-        PASSIVE,
-        PLAYER_APP,
-        PLAYER_SMASH,
-        REFRESH,
-        SKILL_BOOST,
-        SP,
-        SP_BOOST,
-        jump,
-        step
+        ATTACK_NORMAL = 0,
+        CHARGE = 1,
+        CHARGE_COST = 2,
+        CHARGE_COST_SWITCH = 3,
+        LISTEN = 4,
+        MUSIC = 5,
+        OTHER = 6,
+        NormalAttack = 7,
+        Jump = 8,
+        jump = Jump,
+        Dash = 9,
+        step = Dash,
+        PASSIVE = 10,
+        SKILL_BOOST = 11,
+        PLAYER_APP = 12,
+        PLAYER_SMASH = 13,
+        REFRESH = 14,
+        SP = 15,
+        SP_BOOST = 16,
     }
     public enum DualWeaponType
     {

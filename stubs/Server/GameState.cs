@@ -303,7 +303,8 @@ partial class GameState
             }
             else if (request is ChrInfoRequestPacket)
             {
-                var info = ChrInfo(((ChrInfoRequestPacket)request).seatId);
+                var seat = ((ChrInfoRequestPacket)request).seatId;
+                var info = (ResponsePacket)ChrInfo(seat) ?? MobInfo(session, seat);
                 if (info != null) answers.Add(info);
             }
             else if (request is PingRequestPacket)
@@ -1130,6 +1131,7 @@ partial class GameState
             other.Push(MoveOf(session));
             if (!session.inField) answers.Add(MoveOf(other));
         }
+        if (!session.inField) ShowMobs(session, answers);
         session.inField = true;
     }
 

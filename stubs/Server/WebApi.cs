@@ -50,22 +50,11 @@ class WebApi
         }
     }
 
-    /// <summary>The shipped terms of use: found above the program, in the client's StreamingAssets.</summary>
-    static string TermFolder()
-    {
-        for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
-        {
-            string candidate = Path.Combine(dir.FullName, "002_GuildRoom", "resources", "StreamingAssets", "xml", "term");
-            if (Directory.Exists(candidate)) return candidate;
-        }
-        return null;
-    }
-
     string Answer(string path)
     {
         if (path.StartsWith("/term/") && !path.Contains(".."))
         {
-            string folder = TermFolder();
+            string folder = GameState.Shipped("xml/term");
             string file = folder == null ? null : Path.Combine(folder, path.Substring("/term/".Length));
             return file != null && File.Exists(file) ? File.ReadAllText(file) : null;
         }

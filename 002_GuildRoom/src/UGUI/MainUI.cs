@@ -170,6 +170,8 @@ namespace UGUI
             }
             for (int i = 0; i < controllers.Length; ++i)
             {
+                // the i-th button presses ShortCut(i + 1), as the player reads the i-th controller's button
+                _skillButtons[i].SetButtonType((TouchButtonManager.ButtonType)(i + 1));
                 controllers[i].RegistEvent(_skillButtons[i]);
             }
         }

@@ -45,6 +45,12 @@ namespace UGUI
         public bool isSealed { get; private set; }
         public bool isUse { get; private set; }
 
+        /// <summary>The shortcut button it is (TouchButtonManager.ButtonType.ShortCut1 ...), which its presses set.</summary>
+        public void SetButtonType(TouchButtonManager.ButtonType type)
+        {
+            buttonType = type;
+        }
+
         private void SetIcon(string spriteName)
         {
             _icon.enabled = !string.IsNullOrEmpty(spriteName);
