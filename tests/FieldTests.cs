@@ -40,6 +40,10 @@ public class FieldTests
         FieldPlayerController slime = null;
         GameStart.Until(() => (slime = SceneManager.mobManager.FirstOrDefault(m => m.monster.monster_jname == "Slime")) != null, 300, "the slime stands");
         Assert.Equal(100, slime.stHpRate);
+        // the mini map shows the player, the guide and both monsters
+        Assert.NotNull(EngineLoop.FindActive("_miniMap/PLAYER/_playerIcon"));
+        Assert.NotNull(EngineLoop.FindActive("_miniMap/NPC/_iconPrefab(Clone)"));
+        GameStart.Until(() => EngineLoop.FindActive("_miniMap/MOB").transform.childCount == 2, 300, "both monsters on the mini map");
         Assert.True(EngineLoop.Hold("MainUI/_stick", 30, new Vector2(0, 100), () => Frames(1)));
         // each press of the attack button hits it: the answers' HP rate falls, it is the target, then it falls
         Assert.True(EngineLoop.Hold("MainUI/_skill/SkillTouchButton1", 10, Vector2.zero, () => Frames(1)));

@@ -3,8 +3,8 @@
  * stick, touch screen, portrait and the PvP panel, each shown or hidden by its flag (and all of
  * it by active / visible). RegistEvent joins the skill buttons to the shortcut controllers of
  * ShortCutManager (one button per controller, in order; missing buttons are made from the
- * button prefab). It also keeps an exit button (label and
- * action) while a dungeon needs one, the event icons of its two grids, the mini map (which reads
+ * button prefab), and the mini map to the field's managers (each added character gets its
+ * icon). It also keeps an exit button (label and action) while a dungeon needs one, the event icons of its two grids, the mini map (which reads
  * each new field map), the channel and the field name, and the guide focus that the tutorial puts
  * on a menu button.
  */
@@ -174,6 +174,13 @@ namespace UGUI
                 _skillButtons[i].SetButtonType((TouchButtonManager.ButtonType)(i + 1));
                 controllers[i].RegistEvent(_skillButtons[i]);
             }
+            // the mini map hears of each character the field's managers add
+            if (SceneManager.inst != null)
+            {
+                SceneManager.mobManager.onAdd.AddListener(_miniMap.OnAddMob);
+                SceneManager.opcManager.onAdd.AddListener(_miniMap.OnAddOPC);
+                SceneManager.npcManager.onAdd.AddListener(_miniMap.OnAddNPC);
+            }
         }
 
         public void UnregistEvent()
@@ -182,6 +189,12 @@ namespace UGUI
             for (int i = 0; i < controllers.Length && i < _skillButtons.Length; ++i)
             {
                 controllers[i].UnRegistEvent(_skillButtons[i]);
+            }
+            if (SceneManager.inst != null)
+            {
+                SceneManager.mobManager.onAdd.RemoveListener(_miniMap.OnAddMob);
+                SceneManager.opcManager.onAdd.RemoveListener(_miniMap.OnAddOPC);
+                SceneManager.npcManager.onAdd.RemoveListener(_miniMap.OnAddNPC);
             }
         }
 
