@@ -64,7 +64,7 @@ public static class Program
             case "": return true;
             case "quit": return false;
             case "tap":
-                Console.WriteLine(EngineLoop.Tap(arg) ? "tapped " + arg : "no active object " + arg);
+                Console.WriteLine(Tap(arg) ? "tapped " + arg : "no active object " + arg);
                 Frames(1);
                 break;
             case "type":
@@ -88,6 +88,20 @@ public static class Program
         }
         if (Application.isQuitting) return false;
         return true;
+    }
+
+    /// <summary>A tap of the named object. A character in the field (an NPC, a monster, another player) is
+    /// tapped as a finger would, by touching the screen where the camera shows it; anything else is the
+    /// engine's tap of a UI object.</summary>
+    public static bool Tap(string name)
+    {
+        var go = EngineLoop.FindActive(name);
+        if (go != null && go.GetComponents<FieldPlayerController>().Length > 0 && Camera.main != null)
+        {
+            EngineLoop.TouchScreen(Camera.main.WorldToScreenPoint(go.transform.position));
+            return true;
+        }
+        return EngineLoop.Tap(name);
     }
 
     /// <summary>What a label on the object shows, so that a person can read the screen.</summary>

@@ -146,8 +146,15 @@ static class GameStart
         string owner = path.Substring(0, Math.Max(0, path.LastIndexOf('/')));
         Until(() => EngineLoop.FindActive(path) != null || EngineLoop.FindActive(owner) != null, maxFrames, path);
         EngineLoop.Frames(15);
-        Assert.True(EngineLoop.Tap(path), path);
-        EngineLoop.Frame();
+        Assert.True(Program.Tap(path), path);
+        EngineLoop.Frames(3);
+    }
+
+    /// <summary>Runs frames until the field's NPC of that name is shown, then taps it as the host does.</summary>
+    public static void TapNpc(string name)
+    {
+        Until(() => EngineLoop.FindActive("NPC" + name) is GameObject npc && npc.GetComponents<NPCController>()[0].IsForceDisp, 300, "NPC " + name + " shown");
+        Tap("NPC" + name);
     }
 
     /// <summary>Boots and goes through the version notice and the account screen to the terms of use.</summary>

@@ -17,6 +17,8 @@ public class NPCElement
     public string name;
     public int npcNo;
     public int npcType;
+    /// <summary>Where the NPC stands in its field.</summary>
+    public UnityEngine.Vector3 position;
     public int objType;
     public bool receive_damage;
     public string resident_effect_id;

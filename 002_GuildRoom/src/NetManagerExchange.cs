@@ -325,7 +325,7 @@ public partial class NetManager : MonoBehaviour
         {
             if (npc.fieldNo == fieldIn.inFieldNumber)
             {
-                yield return StartCoroutine(SceneManager.npcManager.AddNPCTask(npcCtrl => { }, npc));
+                yield return StartCoroutine(SceneManager.npcManager.AddNPCTask(npcCtrl => { if (npcCtrl != null) npcCtrl.transform.position = npc.position; }, npc));
             }
         }
         yield return portalManager.PortalUnlockCheck();

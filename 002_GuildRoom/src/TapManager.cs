@@ -1,6 +1,7 @@
 /*
  * A tap on the field: a touch or click that is lifted close to where it started and soon after.
- * UIManager updates it each frame; the player resets it once a tap has been used (e.g. on an NPC).
+ * UIManager updates it each frame and hands it to the player; the player resets it once a tap has
+ * been used (e.g. on an NPC).
  */
 using UnityEngine;
 
@@ -15,12 +16,13 @@ public static class TapManager
     static Vector2 s_DownPos;
     static float s_DownTime;
 
-    /// <summary>True in the frame a tap was completed, until Reset.</summary>
+    /// <summary>True in the frame a tap was completed (until Reset or the next frame's update).</summary>
     public static bool isTapped { get; private set; }
     public static Vector2 tapPosition { get; private set; }
 
     public static void OnUpdate()
     {
+        isTapped = false;
         bool down = Input.touchCount > 0 || Input.GetMouseButton(0);
         Vector2 pos = Input.touchCount > 0 ? Input.GetTouch(0).position : (Vector2)Input.mousePosition;
         if (down && !s_Down)

@@ -154,6 +154,9 @@ public class UIManager : MonoBehaviour
 	void Update()
 	{
 		TapManager.OnUpdate ();
+		if (TapManager.isTapped && MainUIVisible && PlayerController.inst != null) {
+			PlayerController.inst.TapPanel (TapManager.tapPosition);
+		}
 
 		if (!SceneManager.invalidGamePlay && MainUIVisible)
 		{

@@ -856,6 +856,14 @@ namespace UnityEngine
         /// <summary>Presses a key: Input.GetKeyDown/GetKey answer true during the next frame, GetKeyUp the frame after.</summary>
         public static void PressKey(KeyCode key) { Input.Press(key); }
 
+        /// <summary>A finger's tap on the screen at a point (pixels): the mouse goes there, is pressed in the next
+        /// frame and lifted in the one after.</summary>
+        public static void TouchScreen(Vector2 point)
+        {
+            Input.mousePosition = point;
+            Input.Press(KeyCode.Mouse0);
+        }
+
         /// <summary>Paths of all active objects, in tree order (parents before children).</summary>
         public static List<string> ListOpen()
         {
