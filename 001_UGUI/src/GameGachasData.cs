@@ -4,5 +4,5 @@ using System.Linq;
 
 public class GameGachasData : DatTable<GameGachasElement>
 {
-
+    public GameGachasElement find(int gachaNo) { return FindRow(gachaNo); }
 }

@@ -141,8 +141,36 @@ public class NPCController : FieldPlayerController
     {
         switch (element.npcType)
         {
+            case NPC_TYPE.ITEM_SHOP:
+            case NPC_TYPE.WEAPON_ARMOR_SHOP:
+                yield return UntilGone(ShopWindowManager.Create(element.npcType == NPC_TYPE.ITEM_SHOP ? NPCType.ItemShop : NPCType.WeaponAndArmorShop, element.shopNoS).gameObject);
+                break;
+            case NPC_TYPE.SHOP_BOX:
+                yield return UntilGone(ShopBoxWindow.Create().gameObject);
+                break;
+            case NPC_TYPE.COPPER_COIN_GACHA:
+                yield return UntilGone(CopperCoinGashaManager.Create(null).gameObject);
+                break;
+            case NPC_TYPE.WAREHOUSE:
+                yield return UntilGone(WarehouseWindowManager.Create().gameObject);
+                break;
+            case NPC_TYPE.GOLD_WAREHOUSE:
+                yield return UntilGone(GoldWarehouse.Control.GoldWarehouseDepositController.Create().gameObject);
+                break;
+            case NPC_TYPE.SYVODEX:
+                yield return UntilGone(new GameObject("SyvoDexUIManager").AddComponent<SyvoDexUIManager>().gameObject);
+                break;
             default:
                 yield break;
+        }
+    }
+
+    /// <summary>Waits until the window that the NPC opened is closed.</summary>
+    static IEnumerator UntilGone(GameObject window)
+    {
+        while (window != null)
+        {
+            yield return null;
         }
     }
 }

@@ -1,7 +1,7 @@
 /*
  * Confirmation of a sale at the shop: Boot shows it with the queued items (the manager's
  * SellItemInfoList) and their total. OK sells them all in one request and ends with Ok; cancel
- * or the back key end with Cancel. The sell window waits for IsEnd, reads SelectKind, and hides
+ * or the back key end with Cancel. After a sale the manager reads the bag and the money again. The sell window waits for IsEnd, reads SelectKind, and hides
  * it again with End.
  */
 using System.Collections;
@@ -113,6 +113,8 @@ public class ShopSellConfirmWindow : UiPanelControl
 		}
 		CommonUtilBase.CreateConnectDialog();
 		yield return CommonApi.SelSomeItemsStart(res => { }, uids, amounts);
+		// the sell window lists the bag and the money again from the manager
+		yield return m_Manager.LoadItemsTask();
 		CommonUtilBase.DeleteConnectDialog();
 		m_Manager.SellItemInfoList.Clear();
 		m_IsTask = false;

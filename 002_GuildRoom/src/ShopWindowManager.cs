@@ -3,8 +3,11 @@
  * shop windows share — the merchant kind, the player's money and guild points, the bag and garage
  * items with their weapon / clothing details, the list queued for selling, the category list of
  * the buy side, the filter switches, the guild style bonus of the merchant, and the texts of the
- * screen (m_TextDict, by TEXT). SetGuildPointGet / SetGuildPointBulkGet open the sell window in
- * the mode that turns items into guild points instead of money.
+ * screen (m_TextDict: the screen's numbered labels, "SHOP_LABEL_<n>" in the string table, and the
+ * TEXT keys, "SHOP_<TEXT>"). Create opens a merchant's shop: the buy/sell choice, then the
+ * categories of the items that its shops sell (ShopItemData) and their lineup, or the sell window;
+ * closing the choice ends the screen. SetGuildPointGet / SetGuildPointBulkGet open the sell window
+ * in the mode that turns items into guild points instead of money.
  */
 using System;
 using System.Collections;
@@ -13,9 +16,10 @@ using UnityEngine;
 
 public class ShopWindowManager : MonoBehaviour
 {
+    /// <summary>Keys after the numbered labels (0-99) of the screen.</summary>
     public enum TEXT
     {
-        ALL,
+        ALL = 100,
         WEAPON,
         ARMOR,
         TOOLS,
@@ -78,7 +82,14 @@ public class ShopWindowManager : MonoBehaviour
         }
     }
 
+    const string PREFAB_PATH = "ui/ShopWindow/ShopWindowManager";
     const string SELL_WINDOW_PATH = "ui/ShopWindow/ShopSellSelectWindow";
+    const string SELECT_WINDOW_PATH = "ui/ShopWindow/ShopBuySellSelectWindow";
+    const string CATEGORY_WINDOW_PATH = "ui/ShopWindow/ShopCategorySelectWindow";
+    const int LABEL_COUNT = 100;
+
+    /// <summary>The shops (ShopItemData's shopNo) whose items the merchant sells.</summary>
+    int[] m_ShopNoS = new int[0];
 
     public NPCType NpcType;
     public long MyMoney;
@@ -116,16 +127,166 @@ public class ShopWindowManager : MonoBehaviour
         IsUseNewFilterSort = SortFilterUtil.IsEnableUseNewFilterSort(GameConstants.USE_NEW_SORT_FILTER_BAG);
     }
 
-    /// <summary>Each TEXT gets the string table entry "SHOP_<TEXT>" where one exists, else its own name.</summary>
+    /// <summary>The numbered labels get "SHOP_LABEL_<n>" of the string table, each TEXT "SHOP_<TEXT>", else its own name.</summary>
     void LoadText()
     {
         m_TextDict = new CompactDictionary<int, string>();
+        for (int i = 0; i < LABEL_COUNT; i++)
+        {
+            m_TextDict.Add(i, StringTable.StringTableGetValue("SHOP_LABEL_" + i));
+        }
         foreach (TEXT key in Enum.GetValues(typeof(TEXT)))
         {
-            StringTable.TableData data;
-            string text = Enum.TryParse("SHOP_" + key, out data) ? StringTable.GetStringTable(data) : key.ToString();
-            m_TextDict.Add((int)key, text);
+            string text = StringTable.StringTableGetValue("SHOP_" + key);
+            m_TextDict.Add((int)key, string.IsNullOrEmpty(text) ? key.ToString() : text);
         }
+    }
+
+    /// <summary>Opens the shop of a merchant of the given kind that sells the items of shopNoS.</summary>
+    public static ShopWindowManager Create(NPCType npcType, int[] shopNoS)
+    {
+        UnityEngine.Object prefab = Resources.Load(PREFAB_PATH);
+        GameObject obj = (GameObject)Instantiate(prefab);
+        obj.name = prefab.name;
+        ShopWindowManager manager = obj.GetComponent<ShopWindowManager>();
+        manager.NpcType = npcType;
+        manager.m_ShopNoS = shopNoS ?? new int[0];
+        manager.StartCoroutine(manager.ShopTask());
+        return manager;
+    }
+
+    /// <summary>The buy/sell choice until it is closed; buying goes through the categories, selling through the sell window.</summary>
+    IEnumerator ShopTask()
+    {
+        CreateCategoryDic();
+        ShopBuySellSelectWindow select = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, SELECT_WINDOW_PATH).GetComponent<ShopBuySellSelectWindow>();
+        select.SetManager(this);
+        select.Boot();
+        while (true)
+        {
+            while (!select.IsEnd)
+            {
+                yield return null;
+            }
+            select.End();
+            if (select.SelectKind == ShopBuySellSelectWindow.eSelect.Buy)
+            {
+                yield return BuyTask();
+            }
+            else if (select.SelectKind == ShopBuySellSelectWindow.eSelect.Sell)
+            {
+                IsGuildPointGet = false;
+                yield return SellTask();
+            }
+            else
+            {
+                break;
+            }
+            select.Boot();
+        }
+        Destroy(select.gameObject);
+        Destroy(gameObject);
+    }
+
+    /// <summary>The items of the merchant's shops by category (main and sub kind), in the order of the data.</summary>
+    void CreateCategoryDic()
+    {
+        m_CategoryItemDic.Clear();
+        foreach (int shopNo in m_ShopNoS)
+        {
+            foreach (int itemNo in GlobalResources.GLOBAL_RESOURCES.shopItemData.FindItems(shopNo))
+            {
+                ItemElement element = GlobalResources.GLOBAL_RESOURCES.itemData.find(itemNo);
+                if (element == null)
+                {
+                    continue;
+                }
+                ItemElementBase.NewItemKind kind = element.isWeapon ? ItemElementBase.NewItemKind.WEAPON
+                    : element.isArmor ? ItemElementBase.NewItemKind.ARMOR : ItemElementBase.NewItemKind.ITEM;
+                ShopCategoryInfo category = new ShopCategoryInfo(kind, (ItemElementBase.NewItemSubKind)element.itemsubKind);
+                List<int> items;
+                if (!m_CategoryItemDic.TryGetValue(category, out items))
+                {
+                    items = new List<int>();
+                    m_CategoryItemDic.Add(category, items);
+                }
+                if (!items.Contains(itemNo))
+                {
+                    items.Add(itemNo);
+                }
+            }
+        }
+    }
+
+    /// <summary>The categories of the shop until the choice is closed; a chosen category shows its lineup.</summary>
+    IEnumerator BuyTask()
+    {
+        if (m_CategoryItemDic.Count == 0)
+        {
+            yield break;
+        }
+        ShopCategorySelectWindow category = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, CATEGORY_WINDOW_PATH).GetComponent<ShopCategorySelectWindow>();
+        category.SetManager(this);
+        category.Boot();
+        while (true)
+        {
+            while (!category.IsEnd)
+            {
+                yield return null;
+            }
+            if (category.SelectKind != ShopCategorySelectWindow.eSelect.Ok)
+            {
+                break;
+            }
+            category.End();
+            yield return LineupTask(m_CategoryItemDic[m_NowSelectCategory]);
+            category.Boot();
+        }
+        Destroy(category.gameObject);
+    }
+
+    /// <summary>Shows the items of the chosen category and their prices in the lineup until it is closed.</summary>
+    IEnumerator LineupTask(List<int> itemNos)
+    {
+        PaidShop.GachaDetailInfo lineup = new PaidShop.GachaDetailInfo();
+        lineup.name = m_SelectCategoryName;
+        lineup.gacha_prize = itemNos.ConvertAll(itemNo =>
+        {
+            ItemElement element = GlobalResources.GLOBAL_RESOURCES.itemData.find(itemNo);
+            PaidShop.GachaPrize prize = new PaidShop.GachaPrize();
+            prize.game_id = itemNo;
+            prize.product_id = itemNo;
+            prize.product_name = element.jpName + " " + CommonUtil.GetTextOfMoneyAmount(element.cost, false);
+            return prize;
+        }).ToArray();
+        lineup.gacha_prize_count = lineup.gacha_prize.Length;
+        bool closed = false;
+        ShopLineup.ShopLineupWindow window = ShopLineup.ShopLineupWindow.Create(() => closed = true);
+        window.SetGachaInfo(lineup);
+        yield return window.OpenTask();
+        while (!closed)
+        {
+            yield return null;
+        }
+        Destroy(window.gameObject);
+    }
+
+    /// <summary>Reads the bag and garage items with their weapon / clothing details, what is worn, and the money.</summary>
+    public IEnumerator LoadItemsTask()
+    {
+        yield return CommonUtil.GetBagAndGarageItemList((bag, garage) =>
+        {
+            m_MyItemList = bag;
+            m_GarageItemList = garage;
+        }, false);
+        yield return CommonUtil.GetEquipList(list => EquipListPacket = list);
+        foreach (InventoryListResponsePacket.Bag item in m_MyItemList)
+        {
+            InventoryListResponsePacket.Bag bag = item;
+            m_WeaponIndividualInfo[bag.itemUniqueNo] = CommonUtil.GetDisguiseWeaponUniquePacket(ref bag);
+            m_ArmorIndividualInfo[bag.itemUniqueNo] = CommonUtil.GetDisguiseClothUniquePacket(ref bag);
+        }
+        yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>(status => MyMoney = status.inHaveMoney, new ChrStatRequestPacket());
     }
 
     public void SetGuildPointGet()
@@ -142,36 +303,33 @@ public class ShopWindowManager : MonoBehaviour
         StartCoroutine(OpenSellTask());
     }
 
-    /// <summary>Reads the items, money and equipment, then opens the sell window; the screen closes with it.</summary>
+    /// <summary>The guild's sell window; the screen closes with it.</summary>
     IEnumerator OpenSellTask()
     {
+        yield return SellTask();
+        Destroy(gameObject);
+    }
+
+    /// <summary>Reads the items, money and equipment, then shows the sell window until it is closed.</summary>
+    IEnumerator SellTask()
+    {
         CommonUtilBase.CreateConnectDialog();
-        yield return CommonUtil.GetBagAndGarageItemList((bag, garage) =>
-        {
-            m_MyItemList = bag;
-            m_GarageItemList = garage;
-        }, false);
-        yield return CommonUtil.GetEquipList(list => EquipListPacket = list);
-        foreach (InventoryListResponsePacket.Bag item in m_MyItemList)
-        {
-            InventoryListResponsePacket.Bag bag = item;
-            m_WeaponIndividualInfo[bag.itemUniqueNo] = CommonUtil.GetDisguiseWeaponUniquePacket(ref bag);
-            m_ArmorIndividualInfo[bag.itemUniqueNo] = CommonUtil.GetDisguiseClothUniquePacket(ref bag);
-        }
+        yield return LoadItemsTask();
         CommonUtilBase.DeleteConnectDialog();
 
         GameObject obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, SELL_WINDOW_PATH);
         ShopSellSelectWindow window = obj != null ? obj.GetComponent<ShopSellSelectWindow>() : null;
         if (window == null)
         {
-            Destroy(gameObject);
             yield break;
         }
         window.SetManager(this);
-        while (obj != null)
+        window.Boot();
+        while (!window.IsEnd)
         {
             yield return null;
         }
-        Destroy(gameObject);
+        window.End();
+        Destroy(obj);
     }
 }

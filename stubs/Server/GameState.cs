@@ -514,6 +514,7 @@ partial class GameState
         bag.itemCount = amount;
         bag.itemUniqueNo = nextItemUniqueNo++;
         bag.index = c.bag.Count;
+        bag.enable_syvodex = SyvoDexEnabled(itemNo);
         c.bag.Add(bag);
     }
 

@@ -30,6 +30,7 @@ static class Program
 
         var state = new GameState();
         string fields = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(args[0])), "xml", "dat", "FieldData.txt");
+        if (Directory.Exists(Path.GetDirectoryName(fields))) GameState.dataFolder = Path.GetDirectoryName(fields);
         if (File.Exists(fields))
         {
             var fieldData = new FieldData();

@@ -206,6 +206,8 @@ namespace UnityEngine
 
         internal static Component AddForPlaceholder(GameObject go, Type type)
         {
+            // a blank UI object's collider (what a tap hits) is a box
+            if (type == typeof(Collider)) type = typeof(BoxCollider);
             if (type == null || type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type)) return null;
             return AddComponent(go, type);
         }
@@ -258,7 +260,10 @@ namespace UnityEngine
                     // a scene keeps one object of a class that holds a static instance of itself (a manager):
                     // a reference to such a class is wired to the live one, not to a second copy
                     // likewise a reference to a class that this object or one above it holds points at that one
-                    var live = go.GetComponentInParent(ft) ?? (IsSingleton(ft) ? FindObjects(ft, true).FirstOrDefault() : null);
+                    var live = go.GetComponentInParent(ft);
+                    // but a UI kit widget (a grid, a sprite) is a part of this object, not of the list above it
+                    if (live != null && live.gameObject != go && ft.Assembly == typeof(EngineLoop).Assembly) live = null;
+                    live = live ?? (IsSingleton(ft) ? (Component)FindObjects(ft, true).FirstOrDefault() : null);
                     if (live != null) { f.SetValue(c, live); continue; }
                     // a text sits on a blank holder of its own, as a label sits on its button in a layout
                     bool text = typeof(global::UILabel).IsAssignableFrom(ft) || typeof(UI.Text).IsAssignableFrom(ft);
