@@ -160,7 +160,7 @@ public static class MenuIconExec
 				}
 				break;
 			case MenuIconDatas.IconKind.GuildRoomEdit:	// ギルドルーム編集
-				CommonApiBase.CreateUi( GameConstants.UI_ROOT_PATH, GuildRoomEdit.UIClient.kResourcePath );
+				CommonApiBase.CreateUi( GameConstants.UI_ROOT_PATH, GuildRoomEdit.UIClient.kResourcePath ).GetComponent<GuildRoomEdit.UIClient>();
 				// Stops the player and marks gameplay invalid while the guild room editor is open.
 				PlayerController.inst.DoIdling();
 				UIManager.MainUIVisible = false;
@@ -242,7 +242,7 @@ public static class MenuIconExec
 				break;
 
 			case MenuIconDatas.IconKind.MyRoomEdit:	// マイルーム編集
-				CommonApiBase.CreateUi( GameConstants.UI_ROOT_PATH, MyRoomEdit.UIClient.kResourcePath );
+				CommonApiBase.CreateUi( GameConstants.UI_ROOT_PATH, MyRoomEdit.UIClient.kResourcePath ).GetComponent<MyRoomEdit.UIClient>();
 				PlayerController.inst.DoIdling();
 				UIManager.MainUIVisible = false;
 				SceneManager.invalidGamePlay = true;
@@ -333,6 +333,22 @@ public static class MenuIconExec
 			MenuIconExec.DeleteIcon( MenuIconDatas.IconKind.HomeReturn );
 		}else{
 			MenuIconExec.AddIcon( MenuIconDatas.IconKind.HomeReturn );
+		}
+	}
+
+	// 部屋編集アイコンの表示のチェック処理: the player's own my room (entered to edit it) and the guild room's
+	// layout map show the editing icon of their room in the main UI's room icons
+	public static void CheckCreateRoomEditIcon()
+	{
+		foreach( RoomEditIcon shown in UnityEngine.Object.FindObjectsOfType<RoomEditIcon>() ){
+			UnityEngine.Object.Destroy( shown.gameObject );
+		}
+		int currentFieldNo = NetManager.inst.channelFieldNo;
+		MyRoomEditManager myRoom = MyRoomEditManager.GetInstance();
+		if( myRoom.isEdit && myRoom.IsMyRoom( currentFieldNo ) ){
+			UIManager.inst.mainUI.RegistEventIcon( EventIconGridType.Room, RoomEditIcon.Create( MenuIconDatas.IconKind.MyRoomEdit ).gameObject );
+		}else if( GlobalResources.GLOBAL_RESOURCES.constData.GetIntValueTry( "LayoutMapNo" ) == currentFieldNo ){
+			UIManager.inst.mainUI.RegistEventIcon( EventIconGridType.Room, RoomEditIcon.Create( MenuIconDatas.IconKind.GuildRoomEdit ).gameObject );
 		}
 	}
 

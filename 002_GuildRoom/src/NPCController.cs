@@ -141,6 +141,9 @@ public class NPCController : FieldPlayerController
     {
         switch (element.npcType)
         {
+            case NPC_TYPE.MY_ROOM:
+                yield return MyRoomEnter.UIClient.Run();
+                break;
             default:
                 yield break;
         }

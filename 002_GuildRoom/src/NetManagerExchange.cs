@@ -240,6 +240,8 @@ public partial class NetManager : MonoBehaviour
         {
             mainPlayer.playerNo = playerInfo.PlayerNo;
             mainPlayer.playerName = playerInfo.CharaName;
+            playerCtrl.playerStatus.charaNo = playerInfo.PlayerNo;
+            ShortCutManager.m_inst.loginCharaNo = playerInfo.PlayerNo;
         }
         GameCommandApi.RequestCommand("mapchange", mapNo, 0, 0, 0, 0, playerInfo.PlayerNo);
 
@@ -334,6 +336,7 @@ public partial class NetManager : MonoBehaviour
         UIManager.inst.mainUI.UpdateField(SceneManager.currentField);
         yield return SettingWvW();
         SettingTutorialMovieIcon();
+        MenuIconExec.CheckCreateRoomEditIcon();
         DestroyLoadingWindow();
         UIManager.MainUIVisible = true;
         SceneManager.inst.ReserveMapNamePlateShow(SceneManager.currentField.field_jname, 0f);

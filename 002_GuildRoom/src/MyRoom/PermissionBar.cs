@@ -1,7 +1,10 @@
 /*
- * One row of the room lists: whose room it is. MetaData holds the row's BarMetaData; the list that
- * builds the row hands it over, and the row's command reads it back when the row is picked.
+ * One row of the room lists: whose room it is, by the owner's name. MetaData holds the row's
+ * BarMetaData; the list that builds the row hands it over, and the row's command reads it back when
+ * the row is picked.
  */
+using UnityEngine;
+
 namespace MyRoom
 {
 	public class PermissionBar : HighlightBarBase
@@ -12,6 +15,19 @@ namespace MyRoom
 			public int character_id;
 			/// <summary>部屋の持ち主の名前</summary>
 			public string name;
+		}
+
+		[SerializeField]
+		private UILabel m_name_label;
+
+		public override object MetaData
+		{
+			get { return base.MetaData; }
+			set
+			{
+				base.MetaData = value;
+				m_name_label.text = ( ( BarMetaData )value ).name;
+			}
 		}
 	}
 }
