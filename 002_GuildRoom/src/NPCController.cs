@@ -166,6 +166,9 @@ public class NPCController : FieldPlayerController
             case NPC_TYPE.SYVODEX:
                 yield return UntilGone(new GameObject("SyvoDexUIManager").AddComponent<SyvoDexUIManager>().gameObject);
                 break;
+            case NPC_TYPE.MY_ROOM:
+                yield return MyRoomEnter.UIClient.Run();
+                break;
             default:
                 yield break;
         }
