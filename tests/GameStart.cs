@@ -65,6 +65,7 @@ static class GameStart
         // The field start order and the end of init are process-wide: a new start begins them again.
         GameSystemBase.isInitFinished = false;
         GameSystemBase.shaderLoadFinished = false;
+        SceneManager.invalidGamePlay = false;
         typeof(GameSystemBase).GetMethod("ResetInitSceneState", All).Invoke(null, null);
         Host("Install", Path.Combine(Shipped, "StreamingAssets"), Application.streamingAssetsPath);
         Host("Pack", Path.Combine(Shipped, "Resources", "data", "InternalRevisionInfo"), Path.Combine(run, "Resources", "data", "InternalRevisionInfo.zip"));
