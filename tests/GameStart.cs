@@ -59,6 +59,8 @@ static class GameStart
         string runs = Path.Combine(AppContext.BaseDirectory, "runs");
         if (Folder == null && Directory.Exists(runs)) Directory.Delete(runs, true);
         run = Folder = run ?? Path.Combine(runs, Guid.NewGuid().ToString("N"));
+        // The game of an earlier boot leaves the server, as when the app's process ends: its connection closes.
+        if (NetManager.inst != null) typeof(NetManager).GetMethod("CloseSocket", All).Invoke(NetManager.inst, null);
         EngineLoop.Init(run, Path.Combine(Shipped, "Resources"));
         // Managers that the game makes once for its whole run: a new world needs new ones.
         typeof(UGUI.CanvasManager).GetField("_instance", All).SetValue(null, null);

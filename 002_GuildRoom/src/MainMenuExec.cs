@@ -10,4 +10,10 @@ public class MainMenuExec : UiPanelControl
 		PARTY_JOIN,
 		PARTY_ACCEPT,
 	}
+
+	/// <summary>The friend list.</summary>
+	public void OnFriend()
+	{
+		FriendManager.m_inst.Create();
+	}
 }

@@ -80,7 +80,7 @@ public static class MenuIconExec
 				break;
 
 			case MenuIconDatas.IconKind.Apply:			//申請
-				CommonApiBase.CreateUi( "UI Root (2D)", "ui/FriendWindow/ApplyCheckWindow" );
+				ApplyCheckExec.Create();
 				break;
 
 			case MenuIconDatas.IconKind.Achieve:		//達成

@@ -32,6 +32,7 @@ namespace UGUI
         [SerializeField] GameObject _menu;
         [SerializeField] GameObject _shortcutMenu;
         [SerializeField] MainMenuExec _mainMenu;
+        [SerializeField] MenuIconPanel _menuIconPanel;
         [SerializeField] GameObject _chat;
         [SerializeField] GameObject _skill;
         [SerializeField] GameObject _stick;

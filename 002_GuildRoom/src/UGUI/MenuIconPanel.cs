@@ -212,6 +212,28 @@ public class MenuIconPanel : MonoBehaviour
     }
 
     /// <summary>
+    /// Shows the menu icons of the game's data (GameSystem.menuIconDatas) and follows their changes.
+    /// </summary>
+    private void Start()
+    {
+        var datas = GameSystem.inst.menuIconDatas;
+        datas.onIconAdd.AddListener(OnAddIcon);
+        datas.onIconDelete.AddListener(OnDeleteIcon);
+        datas.onAllIconDelete.AddListener(OnDeleteAll);
+        datas.onIconImageSwitch.AddListener(OnIconImageSwitch);
+        datas.iconExistDataList.ForEach(OnAddIcon);
+    }
+
+    private void OnDestroy()
+    {
+        var datas = GameSystem.inst.menuIconDatas;
+        datas.onIconAdd.RemoveListener(OnAddIcon);
+        datas.onIconDelete.RemoveListener(OnDeleteIcon);
+        datas.onAllIconDelete.RemoveListener(OnDeleteAll);
+        datas.onIconImageSwitch.RemoveListener(OnIconImageSwitch);
+    }
+
+    /// <summary>
     /// 該当IconのGameObjectを格納している場所のRectTransformのサイズ操作しているので、
     /// サイズ操作前に各値を変更したい場合を想定して、ここでアイコンの並び操作を行います。
     /// MarkForRebuildにすれば２フレーム先になって目的外の動作するのでＬＵ
@@ -237,6 +259,7 @@ public class MenuIconPanel : MonoBehaviour
         var icon    = CreateIcon();
         var setting = iconSettingDict[type];
         icon.SetData(type, setting, ++createId);
+        icon.name = type.ToString();
         icon.gameObject.SetActive(true);
 
         // 表示中のアイコンリストに放り込む

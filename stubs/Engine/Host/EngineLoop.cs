@@ -289,6 +289,8 @@ namespace UnityEngine
             var made = new List<GameObject>();
             var root = CloneTree(srcGo, null, map, made);
             root.name = srcGo.name + "(Clone)";
+            // a placeholder clone is wired like a prefab of its own: its blank parts count their depth from it
+            foreach (var g in made) g.m_placeholderDepth -= srcGo.m_placeholderDepth;
             foreach (var kv in map.ToArray())
                 if (kv.Key is Component sc && !(sc is Transform)) { CopyFields(sc, (Component)kv.Value, map); ((Component)kv.Value).Attached(); }
             if (parent != null)
