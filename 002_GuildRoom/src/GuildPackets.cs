@@ -1190,6 +1190,8 @@ public class GuildRoomHouseCreateCategoryGetRequestPacket : RequestPacket<GuildR
 public class GuildRoomHouseCreateCategoryGetResponsePacket : ResponsePacket
 {
     public override PacketType packetType { get { return PacketType.GUILD_ROOM_HOUSE_CREATE_CATEGORY_GET; } }
+    /// <summary>The categories of furniture the house may make now.</summary>
+    public int[] categories;
 }
 
 public class GuildRoomHouseCreateRequestPacket : RequestPacket<GuildRoomHouseCreateResponsePacket>
@@ -1233,6 +1235,10 @@ public class GuildRoomHouseGarageGetRequestPacket : RequestPacket<GuildRoomHouse
 public class GuildRoomHouseGarageGetResponsePacket : ResponsePacket
 {
     public override PacketType packetType { get { return PacketType.GUILD_ROOM_HOUSE_GARAGE_GET; } }
+    /// <summary>The garage's room and its furniture (ids and unique numbers, in step).</summary>
+    public int garage_max;
+    public int[] furniture_ids;
+    public long[] furniture_uids;
 }
 
 public class GuildRoomHouseLayoutChangeRequestPacket : RequestPacket<GuildRoomHouseLayoutChangeResponsePacket>
@@ -1429,6 +1435,10 @@ public class GuildRoomRentalInfoRequestPacket : RequestPacket<GuildRoomRentalInf
 public class GuildRoomRentalInfoResponsePacket : ResponsePacket
 {
     public override PacketType packetType { get { return PacketType.GUILD_ROOM_RENTAL_INFO; } }
+    /// <summary>Each rental frame's facility (0: empty), its experience and the seconds left, in step.</summary>
+    public int[] facility_ids;
+    public int[] facility_exps;
+    public int[] rest_seconds;
 }
 
 public class GuildRoomRentalSectionOpenRequestPacket : RequestPacket<GuildRoomRentalSectionOpenResponsePacket>

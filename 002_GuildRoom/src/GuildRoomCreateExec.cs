@@ -1,6 +1,7 @@
 /*
- * The guild NPC's guild room creation page. Back or the back key answer Back (the NPC menu shows
- * again) and destroy the page.
+ * The guild NPC's guild room creation page. Opening it asks the server whether the guild's room is
+ * open (the notice notify_guild_room_open marks it open); the create button asks the server to open
+ * it. Create, back or the back key answer Back (the NPC menu shows again) and destroy the page.
  */
 using System;
 using System.Collections.Generic;
@@ -14,6 +15,8 @@ public class GuildRoomCreateExec : UiPanelControl
 	UILabel m_InfoLabel;
 	[SerializeField]
 	GameObject m_BackButton;
+	[SerializeField]
+	GameObject m_CreateButton;
 
 	Action<GuildManager.Result> m_Result;
 
@@ -22,6 +25,7 @@ public class GuildRoomCreateExec : UiPanelControl
 		GuildRoomCreateExec window = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, kResourcePath).GetComponent<GuildRoomCreateExec>();
 		window.m_Result = result;
 		window.m_InfoLabel.text = string.Empty;
+		CommonApi.GuildRoomOpenCheck();
 		return window;
 	}
 
@@ -29,11 +33,17 @@ public class GuildRoomCreateExec : UiPanelControl
 	{
 		base.Awake();
 		AddRedirectComponentToChild(m_BackButton);
+		AddRedirectComponentToChild(m_CreateButton);
 	}
 
 	public override void OnChildClick(GameObject component)
 	{
-		if (component == m_BackButton)
+		if (component == m_CreateButton)
+		{
+			CommonApi.GuildRoomOpenStart();
+			OnBackKey();
+		}
+		else if (component == m_BackButton)
 		{
 			OnBackKey();
 		}

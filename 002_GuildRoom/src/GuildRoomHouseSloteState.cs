@@ -2,5 +2,7 @@ public enum GuildRoomHouseSloteState
 {
     COMPLETED,
     LOCKED,
-    UNDER_PRODUCTION
+    UNDER_PRODUCTION,
+    /// <summary>Open and making nothing.</summary>
+    EMPTY
 }

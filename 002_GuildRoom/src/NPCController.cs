@@ -144,6 +144,9 @@ public class NPCController : FieldPlayerController
             case NPC_TYPE.MY_ROOM:
                 yield return MyRoomEnter.UIClient.Run();
                 break;
+            case NPC_TYPE.GUILD_ROOM_HOUSING:
+                yield return GuildRoom.UIClient.Run();
+                break;
             default:
                 yield break;
         }

@@ -455,7 +455,7 @@ partial class GameState
         var args = string.IsNullOrEmpty(request.args) ? new string[0] : request.args.Split(' ');
         if (request.command == "mapchange" && args.Length > 0)
         {
-            int field = int.Parse(args[0], CultureInfo.InvariantCulture);
+            int field = RoomMap(session, int.Parse(args[0], CultureInfo.InvariantCulture));
             if (args.Length > 5)
             {
                 int no = int.Parse(args[5], CultureInfo.InvariantCulture);
@@ -487,6 +487,7 @@ partial class GameState
             session.character.money += int.Parse(args[0], CultureInfo.InvariantCulture);
             return;
         }
+        RoomCommand(session, request.command, args);
         var response = new CommandResponsePacket();
         response.command = request.command;
         response.resultS = new[] { "0", "0", "0" };

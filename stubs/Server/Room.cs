@@ -1,5 +1,10 @@
 // Stand-in for the game's server: the rooms. A character buys (opens) its my room with money and
 // enters it, and so may its friends; the room's owner publishes the room's layout when editing ends.
+// A guild's master opens the guild's room (its members hear it), which its members enter: its house
+// makes furniture of a category from the guild's stone and wood in production frames (a member holds
+// an empty frame while choosing; the master opens more frames), and a finished furniture goes to the
+// guild's garage; the master rents facilities in the rental frames (and opens more sections), and a
+// rented guild farm is entered as a room of its own (map 2100000000 + its room number).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -79,5 +84,256 @@ partial class GameState
         MyRoom room;
         bool own = session.character != null && myRooms.TryGetValue(session.character.no, out room) && (room.published = true);
         answers.Add(new MyRoomFinishLayoutChangeResponsePacket { Result = own ? ServerApiResult.SUCCESS : ServerApiResult.NOT_FOUND });
+    }
+
+    public class GuildRoom
+    {
+        public bool open;
+        public int stone, wood;
+        public List<HouseFrame> frames = new List<HouseFrame> { new HouseFrame(), new HouseFrame { locked = true } };
+        public List<KeyValuePair<int, long>> garage = new List<KeyValuePair<int, long>>();
+        /// <summary>The facility rented in each rental frame (0: none), and until when.</summary>
+        public List<int> rentals = new List<int> { 0 };
+        public List<DateTime> rentalEnds = new List<DateTime> { DateTime.MinValue };
+    }
+
+    /// <summary>A production frame of the guild house: not open yet (locked), held by a member choosing what to
+    /// make, or making a furniture until finish.</summary>
+    public class HouseFrame
+    {
+        public bool locked;
+        public int holderNo;
+        public int furniture;
+        public DateTime finish;
+    }
+
+    /// <summary>The guild rooms by guild number.</summary>
+    readonly Dictionary<int, GuildRoom> guildRooms = new Dictionary<int, GuildRoom>();
+
+    /// <summary>Furniture categories the house makes (the client's GuildRoomHouseCategoryData): stone, wood and the
+    /// furniture made.</summary>
+    public static readonly Dictionary<int, int[]> HouseCategories = new Dictionary<int, int[]>
+    {
+        { 1, new[] { 10, 10, 70001 } },
+        { 2, new[] { 20, 5, 70003 } },
+    };
+
+    public const int HouseCreateSeconds = 2;
+    public const int HouseFramesMax = 3;
+    public const int RentalFramesMax = 3;
+    public const int GarageMax = 50;
+    /// <summary>The guild's materials as items (the client's StoneItemID and WoodItemID).</summary>
+    public const int StoneItemNo = 70301, WoodItemNo = 70302;
+    /// <summary>The facility that may be rented (the client's GuildRoomFacilityData): the guild farm.</summary>
+    public const int FarmFacilityId = 1;
+    /// <summary>The field a guild farm's rooms show (the client's FieldData).</summary>
+    public const int FarmFieldNo = 72;
+    public const int RoomMapBase = 2100000000;
+
+    /// <summary>The room of c's guild, made when first asked; null when c is in no guild.</summary>
+    GuildRoom GuildRoomOf(Character c)
+    {
+        if (c == null || !guilds.ContainsKey(c.guildNo)) return null;
+        GuildRoom room;
+        if (!guildRooms.TryGetValue(c.guildNo, out room)) guildRooms[c.guildNo] = room = new GuildRoom();
+        return room;
+    }
+
+    bool IsGuildMaster(Character c)
+    {
+        Guild guild;
+        return c != null && guilds.TryGetValue(c.guildNo, out guild) && guild.leaderNo == c.no;
+    }
+
+    /// <summary>The guild room commands: the master opens the room, whose members hear it; asking tells whether it is
+    /// open; a finished furniture is taken from its frame to the garage.</summary>
+    void RoomCommand(Session session, string command, string[] args)
+    {
+        var c = session.character;
+        var room = GuildRoomOf(c);
+        if (room == null) return;
+        if (command == "GuildRoomOpen" && IsGuildMaster(c))
+        {
+            room.open = true;
+            foreach (var no in guilds[c.guildNo].memberNos) Notify(no, "notify_guild_room_open", string.Empty);
+        }
+        else if (command == "GuildRoomOpenCheck" && room.open)
+        {
+            Notify(c.no, "notify_guild_room_open", string.Empty);
+        }
+        else if (command == "GuildRoomTakeFurniture" && args.Length > 0)
+        {
+            int index = int.Parse(args[0]);
+            var frame = index < room.frames.Count ? room.frames[index] : null;
+            if (frame != null && frame.furniture != 0 && frame.finish <= DateTime.Now && room.garage.Count < GarageMax)
+            {
+                room.garage.Add(new KeyValuePair<int, long>(frame.furniture, nextItemUniqueNo++));
+                frame.furniture = 0;
+            }
+        }
+    }
+
+    /// <summary>The field a map change goes to: a guild farm's room shows the farm's field, and the character is
+    /// in that farm.</summary>
+    int RoomMap(Session session, int map)
+    {
+        return map > RoomMapBase ? FarmFieldNo : map;
+    }
+
+    void On(Session session, GuildRoomHouseLevelGetRequestPacket request, List<ResponsePacket> answers)
+    {
+        answers.Add(new GuildRoomHouseLevelGetResponsePacket { level = 1 });
+    }
+
+    void On(Session session, GuildRoomMaterialInfoRequestPacket request, List<ResponsePacket> answers)
+    {
+        var room = GuildRoomOf(session.character) ?? new GuildRoom();
+        answers.Add(new GuildRoomMaterialInfoResponsePacket { info = new[]
+        {
+            new GuildRoomMaterialInfo { item_id = StoneItemNo, item_count = room.stone },
+            new GuildRoomMaterialInfo { item_id = WoodItemNo, item_count = room.wood },
+        } });
+    }
+
+    void On(Session session, GuildRoomHouseSlotInfoRequestPacket request, List<ResponsePacket> answers)
+    {
+        var room = GuildRoomOf(session.character) ?? new GuildRoom();
+        answers.Add(new GuildRoomHouseSlotInfoResponsePacket { info = room.frames.Select((frame, i) => new GuildRoomHouseSlotInfo
+        {
+            slot_index = i,
+            recipe_no = frame.furniture,
+            left_time = Math.Max(0, (int)Math.Ceiling((frame.finish - DateTime.Now).TotalSeconds)),
+            state = frame.locked ? GuildRoomHouseSloteState.LOCKED : frame.furniture == 0 ? GuildRoomHouseSloteState.EMPTY
+                : frame.finish <= DateTime.Now ? GuildRoomHouseSloteState.COMPLETED : GuildRoomHouseSloteState.UNDER_PRODUCTION,
+        }).ToArray() });
+    }
+
+    /// <summary>A member holds an empty frame while choosing what to make in it, and lets it go.</summary>
+    void On(Session session, GuildRoomHouseSlotLockRequestPacket request, List<ResponsePacket> answers)
+    {
+        var c = session.character;
+        var room = GuildRoomOf(c);
+        var frame = room != null && request.slot_index < room.frames.Count ? room.frames[request.slot_index] : null;
+        var result = ServerApiResult.ERROR;
+        if (frame != null && !frame.locked && frame.furniture == 0 && (frame.holderNo == 0 || frame.holderNo == c.no))
+        {
+            frame.holderNo = request.lock_start ? c.no : 0;
+            result = ServerApiResult.SUCCESS;
+        }
+        answers.Add(new GuildRoomHouseSlotLockResponsePacket { result = result });
+    }
+
+    void On(Session session, GuildRoomHouseCreateCategoryGetRequestPacket request, List<ResponsePacket> answers)
+    {
+        answers.Add(new GuildRoomHouseCreateCategoryGetResponsePacket { categories = HouseCategories.Keys.ToArray() });
+    }
+
+    /// <summary>Makes a furniture of the category in an empty frame (not held by another), paying its materials.</summary>
+    void On(Session session, GuildRoomHouseCreateRequestPacket request, List<ResponsePacket> answers)
+    {
+        var c = session.character;
+        var room = GuildRoomOf(c);
+        var frame = room != null && request.slot_index < room.frames.Count ? room.frames[request.slot_index] : null;
+        int[] cost;
+        var result = ServerApiResult.SUCCESS;
+        if (frame == null || frame.locked || frame.furniture != 0 || (frame.holderNo != 0 && frame.holderNo != c.no)
+            || !HouseCategories.TryGetValue(request.category, out cost)) result = ServerApiResult.ERROR;
+        else if (room.stone < cost[0] || room.wood < cost[1]) result = ServerApiResult.not_enough_item;
+        else
+        {
+            room.stone -= cost[0];
+            room.wood -= cost[1];
+            frame.furniture = cost[2];
+            frame.finish = DateTime.Now.AddSeconds(HouseCreateSeconds);
+            frame.holderNo = 0;
+        }
+        answers.Add(new GuildRoomHouseCreateResponsePacket { result = result });
+    }
+
+    /// <summary>The master opens the frame that is not open yet; another follows it while there is room.</summary>
+    void On(Session session, GuildRoomHouseSlotOpenRequestPacket request, List<ResponsePacket> answers)
+    {
+        var room = GuildRoomOf(session.character);
+        var frame = room != null && request.slot_id < room.frames.Count ? room.frames[request.slot_id] : null;
+        var result = ServerApiResult.ERROR;
+        if (frame != null && frame.locked && IsGuildMaster(session.character))
+        {
+            frame.locked = false;
+            if (room.frames.Count < HouseFramesMax) room.frames.Add(new HouseFrame { locked = true });
+            result = ServerApiResult.SUCCESS;
+        }
+        answers.Add(new GuildRoomHouseSlotOpenResponsePacket { result = result });
+    }
+
+    void On(Session session, GuildRoomHouseGarageGetRequestPacket request, List<ResponsePacket> answers)
+    {
+        var room = GuildRoomOf(session.character) ?? new GuildRoom();
+        answers.Add(new GuildRoomHouseGarageGetResponsePacket
+        {
+            garage_max = GarageMax,
+            furniture_ids = room.garage.Select(f => f.Key).ToArray(),
+            furniture_uids = room.garage.Select(f => f.Value).ToArray(),
+        });
+    }
+
+    void On(Session session, GuildRoomRentalInfoRequestPacket request, List<ResponsePacket> answers)
+    {
+        var room = GuildRoomOf(session.character) ?? new GuildRoom();
+        answers.Add(new GuildRoomRentalInfoResponsePacket
+        {
+            facility_ids = room.rentals.ToArray(),
+            facility_exps = new int[room.rentals.Count],
+            rest_seconds = room.rentalEnds.Select(end => Math.Max(0, (int)(end - DateTime.Now).TotalSeconds)).ToArray(),
+        });
+    }
+
+    void On(Session session, GuildRoomFacilityEnableRentalRequestPacket request, List<ResponsePacket> answers)
+    {
+        answers.Add(new GuildRoomFacilityEnableRentalResponsePacket { facility_type = new[] { FarmFacilityId }, facility_exp = new[] { 0 } });
+    }
+
+    /// <summary>The master rents a facility in an empty rental frame for some days.</summary>
+    void On(Session session, GuildRoomFacilityRentalRequestPacket request, List<ResponsePacket> answers)
+    {
+        var room = GuildRoomOf(session.character);
+        int i = request.facility_index;
+        var result = ServerApiResult.ERROR;
+        if (room != null && IsGuildMaster(session.character) && i < room.rentals.Count && room.rentalEnds[i] <= DateTime.Now
+            && request.facility_type == FarmFacilityId && request.rental_date > 0)
+        {
+            room.rentals[i] = request.facility_type;
+            room.rentalEnds[i] = DateTime.Now.AddDays(request.rental_date);
+            result = ServerApiResult.SUCCESS;
+        }
+        answers.Add(new GuildRoomFacilityRentalResponsePacket { result = result });
+    }
+
+    /// <summary>The master opens a new section: one more rental frame.</summary>
+    void On(Session session, GuildRoomRentalSectionOpenRequestPacket request, List<ResponsePacket> answers)
+    {
+        var room = GuildRoomOf(session.character);
+        var result = ServerApiResult.ERROR;
+        if (room != null && IsGuildMaster(session.character) && room.rentals.Count < RentalFramesMax)
+        {
+            room.rentals.Add(0);
+            room.rentalEnds.Add(DateTime.MinValue);
+            result = ServerApiResult.SUCCESS;
+        }
+        answers.Add(new GuildRoomRentalSectionOpenResponsePacket { result = result });
+    }
+
+    /// <summary>A member enters the facility rented in a frame: its room number.</summary>
+    void On(Session session, GuildRoomFacilityEntryRequestPacket request, List<ResponsePacket> answers)
+    {
+        var c = session.character;
+        var room = GuildRoomOf(c);
+        int i = request.facility_index;
+        var response = new GuildRoomFacilityEntryResponsePacket { result = ServerApiResult.ERROR, info = new GuildRoomFacilityInfo[0] };
+        if (room != null && i < room.rentals.Count && room.rentals[i] != 0 && room.rentalEnds[i] > DateTime.Now)
+        {
+            response.result = ServerApiResult.SUCCESS;
+            response.room_uid = c.guildNo * RentalFramesMax + i + 1;
+        }
+        answers.Add(response);
     }
 }

@@ -1,7 +1,8 @@
 /*
  * The furniture create panel: a create button that goes on to the create confirmation and a close
  * button that goes back to the housing window, both through ChangeWindowComponent. Awake adds the
- * components; SetWindowFactory hands them the factory, so it must run after Awake.
+ * components (a panel that replaces them with its own kind does so in its Awake); SetWindowFactory
+ * hands them the factory and their windows, so it must run after Awake.
  */
 using UnityEngine;
 
@@ -22,8 +23,12 @@ namespace GuildRoom
 
 		public void SetWindowFactory( IWindowFactory factory )
 		{
-			furniture_create_button.GetComponent<ChangeWindowComponent>().window_factory = factory;
-			close_button.GetComponent<ChangeWindowComponent>().window_factory = factory;
+			ChangeWindowComponent create = furniture_create_button.GetComponent<ChangeWindowComponent>();
+			create.window_factory = factory;
+			create.next_window_type = ( int )WindowType.kCreateComfirmation;
+			ChangeWindowComponent close = close_button.GetComponent<ChangeWindowComponent>();
+			close.window_factory = factory;
+			close.next_window_type = ( int )WindowType.kHousing;
 		}
 	}
 }
