@@ -75,6 +75,15 @@ public class RoomTests
         yield return NetManager.inst.ExchangePacket<ResponsePacket>(r => { }, request);
     }
 
+    /// <summary>The other player asks the game's character to be friends, and the character says yes.</summary>
+    static void Befriend(OtherPlayer other)
+    {
+        other.Send(new FrinedAskRequest(NetManager.inst.mainPlayer.playerNo, ""));
+        var asked = (System.Collections.Generic.List<int>)GameStart.Field(Server("FindCharacter", NetManager.inst.mainPlayer.playerNo), "friendAskerNos");
+        GameStart.Until(() => asked.Contains(other.CharacterNo), 100, "asked");
+        GameStart.Run(NetManager.inst, Send(new FrinedAnswerRequest(other.CharacterNo, true)));
+    }
+
     /// <summary>Job 15: the rooms of the owner's friends are listed to visit, and a room whose owner is no longer a
     /// friend is refused.</summary>
     [Fact]
@@ -86,8 +95,7 @@ public class RoomTests
         using (var friend = RoomOwner("Tama"))
         using (var stranger = RoomOwner("Ueda"))
         {
-            friend.Send(new FrinedAskRequest(NetManager.inst.mainPlayer.playerNo, ""));
-            GameStart.Run(NetManager.inst, Send(new FrinedAnswerRequest(friend.CharacterNo, true)));
+            Befriend(friend);
 
             GameStart.TapNpc("RoomKeeper");
             GameStart.Tap(Menu + "/m_go_other_room_button");
@@ -99,8 +107,7 @@ public class RoomTests
             GameStart.Tap(Select + "/m_bar_list/Bar0");
             GameStart.Until(() => GameStart.Screen().Contains("Cannot enter"), 300, "refused");
             GameStart.Tap(Ok);
-            friend.Send(new FrinedAskRequest(NetManager.inst.mainPlayer.playerNo, ""));
-            GameStart.Run(NetManager.inst, Send(new FrinedAnswerRequest(friend.CharacterNo, true)));
+            Befriend(friend);
             GameStart.Tap(Select + "/m_bar_list/Bar0");
             GameStart.Until(() => GameStart.Screen().Contains("My Room") && NetManager.inst.channelFieldNo == 71, 600, "in Tama's room");
             Assert.Equal(friend.CharacterNo, MyRoomEdit.MyRoomEditManager.GetInstance().owner);
