@@ -25,6 +25,8 @@ public class CopperCoinGashaManager : WindowManager {
 	public static CopperCoinGashaManager Create(Action<GameConstants.WindowResult> result) {
 		CopperCoinGashaManager manager = CommonApiBase.CreateUi ("UI Root (2D)", RESOURCE_PATH).GetComponent<CopperCoinGashaManager>();
 		manager.m_result = result;
+		// the prefab's gacha window runs the screen
+		manager.m_gasha_window.GetComponent<CopperCoinGashaWindow>();
 		manager.transform.localPosition = Vector3.zero;
 		return manager;
 	}

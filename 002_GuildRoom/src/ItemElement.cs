@@ -121,10 +121,11 @@ public class ItemElement : ItemElementBase
         BOOTS,
         HEAD
     }
+    /// <summary>Kinds of the item table (itemKind).</summary>
     public enum ITEM_KIND
     {
-        KIND_CLOTHING,
-        KIND_WEAPON
+        KIND_CLOTHING = 3,
+        KIND_WEAPON = 2
     }
     public static class ItemID
     {

@@ -78,13 +78,14 @@ public class ItemElementBase
         WEAPON_VOL,
         WEP,
         Weapon,
-        avatar_clothing,
-        avatar_weapon,
-        clothing,
-        consume,
-        none,
-        soulagent,
-        weapon
+        // the item table's kinds (itemKind), as the shop's sell categories compare them
+        avatar_clothing = 7,
+        avatar_weapon = 6,
+        clothing = 3,
+        consume = 1,
+        none = 0,
+        soulagent = 4,
+        weapon = 2
     }
     public enum NewItemSubKind
     {

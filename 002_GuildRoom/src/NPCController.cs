@@ -149,7 +149,7 @@ public class NPCController : FieldPlayerController
                 yield return UntilGone(ShopBoxWindow.Create().gameObject);
                 break;
             case NPC_TYPE.COPPER_COIN_GACHA:
-                yield return UntilGone(CopperCoinGashaManager.Create(null).gameObject);
+                yield return UntilGone(CopperCoinGashaManager.Create(res => { }).gameObject);
                 break;
             case NPC_TYPE.WAREHOUSE:
                 yield return UntilGone(WarehouseWindowManager.Create().gameObject);
