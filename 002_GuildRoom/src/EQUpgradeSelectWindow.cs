@@ -41,9 +41,20 @@ public class EQUpgradeSelectWindow : UiPanelControl
 			yield return manager.GetItemInfo();
 			CommonUtilBase.DeleteConnectDialog();
 		}
-		m_Items = manager.m_EquipUpgradeItemInfo != null ? new List<InventoryListResponsePacket.Bag>(manager.m_EquipUpgradeItemInfo) : new List<InventoryListResponsePacket.Bag>();
+		// the worn equipment (an empty slot offers nothing), as the bag lists it with its master row
+		m_Items = manager.m_EquipUpgradeItemInfo == null ? new List<InventoryListResponsePacket.Bag>()
+			: manager.bagList.FindAll(item => item.itemElement != null && manager.m_EquipUpgradeItemInfo.Exists(worn => worn.itemUniqueNo == item.itemUniqueNo));
 		m_ItemList.AllBarDestroy();
-		m_ItemList.CreateAndSetBar<ItemBarBase>((bar, i) => bar.SetItem(m_Items[i]), null, m_Items.Count, ItemBarBase.ResPath, m_ItemList);
+		m_ItemList.CreateAndSetBar<ItemBarBase>((bar, i) =>
+		{
+			bar.SetItem(m_Items[i]);
+			// its upgrade count and values
+			manager.GetItemUniqueInfo((weapon, cloth) =>
+			{
+				if (weapon != null) bar.SetWeaponUniqueInfo(m_Items[i], weapon);
+				else if (cloth != null) bar.SetClothUniqueInfo(m_Items[i], cloth);
+			}, m_Items[i].itemUniqueNo, m_Items[i].itemElement);
+		}, null, m_Items.Count, ItemBarBase.ResPath, m_ItemList);
 	}
 
 	void OnBarClick(GameObject obj)

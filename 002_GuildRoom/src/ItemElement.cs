@@ -107,19 +107,22 @@ public class ItemElement : ItemElementBase
     public int upgExp;
     public int upgMaxLv;
     public short weight;
+    /// <summary>Slots of the equipment list (EquipListResponsePacket.inEquipItemList) that upgrades read.</summary>
     public enum ClothingPosition
     {
-        BOOTS,
-        HEAD,
-        LHAND,
-        WEAPON
+        WEAPON = 0,
+        LHAND = 1,
+        HEAD = 2,
+        BODY = 3,
+        BOOTS = 4
     }
+    /// <summary>The itemsubKind of clothing: where it is worn.</summary>
     public enum ClothingSubKind
     {
-        ACCESSORY,
-        BODY,
-        BOOTS,
-        HEAD
+        HEAD = 1,
+        BODY = 2,
+        BOOTS = 3,
+        ACCESSORY = 4
     }
     public enum ITEM_KIND
     {

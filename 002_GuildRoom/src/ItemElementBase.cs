@@ -29,7 +29,7 @@ public class ItemElementBase
     public static class ItemKind
     {
         public const int Bukiso = 0;
-        public const int CLOTHING = 1;
+        public const int CLOTHING = 3;
         public const int EQUIPED_ARMOR = 2;
         public const int EQUIPED_WEAPON = 3;
         public const int EQUIP_ARMOR = 4;
@@ -44,40 +44,42 @@ public class ItemElementBase
         public const int KIND_WEAPON_TOOL = 13;
         public const int Kakushu_Bukiso = 14;
         public const int Shoumouhin = 15;
-        public const int WEAPON = 16;
+        public const int WEAPON = 2;
     }
     public enum ItemSubKind
     {
         Weapon_Buki_Misc
     }
+    /// <summary>Item kinds (itemKind of the item data: 1 use, 2 weapon, 3 clothing, 4 collected, 6 and 7 avatar weapon and clothing)
+    /// under the names the windows read, and the other categories that windows list.</summary>
     public enum NewItemKind
     {
-        ARMOR,
-        ARMOR_VOL,
-        AVA_ARMOR,
-        AVA_WEAPON,
-        Armor,
-        CLOTH,
+        NONE = 0,
+        ITEM = 1,
+        WEAPON = 2,
+        WEP = 2,
+        Weapon = 2,
+        CLOTH = 3,
+        ARMOR = 3,
+        PRO = 3,
+        Armor = 3,
+        HAVE_ITEM = 4,
+        AVA_WEAPON = 6,
+        AVA_ARMOR = 7,
+        ARMOR_VOL = 100,
         CLOTH_UNIQUE,
         DEFAULT,
         EQUIPMENT_ARTS,
         EQUIPMENT_WEAPON,
-        HAVE_ITEM,
-        ITEM,
-        NONE,
         NORMAL_ITEM,
         OTHER,
         PET_EQUIPMENT,
         PET_EQUIPPED_WEAPON,
         PET_RIDING_GEAR,
-        PRO,
         RARE_ITEM,
         USABLE,
-        WEAPON,
         WEAPON_UNIQUE,
         WEAPON_VOL,
-        WEP,
-        Weapon,
         avatar_clothing,
         avatar_weapon,
         clothing,

@@ -141,6 +141,19 @@ public class NPCController : FieldPlayerController
     {
         switch (element.npcType)
         {
+            case NPC_TYPE.EQUIP_UPGRADE:
+                CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/EquipEvolutionMenu/UpgradeUISelectMenu", false);
+                // the windows hide the main UI and show it again as they close
+                while (!UIManager.MainUIVisible) yield return null;
+                break;
+            case NPC_TYPE.EQUIP_CREATE:
+                CreateWindowManager.CreateWindowManagerCreate(element.shopNoS.Length > 0 ? element.shopNoS[0] : 0);
+                while (!UIManager.MainUIVisible) yield return null;
+                break;
+            case NPC_TYPE.CASE_SELECT:
+                var cases = CaseSelectMenu.CreateNPC(element.npcNo);
+                while (cases != null) yield return null;
+                break;
             default:
                 yield break;
         }

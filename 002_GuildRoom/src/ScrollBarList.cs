@@ -74,8 +74,9 @@ public class ScrollBarList<T> where T : Component
 	/// <summary>バーを一つ作って一行増やす</summary>
 	public T CreateAddBar(string res_path)
 	{
+		int rows = m_info.spaceCount + 1;
 		T bar = CreateBar(res_path);
-		++m_info.spaceCount;
+		m_info.spaceCount = rows;
 		UpdateCount();
 		return bar;
 	}

@@ -4,7 +4,8 @@
 public class UpgradeItemContainer
 {
     public InventoryListResponsePacket.Bag itemInfo;
-    public ItemElement itemElement;
+    /// <summary>The master row of the bag entry.</summary>
+    public ItemElement itemElement { get { return itemInfo.itemElement; } }
     public ItemInfoWeaponResponsePacket weaponUniqueInfo;
     public ItemInfoClothingResponsePacket clothUniqueInfo;
 }

@@ -498,11 +498,12 @@ partial class GameState
         answers.Add(response);
     }
 
-    /// <summary>Adds amount to the stack of itemNo, or a new stack.</summary>
+    /// <summary>Adds amount to the stack of itemNo, or a new stack (one a piece of equipment, Equipment.cs).</summary>
     void AddItem(Character c, int itemNo, int amount)
     {
+        for (; !Stacks(itemNo) && amount > 1; amount--) AddItem(c, itemNo, 1);
         int index = c.bag.FindIndex(b => b.itemNo == itemNo);
-        if (index >= 0)
+        if (index >= 0 && Stacks(itemNo))
         {
             var stack = c.bag[index];
             stack.itemCount += amount;
@@ -514,7 +515,7 @@ partial class GameState
         bag.itemCount = amount;
         bag.itemUniqueNo = nextItemUniqueNo++;
         bag.index = c.bag.Count;
-        c.bag.Add(bag);
+        c.bag.Add(NewItemValues(bag));
     }
 
     InventoryListResponsePacket InventoryList(Character c)

@@ -2,8 +2,9 @@
 // AssetBundleRequest, AssetBundleCreateRequest). There is no art: a load gives a blank placeholder named
 // after the path (a GameObject placeholder prefab answers GetComponent<T>() by adding T). A TextAsset reads
 // the real file when one exists under the resource folder the host names, else it is blank. Where the code
-// finds parts of a model by name (bones), a plain text file PATH.prefab beside it names the placeholder's
-// children, one path a line, each followed by the engine components it holds (see ReadPrefab).
+// finds parts of a model by name (bones), or a window's prefab holds the window's own component, a plain text
+// file PATH.prefab beside it names the placeholder's children, one path a line, each followed by the components
+// it holds (see ReadPrefab).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -76,7 +77,7 @@ namespace UnityEngine
         }
 
         /// <summary>Gives a placeholder prefab the children and components that its .prefab file names: each line
-        /// "A/B/C Type Type ..." ("." the root itself; '#' starts a comment), Type a class of the engine.</summary>
+        /// "A/B/C Type Type ..." ("." the root itself; '#' starts a comment), Type a class of the engine or the program.</summary>
         static GameObject ReadPrefab(GameObject root, string file)
         {
             if (file == null) return root;
@@ -93,8 +94,10 @@ namespace UnityEngine
                     }
                 for (int i = 1; i < words.Length; i++)
                 {
-                    var type = typeof(Object).Assembly.GetType("UnityEngine." + words[i]);
-                    if (type == null) Debug.LogError(file + ": no engine class " + words[i]);
+                    // a class of the engine, or of the program (a window's own component, which the prefab holds)
+                    var type = typeof(Object).Assembly.GetType("UnityEngine." + words[i])
+                        ?? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(words[i])).FirstOrDefault(t => t != null);
+                    if (type == null) Debug.LogError(file + ": no class " + words[i]);
                     else go.GetComponent(type);
                 }
             }

@@ -1,0 +1,198 @@
+// Stand-in for the game's server: equipment (job 19). It reads the game's item tables (ItemData, ItemLevelData
+// of the shipped data) as the server would: equipment is kept one piece a stack with its own values (upgrade
+// count, experience, attack or defence), which the item info request reports; an item is put on in the slot of
+// its kind and taken off; an upgrade spends materials and money for experience that raises the upgrade count
+// through the level table.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+partial class GameState
+{
+    static ItemData itemTable;
+    static ItemLevelData itemLevelTable;
+
+    /// <summary>The shipped data table FileName.txt, read from the data folder above the program.</summary>
+    static T ReadTable<T>(T table) where T : DatTableBase
+    {
+        for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
+        {
+            string path = Path.Combine(dir.FullName, "002_GuildRoom", "resources", "StreamingAssets", "xml", "dat", table.FileName + ".txt");
+            if (File.Exists(path))
+            {
+                table.Load(File.ReadAllText(path));
+                break;
+            }
+        }
+        return table;
+    }
+
+    static ItemElement ItemOf(int itemNo)
+    {
+        if (itemTable == null) itemTable = ReadTable(new ItemData());
+        return itemTable.find(itemNo);
+    }
+
+    /// <summary>Experience an upgrade count starts at (the level table's exp).</summary>
+    static int LevelExp(int upgradeCount)
+    {
+        if (itemLevelTable == null) itemLevelTable = ReadTable(new ItemLevelData());
+        var level = itemLevelTable.find(upgradeCount);
+        return level != null ? level.exp : -1;
+    }
+
+    static bool IsEquipment(ItemElement item)
+    {
+        return item != null && (item.itemKind == ItemElementBase.ItemKind.WEAPON || item.itemKind == ItemElementBase.ItemKind.CLOTHING);
+    }
+
+    /// <summary>Items of one number share a stack, but equipment and what stacks by one are kept one a stack.</summary>
+    static bool Stacks(int itemNo)
+    {
+        var item = ItemOf(itemNo);
+        return item == null || !IsEquipment(item) && item.maxStack != 1;
+    }
+
+    /// <summary>A new piece of equipment: not upgraded yet (count 1), no experience, its table values, empty slots.</summary>
+    static InventoryListResponsePacket.Bag NewItemValues(InventoryListResponsePacket.Bag bag)
+    {
+        var item = ItemOf(bag.itemNo);
+        if (!IsEquipment(item)) return bag;
+        bag.upgrade_count = 1;
+        bag.uneven_reduce = 1;
+        bag.slot_item_no = new int[0];
+        bag.max_atk = item.max_atk;
+        bag.max_magatk = item.max_magatk;
+        bag.min_magatk = item.min_magatk;
+        bag.magdef = item.magdef;
+        return bag;
+    }
+
+    static int BagIndex(Character c, long uid)
+    {
+        return c.bag.FindIndex(b => b.itemUniqueNo == uid);
+    }
+
+    /// <summary>The values of one piece of equipment; the unknown answer for anything else.</summary>
+    void On(Session session, ItemInfoRequestPacket request, List<ResponsePacket> answers)
+    {
+        int index = session.character != null ? BagIndex(session.character, request.m_itemUniqueID) : -1;
+        var item = index >= 0 ? ItemOf(session.character.bag[index].itemNo) : null;
+        if (item == null || !IsEquipment(item))
+        {
+            answers.Add(new ItemInfoUnkownResponsePacket { inUniqueNo = request.m_itemUniqueID });
+            return;
+        }
+        var bag = session.character.bag[index];
+        answers.Add(item.itemKind == ItemElementBase.ItemKind.WEAPON
+            ? (ResponsePacket)CommonUtil.GetDisguiseWeaponUniquePacket(ref bag)
+            : CommonUtil.GetDisguiseClothUniquePacket(ref bag));
+    }
+
+    /// <summary>The slot of inEquipItemList a site (of EquipPutOnRequestPacket) and an item go in, or -1.</summary>
+    static int EquipSlot(ItemElement item, int site)
+    {
+        if (item.itemKind == ItemElementBase.ItemKind.WEAPON) return site == 4 ? (int)ItemElement.ClothingPosition.LHAND : (int)ItemElement.ClothingPosition.WEAPON;
+        if (item.itemKind != ItemElementBase.ItemKind.CLOTHING) return -1;
+        switch ((ItemElement.ClothingSubKind)item.itemsubKind)
+        {
+            case ItemElement.ClothingSubKind.HEAD: return (int)ItemElement.ClothingPosition.HEAD;
+            case ItemElement.ClothingSubKind.BODY: return (int)ItemElement.ClothingPosition.BODY;
+            case ItemElement.ClothingSubKind.BOOTS: return (int)ItemElement.ClothingPosition.BOOTS;
+            default: return -1;
+        }
+    }
+
+    /// <summary>Puts on a piece of equipment the character's level and sex allow (16: done, 0: refused).</summary>
+    void On(Session session, EquipPutOnRequestPacket request, List<ResponsePacket> answers)
+    {
+        var c = session.character;
+        var response = new EquipPutOnResponsePacket();
+        answers.Add(response);
+        int index = c != null ? BagIndex(c, request.itemUid) : -1;
+        var item = index >= 0 ? ItemOf(c.bag[index].itemNo) : null;
+        int slot = item != null ? EquipSlot(item, request.targetEquipSite) : -1;
+        if (slot < 0 || c.level < item.equipLv || item.gender != 0 && item.gender - 1 != c.sexNo) return;
+        for (int i = 0; i < c.equipUids.Length; i++)
+        {
+            if (c.equipUids[i] == request.itemUid) c.equipUids[i] = 0;
+        }
+        c.equipUids[slot] = request.itemUid;
+        response.inResult = (int)ServerApiResult.TCP_SUCCEED;
+    }
+
+    /// <summary>Takes off a worn piece (16: done, 0: it is not worn).</summary>
+    void On(Session session, EquipTakeOffRequestPacket request, List<ResponsePacket> answers)
+    {
+        var response = new EquipTakeOffResponsePacket();
+        answers.Add(response);
+        var c = session.character;
+        int slot = c != null && request.itemUniqueNo != 0 ? Array.IndexOf(c.equipUids, request.itemUniqueNo) : -1;
+        if (slot < 0) return;
+        c.equipUids[slot] = 0;
+        response.inResult = (int)ServerApiResult.TCP_SUCCEED;
+    }
+
+    /// <summary>
+    /// Upgrades item_uid with the materials cost_item_uidS (cost_amountS of each): each gives its upgExp a piece,
+    /// half again when it is the same item, a quarter more of the same kind and sub kind, and a third of its own
+    /// experience when it is equipment; the money paid is the materials' plain experience. The experience carries
+    /// the upgrade count up through the level table, up to the item's upgMaxLv.
+    /// </summary>
+    void On(Session session, ItemBuildup2Request request, List<ResponsePacket> answers)
+    {
+        var c = session.character;
+        var response = new ItemBuildup2Respons { result = ServerApiResult.FAILED, success_code = ItemBuildup2Respons.SUCCESS_CODE.NONE };
+        answers.Add(response);
+        int target = c != null ? BagIndex(c, request.item_uid) : -1;
+        var targetItem = target >= 0 ? ItemOf(c.bag[target].itemNo) : null;
+        var uids = request.cost_item_uidS ?? new long[0];
+        var amounts = request.cost_amountS ?? new int[0];
+        if (!IsEquipment(targetItem) || uids.Length == 0 || uids.Length != amounts.Length) return;
+        int gained = 0, price = 0;
+        for (int i = 0; i < uids.Length; i++)
+        {
+            int index = BagIndex(c, uids[i]);
+            var material = index >= 0 ? ItemOf(c.bag[index].itemNo) : null;
+            if (material == null || uids[i] == request.item_uid || amounts[i] <= 0 || amounts[i] > c.bag[index].itemCount
+                || Array.IndexOf(c.equipUids, uids[i]) >= 0 || material.upgExp <= 0) return;
+            int exp = material.upgExp;
+            if (material.itemNo == targetItem.itemNo) exp = exp * 3 / 2;
+            else if (material.itemKind == targetItem.itemKind && material.itemsubKind == targetItem.itemsubKind) exp = exp * 5 / 4;
+            if (IsEquipment(material)) exp += (c.bag[index].exp + Math.Max(0, LevelExp(c.bag[index].upgrade_count))) / 3;
+            gained += exp * amounts[i];
+            price += material.upgExp * amounts[i];
+        }
+        if (c.money < price)
+        {
+            response.result = ServerApiResult.ERR_MONEY_NOT_ENOUGH;
+            return;
+        }
+        c.money -= price;
+        for (int i = 0; i < uids.Length; i++) TakeFromBag(c, uids[i], amounts[i]);
+        target = BagIndex(c, request.item_uid);
+        var bag = c.bag[target];
+        bag.exp += gained;
+        while (bag.upgrade_count < targetItem.upgMaxLv && LevelExp(bag.upgrade_count + 1) >= 0
+            && bag.exp >= LevelExp(bag.upgrade_count + 1) - LevelExp(bag.upgrade_count))
+        {
+            bag.exp -= LevelExp(bag.upgrade_count + 1) - LevelExp(bag.upgrade_count);
+            bag.upgrade_count++;
+        }
+        c.bag[target] = bag;
+        response.result = ServerApiResult.SUCCESS_CONSUME_ITEM;
+        response.success_code = ItemBuildup2Respons.SUCCESS_CODE.NORMAL;
+        response.buildup_value = bag.upgrade_count;
+    }
+
+    /// <summary>Takes count from the stack uid; an emptied stack leaves the bag.</summary>
+    static void TakeFromBag(Character c, long uid, int count)
+    {
+        int index = BagIndex(c, uid);
+        if (index < 0) return;
+        var stack = c.bag[index];
+        stack.itemCount -= count;
+        if (stack.itemCount <= 0) c.bag.RemoveAt(index);
+        else c.bag[index] = stack;
+    }
+}
