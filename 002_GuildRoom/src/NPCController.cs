@@ -172,6 +172,19 @@ public class NPCController : FieldPlayerController
             case NPC_TYPE.GUILD_ROOM_HOUSING:
                 yield return GuildRoom.UIClient.Run();
                 break;
+            case NPC_TYPE.EQUIP_UPGRADE:
+                CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/EquipEvolutionMenu/UpgradeUISelectMenu", false);
+                // the windows hide the main UI and show it again as they close
+                while (!UIManager.MainUIVisible) yield return null;
+                break;
+            case NPC_TYPE.EQUIP_CREATE:
+                CreateWindowManager.CreateWindowManagerCreate(element.shopNoS.Length > 0 ? element.shopNoS[0] : 0);
+                while (!UIManager.MainUIVisible) yield return null;
+                break;
+            case NPC_TYPE.CASE_SELECT:
+                var cases = CaseSelectMenu.CreateNPC(element.npcNo);
+                while (cases != null) yield return null;
+                break;
             default:
                 yield break;
         }
