@@ -119,7 +119,9 @@ public class CommonUtilBase : CommonApiBase
         }
     }
 
-    /// <summary>Activates or deactivates obj and everything under it.</summary>
+    /// <summary>Shows obj and everything under it, or hides obj, as the UI kit does (NGUITools.SetActive): what is
+    /// under a hidden obj keeps its own state, so a window hidden this way shows its parts again when it is shown
+    /// (SetActive(true)), as its callers expect.</summary>
     public static void SetActiveRecursively(GameObject obj, bool active)
     {
         if (obj == null)
@@ -127,7 +129,10 @@ public class CommonUtilBase : CommonApiBase
             return;
         }
         obj.SetActive(active);
-        SetChildActiveRecursively(obj, active);
+        if (active)
+        {
+            SetChildActiveRecursively(obj, active);
+        }
     }
 
     /// <summary>Activates or deactivates everything under obj, but not obj itself.</summary>

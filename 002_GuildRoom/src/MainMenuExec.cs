@@ -10,4 +10,36 @@ public class MainMenuExec : UiPanelControl
 		PARTY_JOIN,
 		PARTY_ACCEPT,
 	}
+
+	/// <summary>The status screen (as the level-up icon opens it).</summary>
+	public void OnStatus()
+	{
+		StatusWindowManager.Create();
+	}
+
+	/// <summary>The status effects active on the character.</summary>
+	public void OnStatusEffect()
+	{
+		UIManager.MainUIVisible = false;
+		MyPageStatusEffectWindow.Create(res => UIManager.MainUIVisible = true);
+	}
+
+	/// <summary>The character's profile (it hides the main UI itself).</summary>
+	public void OnProfile()
+	{
+		CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/ProfileWindow/ProfileWindow").GetComponent<ProfileWindow>();
+	}
+
+	/// <summary>The skill menu, with the skill screen that its windows read.</summary>
+	public void OnSkill()
+	{
+		UIManager.MainUIVisible = false;
+		UnityEngine.GameObject manager = new UnityEngine.GameObject("SkillWindowManager");
+		manager.AddComponent<SkillWindowManager>();
+		SkillMenuWindow.Create(res =>
+		{
+			Destroy(manager);
+			UIManager.MainUIVisible = true;
+		});
+	}
 }

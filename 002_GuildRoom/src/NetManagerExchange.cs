@@ -321,6 +321,8 @@ public partial class NetManager : MonoBehaviour
         {
             yield return AvatarUpdate(playerCtrl);
         }
+        // the character now logged in (its shortcuts start empty; the windows that ask who is playing read it)
+        if (ShortCutManager.m_inst.loginCharaNo != mainPlayer.playerNo) ShortCutManager.m_inst.loginCharaNo = mainPlayer.playerNo;
         foreach (NPCElement npc in GlobalResources.GLOBAL_RESOURCES.npcData.elements)
         {
             if (npc.fieldNo == fieldIn.inFieldNumber)

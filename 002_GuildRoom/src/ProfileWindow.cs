@@ -110,6 +110,8 @@ public class ProfileWindow : UiPanelControl {
         LoadText();
 
         m_IntroductionLabelCom = m_IntroductionLabel.GetComponent<UILabel>();
+        // the input writes its text on the introduction label (the label the layout gives it)
+        m_IntroductionInput.label = m_IntroductionLabelCom;
         // メインメニューを非表示
         UIManager.MainUIVisible = false;
 

@@ -12,8 +12,14 @@ public class SkillItemData : DatTable<SkillItemElement>
         return a != null && b != null && a.skill_no == b.skill_no;
     }
     public SkillItemElement FindByTriggerType(object a0) { return FindRow(a0); }
-    public List<SkillItemElement> FindDefaultSkill() { return FindRows(); }
+    /// <summary>The skills every character has from the start (IsDefaultSKill).</summary>
+    public List<SkillItemElement> FindDefaultSkill() { return elements.Where(e => e.IsDefaultSKill).ToList(); }
     public SkillItemElement FindSkill(object a0) { return FindRow(a0); }
-    public SkillItemElement GetLevelOneSkill(object a0) { return FindRow(a0); }
+    /// <summary>The first level of the skill line of skill item skillItemNo.</summary>
+    public SkillItemElement GetLevelOneSkill(int skillItemNo)
+    {
+        var item = find(skillItemNo);
+        return item == null ? null : elements.FirstOrDefault(e => e.skill_no == item.skill_no && e.skill_level == 1);
+    }
     public SkillItemElement find(int a0) { return FindRow(a0); }
 }

@@ -19,7 +19,7 @@ public class SkillWindowManager : MonoBehaviour
     public int[] LearnSkillsFromReinBonus = new int[0];
     /// <summary>A skill whose recharge state changed; the windows refresh it.</summary>
     public LerningSkillLoadResponsePacket.LerningSkillInfo? RefreshSkill;
-    /// <summary>Set when the learned skills were read again; the menu rebuilds itself.</summary>
+    /// <summary>Set when the learned skills are to be read again (the menu then rebuilds itself); reading them clears it.</summary>
     public bool IsRefreshSkillUpdate;
 
     readonly HashSet<int> m_Learned = new HashSet<int>();
@@ -55,7 +55,7 @@ public class SkillWindowManager : MonoBehaviour
             }
             m_Learned.UnionWith(LearnSkillsFromSlot);
             m_Learned.UnionWith(LearnSkillsFromReinBonus);
-            IsRefreshSkillUpdate = true;
+            IsRefreshSkillUpdate = false;
         }, new LerningSkillLoadRequest(true, true));
     }
 
@@ -116,7 +116,8 @@ public class SkillWindowManager : MonoBehaviour
         {
             return new List<SkillItemElement>();
         }
-        return FindTargetLevelSkill(skillItemNo, current.skill_level + 1);
+        List<SkillItemElement> next = FindTargetLevelSkill(skillItemNo, current.skill_level + 1);
+        return next.Count > 0 ? next : null;
     }
 
     /// <summary>The highest learned level of item's line (item itself when none is learned).</summary>

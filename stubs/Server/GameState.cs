@@ -44,6 +44,7 @@ partial class GameState
         /// <summary>Bag unique numbers of what is worn, by EquipListResponsePacket.EquipParts, and of the avatar items over them (0: none).</summary>
         public long[] equipUids = new long[EquipSlots];
         public long[] avatarUids = new long[AvatarSlots];
+        public DateTime created = DateTime.Now;
     }
 
     /// <summary>HP and SP a new character starts with (full).</summary>
@@ -439,6 +440,7 @@ partial class GameState
             response.inMaxHP = c.maxHp;
             response.inSP = c.sp;
             response.inMaxSP = c.maxSp;
+            FillStatus(c, response);
             Set(response, "inName", c.name);
             Guild guild;
             if (guilds.TryGetValue(c.guildNo, out guild)) Set(response, "inGuildName", guild.name);

@@ -260,12 +260,38 @@ namespace UnityEngine
                     // likewise a reference to a class that this object or one above it holds points at that one
                     var live = go.GetComponentInParent(ft) ?? (IsSingleton(ft) ? FindObjects(ft, true).FirstOrDefault() : null);
                     if (live != null) { f.SetValue(c, live); continue; }
-                    // a text sits on a blank holder of its own, as a label sits on its button in a layout
-                    bool text = typeof(global::UILabel).IsAssignableFrom(ft) || typeof(UI.Text).IsAssignableFrom(ft);
-                    var child = NewPlaceholder(f.Name, text ? NewPlaceholder(f.Name, go, go.m_isAsset) : go, go.m_isAsset);
-                    f.SetValue(c, child.GetComponent(ft));
+                    f.SetValue(c, BlankPart(ft, f.Name, go));
+                }
+                else if ((cur == null || ft.IsValueType) && IsSerializableValue(ft))
+                {
+                    // a serializable struct or class of the game's own holds its parts as a component does (a pair of
+                    // labels): they sit under a blank holder named after the field
+                    var inner = cur ?? Activator.CreateInstance(ft);
+                    var holder = NewPlaceholder(f.Name, go, go.m_isAsset);
+                    foreach (var m in SerializedFields(ft))
+                        if (m.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(m.FieldType) && !m.FieldType.IsAbstract)
+                            m.SetValue(inner, m.FieldType == typeof(GameObject) ? NewPlaceholder(m.Name, holder, go.m_isAsset) : BlankPart(m.FieldType, m.Name, holder));
+                    f.SetValue(c, inner);
                 }
             }
+        }
+
+        /// <summary>A [Serializable] struct or class of the game's own (not the system's or the engine's), which the
+        /// engine makes and fills as it loads the component.</summary>
+        static bool IsSerializableValue(Type ft)
+        {
+            var ns = ft.Namespace ?? "";
+            return ft.IsDefined(typeof(SerializableAttribute), false) && !ft.IsPrimitive && !ft.IsEnum && !ft.IsAbstract
+                && !ns.StartsWith("System") && !ns.StartsWith("UnityEngine") && (ft.IsValueType || ft.GetConstructor(Type.EmptyTypes) != null);
+        }
+
+        /// <summary>A blank part of type ft named name under parent; a text sits on a blank holder of its own, as a
+        /// label sits on its button in a layout.</summary>
+        static Component BlankPart(Type ft, string name, GameObject parent)
+        {
+            bool text = typeof(global::UILabel).IsAssignableFrom(ft) || typeof(UI.Text).IsAssignableFrom(ft);
+            var child = NewPlaceholder(name, text ? NewPlaceholder(name, parent, parent.m_isAsset) : parent, parent.m_isAsset);
+            return child.GetComponent(ft);
         }
 
         static bool IsSingleton(Type t)

@@ -1,0 +1,166 @@
+// Stand-in for the game's server: a character's growth and looks. Each character has base stats and free
+// status points, which the status screen reads and simulates spending (ChrStatCalc); a profile message that
+// its owner sets and anyone reads; the status effects (buffs) running on it with their times. The game's
+// data tables that these rules read (skills, jobs, constants) are the client's shipped files.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+partial class GameState
+{
+    /// <summary>Base stats a new character starts with (each), and its free status points.</summary>
+    public const short StartStat = 5;
+    public const short StartStatPoints = 10;
+
+    /// <summary>What a character grows and keeps beside GameState.Character.</summary>
+    public class Growth
+    {
+        public short str = StartStat, vit = StartStat, intel = StartStat, dex = StartStat, men = StartStat;
+        public short statPt = StartStatPoints;
+        public string profile = string.Empty;
+        public List<Buff> buffs = new List<Buff>();
+        public int jobExp = StartJobExp;
+        public HashSet<int> learned = new HashSet<int>();
+        /// <summary>The last skill boost: when it began, how long it boosts and then cools down.</summary>
+        public DateTime boostStart;
+        public int boostSeconds, coolSeconds;
+    }
+
+    /// <summary>A status effect on a character: the buff (BuffExData id), the item that gave it, its length.</summary>
+    public class Buff
+    {
+        public int id;
+        public int itemNo;
+        public int seconds;
+        public DateTime start;
+    }
+
+    readonly Dictionary<int, Growth> growths = new Dictionary<int, Growth>();
+
+    Growth GrowthOf(Character c)
+    {
+        Growth g;
+        if (!growths.TryGetValue(c.no, out g)) growths.Add(c.no, g = new Growth());
+        return g;
+    }
+
+    /// <summary>The base stats and points of c in a status answer.</summary>
+    void FillStatus(Character c, ChrStatResponsePacket response)
+    {
+        var g = GrowthOf(c);
+        response.inBaseSTR = g.str;
+        response.inBaseVIT = g.vit;
+        response.inBaseINT = g.intel;
+        response.inBaseDEX = g.dex;
+        response.inBaseMEN = g.men;
+        response.inStatPt = g.statPt;
+        response.inJobNowExp = g.jobExp;
+        if (response.inGuildName == null) response.inGuildName = string.Empty;
+    }
+
+    /// <summary>What the stats would be with the points spread as asked (nothing is spent: more points than the
+    /// character has change nothing).</summary>
+    void On(Session session, ChrStatCalcRequestPacket request, List<ResponsePacket> answers)
+    {
+        var response = new ChrStatCalcResponsePacket();
+        response.result = new StatusApplyResponsepPacket.Result();
+        response.status = Status(session);
+        int spent = request.in_STR + request.in_VIT + request.in_INT + request.in_DEX + request.in_MEN;
+        var c = session.character;
+        if (c != null && spent <= GrowthOf(c).statPt && request.in_STR >= 0 && request.in_VIT >= 0 && request.in_INT >= 0 && request.in_DEX >= 0 && request.in_MEN >= 0)
+        {
+            response.status.inBaseSTR += request.in_STR;
+            response.status.inBaseVIT += request.in_VIT;
+            response.status.inBaseINT += request.in_INT;
+            response.status.inBaseDEX += request.in_DEX;
+            response.status.inBaseMEN += request.in_MEN;
+            response.status.inStatPt -= (short)spent;
+        }
+        answers.Add(response);
+    }
+
+    /// <summary>The status effects still running on the character, with the seconds they have run.</summary>
+    void On(Session session, BuffExListRequestPacket request, List<ResponsePacket> answers)
+    {
+        var response = new BuffExListResponsePacket();
+        var list = new List<BuffExInfo>();
+        if (session.character != null)
+        {
+            var buffs = GrowthOf(session.character).buffs;
+            buffs.RemoveAll(b => (DateTime.Now - b.start).TotalSeconds >= b.seconds);
+            foreach (var b in buffs)
+            {
+                int used = (int)(DateTime.Now - b.start).TotalSeconds;
+                list.Add(new BuffExInfo { id = b.id, item_no = b.itemNo, time_end = b.seconds, time_use = used, time_abs_end = b.seconds, time_abs_use = used });
+            }
+        }
+        response.BuffEx = list.ToArray();
+        answers.Add(response);
+    }
+
+    /// <summary>The profile of any character (its message, set by its owner).</summary>
+    void On(Session session, GetCharacterProfileRequest request, List<ResponsePacket> answers)
+    {
+        var response = new GetCharacterProfileRespons();
+        response.info = new GetCharacterProfileRespons.CharacterProfileInfo { character_no = request.character_no, character_name = string.Empty, guild_name = string.Empty, message = string.Empty };
+        var c = FindCharacter(request.character_no);
+        if (c != null)
+        {
+            var info = response.info;
+            info.character_name = c.name;
+            info.job_no = c.jobNo;
+            info.level = c.level;
+            info.message = GrowthOf(c).profile;
+            info.create_date = (int)new DateTimeOffset(c.created).ToUnixTimeSeconds();
+            info.release_enabled = true;
+            info.guild_no = c.guildNo;
+            Guild guild;
+            if (guilds.TryGetValue(c.guildNo, out guild)) info.guild_name = guild.name;
+        }
+        answers.Add(response);
+    }
+
+    void On(Session session, SetCharacterProfileRequest request, List<ResponsePacket> answers)
+    {
+        var response = new SetCharacterProfileRespons { result = ServerApiResult.NOT_FOUND };
+        if (session.character != null)
+        {
+            GrowthOf(session.character).profile = request.message ?? string.Empty;
+            response.result = ServerApiResult.SUCCESS;
+        }
+        answers.Add(response);
+    }
+
+    /// <summary>A table of the client's shipped data (xml/dat/NAME.txt, NAME the table's class), read once.</summary>
+    static T Table<T>() where T : DatTableBase, new()
+    {
+        lock (tables)
+        {
+            DatTableBase table;
+            if (!tables.TryGetValue(typeof(T), out table))
+            {
+                table = new T();
+                string path = Path.Combine(DataFolder, table.FileName + ".txt");
+                if (File.Exists(path)) table.Load(File.ReadAllText(path));
+                tables.Add(typeof(T), table);
+            }
+            return (T)table;
+        }
+    }
+
+    static readonly Dictionary<Type, DatTableBase> tables = new Dictionary<Type, DatTableBase>();
+
+    /// <summary>The shipped data folder: found above the program, where the repository holds it.</summary>
+    static string DataFolder
+    {
+        get
+        {
+            for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
+            {
+                string candidate = Path.Combine(dir.FullName, "002_GuildRoom", "resources", "StreamingAssets", "xml", "dat");
+                if (Directory.Exists(candidate)) return candidate;
+            }
+            return string.Empty;
+        }
+    }
+}

@@ -1,0 +1,127 @@
+using System.Collections;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Job 22: the skill menu of the main menu — a skill learned, levelled, its branch chosen, the skill boost — and the
+// rules the skill windows rest on.
+public class SkillTests
+{
+    const string Menu = "UGUI(Clone)/_canvas/MainUI/MainUI/_mainMenu/";
+    const string Yes = "UI Root (2D)/YesNoWindow/m_YesButtonLabel";
+    const string Ok = "UI Root (2D)/OkWindow/Button";
+
+    static object Growth
+    {
+        get
+        {
+            var character = GameStart.Characters.Cast<object>().Single();
+            var growths = (IDictionary)GameStart.Field(GameStart.State, "growths");
+            return growths[GameStart.Field(character, "no")];
+        }
+    }
+
+    static string Bars()
+    {
+        return string.Join(",", Object.FindObjectsOfType<SkillItemBar>().Where(b => b.gameObject.activeInHierarchy && b.transform.parent.parent.parent.name == "SkillMenuWindow")
+            .Select(b => b.Element.japanese_name + b.Element.skill_level).OrderBy(n => n));
+    }
+
+    static void Wait(int frames = 60)
+    {
+        EngineLoop.Frames(frames);
+    }
+
+    [Fact]
+    public void SkillIsLearnedLevelledAlongItsChosenBranchAndBoostPutsItsBuffOnTheCharacter()
+    {
+        GameStart.ToField("Sora");
+        GameStart.Tap(Menu + "OnSkill");
+        GameStart.Until(() => Bars() == "Bash1,Guard1,Skill Boost1", 300, "the novice's skills listed");
+        GameStart.Tap("SkillDetailWindow/LevelUpButton");
+        GameStart.Tap(Yes);
+        GameStart.Tap("UI Root (2D)/YesNoWindow/m_NoButtonLabel");   // no shortcut for it
+        GameStart.Tap("SkillDetailWindow/LevelUpButton");
+        GameStart.Tap("SkillLevelUpWindow/LearnButton");
+        GameStart.Tap(Yes);
+        GameStart.Tap(Ok);
+        GameStart.Until(() => Bars() == "Bash2,Guard1,Skill Boost1", 300, "Bash at level 2");
+        // level 3 branches: the branch window lists both, the second is chosen
+        GameStart.Tap("SkillDetailWindow/LevelUpButton");
+        GameStart.Until(() => Object.FindObjectsOfType<SkillItemBar>().Count(b => b.transform.parent.parent.parent.name == "SkillBranchWindow") == 2, 100, "two branches");
+        GameStart.Tap("SkillBranchWindow/m_ScrollBarPanel/m_BarRoot/SkillBar");
+        GameStart.Tap("SkillLevelUpWindow/LearnButton");
+        GameStart.Tap(Yes);
+        GameStart.Tap(Ok);
+        GameStart.Until(() => Bars() == "Guard1,Quick Bash3,Skill Boost1", 300, "the chosen branch");
+        Assert.Equal(new[] { 40001, 40002, 40004 }, ((IEnumerable)GameStart.Field(Growth, "learned")).Cast<int>().OrderBy(n => n));
+        Assert.Equal(5, GameStart.Field(Growth, "jobExp"));
+
+        // the boost costs the last 5 JEXP and puts Bash's boost buff on the character
+        GameStart.Tap("SkillMenuWindow/m_ScrollBarPanel/m_BarRoot/SkillBar");
+        GameStart.Tap("SkillDetailWindow/SkillBoostButton");
+        GameStart.Tap("SkillBoostConfirmUseMenu/m_UseButton");
+        GameStart.Tap(Ok);
+        GameStart.Until(() => PlayerController.inst.skillBoostState == SKILLBOOST_STATE.BOOST, 300, "boosting");
+        Assert.Equal(0, GameStart.Field(Growth, "jobExp"));
+        Assert.Equal(new[] { 40010 }, ((IEnumerable)GameStart.Field(Growth, "buffs")).Cast<object>().Select(b => (int)GameStart.Field(b, "id")));
+
+        GameStart.Tap("SkillMenuWindow/CloseButton");
+        Assert.Null(Object.FindObjectOfType<SkillWindowManager>());
+    }
+
+    [Fact]
+    public void LearningIsRefusedOnScreenForTooLowALevelAndTooLittleJexpWithoutAskingTheServer()
+    {
+        GameStart.ToField("Tomo");
+        Growth.GetType().GetField("jobExp").SetValue(Growth, 10);
+        GameStart.Tap(Menu + "OnSkill");
+        GameStart.Until(() => Bars() == "Bash1,Guard1,Skill Boost1", 300, "the novice's skills listed");
+        // Guard needs level 2
+        Choose("Guard");
+        GameStart.Tap("SkillDetailWindow/LevelUpButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Your level is too low for this skill."), 100, "level refusal");
+        GameStart.Tap(Ok);
+        Assert.Empty((IEnumerable)GameStart.Field(Growth, "learned"));
+
+        // Bash takes the 10 JEXP there are; its next level is refused before any request
+        Choose("Bash");
+        GameStart.Tap("SkillDetailWindow/LevelUpButton");
+        GameStart.Tap(Yes);
+        GameStart.Tap("UI Root (2D)/YesNoWindow/m_NoButtonLabel");
+        GameStart.Tap("SkillDetailWindow/LevelUpButton");
+        GameStart.Tap("SkillLevelUpWindow/LearnButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Not enough JEXP."), 100, "JEXP refusal");
+        GameStart.Tap(Ok);
+        Assert.Equal(new[] { 40001 }, ((IEnumerable)GameStart.Field(Growth, "learned")).Cast<int>());
+        Assert.Equal(0, GameStart.Field(Growth, "jobExp"));
+    }
+
+    /// <summary>Taps the menu's bar of a skill (the bars share one name, so a path cannot tell them apart).</summary>
+    static void Choose(string skill)
+    {
+        var bar = Object.FindObjectsOfType<SkillItemBar>().Single(b => b.gameObject.activeInHierarchy && b.Element.japanese_name == skill);
+        bar.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        Wait(5);
+        Assert.Equal(skill, Object.FindObjectOfType<SkillDetailWindow>().SelectSkill.japanese_name);
+    }
+
+    [Fact]
+    public void SkillLinesGiveTheirNextLevelsTheirHighestLearnedLevelAndNoNextLevelAtTheTop()
+    {
+        GameStart.ToField("Ume");
+        var manager = new GameObject("SkillWindowManager").AddComponent<SkillWindowManager>();
+        GameStart.Run(manager, manager.LearnSkillUpdate());
+        var bash = GlobalResources.GLOBAL_RESOURCES.skillItemData.find(40001);
+        Assert.Equal(new[] { 40002 }, manager.FindNextLevelSkill(40001).Select(e => e.skill_item_no));
+        Assert.Equal(new[] { 40003, 40004 }, manager.FindNextLevelSkill(40002).Select(e => e.skill_item_no));
+        Assert.Equal(new[] { 40008 }, manager.FindNextLevelSkill(40004).Select(e => e.skill_item_no));
+        Assert.Null(manager.FindNextLevelSkill(40008));
+        Assert.Same(bash, manager.GetLernMaxLevelSkill(bash));
+        Assert.Equal(40001, GlobalResources.GLOBAL_RESOURCES.skillItemData.GetLevelOneSkill(40004).skill_item_no);
+        Assert.True(manager.IsPreconditionSkill(0));
+        Assert.False(manager.IsPreconditionSkill(40001));
+        Assert.False(manager.IsRefreshSkillUpdate);
+        Object.Destroy(manager.gameObject);
+    }
+}
