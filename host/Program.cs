@@ -40,7 +40,7 @@ public static class Program
         // own character "GameSystem/MyPlayer" (found by name; InitGameSystem waits for PlayerController.inst).
         EngineLoop.RegisterScene("SceneInitGameSystem");
         EngineLoop.RegisterSceneObject("SceneInitGameSystem", "GameSystem", typeof(GameSystem), typeof(ShortCutManager));
-        EngineLoop.RegisterSceneObject("SceneInitGameSystem", "GameSystem/MyPlayer", typeof(PlayerController), typeof(FieldPlayer), typeof(CharacterController), typeof(PlayerCamera));
+        EngineLoop.RegisterSceneObject("SceneInitGameSystem", "GameSystem/MyPlayer", typeof(PlayerController), typeof(CharacterController), typeof(PlayerCamera));
         EngineLoop.RegisterSceneObject("SceneInitGameSystem", "UIManager", typeof(UIManager));
         EngineLoop.RegisterScene("SceneTitle", typeof(TitleWindowExec));
         EngineLoop.RegisterScene("SceneCharaSelect", typeof(CharacterSelectWindowManager));

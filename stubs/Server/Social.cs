@@ -21,23 +21,4 @@ partial class GameState
         response.infoS = near.ToArray();
         answers.Add(response);
     }
-
-    /// <summary>A character's profile: name, level, job and guild.</summary>
-    void On(Session session, GetCharacterProfileRequest request, List<ResponsePacket> answers)
-    {
-        var c = FindCharacter(request.character_no);
-        var info = new GetCharacterProfileRespons.CharacterProfileInfo { character_no = request.character_no, character_name = string.Empty, guild_name = string.Empty, message = string.Empty };
-        if (c != null)
-        {
-            info.character_name = c.name;
-            info.level = c.level;
-            info.job_no = c.jobNo;
-            info.guild_no = c.guildNo;
-            Guild guild;
-            if (guilds.TryGetValue(c.guildNo, out guild)) info.guild_name = guild.name;
-        }
-        var response = new GetCharacterProfileRespons();
-        response.info = info;
-        answers.Add(response);
-    }
 }
