@@ -93,15 +93,11 @@ public class FriendTests
         using (var jude = new OtherPlayer("Jude"))
         {
             judeNo = jude.CharacterNo;
-            jude.Send(new FrinedAskRequest(Social.Me, string.Empty));
-            GameStart.Until(() => FriendManager.m_inst.GetApplyList(FriendManager.ApplyKind.Friend).Count > 0, 300, "request");
-            GameStart.Run(NetManager.inst, Answer(judeNo));
+            Social.BeFriends(jude);
         }
         using (var kira = new OtherPlayer("Kira"))
         {
-            kira.Send(new FrinedAskRequest(Social.Me, string.Empty));
-            GameStart.Until(() => FriendManager.m_inst.GetApplyList(FriendManager.ApplyKind.Friend).Count > 1, 300, "request");
-            GameStart.Run(NetManager.inst, Answer(kira.CharacterNo));
+            Social.BeFriends(kira);
             Social.OpenMenu("OnFriend");
             GameStart.Tap(Root + "FriendMenuWindow/NotificationsButton");
             // only Jude, who is not logged in, can be notified
@@ -130,11 +126,6 @@ public class FriendTests
         GameStart.Tap(Root + "FriendMenuWindow/FriendSearchButton");
         GameStart.Tap(Root + "FriendSearchWindow/m_ScrollBarPanel/m_BarRoot/FriendSearchBar");
         GameStart.Tap(Root + "FriendProfileWindow/ApplyButton");
-    }
-
-    static IEnumerator Answer(int askerNo)
-    {
-        yield return CommonApi.AnswerApplicationFriend(_ => { }, askerNo, true);
     }
 }
 
@@ -168,6 +159,19 @@ static class Social
     public static int Me { get { return (int)GameStart.Field(GameStart.Characters[0], "no"); } }
 
     public static int[] FriendNos(int no) { return ((IEnumerable)GameStart.Field(Character(no), "friendNos")).Cast<int>().ToArray(); }
+
+    /// <summary>other asks the game's character to be friends, and the game answers yes.</summary>
+    public static void BeFriends(OtherPlayer other)
+    {
+        other.Send(new FrinedAskRequest(Me, string.Empty));
+        GameStart.Until(() => FriendManager.m_inst.GetApplyList(FriendManager.ApplyKind.Friend).Exists(a => a.playerNo == other.CharacterNo), 300, "friend request");
+        GameStart.Run(NetManager.inst, Answer(other.CharacterNo));
+    }
+
+    static IEnumerator Answer(int askerNo)
+    {
+        yield return CommonApi.AnswerApplicationFriend(_ => { }, askerNo, true);
+    }
 
     public static bool ChatSays(string line) { return GameSystem.inst.chatDatas.allLogDatas.Any(e => e.message == line); }
 }

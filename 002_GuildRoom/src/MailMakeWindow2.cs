@@ -3,7 +3,7 @@
  * a reply to a guild mail). The caller fills the address choice (address_pull_down_selection: the
  * guild's or a friend's entry), the subject and the text, and, for a mail that failed before,
  * is_failed and its number. Send posts it: to the guild as a guild mail, else to the friend
- * chosen (send_player_no). A failed post keeps the text as a failed mail; a mail that had failed
+ * chosen (send_player_no); a guild mail goes to every member through MailGuildTransmissionManager. A failed post keeps the text as a failed mail; a mail that had failed
  * and now went out is taken off that list. The result is Close after a post, Back when closed
  * without sending; call_back gets it and the window is destroyed.
  */
@@ -107,9 +107,22 @@ public class MailMakeWindow2 : UiPanelControl
 		}
 		MailGroup group = IsGuildAddress ? MailGroup.GUILD_SEND : MailGroup.FRIEND;
 		ServerApiResult result = ServerApiResult.NONE;
-		CommonUtilBase.CreateConnectDialog();
-		yield return CommonApi.MailPostStart(dst => result = dst, group, IsGuildAddress ? 0 : send_player_no, subject, message_input_text, 0, 0);
-		CommonUtilBase.DeleteConnectDialog();
+		if (IsGuildAddress)
+		{
+			// to every member of the guild at once
+			bool sent = false;
+			new MailGuildTransmissionManager().Transmission(dst => { result = dst; sent = true; }, subject, message_input_text);
+			while (!sent)
+			{
+				yield return null;
+			}
+		}
+		else
+		{
+			CommonUtilBase.CreateConnectDialog();
+			yield return CommonApi.MailPostStart(dst => result = dst, group, send_player_no, subject, message_input_text, 0, 0);
+			CommonUtilBase.DeleteConnectDialog();
+		}
 		if (result == ServerApiResult.MT_ITEM_MASTER_DELETE)
 		{
 			if (is_failed)

@@ -1,10 +1,15 @@
 /*
- * Mail menu. Its result values tell the mail windows (notice, make, friend, attach) what the menu
- * should do when they close. It also keeps the mails saved on this device: drafts the player
+ * Mail menu. It lists the mails of one tab (received from friends, guild mail, notices, sent) as
+ * MailListBar rows, opens the mail tapped in its window (notice, friend, friend with an attached
+ * item, sent), and opens a new mail to a friend or to the guild. Its result values tell the mail
+ * windows (notice, make, friend, attach) what the menu should do when they close: Close closes
+ * the menu, Back shows it again, Update and InfoUpdate show it with the tab read again. It also
+ * keeps the mails saved on this device: drafts the player
  * conserves and mails that failed to send. They are kept in PlayerPrefs per ConserveType, at most
  * kConserveMax each, and every saved mail gets its own number so that it can be deleted again.
  */
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -24,6 +29,157 @@ public class MailMenuWindow : UiPanelControl
 	{
 		Conserve,
 		Failed,
+	}
+
+	public const string kResourcePath = "ui/MailWindow/MailMenuWindow";
+	const string kBarPath = "ui/MailWindow/MailListBar";
+	const short kReceiveCountPerPacket = 20;
+	const int kReceiveCountMax = 100;
+
+	[SerializeField]
+	ScrollBarPanel_lambda m_ScrollBarPanel;
+
+	/// <summary>The tab shown: FRIEND (received), GUILD, GIFT (notices) or SEND_FRIEND (sent)</summary>
+	MailGroup m_Group = MailGroup.FRIEND;
+
+	public static MailMenuWindow Create()
+	{
+		return CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, kResourcePath).GetComponent<MailMenuWindow>();
+	}
+
+	void Start()
+	{
+		UIManager.MainUIVisible = false;
+		MenuIconExec.DeleteIcon(MenuIconDatas.IconKind.Mail);
+		m_ScrollBarPanel.BarClickFunc = bar => Open(bar.GetComponent<MailListBar>());
+		StartCoroutine(Load(m_Group));
+	}
+
+	IEnumerator Load(MailGroup group)
+	{
+		m_Group = group;
+		List<MailInfo> mails = new List<MailInfo>();
+		CommonUtilBase.CreateConnectDialog();
+		if (group == MailGroup.GIFT)
+		{
+			yield return CommonApi.MailLoadListStart((MailInfo[] infos) => mails.AddRange(infos), group);
+			MailNotifyWindow.SetNotifyFlag(MailNotifyWindow.NotifyType.GM, false);
+		}
+		else
+		{
+			yield return CommonApi.MailLoadListStart_Division(list => mails = list, group, kReceiveCountPerPacket, kReceiveCountMax);
+			if (group == MailGroup.FRIEND || group == MailGroup.GUILD)
+			{
+				MailNotifyWindow.SetNotifyFlag(group == MailGroup.FRIEND ? MailNotifyWindow.NotifyType.Friend : MailNotifyWindow.NotifyType.Guild, false);
+			}
+		}
+		CommonUtilBase.DeleteConnectDialog();
+		m_ScrollBarPanel.AllBarDestroy();
+		m_ScrollBarPanel.CreateAndSetBar<MailListBar>((bar, i) =>
+		{
+			if (i < mails.Count)
+			{
+				bar.MailInfo = mails[i];
+			}
+			else
+			{
+				bar.NotExist();
+			}
+		}, null, Math.Max(1, mails.Count), kBarPath, m_ScrollBarPanel);
+	}
+
+	/// <summary>Opens the mail of the bar in the window of its tab, hiding the menu meanwhile.</summary>
+	void Open(MailListBar bar)
+	{
+		if (bar == null)
+		{
+			return;
+		}
+		MailInfo info = bar.MailInfo;
+		int protecting = 0;
+		foreach (GameObject other in m_ScrollBarPanel.BarList)
+		{
+			if (other.GetComponent<MailListBar>().MailInfo.protected_flg)
+			{
+				++protecting;
+			}
+		}
+		gameObject.SetActive(false);
+		if (m_Group == MailGroup.GIFT)
+		{
+			NoticeMailWindow.Create(OnResult, info);
+		}
+		else if (m_Group == MailGroup.SEND_FRIEND)
+		{
+			FriendMailWindow.Create(OnResult, info, FriendMailWindow.MailMode.Transmission, protecting);
+		}
+		else if (m_Group == MailGroup.GUILD)
+		{
+			FriendMailWindow.Create(OnResult, info, FriendMailWindow.MailMode.Guild, protecting);
+		}
+		else if (info.appended_item_no > 0 && info.appended_item_count > 0)
+		{
+			FriendAttachMailWindow.AttachCreate(OnResult, info, protecting);
+		}
+		else
+		{
+			FriendMailWindow.Create(OnResult, info, FriendMailWindow.MailMode.Friend, protecting);
+		}
+	}
+
+	void OnResult(Result result)
+	{
+		if (result == Result.Close)
+		{
+			Close();
+			return;
+		}
+		gameObject.SetActive(true);
+		if (result != Result.Back)
+		{
+			StartCoroutine(Load(m_Group));
+		}
+	}
+
+	public override void OnChildClick(GameObject component)
+	{
+		switch (component.name)
+		{
+		case "FriendButton":
+			StartCoroutine(Load(MailGroup.FRIEND));
+			break;
+		case "GuildButton":
+			StartCoroutine(Load(MailGroup.GUILD));
+			break;
+		case "NoticeButton":
+			StartCoroutine(Load(MailGroup.GIFT));
+			break;
+		case "SendButton":
+			StartCoroutine(Load(MailGroup.SEND_FRIEND));
+			break;
+		case "MakeButton":
+			gameObject.SetActive(false);
+			MailMakeWindow.Create(OnResult, string.Empty);
+			break;
+		case "GuildMailButton":
+			gameObject.SetActive(false);
+			MailMakeWindow2.Create(OnResult).address_pull_down_selection = StringTable.GetStringTable(StringTable.TableData.WND_MAIL_SELECT_GUILD);
+			break;
+		case "CloseButton":
+			Close();
+			break;
+		}
+	}
+
+	public override void OnBackKey()
+	{
+		Close();
+	}
+
+	void Close()
+	{
+		UIManager.MainUIVisible = true;
+		Destroy(gameObject);
 	}
 
 	/// <summary>種類毎に保存できる数</summary>

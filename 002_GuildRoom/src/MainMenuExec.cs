@@ -16,4 +16,10 @@ public class MainMenuExec : UiPanelControl
 	{
 		FriendManager.m_inst.Create();
 	}
+
+	/// <summary>The mail list.</summary>
+	public void OnMail()
+	{
+		MailMenuWindow.Create();
+	}
 }

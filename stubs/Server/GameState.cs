@@ -6,8 +6,7 @@
 // the characters of one field see each other move (their moves go to the others, the first one also
 // brings the others' places), are told who sits in a seat (ChrInfo) and that one left (MobfieldOut); each character's bag is filled by the debug
 // commands cheatItem/cheatMoney, listed (whole or by page) and emptied by item dumps; guilds are
-// founded, read, changed, left and broken up; mails go from character to character, with an
-// item taken from the sender's bag, and are listed, marked, emptied and deleted; friend requests
+// founded, read, changed, left and broken up; friend requests
 // reach the asked character's connection and its answer reaches the asker; party invitations work
 // the same way, and members join, leave and are expelled with the client's party notices. Other requests are
 // answered in the files beside this one (one a part of the game), each by a method
@@ -49,6 +48,9 @@ partial class GameState
     /// <summary>HP and SP a new character starts with (full).</summary>
     public const int StartHp = 100;
     public const int StartSp = 50;
+
+    /// <summary>The weight a character can carry.</summary>
+    public const int MaxWeight = 1000;
 
     /// <summary>Equipment slots (EquipListResponsePacket.EquipParts) and avatar slots the client reads.</summary>
     public const int EquipSlots = 11;
@@ -209,42 +211,6 @@ partial class GameState
             else if (session.character != null && request is GuildDeleteRequest)
             {
                 answers.Add(GuildDelete(session.character));
-            }
-            else if (session.character != null && request is MailPostRequest)
-            {
-                answers.Add(MailPost(session.character, (MailPostRequest)request));
-            }
-            else if (session.character != null && request is MailLoadRequest)
-            {
-                var response = new MailLoadResponse();
-                response.infoS = MailInfos(session.character, ((MailLoadRequest)request).group, 0, short.MaxValue).ToArray();
-                answers.Add(response);
-            }
-            else if (session.character != null && request is FriendMailRequestPacket)
-            {
-                var r = (FriendMailRequestPacket)request;
-                var response = new FriendMailResponsePacket();
-                response.MailInfos = MailInfos(session.character, MailGroup.FRIEND, r.startIndex, r.count);
-                answers.Add(response);
-            }
-            else if (session.character != null && request is FriendSendMailRequestPacket)
-            {
-                var r = (FriendSendMailRequestPacket)request;
-                var response = new FriendSendMailResponsePacket();
-                response.MailInfos = MailInfos(session.character, MailGroup.SEND_FRIEND, r.startIndex, r.count);
-                answers.Add(response);
-            }
-            else if (session.character != null && request is MailModifyRequest)
-            {
-                answers.Add(MailModify(session.character, (MailModifyRequest)request));
-            }
-            else if (session.character != null && request is MailGainItemRequest)
-            {
-                answers.Add(MailGainItem(session.character, (MailGainItemRequest)request));
-            }
-            else if (session.character != null && request is MailDeleteRequest)
-            {
-                answers.Add(MailDelete(session.character, (MailDeleteRequest)request));
             }
             else if (session.character != null && request is FrinedAskRequest)
             {
@@ -409,6 +375,7 @@ partial class GameState
             jobNo = request.jobNo,
         };
         account.characters.Add(chara);
+        chara.mails.Add(Greeting(chara));
         Set(response, "result", ServerApiResult.SUCCESS);
         Set(response, "inCharaNo", chara.no);
         return response;
@@ -439,6 +406,7 @@ partial class GameState
             response.inMaxHP = c.maxHp;
             response.inSP = c.sp;
             response.inMaxSP = c.maxSp;
+            response.inMaxWeight = MaxWeight;
             Set(response, "inName", c.name);
             Guild guild;
             if (guilds.TryGetValue(c.guildNo, out guild)) Set(response, "inGuildName", guild.name);
@@ -514,6 +482,7 @@ partial class GameState
         bag.itemCount = amount;
         bag.itemUniqueNo = nextItemUniqueNo++;
         bag.index = c.bag.Count;
+        bag.enable_mail_attach = true;
         c.bag.Add(bag);
     }
 
@@ -687,132 +656,6 @@ partial class GameState
         }
         guilds.Remove(guild.no);
         response.result = ServerApiResult.SUCCESS;
-        return response;
-    }
-
-    /// <summary>
-    /// Sends a mail from c to character tgt_no, with item_count of the bag stack item_uid attached
-    /// (taken from c's bag); c keeps a copy among its sent mails.
-    /// </summary>
-    MailPostResponse MailPost(Character c, MailPostRequest request)
-    {
-        var response = new MailPostResponse();
-        var target = FindCharacter(request.tgt_no);
-        int stack = c.bag.FindIndex(b => b.itemUniqueNo == request.item_uid);
-        if (target == null)
-        {
-            response.result = ServerApiResult.NOT_FOUND;
-            return response;
-        }
-        if (request.item_count > 0 && (stack < 0 || c.bag[stack].itemCount < request.item_count))
-        {
-            response.result = ServerApiResult.not_enough_item;
-            return response;
-        }
-        int itemNo = 0;
-        if (request.item_count > 0)
-        {
-            var bag = c.bag[stack];
-            itemNo = bag.itemNo;
-            bag.itemCount -= request.item_count;
-            if (bag.itemCount == 0) c.bag.RemoveAt(stack);
-            else c.bag[stack] = bag;
-        }
-        var mail = new Mail
-        {
-            no = nextMailNo++, group = request.group, senderNo = c.no, senderName = c.name, title = request.title, message = request.message,
-            itemNo = itemNo, itemCount = request.item_count > 0 ? request.item_count : 0, created = DateTime.Now,
-        };
-        target.mails.Add(mail);
-        var targetSession = SessionOf(target.no);
-        if (targetSession != null)
-        {
-            // The client's own notice command (NetManager.DoCommand) raises the new-mail marks.
-            var notice = new CommandPacket();
-            notice.command = request.group == MailGroup.GUILD ? "notify_guild_mail_recieve" : "notify_mail_recieve";
-            notice.all_args = string.Empty;
-            targetSession.Push(notice);
-        }
-        c.mails.Add(new Mail
-        {
-            no = nextMailNo++, group = MailGroup.SEND_FRIEND, senderNo = target.no, senderName = target.name, title = mail.title, message = mail.message,
-            created = mail.created, isRead = true,
-        });
-        response.result = ServerApiResult.SUCCESS;
-        return response;
-    }
-
-    /// <summary>count mails of group from startIndex, newest first, as the client's MailInfo.</summary>
-    List<MailInfo> MailInfos(Character c, MailGroup group, int startIndex, int count)
-    {
-        var found = c.mails.FindAll(m => m.group == group);
-        found.Reverse();
-        var infos = new List<MailInfo>();
-        for (int i = Math.Max(0, startIndex); i < found.Count && infos.Count < count; i++)
-        {
-            var m = found[i];
-            object info = new MailInfo();
-            Set(info, "mail_no", m.no);
-            Set(info, "group", (int)m.group);
-            Set(info, "player_no", m.senderNo);
-            Set(info, "player_name", m.senderName);
-            Set(info, "title", m.title);
-            Set(info, "messsage", m.message);
-            Set(info, "appended_item_no", m.itemNo);
-            Set(info, "appended_item_count", m.itemCount);
-            Set(info, "is_already_read", m.isRead);
-            Set(info, "protected_flg", m.isProtected);
-            var created = typeof(MailInfo).GetField("create_time");
-            if (created != null && created.FieldType == typeof(DateTime)) created.SetValue(info, m.created);
-            infos.Add((MailInfo)info);
-        }
-        return infos;
-    }
-
-    MailModifyResponse MailModify(Character c, MailModifyRequest request)
-    {
-        var response = new MailModifyResponse();
-        var mail = c.mails.Find(m => m.no == request.id);
-        if (mail == null)
-        {
-            response.result = ServerApiResult.NOT_FOUND;
-            return response;
-        }
-        if (request.protected_flg.HasValue) mail.isProtected = request.protected_flg.Value;
-        if (request.already_flg.HasValue) mail.isRead = request.already_flg.Value;
-        response.result = ServerApiResult.SUCCESS;
-        return response;
-    }
-
-    /// <summary>Moves amount of the attached item into c's bag.</summary>
-    MailGainItemResponse MailGainItem(Character c, MailGainItemRequest request)
-    {
-        var response = new MailGainItemResponse();
-        var mail = c.mails.Find(m => m.no == request.id);
-        if (mail == null || mail.itemCount <= 0)
-        {
-            response.result = ServerApiResult.NOT_FOUND;
-            return response;
-        }
-        int amount = request.amount > 0 ? Math.Min(request.amount, mail.itemCount) : mail.itemCount;
-        AddItem(c, mail.itemNo, amount);
-        mail.itemCount -= amount;
-        response.result = ServerApiResult.SUCCESS;
-        return response;
-    }
-
-    /// <summary>Deletes a mail that is neither protected nor still carrying an item.</summary>
-    MailDeleteResponse MailDelete(Character c, MailDeleteRequest request)
-    {
-        var response = new MailDeleteResponse();
-        var mail = c.mails.Find(m => m.no == request.id);
-        if (mail == null) response.result = ServerApiResult.NOT_FOUND;
-        else if (mail.isProtected || mail.itemCount > 0) response.result = ServerApiResult.FAILED;
-        else
-        {
-            c.mails.Remove(mail);
-            response.result = ServerApiResult.SUCCESS;
-        }
         return response;
     }
 
