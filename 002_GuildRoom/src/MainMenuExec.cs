@@ -48,4 +48,10 @@ public class MainMenuExec : UiPanelControl
 			UIManager.MainUIVisible = true;
 		});
 	}
+
+	/// <summary>The mail list.</summary>
+	public void OnMail()
+	{
+		MailMenuWindow.Create();
+	}
 }
