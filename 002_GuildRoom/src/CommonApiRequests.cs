@@ -20,18 +20,18 @@ public partial class CommonApi : CommonUtil
     private static bool isRequestedInventoryItemList;
 
     /// <summary>
-    /// ギルド情報取得: the guild of the player (playerNo 0, the player's own: the server answers guild number 0 with the asker's guild)
+    /// ギルド情報取得: the guild numbered playerNo (0, the player's own: the server answers guild number 0 with the asker's guild)
     /// with its members, always from the server (forceNetAccess; nothing is cached); m_IsBusyHome shows the connect dialog while it waits.
     /// </summary>
     public static Coroutine GetGuildInfoStart(Action<GuildInfo, GuildMemberInfo[]> dst, int playerNo = 0, bool forceNetAccess = false, bool m_IsBusyHome = true)
     {
-        return CommonUtilBase.StartCoroutine(GetOwnGuildInfoTask(dst, m_IsBusyHome));
+        return CommonUtilBase.StartCoroutine(GetOwnGuildInfoTask(dst, playerNo, m_IsBusyHome));
     }
 
-    private static IEnumerator GetOwnGuildInfoTask(Action<GuildInfo, GuildMemberInfo[]> dst, bool showConnectDialog)
+    private static IEnumerator GetOwnGuildInfoTask(Action<GuildInfo, GuildMemberInfo[]> dst, int guildNo, bool showConnectDialog)
     {
         if (showConnectDialog) CreateConnectDialog();
-        yield return GetGuildInfoStart(dst, 0, true, false, false);
+        yield return GetGuildInfoStart(dst, guildNo, true, false, false);
         if (showConnectDialog) DeleteConnectDialog();
     }
 

@@ -747,8 +747,12 @@ public class GuildPaymentListRequest : RequestPacket<GuildPaymentListRespons>
         this.infoS = infoS;
     }
 
+    /// <summary>A stack handed in: its unique number, how many, and whether it lies in the guild garage.</summary>
     public class ListInfo
     {
+        public long item_uid;
+        public int amount;
+        public bool is_garage;
     }
 }
 

@@ -8,5 +8,5 @@ public class GuildStyleElement
     public float effect_value2;
     public string style_description;
     public int style_no;
-    public StyleUnlockInfo unlock_info;
+    public StyleUnlockInfo unlock_info = new StyleUnlockInfo();
 }

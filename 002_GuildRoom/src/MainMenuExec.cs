@@ -10,4 +10,16 @@ public class MainMenuExec : UiPanelControl
 		PARTY_JOIN,
 		PARTY_ACCEPT,
 	}
+
+	/// <summary>The guild menu: info, members, status, level up (GuildMenuExec).</summary>
+	public void OnGuild()
+	{
+		GuildManager.m_inst.GuildMenuCreate();
+	}
+
+	/// <summary>The guild board: recommended guilds, search and recruiting (GuildBoardMenu).</summary>
+	public void OnGuildBoard()
+	{
+		GuildManager.m_inst.GuildBoardMenuCreate();
+	}
 }

@@ -136,11 +136,29 @@ public class NPCController : FieldPlayerController
         UIManager.MainUIVisible = true;
     }
 
+    /// <summary>Waits while the NPC's window is open.</summary>
+    static IEnumerator WhileOpen(GameObject window)
+    {
+        while (window != null)
+        {
+            yield return null;
+        }
+    }
+
     /// <summary>What the NPC offers, by its type.</summary>
     static IEnumerator ExecFunction(NPCElement element, int generalValue, PlayerController player)
     {
         switch (element.npcType)
         {
+            case NPC_TYPE.GUILD:
+                yield return WhileOpen(GuildManager.m_inst.GuildNpcMenuCreate());
+                break;
+            case NPC_TYPE.GUILD_GUARDIAN:
+                yield return WhileOpen(GuildGuardianWindow.Create(closed => { }).gameObject);
+                break;
+            case NPC_TYPE.GUILD_DEDICATED_MAP:
+                yield return WhileOpen(GuildDedicatedMapMenu.Create(element.shopNoS[0]).gameObject);
+                break;
             default:
                 yield break;
         }

@@ -5,8 +5,8 @@
 // seat and tells it its status (level, HP, SP, money) and what it wears (nothing until it equips);
 // the characters of one field see each other move (their moves go to the others, the first one also
 // brings the others' places), are told who sits in a seat (ChrInfo) and that one left (MobfieldOut); each character's bag is filled by the debug
-// commands cheatItem/cheatMoney, listed (whole or by page) and emptied by item dumps; guilds are
-// founded, read, changed, left and broken up; mails go from character to character, with an
+// commands cheatItem/cheatMoney, listed (whole or by page) and emptied by item dumps; guilds (Guild.cs)
+// are founded, read, changed, left and broken up; mails go from character to character, with an
 // item taken from the sender's bag, and are listed, marked, emptied and deleted; friend requests
 // reach the asked character's connection and its answer reaches the asker; party invitations work
 // the same way, and members join, leave and are expelled with the client's party notices. Other requests are
@@ -78,16 +78,6 @@ partial class GameState
         public DateTime created;
     }
 
-    public class Guild
-    {
-        public int no;
-        public string name;
-        public int leaderNo;
-        public string message = string.Empty;
-        public int lv = 1;
-        public List<int> memberNos = new List<int>();
-    }
-
     /// <summary>Field a character enters first (the first field of the client's field table).</summary>
     public int startFieldNo = 1;
 
@@ -113,11 +103,9 @@ partial class GameState
     readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
     int nextCharacterNo = 1;
     int nextItemUniqueNo = 1;
-    int nextGuildNo = 1;
     long nextMailNo = 1;
     long nextPartyId = 1;
     readonly Dictionary<long, Party> parties = new Dictionary<long, Party>();
-    readonly Dictionary<int, Guild> guilds = new Dictionary<int, Guild>();
 
     readonly HashSet<Session> sessions = new HashSet<Session>();
 
@@ -189,26 +177,6 @@ partial class GameState
             else if (session.character != null && request is InventoryDumpRequestPacket)
             {
                 answers.Add(InventoryDump(session.character, (InventoryDumpRequestPacket)request));
-            }
-            else if (session.character != null && request is GuildCreateRequest)
-            {
-                answers.Add(GuildCreate(session.character, (GuildCreateRequest)request));
-            }
-            else if (request is GuildInfoGetRequest)
-            {
-                answers.Add(GuildInfoGet(session, (GuildInfoGetRequest)request));
-            }
-            else if (session.character != null && request is GuildInfoSetRequest)
-            {
-                answers.Add(GuildInfoSet(session.character, (GuildInfoSetRequest)request));
-            }
-            else if (session.character != null && request is GuildMemberRemoveRequest)
-            {
-                answers.Add(GuildMemberRemove(session.character, (GuildMemberRemoveRequest)request));
-            }
-            else if (session.character != null && request is GuildDeleteRequest)
-            {
-                answers.Add(GuildDelete(session.character));
             }
             else if (session.character != null && request is MailPostRequest)
             {
@@ -448,7 +416,7 @@ partial class GameState
 
     /// <summary>
     /// mapchange FIELD [x y z angle [CHARACTER]]: chooses the character (when given) and moves it
-    /// to FIELD; other commands are acknowledged with zeros.
+    /// to FIELD; a command that a part of the game answers (CommandNAME) gives its result; other commands are acknowledged with zeros.
     /// </summary>
     void Command(Session session, CommandRequestPacket request, List<ResponsePacket> answers)
     {
@@ -495,6 +463,9 @@ partial class GameState
             // the server's clock, in Unix seconds
             response.resultS[0] = DateTimeOffset.UtcNow.ToUnixTimeSeconds().ToString(CultureInfo.InvariantCulture);
         }
+        // a command of a part of the game: string[] CommandNAME(Session, string[] args) in the file of that part gives the result fields
+        var named = typeof(GameState).GetMethod("Command" + request.command, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(Session), typeof(string[]) }, null);
+        if (named != null) response.resultS = (string[])named.Invoke(this, new object[] { session, args });
         answers.Add(response);
     }
 
@@ -568,126 +539,6 @@ partial class GameState
             foreach (var c in a.characters)
                 if (c.no == no) return c;
         return null;
-    }
-
-    /// <summary>Founds a guild led by c, paying cost_money.</summary>
-    GuildCreateRespons GuildCreate(Character c, GuildCreateRequest request)
-    {
-        var response = new GuildCreateRespons();
-        bool nameTaken = false;
-        foreach (var g in guilds.Values) if (g.name == request.name) nameTaken = true;
-        if (c.guildNo != 0) response.result = ServerApiResult.ALREADY_JOINED;
-        else if (string.IsNullOrEmpty(request.name) || nameTaken) response.result = ServerApiResult.GUILD_ALREADY_EXIST;
-        else if (c.money < request.cost_money) response.result = ServerApiResult.not_enough_money;
-        else
-        {
-            c.money -= request.cost_money;
-            var guild = new Guild { no = nextGuildNo++, name = request.name, leaderNo = c.no };
-            guild.memberNos.Add(c.no);
-            guilds.Add(guild.no, guild);
-            c.guildNo = guild.no;
-            response.result = ServerApiResult.SUCCESS;
-        }
-        return response;
-    }
-
-    /// <summary>The guild guild_no (0: the asker's own), with its members when asked.</summary>
-    GuildInfoGetRespons GuildInfoGet(Session session, GuildInfoGetRequest request)
-    {
-        var response = new GuildInfoGetRespons();
-        int no = request.guild_no != 0 ? request.guild_no : (session.character != null ? session.character.guildNo : 0);
-        Guild guild;
-        object info = new GuildInfo();
-        var members = new List<GuildMemberInfo>();
-        if (guilds.TryGetValue(no, out guild))
-        {
-            Set(info, "guild_no", guild.no);
-            Set(info, "name", guild.name);
-            Set(info, "leader_no", guild.leaderNo);
-            Set(info, "message", guild.message);
-            Set(info, "lv", guild.lv);
-            Set(info, "enable", true);
-            if (request.include_member)
-            {
-                foreach (var memberNo in guild.memberNos)
-                {
-                    var c = FindCharacter(memberNo);
-                    if (c == null) continue;
-                    object member = new GuildMemberInfo();
-                    Set(member, "charactor_no", c.no);
-                    Set(member, "name", c.name);
-                    Set(member, "lv", (int)c.level);
-                    Set(member, "job_no", c.jobNo);
-                    members.Add((GuildMemberInfo)member);
-                }
-            }
-        }
-        response.info = (GuildInfo)info;
-        response.member_infoS = members.ToArray();
-        return response;
-    }
-
-    /// <summary>The leader changes the message or hands the lead to a member.</summary>
-    GuildInfoSetRespons GuildInfoSet(Character c, GuildInfoSetRequest request)
-    {
-        var response = new GuildInfoSetRespons();
-        Guild guild;
-        if (!guilds.TryGetValue(c.guildNo, out guild) || guild.leaderNo != c.no)
-        {
-            response.result = ServerApiResult.FAILED;
-            return response;
-        }
-        if (request.leader_no.HasValue)
-        {
-            if (!guild.memberNos.Contains(request.leader_no.Value))
-            {
-                response.result = ServerApiResult.FAILED;
-                return response;
-            }
-            guild.leaderNo = request.leader_no.Value;
-        }
-        if (request.message != null) guild.message = request.message;
-        response.result = ServerApiResult.SUCCESS;
-        return response;
-    }
-
-    /// <summary>A member leaves, or the leader removes one; the leader can't leave (delete instead).</summary>
-    GuildMemberRemoveRespons GuildMemberRemove(Character c, GuildMemberRemoveRequest request)
-    {
-        var response = new GuildMemberRemoveRespons();
-        Guild guild;
-        var target = FindCharacter(request.charactor_no);
-        bool allowed = guilds.TryGetValue(c.guildNo, out guild) && target != null && target.guildNo == guild.no
-            && target.no != guild.leaderNo && (target.no == c.no || c.no == guild.leaderNo);
-        if (!allowed)
-        {
-            response.result = ServerApiResult.FAILED;
-            return response;
-        }
-        guild.memberNos.Remove(target.no);
-        target.guildNo = 0;
-        response.result = ServerApiResult.SUCCESS;
-        return response;
-    }
-
-    /// <summary>The leader breaks the guild up.</summary>
-    GuildDeleteRespons GuildDelete(Character c)
-    {
-        var response = new GuildDeleteRespons();
-        Guild guild;
-        if (!guilds.TryGetValue(c.guildNo, out guild) || guild.leaderNo != c.no)
-        {
-            response.result = ServerApiResult.FAILED;
-            return response;
-        }
-        foreach (var memberNo in guild.memberNos)
-        {
-            var member = FindCharacter(memberNo);
-            if (member != null) member.guildNo = 0;
-        }
-        guilds.Remove(guild.no);
-        response.result = ServerApiResult.SUCCESS;
-        return response;
     }
 
     /// <summary>

@@ -18,6 +18,8 @@ namespace UnityEngine
         internal bool m_isAsset;      // a loaded prefab: not in the scene, runs no lifecycle
         internal bool m_placeholder;  // answers GetComponent<T>() by adding T
         internal int m_placeholderDepth;
+        internal Dictionary<string, int> m_arrayLengths; // a placeholder prefab's arrays of wired parts, by field (its .prefab file)
+        internal Dictionary<string, string> m_wires;     // and its wired parts that are objects of its layout: "OBJECT.FIELD" -> path
         internal bool m_registered;
         readonly RectTransform m_transform;
 

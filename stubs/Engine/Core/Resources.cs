@@ -3,7 +3,8 @@
 // after the path (a GameObject placeholder prefab answers GetComponent<T>() by adding T). A TextAsset reads
 // the real file when one exists under the resource folder the host names, else it is blank. Where the code
 // finds parts of a model by name (bones), a plain text file PATH.prefab beside it names the placeholder's
-// children, one path a line, each followed by the engine components it holds (see ReadPrefab).
+// children, one path a line, each followed by the engine components it holds, how many blank parts a
+// window's wired array holds, and which of its objects a wired field is (see ReadPrefab).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -76,7 +77,9 @@ namespace UnityEngine
         }
 
         /// <summary>Gives a placeholder prefab the children and components that its .prefab file names: each line
-        /// "A/B/C Type Type ..." ("." the root itself; '#' starts a comment), Type a class of the engine.</summary>
+        /// "A/B/C Type Type ..." ("." the root itself; '#' starts a comment), Type a class of the engine; a line
+        /// "FIELD[N]" gives the window's wired array FIELD N blank parts; a line "PATH.FIELD = TARGET" wires the field FIELD of
+        /// the components on the object PATH (".FIELD": on the root) to the object TARGET of the layout, as the prefab does ("null": left empty).</summary>
         static GameObject ReadPrefab(GameObject root, string file)
         {
             if (file == null) return root;
@@ -84,6 +87,17 @@ namespace UnityEngine
             {
                 var words = raw.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
                 if (words.Length == 0 || words[0].StartsWith("#")) continue;
+                if (words.Length == 3 && words[1] == "=")
+                {
+                    (root.m_wires ??= new Dictionary<string, string>())[words[0]] = words[2];
+                    continue;
+                }
+                var array = System.Text.RegularExpressions.Regex.Match(words[0], @"^(\w+)\[(\d+)\]$");
+                if (array.Success)
+                {
+                    (root.m_arrayLengths ??= new Dictionary<string, int>())[array.Groups[1].Value] = int.Parse(array.Groups[2].Value);
+                    continue;
+                }
                 var go = root;
                 if (words[0] != ".")
                     foreach (var part in words[0].Split('/'))

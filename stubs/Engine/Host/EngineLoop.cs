@@ -241,7 +241,9 @@ namespace UnityEngine
                 object cur = f.GetValue(c);
                 if (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType()))
                 {
-                    if (cur == null) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                    int n = 0;
+                    if (cur == null) go.m_arrayLengths?.TryGetValue(f.Name, out n);
+                    if (cur == null) f.SetValue(c, BlankArray(ft.GetElementType(), f.Name, n, go));
                     continue;
                 }
                 if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && typeof(Object).IsAssignableFrom(ft.GetGenericArguments()[0]))
@@ -249,8 +251,15 @@ namespace UnityEngine
                     if (cur == null) f.SetValue(c, Activator.CreateInstance(ft));
                     continue;
                 }
-                if (go.m_placeholderDepth >= MaxPlaceholderDepth) continue;
                 if (cur is Object o && Object.Alive(o)) continue;
+                if (IsWired(go, f.Name, out var target))
+                {
+                    // a field that the prefab leaves empty (the code sets it) stays null
+                    if (target == null) continue;
+                    f.SetValue(c, ft == typeof(GameObject) ? target : (object)target.GetComponent(ft));
+                    continue;
+                }
+                if (go.m_placeholderDepth >= MaxPlaceholderDepth) continue;
                 if (ft == typeof(GameObject))
                     f.SetValue(c, NewPlaceholder(f.Name, go, go.m_isAsset));
                 else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)
@@ -266,6 +275,37 @@ namespace UnityEngine
                     f.SetValue(c, child.GetComponent(ft));
                 }
             }
+        }
+
+        /// <summary>The object of its prefab's layout that the prefab's .prefab file wires to field of go ("PATH.FIELD = TARGET",
+        /// PATH empty for the root; TARGET "null": the field stays empty, as the code sets it), if the file wires it.</summary>
+        static bool IsWired(GameObject go, string field, out GameObject target)
+        {
+            target = null;
+            string path = "";
+            var root = go;
+            for (; root != null && root.m_wires == null; root = root.transform.parent?.gameObject)
+                path = path == "" ? root.name : root.name + "/" + path;
+            if (root == null || !root.m_wires.TryGetValue(path + "." + field, out var to)) return false;
+            target = to == "null" ? null : to == "." ? root : root.transform.Find(to)?.gameObject;
+            return true;
+        }
+
+        /// <summary>An array of wired parts: n blank children named FIELD0, FIELD1, ... (a text on a holder of its own).</summary>
+        static Array BlankArray(Type type, string field, int n, GameObject go)
+        {
+            var arr = Array.CreateInstance(type, n);
+            for (int i = 0; i < n; i++)
+            {
+                var holder = NewPlaceholder(field + i, go, go.m_isAsset);
+                if (type == typeof(GameObject)) arr.SetValue(holder, i);
+                else if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
+                {
+                    bool text = typeof(global::UILabel).IsAssignableFrom(type) || typeof(UI.Text).IsAssignableFrom(type);
+                    arr.SetValue((text ? NewPlaceholder(field + i, holder, go.m_isAsset) : holder).GetComponent(type), i);
+                }
+            }
+            return arr;
         }
 
         static bool IsSingleton(Type t)
@@ -313,7 +353,7 @@ namespace UnityEngine
             map[src] = g;
             g.m_activeSelf = src.m_activeSelf;
             g.tag = src.tag; g.layer = src.layer;
-            g.m_placeholder = src.m_placeholder; g.m_placeholderDepth = src.m_placeholderDepth;
+            g.m_placeholder = src.m_placeholder; g.m_placeholderDepth = src.m_placeholderDepth; g.m_arrayLengths = src.m_arrayLengths; g.m_wires = src.m_wires;
             var st = (RectTransform)src.transform; var gt = (RectTransform)g.transform;
             map[st] = gt;
             gt.localPosition = st.localPosition; gt.localRotation = st.localRotation; gt.localScale = st.localScale;
