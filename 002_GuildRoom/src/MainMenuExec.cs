@@ -54,4 +54,16 @@ public class MainMenuExec : UiPanelControl
 	{
 		MailMenuWindow.Create();
 	}
+
+	/// <summary>The guild menu: info, members, status, level up (GuildMenuExec).</summary>
+	public void OnGuild()
+	{
+		GuildManager.m_inst.GuildMenuCreate();
+	}
+
+	/// <summary>The guild board: recommended guilds, search and recruiting (GuildBoardMenu).</summary>
+	public void OnGuildBoard()
+	{
+		GuildManager.m_inst.GuildBoardMenuCreate();
+	}
 }

@@ -142,6 +142,15 @@ public class NPCController : FieldPlayerController
         UIManager.MainUIVisible = true;
     }
 
+    /// <summary>Waits while the NPC's window is open.</summary>
+    static IEnumerator WhileOpen(GameObject window)
+    {
+        while (window != null)
+        {
+            yield return null;
+        }
+    }
+
     /// <summary>What the NPC offers, by its type.</summary>
     static IEnumerator ExecFunction(NPCElement element, int generalValue, PlayerController player)
     {
@@ -184,6 +193,15 @@ public class NPCController : FieldPlayerController
             case NPC_TYPE.CASE_SELECT:
                 var cases = CaseSelectMenu.CreateNPC(element.npcNo);
                 while (cases != null) yield return null;
+                break;
+            case NPC_TYPE.GUILD:
+                yield return WhileOpen(GuildManager.m_inst.GuildNpcMenuCreate());
+                break;
+            case NPC_TYPE.GUILD_GUARDIAN:
+                yield return WhileOpen(GuildGuardianWindow.Create(closed => { }).gameObject);
+                break;
+            case NPC_TYPE.GUILD_DEDICATED_MAP:
+                yield return WhileOpen(GuildDedicatedMapMenu.Create(element.shopNoS[0]).gameObject);
                 break;
             default:
                 yield break;

@@ -4,7 +4,7 @@
 // the real file when one exists under the resource folder the host names, else it is blank. Where the code
 // finds parts of a model by name (bones), or a window's prefab holds the window's own component, a plain text
 // file PATH.prefab beside it names the placeholder's children, one path a line, each followed by the components
-// it holds (see ReadPrefab).
+// it holds, how many blank parts a window's wired array holds, and which of its objects a wired field is (see ReadPrefab).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -78,7 +78,9 @@ namespace UnityEngine
 
         /// <summary>Gives a placeholder prefab the children and components that its .prefab file names: each line
         /// "A/B/C Type Type ..." ("." the root itself; '#' starts a comment), Type a class of the engine or the program; a word
-        /// "layer=N" puts the object on layer N, and "name=x,y,z" (or a number) sets that property of the component before it.</summary>
+        /// "layer=N" puts the object on layer N, and "name=x,y,z" (or a number) sets that property of the component before it;
+        /// a line "FIELD[N]" gives the window's wired array FIELD N blank parts; a line "PATH.FIELD = TARGET" wires the field FIELD of
+        /// the components on the object PATH (".FIELD": on the root) to the object TARGET of the layout, as the prefab does ("null": left empty).</summary>
         internal static GameObject ReadPrefab(GameObject root, string file)
         {
             if (file == null) return root;
@@ -86,6 +88,17 @@ namespace UnityEngine
             {
                 var words = raw.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
                 if (words.Length == 0 || words[0].StartsWith("#")) continue;
+                if (words.Length == 3 && words[1] == "=")
+                {
+                    (root.m_wires ??= new Dictionary<string, string>())[words[0]] = words[2];
+                    continue;
+                }
+                var array = System.Text.RegularExpressions.Regex.Match(words[0], @"^(\w+)\[(\d+)\]$");
+                if (array.Success)
+                {
+                    (root.m_arrayLengths ??= new Dictionary<string, int>())[array.Groups[1].Value] = int.Parse(array.Groups[2].Value);
+                    continue;
+                }
                 var go = root;
                 if (words[0] != ".")
                     foreach (var part in words[0].Split('/'))
