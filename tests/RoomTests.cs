@@ -13,6 +13,7 @@ public class RoomTests
     const string List = "UI Root (2D)/FurnitureListWindow";
     const string Ok = "UI Root (2D)/OKWindow2/m_ok_button_label";
     const string Yes = "UI Root (2D)/YesNoWindow/m_yes_button_label";
+    const string No = "UI Root (2D)/YesNoWindow/m_no_button_label";
 
     /// <summary>The server's my room of the character.</summary>
     static object MyRoomOf(int characterNo)
@@ -135,16 +136,7 @@ public class RoomTests
     [Fact]
     public void GuildRoomIsOpenedAndEnteredAndItsHouseMakesFurnitureFromMaterials()
     {
-        GameStart.ToField("Gil");
-        GameStart.Run(NetManager.inst, Send(new GuildCreateRequest("Builders", 0)));
-        GuildManager.m_inst.GuildNpcMenuCreate();
-        GameStart.Tap("UI Root (2D)/GuildNpcMenu/GuildRoomButton");
-        GameStart.Tap("UI Root (2D)/GuildRoomCreateWindow/m_CreateButton");
-        GameStart.Until(() => NetManager.inst.isGuildRoomOpen, 100, "the room open");
-        GameStart.Tap("UI Root (2D)/GuildNpcMenu/GuildRoomButton");
-        GameStart.Tap("UI Root (2D)/YesNoWindow/m_YesButtonLabel");
-        GameStart.Until(() => GameStart.Screen().Contains("Guild Room"), 600, "in the guild room");
-
+        ToGuildRoom("Gil", "Builders");
         GameStart.TapNpc("HousingKeeper");
         GameStart.Until(() => GameStart.Screen().Contains("Stone 0/100"), 300, "the house");
         Assert.Contains("Housing Lv.1", GameStart.Screen());
@@ -166,6 +158,72 @@ public class RoomTests
         GameStart.Tap(Housing + "/m_warehouse_button_label");
         GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/UIClient/FurnitureListWindow/m_bar_list/Bar0") != null, 300, "the garage");
         Assert.Contains("Oak Table", GameStart.Screen());
+        GameStart.Tap("UI Root (2D)/UIClient/FurnitureListWindow/m_back_button_label");
+        GameStart.Tap(Housing + "/m_close_button_label");
+        GameStart.Until(() => UIManager.MainUIVisible && EngineLoop.FindActive("UI Root (2D)/UIClient") == null, 100, "the house closed");
+    }
+
+    /// <summary>A new character founds a guild (as the client asks), opens the guild's room from the guild NPC's
+    /// menu and goes in.</summary>
+    static void ToGuildRoom(string name, string guild)
+    {
+        GameStart.ToField(name);
+        GameStart.Run(NetManager.inst, Send(new GuildCreateRequest(guild, 0)));
+        GuildManager.m_inst.GuildNpcMenuCreate();
+        GameStart.Tap("UI Root (2D)/GuildNpcMenu/GuildRoomButton");
+        GameStart.Tap("UI Root (2D)/GuildRoomCreateWindow/m_CreateButton");
+        GameStart.Until(() => NetManager.inst.isGuildRoomOpen, 100, "the room open");
+        GameStart.Tap("UI Root (2D)/GuildNpcMenu/GuildRoomButton");
+        GameStart.Tap("UI Root (2D)/YesNoWindow/m_YesButtonLabel");
+        GameStart.Until(() => GameStart.Screen().Contains("Guild Room"), 600, "in the guild room");
+    }
+
+    const string Farm = "UI Root (2D)/UIClient/MainWindow";
+
+    /// <summary>Jobs 12 and 13: the master rents the guild farm in the rental frame and opens a new section; in the
+    /// farm a seed of the bag is planted in an empty plot, and once grown its harvest goes into the bag.</summary>
+    [Fact]
+    public void GuildFarmIsRentedAndItsSeedIsPlantedAndHarvestedIntoTheBag()
+    {
+        ToGuildRoom("Hana", "Growers");
+        CommonApi.CheatGetItem(70101, 2);
+        GameStart.TapNpc("HousingKeeper");
+        GameStart.Tap(Housing + "/m_facility_button_label");
+        GameStart.Until(() => GameStart.Screen().Contains("Rent the Guild Farm for 7 days"), 300, "the rental");
+        GameStart.Tap(Yes);
+        GameStart.Until(() => GameStart.Screen().Contains("The Guild Farm is rented"), 300, "rented");
+        GameStart.Tap(Ok);
+        GameStart.Tap(Housing + "/m_facility_button_label");
+        GameStart.Until(() => GameStart.Screen().Contains("Go to the Guild Farm?"), 300, "the farm");
+        GameStart.Tap(No);
+        GameStart.Until(() => GameStart.Screen().Contains("Open a new section?"), 300, "a section");
+        GameStart.Tap(Yes);
+        GameStart.Until(() => GameStart.Screen().Contains("The section is open"), 300, "opened");
+        GameStart.Tap(Ok);
+        GameStart.Tap(Housing + "/m_facility_button_label");
+        GameStart.Until(() => GameStart.Screen().Contains("Go to the Guild Farm?"), 300, "the farm");
+        GameStart.Tap(Yes);
+        GameStart.Until(() => GameStart.Screen().Contains("Guild Farm") && NetManager.inst.channelFieldNo == 72, 600, "in the farm");
+
+        GameStart.TapNpc("FarmKeeper");
+        GameStart.Until(() => EngineLoop.FindActive(Farm + "/m_scroll_panel/Bar2") != null && GameStart.Screen().Contains("Moss Seed x2"), 300, "the plots");
+        GameStart.Tap(Farm + "/m_empty_window/m_decision_button_label");
+        GameStart.Until(() => GameStart.Screen().Contains("Moss Seed is planted"), 300, "planted");
+        System.Threading.Thread.Sleep(2100);
+        GameStart.Tap(Ok);
+        GameStart.Until(() => GameStart.Screen().Contains("Moss x3"), 300, "grown");
+        GameStart.Tap(Farm + "/m_harvest_window/m_harvest_button_label");
+        GameStart.Tap("UI Root (2D)/UIClient/HarvestItemSelectWindow/AcceptButton");
+        GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/UIClient/HarvestResultWindow") != null, 300, "the result");
+        Assert.Contains("Moss x3", GameStart.Screen());
+        GameStart.Tap("UI Root (2D)/UIClient/HarvestResultWindow/m_ok_button_label");
+        GameStart.Tap(Ok);
+        GameStart.Until(() => EngineLoop.FindActive(Farm + "/m_scroll_panel/Bar0") != null, 300, "the plots again");
+        var bag = (System.Collections.IList)GameStart.Field(Server("FindCharacter", NetManager.inst.mainPlayer.playerNo), "bag");
+        Assert.Contains(bag.Cast<InventoryListResponsePacket.Bag>(), b => b.itemNo == 70201 && b.itemCount == 3);
+        Assert.Contains(bag.Cast<InventoryListResponsePacket.Bag>(), b => b.itemNo == 70101 && b.itemCount == 1);
+        GameStart.Tap(Farm + "/m_close_button_label");
+        GameStart.Until(() => UIManager.MainUIVisible && EngineLoop.FindActive("UI Root (2D)/UIClient") == null, 100, "the farm closed");
     }
 
     /// <summary>Asks the house to make a table: an empty frame, the category, the materials, yes.</summary>

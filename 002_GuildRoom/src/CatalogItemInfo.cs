@@ -4,7 +4,7 @@ using System.Linq;
 
 public class CatalogItemInfo
 {
-    public FullItemInfo ToFullItem() {  return default; }
+    public FullItemInfo ToFullItem() { return new FullItemInfo { item_no = item_no, item_amount = item_amount }; }
     public int item_amount;
     public int item_no;
 }

@@ -1,5 +1,5 @@
 /*
- * What one field frame of the guild room holds: its state (1 empty, 2 growing, 3 ready to
+ * What one field frame of the guild room holds: its number, its state (1 empty, 2 growing, 3 ready to
  * harvest), the seed planted, when it finishes growing, and what can be harvested from it.
  */
 using System;
@@ -7,6 +7,7 @@ using System.Collections.Generic;
 
 public class FrameSituation
 {
+    public int index;
     public int state;
     public int seed_id;
     public DateTime finish_time;

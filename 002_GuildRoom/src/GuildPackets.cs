@@ -1075,6 +1075,10 @@ public class GuildRoomFarmHarvestRequestPacket : RequestPacket<GuildRoomFarmHarv
 public class GuildRoomFarmHarvestResponsePacket : ResponsePacket
 {
     public override PacketType packetType { get { return PacketType.GUILD_ROOM_FARM_HARVEST; } }
+    /// <summary>What the ready plot gives: items, and (the mine) the guild's materials.</summary>
+    public ServerApiResult result;
+    public CatalogItemInfo[] items;
+    public HarvestInfo[] materials;
 }
 
 public class GuildRoomFarmPlantSeedPacket : RequestPacket<GuildRoomFarmPlantSeedResponsePacket>
@@ -1128,6 +1132,11 @@ public class GuildRoomFarmSingleGetRequestPacket : RequestPacket<GuildRoomFarmSi
 public class GuildRoomFarmSingleGetResponsePacket : ResponsePacket
 {
     public override PacketType packetType { get { return PacketType.GUILD_ROOM_FARM_SINGLE_GET; } }
+    /// <summary>The plot: its state (1 empty, 2 growing, 3 ready), the seed planted and the seconds until it is ready.</summary>
+    public ServerApiResult result;
+    public int state;
+    public int seed_id;
+    public int left_time;
 }
 
 public class GuildRoomFarmTimeItemRequestPacket : RequestPacket<GuildRoomFarmTimeItemResponsePacket>

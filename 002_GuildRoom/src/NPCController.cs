@@ -147,6 +147,9 @@ public class NPCController : FieldPlayerController
             case NPC_TYPE.GUILD_ROOM_HOUSING:
                 yield return GuildRoom.UIClient.Run();
                 break;
+            case NPC_TYPE.GUILD_ROOM_FIELD:
+                yield return GuildRoomField.UIClient.Run();
+                break;
             default:
                 yield break;
         }

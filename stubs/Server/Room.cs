@@ -4,7 +4,10 @@
 // makes furniture of a category from the guild's stone and wood in production frames (a member holds
 // an empty frame while choosing; the master opens more frames), and a finished furniture goes to the
 // guild's garage; the master rents facilities in the rental frames (and opens more sections), and a
-// rented guild farm is entered as a room of its own (map 2100000000 + its room number).
+// rented guild farm is entered as a room of its own (map 2100000000 + its room number). A farm has a
+// field, whose plots grow the seeds planted in them into items, and a mine, which gives ore and the
+// guild's stone and wood again and again; a ready plot's harvest is taken item by item (to the bag),
+// and what is left is thrown away.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -177,7 +180,9 @@ partial class GameState
     /// in that farm.</summary>
     int RoomMap(Session session, int map)
     {
-        return map > RoomMapBase ? FarmFieldNo : map;
+        if (map <= RoomMapBase || session.character == null) return map;
+        farmOf[session.character.no] = map - RoomMapBase;
+        return FarmFieldNo;
     }
 
     void On(Session session, GuildRoomHouseLevelGetRequestPacket request, List<ResponsePacket> answers)
@@ -335,5 +340,168 @@ partial class GameState
             response.room_uid = c.guildNo * RentalFramesMax + i + 1;
         }
         answers.Add(response);
+    }
+
+    /// <summary>A plot of a guild farm: the seed growing (or the mine's last dig) until finish, and the harvest not
+    /// taken yet (items, then the mine's materials).</summary>
+    public class Plot
+    {
+        public int seed;
+        public DateTime finish;
+        public List<int[]> items;
+        public List<int[]> materials;
+    }
+
+    /// <summary>The farms by room number: kind 1 (the field) has FieldPlots plots, kind 2 (the mine) one.</summary>
+    readonly Dictionary<int, Dictionary<int, Plot[]>> farms = new Dictionary<int, Dictionary<int, Plot[]>>();
+    /// <summary>The farm room each character is in.</summary>
+    readonly Dictionary<int, int> farmOf = new Dictionary<int, int>();
+
+    public const int FieldPlots = 3, FieldKind = 1, MineKind = 2;
+    public const int GrowSeconds = 2, MineSeconds = 2;
+    /// <summary>What a seed grows into (the client's GuildRoomSeedItemData names the seeds): item, amount, ...</summary>
+    public static readonly Dictionary<int, int[]> SeedHarvests = new Dictionary<int, int[]>
+    {
+        { 70101, new[] { 70201, 3 } },
+        { 70102, new[] { 70202, 2, 70201, 1 } },
+    };
+    /// <summary>What the mine gives: ore, and the guild's stone and wood.</summary>
+    public static readonly int[] MineItems = { 70211, 2 };
+    public static readonly int[] MineMaterials = { StoneItemNo, 10, WoodItemNo, 10 };
+    /// <summary>The most stone and wood a guild keeps (the client's GuildRoomHouseLevelUpData).</summary>
+    public const int MaterialMax = 100;
+
+    /// <summary>The plot of c's farm, or null.</summary>
+    Plot FarmPlot(Character c, int kind, int index)
+    {
+        int room;
+        if (c == null || !farmOf.TryGetValue(c.no, out room) || (kind != FieldKind && kind != MineKind)) return null;
+        Dictionary<int, Plot[]> farm;
+        if (!farms.TryGetValue(room, out farm))
+        {
+            farms[room] = farm = new Dictionary<int, Plot[]>
+            {
+                { FieldKind, Enumerable.Range(0, FieldPlots).Select(i => new Plot()).ToArray() },
+                { MineKind, new[] { new Plot { finish = DateTime.Now } } },
+            };
+        }
+        var plots = farm[kind];
+        return index >= 0 && index < plots.Length ? plots[index] : null;
+    }
+
+    /// <summary>1 empty, 2 growing, 3 ready (the mine is never empty).</summary>
+    static int PlotState(Plot plot, int kind)
+    {
+        if (kind == FieldKind && plot.seed == 0) return 1;
+        return plot.finish > DateTime.Now ? 2 : 3;
+    }
+
+    void On(Session session, GuildRoomFarmSingleGetRequestPacket request, List<ResponsePacket> answers)
+    {
+        var plot = FarmPlot(session.character, request.farm_kind, request.farm_index);
+        var response = new GuildRoomFarmSingleGetResponsePacket { result = plot != null ? ServerApiResult.SUCCESS : ServerApiResult.NOT_FOUND };
+        if (plot != null)
+        {
+            response.state = PlotState(plot, request.farm_kind);
+            response.seed_id = plot.seed;
+            response.left_time = Math.Max(0, (int)Math.Ceiling((plot.finish - DateTime.Now).TotalSeconds));
+        }
+        answers.Add(response);
+    }
+
+    /// <summary>Plants a seed of the bag in an empty plot of the field.</summary>
+    void On(Session session, GuildRoomFarmPlantSeedPacket request, List<ResponsePacket> answers)
+    {
+        var c = session.character;
+        var plot = FarmPlot(c, request.farm_kind, request.farm_index);
+        int stack = c == null ? -1 : c.bag.FindIndex(b => b.itemUniqueNo == request.item_unique_id && b.itemNo == request.item_id);
+        var result = ServerApiResult.SUCCESS;
+        if (plot == null || request.farm_kind != FieldKind || PlotState(plot, FieldKind) != 1 || !SeedHarvests.ContainsKey(request.item_id)) result = ServerApiResult.ERROR;
+        else if (stack < 0) result = ServerApiResult.not_enough_item;
+        else
+        {
+            var seeds = c.bag[stack];
+            seeds.itemCount--;
+            if (seeds.itemCount > 0) c.bag[stack] = seeds; else c.bag.RemoveAt(stack);
+            plot.seed = request.item_id;
+            plot.finish = DateTime.Now.AddSeconds(GrowSeconds);
+        }
+        answers.Add(new GuildRoomFarmPlantSeedResponsePacket { result = result });
+    }
+
+    /// <summary>The harvest of a ready plot: its items (and the mine's materials), kept until taken or thrown away.</summary>
+    void On(Session session, GuildRoomFarmHarvestRequestPacket request, List<ResponsePacket> answers)
+    {
+        var plot = FarmPlot(session.character, request.farm_kind, request.farm_index);
+        var response = new GuildRoomFarmHarvestResponsePacket { result = ServerApiResult.NOT_FOUND, items = new CatalogItemInfo[0], materials = new HarvestInfo[0] };
+        if (plot != null && PlotState(plot, request.farm_kind) == 3)
+        {
+            if (plot.items == null)
+            {
+                var yields = request.farm_kind == MineKind ? MineItems : SeedHarvests[plot.seed];
+                plot.items = Pairs(yields);
+                plot.materials = request.farm_kind == MineKind ? Pairs(MineMaterials) : new List<int[]>();
+            }
+            response.result = ServerApiResult.SUCCESS;
+            response.items = plot.items.Select(p => new CatalogItemInfo { item_no = p[0], item_amount = p[1] }).ToArray();
+            response.materials = plot.materials.Select(p => new HarvestInfo { item_id = p[0], amount = p[1] }).ToArray();
+        }
+        answers.Add(response);
+    }
+
+    static List<int[]> Pairs(int[] flat)
+    {
+        var list = new List<int[]>();
+        for (int i = 0; i + 1 < flat.Length; i += 2) list.Add(new[] { flat[i], flat[i + 1] });
+        return list;
+    }
+
+    /// <summary>Takes gain_count of a harvest item into the bag (harvest_index -1: the mine's materials into the
+    /// guild's store, as much as it keeps; the rest is lost).</summary>
+    void On(Session session, GuildRoomFarmHarvestGainRequestPacket request, List<ResponsePacket> answers)
+    {
+        var c = session.character;
+        var plot = FarmPlot(c, request.farm_kind, request.farm_index);
+        var result = ServerApiResult.ERROR;
+        if (plot != null && plot.items != null && request.is_gain)
+        {
+            if (request.harvest_index == -1 && GuildRoomOf(c) is GuildRoom room)
+            {
+                foreach (var p in plot.materials)
+                {
+                    if (p[0] == StoneItemNo) room.stone = Math.Min(MaterialMax, room.stone + p[1]);
+                    if (p[0] == WoodItemNo) room.wood = Math.Min(MaterialMax, room.wood + p[1]);
+                }
+                plot.materials.Clear();
+                result = ServerApiResult.SUCCESS;
+            }
+            else if (request.harvest_index >= 0 && request.harvest_index < plot.items.Count && request.gain_count > 0
+                && request.gain_count <= plot.items[request.harvest_index][1])
+            {
+                var p = plot.items[request.harvest_index];
+                if (c.bag.Count >= BagCapacity && c.bag.FindIndex(b => b.itemNo == p[0]) < 0) result = ServerApiResult.error_exceeding_upper_limit;
+                else
+                {
+                    AddItem(c, p[0], request.gain_count);
+                    p[1] -= request.gain_count;
+                    result = ServerApiResult.SUCCESS;
+                }
+            }
+        }
+        answers.Add(new GuildRoomFarmHarvestGainResponsePacket { result = result });
+    }
+
+    /// <summary>Throws away what is left of the harvest: the field's plot is empty again, the mine digs anew.</summary>
+    void On(Session session, GuildRoomFarmHarvestClearRequestPacket request, List<ResponsePacket> answers)
+    {
+        var plot = FarmPlot(session.character, request.farm_kind, request.farm_index);
+        if (plot != null && PlotState(plot, request.farm_kind) == 3)
+        {
+            plot.items = null;
+            plot.materials = null;
+            plot.seed = 0;
+            plot.finish = DateTime.Now.AddSeconds(request.farm_kind == MineKind ? MineSeconds : 0);
+        }
+        answers.Add(new GuildRoomFarmHarvestClearResponsePacket { result = plot != null ? ServerApiResult.SUCCESS : ServerApiResult.NOT_FOUND });
     }
 }

@@ -1,7 +1,7 @@
 /*
  * Right-hand panel for a plot that is still growing: it shows the seed name and counts down to
- * the plot's finish time. Its button switches windows through a ChangeWindowComponent targeting
- * INFO, so SetWindowFactory must run after Awake. Clicks are forwarded to the clicked object's
+ * the plot's finish time. Its button goes back to the plots through a ChangeWindowComponent
+ * targeting SELECT_FRAME, so SetWindowFactory must run after Awake. Clicks are forwarded to the clicked object's
  * ButtonCommandComponent.
  */
 using System;
@@ -25,7 +25,7 @@ namespace GuildRoomField
 		protected override void Awake()
 		{
 			base.Awake();
-			m_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>().Set(transform.parent.gameObject, GuildRoomWindowType.INFO);
+			m_button_label.transform.parent.gameObject.AddComponent<ChangeWindowComponent>().Set(transform.parent.gameObject, GuildRoomWindowType.SELECT_FRAME);
 		}
 
 		// ウィンドウファクトリーセット

@@ -289,6 +289,8 @@ namespace UnityEngine
             var made = new List<GameObject>();
             var root = CloneTree(srcGo, null, map, made);
             root.name = srcGo.name + "(Clone)";
+            // a copy of a blank part (a list's bar template) is a placeholder prefab of its own: its parts are wired anew
+            if (root.m_placeholder) root.m_placeholderDepth = 0;
             foreach (var kv in map.ToArray())
                 if (kv.Key is Component sc && !(sc is Transform)) { CopyFields(sc, (Component)kv.Value, map); ((Component)kv.Value).Attached(); }
             if (parent != null)
