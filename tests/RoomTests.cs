@@ -180,6 +180,62 @@ public class RoomTests
 
     const string Farm = "UI Root (2D)/UIClient/MainWindow";
 
+    /// <summary>In the guild room, the master rents the guild farm in the rental frame, then (when asked) opens a new
+    /// section, and goes into the farm.</summary>
+    static void ToGuildFarm(bool openSection)
+    {
+        GameStart.TapNpc("HousingKeeper");
+        GameStart.Tap(Housing + "/m_facility_button_label");
+        GameStart.Until(() => GameStart.Screen().Contains("Rent the Guild Farm for 7 days"), 300, "the rental");
+        GameStart.Tap(Yes);
+        GameStart.Until(() => GameStart.Screen().Contains("The Guild Farm is rented"), 300, "rented");
+        GameStart.Tap(Ok);
+        if (openSection)
+        {
+            GameStart.Tap(Housing + "/m_facility_button_label");
+            GameStart.Until(() => GameStart.Screen().Contains("Go to the Guild Farm?"), 300, "the farm");
+            GameStart.Tap(No);
+            GameStart.Until(() => GameStart.Screen().Contains("Open a new section?"), 300, "a section");
+            GameStart.Tap(Yes);
+            GameStart.Until(() => GameStart.Screen().Contains("The section is open"), 300, "opened");
+            GameStart.Tap(Ok);
+        }
+        GameStart.Tap(Housing + "/m_facility_button_label");
+        GameStart.Until(() => GameStart.Screen().Contains("Go to the Guild Farm?"), 300, "the farm");
+        GameStart.Tap(Yes);
+        GameStart.Until(() => GameStart.Screen().Contains("Guild Farm") && NetManager.inst.channelFieldNo == 72, 600, "in the farm");
+    }
+
+    /// <summary>Job 14: the guild mine's dig puts stone and wood into the guild's store as far as it keeps them (the
+    /// rest is lost) and its ore into the bag; the next dig is not ready yet.</summary>
+    [Fact]
+    public void GuildMineGivesMaterialsToTheStoreUpToItsMostAndOreToTheBag()
+    {
+        ToGuildRoom("Ivo", "Diggers");
+        ToGuildFarm(false);
+        var room = GuildRoomOfPlayer();
+        room.GetType().GetField("stone").SetValue(room, 95);
+        GameStart.TapNpc("MineKeeper");
+        GameStart.Until(() => GameStart.Screen().Contains("Into the guild's store: Stone x5, Wood x10"), 300, "the materials");
+        GameStart.Tap(Ok);
+        GameStart.Until(() => GameStart.Screen().Contains("The store is full, lost: Stone x5"), 300, "the loss");
+        GameStart.Tap(Ok);
+        GameStart.Tap("UI Root (2D)/UIClient/HarvestItemSelectWindow/AcceptButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Ore x2"), 300, "the ore");
+        GameStart.Tap("UI Root (2D)/UIClient/HarvestResultWindow/m_ok_button_label");
+        GameStart.Tap(Ok);
+        GameStart.Until(() => UIManager.MainUIVisible && EngineLoop.FindActive("UI Root (2D)/UIClient") == null, 100, "the mine closed");
+        Assert.Equal(100, room.GetType().GetField("stone").GetValue(room));
+        Assert.Equal(10, room.GetType().GetField("wood").GetValue(room));
+        var bag = (System.Collections.IList)GameStart.Field(Server("FindCharacter", NetManager.inst.mainPlayer.playerNo), "bag");
+        Assert.Contains(bag.Cast<InventoryListResponsePacket.Bag>(), b => b.itemNo == 70211 && b.itemCount == 2);
+
+        GameStart.TapNpc("MineKeeper");
+        GameStart.Until(() => GameStart.Screen().Contains("Nothing to dig yet: ready in 1 min"), 300, "not ready");
+        GameStart.Tap(Ok);
+        GameStart.Until(() => UIManager.MainUIVisible && EngineLoop.FindActive("UI Root (2D)/UIClient") == null, 100, "the mine closed");
+    }
+
     /// <summary>Jobs 12 and 13: the master rents the guild farm in the rental frame and opens a new section; in the
     /// farm a seed of the bag is planted in an empty plot, and once grown its harvest goes into the bag.</summary>
     [Fact]
@@ -187,23 +243,7 @@ public class RoomTests
     {
         ToGuildRoom("Hana", "Growers");
         CommonApi.CheatGetItem(70101, 2);
-        GameStart.TapNpc("HousingKeeper");
-        GameStart.Tap(Housing + "/m_facility_button_label");
-        GameStart.Until(() => GameStart.Screen().Contains("Rent the Guild Farm for 7 days"), 300, "the rental");
-        GameStart.Tap(Yes);
-        GameStart.Until(() => GameStart.Screen().Contains("The Guild Farm is rented"), 300, "rented");
-        GameStart.Tap(Ok);
-        GameStart.Tap(Housing + "/m_facility_button_label");
-        GameStart.Until(() => GameStart.Screen().Contains("Go to the Guild Farm?"), 300, "the farm");
-        GameStart.Tap(No);
-        GameStart.Until(() => GameStart.Screen().Contains("Open a new section?"), 300, "a section");
-        GameStart.Tap(Yes);
-        GameStart.Until(() => GameStart.Screen().Contains("The section is open"), 300, "opened");
-        GameStart.Tap(Ok);
-        GameStart.Tap(Housing + "/m_facility_button_label");
-        GameStart.Until(() => GameStart.Screen().Contains("Go to the Guild Farm?"), 300, "the farm");
-        GameStart.Tap(Yes);
-        GameStart.Until(() => GameStart.Screen().Contains("Guild Farm") && NetManager.inst.channelFieldNo == 72, 600, "in the farm");
+        ToGuildFarm(true);
 
         GameStart.TapNpc("FarmKeeper");
         GameStart.Until(() => EngineLoop.FindActive(Farm + "/m_scroll_panel/Bar2") != null && GameStart.Screen().Contains("Moss Seed x2"), 300, "the plots");

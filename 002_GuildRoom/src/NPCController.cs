@@ -150,6 +150,9 @@ public class NPCController : FieldPlayerController
             case NPC_TYPE.GUILD_ROOM_FIELD:
                 yield return GuildRoomField.UIClient.Run();
                 break;
+            case NPC_TYPE.GUILD_ROOM_MINING:
+                yield return GuildRoomMining.UIClient.Run();
+                break;
             default:
                 yield break;
         }
