@@ -181,6 +181,12 @@ public class NPCController : FieldPlayerController
             case NPC_TYPE.GUILD_ROOM_HOUSING:
                 yield return GuildRoom.UIClient.Run();
                 break;
+            case NPC_TYPE.GUILD_ROOM_FIELD:
+                yield return GuildRoomField.UIClient.Run();
+                break;
+            case NPC_TYPE.GUILD_ROOM_MINING:
+                yield return GuildRoomMining.UIClient.Run();
+                break;
             case NPC_TYPE.EQUIP_UPGRADE:
                 CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/EquipEvolutionMenu/UpgradeUISelectMenu", false);
                 // the windows hide the main UI and show it again as they close
