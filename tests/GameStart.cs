@@ -65,6 +65,8 @@ static class GameStart
         // The field start order and the end of init are process-wide: a new start begins them again.
         GameSystemBase.isInitFinished = false;
         GameSystemBase.shaderLoadFinished = false;
+        // an NPC's screen left open by an earlier start keeps play stopped
+        SceneManager.invalidGamePlay = false;
         typeof(GameSystemBase).GetMethod("ResetInitSceneState", All).Invoke(null, null);
         Host("Install", Path.Combine(Shipped, "StreamingAssets"), Application.streamingAssetsPath);
         Host("Pack", Path.Combine(Shipped, "Resources", "data", "InternalRevisionInfo"), Path.Combine(run, "Resources", "data", "InternalRevisionInfo.zip"));

@@ -119,7 +119,8 @@ public class CommonUtilBase : CommonApiBase
         }
     }
 
-    /// <summary>Activates or deactivates obj and everything under it.</summary>
+    /// <summary>Activates obj and everything under it, or deactivates obj, which hides what is under it: the
+    /// windows show such an object again with its own SetActive(true).</summary>
     public static void SetActiveRecursively(GameObject obj, bool active)
     {
         if (obj == null)
@@ -127,7 +128,10 @@ public class CommonUtilBase : CommonApiBase
             return;
         }
         obj.SetActive(active);
-        SetChildActiveRecursively(obj, active);
+        if (active)
+        {
+            SetChildActiveRecursively(obj, active);
+        }
     }
 
     /// <summary>Activates or deactivates everything under obj, but not obj itself.</summary>

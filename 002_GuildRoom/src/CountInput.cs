@@ -19,6 +19,8 @@ public class CountInput : UiPanelControl
 	int m_NowCnt = 1;
 	int m_MinCnt = 1;
 	int m_MaxCnt = 1;
+	// the count last asked for: a range set after it (MaxCnt = NowCnt = n) keeps it within the new range
+	int m_AskedCnt = 1;
 
 	/// <summary>個数が変わった時</summary>
 	public Action<int> CountChangeFunc;
@@ -30,13 +32,13 @@ public class CountInput : UiPanelControl
 	public int MinCnt
 	{
 		get { return m_MinCnt; }
-		set { m_MinCnt = value; NowCnt = m_NowCnt; }
+		set { m_MinCnt = value; NowCnt = m_AskedCnt; }
 	}
 
 	public int MaxCnt
 	{
 		get { return m_MaxCnt; }
-		set { m_MaxCnt = value; NowCnt = m_NowCnt; }
+		set { m_MaxCnt = value; NowCnt = m_AskedCnt; }
 	}
 
 	public int NowCnt
@@ -45,6 +47,7 @@ public class CountInput : UiPanelControl
 		set
 		{
 			// 範囲内に収める（最大が最小より小さい時は最小）
+			m_AskedCnt = value;
 			m_NowCnt = Math.Max(m_MinCnt, Math.Min(value, m_MaxCnt));
 			m_Input.text = m_NowCnt.ToString();
 		}

@@ -81,7 +81,7 @@ public static class GameConstants
     public static string MAIL_PROTECT_MAX = "MAIL_PROTECT_MAX";
     public static string MAX_PLAYER_NAME_CHAR = "MAX_PLAYER_NAME_CHAR";
     public static string MOB_HIDE_ON_OFF_FLAG = "MOB_HIDE_ON_OFF_FLAG";
-    public static int MONEY_MAX;
+    public static int MONEY_MAX = 999999999;
     public static string MarketURL;
     public static string NOT_REVIVE_DEATH_WAIT_SECOND = "NOT_REVIVE_DEATH_WAIT_SECOND";
     public static string NOVICE_CHANGE_JOB_MAX_LV = "NOVICE_CHANGE_JOB_MAX_LV";
