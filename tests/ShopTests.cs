@@ -1,10 +1,100 @@
+using System;
+using System.Collections;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 16: the paid shop of the Android build, opened from the title; the store (the billing stand-in) sells nothing.
+// Job 16: a merchant NPC's shop (its categories and lineup, selling from the bag), the shop box, the server's sales;
+// the paid shop of the Android build, opened from the title, where the store (the billing stand-in) sells nothing.
 public class ShopTests
 {
+    const string Root = "UI Root (2D)/";
+    const int Potion = 10001, Ether = 10002;
+
+    static IList Bag() { return (IList)GameStart.Field(GameStart.Characters[0], "bag"); }
+
+    static int Count(int itemNo)
+    {
+        return Bag().Cast<object>().Where(b => (int)GameStart.Field(b, "itemNo") == itemNo).Sum(b => (int)GameStart.Field(b, "itemCount"));
+    }
+
+    static string[] Lineup()
+    {
+        return UnityEngine.Object.FindObjectsOfType<ShopLineup.ShopLineupItemBar>().Select(b => b.ItemNameText.text).ToArray();
+    }
+
+    [Fact]
+    public void MerchantListsWhatItsShopSellsAndBuysTheBagsItemsForTheirSellPrice()
+    {
+        GameStart.ToField("Sam");
+        CommonApi.CheatGetItem(Potion, 5);
+        CommonApi.CheatGetItem(Ether, 3);
+        CommonApi.CheatChangeMoney(1000);
+        GameStart.Until(() => Bag().Count == 2, 100, "items given");
+        GameStart.TapNpc("Merchant");
+        GameStart.Tap(Root + "OkWindow/Button");
+        Assert.Contains("Item shop", GameStart.Screen());
+        GameStart.Tap(Root + "ShopBuySellSelectWindow/ButtonBuy");
+        GameStart.Until(() => GameStart.Screen().Contains("Items"), 100, "the shop's category");
+        GameStart.Tap(Root + "ShopCategorySelectWindow/OKButton");
+        GameStart.Until(() => Lineup().Length == 2, 300, "lineup");
+        Assert.Equal(new[] { "Ether 100G", "Potion 50G" }, Lineup().OrderBy(n => n));
+        EngineLoop.PressKey(KeyCode.Escape);
+        GameStart.Tap(Root + "ShopCategorySelectWindow/CloseButton");
+
+        // selling: a tap queues the whole stack, the confirmation sells it
+        GameStart.Tap(Root + "ShopBuySellSelectWindow/ButtonSell");
+        GameStart.Tap(Root + "ShopSellSelectWindow/m_BagBar/m_BarRoot/BagItemBar:0");
+        GameStart.Tap(Root + "ShopSellSelectWindow/OKButton");
+        Assert.Contains("Potion x5", GameStart.Screen());
+        GameStart.Tap(Root + "ShopSellConfirmWindow/m_OkButton");
+        GameStart.Until(() => GameStart.Screen().Contains("1050G"), 300, "the money shown");
+        Assert.Equal(1050, (int)GameStart.Field(GameStart.Characters[0], "money"));
+        Assert.Equal(0, Count(Potion));
+        Assert.Equal(3, Count(Ether));
+        GameStart.Tap(Root + "ShopSellSelectWindow/BackButton");
+        GameStart.Tap(Root + "ShopBuySellSelectWindow/ButtonClose");
+        GameStart.Until(() => UIManager.MainUIVisible && !SceneManager.invalidGamePlay, 300, "back in the field");
+    }
+
+    [Fact]
+    public void ShopBoxListsWhatWaitsInItAndGivesItToTheBag()
+    {
+        GameStart.ToField("Bea");
+        // what the box keeps is the character's gift mail
+        var character = GameStart.Characters[0];
+        var mail = Activator.CreateInstance(GameStart.State.GetType().GetNestedType("Mail"));
+        foreach (var (field, value) in new (string, object)[] { ("no", 900L), ("group", MailGroup.GIFT), ("itemNo", Ether), ("itemCount", 2), ("created", DateTime.Now) })
+            mail.GetType().GetField(field).SetValue(mail, value);
+        ((IList)GameStart.Field(character, "mails")).Add(mail);
+        GameStart.TapNpc("Courier");
+        GameStart.Tap(Root + "OkWindow/Button");
+        GameStart.Until(() => GameStart.Screen().Contains("Ether"), 300, "the box's item");
+        GameStart.Tap(Root + "ShopBoxDetailWindow/ReceiptButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Received Etherx2."), 300, "received");
+        Assert.Equal(2, Count(Ether));
+        GameStart.Tap(Root + "OkWindow/Button");
+        GameStart.Tap(Root + "ShopBoxWindow/CloseButton");
+        GameStart.Until(() => !SceneManager.invalidGamePlay, 300, "back in the field");
+    }
+
+    [Fact]
+    public void ServerSellsForTheCostAndRefusesWhatTheGoldDoesNotPayFor()
+    {
+        using (var player = new OtherPlayer("Bob"))
+        {
+            player.Send(new CommandRequestPacket("cheatMoney", "250", true));
+            Assert.Equal(ServerApiResult.SUCCESS, player.Exchange<BuyResponsePacket>(new BuyRequestPacket(Potion, 2)).result);
+            Assert.Equal(ServerApiResult.not_enough_money, player.Exchange<BuyResponsePacket>(new BuyRequestPacket(Ether, 2)).result);
+            var stack = player.Exchange<InventoryListResponsePacket>(new InventoryListRequestPacket()).inBag.Single();
+            Assert.Equal((Potion, 2), (stack.itemNo, stack.itemCount));
+            player.Exchange<SellSomeItemsResponsePacket>(new SellSomeItemsRequestPacket(new[] { stack.itemUniqueNo }, new[] { 3 }));
+            Assert.Equal(150, player.Exchange<ChrStatResponsePacket>(new ChrStatRequestPacket()).inHaveMoney); // 3 of 2 is refused
+            Assert.Equal(ServerApiResult.SUCCESS, player.Exchange<SelResponsePacket>(new SelRequestPacket(stack.itemUniqueNo, 2)).result);
+            Assert.Equal(170, player.Exchange<ChrStatResponsePacket>(new ChrStatRequestPacket()).inHaveMoney);
+        }
+    }
+
     const string Shop = "UI Root (2D)/PaidShopWindow";
 
     [Fact]
@@ -29,7 +119,7 @@ public class ShopTests
 
         GameStart.Tap("UI Root (2D)/OkWindow/Button");
         EngineLoop.PressKey(KeyCode.Escape);
-        GameStart.Until(() => Object.FindObjectOfType<PaidShop.PaidShopManager>() == null, 100, "shop closed");
+        GameStart.Until(() => UnityEngine.Object.FindObjectOfType<PaidShop.PaidShopManager>() == null, 100, "shop closed");
         Assert.Null(EngineLoop.FindActive(Shop));
         Assert.Equal("SceneTitle", EngineLoop.ActiveScene);
     }

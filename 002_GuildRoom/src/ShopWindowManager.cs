@@ -256,7 +256,7 @@ public class ShopWindowManager : MonoBehaviour
             PaidShop.GachaPrize prize = new PaidShop.GachaPrize();
             prize.game_id = itemNo;
             prize.product_id = itemNo;
-            prize.product_name = element.jpName + " " + CommonUtil.GetTextOfMoneyAmount(element.cost, false);
+            prize.product_name = element.jpName + " " + CommonUtil.GetTextOfMoneyAmount(element.cost, false) + "G";
             return prize;
         }).ToArray();
         lineup.gacha_prize_count = lineup.gacha_prize.Length;
