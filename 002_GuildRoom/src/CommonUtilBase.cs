@@ -119,8 +119,9 @@ public class CommonUtilBase : CommonApiBase
         }
     }
 
-    /// <summary>Activates obj and everything under it, or deactivates obj, which hides what is under it: the
-    /// windows show such an object again with its own SetActive(true).</summary>
+    /// <summary>Shows obj and everything under it, or hides obj, as the UI kit does (NGUITools.SetActive): what is
+    /// under a hidden obj keeps its own state, so a window hidden this way shows its parts again when it is shown
+    /// (SetActive(true)), as its callers expect.</summary>
     public static void SetActiveRecursively(GameObject obj, bool active)
     {
         if (obj == null)

@@ -21,6 +21,12 @@ public class NPCController : FieldPlayerController
         get { return m_Visible; }
     }
 
+    /// <summary>An NPC stands where it is placed: the frame work of a player or a mob (walking, gravity,
+    /// sheathing, skills) does not run for it.</summary>
+    void Update()
+    {
+    }
+
     public void Init(NPCElement element)
     {
         NpcElement = element;
@@ -159,6 +165,25 @@ public class NPCController : FieldPlayerController
                 break;
             case NPC_TYPE.SYVODEX:
                 yield return UntilGone(new GameObject("SyvoDexUIManager").AddComponent<SyvoDexUIManager>().gameObject);
+                break;
+            case NPC_TYPE.MY_ROOM:
+                yield return MyRoomEnter.UIClient.Run();
+                break;
+            case NPC_TYPE.GUILD_ROOM_HOUSING:
+                yield return GuildRoom.UIClient.Run();
+                break;
+            case NPC_TYPE.EQUIP_UPGRADE:
+                CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/EquipEvolutionMenu/UpgradeUISelectMenu", false);
+                // the windows hide the main UI and show it again as they close
+                while (!UIManager.MainUIVisible) yield return null;
+                break;
+            case NPC_TYPE.EQUIP_CREATE:
+                CreateWindowManager.CreateWindowManagerCreate(element.shopNoS.Length > 0 ? element.shopNoS[0] : 0);
+                while (!UIManager.MainUIVisible) yield return null;
+                break;
+            case NPC_TYPE.CASE_SELECT:
+                var cases = CaseSelectMenu.CreateNPC(element.npcNo);
+                while (cases != null) yield return null;
                 break;
             default:
                 yield break;

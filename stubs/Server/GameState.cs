@@ -44,6 +44,7 @@ partial class GameState
         /// <summary>Bag unique numbers of what is worn, by EquipListResponsePacket.EquipParts, and of the avatar items over them (0: none).</summary>
         public long[] equipUids = new long[EquipSlots];
         public long[] avatarUids = new long[AvatarSlots];
+        public DateTime created = DateTime.Now;
     }
 
     /// <summary>HP and SP a new character starts with (full).</summary>
@@ -439,6 +440,7 @@ partial class GameState
             response.inMaxHP = c.maxHp;
             response.inSP = c.sp;
             response.inMaxSP = c.maxSp;
+            FillStatus(c, response);
             Set(response, "inName", c.name);
             Guild guild;
             if (guilds.TryGetValue(c.guildNo, out guild)) Set(response, "inGuildName", guild.name);
@@ -455,7 +457,7 @@ partial class GameState
         var args = string.IsNullOrEmpty(request.args) ? new string[0] : request.args.Split(' ');
         if (request.command == "mapchange" && args.Length > 0)
         {
-            int field = int.Parse(args[0], CultureInfo.InvariantCulture);
+            int field = RoomMap(session, int.Parse(args[0], CultureInfo.InvariantCulture));
             if (args.Length > 5)
             {
                 int no = int.Parse(args[5], CultureInfo.InvariantCulture);
@@ -468,6 +470,11 @@ partial class GameState
             if (session.character != null)
             {
                 LeaveField(session);
+                // it stands where the command says (a portal's or the return point's spot; 0 0 0: none), else where it
+                // stood in a field it stays in, else at the field's start
+                var spot = args.Length > 3 ? new UnityEngine.Vector3(float.Parse(args[1], CultureInfo.InvariantCulture), float.Parse(args[2], CultureInfo.InvariantCulture), float.Parse(args[3], CultureInfo.InvariantCulture)) : UnityEngine.Vector3.zero;
+                if (spot != UnityEngine.Vector3.zero) session.position = spot;
+                else if (field != 0 && field != session.character.fieldNo) session.position = UnityEngine.Vector3.zero;
                 if (field != 0) session.character.fieldNo = field;
                 else if (session.character.fieldNo == 0) session.character.fieldNo = startFieldNo;
                 session.account.lastLoginCharacterNo = session.character.no;
@@ -487,6 +494,7 @@ partial class GameState
             session.character.money += int.Parse(args[0], CultureInfo.InvariantCulture);
             return;
         }
+        RoomCommand(session, request.command, args);
         var response = new CommandResponsePacket();
         response.command = request.command;
         response.resultS = new[] { "0", "0", "0" };
@@ -498,11 +506,12 @@ partial class GameState
         answers.Add(response);
     }
 
-    /// <summary>Adds amount to the stack of itemNo, or a new stack.</summary>
+    /// <summary>Adds amount to the stack of itemNo, or a new stack (one a piece of equipment, Equipment.cs).</summary>
     void AddItem(Character c, int itemNo, int amount)
     {
+        for (; !Stacks(itemNo) && amount > 1; amount--) AddItem(c, itemNo, 1);
         int index = c.bag.FindIndex(b => b.itemNo == itemNo);
-        if (index >= 0)
+        if (index >= 0 && Stacks(itemNo))
         {
             var stack = c.bag[index];
             stack.itemCount += amount;
@@ -515,7 +524,7 @@ partial class GameState
         bag.itemUniqueNo = nextItemUniqueNo++;
         bag.index = c.bag.Count;
         bag.enable_syvodex = SyvoDexEnabled(itemNo);
-        c.bag.Add(bag);
+        c.bag.Add(NewItemValues(bag));
     }
 
     InventoryListResponsePacket InventoryList(Character c)
@@ -1084,6 +1093,8 @@ partial class GameState
         response.inFieldGeometryNumber = field;
         response.mob_idS = new int[0];
         if (session.seatNo == 0) session.seatNo = nextSeatNo++;
+        response.inSeatNumber = session.seatNo;
+        response.inPos = session.position;
         return response;
     }
 
