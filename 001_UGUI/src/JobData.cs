@@ -10,7 +10,7 @@ using System.Collections.Generic;
 /// </summary>
 public class JobData : DatTable<JobElement>
 {
-	public const int THIRD_JOB_RANK = 2;
+	public const int THIRD_JOB_RANK = 3;
 
 	public override void Load(string text)
 	{

@@ -141,6 +141,10 @@ public class NPCController : FieldPlayerController
     {
         switch (element.npcType)
         {
+            case NPC_TYPE.JOB:
+                JobWindowManager.Create(element);
+                yield return new WaitWhile(() => JobWindowManager.instance != null);
+                break;
             default:
                 yield break;
         }

@@ -24,6 +24,7 @@ partial class GameState
         /// <summary>The last skill boost: when it began, how long it boosts and then cools down.</summary>
         public DateTime boostStart;
         public int boostSeconds, coolSeconds;
+        public List<StoredJob> jobs = new List<StoredJob>();
     }
 
     /// <summary>A status effect on a character: the buff (BuffExData id), the item that gave it, its length.</summary>

@@ -497,6 +497,7 @@ partial class GameState
             // the server's clock, in Unix seconds
             response.resultS[0] = DateTimeOffset.UtcNow.ToUnixTimeSeconds().ToString(CultureInfo.InvariantCulture);
         }
+        CharacterCommand(session, request.command, args, response.resultS);
         answers.Add(response);
     }
 

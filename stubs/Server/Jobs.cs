@@ -1,0 +1,176 @@
+// Stand-in for the game's server: a character's job. A character changes to a job that follows its own in the
+// job data (a first job from the novice at the level the constants name; a job of a higher rank when it is
+// unlocked), or, while its level allows, to another first job (the novice's re-change, which gives back the
+// JEXP its skills took). Its job storage holds the first job whose way on it opened (with JEXP) and the higher jobs
+// it unlocked (with their materials or a stone; the first change to such a job answers LOCK_SUCCESS). Its skills and status points
+// can be reset, giving back what they took. The commands of this part (BeginnerJobChange, BeginnerStatusReset,
+// LiberationJob) come through the game's command request.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+
+partial class GameState
+{
+    /// <summary>A job a character has unlocked or held (its job storage), with its master skill.</summary>
+    public class StoredJob
+    {
+        public int jobNo;
+        public int masterSkillItemNo;
+        /// <summary>Changed to since it was unlocked (a job unlocked with items is changed to once, as "unlocked").</summary>
+        public bool held;
+    }
+
+    static int ConstInt(string name, int fallback)
+    {
+        var value = Table<ConstData>().GetIntValueTry(name);
+        return value ?? fallback;
+    }
+
+    static string Code(ServerApiResult result)
+    {
+        return ((int)result).ToString(CultureInfo.InvariantCulture);
+    }
+
+    void On(Session session, JobStrageRequest request, List<ResponsePacket> answers)
+    {
+        var response = new JobStrageRespons { infoS = new JobStrageRespons.JobStrageInfo[0] };
+        if (session.character != null)
+        {
+            var g = GrowthOf(session.character);
+            response.infoS = g.jobs.Select(j => new JobStrageRespons.JobStrageInfo { job_no = j.jobNo, master_skillitem_no = j.masterSkillItemNo, job_exp = g.jobExp }).ToArray();
+        }
+        answers.Add(response);
+    }
+
+    /// <summary>Changes the job: refused for an unknown job, one that does not follow the character's, too low a
+    /// level for a first job, or a higher job not unlocked.</summary>
+    void On(Session session, JobChangeRequest request, List<ResponsePacket> answers)
+    {
+        var response = new JobChangeRespons { result = ServerApiResult.FAILED };
+        answers.Add(response);
+        var c = session.character;
+        var jobs = Table<JobData>();
+        var target = jobs.FindByJobID(request.job_no);
+        var current = c != null ? jobs.FindByJobID(c.jobNo) : null;
+        if (target == null || current == null || target.id == current.id) return;
+        var g = GrowthOf(c);
+        bool follows = target.formerJobId == current.id || target.jobRank > 1 && target.formerJobId == current.formerJobId;
+        bool allowed = target.jobRank <= 1 ? c.level >= ConstInt(GameConstants.FIRST_JOB_CHANGE_LV, 5) : g.jobs.Any(j => j.jobNo == target.id);
+        if (!follows || !allowed) return;
+        c.jobNo = target.id;
+        // a first job is stored once its way on is opened (LiberationJob); a higher one is stored when unlocked
+        var stored = g.jobs.Find(j => j.jobNo == target.id);
+        response.result = stored == null || stored.held ? ServerApiResult.SUCCESS : ServerApiResult.LOCK_SUCCESS;
+        if (stored != null) stored.held = true;
+    }
+
+    void On(Session session, JobModifyRequest request, List<ResponsePacket> answers)
+    {
+        var response = new JobModifyResponse { result = ServerApiResult.NOT_FOUND };
+        var stored = session.character != null ? GrowthOf(session.character).jobs.Find(j => j.jobNo == request.job_no) : null;
+        if (stored != null)
+        {
+            stored.masterSkillItemNo = request.master_skillitem_no;
+            response.result = ServerApiResult.SUCCESS;
+        }
+        answers.Add(response);
+    }
+
+    /// <summary>Forgets every learned skill and gives back the JEXP they took.</summary>
+    void On(Session session, LerningSkillResetRequest request, List<ResponsePacket> answers)
+    {
+        answers.Add(new LerningSkillResetResponsePacket { result = ServerApiResult.SUCCESS });
+        if (session.character != null) ResetSkills(GrowthOf(session.character));
+    }
+
+    void ResetSkills(Growth g)
+    {
+        var items = Table<SkillItemData>();
+        foreach (var no in g.learned) g.jobExp += items.find(no)?.costPoint ?? 0;
+        g.learned.Clear();
+    }
+
+    /// <summary>The answers of this part's game commands, written into resultS (result code first).</summary>
+    void CharacterCommand(Session session, string command, string[] args, string[] resultS)
+    {
+        var c = session.character;
+        if (c == null) return;
+        var g = GrowthOf(c);
+        var jobs = Table<JobData>();
+        switch (command)
+        {
+            case "BeginnerJobChange":
+            {
+                // another first job while the level allows it; its skills are given back
+                var target = args.Length > 0 ? jobs.FindByJobID(int.Parse(args[0], CultureInfo.InvariantCulture)) : null;
+                var current = jobs.FindByJobID(c.jobNo);
+                resultS[0] = Code(ServerApiResult.FAILED);
+                if (target == null || current == null || target.id == current.id || target.jobRank != 1 || current.jobRank != 1
+                    || c.level > ConstInt(GameConstants.RECHANGE_JOB_MAX_LV, 30)) return;
+                ResetSkills(g);
+                c.jobNo = target.id;
+                resultS[0] = Code(ServerApiResult.SUCCESS);
+                break;
+            }
+            case "BeginnerStatusReset":
+                g.statPt += (short)(g.str + g.vit + g.intel + g.dex + g.men - 5 * StartStat);
+                g.str = g.vit = g.intel = g.dex = g.men = StartStat;
+                resultS[0] = Code(ServerApiResult.SUCCESS);
+                break;
+            case "LiberationJob":
+            case "LiberationJob_stone":
+            {
+                var job = args.Length > 0 ? jobs.FindByJobID(int.Parse(args[0], CultureInfo.InvariantCulture)) : null;
+                resultS[0] = Code(ServerApiResult.FAILED);
+                if (job == null || g.jobs.Any(j => j.jobNo == job.id)) return;
+                var feature = Table<SecondFeatureSettingData>().find(job.id);
+                if (feature == null)
+                {
+                    // the character's own job opens the jobs after it: at the level and with the JEXP the constants name, paid in JEXP
+                    int need = ConstInt(GameConstants.SECOND_JOBCHANGE_NEED_JEXP, 100000);
+                    if (job.id != c.jobNo || c.level < ConstInt(GameConstants.SECOND_JOBCHANGE_LEVEL, 50) || g.jobExp < need) return;
+                    g.jobExp -= need;
+                    g.jobs.Add(new StoredJob { jobNo = job.id, held = true });
+                    resultS[0] = Code(ServerApiResult.SUCCESS);
+                    return;
+                }
+                // a job of its own unlocks with its materials, or with an unlock stone
+                if (c.level < feature.unlockLevel || !g.jobs.Any(j => j.jobNo == job.formerJobId)) return;
+                var cost = new Dictionary<int, int>(feature.unlockItemDict);
+                if (command == "LiberationJob_stone")
+                {
+                    var stones = Table<ConstData>().Find(GameConstants.SECOND_JOBCHANGE_UNLOCK_ITEM_NO);
+                    if (!feature.IsStoneUnlockOk || stones == null) return;
+                    cost = new Dictionary<int, int> { { int.Parse(stones.value[0], CultureInfo.InvariantCulture), 1 } };
+                }
+                if (cost.Any(kv => c.bag.Where(b => b.itemNo == kv.Key).Sum(b => b.itemCount) < kv.Value)) return;
+                foreach (var kv in cost) TakeItems(c, kv.Key, kv.Value);
+                g.jobs.Add(new StoredJob { jobNo = job.id });
+                resultS[0] = Code(ServerApiResult.LOCK_SUCCESS);
+                break;
+            }
+        }
+    }
+
+    /// <summary>Takes count of itemNo from c's bag, stack after stack.</summary>
+    static void TakeItems(Character c, int itemNo, int count)
+    {
+        for (int i = c.bag.Count - 1; i >= 0 && count > 0; i--)
+        {
+            if (c.bag[i].itemNo != itemNo) continue;
+            var stack = c.bag[i];
+            int taken = Math.Min(count, stack.itemCount);
+            stack.itemCount -= taken;
+            count -= taken;
+            if (stack.itemCount == 0) c.bag.RemoveAt(i);
+            else c.bag[i] = stack;
+        }
+    }
+
+    /// <summary>No reincarnation bonus skill is waiting to be learned: nothing to tell.</summary>
+    void On(Session session, ReinCarnationLearningBonusSkillRequestPacket request, List<ResponsePacket> answers)
+    {
+        answers.Add(new ReinCarnationLearningBonusSkillResponsePacket { result = ServerApiResult.NOT_FOUND, learningSkillItemNoS = new int[0] });
+    }
+}
