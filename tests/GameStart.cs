@@ -59,12 +59,15 @@ static class GameStart
         string runs = Path.Combine(AppContext.BaseDirectory, "runs");
         if (Folder == null && Directory.Exists(runs)) Directory.Delete(runs, true);
         run = Folder = run ?? Path.Combine(runs, Guid.NewGuid().ToString("N"));
+        // The game of an earlier boot leaves the server, as when the app's process ends: its connection closes.
+        if (NetManager.inst != null) typeof(NetManager).GetMethod("CloseSocket", All).Invoke(NetManager.inst, null);
         EngineLoop.Init(run, Path.Combine(Shipped, "Resources"));
         // Managers that the game makes once for its whole run: a new world needs new ones.
         typeof(UGUI.CanvasManager).GetField("_instance", All).SetValue(null, null);
         // The field start order and the end of init are process-wide: a new start begins them again.
         GameSystemBase.isInitFinished = false;
         GameSystemBase.shaderLoadFinished = false;
+        SceneManager.invalidGamePlay = false;
         typeof(GameSystemBase).GetMethod("ResetInitSceneState", All).Invoke(null, null);
         Host("Install", Path.Combine(Shipped, "StreamingAssets"), Application.streamingAssetsPath);
         Host("Pack", Path.Combine(Shipped, "Resources", "data", "InternalRevisionInfo"), Path.Combine(run, "Resources", "data", "InternalRevisionInfo.zip"));
@@ -146,8 +149,15 @@ static class GameStart
         string owner = path.Substring(0, Math.Max(0, path.LastIndexOf('/')));
         Until(() => EngineLoop.FindActive(path) != null || EngineLoop.FindActive(owner) != null, maxFrames, path);
         EngineLoop.Frames(15);
-        Assert.True(EngineLoop.Tap(path), path);
-        EngineLoop.Frame();
+        Assert.True(Program.Tap(path), path);
+        EngineLoop.Frames(3);
+    }
+
+    /// <summary>Runs frames until the field's NPC of that name is shown, then taps it as the host does.</summary>
+    public static void TapNpc(string name)
+    {
+        Until(() => EngineLoop.FindActive("NPC" + name) is GameObject npc && npc.GetComponents<NPCController>()[0].IsForceDisp, 300, "NPC " + name + " shown");
+        Tap("NPC" + name);
     }
 
     /// <summary>Boots and goes through the version notice and the account screen to the terms of use.</summary>

@@ -37,7 +37,10 @@ public class SkillTests
     {
         GameStart.ToField("Sora");
         GameStart.Tap(Menu + "OnSkill");
-        GameStart.Until(() => Bars() == "Bash1,Guard1,Skill Boost1", 300, "the novice's skills listed");
+        GameStart.Until(() => Bars() == "Attack1,Bash1,Guard1,Skill Boost1", 300, "the novice's skills listed");
+        // the bars share a name: the second one made is Bash's
+        GameStart.Tap("SkillMenuWindow/m_ScrollBarPanel/m_BarRoot/SkillBar#2");
+        Assert.Equal("Bash", Object.FindObjectOfType<SkillDetailWindow>().SelectSkill.japanese_name);
         GameStart.Tap("SkillDetailWindow/LevelUpButton");
         GameStart.Tap(Yes);
         GameStart.Tap("UI Root (2D)/YesNoWindow/m_NoButtonLabel");   // no shortcut for it
@@ -45,7 +48,7 @@ public class SkillTests
         GameStart.Tap("SkillLevelUpWindow/LearnButton");
         GameStart.Tap(Yes);
         GameStart.Tap(Ok);
-        GameStart.Until(() => Bars() == "Bash2,Guard1,Skill Boost1", 300, "Bash at level 2");
+        GameStart.Until(() => Bars() == "Attack1,Bash2,Guard1,Skill Boost1", 300, "Bash at level 2");
         // level 3 branches: the branch window lists both, the second is chosen
         GameStart.Tap("SkillDetailWindow/LevelUpButton");
         GameStart.Until(() => Object.FindObjectsOfType<SkillItemBar>().Count(b => b.transform.parent.parent.parent.name == "SkillBranchWindow") == 2, 100, "two branches");
@@ -53,12 +56,12 @@ public class SkillTests
         GameStart.Tap("SkillLevelUpWindow/LearnButton");
         GameStart.Tap(Yes);
         GameStart.Tap(Ok);
-        GameStart.Until(() => Bars() == "Guard1,Quick Bash3,Skill Boost1", 300, "the chosen branch");
+        GameStart.Until(() => Bars() == "Attack1,Guard1,Quick Bash3,Skill Boost1", 300, "the chosen branch");
         Assert.Equal(new[] { 40001, 40002, 40004 }, ((IEnumerable)GameStart.Field(Growth, "learned")).Cast<int>().OrderBy(n => n));
         Assert.Equal(5, GameStart.Field(Growth, "jobExp"));
 
         // the boost costs the last 5 JEXP and puts Bash's boost buff on the character
-        GameStart.Tap("SkillMenuWindow/m_ScrollBarPanel/m_BarRoot/SkillBar");
+        Choose("Skill Boost");
         GameStart.Tap("SkillDetailWindow/SkillBoostButton");
         GameStart.Tap("SkillBoostConfirmUseMenu/m_UseButton");
         GameStart.Tap(Ok);
@@ -76,7 +79,7 @@ public class SkillTests
         GameStart.ToField("Tomo");
         Growth.GetType().GetField("jobExp").SetValue(Growth, 10);
         GameStart.Tap(Menu + "OnSkill");
-        GameStart.Until(() => Bars() == "Bash1,Guard1,Skill Boost1", 300, "the novice's skills listed");
+        GameStart.Until(() => Bars() == "Attack1,Bash1,Guard1,Skill Boost1", 300, "the novice's skills listed");
         // Guard needs level 2
         Choose("Guard");
         GameStart.Tap("SkillDetailWindow/LevelUpButton");

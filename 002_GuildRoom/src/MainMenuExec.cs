@@ -11,6 +11,12 @@ public class MainMenuExec : UiPanelControl
 		PARTY_ACCEPT,
 	}
 
+	/// <summary>The friend list.</summary>
+	public void OnFriend()
+	{
+		FriendManager.m_inst.Create();
+	}
+
 	/// <summary>The status screen (as the level-up icon opens it).</summary>
 	public void OnStatus()
 	{

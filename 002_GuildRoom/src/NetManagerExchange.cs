@@ -240,6 +240,8 @@ public partial class NetManager : MonoBehaviour
         {
             mainPlayer.playerNo = playerInfo.PlayerNo;
             mainPlayer.playerName = playerInfo.CharaName;
+            playerCtrl.playerStatus.charaNo = playerInfo.PlayerNo;
+            ShortCutManager.m_inst.loginCharaNo = playerInfo.PlayerNo;
         }
         GameCommandApi.RequestCommand("mapchange", mapNo, 0, 0, 0, 0, playerInfo.PlayerNo);
 
@@ -289,7 +291,7 @@ public partial class NetManager : MonoBehaviour
 
     /// <summary>
     /// フィールドに入る: 開いている画面（キャラクター選択・チャンネル選択・前のフィールドの窓）を閉じ、前のフィールドを片付け、
-    /// 新しいフィールドのリソースとマップを読み込み、自分のアバターとそのフィールドのNPCを置いて、
+    /// 新しいフィールドのリソースとマップを読み込み、自分を答えの席と位置に置いてアバターとそのフィールドのNPCを置き、
     /// メインUI（ミニマップ・チャンネル・フィールド名、ワールドとチュートリアルのアイコン）を出す
     /// </summary>
     IEnumerator EnterFieldTask(MobfieldInResponse fieldIn)
@@ -299,6 +301,8 @@ public partial class NetManager : MonoBehaviour
         {
             charaSelect.CloseAll();
         }
+        // the selection's backdrop map (CharacterSelectWindowManager.LoadBackMap) goes with it
+        Destroy(GameObject.Find("CharaSelectMap(Clone)"));
         UIManager.inst.AllUIDelete();
         if (SceneManager.currentField != null)
         {
@@ -317,17 +321,17 @@ public partial class NetManager : MonoBehaviour
             SceneManager.inst.SyncMapAnimation(m_FieldMap);
             UIManager.inst.mainUI.UpdateMap(m_FieldMap);
         }
+        m_seatNo = fieldIn.inSeatNumber;
+        SetCharacterPosition(fieldIn.inPos, false);
         if (playerCtrl != null)
         {
             yield return AvatarUpdate(playerCtrl);
         }
-        // the character now logged in (its shortcuts start empty; the windows that ask who is playing read it)
-        if (ShortCutManager.m_inst.loginCharaNo != mainPlayer.playerNo) ShortCutManager.m_inst.loginCharaNo = mainPlayer.playerNo;
         foreach (NPCElement npc in GlobalResources.GLOBAL_RESOURCES.npcData.elements)
         {
             if (npc.fieldNo == fieldIn.inFieldNumber)
             {
-                yield return StartCoroutine(SceneManager.npcManager.AddNPCTask(npcCtrl => { }, npc));
+                yield return StartCoroutine(SceneManager.npcManager.AddNPCTask(npcCtrl => { if (npcCtrl != null) npcCtrl.transform.position = npc.position; }, npc));
             }
         }
         yield return portalManager.PortalUnlockCheck();
@@ -336,6 +340,7 @@ public partial class NetManager : MonoBehaviour
         UIManager.inst.mainUI.UpdateField(SceneManager.currentField);
         yield return SettingWvW();
         SettingTutorialMovieIcon();
+        MenuIconExec.CheckCreateRoomEditIcon();
         DestroyLoadingWindow();
         UIManager.MainUIVisible = true;
         SceneManager.inst.ReserveMapNamePlateShow(SceneManager.currentField.field_jname, 0f);
