@@ -37,9 +37,9 @@ public class SkillTests
     {
         GameStart.ToField("Sora");
         GameStart.Tap(Menu + "OnSkill");
-        GameStart.Until(() => Bars() == "Attack1,Bash1,Guard1,Skill Boost1", 300, "the novice's skills listed");
-        // the bars share a name: the second one made is Bash's
-        GameStart.Tap("SkillMenuWindow/m_ScrollBarPanel/m_BarRoot/SkillBar#2");
+        GameStart.Until(() => Bars() == "Bash1,Guard1,Skill Boost1", 300, "the novice's skills listed");
+        // the bars share a name: the first one made is Bash's
+        GameStart.Tap("SkillMenuWindow/m_ScrollBarPanel/m_BarRoot/SkillBar#1");
         Assert.Equal("Bash", Object.FindObjectOfType<SkillDetailWindow>().SelectSkill.japanese_name);
         GameStart.Tap("SkillDetailWindow/LevelUpButton");
         GameStart.Tap(Yes);
@@ -48,7 +48,7 @@ public class SkillTests
         GameStart.Tap("SkillLevelUpWindow/LearnButton");
         GameStart.Tap(Yes);
         GameStart.Tap(Ok);
-        GameStart.Until(() => Bars() == "Attack1,Bash2,Guard1,Skill Boost1", 300, "Bash at level 2");
+        GameStart.Until(() => Bars() == "Bash2,Guard1,Skill Boost1", 300, "Bash at level 2");
         // level 3 branches: the branch window lists both, the second is chosen
         GameStart.Tap("SkillDetailWindow/LevelUpButton");
         GameStart.Until(() => Object.FindObjectsOfType<SkillItemBar>().Count(b => b.transform.parent.parent.parent.name == "SkillBranchWindow") == 2, 100, "two branches");
@@ -56,7 +56,7 @@ public class SkillTests
         GameStart.Tap("SkillLevelUpWindow/LearnButton");
         GameStart.Tap(Yes);
         GameStart.Tap(Ok);
-        GameStart.Until(() => Bars() == "Attack1,Guard1,Quick Bash3,Skill Boost1", 300, "the chosen branch");
+        GameStart.Until(() => Bars() == "Guard1,Quick Bash3,Skill Boost1", 300, "the chosen branch");
         Assert.Equal(new[] { 40001, 40002, 40004 }, ((IEnumerable)GameStart.Field(Growth, "learned")).Cast<int>().OrderBy(n => n));
         Assert.Equal(5, GameStart.Field(Growth, "jobExp"));
 
@@ -79,7 +79,7 @@ public class SkillTests
         GameStart.ToField("Tomo");
         Growth.GetType().GetField("jobExp").SetValue(Growth, 10);
         GameStart.Tap(Menu + "OnSkill");
-        GameStart.Until(() => Bars() == "Attack1,Bash1,Guard1,Skill Boost1", 300, "the novice's skills listed");
+        GameStart.Until(() => Bars() == "Bash1,Guard1,Skill Boost1", 300, "the novice's skills listed");
         // Guard needs level 2
         Choose("Guard");
         GameStart.Tap("SkillDetailWindow/LevelUpButton");
