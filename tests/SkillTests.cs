@@ -38,6 +38,9 @@ public class SkillTests
         GameStart.ToField("Sora");
         GameStart.Tap(Menu + "OnSkill");
         GameStart.Until(() => Bars() == "Bash1,Guard1,Skill Boost1", 300, "the novice's skills listed");
+        // the bars share a name: the first one made is Bash's
+        GameStart.Tap("SkillMenuWindow/m_ScrollBarPanel/m_BarRoot/SkillBar#1");
+        Assert.Equal("Bash", Object.FindObjectOfType<SkillDetailWindow>().SelectSkill.japanese_name);
         GameStart.Tap("SkillDetailWindow/LevelUpButton");
         GameStart.Tap(Yes);
         GameStart.Tap("UI Root (2D)/YesNoWindow/m_NoButtonLabel");   // no shortcut for it
@@ -58,7 +61,7 @@ public class SkillTests
         Assert.Equal(5, GameStart.Field(Growth, "jobExp"));
 
         // the boost costs the last 5 JEXP and puts Bash's boost buff on the character
-        GameStart.Tap("SkillMenuWindow/m_ScrollBarPanel/m_BarRoot/SkillBar");
+        Choose("Skill Boost");
         GameStart.Tap("SkillDetailWindow/SkillBoostButton");
         GameStart.Tap("SkillBoostConfirmUseMenu/m_UseButton");
         GameStart.Tap(Ok);

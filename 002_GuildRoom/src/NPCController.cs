@@ -209,6 +209,10 @@ public class NPCController : FieldPlayerController
             case NPC_TYPE.GUILD_DEDICATED_MAP:
                 yield return WhileOpen(GuildDedicatedMapMenu.Create(element.shopNoS[0]).gameObject);
                 break;
+            case NPC_TYPE.JOB:
+                JobWindowManager.Create(element);
+                yield return new WaitWhile(() => JobWindowManager.instance != null);
+                break;
             default:
                 yield break;
         }

@@ -439,6 +439,7 @@ partial class GameState
             // the server's clock, in Unix seconds
             response.resultS[0] = DateTimeOffset.UtcNow.ToUnixTimeSeconds().ToString(CultureInfo.InvariantCulture);
         }
+        CharacterCommand(session, request.command, args, response.resultS);
         // a command of a part of the game: string[] CommandNAME(Session, string[] args) in the file of that part gives the result fields
         var named = typeof(GameState).GetMethod("Command" + request.command, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(Session), typeof(string[]) }, null);
         if (named != null) response.resultS = (string[])named.Invoke(this, new object[] { session, args });

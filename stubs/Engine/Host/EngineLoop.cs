@@ -794,11 +794,20 @@ namespace UnityEngine
         public static float FrameStep { get { return Time.s_step; } set { Time.s_step = value; } }
 
         /// <summary>The active object that a name or path names: an exact path from a root ("A/B/C"),
-        /// else the newest active object whose path ends with it ("B/C" or "C").</summary>
+        /// else the newest active object whose path ends with it ("B/C" or "C"); "PATH#N" names the N-th of them.</summary>
         public static GameObject FindActive(string nameOrPath)
         {
             if (string.IsNullOrEmpty(nameOrPath)) return null;
             string n = nameOrPath.Trim().TrimStart('/');
+            // "PATH#N": the N-th (from 1, in the order they were made) of the active objects that the path names, as rows of a list share a name
+            var hash = System.Text.RegularExpressions.Regex.Match(n, "^(.*)#([0-9]+)$");
+            if (hash.Success)
+            {
+                string p0 = hash.Groups[1].Value;
+                var all = SceneObjects().Where(g => g.activeInHierarchy && (PathOf(g) == p0 || g.name == p0 || PathOf(g).EndsWith("/" + p0))).ToList();
+                int i = int.Parse(hash.Groups[2].Value) - 1;
+                return i >= 0 && i < all.Count ? all[i] : null;
+            }
             GameObject best = null;
             foreach (var g in SceneObjects())
             {
