@@ -9,35 +9,15 @@ using System.IO;
 
 partial class GameState
 {
-    static ItemData itemTable;
-    static ItemLevelData itemLevelTable;
-
-    /// <summary>The shipped data table FileName.txt, read from the data folder above the program.</summary>
-    static T ReadTable<T>(T table) where T : DatTableBase
-    {
-        for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
-        {
-            string path = Path.Combine(dir.FullName, "002_GuildRoom", "resources", "StreamingAssets", "xml", "dat", table.FileName + ".txt");
-            if (File.Exists(path))
-            {
-                table.Load(File.ReadAllText(path));
-                break;
-            }
-        }
-        return table;
-    }
-
     static ItemElement ItemOf(int itemNo)
     {
-        if (itemTable == null) itemTable = ReadTable(new ItemData());
-        return itemTable.find(itemNo);
+        return Table<ItemData>().find(itemNo);
     }
 
     /// <summary>Experience an upgrade count starts at (the level table's exp).</summary>
     static int LevelExp(int upgradeCount)
     {
-        if (itemLevelTable == null) itemLevelTable = ReadTable(new ItemLevelData());
-        var level = itemLevelTable.find(upgradeCount);
+        var level = Table<ItemLevelData>().find(upgradeCount);
         return level != null ? level.exp : -1;
     }
 

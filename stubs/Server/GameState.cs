@@ -17,6 +17,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Reflection;
 
 partial class GameState
@@ -868,6 +869,42 @@ partial class GameState
             return info;
         }
         return null;
+    }
+
+    /// <summary>A table of the client's shipped data (xml/dat/NAME.txt, NAME the table's class), read once.</summary>
+    static T Table<T>() where T : DatTableBase, new()
+    {
+        lock (tables)
+        {
+            DatTableBase table;
+            if (!tables.TryGetValue(typeof(T), out table))
+            {
+                table = new T();
+                string path = Path.Combine(DataFolder, table.FileName + ".txt");
+                if (File.Exists(path)) table.Load(File.ReadAllText(path));
+                tables.Add(typeof(T), table);
+            }
+            return (T)table;
+        }
+    }
+
+    static readonly Dictionary<Type, DatTableBase> tables = new Dictionary<Type, DatTableBase>();
+
+    /// <summary>Folder of the shipped data tables (xml/dat); Program sets it from the settings path, else it is
+    /// found above the program's folder, where the repository holds it.</summary>
+    public static string dataFolder;
+
+    static string DataFolder
+    {
+        get
+        {
+            for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dataFolder == null && dir != null; dir = dir.Parent)
+            {
+                string candidate = Path.Combine(dir.FullName, "002_GuildRoom", "resources", "StreamingAssets", "xml", "dat");
+                if (Directory.Exists(candidate)) dataFolder = candidate;
+            }
+            return dataFolder ?? string.Empty;
+        }
     }
 
     /// <summary>The handlers of the other files: each method On(Session, a request type, List of answers), by that type.</summary>

@@ -42,28 +42,7 @@ partial class GameState
         return storage;
     }
 
-    /// <summary>Folder of the shipped data tables (xml/dat); Program sets it from the settings path, else it is
-    /// found above the program's folder.</summary>
-    public static string dataFolder;
-    static ItemData itemData;
-    static GameGachasData gachaData;
-    static ConstData constData;
-
-    static T Table<T>(ref T table) where T : DatTableBase, new()
-    {
-        if (table != null) return table;
-        var loaded = new T();
-        for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dataFolder == null && dir != null; dir = dir.Parent)
-        {
-            string candidate = Path.Combine(dir.FullName, "002_GuildRoom", "resources", "StreamingAssets", "xml", "dat");
-            if (Directory.Exists(candidate)) dataFolder = candidate;
-        }
-        string file = dataFolder == null ? null : Path.Combine(dataFolder, loaded.FileName + ".txt");
-        if (file != null && File.Exists(file)) loaded.Load(File.ReadAllText(file));
-        return table = loaded;
-    }
-
-    static ItemElement Item(int itemNo) { return Table(ref itemData).find(itemNo); }
+    static ItemElement Item(int itemNo) { return Table<ItemData>().find(itemNo); }
 
     static int MaxStack(int itemNo)
     {
@@ -171,7 +150,7 @@ partial class GameState
     void On(Session session, GameGachaListRequest request, List<ResponsePacket> answers)
     {
         var response = new GameGachaListLineupResponse();
-        var gacha = Table(ref gachaData).find(request.gacha_no);
+        var gacha = Table<GameGachasData>().find(request.gacha_no);
         var lineup = gacha != null ? gacha.lineup : new int[0];
         response.dataS = Array.ConvertAll(lineup, no => new GameGachaListLineupResponse.LineupData { item_no = no });
         answers.Add(response);
@@ -185,7 +164,7 @@ partial class GameState
         var response = new GameGachaDoResponse();
         response.gain_pet_infoS = new GameGachaDoResponse.GainPetInfo[0];
         var gains = new List<GameGachaDoResponse.GainItemInfo>();
-        var gacha = Table(ref gachaData).find(request.gacha_no);
+        var gacha = Table<GameGachasData>().find(request.gacha_no);
         int draws = request.do_set ? GachaSetCount : 1;
         if (c != null && gacha != null && gacha.lineup.Length > 0 && CountOf(c, gacha.cost_item_no) >= gacha.cost_count * draws
             && c.bag.Count + draws <= BagCapacity)
@@ -289,7 +268,7 @@ partial class GameState
     {
         var response = new BankDepositResponse();
         var c = session.character;
-        var consts = Table(ref constData);
+        var consts = Table<ConstData>();
         int commission = consts.GetIntValueTry(GameConstants.BANK_DEPOSIT_COMMISSION) ?? 5;
         var max = consts.Find(GameConstants.BANK_STORED_MAX);
         long storedMax = max != null ? long.Parse(max.value[0]) : 50000000000L;
