@@ -1,4 +1,35 @@
 public static class NPC_TYPE
 {
-    public const int FURNITURE = 0;
+    // shops (ShopWindowManager, by the NPC's shopNoS), the shop box, the copper coin gacha, the warehouses
+    public const int ITEM_SHOP = 1;
+    public const int WEAPON_ARMOR_SHOP = 2;
+    public const int SHOP_BOX = 3;
+    public const int COPPER_COIN_GACHA = 4;
+    public const int WAREHOUSE = 5;
+    public const int GOLD_WAREHOUSE = 6;
+    public const int SYVODEX = 7;
+    /// <summary>A piece of furniture of a my room (shown to the room's owner only).</summary>
+    public const int FURNITURE = 60;
+    /// <summary>The my room keeper: the room entry menu (MyRoomEnter).</summary>
+    public const int MY_ROOM = 61;
+    /// <summary>The guild room's housing keeper: the housing window (GuildRoom).</summary>
+    public const int GUILD_ROOM_HOUSING = 62;
+    /// <summary>The guild farm's keeper: the field's plots (GuildRoomField).</summary>
+    public const int GUILD_ROOM_FIELD = 63;
+    /// <summary>The guild mine's keeper: the mining (GuildRoomMining).</summary>
+    public const int GUILD_ROOM_MINING = 64;
+    /// <summary>Raises equipment: the upgrade select menu (upgrade, evolution, arousal, element, type enhance).</summary>
+    public const int EQUIP_UPGRADE = 10;
+    /// <summary>Makes equipment from recipes of the NPC's shop (shopNoS).</summary>
+    public const int EQUIP_CREATE = 11;
+    /// <summary>Keeps crystals and element weapons in their cases.</summary>
+    public const int CASE_SELECT = 12;
+    /// <summary>The guild NPC: its menu (GuildNpcMenu: create or break up a guild, points, style, room).</summary>
+    public const int GUILD = 20;
+    /// <summary>The guild guardian keeper (GuildGuardianWindow).</summary>
+    public const int GUILD_GUARDIAN = 21;
+    /// <summary>The guide to the guild's dedicated maps (GuildDedicatedMapMenu of the NPC's shop).</summary>
+    public const int GUILD_DEDICATED_MAP = 22;
+    /// <summary>The job NPC (JobNPCJampManager leads novices to it): the job change and the job menu.</summary>
+    public const int JOB = 8;
 }

@@ -240,6 +240,8 @@ public partial class NetManager : MonoBehaviour
         {
             mainPlayer.playerNo = playerInfo.PlayerNo;
             mainPlayer.playerName = playerInfo.CharaName;
+            playerCtrl.playerStatus.charaNo = playerInfo.PlayerNo;
+            ShortCutManager.m_inst.loginCharaNo = playerInfo.PlayerNo;
         }
         // the shortcuts are the logged-in character's (new slots, filled on entering the field)
         ShortCutManager.m_inst.loginCharaNo = playerInfo.PlayerNo;
@@ -333,7 +335,7 @@ public partial class NetManager : MonoBehaviour
         {
             if (npc.fieldNo == fieldIn.inFieldNumber)
             {
-                yield return StartCoroutine(SceneManager.npcManager.AddNPCTask(npcCtrl => { }, npc));
+                yield return StartCoroutine(SceneManager.npcManager.AddNPCTask(npcCtrl => { if (npcCtrl != null) npcCtrl.transform.position = npc.position; }, npc));
             }
         }
         yield return portalManager.PortalUnlockCheck();
@@ -342,6 +344,7 @@ public partial class NetManager : MonoBehaviour
         UIManager.inst.mainUI.UpdateField(SceneManager.currentField);
         yield return SettingWvW();
         SettingTutorialMovieIcon();
+        MenuIconExec.CheckCreateRoomEditIcon();
         DestroyLoadingWindow();
         UIManager.MainUIVisible = true;
         SceneManager.inst.ReserveMapNamePlateShow(SceneManager.currentField.field_jname, 0f);

@@ -2,8 +2,9 @@
 // AssetBundleRequest, AssetBundleCreateRequest). There is no art: a load gives a blank placeholder named
 // after the path (a GameObject placeholder prefab answers GetComponent<T>() by adding T). A TextAsset reads
 // the real file when one exists under the resource folder the host names, else it is blank. Where the code
-// finds parts of a model by name (bones), a plain text file PATH.prefab beside it names the placeholder's
-// children, one path a line, each followed by the engine components it holds (see ReadPrefab).
+// finds parts of a model by name (bones), or a window's prefab holds the window's own component, a plain text
+// file PATH.prefab beside it names the placeholder's children, one path a line, each followed by the components
+// it holds, how many blank parts a window's wired array holds, and which of its objects a wired field is (see ReadPrefab).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -76,8 +77,10 @@ namespace UnityEngine
         }
 
         /// <summary>Gives a placeholder prefab the children and components that its .prefab file names: each line
-        /// "A/B/C Type Type ..." ("." the root itself; '#' starts a comment), Type a class of the engine; a word
-        /// "layer=N" puts the object on layer N, and "name=x,y,z" (or a number) sets that property of the component before it.</summary>
+        /// "A/B/C Type Type ..." ("." the root itself; '#' starts a comment), Type a class of the engine or the program; a word
+        /// "layer=N" puts the object on layer N, and "name=x,y,z" (or a number) sets that property of the component before it;
+        /// a line "FIELD[N]" gives the window's wired array FIELD N blank parts; a line "PATH.FIELD = TARGET" wires the field FIELD of
+        /// the components on the object PATH (".FIELD": on the root) to the object TARGET of the layout, as the prefab does ("null": left empty).</summary>
         internal static GameObject ReadPrefab(GameObject root, string file)
         {
             if (file == null) return root;
@@ -85,6 +88,17 @@ namespace UnityEngine
             {
                 var words = raw.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
                 if (words.Length == 0 || words[0].StartsWith("#")) continue;
+                if (words.Length == 3 && words[1] == "=")
+                {
+                    (root.m_wires ??= new Dictionary<string, string>())[words[0]] = words[2];
+                    continue;
+                }
+                var array = System.Text.RegularExpressions.Regex.Match(words[0], @"^(\w+)\[(\d+)\]$");
+                if (array.Success)
+                {
+                    (root.m_arrayLengths ??= new Dictionary<string, int>())[array.Groups[1].Value] = int.Parse(array.Groups[2].Value);
+                    continue;
+                }
                 var go = root;
                 if (words[0] != ".")
                     foreach (var part in words[0].Split('/'))
@@ -104,8 +118,10 @@ namespace UnityEngine
                         else last?.GetType().GetProperty(key)?.SetValue(last, nums.Length == 3 ? new Vector3(nums[0], nums[1], nums[2]) : (object)nums[0]);
                         continue;
                     }
-                    var type = typeof(Object).Assembly.GetType("UnityEngine." + words[i]);
-                    if (type == null) Debug.LogError(file + ": no engine class " + words[i]);
+                    // a class of the engine, or of the program (a window's own component, which the prefab holds)
+                    var type = typeof(Object).Assembly.GetType("UnityEngine." + words[i])
+                        ?? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(words[i])).FirstOrDefault(t => t != null);
+                    if (type == null) Debug.LogError(file + ": no class " + words[i]);
                     else last = go.GetComponent(type);
                 }
             }

@@ -206,6 +206,8 @@ namespace UnityEngine
 
         internal static Component AddForPlaceholder(GameObject go, Type type)
         {
+            // a blank UI object's collider (what a tap hits) is a box
+            if (type == typeof(Collider)) type = typeof(BoxCollider);
             if (type == null || type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type)) return null;
             return AddComponent(go, type);
         }
@@ -241,7 +243,9 @@ namespace UnityEngine
                 object cur = f.GetValue(c);
                 if (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType()))
                 {
-                    if (cur == null) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                    int n = 0;
+                    if (cur == null) go.m_arrayLengths?.TryGetValue(f.Name, out n);
+                    if (cur == null) f.SetValue(c, BlankArray(ft.GetElementType(), f.Name, n, go));
                     continue;
                 }
                 if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && typeof(Object).IsAssignableFrom(ft.GetGenericArguments()[0]))
@@ -249,8 +253,15 @@ namespace UnityEngine
                     if (cur == null) f.SetValue(c, Activator.CreateInstance(ft));
                     continue;
                 }
-                if (go.m_placeholderDepth >= MaxPlaceholderDepth) continue;
                 if (cur is Object o && Object.Alive(o)) continue;
+                if (IsWired(go, f.Name, out var target))
+                {
+                    // a field that the prefab leaves empty (the code sets it) stays null
+                    if (target == null) continue;
+                    f.SetValue(c, ft == typeof(GameObject) ? target : (object)target.GetComponent(ft));
+                    continue;
+                }
+                if (go.m_placeholderDepth >= MaxPlaceholderDepth) continue;
                 // a field hidden from the editor is not wired in a scene or prefab: it stays empty until the code sets it
                 if (f.IsDefined(typeof(HideInInspector), false)) continue;
                 if (ft == typeof(GameObject))
@@ -260,14 +271,69 @@ namespace UnityEngine
                     // a scene keeps one object of a class that holds a static instance of itself (a manager):
                     // a reference to such a class is wired to the live one, not to a second copy
                     // likewise a reference to a class that this object or one above it holds points at that one
-                    var live = go.GetComponentInParent(ft) ?? (IsSingleton(ft) ? FindObjects(ft, true).FirstOrDefault() : null);
+                    var live = go.GetComponentInParent(ft);
+                    // but a UI kit widget (a grid, a sprite) is a part of this object, not of the list above it
+                    if (live != null && live.gameObject != go && ft.Assembly == typeof(EngineLoop).Assembly) live = null;
+                    live = live ?? (IsSingleton(ft) ? (Component)FindObjects(ft, true).FirstOrDefault() : null);
                     if (live != null) { f.SetValue(c, live); continue; }
-                    // a text sits on a blank holder of its own, as a label sits on its button in a layout
-                    bool text = typeof(global::UILabel).IsAssignableFrom(ft) || typeof(UI.Text).IsAssignableFrom(ft);
-                    var child = NewPlaceholder(f.Name, text ? NewPlaceholder(f.Name, go, go.m_isAsset) : go, go.m_isAsset);
-                    f.SetValue(c, child.GetComponent(ft));
+                    f.SetValue(c, BlankPart(ft, f.Name, go));
+                }
+                else if ((cur == null || ft.IsValueType) && IsSerializableValue(ft))
+                {
+                    // a serializable struct or class of the game's own holds its parts as a component does (a pair of
+                    // labels): they sit under a blank holder named after the field
+                    var inner = cur ?? Activator.CreateInstance(ft);
+                    var holder = NewPlaceholder(f.Name, go, go.m_isAsset);
+                    foreach (var m in SerializedFields(ft))
+                        if (m.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(m.FieldType) && !m.FieldType.IsAbstract)
+                            m.SetValue(inner, m.FieldType == typeof(GameObject) ? NewPlaceholder(m.Name, holder, go.m_isAsset) : BlankPart(m.FieldType, m.Name, holder));
+                    f.SetValue(c, inner);
                 }
             }
+        }
+
+        /// <summary>A [Serializable] struct or class of the game's own (not the system's or the engine's), which the
+        /// engine makes and fills as it loads the component.</summary>
+        static bool IsSerializableValue(Type ft)
+        {
+            var ns = ft.Namespace ?? "";
+            return ft.IsDefined(typeof(SerializableAttribute), false) && !ft.IsPrimitive && !ft.IsEnum && !ft.IsAbstract
+                && !ns.StartsWith("System") && !ns.StartsWith("UnityEngine") && (ft.IsValueType || ft.GetConstructor(Type.EmptyTypes) != null);
+        }
+
+        /// <summary>A blank part of type ft named name under parent; a text sits on a blank holder of its own, as a
+        /// label sits on its button in a layout.</summary>
+        static Component BlankPart(Type ft, string name, GameObject parent)
+        {
+            bool text = typeof(global::UILabel).IsAssignableFrom(ft) || typeof(UI.Text).IsAssignableFrom(ft);
+            var child = NewPlaceholder(name, text ? NewPlaceholder(name, parent, parent.m_isAsset) : parent, parent.m_isAsset);
+            return child.GetComponent(ft);
+        }
+
+        /// <summary>The object of its prefab's layout that the prefab's .prefab file wires to field of go ("PATH.FIELD = TARGET",
+        /// PATH empty for the root; TARGET "null": the field stays empty, as the code sets it), if the file wires it.</summary>
+        static bool IsWired(GameObject go, string field, out GameObject target)
+        {
+            target = null;
+            string path = "";
+            var root = go;
+            for (; root != null && root.m_wires == null; root = root.transform.parent?.gameObject)
+                path = path == "" ? root.name : root.name + "/" + path;
+            if (root == null || !root.m_wires.TryGetValue(path + "." + field, out var to)) return false;
+            target = to == "null" ? null : to == "." ? root : root.transform.Find(to)?.gameObject;
+            return true;
+        }
+
+        /// <summary>An array of wired parts: n blank children named FIELD0, FIELD1, ... (a text on a holder of its own).</summary>
+        static Array BlankArray(Type type, string field, int n, GameObject go)
+        {
+            var arr = Array.CreateInstance(type, n);
+            for (int i = 0; i < n; i++)
+            {
+                if (type == typeof(GameObject)) arr.SetValue(NewPlaceholder(field + i, go, go.m_isAsset), i);
+                else if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract) arr.SetValue(BlankPart(type, field + i, go), i);
+            }
+            return arr;
         }
 
         static bool IsSingleton(Type t)
@@ -291,6 +357,8 @@ namespace UnityEngine
             var made = new List<GameObject>();
             var root = CloneTree(srcGo, null, map, made);
             root.name = srcGo.name + "(Clone)";
+            // a placeholder clone is wired like a prefab of its own: its blank parts count their depth from it
+            foreach (var g in made) g.m_placeholderDepth -= srcGo.m_placeholderDepth;
             foreach (var kv in map.ToArray())
                 if (kv.Key is Component sc && !(sc is Transform)) { CopyFields(sc, (Component)kv.Value, map); ((Component)kv.Value).Attached(); }
             if (parent != null)
@@ -315,7 +383,7 @@ namespace UnityEngine
             map[src] = g;
             g.m_activeSelf = src.m_activeSelf;
             g.tag = src.tag; g.layer = src.layer;
-            g.m_placeholder = src.m_placeholder; g.m_placeholderDepth = src.m_placeholderDepth;
+            g.m_placeholder = src.m_placeholder; g.m_placeholderDepth = src.m_placeholderDepth; g.m_arrayLengths = src.m_arrayLengths; g.m_wires = src.m_wires;
             var st = (RectTransform)src.transform; var gt = (RectTransform)g.transform;
             map[st] = gt;
             gt.localPosition = st.localPosition; gt.localRotation = st.localRotation; gt.localScale = st.localScale;
@@ -726,11 +794,20 @@ namespace UnityEngine
         public static float FrameStep { get { return Time.s_step; } set { Time.s_step = value; } }
 
         /// <summary>The active object that a name or path names: an exact path from a root ("A/B/C"),
-        /// else the newest active object whose path ends with it ("B/C" or "C").</summary>
+        /// else the newest active object whose path ends with it ("B/C" or "C"); "PATH#N" names the N-th of them.</summary>
         public static GameObject FindActive(string nameOrPath)
         {
             if (string.IsNullOrEmpty(nameOrPath)) return null;
             string n = nameOrPath.Trim().TrimStart('/');
+            // "PATH#N": the N-th (from 1, in the order they were made) of the active objects that the path names, as rows of a list share a name
+            var hash = System.Text.RegularExpressions.Regex.Match(n, "^(.*)#([0-9]+)$");
+            if (hash.Success)
+            {
+                string p0 = hash.Groups[1].Value;
+                var all = SceneObjects().Where(g => g.activeInHierarchy && (PathOf(g) == p0 || g.name == p0 || PathOf(g).EndsWith("/" + p0))).ToList();
+                int i = int.Parse(hash.Groups[2].Value) - 1;
+                return i >= 0 && i < all.Count ? all[i] : null;
+            }
             GameObject best = null;
             foreach (var g in SceneObjects())
             {
@@ -875,6 +952,14 @@ namespace UnityEngine
 
         /// <summary>Presses a key: Input.GetKeyDown/GetKey answer true during the next frame, GetKeyUp the frame after.</summary>
         public static void PressKey(KeyCode key) { Input.Press(key); }
+
+        /// <summary>A finger's tap on the screen at a point (pixels): the mouse goes there, is pressed in the next
+        /// frame and lifted in the one after.</summary>
+        public static void TouchScreen(Vector2 point)
+        {
+            Input.mousePosition = point;
+            Input.Press(KeyCode.Mouse0);
+        }
 
         /// <summary>Paths of all active objects, in tree order (parents before children).</summary>
         public static List<string> ListOpen()
