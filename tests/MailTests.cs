@@ -49,14 +49,14 @@ public class MailTests
             Social.OpenMenu("OnMail");
             GameStart.Until(() => GameStart.Screen().Contains("From: Rick") && GameStart.Screen().Contains("Subject: Potions"), 300, "listed");
             Assert.False(MenuIconExec.IsExistsIcon(MenuIconDatas.IconKind.Mail));
-            GameStart.Tap(Root + "MailMenuWindow/m_ScrollBarPanel/m_BarRoot/MailListBar");
+            GameStart.Tap(Root + "MailMenuWindow/m_ScrollBarPanel/m_BarRoot/MailListBar0");
             GameStart.Until(() => GameStart.Screen().Contains("Potionx2") && GameStart.Screen().Contains("for you"), 300, "read");
             GameStart.Tap(Root + "FriendAttachMailWindow/ReceiptButton");
             GameStart.Tap(Root + "YesNoWindow/m_YesButtonLabel");
             GameStart.Until(() => GameStart.Screen().Contains("The item is in the bag."), 300, "received");
             Assert.Equal(2, Count(Social.Me, Potion));
             GameStart.Tap(Root + "OkWindow/Button");
-            GameStart.Tap(Root + "MailMenuWindow/m_ScrollBarPanel/m_BarRoot/MailListBar");
+            GameStart.Tap(Root + "MailMenuWindow/m_ScrollBarPanel/m_BarRoot/MailListBar0");
             GameStart.Tap(Root + "FriendMailWindow/DeleteButton");
             GameStart.Tap(Root + "YesNoWindow/m_YesButtonLabel");
             GameStart.Until(() => GameStart.Screen().Contains("The mail was deleted."), 300, "deleted");
@@ -84,7 +84,7 @@ public class MailTests
         Social.OpenMenu("OnMail");
         GameStart.Tap(Root + "MailMenuWindow/NoticeButton");
         GameStart.Until(() => GameStart.Screen().Contains("From: GM") && GameStart.Screen().Contains("Subject: Welcome"), 300, "notice listed");
-        GameStart.Tap(Root + "MailMenuWindow/m_ScrollBarPanel/m_BarRoot/MailListBar");
+        GameStart.Tap(Root + "MailMenuWindow/m_ScrollBarPanel/m_BarRoot/MailListBar0");
         GameStart.Until(() => GameStart.Screen().Contains("Welcome, Nell."), 300, "notice read");
         Assert.True((bool)GameStart.Field(Mails(Social.Me).Single(), "isRead"));
         GameStart.Tap(Root + "NoticeMailWindow/CloseButton");

@@ -1,6 +1,6 @@
 /*
  * Mail menu. It lists the mails of one tab (received from friends, guild mail, notices, sent) as
- * MailListBar rows, opens the mail tapped in its window (notice, friend, friend with an attached
+ * MailListBar rows (named by their number from 0, the newest first), opens the mail tapped in its window (notice, friend, friend with an attached
  * item, sent), and opens a new mail to a friend or to the guild. Its result values tell the mail
  * windows (notice, make, friend, attach) what the menu should do when they close: Close closes
  * the menu, Back shows it again, Update and InfoUpdate show it with the tab read again. It also
@@ -77,6 +77,7 @@ public class MailMenuWindow : UiPanelControl
 		m_ScrollBarPanel.AllBarDestroy();
 		m_ScrollBarPanel.CreateAndSetBar<MailListBar>((bar, i) =>
 		{
+			bar.name += i;
 			if (i < mails.Count)
 			{
 				bar.MailInfo = mails[i];

@@ -7,8 +7,7 @@
 // brings the others' places), are told who sits in a seat (ChrInfo) and that one left (MobfieldOut); each character's bag is filled by the debug
 // commands cheatItem/cheatMoney, listed (whole or by page) and emptied by item dumps; guilds are
 // founded, read, changed, left and broken up; friend requests
-// reach the asked character's connection and its answer reaches the asker; party invitations work
-// the same way, and members join, leave and are expelled with the client's party notices. Other requests are
+// reach the asked character's connection and its answer reaches the asker. Other requests are
 // answered in the files beside this one (one a part of the game), each by a method
 // `void On(Session session, SomeRequest request, List<ResponsePacket> answers)` that Handle finds by the
 // request's type; a request that has no handler of its own is answered with its response type, result set
@@ -63,7 +62,7 @@ partial class GameState
         public List<int> memberNos = new List<int>();
     }
 
-    public const int PartyMax = 4;
+    public const int PartyMax = 6;
 
     public class Mail
     {
@@ -227,31 +226,6 @@ partial class GameState
             else if (session.character != null && request is FriendInfoRequestPacket)
             {
                 answers.Add(FriendList(session.character));
-            }
-            else if (session.character != null && request is PartyInviteAskRequest)
-            {
-                PartyInvite(session, (PartyInviteAskRequest)request, answers);
-            }
-            else if (session.character != null && request is PartyInviteAnswerRequest)
-            {
-                answers.Add(PartyAnswer(session, (PartyInviteAnswerRequest)request));
-            }
-            else if (session.character != null && request is PartyInfoRequest)
-            {
-                answers.Add(PartyInfo(session.character));
-            }
-            else if (session.character != null && request is PartyLeaveRequest)
-            {
-                PartyRemove(session.character, session.character, "notify_party_leave");
-            }
-            else if (session.character != null && request is PartyExpelRequest)
-            {
-                Party party;
-                var target = FindCharacter(((PartyExpelRequest)request).tgt_playerNo);
-                if (target != null && parties.TryGetValue(session.character.partyId, out party) && party.leaderNo == session.character.no && target.partyId == party.id && target != session.character)
-                {
-                    PartyRemove(target, session.character, "notify_party_expel");
-                }
             }
             else if (request is MobfieldInfoRequest)
             {
@@ -766,132 +740,6 @@ partial class GameState
         notice.command = command;
         notice.all_args = args;
         session.Push(notice);
-    }
-
-    /// <summary>Invites a connected character without a party; it is prompted and answers later.</summary>
-    void PartyInvite(Session session, PartyInviteAskRequest request, List<ResponsePacket> answers)
-    {
-        var c = session.character;
-        var target = FindCharacter(request.charactor_no);
-        var targetSession = SessionOf(request.charactor_no);
-        Party party;
-        bool full = parties.TryGetValue(c.partyId, out party) && party.memberNos.Count >= PartyMax;
-        ServerApiResult refusal = ServerApiResult.SUCCESS;
-        if (target == null || target == c || targetSession == null) refusal = ServerApiResult.NOT_FOUND;
-        else if (target.partyId != 0) refusal = ServerApiResult.CE_CHARACTER_IS_ALREADY_AFFILIATED_PARTY;
-        else if (full) refusal = ServerApiResult.CE_PARTY_FULL;
-        if (refusal != ServerApiResult.SUCCESS)
-        {
-            var response = new PartyInviteAskRespons();
-            response.charactor_no = request.charactor_no;
-            response.result = refusal;
-            answers.Add(response);
-            return;
-        }
-        if (!target.partyInviterNos.Contains(c.no)) target.partyInviterNos.Add(c.no);
-        var prompt = new PartyInvitePromptRespons();
-        prompt.charactor_no = c.no;
-        prompt.charactor_name = c.name;
-        prompt.message = request.message;
-        prompt.party_no = c.partyId;
-        targetSession.Push(prompt);
-    }
-
-    /// <summary>The invited character answers; on yes it joins (the inviter's party, or a new one it leads).</summary>
-    PartyInviteAnswerRespons PartyAnswer(Session session, PartyInviteAnswerRequest request)
-    {
-        var c = session.character;
-        var response = new PartyInviteAnswerRespons();
-        var inviter = FindCharacter(request.charactor_no);
-        if (inviter == null || !c.partyInviterNos.Remove(inviter.no))
-        {
-            response.result = ServerApiResult.NOT_FOUND;
-            return response;
-        }
-        Party party = null;
-        if (request.answer)
-        {
-            if (!parties.TryGetValue(inviter.partyId, out party))
-            {
-                party = new Party { id = nextPartyId++, leaderNo = inviter.no };
-                party.memberNos.Add(inviter.no);
-                parties.Add(party.id, party);
-                inviter.partyId = party.id;
-            }
-            if (party.memberNos.Count >= PartyMax || c.partyId != 0)
-            {
-                response.result = ServerApiResult.CE_PARTY_FULL;
-                return response;
-            }
-            party.memberNos.Add(c.no);
-            c.partyId = party.id;
-            foreach (var no in party.memberNos) Notify(no, "notify_party_join", c.name);
-        }
-        var inviterSession = SessionOf(inviter.no);
-        if (inviterSession != null)
-        {
-            var outcome = new PartyInviteAskRespons();
-            outcome.charactor_no = c.no;
-            outcome.result = ServerApiResult.SUCCESS;
-            outcome.userResult = request.answer;
-            inviterSession.Push(outcome);
-        }
-        response.result = ServerApiResult.SUCCESS;
-        return response;
-    }
-
-    object PartyMember(Character m)
-    {
-        object info = new PartyMemberInfo();
-        Set(info, "playerNo", m.no);
-        Set(info, "name", m.name);
-        Set(info, "lv", (int)m.level);
-        Set(info, "jobNo", m.jobNo);
-        Set(info, "logined", SessionOf(m.no) != null);
-        Set(info, "hpRate", 1f);
-        Set(info, "mpRate", 1f);
-        return info;
-    }
-
-    PartyInfoResponse PartyInfo(Character c)
-    {
-        var response = new PartyInfoResponse();
-        Party party;
-        var members = new List<PartyMemberInfo>();
-        if (parties.TryGetValue(c.partyId, out party))
-        {
-            response.party_id = party.id;
-            var leader = FindCharacter(party.leaderNo);
-            if (leader != null) response.leaderInfo = (PartyMemberInfo)PartyMember(leader);
-            foreach (var no in party.memberNos)
-            {
-                var m = FindCharacter(no);
-                if (m != null) members.Add((PartyMemberInfo)PartyMember(m));
-            }
-        }
-        response.memberInfoS = members.ToArray();
-        return response;
-    }
-
-    /// <summary>target leaves (or is expelled from) its party; the lead passes on, a party of one ends.</summary>
-    void PartyRemove(Character target, Character by, string command)
-    {
-        Party party;
-        if (!parties.TryGetValue(target.partyId, out party)) return;
-        party.memberNos.Remove(target.no);
-        target.partyId = 0;
-        Notify(target.no, command, target.name);
-        foreach (var no in party.memberNos) Notify(no, "notify_party_leave", target.name);
-        if (party.leaderNo == target.no && party.memberNos.Count > 0) party.leaderNo = party.memberNos[0];
-        if (party.memberNos.Count <= 1)
-        {
-            foreach (var no in party.memberNos)
-            {
-                var m = FindCharacter(no);
-                if (m != null) m.partyId = 0;
-            }
-            parties.Remove(party.id);
-        }
     }
 
     /// <summary>The channels of field_no, each with how full it is from the connected characters standing there.</summary>

@@ -237,6 +237,8 @@ namespace UnityEngine
             if (ns.StartsWith("UnityEngine")) return;
             foreach (var f in SerializedFields(c.GetType()))
             {
+                // a field hidden from the inspector is never wired in a prefab
+                if (f.IsDefined(typeof(HideInInspector), false)) continue;
                 var ft = f.FieldType;
                 object cur = f.GetValue(c);
                 if (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType()))

@@ -1,0 +1,143 @@
+using System.Collections;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Job 9: party. A friend invited from its profile joins, the party's member bars show both, and the leader
+// expels it; an invitation from another player comes through the Apply icon and the invited one leaves again;
+// a recruiting party is listed and joined, the quick join needs one and no party, and a party recruited from the
+// menu is found by another's quick join.
+public class PartyTests
+{
+    const string Root = "UI Root (2D)/";
+
+    [Fact]
+    public void FriendInvitedFromItsProfileJoinsBothBarsShowThePartyAndTheLeaderExpelsIt()
+    {
+        GameStart.ToField("Pia");
+        using (var quin = Social.Nearby("Quin"))
+        {
+            Social.BeFriends(quin);
+            Social.OpenMenu("OnFriend");
+            GameStart.Tap(Root + "FriendMenuWindow/m_ScrollBarPanel/m_BarRoot/FriendBar");
+            GameStart.Tap(Root + "FriendProfileWindow/ApplyButton");
+            GameStart.Until(() => GameStart.Screen().Contains("Invite Quin to the party."), 300, "invitation's message");
+            GameStart.Tap(Root + "FriendInputWindow/OkButton");
+            var prompt = quin.Receive<PartyInvitePromptRespons>();
+            Assert.Equal("Pia", prompt.charactor_name);
+            quin.Exchange<PartyInviteAnswerRespons>(new PartyInviteAnswerRequest(prompt.charactor_no, true));
+            quin.Receive<CommandPacket>(c => c.command == "notify_party_join");
+            GameStart.Until(() => Social.ChatSays("Quin joined the party."), 300, "joined");
+            GameStart.Tap(Root + "OkWindow/Button");
+
+            OpenParty(2);
+            Assert.Equal(Social.Me, PartyManager.inst.leaderCharaNo);
+            GameStart.Until(() => Bar(1) == "Quin", 300, "Quin's bar");
+            Assert.Equal("Pia", Bar(0));
+            Assert.Equal("(empty)", Bar(2));
+            var members = quin.Exchange<PartyInfoResponse>(new PartyInfoRequest(true)).memberInfoS.Select(m => m.name);
+            Assert.Equal(new[] { "Pia", "Quin" }, members);
+
+            GameStart.Tap(Root + "PartyInfoWindow/m_ScrollBarPanel/m_BarRoot/PartyMemberInfoBar1");
+            GameStart.Tap(Root + "PartyLeaderSelectWindow/RejectButton");
+            GameStart.Until(() => GameStart.Screen().Contains("Expel Quin from the party?"), 300, "question");
+            GameStart.Tap(Root + "YesNoWindow/m_YesButtonLabel");
+            quin.Receive<CommandPacket>(c => c.command == "notify_party_expel");
+            Assert.Empty(quin.Exchange<PartyInfoResponse>(new PartyInfoRequest(true)).memberInfoS);
+            Assert.Equal(0L, (long)GameStart.Field(Social.Character(Social.Me), "partyId"));
+        }
+    }
+
+    [Fact]
+    public void InvitationComesThroughTheApplyIconItsYesJoinsAndLeavingEndsTheParty()
+    {
+        GameStart.ToField("Rosa");
+        using (var sam = Social.Nearby("Sam"))
+        {
+            sam.Send(new PartyInviteAskRequest(Social.Me, "join us"));
+            GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_menuIconPanel/Apply");
+            GameStart.Until(() => GameStart.Screen().Contains("Party invitations: 1"), 300, "the invitation");
+            GameStart.Tap(Root + "ApplyCheckWindow/m_ScrollBarPanel/m_BarRoot/FriendApplyPlayerBar");
+            GameStart.Until(() => GameStart.Screen().Contains("Sam invites you to a party.") && GameStart.Screen().Contains("join us"), 300, "prompt");
+            GameStart.Tap(Root + "PartyPromptWithMemberWindow/Yes");
+            Assert.True(sam.Receive<PartyInviteAskRespons>().userResult);
+            GameStart.Until(() => GameStart.Screen().Contains("You joined the party."), 300, "joined");
+            GameStart.Tap(Root + "OkWindow/Button");
+            GameStart.Tap(Root + "ApplyCheckWindow/CloseButton");
+
+            OpenParty(2);
+            GameStart.Until(() => Bar(1) == "Rosa", 300, "Rosa's bar");
+            Assert.Equal(sam.CharacterNo, PartyManager.inst.leaderCharaNo);
+            GameStart.Tap(Root + "PartyInfoWindow/LeaveButton");
+            GameStart.Tap("YesNoDialog/_yesButton");
+            sam.Receive<CommandPacket>(c => c.command == "notify_party_leave" && c.all_args == "Rosa");
+            GameStart.Until(() => EngineLoop.FindActive(Root + "PartyInfoWindow") == null, 300, "party windows closed");
+            Assert.Empty(sam.Exchange<PartyInfoResponse>(new PartyInfoRequest(true)).memberInfoS);
+            Assert.False(PartyManager.inst.leaderInfo.HasValue);
+        }
+    }
+
+    [Fact]
+    public void RecruitingPartiesAreListedAndJoinedAndTheQuickJoinNeedsOneAndNoParty()
+    {
+        GameStart.ToField("Tina");
+        Social.OpenMenu("OnPartyJoin");
+        GameStart.Until(() => GameStart.Screen().Contains("No party is recruiting now."), 300, "quick join finds none");
+        GameStart.Tap(Root + "OkWindow/Button");
+        using (var uma = Social.Nearby("Uma"))
+        using (var vic = Social.Nearby("Vic"))
+        {
+            vic.Send(new PartyChangeAcceptAllChannelRequest(true, 3, 1, 99, "Secret hunt", "kiwi", 1, 99999, 0, new int[0]));
+            uma.Send(new PartyChangeAcceptAllChannelRequest(true, 3, 1, 99, "Open hunt", string.Empty, 1, 99999, 0, new int[0]));
+            Social.OpenMenu("OnParty");
+            GameStart.Tap(Root + "PartyMenuWindow/SearchButton");
+            // the parties with a password are listed only when asked for
+            GameStart.Until(() => GameStart.Screen().Contains("Open hunt"), 300, "the open party");
+            Assert.DoesNotContain("Secret hunt", GameStart.Screen());
+            GameStart.Tap(Root + "PartyMenuWindow/m_ScrollBarPanel/m_BarRoot/PartyRecruitingBar");
+            GameStart.Tap(Root + "PartyJoinCheckWithMemberWindow/m_ApplyButton");
+            GameStart.Tap("YesNoDialog/_yesButton");
+            uma.Receive<CommandPacket>(c => c.command == "notify_party_join" && c.all_args == "Tina");
+            Assert.Equal(new[] { "Uma", "Tina" }, uma.Exchange<PartyInfoResponse>(new PartyInfoRequest(true)).memberInfoS.Select(m => m.name));
+            GameStart.Tap(Root + "OkWindow/Button");
+
+            Social.OpenMenu("OnPartyJoin");
+            GameStart.Until(() => GameStart.Screen().Contains("You are already in a party."), 300, "quick join in a party");
+        }
+    }
+
+    [Fact]
+    public void PartyRecruitedFromTheMenuIsFoundByTheQuickJoinOfAnother()
+    {
+        GameStart.ToField("Wren");
+        Social.OpenMenu("OnParty");
+        GameStart.Tap(Root + "PartyMenuWindow/CreateButton");
+        GameStart.Tap(Root + "PartyMenuWindow/m_CommentInput");
+        Assert.True(EngineLoop.TypeText("Come along"));
+        GameStart.Tap(Root + "PartyMenuWindow/RecruitButton");
+        GameStart.Tap(Root + "PartyJoinCheckWindow/m_RecruitButton");
+        GameStart.Until(() => EngineLoop.FindActive(Root + "PartyMenuWindow") == null, 300, "recruiting");
+        using (var xan = Social.Nearby("Xan"))
+        {
+            var recruiting = xan.Exchange<PartyListAcceptAllChannelResponse>(new PartyListAcceptAllChannelRequest()).infoS.Single(i => i.leader_no == Social.Me);
+            Assert.Equal(("Come along", "Wren"), (recruiting.comment, recruiting.leader_name));
+            Assert.Equal(ServerApiResult.SUCCESS, xan.Exchange<PartyApplyAutoResponse>(new PartyApplyAutoRequest()).Result);
+            GameStart.Until(() => Social.ChatSays("Xan joined the party."), 300, "joined");
+        }
+    }
+
+    /// <summary>The name on a place's bar of the party window.</summary>
+    static string Bar(int place)
+    {
+        var bar = EngineLoop.FindActive(Root + "PartyInfoWindow/m_ScrollBarPanel/m_BarRoot/PartyMemberInfoBar" + place);
+        return bar == null ? null : ((UILabel)GameStart.Field(bar.GetComponent<PartyMemberInfoBar>(), "NameLabel")).text;
+    }
+
+    /// <summary>Opens the party menu once the game has read its party (it does every ten seconds).</summary>
+    static void OpenParty(int members)
+    {
+        GameStart.Until(() => PartyManager.inst.memberInfoS.Length == members, 6000, "party read");
+        Social.OpenMenu("OnParty");
+        GameStart.Until(() => EngineLoop.FindActive(Root + "PartyInfoWindow") != null, 300, "the party window");
+    }
+}
