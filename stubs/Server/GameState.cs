@@ -62,7 +62,7 @@ partial class GameState
         public List<int> memberNos = new List<int>();
     }
 
-    public const int PartyMax = 6;
+    public const int PartyMax = 4;
 
     public class Mail
     {
