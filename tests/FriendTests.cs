@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Linq;
 using UnityEngine;
@@ -146,6 +147,12 @@ static class Social
         GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_mainMenu/" + method);
     }
 
+    /// <summary>What f reads of the server's state, read while the server's threads leave it alone.</summary>
+    public static T Read<T>(Func<T> f)
+    {
+        lock (GameStart.Field(GameStart.State, "gate")) return f();
+    }
+
     /// <summary>The server's character of that number.</summary>
     public static object Character(int no)
     {
@@ -158,7 +165,7 @@ static class Social
     /// <summary>The game's own character number.</summary>
     public static int Me { get { return (int)GameStart.Field(GameStart.Characters[0], "no"); } }
 
-    public static int[] FriendNos(int no) { return ((IEnumerable)GameStart.Field(Character(no), "friendNos")).Cast<int>().ToArray(); }
+    public static int[] FriendNos(int no) { return Read(() => ((IEnumerable)GameStart.Field(Character(no), "friendNos")).Cast<int>().ToArray()); }
 
     /// <summary>other asks the game's character to be friends, and the game answers yes.</summary>
     public static void BeFriends(OtherPlayer other)

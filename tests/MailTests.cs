@@ -129,11 +129,11 @@ public class MailTests
 
     static int Count(int characterNo, int itemNo)
     {
-        return ((IEnumerable)GameStart.Field(Social.Character(characterNo), "bag")).Cast<object>()
-            .Where(b => (int)GameStart.Field(b, "itemNo") == itemNo).Sum(b => (int)GameStart.Field(b, "itemCount"));
+        return Social.Read(() => ((IEnumerable)GameStart.Field(Social.Character(characterNo), "bag")).Cast<object>()
+            .Where(b => (int)GameStart.Field(b, "itemNo") == itemNo).Sum(b => (int)GameStart.Field(b, "itemCount")));
     }
 
-    static object[] Mails(int characterNo) { return ((IEnumerable)GameStart.Field(Social.Character(characterNo), "mails")).Cast<object>().ToArray(); }
+    static object[] Mails(int characterNo) { return Social.Read(() => ((IEnumerable)GameStart.Field(Social.Character(characterNo), "mails")).Cast<object>().ToArray()); }
 
     /// <summary>The character joins the guild on the server (joining is the guild job's).</summary>
     static void Join(int characterNo, int guildNo)

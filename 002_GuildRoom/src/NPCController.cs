@@ -141,6 +141,14 @@ public class NPCController : FieldPlayerController
     {
         switch (element.npcType)
         {
+            case NPC_TYPE.STREET_STALL:
+                StreetStallManager stall = new GameObject("StreetStallManager").AddComponent<StreetStallManager>();
+                CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/StreetStall/StStallSelectWindow").GetComponent<StStallSelectWindow>();
+                while (stall != null)
+                {
+                    yield return null;
+                }
+                break;
             default:
                 yield break;
         }

@@ -43,8 +43,8 @@ public class StreetStallManager : MonoBehaviour
         m_TextDict = new CompactDictionary<int, string>();
         foreach (TEXT_KEY key in Enum.GetValues(typeof(TEXT_KEY)))
         {
-            StringTable.TableData data;
-            m_TextDict.Add((int)key, Enum.TryParse("STALL_" + key, out data) ? StringTable.GetStringTable(data) : key.ToString());
+            string text = StringTable.StringTableGetValue("STALL_" + key);
+            m_TextDict.Add((int)key, text.Length > 0 ? text : key.ToString());
         }
     }
 

@@ -10,6 +10,8 @@
 // the inviter leads when there is none); members leave and are expelled with the client's party notices, and a
 // party of one ends. A leader may recruit (a party of one is made for it), which lists its party to all channels;
 // a character joins a recruiting party by its leader's seat and password, or the first one open to it.
+// Stalls: an item of the bag is put up for sale at a unit price (with a password, if given) for ListingHours;
+// the owner lists its own and takes back what is left (the client's True), others buy with the password.
 using System;
 using System.Collections.Generic;
 
@@ -514,6 +516,86 @@ partial class GameState
             if (response.Result != ServerApiResult.SUCCESS) continue;
             Join(party, c);
             return;
+        }
+    }
+
+    /// <summary>How long a stall's item stays up for sale.</summary>
+    public const int ListingHours = 72;
+
+    public class Listing
+    {
+        public AuctionDisplayNo no;
+        public int ownerNo, itemNo, firstCount, count, unitPrice;
+        public string password = string.Empty;
+        public DateTime ends;
+    }
+
+    readonly List<Listing> listings = new List<Listing>();
+    int nextListingNo = 1;
+
+    /// <summary>Puts amount of the bag stack item_uid up for sale.</summary>
+    void On(Session session, AuctionUploadRequest request, List<ResponsePacket> answers)
+    {
+        var c = session.character;
+        var response = new AuctionUploadRespons { result = ServerApiResult.not_enough_item };
+        answers.Add(response);
+        int stack = c.bag.FindIndex(b => b.itemUniqueNo == request.item_uid);
+        if (stack < 0 || request.amount <= 0 || c.bag[stack].itemCount < request.amount) return;
+        var bag = c.bag[stack];
+        bag.itemCount -= request.amount;
+        if (bag.itemCount == 0) c.bag.RemoveAt(stack);
+        else c.bag[stack] = bag;
+        listings.Add(new Listing
+        {
+            no = (AuctionDisplayNo)nextListingNo++, ownerNo = c.no, itemNo = bag.itemNo, firstCount = request.amount, count = request.amount,
+            unitPrice = request.unitprice, password = request.password ?? string.Empty, ends = DateTime.Now.AddHours(ListingHours),
+        });
+        response.result = ServerApiResult.SUCCESS;
+    }
+
+    /// <summary>The asker's own stall items (the request without a search), or the others' items on sale.</summary>
+    void On(Session session, AuctionDisplayListRequest request, List<ResponsePacket> answers)
+    {
+        bool own = request.recnt_count == 0 && request.limit == 0 && (request.item_noS == null || request.item_noS.Length == 0);
+        var found = listings.FindAll(l => own ? l.ownerNo == session.character.no : l.ownerNo != session.character.no && l.count > 0 && l.ends > DateTime.Now);
+        answers.Add(new AuctionDisplayListRespons
+        {
+            infoS = found.ConvertAll(l => new AuctionDisplayInfo
+            {
+                display_no = l.no, item_no = l.itemNo, first_item_count = l.firstCount, current_item_count = l.count,
+                rest_hour = Math.Max(0, (int)Math.Ceiling((l.ends - DateTime.Now).TotalHours)),
+            }).ToArray(),
+        });
+    }
+
+    /// <summary>amount below 0: the owner takes back what is left; else a buyer buys amount with the password.</summary>
+    void On(Session session, AuctionDownloadRequest request, List<ResponsePacket> answers)
+    {
+        var c = session.character;
+        var response = new AuctionDownloadRespons { result = ServerApiResult.NotFoundUserDataError };
+        answers.Add(response);
+        var listing = listings.Find(l => l.no == request.auction_display_no);
+        if (listing == null) return;
+        if (request.amount < 0)
+        {
+            if (listing.ownerNo != c.no) return;
+            if (listing.count > 0) AddItem(c, listing.itemNo, listing.count);
+            listings.Remove(listing);
+            response.result = ServerApiResult.True;
+            return;
+        }
+        if (listing.password != (request.password ?? string.Empty)) response.result = ServerApiResult.FAILED;
+        else if (request.amount == 0 || request.amount > listing.count || listing.ends <= DateTime.Now) response.result = ServerApiResult.not_enough_item;
+        else if (c.money < request.amount * listing.unitPrice) response.result = ServerApiResult.not_enough_money;
+        else
+        {
+            int price = request.amount * listing.unitPrice;
+            c.money -= price;
+            var owner = FindCharacter(listing.ownerNo);
+            if (owner != null) owner.money += price;
+            AddItem(c, listing.itemNo, request.amount);
+            listing.count -= request.amount;
+            response.result = ServerApiResult.SUCCESS;
         }
     }
 }

@@ -1,0 +1,50 @@
+using System;
+using System.Collections;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Job 30: stalls. The stall keeper opens the stall menu; selling first takes back what stayed unsold past its
+// time, each item shown as it comes back to the bag.
+public class StallTests
+{
+    const string Root = "UI Root (2D)/";
+    const int Ribbon = 90001;
+
+    [Fact]
+    public void StallKeeperOpensTheStallMenuAndSellingTakesBackWhatStayedUnsoldPastItsTime()
+    {
+        GameStart.ToField("Yara");
+        CommonApi.CheatGetItem(Ribbon, 5);
+        GameStart.Until(() => Bag().Any(b => (int)GameStart.Field(b, "itemNo") == Ribbon), 300, "ribbons");
+        long uid = (long)GameStart.Field(Bag().Single(), "itemUniqueNo");
+        ServerApiResult up1 = ServerApiResult.NONE, up2 = ServerApiResult.NONE;
+        GameStart.Run(NetManager.inst, Upload(r => up1 = r, uid, 2));
+        GameStart.Run(NetManager.inst, Upload(r => up2 = r, uid, 1));
+        Assert.Equal((ServerApiResult.SUCCESS, ServerApiResult.SUCCESS), (up1, up2));
+        Assert.Equal(2, (int)GameStart.Field(Bag().Single(), "itemCount"));
+        // the first stall item's time runs out
+        var listing = Listings().First();
+        listing.GetType().GetField("ends").SetValue(listing, DateTime.Now.AddHours(-1));
+
+        GameStart.TapNpc("Stall Keeper");
+        GameStart.Until(() => GameStart.Screen().Contains("Buy and sell at the stalls."), 60, "the keeper's message");
+        GameStart.Tap(Root + "OkWindow/Button");
+        GameStart.Tap(Root + "StStallSelectWindow/SellButton");
+        GameStart.Until(() => EngineLoop.FindActive(Root + "StStallReturnItem") != null && GameStart.Screen().Contains("Gift Ribbon"), 300, "the item back");
+        Assert.Equal(4, (int)GameStart.Field(Bag().Single(), "itemCount"));
+        Assert.Single(Listings());
+        GameStart.Tap(Root + "StStallReturnItem/OKButton");
+        GameStart.Until(() => EngineLoop.FindActive(Root + "StStallReturnItem") == null, 300, "back taken");
+        Assert.Null(EngineLoop.FindActive(Root + "StStallReturnItem"));
+    }
+
+    static IEnumerator Upload(Action<ServerApiResult> dst, long uid, int amount)
+    {
+        yield return CommonApi.AuctionUploadStart(dst, false, uid, amount, 10, null, null, string.Empty, null);
+    }
+
+    static object[] Bag() { return Social.Read(() => ((IEnumerable)GameStart.Field(Social.Character(Social.Me), "bag")).Cast<object>().ToArray()); }
+
+    static object[] Listings() { return Social.Read(() => ((IEnumerable)GameStart.Field(GameStart.State, "listings")).Cast<object>().ToArray()); }
+}
