@@ -36,7 +36,12 @@ public class StallTests
         Assert.Single(Listings());
         GameStart.Tap(Root + "StStallReturnItem/OKButton");
         GameStart.Until(() => EngineLoop.FindActive(Root + "StStallReturnItem") == null, 300, "back taken");
-        Assert.Null(EngineLoop.FindActive(Root + "StStallReturnItem"));
+        // then the sell window takes the menu's place, and closing the stall closes it and brings the main UI back
+        GameStart.Until(() => EngineLoop.FindActive(Root + "StStallSellCheckItemWindow") != null, 300, "the sell window");
+        Assert.Null(EngineLoop.FindActive(Root + "StStallSelectWindow"));
+        StreetStallManager.inst.AllClose();
+        GameStart.Until(() => UIManager.MainUIVisible, 60, "the main UI back");
+        Assert.Null(EngineLoop.FindActive(Root + "StStallSellCheckItemWindow"));
     }
 
     static IEnumerator Upload(Action<ServerApiResult> dst, long uid, int amount)

@@ -143,7 +143,7 @@ public class NPCController : FieldPlayerController
         {
             case NPC_TYPE.STREET_STALL:
                 StreetStallManager stall = new GameObject("StreetStallManager").AddComponent<StreetStallManager>();
-                CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/StreetStall/StStallSelectWindow").GetComponent<StStallSelectWindow>();
+                stall.ChangeSelect();
                 while (stall != null)
                 {
                     yield return null;

@@ -93,6 +93,13 @@ public class StreetStallManager : MonoBehaviour
         m_Window = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, path);
     }
 
+    /// <summary>The stall menu.</summary>
+    public void ChangeSelect()
+    {
+        ChangeWindow("ui/StreetStall/StStallSelectWindow");
+        m_Window.GetComponent<StStallSelectWindow>();
+    }
+
     public void ChangeBuySearchSelect()
     {
         ChangeWindow("ui/StreetStall/StStallBuySearchSelectWindow");
