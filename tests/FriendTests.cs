@@ -14,51 +14,51 @@ public class FriendTests
     [Fact]
     public void PlayerFoundNearbyIsAskedAcceptsAndIsInBothListsUntilRemoved()
     {
-        GameStart.ToField("Alma");
-        using (var gus = Social.Nearby("Gus"))
+        GameStart.ToField("Aino");
+        using (var gunnar = Social.Nearby("Gunnar"))
         {
             AskFirstNearby();
-            Assert.Contains("Gus", GameStart.Screen());
+            Assert.Contains("Gunnar", GameStart.Screen());
             GameStart.Tap(Root + "FriendInputWindow/OkButton");
-            var prompt = gus.Receive<FriendPromptRespons>();
-            Assert.Equal("Alma", prompt.charactor_name);
+            var prompt = gunnar.Receive<FriendPromptRespons>();
+            Assert.Equal("Aino", prompt.charactor_name);
             Assert.Equal(string.Empty, prompt.message); // the input's default text is sent as no message
-            gus.Exchange<FriendAnswerRespons>(new FrinedAnswerRequest(prompt.charactor_no, true));
-            GameStart.Until(() => Social.ChatSays("Gus is now your friend."), 300, "friend added");
-            Assert.True(GameSystem.inst.friendDatas.IsFriend(gus.CharacterNo));
-            Assert.Contains(gus.CharacterNo, Social.FriendNos(Social.Me));
-            Assert.Contains(Social.Me, Social.FriendNos(gus.CharacterNo));
+            gunnar.Exchange<FriendAnswerRespons>(new FrinedAnswerRequest(prompt.charactor_no, true));
+            GameStart.Until(() => Social.ChatSays("Gunnar is now your friend."), 300, "friend added");
+            Assert.True(GameSystem.inst.friendDatas.IsFriend(gunnar.CharacterNo));
+            Assert.Contains(gunnar.CharacterNo, Social.FriendNos(Social.Me));
+            Assert.Contains(Social.Me, Social.FriendNos(gunnar.CharacterNo));
             GameStart.Tap(Root + "OkWindow/Button");
 
             Social.OpenMenu("OnFriend");
             GameStart.Until(() => GameStart.Screen().Contains("Friends:  1/"), 300, "one friend listed");
             GameStart.Tap(Root + "FriendMenuWindow/m_ScrollBarPanel/m_BarRoot/FriendBar");
-            GameStart.Until(() => EngineLoop.FindActive(Root + "FriendProfileWindow") != null && GameStart.Screen().Contains("Gus"), 300, "Gus's profile");
+            GameStart.Until(() => EngineLoop.FindActive(Root + "FriendProfileWindow") != null && GameStart.Screen().Contains("Gunnar"), 300, "Gunnar's profile");
             GameStart.Tap(Root + "FriendProfileWindow/RemoveButton");
             GameStart.Tap(Root + "YesNoWindow/m_YesButtonLabel");
-            GameStart.Until(() => GameStart.Screen().Contains("Gus is no longer your friend."), 300, "removed");
+            GameStart.Until(() => GameStart.Screen().Contains("Gunnar is no longer your friend."), 300, "removed");
             Assert.Empty(Social.FriendNos(Social.Me));
-            Assert.Empty(Social.FriendNos(gus.CharacterNo));
-            Assert.False(GameSystem.inst.friendDatas.IsFriend(gus.CharacterNo));
+            Assert.Empty(Social.FriendNos(gunnar.CharacterNo));
+            Assert.False(GameSystem.inst.friendDatas.IsFriend(gunnar.CharacterNo));
         }
     }
 
     [Fact]
     public void RequestFromAnotherPlayerComesThroughTheApplyIconAndItsYesMakesBothFriends()
     {
-        GameStart.ToField("Bree");
-        using (var hugo = new OtherPlayer("Hugo"))
+        GameStart.ToField("Brisa");
+        using (var hakon = new OtherPlayer("Hakon"))
         {
-            hugo.Send(new FrinedAskRequest(Social.Me, "hello"));
+            hakon.Send(new FrinedAskRequest(Social.Me, "hello"));
             GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_menuIconPanel/Apply");
             GameStart.Tap(Root + "ApplyCheckWindow/FriendApplyButton");
             GameStart.Until(() => GameStart.Screen().Contains("Friend requests: 1"), 300, "one request");
             GameStart.Tap(Root + "ApplyCheckWindow/m_ScrollBarPanel/m_BarRoot/FriendApplyPlayerBar");
-            GameStart.Until(() => GameStart.Screen().Contains("Hugo asks to be friends.") && GameStart.Screen().Contains("hello"), 300, "the request");
+            GameStart.Until(() => GameStart.Screen().Contains("Hakon asks to be friends.") && GameStart.Screen().Contains("hello"), 300, "the request");
             GameStart.Tap(Root + "FriendPromptWindow/Yes");
-            var outcome = hugo.Receive<FriendAskRespons>();
+            var outcome = hakon.Receive<FriendAskRespons>();
             Assert.True(outcome.userResult);
-            Assert.Contains(Social.Me, Social.FriendNos(hugo.CharacterNo));
+            Assert.Contains(Social.Me, Social.FriendNos(hakon.CharacterNo));
             GameStart.Until(() => GameStart.Screen().Contains("Friend requests: 0"), 300, "request answered");
             Assert.False(MenuIconExec.IsExistsIcon(MenuIconDatas.IconKind.Apply) && FriendManager.m_inst.GetApplyList(FriendManager.ApplyKind.Friend).Count > 0);
         }
@@ -67,19 +67,19 @@ public class FriendTests
     [Fact]
     public void DeclinedOrUnreachableRequestMakesNoFriend()
     {
-        GameStart.ToField("Cleo");
-        using (var ivo = Social.Nearby("Ivo"))
+        GameStart.ToField("Cosima");
+        using (var ignaz = Social.Nearby("Ignaz"))
         {
             AskFirstNearby();
             GameStart.Tap(Root + "FriendInputWindow/OkButton");
-            var prompt = ivo.Receive<FriendPromptRespons>();
-            ivo.Exchange<FriendAnswerRespons>(new FrinedAnswerRequest(prompt.charactor_no, false));
-            GameStart.Until(() => Social.ChatSays("Ivo declined to be friends."), 300, "declined");
+            var prompt = ignaz.Receive<FriendPromptRespons>();
+            ignaz.Exchange<FriendAnswerRespons>(new FrinedAnswerRequest(prompt.charactor_no, false));
+            GameStart.Until(() => Social.ChatSays("Ignaz declined to be friends."), 300, "declined");
             Assert.Empty(Social.FriendNos(Social.Me));
             GameStart.Tap(Root + "OkWindow/Button");
 
             AskFirstNearby();
-            ivo.Dispose();
+            ignaz.Dispose();
             GameStart.Tap(Root + "FriendInputWindow/OkButton");
             GameStart.Until(() => GameStart.Screen().Contains("The player can't be asked now."), 300, "unreachable");
             Assert.Empty(Social.FriendNos(Social.Me));
@@ -89,31 +89,31 @@ public class FriendTests
     [Fact]
     public void NoticeGoesToTheFriendsChosenAmongThoseNotLoggedInAndConfirmationKeepsTheChoice()
     {
-        GameStart.ToField("Dina");
+        GameStart.ToField("Dagny");
         int judeNo;
-        using (var jude = new OtherPlayer("Jude"))
+        using (var jorun = new OtherPlayer("Jorun"))
         {
-            judeNo = jude.CharacterNo;
-            Social.BeFriends(jude);
+            judeNo = jorun.CharacterNo;
+            Social.BeFriends(jorun);
         }
-        using (var kira = new OtherPlayer("Kira"))
+        using (var kalle = new OtherPlayer("Kalle"))
         {
-            Social.BeFriends(kira);
+            Social.BeFriends(kalle);
             Social.OpenMenu("OnFriend");
             GameStart.Tap(Root + "FriendMenuWindow/NotificationsButton");
-            // only Jude, who is not logged in, can be notified
-            GameStart.Until(() => GameStart.Screen().Contains("Jude"), 300, "Jude listed");
-            Assert.DoesNotContain("Kira", GameStart.Screen());
+            // only Jorun, who is not logged in, can be notified
+            GameStart.Until(() => GameStart.Screen().Contains("Jorun"), 300, "Jorun listed");
+            Assert.DoesNotContain("Kalle", GameStart.Screen());
         }
         GameStart.Tap(Root + "MainWindow/m_bar_manager/Bar0");
         GameStart.Tap(Root + "MainWindow/m_text_input");
         Assert.True(EngineLoop.TypeText("come back"));
         GameStart.Tap(Root + "MainWindow/m_send_button_label");
-        GameStart.Until(() => GameStart.Screen().Contains("Send this notice?") && GameStart.Screen().Contains("Jude") && GameStart.Screen().Contains("ID " + judeNo), 300, "confirmation");
+        GameStart.Until(() => GameStart.Screen().Contains("Send this notice?") && GameStart.Screen().Contains("Jorun") && GameStart.Screen().Contains("ID " + judeNo), 300, "confirmation");
         GameStart.Tap(Root + "ConfirmationWindow/m_back_button_label");
         GameStart.Until(() => EngineLoop.FindActive(Root + "MainWindow/m_bar_manager/Bar0") != null, 300, "back to the choice");
         GameStart.Tap(Root + "MainWindow/m_send_button_label");
-        GameStart.Until(() => GameStart.Screen().Contains("come back") && GameStart.Screen().Contains("Jude"), 300, "choice and text kept");
+        GameStart.Until(() => GameStart.Screen().Contains("come back") && GameStart.Screen().Contains("Jorun"), 300, "choice and text kept");
         GameStart.Tap(Root + "ConfirmationWindow/m_transmission_button_label");
         GameStart.Until(() => EngineLoop.FindActive(Root + "OKWindow2") != null && GameStart.Screen().Contains("Sent"), 300, "sent");
         GameStart.Tap(Root + "OKWindow2/m_ok_button_label");

@@ -14,10 +14,10 @@ public class MailTests
     [Fact]
     public void MailWithAnItemGoesToAFriendAndOneComingBackIsReceivedIntoTheBagAndDeleted()
     {
-        GameStart.ToField("Mara");
-        using (var rick = Social.Nearby("Rick"))
+        GameStart.ToField("Maeve");
+        using (var rurik = Social.Nearby("Rurik"))
         {
-            Social.BeFriends(rick);
+            Social.BeFriends(rurik);
             CanAttach();
             CommonApi.CheatGetItem(Ribbon, 3);
             GameStart.Until(() => Count(Social.Me, Ribbon) == 3, 300, "ribbons in the bag");
@@ -37,17 +37,17 @@ public class MailTests
             GameStart.Tap(Root + "YesNoWindow/m_YesButtonLabel");
             GameStart.Until(() => GameStart.Screen().Contains("The mail was sent."), 300, "sent");
             Assert.Equal(0, Count(Social.Me, Ribbon));
-            rick.Receive<CommandPacket>(c => c.command == "notify_mail_recieve");
-            var got = rick.Exchange<FriendMailResponsePacket>(new FriendMailRequestPacket(0, 10)).MailInfos.Single();
-            Assert.Equal(("Ribbons", "Mara", Ribbon, 3), (got.title, got.player_name, got.appended_item_no, got.appended_item_count));
+            rurik.Receive<CommandPacket>(c => c.command == "notify_mail_recieve");
+            var got = rurik.Exchange<FriendMailResponsePacket>(new FriendMailRequestPacket(0, 10)).MailInfos.Single();
+            Assert.Equal(("Ribbons", "Maeve", Ribbon, 3), (got.title, got.player_name, got.appended_item_no, got.appended_item_count));
             GameStart.Tap(Root + "OkWindow/Button");
 
-            rick.Send(new CommandRequestPacket("cheatItem", Potion + " 2", true));
-            var bag = rick.Exchange<InventoryListResponsePacket>(new InventoryListRequestPacket()).inBag.Single(b => b.itemNo == Potion);
-            rick.Exchange<MailPostResponse>(new MailPostRequest(MailGroup.PLAYER, Social.Me, "Potions", "for you", bag.itemUniqueNo, 2));
+            rurik.Send(new CommandRequestPacket("cheatItem", Potion + " 2", true));
+            var bag = rurik.Exchange<InventoryListResponsePacket>(new InventoryListRequestPacket()).inBag.Single(b => b.itemNo == Potion);
+            rurik.Exchange<MailPostResponse>(new MailPostRequest(MailGroup.PLAYER, Social.Me, "Potions", "for you", bag.itemUniqueNo, 2));
             GameStart.Until(() => MenuIconExec.IsExistsIcon(MenuIconDatas.IconKind.Mail), 300, "mail icon");
             Social.OpenMenu("OnMail");
-            GameStart.Until(() => GameStart.Screen().Contains("From: Rick") && GameStart.Screen().Contains("Subject: Potions"), 300, "listed");
+            GameStart.Until(() => GameStart.Screen().Contains("From: Rurik") && GameStart.Screen().Contains("Subject: Potions"), 300, "listed");
             Assert.False(MenuIconExec.IsExistsIcon(MenuIconDatas.IconKind.Mail));
             GameStart.Tap(Root + "MailMenuWindow/m_ScrollBarPanel/m_BarRoot/MailListBar0");
             GameStart.Until(() => GameStart.Screen().Contains("Potionx2") && GameStart.Screen().Contains("for you"), 300, "read");
@@ -68,7 +68,7 @@ public class MailTests
     [Fact]
     public void MailIsNotSentWithoutAnAddressAndBelowLevelTenNoItemCanBeAttached()
     {
-        GameStart.ToField("Mina");
+        GameStart.ToField("Minna");
         Social.OpenMenu("OnMail");
         GameStart.Tap(Root + "MailMenuWindow/MakeButton");
         GameStart.Until(() => GameStart.Screen().Contains("Items can be attached from level 10."), 300, "attachment locked");
@@ -80,12 +80,12 @@ public class MailTests
     [Fact]
     public void TheServersGreetingIsAmongTheNoticesAndReadingItMarksItRead()
     {
-        GameStart.ToField("Nell");
+        GameStart.ToField("Nelka");
         Social.OpenMenu("OnMail");
         GameStart.Tap(Root + "MailMenuWindow/NoticeButton");
         GameStart.Until(() => GameStart.Screen().Contains("From: GM") && GameStart.Screen().Contains("Subject: Welcome"), 300, "notice listed");
         GameStart.Tap(Root + "MailMenuWindow/m_ScrollBarPanel/m_BarRoot/MailListBar0");
-        GameStart.Until(() => GameStart.Screen().Contains("Welcome, Nell."), 300, "notice read");
+        GameStart.Until(() => GameStart.Screen().Contains("Welcome, Nelka."), 300, "notice read");
         Assert.True((bool)GameStart.Field(Mails(Social.Me).Single(), "isRead"));
         GameStart.Tap(Root + "NoticeMailWindow/CloseButton");
         GameStart.Until(() => EngineLoop.FindActive(Root + "MailMenuWindow/m_ScrollBarPanel") != null, 300, "back to the list");
@@ -94,8 +94,8 @@ public class MailTests
     [Fact]
     public void GuildMailGoesToTheOtherMembersAndOutsideAGuildIsNotSent()
     {
-        GameStart.ToField("Opal");
-        using (var sven = new OtherPlayer("Sven"))
+        GameStart.ToField("Orla");
+        using (var solvi = new OtherPlayer("Solvi"))
         {
             Social.OpenMenu("OnMail");
             GameStart.Tap(Root + "MailMenuWindow/GuildMailButton");
@@ -104,17 +104,17 @@ public class MailTests
             GameStart.Tap(Root + "OkWindow/Button");
             Assert.Empty(Mails(Social.Me).Where(m => (MailGroup)GameStart.Field(m, "group") == MailGroup.GUILD_SEND));
 
-            Assert.Equal(ServerApiResult.SUCCESS, sven.Exchange<GuildCreateRespons>(new GuildCreateRequest("Opals", 0)).result);
-            Join(Social.Me, (int)GameStart.Field(Social.Character(sven.CharacterNo), "guildNo"));
+            Assert.Equal(ServerApiResult.SUCCESS, solvi.Exchange<GuildCreateRespons>(new GuildCreateRequest("Orlas", 0)).result);
+            Join(Social.Me, (int)GameStart.Field(Social.Character(solvi.CharacterNo), "guildNo"));
             Social.OpenMenu("OnMail");
             GameStart.Tap(Root + "MailMenuWindow/GuildMailButton");
             GameStart.Tap(Root + "MailMakeWindow2/m_SubjectInput");
             Assert.True(EngineLoop.TypeText("Meeting"));
             GameStart.Tap(Root + "MailMakeWindow2/m_SendButton");
             GameStart.Until(() => GameStart.Screen().Contains("The mail was sent."), 300, "sent");
-            sven.Receive<CommandPacket>(c => c.command == "notify_guild_mail_recieve");
-            var got = sven.Exchange<GuildMailResponsePacket>(new GuildMailRequestPacket(0, 10)).MailInfos.Single();
-            Assert.Equal(("Meeting", "Opal"), (got.title, got.player_name));
+            solvi.Receive<CommandPacket>(c => c.command == "notify_guild_mail_recieve");
+            var got = solvi.Exchange<GuildMailResponsePacket>(new GuildMailRequestPacket(0, 10)).MailInfos.Single();
+            Assert.Equal(("Meeting", "Orla"), (got.title, got.player_name));
             Assert.DoesNotContain(Mails(Social.Me), m => (MailGroup)GameStart.Field(m, "group") == MailGroup.GUILD);
         }
     }

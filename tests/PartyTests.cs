@@ -14,36 +14,36 @@ public class PartyTests
     [Fact]
     public void FriendInvitedFromItsProfileJoinsBothBarsShowThePartyAndTheLeaderExpelsIt()
     {
-        GameStart.ToField("Pia");
-        using (var quin = Social.Nearby("Quin"))
+        GameStart.ToField("Pirkko");
+        using (var quirin = Social.Nearby("Quirin"))
         {
-            Social.BeFriends(quin);
+            Social.BeFriends(quirin);
             Social.OpenMenu("OnFriend");
             GameStart.Tap(Root + "FriendMenuWindow/m_ScrollBarPanel/m_BarRoot/FriendBar");
             GameStart.Tap(Root + "FriendProfileWindow/ApplyButton");
-            GameStart.Until(() => GameStart.Screen().Contains("Invite Quin to the party."), 300, "invitation's message");
+            GameStart.Until(() => GameStart.Screen().Contains("Invite Quirin to the party."), 300, "invitation's message");
             GameStart.Tap(Root + "FriendInputWindow/OkButton");
-            var prompt = quin.Receive<PartyInvitePromptRespons>();
-            Assert.Equal("Pia", prompt.charactor_name);
-            quin.Exchange<PartyInviteAnswerRespons>(new PartyInviteAnswerRequest(prompt.charactor_no, true));
-            quin.Receive<CommandPacket>(c => c.command == "notify_party_join");
-            GameStart.Until(() => Social.ChatSays("Quin joined the party."), 300, "joined");
+            var prompt = quirin.Receive<PartyInvitePromptRespons>();
+            Assert.Equal("Pirkko", prompt.charactor_name);
+            quirin.Exchange<PartyInviteAnswerRespons>(new PartyInviteAnswerRequest(prompt.charactor_no, true));
+            quirin.Receive<CommandPacket>(c => c.command == "notify_party_join");
+            GameStart.Until(() => Social.ChatSays("Quirin joined the party."), 300, "joined");
             GameStart.Tap(Root + "OkWindow/Button");
 
             OpenParty(2);
             Assert.Equal(Social.Me, PartyManager.inst.leaderCharaNo);
-            GameStart.Until(() => Bar(1) == "Quin", 300, "Quin's bar");
-            Assert.Equal("Pia", Bar(0));
+            GameStart.Until(() => Bar(1) == "Quirin", 300, "Quirin's bar");
+            Assert.Equal("Pirkko", Bar(0));
             Assert.Equal("(empty)", Bar(2));
-            var members = quin.Exchange<PartyInfoResponse>(new PartyInfoRequest(true)).memberInfoS.Select(m => m.name);
-            Assert.Equal(new[] { "Pia", "Quin" }, members);
+            var members = quirin.Exchange<PartyInfoResponse>(new PartyInfoRequest(true)).memberInfoS.Select(m => m.name);
+            Assert.Equal(new[] { "Pirkko", "Quirin" }, members);
 
             GameStart.Tap(Root + "PartyInfoWindow/m_ScrollBarPanel/m_BarRoot/PartyMemberInfoBar1");
             GameStart.Tap(Root + "PartyLeaderSelectWindow/RejectButton");
-            GameStart.Until(() => GameStart.Screen().Contains("Expel Quin from the party?"), 300, "question");
+            GameStart.Until(() => GameStart.Screen().Contains("Expel Quirin from the party?"), 300, "question");
             GameStart.Tap(Root + "YesNoWindow/m_YesButtonLabel");
-            quin.Receive<CommandPacket>(c => c.command == "notify_party_expel");
-            Assert.Empty(quin.Exchange<PartyInfoResponse>(new PartyInfoRequest(true)).memberInfoS);
+            quirin.Receive<CommandPacket>(c => c.command == "notify_party_expel");
+            Assert.Empty(quirin.Exchange<PartyInfoResponse>(new PartyInfoRequest(true)).memberInfoS);
             Assert.Equal(0L, (long)GameStart.Field(Social.Character(Social.Me), "partyId"));
         }
     }
@@ -51,28 +51,28 @@ public class PartyTests
     [Fact]
     public void InvitationComesThroughTheApplyIconItsYesJoinsAndLeavingEndsTheParty()
     {
-        GameStart.ToField("Rosa");
-        using (var sam = Social.Nearby("Sam"))
+        GameStart.ToField("Runa");
+        using (var sindri = Social.Nearby("Sindri"))
         {
-            sam.Send(new PartyInviteAskRequest(Social.Me, "join us"));
+            sindri.Send(new PartyInviteAskRequest(Social.Me, "join us"));
             GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_menuIconPanel/Apply");
             GameStart.Until(() => GameStart.Screen().Contains("Party invitations: 1"), 300, "the invitation");
             GameStart.Tap(Root + "ApplyCheckWindow/m_ScrollBarPanel/m_BarRoot/FriendApplyPlayerBar");
-            GameStart.Until(() => GameStart.Screen().Contains("Sam invites you to a party.") && GameStart.Screen().Contains("join us"), 300, "prompt");
+            GameStart.Until(() => GameStart.Screen().Contains("Sindri invites you to a party.") && GameStart.Screen().Contains("join us"), 300, "prompt");
             GameStart.Tap(Root + "PartyPromptWithMemberWindow/Yes");
-            Assert.True(sam.Receive<PartyInviteAskRespons>().userResult);
+            Assert.True(sindri.Receive<PartyInviteAskRespons>().userResult);
             GameStart.Until(() => GameStart.Screen().Contains("You joined the party."), 300, "joined");
             GameStart.Tap(Root + "OkWindow/Button");
             GameStart.Tap(Root + "ApplyCheckWindow/CloseButton");
 
             OpenParty(2);
-            GameStart.Until(() => Bar(1) == "Rosa", 300, "Rosa's bar");
-            Assert.Equal(sam.CharacterNo, PartyManager.inst.leaderCharaNo);
+            GameStart.Until(() => Bar(1) == "Runa", 300, "Runa's bar");
+            Assert.Equal(sindri.CharacterNo, PartyManager.inst.leaderCharaNo);
             GameStart.Tap(Root + "PartyInfoWindow/LeaveButton");
             GameStart.Tap("YesNoDialog/_yesButton");
-            sam.Receive<CommandPacket>(c => c.command == "notify_party_leave" && c.all_args == "Rosa");
+            sindri.Receive<CommandPacket>(c => c.command == "notify_party_leave" && c.all_args == "Runa");
             GameStart.Until(() => EngineLoop.FindActive(Root + "PartyInfoWindow") == null, 300, "party windows closed");
-            Assert.Empty(sam.Exchange<PartyInfoResponse>(new PartyInfoRequest(true)).memberInfoS);
+            Assert.Empty(sindri.Exchange<PartyInfoResponse>(new PartyInfoRequest(true)).memberInfoS);
             Assert.False(PartyManager.inst.leaderInfo.HasValue);
         }
     }
@@ -80,15 +80,15 @@ public class PartyTests
     [Fact]
     public void RecruitingPartiesAreListedAndJoinedAndTheQuickJoinNeedsOneAndNoParty()
     {
-        GameStart.ToField("Tina");
+        GameStart.ToField("Tove");
         Social.OpenMenu("OnPartyJoin");
         GameStart.Until(() => GameStart.Screen().Contains("No party is recruiting now."), 300, "quick join finds none");
         GameStart.Tap(Root + "OkWindow/Button");
-        using (var uma = Social.Nearby("Uma"))
-        using (var vic = Social.Nearby("Vic"))
+        using (var ulla = Social.Nearby("Ulla"))
+        using (var vidar = Social.Nearby("Vidar"))
         {
-            vic.Send(new PartyChangeAcceptAllChannelRequest(true, 3, 1, 99, "Secret hunt", "kiwi", 1, 99999, 0, new int[0]));
-            uma.Send(new PartyChangeAcceptAllChannelRequest(true, 3, 1, 99, "Open hunt", string.Empty, 1, 99999, 0, new int[0]));
+            vidar.Send(new PartyChangeAcceptAllChannelRequest(true, 3, 1, 99, "Secret hunt", "kiwi", 1, 99999, 0, new int[0]));
+            ulla.Send(new PartyChangeAcceptAllChannelRequest(true, 3, 1, 99, "Open hunt", string.Empty, 1, 99999, 0, new int[0]));
             Social.OpenMenu("OnParty");
             GameStart.Tap(Root + "PartyMenuWindow/SearchButton");
             // the parties with a password are listed only when asked for
@@ -97,8 +97,8 @@ public class PartyTests
             GameStart.Tap(Root + "PartyMenuWindow/m_ScrollBarPanel/m_BarRoot/PartyRecruitingBar");
             GameStart.Tap(Root + "PartyJoinCheckWithMemberWindow/m_ApplyButton");
             GameStart.Tap("YesNoDialog/_yesButton");
-            uma.Receive<CommandPacket>(c => c.command == "notify_party_join" && c.all_args == "Tina");
-            Assert.Equal(new[] { "Uma", "Tina" }, uma.Exchange<PartyInfoResponse>(new PartyInfoRequest(true)).memberInfoS.Select(m => m.name));
+            ulla.Receive<CommandPacket>(c => c.command == "notify_party_join" && c.all_args == "Tove");
+            Assert.Equal(new[] { "Ulla", "Tove" }, ulla.Exchange<PartyInfoResponse>(new PartyInfoRequest(true)).memberInfoS.Select(m => m.name));
             GameStart.Tap(Root + "OkWindow/Button");
 
             Social.OpenMenu("OnPartyJoin");
@@ -109,7 +109,7 @@ public class PartyTests
     [Fact]
     public void PartyRecruitedFromTheMenuIsFoundByTheQuickJoinOfAnother()
     {
-        GameStart.ToField("Wren");
+        GameStart.ToField("Wenke");
         Social.OpenMenu("OnParty");
         GameStart.Tap(Root + "PartyMenuWindow/CreateButton");
         GameStart.Tap(Root + "PartyMenuWindow/m_CommentInput");
@@ -117,12 +117,12 @@ public class PartyTests
         GameStart.Tap(Root + "PartyMenuWindow/RecruitButton");
         GameStart.Tap(Root + "PartyJoinCheckWindow/m_RecruitButton");
         GameStart.Until(() => EngineLoop.FindActive(Root + "PartyMenuWindow") == null, 300, "recruiting");
-        using (var xan = Social.Nearby("Xan"))
+        using (var xaver = Social.Nearby("Xaver"))
         {
-            var recruiting = xan.Exchange<PartyListAcceptAllChannelResponse>(new PartyListAcceptAllChannelRequest()).infoS.Single(i => i.leader_no == Social.Me);
-            Assert.Equal(("Come along", "Wren"), (recruiting.comment, recruiting.leader_name));
-            Assert.Equal(ServerApiResult.SUCCESS, xan.Exchange<PartyApplyAutoResponse>(new PartyApplyAutoRequest()).Result);
-            GameStart.Until(() => Social.ChatSays("Xan joined the party."), 300, "joined");
+            var recruiting = xaver.Exchange<PartyListAcceptAllChannelResponse>(new PartyListAcceptAllChannelRequest()).infoS.Single(i => i.leader_no == Social.Me);
+            Assert.Equal(("Come along", "Wenke"), (recruiting.comment, recruiting.leader_name));
+            Assert.Equal(ServerApiResult.SUCCESS, xaver.Exchange<PartyApplyAutoResponse>(new PartyApplyAutoRequest()).Result);
+            GameStart.Until(() => Social.ChatSays("Xaver joined the party."), 300, "joined");
         }
     }
 

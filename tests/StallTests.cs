@@ -14,7 +14,7 @@ public class StallTests
     [Fact]
     public void StallKeeperOpensTheStallMenuAndSellingTakesBackWhatStayedUnsoldPastItsTime()
     {
-        GameStart.ToField("Yara");
+        GameStart.ToField("Ylva");
         CommonApi.CheatGetItem(Ribbon, 5);
         GameStart.Until(() => Bag().Any(b => (int)GameStart.Field(b, "itemNo") == Ribbon), 300, "ribbons");
         long uid = (long)GameStart.Field(Bag().Single(), "itemUniqueNo");
