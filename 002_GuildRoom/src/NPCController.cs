@@ -142,13 +142,6 @@ public class NPCController : FieldPlayerController
         UIManager.MainUIVisible = true;
     }
 
-    /// <summary>Waits while the NPC's window is open.</summary>
-    static IEnumerator WhileOpen(GameObject window)
-    {
-        while (window != null)
-        {
-            yield return null;
-        }
     }
 
     /// <summary>What the NPC offers, by its type.</summary>
@@ -201,17 +194,25 @@ public class NPCController : FieldPlayerController
                 while (cases != null) yield return null;
                 break;
             case NPC_TYPE.GUILD:
-                yield return WhileOpen(GuildManager.m_inst.GuildNpcMenuCreate());
+                yield return UntilGone(GuildManager.m_inst.GuildNpcMenuCreate());
                 break;
             case NPC_TYPE.GUILD_GUARDIAN:
-                yield return WhileOpen(GuildGuardianWindow.Create(closed => { }).gameObject);
+                yield return UntilGone(GuildGuardianWindow.Create(closed => { }).gameObject);
                 break;
             case NPC_TYPE.GUILD_DEDICATED_MAP:
-                yield return WhileOpen(GuildDedicatedMapMenu.Create(element.shopNoS[0]).gameObject);
+                yield return UntilGone(GuildDedicatedMapMenu.Create(element.shopNoS[0]).gameObject);
                 break;
             case NPC_TYPE.JOB:
                 JobWindowManager.Create(element);
                 yield return new WaitWhile(() => JobWindowManager.instance != null);
+                break;
+            case NPC_TYPE.STREET_STALL:
+                StreetStallManager stall = new GameObject("StreetStallManager").AddComponent<StreetStallManager>();
+                stall.ChangeSelect();
+                while (stall != null)
+                {
+                    yield return null;
+                }
                 break;
             default:
                 yield break;

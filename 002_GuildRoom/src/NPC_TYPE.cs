@@ -32,4 +32,6 @@ public static class NPC_TYPE
     public const int GUILD_DEDICATED_MAP = 22;
     /// <summary>The job NPC (JobNPCJampManager leads novices to it): the job change and the job menu.</summary>
     public const int JOB = 8;
+    /// <summary>The stall keeper: the street stall's menu (StStallSelectWindow).</summary>
+    public const int STREET_STALL = 80;
 }
