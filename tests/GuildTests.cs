@@ -31,7 +31,23 @@ public class GuildTests
         GameStart.Tap("UI Root (2D)/GuildMemberInfoWindow/OkButton");
         GameStart.Tap("UI Root (2D)/GuildInfoWindow/StatusButton");
         GameStart.Tap("UI Root (2D)/GuildStatusWindow/LvUpInfoButton");
-        EngineLoop.Frames(30);
+        GameStart.Tap("UI Root (2D)/GuildLevelUpInfoWindow/CloseButton");
+        GameStart.Tap("UI Root (2D)/GuildStatusWindow/BackButton");
+        GameStart.Tap("UI Root (2D)/GuildInfoWindow/NoticeButton");
+        Assert.True(EngineLoop.TypeText("Meet at noon"));
+        GameStart.Tap("UI Root (2D)/GuildInfoWindow/BulletinBoardWindow");
+        GameStart.Tap("UI Root (2D)/GuildBulletinBoardWindow/CommentButton");
+        Assert.True(EngineLoop.TypeText("Hello all"));
+        GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/OkWindow") != null, 100, "posted");
+        GameStart.Tap("UI Root (2D)/OkWindow/Button");
+        GameStart.Tap("UI Root (2D)/GuildBulletinBoardWindow/CloseButton");
+        GameStart.Tap("UI Root (2D)/GuildInfoWindow/CloseButton");
+        CommonApi.CheatGetItem(30001, 5);
+        CommonApi.CheatGetItem(30002, 3);
+        GameStart.TapNpc("GuildMaster");
+        GameStart.Tap("UI Root (2D)/GuildNpcMenu/PointGetButton");
+        GameStart.Tap("UI Root (2D)/GuildPointGetSelectWindow/OKButton");
+        EngineLoop.Frames(60);
         Console.WriteLine(string.Join("\n", EngineLoop.ListOpen().Where(x => x.StartsWith("UI Root"))) + "\n" + GameStart.Screen());
     }
 

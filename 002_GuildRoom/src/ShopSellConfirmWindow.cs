@@ -1,7 +1,7 @@
 /*
  * Confirmation of a sale at the shop: Boot shows it with the queued items (the manager's
  * SellItemInfoList) and their total. OK sells them all in one request and ends with Ok; cancel
- * or the back key end with Cancel. The sell window waits for IsEnd, reads SelectKind, and hides
+ * or the back key end with Cancel. In the guild point mode the items are handed to the guild instead. The sell window waits for IsEnd, reads SelectKind, and hides
  * it again with End.
  */
 using System.Collections;
@@ -112,7 +112,20 @@ public class ShopSellConfirmWindow : UiPanelControl
 			amounts[i] = m_Manager.SellItemInfoList[i].count;
 		}
 		CommonUtilBase.CreateConnectDialog();
-		yield return CommonApi.SelSomeItemsStart(res => { }, uids, amounts);
+		if (m_Manager.IsGuildPointGet)
+		{
+			// handed to the guild for its points, not sold
+			GuildPaymentListRequest.ListInfo[] infos = new GuildPaymentListRequest.ListInfo[count];
+			for (int i = 0; i < count; ++i)
+			{
+				infos[i] = new GuildPaymentListRequest.ListInfo { item_uid = uids[i], amount = amounts[i] };
+			}
+			yield return CommonApi.PaymentListGuildStart(res => { }, infos);
+		}
+		else
+		{
+			yield return CommonApi.SelSomeItemsStart(res => { }, uids, amounts);
+		}
 		CommonUtilBase.DeleteConnectDialog();
 		m_Manager.SellItemInfoList.Clear();
 		m_IsTask = false;

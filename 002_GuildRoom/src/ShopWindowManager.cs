@@ -152,6 +152,10 @@ public class ShopWindowManager : MonoBehaviour
             m_GarageItemList = garage;
         }, false);
         yield return CommonUtil.GetEquipList(list => EquipListPacket = list);
+        if (IsGuildPointGet)
+        {
+            yield return CommonApi.GetGuildInfoStart((info, members) => MyGP = info.deliveryPoint, 0, false);
+        }
         foreach (InventoryListResponsePacket.Bag item in m_MyItemList)
         {
             InventoryListResponsePacket.Bag bag = item;
