@@ -1079,6 +1079,10 @@ public class GuildRoomFarmHarvestRequestPacket : RequestPacket<GuildRoomFarmHarv
 public class GuildRoomFarmHarvestResponsePacket : ResponsePacket
 {
     public override PacketType packetType { get { return PacketType.GUILD_ROOM_FARM_HARVEST; } }
+    /// <summary>What the ready plot gives: items, and (the mine) the guild's materials.</summary>
+    public ServerApiResult result;
+    public CatalogItemInfo[] items;
+    public HarvestInfo[] materials;
 }
 
 public class GuildRoomFarmPlantSeedPacket : RequestPacket<GuildRoomFarmPlantSeedResponsePacket>
@@ -1132,6 +1136,11 @@ public class GuildRoomFarmSingleGetRequestPacket : RequestPacket<GuildRoomFarmSi
 public class GuildRoomFarmSingleGetResponsePacket : ResponsePacket
 {
     public override PacketType packetType { get { return PacketType.GUILD_ROOM_FARM_SINGLE_GET; } }
+    /// <summary>The plot: its state (1 empty, 2 growing, 3 ready), the seed planted and the seconds until it is ready.</summary>
+    public ServerApiResult result;
+    public int state;
+    public int seed_id;
+    public int left_time;
 }
 
 public class GuildRoomFarmTimeItemRequestPacket : RequestPacket<GuildRoomFarmTimeItemResponsePacket>
@@ -1194,6 +1203,8 @@ public class GuildRoomHouseCreateCategoryGetRequestPacket : RequestPacket<GuildR
 public class GuildRoomHouseCreateCategoryGetResponsePacket : ResponsePacket
 {
     public override PacketType packetType { get { return PacketType.GUILD_ROOM_HOUSE_CREATE_CATEGORY_GET; } }
+    /// <summary>The categories of furniture the house may make now.</summary>
+    public int[] categories;
 }
 
 public class GuildRoomHouseCreateRequestPacket : RequestPacket<GuildRoomHouseCreateResponsePacket>
@@ -1237,6 +1248,10 @@ public class GuildRoomHouseGarageGetRequestPacket : RequestPacket<GuildRoomHouse
 public class GuildRoomHouseGarageGetResponsePacket : ResponsePacket
 {
     public override PacketType packetType { get { return PacketType.GUILD_ROOM_HOUSE_GARAGE_GET; } }
+    /// <summary>The garage's room and its furniture (ids and unique numbers, in step).</summary>
+    public int garage_max;
+    public int[] furniture_ids;
+    public long[] furniture_uids;
 }
 
 public class GuildRoomHouseLayoutChangeRequestPacket : RequestPacket<GuildRoomHouseLayoutChangeResponsePacket>
@@ -1433,6 +1448,10 @@ public class GuildRoomRentalInfoRequestPacket : RequestPacket<GuildRoomRentalInf
 public class GuildRoomRentalInfoResponsePacket : ResponsePacket
 {
     public override PacketType packetType { get { return PacketType.GUILD_ROOM_RENTAL_INFO; } }
+    /// <summary>Each rental frame's facility (0: empty), its experience and the seconds left, in step.</summary>
+    public int[] facility_ids;
+    public int[] facility_exps;
+    public int[] rest_seconds;
 }
 
 public class GuildRoomRentalSectionOpenRequestPacket : RequestPacket<GuildRoomRentalSectionOpenResponsePacket>

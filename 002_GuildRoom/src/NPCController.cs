@@ -21,6 +21,12 @@ public class NPCController : FieldPlayerController
         get { return m_Visible; }
     }
 
+    /// <summary>An NPC stands where it is placed: the frame work of a player or a mob (walking, gravity,
+    /// sheathing, skills) does not run for it.</summary>
+    void Update()
+    {
+    }
+
     public void Init(NPCElement element)
     {
         NpcElement = element;
@@ -150,6 +156,50 @@ public class NPCController : FieldPlayerController
     {
         switch (element.npcType)
         {
+            case NPC_TYPE.ITEM_SHOP:
+            case NPC_TYPE.WEAPON_ARMOR_SHOP:
+                yield return UntilGone(ShopWindowManager.Create(element.npcType == NPC_TYPE.ITEM_SHOP ? NPCType.ItemShop : NPCType.WeaponAndArmorShop, element.shopNoS).gameObject);
+                break;
+            case NPC_TYPE.SHOP_BOX:
+                yield return UntilGone(ShopBoxWindow.Create().gameObject);
+                break;
+            case NPC_TYPE.COPPER_COIN_GACHA:
+                yield return UntilGone(CopperCoinGashaManager.Create(res => { }).gameObject);
+                break;
+            case NPC_TYPE.WAREHOUSE:
+                yield return UntilGone(WarehouseWindowManager.Create().gameObject);
+                break;
+            case NPC_TYPE.GOLD_WAREHOUSE:
+                yield return UntilGone(GoldWarehouse.Control.GoldWarehouseDepositController.Create().gameObject);
+                break;
+            case NPC_TYPE.SYVODEX:
+                yield return UntilGone(new GameObject("SyvoDexUIManager").AddComponent<SyvoDexUIManager>().gameObject);
+                break;
+            case NPC_TYPE.MY_ROOM:
+                yield return MyRoomEnter.UIClient.Run();
+                break;
+            case NPC_TYPE.GUILD_ROOM_HOUSING:
+                yield return GuildRoom.UIClient.Run();
+                break;
+            case NPC_TYPE.GUILD_ROOM_FIELD:
+                yield return GuildRoomField.UIClient.Run();
+                break;
+            case NPC_TYPE.GUILD_ROOM_MINING:
+                yield return GuildRoomMining.UIClient.Run();
+                break;
+            case NPC_TYPE.EQUIP_UPGRADE:
+                CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/EquipEvolutionMenu/UpgradeUISelectMenu", false);
+                // the windows hide the main UI and show it again as they close
+                while (!UIManager.MainUIVisible) yield return null;
+                break;
+            case NPC_TYPE.EQUIP_CREATE:
+                CreateWindowManager.CreateWindowManagerCreate(element.shopNoS.Length > 0 ? element.shopNoS[0] : 0);
+                while (!UIManager.MainUIVisible) yield return null;
+                break;
+            case NPC_TYPE.CASE_SELECT:
+                var cases = CaseSelectMenu.CreateNPC(element.npcNo);
+                while (cases != null) yield return null;
+                break;
             case NPC_TYPE.GUILD:
                 yield return WhileOpen(GuildManager.m_inst.GuildNpcMenuCreate());
                 break;
@@ -159,8 +209,21 @@ public class NPCController : FieldPlayerController
             case NPC_TYPE.GUILD_DEDICATED_MAP:
                 yield return WhileOpen(GuildDedicatedMapMenu.Create(element.shopNoS[0]).gameObject);
                 break;
+            case NPC_TYPE.JOB:
+                JobWindowManager.Create(element);
+                yield return new WaitWhile(() => JobWindowManager.instance != null);
+                break;
             default:
                 yield break;
+        }
+    }
+
+    /// <summary>Waits until the window that the NPC opened is closed.</summary>
+    static IEnumerator UntilGone(GameObject window)
+    {
+        while (window != null)
+        {
+            yield return null;
         }
     }
 }

@@ -6,8 +6,7 @@
 // the characters of one field see each other move (their moves go to the others, the first one also
 // brings the others' places), are told who sits in a seat (ChrInfo) and that one left (MobfieldOut); each character's bag is filled by the debug
 // commands cheatItem/cheatMoney, listed (whole or by page) and emptied by item dumps; guilds (Guild.cs)
-// are founded, read, changed, left and broken up; mails go from character to character, with an
-// item taken from the sender's bag, and are listed, marked, emptied and deleted; friend requests
+// are founded, read, changed, left and broken up; friend requests
 // reach the asked character's connection and its answer reaches the asker; party invitations work
 // the same way, and members join, leave and are expelled with the client's party notices. Other requests are
 // answered in the files beside this one (one a part of the game), each by a method
@@ -44,11 +43,15 @@ partial class GameState
         /// <summary>Bag unique numbers of what is worn, by EquipListResponsePacket.EquipParts, and of the avatar items over them (0: none).</summary>
         public long[] equipUids = new long[EquipSlots];
         public long[] avatarUids = new long[AvatarSlots];
+        public DateTime created = DateTime.Now;
     }
 
     /// <summary>HP and SP a new character starts with (full).</summary>
     public const int StartHp = 100;
     public const int StartSp = 50;
+
+    /// <summary>The weight a character can carry.</summary>
+    public const int MaxWeight = 1000;
 
     /// <summary>Equipment slots (EquipListResponsePacket.EquipParts) and avatar slots the client reads.</summary>
     public const int EquipSlots = 11;
@@ -177,42 +180,6 @@ partial class GameState
             else if (session.character != null && request is InventoryDumpRequestPacket)
             {
                 answers.Add(InventoryDump(session.character, (InventoryDumpRequestPacket)request));
-            }
-            else if (session.character != null && request is MailPostRequest)
-            {
-                answers.Add(MailPost(session.character, (MailPostRequest)request));
-            }
-            else if (session.character != null && request is MailLoadRequest)
-            {
-                var response = new MailLoadResponse();
-                response.infoS = MailInfos(session.character, ((MailLoadRequest)request).group, 0, short.MaxValue).ToArray();
-                answers.Add(response);
-            }
-            else if (session.character != null && request is FriendMailRequestPacket)
-            {
-                var r = (FriendMailRequestPacket)request;
-                var response = new FriendMailResponsePacket();
-                response.MailInfos = MailInfos(session.character, MailGroup.FRIEND, r.startIndex, r.count);
-                answers.Add(response);
-            }
-            else if (session.character != null && request is FriendSendMailRequestPacket)
-            {
-                var r = (FriendSendMailRequestPacket)request;
-                var response = new FriendSendMailResponsePacket();
-                response.MailInfos = MailInfos(session.character, MailGroup.SEND_FRIEND, r.startIndex, r.count);
-                answers.Add(response);
-            }
-            else if (session.character != null && request is MailModifyRequest)
-            {
-                answers.Add(MailModify(session.character, (MailModifyRequest)request));
-            }
-            else if (session.character != null && request is MailGainItemRequest)
-            {
-                answers.Add(MailGainItem(session.character, (MailGainItemRequest)request));
-            }
-            else if (session.character != null && request is MailDeleteRequest)
-            {
-                answers.Add(MailDelete(session.character, (MailDeleteRequest)request));
             }
             else if (session.character != null && request is FrinedAskRequest)
             {
@@ -377,6 +344,7 @@ partial class GameState
             jobNo = request.jobNo,
         };
         account.characters.Add(chara);
+        chara.mails.Add(Greeting(chara));
         Set(response, "result", ServerApiResult.SUCCESS);
         Set(response, "inCharaNo", chara.no);
         return response;
@@ -407,6 +375,8 @@ partial class GameState
             response.inMaxHP = c.maxHp;
             response.inSP = c.sp;
             response.inMaxSP = c.maxSp;
+            FillStatus(c, response);
+            response.inMaxWeight = MaxWeight;
             Set(response, "inName", c.name);
             Guild guild;
             if (guilds.TryGetValue(c.guildNo, out guild)) Set(response, "inGuildName", guild.name);
@@ -423,7 +393,7 @@ partial class GameState
         var args = string.IsNullOrEmpty(request.args) ? new string[0] : request.args.Split(' ');
         if (request.command == "mapchange" && args.Length > 0)
         {
-            int field = int.Parse(args[0], CultureInfo.InvariantCulture);
+            int field = RoomMap(session, int.Parse(args[0], CultureInfo.InvariantCulture));
             if (args.Length > 5)
             {
                 int no = int.Parse(args[5], CultureInfo.InvariantCulture);
@@ -436,6 +406,11 @@ partial class GameState
             if (session.character != null)
             {
                 LeaveField(session);
+                // it stands where the command says (a portal's or the return point's spot; 0 0 0: none), else where it
+                // stood in a field it stays in, else at the field's start
+                var spot = args.Length > 3 ? new UnityEngine.Vector3(float.Parse(args[1], CultureInfo.InvariantCulture), float.Parse(args[2], CultureInfo.InvariantCulture), float.Parse(args[3], CultureInfo.InvariantCulture)) : UnityEngine.Vector3.zero;
+                if (spot != UnityEngine.Vector3.zero) session.position = spot;
+                else if (field != 0 && field != session.character.fieldNo) session.position = UnityEngine.Vector3.zero;
                 if (field != 0) session.character.fieldNo = field;
                 else if (session.character.fieldNo == 0) session.character.fieldNo = startFieldNo;
                 session.account.lastLoginCharacterNo = session.character.no;
@@ -455,6 +430,7 @@ partial class GameState
             session.character.money += int.Parse(args[0], CultureInfo.InvariantCulture);
             return;
         }
+        RoomCommand(session, request.command, args);
         var response = new CommandResponsePacket();
         response.command = request.command;
         response.resultS = new[] { "0", "0", "0" };
@@ -463,17 +439,19 @@ partial class GameState
             // the server's clock, in Unix seconds
             response.resultS[0] = DateTimeOffset.UtcNow.ToUnixTimeSeconds().ToString(CultureInfo.InvariantCulture);
         }
+        CharacterCommand(session, request.command, args, response.resultS);
         // a command of a part of the game: string[] CommandNAME(Session, string[] args) in the file of that part gives the result fields
         var named = typeof(GameState).GetMethod("Command" + request.command, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(Session), typeof(string[]) }, null);
         if (named != null) response.resultS = (string[])named.Invoke(this, new object[] { session, args });
         answers.Add(response);
     }
 
-    /// <summary>Adds amount to the stack of itemNo, or a new stack.</summary>
+    /// <summary>Adds amount to the stack of itemNo, or a new stack (one a piece of equipment, Equipment.cs).</summary>
     void AddItem(Character c, int itemNo, int amount)
     {
+        for (; !Stacks(itemNo) && amount > 1; amount--) AddItem(c, itemNo, 1);
         int index = c.bag.FindIndex(b => b.itemNo == itemNo);
-        if (index >= 0)
+        if (index >= 0 && Stacks(itemNo))
         {
             var stack = c.bag[index];
             stack.itemCount += amount;
@@ -485,7 +463,9 @@ partial class GameState
         bag.itemCount = amount;
         bag.itemUniqueNo = nextItemUniqueNo++;
         bag.index = c.bag.Count;
-        c.bag.Add(bag);
+        bag.enable_syvodex = SyvoDexEnabled(itemNo);
+        bag.enable_mail_attach = true;
+        c.bag.Add(NewItemValues(bag));
     }
 
     InventoryListResponsePacket InventoryList(Character c)
@@ -539,132 +519,6 @@ partial class GameState
             foreach (var c in a.characters)
                 if (c.no == no) return c;
         return null;
-    }
-
-    /// <summary>
-    /// Sends a mail from c to character tgt_no, with item_count of the bag stack item_uid attached
-    /// (taken from c's bag); c keeps a copy among its sent mails.
-    /// </summary>
-    MailPostResponse MailPost(Character c, MailPostRequest request)
-    {
-        var response = new MailPostResponse();
-        var target = FindCharacter(request.tgt_no);
-        int stack = c.bag.FindIndex(b => b.itemUniqueNo == request.item_uid);
-        if (target == null)
-        {
-            response.result = ServerApiResult.NOT_FOUND;
-            return response;
-        }
-        if (request.item_count > 0 && (stack < 0 || c.bag[stack].itemCount < request.item_count))
-        {
-            response.result = ServerApiResult.not_enough_item;
-            return response;
-        }
-        int itemNo = 0;
-        if (request.item_count > 0)
-        {
-            var bag = c.bag[stack];
-            itemNo = bag.itemNo;
-            bag.itemCount -= request.item_count;
-            if (bag.itemCount == 0) c.bag.RemoveAt(stack);
-            else c.bag[stack] = bag;
-        }
-        var mail = new Mail
-        {
-            no = nextMailNo++, group = request.group, senderNo = c.no, senderName = c.name, title = request.title, message = request.message,
-            itemNo = itemNo, itemCount = request.item_count > 0 ? request.item_count : 0, created = DateTime.Now,
-        };
-        target.mails.Add(mail);
-        var targetSession = SessionOf(target.no);
-        if (targetSession != null)
-        {
-            // The client's own notice command (NetManager.DoCommand) raises the new-mail marks.
-            var notice = new CommandPacket();
-            notice.command = request.group == MailGroup.GUILD ? "notify_guild_mail_recieve" : "notify_mail_recieve";
-            notice.all_args = string.Empty;
-            targetSession.Push(notice);
-        }
-        c.mails.Add(new Mail
-        {
-            no = nextMailNo++, group = MailGroup.SEND_FRIEND, senderNo = target.no, senderName = target.name, title = mail.title, message = mail.message,
-            created = mail.created, isRead = true,
-        });
-        response.result = ServerApiResult.SUCCESS;
-        return response;
-    }
-
-    /// <summary>count mails of group from startIndex, newest first, as the client's MailInfo.</summary>
-    List<MailInfo> MailInfos(Character c, MailGroup group, int startIndex, int count)
-    {
-        var found = c.mails.FindAll(m => m.group == group);
-        found.Reverse();
-        var infos = new List<MailInfo>();
-        for (int i = Math.Max(0, startIndex); i < found.Count && infos.Count < count; i++)
-        {
-            var m = found[i];
-            object info = new MailInfo();
-            Set(info, "mail_no", m.no);
-            Set(info, "group", (int)m.group);
-            Set(info, "player_no", m.senderNo);
-            Set(info, "player_name", m.senderName);
-            Set(info, "title", m.title);
-            Set(info, "messsage", m.message);
-            Set(info, "appended_item_no", m.itemNo);
-            Set(info, "appended_item_count", m.itemCount);
-            Set(info, "is_already_read", m.isRead);
-            Set(info, "protected_flg", m.isProtected);
-            var created = typeof(MailInfo).GetField("create_time");
-            if (created != null && created.FieldType == typeof(DateTime)) created.SetValue(info, m.created);
-            infos.Add((MailInfo)info);
-        }
-        return infos;
-    }
-
-    MailModifyResponse MailModify(Character c, MailModifyRequest request)
-    {
-        var response = new MailModifyResponse();
-        var mail = c.mails.Find(m => m.no == request.id);
-        if (mail == null)
-        {
-            response.result = ServerApiResult.NOT_FOUND;
-            return response;
-        }
-        if (request.protected_flg.HasValue) mail.isProtected = request.protected_flg.Value;
-        if (request.already_flg.HasValue) mail.isRead = request.already_flg.Value;
-        response.result = ServerApiResult.SUCCESS;
-        return response;
-    }
-
-    /// <summary>Moves amount of the attached item into c's bag.</summary>
-    MailGainItemResponse MailGainItem(Character c, MailGainItemRequest request)
-    {
-        var response = new MailGainItemResponse();
-        var mail = c.mails.Find(m => m.no == request.id);
-        if (mail == null || mail.itemCount <= 0)
-        {
-            response.result = ServerApiResult.NOT_FOUND;
-            return response;
-        }
-        int amount = request.amount > 0 ? Math.Min(request.amount, mail.itemCount) : mail.itemCount;
-        AddItem(c, mail.itemNo, amount);
-        mail.itemCount -= amount;
-        response.result = ServerApiResult.SUCCESS;
-        return response;
-    }
-
-    /// <summary>Deletes a mail that is neither protected nor still carrying an item.</summary>
-    MailDeleteResponse MailDelete(Character c, MailDeleteRequest request)
-    {
-        var response = new MailDeleteResponse();
-        var mail = c.mails.Find(m => m.no == request.id);
-        if (mail == null) response.result = ServerApiResult.NOT_FOUND;
-        else if (mail.isProtected || mail.itemCount > 0) response.result = ServerApiResult.FAILED;
-        else
-        {
-            c.mails.Remove(mail);
-            response.result = ServerApiResult.SUCCESS;
-        }
-        return response;
     }
 
     Session SessionOf(int characterNo)
@@ -934,6 +788,8 @@ partial class GameState
         response.inFieldGeometryNumber = field;
         response.mob_idS = new int[0];
         if (session.seatNo == 0) session.seatNo = nextSeatNo++;
+        response.inSeatNumber = session.seatNo;
+        response.inPos = session.position;
         return response;
     }
 

@@ -2,9 +2,9 @@
 // AssetBundleRequest, AssetBundleCreateRequest). There is no art: a load gives a blank placeholder named
 // after the path (a GameObject placeholder prefab answers GetComponent<T>() by adding T). A TextAsset reads
 // the real file when one exists under the resource folder the host names, else it is blank. Where the code
-// finds parts of a model by name (bones), a plain text file PATH.prefab beside it names the placeholder's
-// children, one path a line, each followed by the engine components it holds, how many blank parts a
-// window's wired array holds, and which of its objects a wired field is (see ReadPrefab).
+// finds parts of a model by name (bones), or a window's prefab holds the window's own component, a plain text
+// file PATH.prefab beside it names the placeholder's children, one path a line, each followed by the components
+// it holds, how many blank parts a window's wired array holds, and which of its objects a wired field is (see ReadPrefab).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -77,10 +77,11 @@ namespace UnityEngine
         }
 
         /// <summary>Gives a placeholder prefab the children and components that its .prefab file names: each line
-        /// "A/B/C Type Type ..." ("." the root itself; '#' starts a comment), Type a class of the engine; a line
-        /// "FIELD[N]" gives the window's wired array FIELD N blank parts; a line "PATH.FIELD = TARGET" wires the field FIELD of
+        /// "A/B/C Type Type ..." ("." the root itself; '#' starts a comment), Type a class of the engine or the program; a word
+        /// "layer=N" puts the object on layer N, and "name=x,y,z" (or a number) sets that property of the component before it;
+        /// a line "FIELD[N]" gives the window's wired array FIELD N blank parts; a line "PATH.FIELD = TARGET" wires the field FIELD of
         /// the components on the object PATH (".FIELD": on the root) to the object TARGET of the layout, as the prefab does ("null": left empty).</summary>
-        static GameObject ReadPrefab(GameObject root, string file)
+        internal static GameObject ReadPrefab(GameObject root, string file)
         {
             if (file == null) return root;
             foreach (var raw in File.ReadAllLines(file))
@@ -105,11 +106,23 @@ namespace UnityEngine
                         var child = go.transform.m_children.FirstOrDefault(c => c.name == part);
                         go = child != null ? child.gameObject : EngineLoop.NewPlaceholder(part, go, true);
                     }
+                Component last = null;
                 for (int i = 1; i < words.Length; i++)
                 {
-                    var type = typeof(Object).Assembly.GetType("UnityEngine." + words[i]);
-                    if (type == null) Debug.LogError(file + ": no engine class " + words[i]);
-                    else go.GetComponent(type);
+                    int eq = words[i].IndexOf('=');
+                    if (eq > 0)
+                    {
+                        var key = words[i].Substring(0, eq);
+                        var nums = words[i].Substring(eq + 1).Split(',').Select(n => float.Parse(n, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+                        if (key == "layer") go.layer = (int)nums[0];
+                        else last?.GetType().GetProperty(key)?.SetValue(last, nums.Length == 3 ? new Vector3(nums[0], nums[1], nums[2]) : (object)nums[0]);
+                        continue;
+                    }
+                    // a class of the engine, or of the program (a window's own component, which the prefab holds)
+                    var type = typeof(Object).Assembly.GetType("UnityEngine." + words[i])
+                        ?? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(words[i])).FirstOrDefault(t => t != null);
+                    if (type == null) Debug.LogError(file + ": no class " + words[i]);
+                    else last = go.GetComponent(type);
                 }
             }
             return root;
@@ -164,6 +177,9 @@ namespace UnityEngine
             string key = type.FullName + ":" + name;
             if (m_assets.TryGetValue(key, out var o) && Alive(o)) return o;
             o = Resources.Make(m_path + "/" + name, type);
+            // a text file beside the bundle file (X.unity3d: X.prefab) describes its prefab as Resources' .prefab files do
+            string described = m_path == null ? null : Path.ChangeExtension(m_path.StartsWith("file://") ? new Uri(m_path).LocalPath : m_path, ".prefab");
+            if (o is GameObject go && File.Exists(described)) Resources.ReadPrefab(go, described);
             if (o != null) o.name = Path.GetFileNameWithoutExtension(name);
             m_assets[key] = o;
             return o;

@@ -206,6 +206,8 @@ namespace UnityEngine
 
         internal static Component AddForPlaceholder(GameObject go, Type type)
         {
+            // a blank UI object's collider (what a tap hits) is a box
+            if (type == typeof(Collider)) type = typeof(BoxCollider);
             if (type == null || type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type)) return null;
             return AddComponent(go, type);
         }
@@ -260,6 +262,8 @@ namespace UnityEngine
                     continue;
                 }
                 if (go.m_placeholderDepth >= MaxPlaceholderDepth) continue;
+                // a field hidden from the editor is not wired in a scene or prefab: it stays empty until the code sets it
+                if (f.IsDefined(typeof(HideInInspector), false)) continue;
                 if (ft == typeof(GameObject))
                     f.SetValue(c, NewPlaceholder(f.Name, go, go.m_isAsset));
                 else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)
@@ -267,14 +271,43 @@ namespace UnityEngine
                     // a scene keeps one object of a class that holds a static instance of itself (a manager):
                     // a reference to such a class is wired to the live one, not to a second copy
                     // likewise a reference to a class that this object or one above it holds points at that one
-                    var live = go.GetComponentInParent(ft) ?? (IsSingleton(ft) ? FindObjects(ft, true).FirstOrDefault() : null);
+                    var live = go.GetComponentInParent(ft);
+                    // but a UI kit widget (a grid, a sprite) is a part of this object, not of the list above it
+                    if (live != null && live.gameObject != go && ft.Assembly == typeof(EngineLoop).Assembly) live = null;
+                    live = live ?? (IsSingleton(ft) ? (Component)FindObjects(ft, true).FirstOrDefault() : null);
                     if (live != null) { f.SetValue(c, live); continue; }
-                    // a text sits on a blank holder of its own, as a label sits on its button in a layout
-                    bool text = typeof(global::UILabel).IsAssignableFrom(ft) || typeof(UI.Text).IsAssignableFrom(ft);
-                    var child = NewPlaceholder(f.Name, text ? NewPlaceholder(f.Name, go, go.m_isAsset) : go, go.m_isAsset);
-                    f.SetValue(c, child.GetComponent(ft));
+                    f.SetValue(c, BlankPart(ft, f.Name, go));
+                }
+                else if ((cur == null || ft.IsValueType) && IsSerializableValue(ft))
+                {
+                    // a serializable struct or class of the game's own holds its parts as a component does (a pair of
+                    // labels): they sit under a blank holder named after the field
+                    var inner = cur ?? Activator.CreateInstance(ft);
+                    var holder = NewPlaceholder(f.Name, go, go.m_isAsset);
+                    foreach (var m in SerializedFields(ft))
+                        if (m.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(m.FieldType) && !m.FieldType.IsAbstract)
+                            m.SetValue(inner, m.FieldType == typeof(GameObject) ? NewPlaceholder(m.Name, holder, go.m_isAsset) : BlankPart(m.FieldType, m.Name, holder));
+                    f.SetValue(c, inner);
                 }
             }
+        }
+
+        /// <summary>A [Serializable] struct or class of the game's own (not the system's or the engine's), which the
+        /// engine makes and fills as it loads the component.</summary>
+        static bool IsSerializableValue(Type ft)
+        {
+            var ns = ft.Namespace ?? "";
+            return ft.IsDefined(typeof(SerializableAttribute), false) && !ft.IsPrimitive && !ft.IsEnum && !ft.IsAbstract
+                && !ns.StartsWith("System") && !ns.StartsWith("UnityEngine") && (ft.IsValueType || ft.GetConstructor(Type.EmptyTypes) != null);
+        }
+
+        /// <summary>A blank part of type ft named name under parent; a text sits on a blank holder of its own, as a
+        /// label sits on its button in a layout.</summary>
+        static Component BlankPart(Type ft, string name, GameObject parent)
+        {
+            bool text = typeof(global::UILabel).IsAssignableFrom(ft) || typeof(UI.Text).IsAssignableFrom(ft);
+            var child = NewPlaceholder(name, text ? NewPlaceholder(name, parent, parent.m_isAsset) : parent, parent.m_isAsset);
+            return child.GetComponent(ft);
         }
 
         /// <summary>The object of its prefab's layout that the prefab's .prefab file wires to field of go ("PATH.FIELD = TARGET",
@@ -297,13 +330,8 @@ namespace UnityEngine
             var arr = Array.CreateInstance(type, n);
             for (int i = 0; i < n; i++)
             {
-                var holder = NewPlaceholder(field + i, go, go.m_isAsset);
-                if (type == typeof(GameObject)) arr.SetValue(holder, i);
-                else if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
-                {
-                    bool text = typeof(global::UILabel).IsAssignableFrom(type) || typeof(UI.Text).IsAssignableFrom(type);
-                    arr.SetValue((text ? NewPlaceholder(field + i, holder, go.m_isAsset) : holder).GetComponent(type), i);
-                }
+                if (type == typeof(GameObject)) arr.SetValue(NewPlaceholder(field + i, go, go.m_isAsset), i);
+                else if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract) arr.SetValue(BlankPart(type, field + i, go), i);
             }
             return arr;
         }
@@ -329,6 +357,8 @@ namespace UnityEngine
             var made = new List<GameObject>();
             var root = CloneTree(srcGo, null, map, made);
             root.name = srcGo.name + "(Clone)";
+            // a placeholder clone is wired like a prefab of its own: its blank parts count their depth from it
+            foreach (var g in made) g.m_placeholderDepth -= srcGo.m_placeholderDepth;
             foreach (var kv in map.ToArray())
                 if (kv.Key is Component sc && !(sc is Transform)) { CopyFields(sc, (Component)kv.Value, map); ((Component)kv.Value).Attached(); }
             if (parent != null)
@@ -764,11 +794,20 @@ namespace UnityEngine
         public static float FrameStep { get { return Time.s_step; } set { Time.s_step = value; } }
 
         /// <summary>The active object that a name or path names: an exact path from a root ("A/B/C"),
-        /// else the newest active object whose path ends with it ("B/C" or "C").</summary>
+        /// else the newest active object whose path ends with it ("B/C" or "C"); "PATH#N" names the N-th of them.</summary>
         public static GameObject FindActive(string nameOrPath)
         {
             if (string.IsNullOrEmpty(nameOrPath)) return null;
             string n = nameOrPath.Trim().TrimStart('/');
+            // "PATH#N": the N-th (from 1, in the order they were made) of the active objects that the path names, as rows of a list share a name
+            var hash = System.Text.RegularExpressions.Regex.Match(n, "^(.*)#([0-9]+)$");
+            if (hash.Success)
+            {
+                string p0 = hash.Groups[1].Value;
+                var all = SceneObjects().Where(g => g.activeInHierarchy && (PathOf(g) == p0 || g.name == p0 || PathOf(g).EndsWith("/" + p0))).ToList();
+                int i = int.Parse(hash.Groups[2].Value) - 1;
+                return i >= 0 && i < all.Count ? all[i] : null;
+            }
             GameObject best = null;
             foreach (var g in SceneObjects())
             {
@@ -821,6 +860,24 @@ namespace UnityEngine
             if (go.activeInHierarchy) SendMessage(go, "OnPress", true, true, SendMessageOptions.DontRequireReceiver);
             if (go.activeInHierarchy) SendMessage(go, "OnPress", false, true, SendMessageOptions.DontRequireReceiver);
             if (go.activeInHierarchy) SendMessage(go, "OnClick", null, false, SendMessageOptions.DontRequireReceiver);
+            return true;
+        }
+
+        /// <summary>Host: a finger put down on the active object nameOrPath, held there for frames frames (each run by
+        /// frame) while moved drag pixels from where it went down (IDragHandler each frame), then lifted without a click.</summary>
+        public static bool Hold(string nameOrPath, int frames, Vector2 drag, Action frame)
+        {
+            var go = FindActive(nameOrPath);
+            if (go == null) return false;
+            var data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, pointerPress = go, rawPointerPress = go, position = Input.mousePosition, pressPosition = Input.mousePosition };
+            ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(go, data, (h, d) => h.OnPointerDown((PointerEventData)d));
+            for (int i = 0; i < frames; i++)
+            {
+                data.position = data.pressPosition + drag;
+                if (drag != Vector2.zero) ExecuteEvents.ExecuteHierarchy<IDragHandler>(go, data, (h, d) => h.OnDrag((PointerEventData)d));
+                frame();
+            }
+            ExecuteEvents.ExecuteHierarchy<IPointerUpHandler>(go, data, (h, d) => h.OnPointerUp((PointerEventData)d));
             return true;
         }
 

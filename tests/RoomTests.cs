@@ -1,0 +1,278 @@
+using System.Collections;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Jobs 12-15: the guild room, its field and mine, and the my room.
+public class RoomTests
+{
+    const string Open = "UI Root (2D)/OpenWindow";
+    const string Menu = "UI Root (2D)/MenuWindow";
+    const string Select = "UI Root (2D)/RoomSelectWindow";
+    const string Edit = "UI Root (2D)/UIClient";
+    const string List = "UI Root (2D)/FurnitureListWindow";
+    const string Ok = "UI Root (2D)/OKWindow2/m_ok_button_label";
+    const string Yes = "UI Root (2D)/YesNoWindow/m_yes_button_label";
+    const string No = "UI Root (2D)/YesNoWindow/m_no_button_label";
+
+    /// <summary>The server's my room of the character.</summary>
+    static object MyRoomOf(int characterNo)
+    {
+        return ((IDictionary)GameStart.Field(GameStart.State, "myRooms"))[characterNo];
+    }
+
+    /// <summary>Job 15: the room keeper sells a room to whom has the money, and its owner goes into it.</summary>
+    [Fact]
+    public void MyRoomIsBoughtWithEnoughMoneyAndTheOwnerGoesIn()
+    {
+        GameStart.ToField("Rina");
+        GameStart.TapNpc("RoomKeeper");
+        GameStart.Until(() => EngineLoop.FindActive(Open + "/m_buy_button") != null && GameStart.Screen().Contains("0 G"), 300, "the room's price and the money");
+        Assert.Contains("1000 G", GameStart.Screen());
+        Assert.False(EngineLoop.FindActive(Open + "/m_buy_button").GetComponent<UITextButton>().is_enabled);
+        GameStart.Tap(Open + "/m_cancel_button");
+        GameStart.Until(() => UIManager.MainUIVisible, 100, "the main UI back");
+
+        CommonApi.CheatChangeMoney(1500);
+        GameStart.TapNpc("RoomKeeper");
+        GameStart.Until(() => GameStart.Screen().Contains("1500 G"), 300, "the money");
+        GameStart.Tap(Open + "/m_buy_button");
+        GameStart.Until(() => GameStart.Screen().Contains("Bought"), 300, "bought");
+        GameStart.Tap(Ok);
+        GameStart.Tap(Menu + "/m_go_my_room_button");
+        GameStart.Tap(Yes);
+        GameStart.Until(() => GameStart.Screen().Contains("My Room"), 600, "in the room");
+        GameStart.Until(() => Object.FindObjectOfType<UGUI.RoomEditIcon>() != null, 100, "the edit icon");
+        CommonApi.CheatGetItem(70001, 1);
+        CommonApi.CheatGetItem(70002, 1);
+
+        // Editing the room: the furniture in the bag is listed; publishing the layout ends the editing.
+        GameStart.Tap("_roomIconGrid/RoomEditIcon/_button");
+        GameStart.Tap(Edit + "/FurniturePlacementWindow/m_furniture_button");
+        GameStart.Until(() => EngineLoop.FindActive(List + "/m_bar_list/Bar1") != null, 300, "the furniture");
+        Assert.Contains("Oak Table", GameStart.Screen());
+        Assert.Contains("Lamp", GameStart.Screen());
+        GameStart.Tap(List + "/m_back_button_label");
+        GameStart.Tap(Edit + "/FurniturePlacementWindow/m_publish_menu_button");
+        GameStart.Tap(Edit + "/PublishMenuWindow/m_publish_button");
+        GameStart.Tap(Yes);
+        GameStart.Until(() => GameStart.Screen().Contains("Layout saved"), 300, "published");
+        GameStart.Tap(Ok);
+        GameStart.Until(() => UIManager.MainUIVisible && EngineLoop.FindActive(Edit) == null, 100, "the editing ended");
+        Assert.True((bool)GameStart.Field(MyRoomOf(NetManager.inst.mainPlayer.playerNo), "published"));
+    }
+
+    /// <summary>A player who buys a room (the server's money cheat pays for it).</summary>
+    static OtherPlayer RoomOwner(string name)
+    {
+        var owner = new OtherPlayer(name);
+        owner.Send(new CommandRequestPacket("cheatMoney", "1000", true));
+        Assert.Equal(ServerApiResult.SUCCESS, owner.Exchange<MyRoomOpenRoomResponsePacket>(new MyRoomOpenRoomRequestPacket(1)).Result);
+        return owner;
+    }
+
+    static IEnumerator Send(RequestPacket request)
+    {
+        yield return NetManager.inst.ExchangePacket<ResponsePacket>(r => { }, request);
+    }
+
+    /// <summary>The other player asks the game's character to be friends, and the character says yes.</summary>
+    static void Befriend(OtherPlayer other)
+    {
+        other.Send(new FrinedAskRequest(NetManager.inst.mainPlayer.playerNo, ""));
+        var asked = (System.Collections.Generic.List<int>)GameStart.Field(Server("FindCharacter", NetManager.inst.mainPlayer.playerNo), "friendAskerNos");
+        GameStart.Until(() => asked.Contains(other.CharacterNo), 100, "asked");
+        GameStart.Run(NetManager.inst, Send(new FrinedAnswerRequest(other.CharacterNo, true)));
+    }
+
+    /// <summary>Job 15: the rooms of the owner's friends are listed to visit, and a room whose owner is no longer a
+    /// friend is refused.</summary>
+    [Fact]
+    public void FriendsRoomIsListedAndEnteredAndRefusedOnceTheyAreNoLongerFriends()
+    {
+        GameStart.ToField("Sora");
+        CommonApi.CheatChangeMoney(1000);
+        GameStart.Run(NetManager.inst, Send(new MyRoomOpenRoomRequestPacket(1)));
+        using (var friend = RoomOwner("Tama"))
+        using (var stranger = RoomOwner("Ueda"))
+        {
+            Befriend(friend);
+
+            GameStart.TapNpc("RoomKeeper");
+            GameStart.Tap(Menu + "/m_go_other_room_button");
+            GameStart.Until(() => EngineLoop.FindActive(Select + "/m_bar_list/Bar0") != null, 300, "the rooms");
+            Assert.Contains("Tama", GameStart.Screen());
+            Assert.DoesNotContain("Ueda", GameStart.Screen());
+
+            friend.Exchange<FriendDelRespons>(new FrinedDelRequest(NetManager.inst.mainPlayer.playerNo));
+            GameStart.Tap(Select + "/m_bar_list/Bar0");
+            GameStart.Until(() => GameStart.Screen().Contains("Cannot enter"), 300, "refused");
+            GameStart.Tap(Ok);
+            Befriend(friend);
+            GameStart.Tap(Select + "/m_bar_list/Bar0");
+            GameStart.Until(() => GameStart.Screen().Contains("My Room") && NetManager.inst.channelFieldNo == 71, 600, "in Tama's room");
+            Assert.Equal(friend.CharacterNo, MyRoomEdit.MyRoomEditManager.GetInstance().owner);
+            Assert.Null(Object.FindObjectOfType<UGUI.RoomEditIcon>());
+        }
+    }
+
+    const string Housing = "UI Root (2D)/UIClient/HousingWindow";
+
+    /// <summary>Calls a method of the server's state.</summary>
+    static object Server(string method, params object[] args)
+    {
+        return GameStart.State.GetType().GetMethod(method, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(GameStart.State, args);
+    }
+
+    /// <summary>The server's room of the guild of the game's character.</summary>
+    static object GuildRoomOfPlayer()
+    {
+        return Server("GuildRoomOf", Server("FindCharacter", NetManager.inst.mainPlayer.playerNo));
+    }
+
+    /// <summary>Job 12: the guild master opens the guild room from the guild NPC's menu and goes in; the housing
+    /// keeper makes a furniture of a category from the guild's materials (refused while they are too few), and the
+    /// finished furniture goes to the garage.</summary>
+    [Fact]
+    public void GuildRoomIsOpenedAndEnteredAndItsHouseMakesFurnitureFromMaterials()
+    {
+        ToGuildRoom("Gil", "Builders");
+        GameStart.TapNpc("HousingKeeper");
+        GameStart.Until(() => GameStart.Screen().Contains("Stone 0/100"), 300, "the house");
+        Assert.Contains("Housing Lv.1", GameStart.Screen());
+        MakeTable();
+        GameStart.Until(() => GameStart.Screen().Contains("Not enough materials"), 300, "refused");
+        GameStart.Tap(Ok);
+
+        var room = GuildRoomOfPlayer();
+        room.GetType().GetField("stone").SetValue(room, 30);
+        room.GetType().GetField("wood").SetValue(room, 30);
+        MakeTable();
+        GameStart.Until(() => GameStart.Screen().Contains("Making: ready in 1 min"), 300, "made");
+        GameStart.Tap(Ok);
+        GameStart.Until(() => GameStart.Screen().Contains("Stone 20/100"), 300, "the materials paid");
+        System.Threading.Thread.Sleep(2100);
+        GameStart.Tap(Housing + "/m_create_button_label");
+        GameStart.Until(() => GameStart.Screen().Contains("Oak Table was made."), 300, "finished");
+        GameStart.Tap("UI Root (2D)/UIClient/CreateCompliteWindow/m_ok_button_label");
+        GameStart.Tap(Housing + "/m_warehouse_button_label");
+        GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/UIClient/FurnitureListWindow/m_bar_list/Bar0") != null, 300, "the garage");
+        Assert.Contains("Oak Table", GameStart.Screen());
+        GameStart.Tap("UI Root (2D)/UIClient/FurnitureListWindow/m_back_button_label");
+        GameStart.Tap(Housing + "/m_close_button_label");
+        GameStart.Until(() => UIManager.MainUIVisible && EngineLoop.FindActive("UI Root (2D)/UIClient") == null, 100, "the house closed");
+    }
+
+    /// <summary>A new character founds a guild (as the client asks), opens the guild's room from the guild NPC's
+    /// menu and goes in.</summary>
+    static void ToGuildRoom(string name, string guild)
+    {
+        GameStart.ToField(name);
+        GameStart.Run(NetManager.inst, Send(new GuildCreateRequest(guild, 0)));
+        GuildManager.m_inst.GuildNpcMenuCreate();
+        GameStart.Tap("UI Root (2D)/GuildNpcMenu/GuildRoomButton");
+        GameStart.Tap("UI Root (2D)/GuildRoomCreateWindow/m_CreateButton");
+        GameStart.Until(() => NetManager.inst.isGuildRoomOpen, 100, "the room open");
+        GameStart.Tap("UI Root (2D)/GuildNpcMenu/GuildRoomButton");
+        GameStart.Tap("UI Root (2D)/YesNoWindow/m_YesButtonLabel");
+        GameStart.Until(() => GameStart.Screen().Contains("Guild Room"), 600, "in the guild room");
+    }
+
+    const string Farm = "UI Root (2D)/UIClient/MainWindow";
+
+    /// <summary>In the guild room, the master rents the guild farm in the rental frame, then (when asked) opens a new
+    /// section, and goes into the farm.</summary>
+    static void ToGuildFarm(bool openSection)
+    {
+        GameStart.TapNpc("HousingKeeper");
+        GameStart.Tap(Housing + "/m_facility_button_label");
+        GameStart.Until(() => GameStart.Screen().Contains("Rent the Guild Farm for 7 days"), 300, "the rental");
+        GameStart.Tap(Yes);
+        GameStart.Until(() => GameStart.Screen().Contains("The Guild Farm is rented"), 300, "rented");
+        GameStart.Tap(Ok);
+        if (openSection)
+        {
+            GameStart.Tap(Housing + "/m_facility_button_label");
+            GameStart.Until(() => GameStart.Screen().Contains("Go to the Guild Farm?"), 300, "the farm");
+            GameStart.Tap(No);
+            GameStart.Until(() => GameStart.Screen().Contains("Open a new section?"), 300, "a section");
+            GameStart.Tap(Yes);
+            GameStart.Until(() => GameStart.Screen().Contains("The section is open"), 300, "opened");
+            GameStart.Tap(Ok);
+        }
+        GameStart.Tap(Housing + "/m_facility_button_label");
+        GameStart.Until(() => GameStart.Screen().Contains("Go to the Guild Farm?"), 300, "the farm");
+        GameStart.Tap(Yes);
+        GameStart.Until(() => GameStart.Screen().Contains("Guild Farm") && NetManager.inst.channelFieldNo == 72, 600, "in the farm");
+    }
+
+    /// <summary>Job 14: the guild mine's dig puts stone and wood into the guild's store as far as it keeps them (the
+    /// rest is lost) and its ore into the bag; the next dig is not ready yet.</summary>
+    [Fact]
+    public void GuildMineGivesMaterialsToTheStoreUpToItsMostAndOreToTheBag()
+    {
+        ToGuildRoom("Ivo", "Diggers");
+        ToGuildFarm(false);
+        var room = GuildRoomOfPlayer();
+        room.GetType().GetField("stone").SetValue(room, 95);
+        GameStart.TapNpc("MineKeeper");
+        GameStart.Until(() => GameStart.Screen().Contains("Into the guild's store: Stone x5, Wood x10"), 300, "the materials");
+        GameStart.Tap(Ok);
+        GameStart.Until(() => GameStart.Screen().Contains("The store is full, lost: Stone x5"), 300, "the loss");
+        GameStart.Tap(Ok);
+        GameStart.Tap("UI Root (2D)/UIClient/HarvestItemSelectWindow/AcceptButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Ore x2"), 300, "the ore");
+        GameStart.Tap("UI Root (2D)/UIClient/HarvestResultWindow/m_ok_button_label");
+        GameStart.Tap(Ok);
+        GameStart.Until(() => UIManager.MainUIVisible && EngineLoop.FindActive("UI Root (2D)/UIClient") == null, 100, "the mine closed");
+        Assert.Equal(100, room.GetType().GetField("stone").GetValue(room));
+        Assert.Equal(10, room.GetType().GetField("wood").GetValue(room));
+        var bag = (System.Collections.IList)GameStart.Field(Server("FindCharacter", NetManager.inst.mainPlayer.playerNo), "bag");
+        Assert.Contains(bag.Cast<InventoryListResponsePacket.Bag>(), b => b.itemNo == 70211 && b.itemCount == 2);
+
+        GameStart.TapNpc("MineKeeper");
+        GameStart.Until(() => GameStart.Screen().Contains("Nothing to dig yet: ready in 1 min"), 300, "not ready");
+        GameStart.Tap(Ok);
+        GameStart.Until(() => UIManager.MainUIVisible && EngineLoop.FindActive("UI Root (2D)/UIClient") == null, 100, "the mine closed");
+    }
+
+    /// <summary>Jobs 12 and 13: the master rents the guild farm in the rental frame and opens a new section; in the
+    /// farm a seed of the bag is planted in an empty plot, and once grown its harvest goes into the bag.</summary>
+    [Fact]
+    public void GuildFarmIsRentedAndItsSeedIsPlantedAndHarvestedIntoTheBag()
+    {
+        ToGuildRoom("Hana", "Growers");
+        CommonApi.CheatGetItem(70101, 2);
+        ToGuildFarm(true);
+
+        GameStart.TapNpc("FarmKeeper");
+        GameStart.Until(() => EngineLoop.FindActive(Farm + "/m_scroll_panel/Bar2") != null && GameStart.Screen().Contains("Moss Seed x2"), 300, "the plots");
+        GameStart.Tap(Farm + "/m_empty_window/m_decision_button_label");
+        GameStart.Until(() => GameStart.Screen().Contains("Moss Seed is planted"), 300, "planted");
+        System.Threading.Thread.Sleep(2100);
+        GameStart.Tap(Ok);
+        GameStart.Until(() => GameStart.Screen().Contains("Moss x3"), 300, "grown");
+        GameStart.Tap(Farm + "/m_harvest_window/m_harvest_button_label");
+        GameStart.Tap("UI Root (2D)/UIClient/HarvestItemSelectWindow/AcceptButton");
+        GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/UIClient/HarvestResultWindow") != null, 300, "the result");
+        Assert.Contains("Moss x3", GameStart.Screen());
+        GameStart.Tap("UI Root (2D)/UIClient/HarvestResultWindow/m_ok_button_label");
+        GameStart.Tap(Ok);
+        GameStart.Until(() => EngineLoop.FindActive(Farm + "/m_scroll_panel/Bar0") != null, 300, "the plots again");
+        var bag = (System.Collections.IList)GameStart.Field(Server("FindCharacter", NetManager.inst.mainPlayer.playerNo), "bag");
+        Assert.Contains(bag.Cast<InventoryListResponsePacket.Bag>(), b => b.itemNo == 70201 && b.itemCount == 3);
+        Assert.Contains(bag.Cast<InventoryListResponsePacket.Bag>(), b => b.itemNo == 70101 && b.itemCount == 1);
+        GameStart.Tap(Farm + "/m_close_button_label");
+        GameStart.Until(() => UIManager.MainUIVisible && EngineLoop.FindActive("UI Root (2D)/UIClient") == null, 100, "the farm closed");
+    }
+
+    /// <summary>Asks the house to make a table: an empty frame, the category, the materials, yes.</summary>
+    static void MakeTable()
+    {
+        GameStart.Tap(Housing + "/m_create_button_label");
+        GameStart.Tap("UI Root (2D)/CategorySelectWindow/m_bar_list/Bar0");
+        GameStart.Tap("UI Root (2D)/UIClient/LockReleaseMaterialSelectWindow/m_lock_release_furniture_create/furniture_create_button");
+        GameStart.Until(() => GameStart.Screen().Contains("Make a Table? (stone 10, wood 10)"), 300, "the question");
+        GameStart.Tap(Yes);
+    }
+}
