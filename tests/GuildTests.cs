@@ -47,6 +47,16 @@ public class GuildTests
         GameStart.TapNpc("GuildMaster");
         GameStart.Tap("UI Root (2D)/GuildNpcMenu/PointGetButton");
         GameStart.Tap("UI Root (2D)/GuildPointGetSelectWindow/OKButton");
+        GameStart.Tap("UI Root (2D)/ShopSellSelectWindow/m_BagBar/m_BarRoot/BagItemBar:1");
+        GameStart.Tap("UI Root (2D)/ShopSellSelectWindow/OKButton");
+        GameStart.Tap("UI Root (2D)/ShopSellConfirmWindow/m_OkButton");
+        GameStart.Tap("UI Root (2D)/ShopSellSelectWindow/BackButton");
+        GameStart.Tap("UI Root (2D)/GuildNpcMenu/CloseButton");
+        GameStart.Tap(Menu + "OnGuild");
+        GameStart.Tap("UI Root (2D)/GuildInfoWindow/StatusButton");
+        GameStart.Tap("UI Root (2D)/GuildStatusWindow/LvUpInfoButton");
+        GameStart.Tap("UI Root (2D)/GuildLevelUpInfoWindow/LvUpButton");
+        GameStart.Tap("UI Root (2D)/GuildLevelUpWindow/OKButton");
         EngineLoop.Frames(60);
         Console.WriteLine(string.Join("\n", EngineLoop.ListOpen().Where(x => x.StartsWith("UI Root"))) + "\n" + GameStart.Screen());
     }

@@ -4,11 +4,10 @@
 // members are told who joins and leaves (the client's guild notices). The guild keeps a notice,
 // a bulletin board, guild points (GP) got by handing in items (each worth the paymentValue of the
 // client's item table), a garage shared by its members, and levels bought with GP (the client's
-// table GuildRankUpData). Characters' profiles are answered here too, with their guild.
+// table GuildRankUpData).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 
 partial class GameState
@@ -50,32 +49,6 @@ partial class GameState
     int nextGuildNo = 1;
     readonly Dictionary<int, Guild> guilds = new Dictionary<int, Guild>();
     readonly Dictionary<int, GuildApplication> guildApplications = new Dictionary<int, GuildApplication>();
-
-    /// <summary>The client's shipped data tables (xml/dat), read once.</summary>
-    static string DataFolder
-    {
-        get
-        {
-            for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
-            {
-                string candidate = Path.Combine(dir.FullName, "002_GuildRoom", "resources", "StreamingAssets", "xml", "dat");
-                if (Directory.Exists(candidate)) return candidate;
-            }
-            return null;
-        }
-    }
-
-    static T Table<T>(ref T table) where T : DatTableBase, new()
-    {
-        if (table != null) return table;
-        var t = new T();
-        string file = DataFolder == null ? null : Path.Combine(DataFolder, typeof(T).Name + ".txt");
-        if (file != null && File.Exists(file)) t.Load(File.ReadAllText(file));
-        return table = t;
-    }
-
-    static ItemData itemTable;
-    static GuildRankUpData rankUpTable;
 
     Guild GuildOf(Character c)
     {
@@ -476,11 +449,9 @@ partial class GameState
     /// <summary>The member cap: the const table's GUILD_DEFAULT_MAX_MEMBER_CONST_NAME (10 without it).</summary>
     static int MemberMax(Guild guild)
     {
-        ConstElement element = Table(ref constTable).Find(GameConstants.GUILD_DEFAULT_MAX_MEMBER_CONST_NAME);
+        ConstElement element = Table<ConstData>().Find(GameConstants.GUILD_DEFAULT_MAX_MEMBER_CONST_NAME);
         return element != null ? int.Parse(element.value[0], CultureInfo.InvariantCulture) : 10;
     }
-
-    static ConstData constTable;
 
     void On(Session session, GuildApplicationRefuseRequest request, List<ResponsePacket> answers)
     {
@@ -573,7 +544,7 @@ partial class GameState
         if (guild == null) return ServerApiResult.FAILED;
         var items = fromGarage ? guild.garage : c.bag;
         var stack = items.Find(b => b.itemUniqueNo == uid);
-        var element = Table(ref itemTable).find(stack.itemNo);
+        var element = Table<ItemData>().find(stack.itemNo);
         if (stack.itemUniqueNo != uid || element == null || element.paymentValue <= 0 || !MoveStack(items, null, uid, amount)) return ServerApiResult.FAILED;
         guild.points += (long)element.paymentValue * amount;
         return ServerApiResult.SUCCESS;
@@ -600,7 +571,7 @@ partial class GameState
     {
         var guild = GuildOf(session.character);
         var response = new GuildLevelUpCheckResponse { infoS = new GuildLevelUpCheckInfo[0], result = ServerApiResult.stat_continue };
-        var rank = guild != null ? Table(ref rankUpTable).find(guild.lv) : null;
+        var rank = guild != null ? Table<GuildRankUpData>().find(guild.lv) : null;
         if (rank != null)
         {
             response.infoS = new[] { new GuildLevelUpCheckInfo { condType = GuildLevelUpCondType.Member, member_cnt = rank.member_cnt, skillarray = rank.skillarray, wordingTitle = rank.info_wording } };
@@ -615,7 +586,7 @@ partial class GameState
     {
         var c = session.character;
         var guild = GuildOf(c);
-        var rank = guild != null ? Table(ref rankUpTable).find(guild.lv) : null;
+        var rank = guild != null ? Table<GuildRankUpData>().find(guild.lv) : null;
         var result = ServerApiResult.FAILED;
         if (guild != null && rank == null) result = ServerApiResult.guild_levelvalue_over;
         else if (guild != null && guild.leaderNo == c.no && guild.points >= rank.need_point)
@@ -625,26 +596,5 @@ partial class GameState
             result = ServerApiResult.guild_levelup_success;
         }
         return new[] { ((int)result).ToString(CultureInfo.InvariantCulture) };
-    }
-
-    /// <summary>A character's profile, with its guild.</summary>
-    void On(Session session, GetCharacterProfileRequest request, List<ResponsePacket> answers)
-    {
-        var c = FindCharacter(request.character_no);
-        var info = new GetCharacterProfileRespons.CharacterProfileInfo { character_name = string.Empty, guild_name = string.Empty, message = string.Empty };
-        if (c != null)
-        {
-            info.character_no = c.no;
-            info.character_name = c.name;
-            info.level = c.level;
-            info.job_no = c.jobNo;
-            var guild = GuildOf(c);
-            if (guild != null)
-            {
-                info.guild_no = guild.no;
-                info.guild_name = guild.name;
-            }
-        }
-        answers.Add(new GetCharacterProfileRespons { info = info });
     }
 }
