@@ -50,6 +50,7 @@ public class GuildTests
         GameStart.Tap("UI Root (2D)/ShopSellSelectWindow/m_BagBar/m_BarRoot/BagItemBar:1");
         GameStart.Tap("UI Root (2D)/ShopSellSelectWindow/OKButton");
         GameStart.Tap("UI Root (2D)/ShopSellConfirmWindow/m_OkButton");
+        GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/ShopSellConfirmWindow/m_OkButton") == null, 300, "handed in");
         GameStart.Tap("UI Root (2D)/ShopSellSelectWindow/BackButton");
         GameStart.Tap("UI Root (2D)/GuildNpcMenu/CloseButton");
         GameStart.Tap(Menu + "OnGuild");
@@ -57,6 +58,17 @@ public class GuildTests
         GameStart.Tap("UI Root (2D)/GuildStatusWindow/LvUpInfoButton");
         GameStart.Tap("UI Root (2D)/GuildLevelUpInfoWindow/LvUpButton");
         GameStart.Tap("UI Root (2D)/GuildLevelUpWindow/OKButton");
+        GameStart.Tap("UI Root (2D)/GuildStatusWindow/StyleButton");
+        GameStart.Tap("UI Root (2D)/GuildStyleListDetailWindow/CloseButton");
+        GameStart.Tap("UI Root (2D)/GuildStatusWindow/BackButton");
+        GameStart.Tap("UI Root (2D)/GuildInfoWindow/CloseButton");
+        GameStart.TapNpc("GuildMaster");
+        GameStart.Tap("UI Root (2D)/GuildNpcMenu/StyleSelectButton");
+        GameStart.Tap("UI Root (2D)/OkWindow/Button");
+        GameStart.Tap("UI Root (2D)/GuildStyleMenuWindow/m_styleBarGrid/GuildStyleBar");
+        GameStart.Until(() => GameStart.Screen().Contains("Merchant style: members sell items for {0}% more."), 300, "styles");
+        GameStart.Tap("UI Root (2D)/GuildStyleMenuWindow/CloseButton");
+        GameStart.Tap("UI Root (2D)/GuildNpcMenu/CloseButton");
         EngineLoop.Frames(60);
         Console.WriteLine(string.Join("\n", EngineLoop.ListOpen().Where(x => x.StartsWith("UI Root"))) + "\n" + GameStart.Screen());
     }

@@ -155,7 +155,13 @@ public class InventoryListResponsePacket : ResponsePacket
         public int exp;
         public int index;
         public int itemCount;
-        public ItemElement itemElement;
+        ItemElement m_itemElement;
+        /// <summary>The stack's row of the item table: looked up by itemNo unless one is set.</summary>
+        public ItemElement itemElement
+        {
+            get { return m_itemElement ?? (GlobalResources.GLOBAL_RESOURCES != null ? GlobalResources.GLOBAL_RESOURCES.itemData.find(itemNo) : null); }
+            set { m_itemElement = value; }
+        }
         public int itemNo;
         public long itemUniqueNo;
         public bool locked;

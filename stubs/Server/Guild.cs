@@ -581,6 +581,15 @@ partial class GameState
         answers.Add(response);
     }
 
+    /// <summary>The guild styles (the client's table GuildStyleData) a guild can use: all of them, none with experience yet.</summary>
+    void On(Session session, GuildStyleListRequest request, List<ResponsePacket> answers)
+    {
+        var response = new GuildStyleListResponse { status_infoS = new GuildStyleStatusInfo[0] };
+        response.infoS = GuildOf(session.character) == null ? new GuildStyleEnableInfo[0]
+            : Table<GuildStyleData>().elements.Select(style => new GuildStyleEnableInfo { style_no = style.style_no }).ToArray();
+        answers.Add(response);
+    }
+
     /// <summary>GuildLevelUp: the leader raises the guild a level, paying its points.</summary>
     string[] CommandGuildLevelUp(Session session, string[] args)
     {
