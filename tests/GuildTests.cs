@@ -66,7 +66,7 @@ public class GuildTests
         GameStart.Tap("UI Root (2D)/GuildNpcMenu/StyleSelectButton");
         GameStart.Tap("UI Root (2D)/OkWindow/Button");
         GameStart.Tap("UI Root (2D)/GuildStyleMenuWindow/m_styleBarGrid/GuildStyleBar");
-        GameStart.Until(() => GameStart.Screen().Contains("Merchant style: members sell items for {0}% more."), 300, "styles");
+        GameStart.Until(() => GameStart.Screen().Contains("Merchant style: members sell items for 5% more."), 300, "styles");
         GameStart.Tap("UI Root (2D)/GuildStyleMenuWindow/CloseButton");
         GameStart.Tap("UI Root (2D)/GuildNpcMenu/CloseButton");
         EngineLoop.Frames(60);
@@ -94,7 +94,19 @@ public class GuildTests
             GameStart.Tap(Menu + "OnGuild");
             GameStart.Tap("UI Root (2D)/GuildInfoWindow/MemberButton");
             GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildMemberInfoWindow/Grid/GuildMemberBar") != null, 300, "member list");
-            EngineLoop.Frames(30);
+            GameStart.Tap("UI Root (2D)/GuildMemberInfoWindow/OkButton");
+            GameStart.Tap("UI Root (2D)/GuildInfoWindow/CloseButton");
+            CommonApi.CheatGetItem(30001, 4);
+            GameStart.TapNpc("GuildKeeper");
+            GameStart.Until(() => GameStart.Screen().Contains("Old Guild Coin"), 300, "bag listed");
+            GameStart.Tap("UI Root (2D)/GuildGarageManager/Deposit/GuildGarageBar");
+            GameStart.Tap("UI Root (2D)/GuildGarageInputWindow/OKButton");
+            GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildGarageInputWindow") == null, 300, "deposited");
+            var stored = leader.Exchange<GuildGarageListResponsePacket>(new GuildGarageListRequest()).dataS.Single();
+            Assert.Equal(4, stored.itemCount);
+            Assert.Equal(ServerApiResult.SUCCESS, leader.Exchange<GuildGarageMovetoBagRespons>(new GuildGarageMovetoBagRequest(stored.itemUniqueNo, 4)).result);
+            Assert.Empty(leader.Exchange<GuildGarageListResponsePacket>(new GuildGarageListRequest()).dataS);
+            EngineLoop.Frames(60);
             Console.WriteLine(string.Join("\n", EngineLoop.ListOpen().Where(x => x.StartsWith("UI Root"))) + "\n" + GameStart.Screen());
         }
     }

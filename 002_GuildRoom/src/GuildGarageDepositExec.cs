@@ -402,7 +402,7 @@ public class GuildGarageDepositExec : MonoBehaviour
     }
     ItemInfo EquipFind(long in_uniqueID)
     {
-        return null;
+        return m_itemList[0].Find(info => info.m_itemUniqueID == in_uniqueID);
     }
     /// <summary>
     /// Requests the equip list, which holds one unique ID per slot. A positive ID is an equipped

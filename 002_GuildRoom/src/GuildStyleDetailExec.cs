@@ -1,5 +1,5 @@
 /*
- * The detail pane beside the guild style list: the chosen style's description (InfoUpdate with
+ * The detail pane beside the guild style list: the chosen style's description with its effect (InfoUpdate with
  * the chosen bar), emptied by ResetInfo. The arrow buttons (and ClickUp / ClickDown from the pad)
  * scroll the description a line at a time. instance is the open pane.
  */
@@ -46,7 +46,7 @@ public class GuildStyleDetailExec : UiPanelControl
 	public void InfoUpdate(GuildStyleBar bar)
 	{
 		GuildStyleElement element = bar != null ? bar.StyleElement : null;
-		m_DescriptionLabel.text = element != null ? element.style_description : string.Empty;
+		m_DescriptionLabel.text = element != null ? GuildUtil.CreateGuildStyleDescription(element, bar.StatusInfo) : string.Empty;
 		m_ScrollBar.scrollValue = 0f;
 	}
 

@@ -206,6 +206,9 @@ public class NPCController : FieldPlayerController
             case NPC_TYPE.GUILD_GUARDIAN:
                 yield return WhileOpen(GuildGuardianWindow.Create(closed => { }).gameObject);
                 break;
+            case NPC_TYPE.GUILD_GARAGE:
+                yield return WhileOpen(CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/GuildWindow/GuildGarageManager").GetComponent<GuildGarageManager>().gameObject);
+                break;
             case NPC_TYPE.GUILD_DEDICATED_MAP:
                 yield return WhileOpen(GuildDedicatedMapMenu.Create(element.shopNoS[0]).gameObject);
                 break;

@@ -30,6 +30,8 @@ public static class NPC_TYPE
     public const int GUILD_GUARDIAN = 21;
     /// <summary>The guide to the guild's dedicated maps (GuildDedicatedMapMenu of the NPC's shop).</summary>
     public const int GUILD_DEDICATED_MAP = 22;
+    /// <summary>The keeper of the guild garage (GuildGarageManager: deposit and drawer).</summary>
+    public const int GUILD_GARAGE = 23;
     /// <summary>The job NPC (JobNPCJampManager leads novices to it): the job change and the job menu.</summary>
     public const int JOB = 8;
 }
