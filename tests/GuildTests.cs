@@ -106,8 +106,54 @@ public class GuildTests
             Assert.Equal(4, stored.itemCount);
             Assert.Equal(ServerApiResult.SUCCESS, leader.Exchange<GuildGarageMovetoBagRespons>(new GuildGarageMovetoBagRequest(stored.itemUniqueNo, 4)).result);
             Assert.Empty(leader.Exchange<GuildGarageListResponsePacket>(new GuildGarageListRequest()).dataS);
+            GameStart.Tap("UI Root (2D)/GuildGarageManager/Deposit/CloseButton");
+            GameStart.TapNpc("GuildGuide");
+            GameStart.Until(() => GameStart.Screen().Contains("Guild Training Grounds"), 300, "maps");
+            GameStart.Tap("UI Root (2D)/GuildDedicatedMapMenu/m_BarGrid/m_BarPrefab");
             EngineLoop.Frames(60);
             Console.WriteLine(string.Join("\n", EngineLoop.ListOpen().Where(x => x.StartsWith("UI Root"))) + "\n" + GameStart.Screen());
         }
+    }
+
+    [Fact]
+    public void LeaderRecruitsAcceptsRemovesAndBreaksUp()
+    {
+        GameStart.ToField("Iris");
+        GameStart.Run(NetManager.inst, Made());
+        GameStart.Tap(Menu + "OnGuildBoard");
+        GameStart.Tap("UI Root (2D)/GuildBoardMenu/RecruitButton");
+        GameStart.Tap("UI Root (2D)/GuildAsyncRecruitWindow/EnterButton");
+        GameStart.Tap("UI Root (2D)/OkWindow/Button");
+        using (var member = new OtherPlayer("Jack"))
+        {
+            var guild = member.Exchange<GuildRecruitListRespons>(new GuildRecruitListRequestOrder(0, false)).infoS.Single(g => g.name == "Hawks");
+            Assert.Equal(ServerApiResult.SUCCESS, member.Exchange<GuildApplicationSetRespons>(new GuildApplicationSetRequest(null, true, guild.guild_no, null)).result);
+            GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_menuIconPanel/Apply");
+            GameStart.Tap("UI Root (2D)/ApplyCheckWindow/GuildApplyButton");
+            GameStart.Tap("UI Root (2D)/ApplyCheckWindow/m_ScrollBarPanel/m_BarRoot/FriendApplyPlayerBar");
+            GameStart.Tap("UI Root (2D)/YesNoWindowWithButton/m_LeftButtonLabel");
+            GameStart.Tap("UI Root (2D)/OkWindow/Button");
+            GameStart.Tap("UI Root (2D)/ApplyCheckWindow/CloseButton");
+            GameStart.Tap(Menu + "OnGuild");
+            GameStart.Tap("UI Root (2D)/GuildInfoWindow/MemberButton");
+            GameStart.Tap("UI Root (2D)/GuildMemberInfoWindow/Grid/GuildMemberBar#2");
+            GameStart.Tap("UI Root (2D)/GuildProfileWindow/m_ExpelButton");
+            GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildProfileWindow") == null, 300, "expelled");
+            GameStart.Tap("UI Root (2D)/GuildInfoWindow/CloseButton");
+            GameStart.TapNpc("GuildMaster");
+            GameStart.Tap("UI Root (2D)/GuildNpcMenu/CreateButton");
+            GameStart.Tap("UI Root (2D)/GuildBreakupWindow/BreakupButton");
+            GameStart.Tap("UI Root (2D)/YesNoWindow/m_YesButtonLabel");
+            GameStart.Tap("UI Root (2D)/OkWindow/Button");
+            EngineLoop.Frames(60);
+            Console.WriteLine(string.Join("\n", EngineLoop.ListOpen().Where(x => x.StartsWith("UI Root"))) + "\n" + GameStart.Screen());
+        }
+    }
+
+    static System.Collections.IEnumerator Made()
+    {
+        ServerApiResult result = ServerApiResult.ERROR;
+        yield return CommonApi.MakeGuildStart(r => result = r, "Hawks", 0);
+        Assert.Equal(ServerApiResult.SUCCESS, result);
     }
 }
