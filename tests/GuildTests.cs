@@ -135,6 +135,13 @@ public class GuildTests
             GameStart.Tap("UI Root (2D)/OkWindow/Button");
             GameStart.Tap("UI Root (2D)/ApplyCheckWindow/CloseButton");
             GameStart.Tap(Menu + "OnGuild");
+            GameStart.Tap("UI Root (2D)/GuildInfoWindow/NotificationsButton");
+            GameStart.Tap("UI Root (2D)/GuildWindow/m_text_input");
+            Assert.True(EngineLoop.TypeText("Raid tonight"));
+            GameStart.Tap("UI Root (2D)/GuildWindow/m_send_button_label");
+            GameStart.Tap("UI Root (2D)/ConfirmationWindow/m_transmission_button_label");
+            GameStart.Tap("UI Root (2D)/OKWindow2/m_ok_button_label");
+            GameStart.Tap(Menu + "OnGuild");
             GameStart.Tap("UI Root (2D)/GuildInfoWindow/MemberButton");
             GameStart.Tap("UI Root (2D)/GuildMemberInfoWindow/Grid/GuildMemberBar#2");
             GameStart.Tap("UI Root (2D)/GuildProfileWindow/m_ExpelButton");
