@@ -157,6 +157,50 @@ public class GuildTests
         }
     }
 
+    [Fact]
+    public void GuardianIsEmployedRaisedAndReleased()
+    {
+        GameStart.ToField("Kira");
+        GameStart.Run(NetManager.inst, Made());
+        CommonApi.CheatGetItem(30001, 2);
+        GameStart.TapNpc("GuardianKeeper");
+        GameStart.Tap("UI Root (2D)/GuildGuardianWindow/EmployButton");
+        GameStart.Tap("UI Root (2D)/GuildGuardianEmployWindow/OKButton");
+        GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildGuardianDeliverWindow/m_BarScrollPanel/m_BarRoot/Bar") != null, 300, "items asked for");
+        GameStart.Tap("UI Root (2D)/GuildGuardianDeliverWindow/m_BarScrollPanel/m_BarRoot/Bar/m_CountInput/m_UpArrow");
+        GameStart.Tap("UI Root (2D)/GuildGuardianDeliverWindow/m_BarScrollPanel/m_BarRoot/Bar/m_CountInput/m_UpArrow");
+        GameStart.Tap("UI Root (2D)/GuildGuardianDeliverWindow/OKButton");
+        GameStart.Tap("UI Root (2D)/OkWindow/Button");
+        GameStart.Tap("UI Root (2D)/GuildGuardianEmployWindow/OKButton");
+        GameStart.Tap("UI Root (2D)/OkWindow/Button");
+        GameStart.Tap("UI Root (2D)/GuildGuardianEmployWindow/CloseButton");
+        GameStart.Tap("UI Root (2D)/GuildGuardianWindow/CageButton");
+        var guild = ((System.Collections.IDictionary)GameStart.Field(GameStart.State, "guilds")).Values.Cast<object>().Single(g => (string)GameStart.Field(g, "name") == "Hawks");
+        guild.GetType().GetField("points").SetValue(guild, 80L);
+        GameStart.Tap("UI Root (2D)/GuildGuardianCageWindow/RaiseButton");
+        GameStart.Tap("UI Root (2D)/GuildGuardianRaiseWindow/LevelUpButton");
+        GameStart.Tap("UI Root (2D)/GuildGuardianRaiseLvUpWindow/YesButton");
+        GameStart.Tap("UI Root (2D)/OkWindow/Button");
+        GameStart.Until(() => GameStart.Screen().Contains("(1->2)"), 100, "levelled");
+        GameStart.Tap("UI Root (2D)/OkWindow/Button");
+        GameStart.Tap("UI Root (2D)/GuildGuardianRaiseWindow/StatusUpButton");
+        GameStart.Tap("UI Root (2D)/GuildGuardianRaiseStatusUpWindow/m_AtkBar/m_PlusButton");
+        GameStart.Tap("UI Root (2D)/GuildGuardianRaiseStatusUpWindow/m_AtkBar/m_PlusButton");
+        GameStart.Tap("UI Root (2D)/GuildGuardianRaiseStatusUpWindow/OKButton");
+        GameStart.Tap("UI Root (2D)/GuildGuardianRaiseConfirmWindow/OKButton");
+        GameStart.Tap("UI Root (2D)/OkWindow/Button");
+        var guardians = (System.Collections.IList)GameStart.Field(guild, "guardians");
+        GameStart.Until(() => (int)GameStart.Field(guardians[0], "atk") == 2, 100, "status shared out");
+        Assert.Equal(50, GameStart.Field(guardians[0], "exp"));
+        Assert.Equal(30L, GameStart.Field(guild, "points"));
+        GameStart.Tap("UI Root (2D)/GuildGuardianRaiseWindow/CloseButton");
+        GameStart.Tap("UI Root (2D)/GuildGuardianCageWindow/DischargeButton");
+        GameStart.Tap("UI Root (2D)/YesNoWindow/m_YesButtonLabel");
+        GameStart.Tap("UI Root (2D)/OkWindow/Button");
+        GameStart.Until(() => guardians.Count == 0, 100, "released");
+        Console.WriteLine(string.Join("\n", EngineLoop.ListOpen().Where(x => x.StartsWith("UI Root"))) + "\n" + GameStart.Screen());
+    }
+
     static System.Collections.IEnumerator Made()
     {
         ServerApiResult result = ServerApiResult.ERROR;

@@ -61,7 +61,8 @@ public abstract class DatTableBase
 		return result;
 	}
 
-	/// <summary>Reads a cell into a value of the given type: numbers, flags, enums (name or number), text, and lists split at ','.</summary>
+	/// <summary>Reads a cell into a value of the given type: numbers, flags, enums (name or number), text, and lists split at ','
+	/// (';' between values of several fields).</summary>
 	public static object ParseValue(string cell, Type type)
 	{
 		cell = cell ?? string.Empty;
@@ -70,7 +71,10 @@ public abstract class DatTableBase
 		if (nullable != null) return cell.Length == 0 ? null : ParseValue(cell, nullable);
 		if (type.IsArray)
 		{
-			var parts = cell.Length == 0 ? new string[0] : cell.Split(',');
+			// an array of values of several fields (a struct): its values are split at ';', their fields at ','
+			var element = type.GetElementType();
+			char separator = element.IsValueType && !element.IsPrimitive && !element.IsEnum ? ';' : ',';
+			var parts = cell.Length == 0 ? new string[0] : cell.Split(separator);
 			var arr = Array.CreateInstance(type.GetElementType(), parts.Length);
 			for (int i = 0; i < parts.Length; i++) arr.SetValue(ParseValue(parts[i].Trim(), type.GetElementType()), i);
 			return arr;

@@ -17,6 +17,8 @@ public struct GuardianData
     public long uid;
     public enum TAKING_STATE
     {
-        NOT_EMPLOYMENT
+        NOT_EMPLOYMENT,
+        /// <summary>The guild's appointed guardian (one at a time).</summary>
+        EMPLOYMENT
     }
 }

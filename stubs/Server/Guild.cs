@@ -4,7 +4,10 @@
 // members are told who joins and leaves (the client's guild notices). The guild keeps a notice,
 // a bulletin board, guild points (GP) got by handing in items (each worth the paymentValue of the
 // client's item table), a garage shared by its members, and levels bought with GP (the client's
-// table GuildRankUpData).
+// table GuildRankUpData). Guild guardians (the client's GuildGuardianData) are employed by the leader or a
+// sub-leader once the members have handed in the items each asks for; the first one employed is the guild's
+// appointed guardian until another is; a guardian rises a level for guild points (GuardianLevelsData: the
+// exp of each level, also the status points it may share out), shares out its points, and is released.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -32,6 +35,10 @@ partial class GameState
         public List<GuildMessageElement> board = new List<GuildMessageElement>();
         public long points;
         public List<InventoryListResponsePacket.Bag> garage = new List<InventoryListResponsePacket.Bag>();
+        /// <summary>Items handed in toward the guardians of the guardian table, its guardians and its facilities.</summary>
+        public List<GuardianDeliveData> deliveries = new List<GuardianDeliveData>();
+        public List<GuardianData> guardians = new List<GuardianData>();
+        public List<FacilityData> facilities = new List<FacilityData>();
     }
 
     /// <summary>A character's application to a guild: open (enable) until the guild answers, then the
@@ -605,5 +612,165 @@ partial class GameState
             result = ServerApiResult.guild_levelup_success;
         }
         return new[] { ((int)result).ToString(CultureInfo.InvariantCulture) };
+    }
+
+    /// <summary>The leader or a sub-leader.</summary>
+    static bool IsGuildMaster(Guild guild, Character c)
+    {
+        return guild.leaderNo == c.no || guild.subLeaderNos.Contains(c.no);
+    }
+
+    void On(Session session, GuildGuardianGetInfoRequest request, List<ResponsePacket> answers)
+    {
+        var guild = GuildOf(session.character);
+        answers.Add(new GuildGuardianGetInfoResponse { infoS = guild != null ? guild.guardians.ToArray() : new GuardianData[0] });
+    }
+
+    void On(Session session, GuildGuardianGetDeliveRequest request, List<ResponsePacket> answers)
+    {
+        var guild = GuildOf(session.character);
+        answers.Add(new GuildGuardianGetDeliveResponse { infoS = guild != null ? guild.deliveries.ToArray() : new GuardianDeliveData[0] });
+    }
+
+    void On(Session session, GuildGuardianGetFacilityInfoRequest request, List<ResponsePacket> answers)
+    {
+        var guild = GuildOf(session.character);
+        answers.Add(new GuildGuardianGetFacilityInfoResponse { infoS = guild != null ? guild.facilities.ToArray() : new FacilityData[0] });
+    }
+
+    /// <summary>A member hands in amout of an item (from the bag) that the guardian guardian_no asks for, up to what it asks.</summary>
+    void On(Session session, GuildGuardianDeliveRequest request, List<ResponsePacket> answers)
+    {
+        var c = session.character;
+        var guild = GuildOf(c);
+        var response = new GuildGuardianDeliveResponse { result = ServerApiResult.FAILED };
+        var guardian = Array.Find(Table<GuildGuardianData>().elements, g => g.id == request.guardian_no);
+        var asked = guardian != null ? Array.Find(guardian.items, item => item.no == request.item_no) : default(GuildGuardianElement.Item);
+        var delivered = guild != null ? guild.deliveries.Find(d => d.guardian == request.guardian_no && d.item_no == request.item_no) : null;
+        int already = delivered != null ? delivered.amout : 0;
+        var stack = c != null ? c.bag.Find(b => b.itemNo == request.item_no && b.itemCount >= request.amout) : default(InventoryListResponsePacket.Bag);
+        if (guild != null && asked.no != 0 && request.amout > 0 && already + request.amout <= asked.amount && stack.itemNo == request.item_no
+            && MoveStack(c.bag, null, stack.itemUniqueNo, request.amout))
+        {
+            if (delivered == null) guild.deliveries.Add(new GuardianDeliveData { guardian = request.guardian_no, item_no = request.item_no, amout = request.amout });
+            else delivered.amout += request.amout;
+            // all it asks for is in: CONGRATULATIONS
+            response.result = GuardianPaid(guild, guardian) ? ServerApiResult.CONGRATULATIONS : ServerApiResult.SUCCESS;
+        }
+        answers.Add(response);
+    }
+
+    static bool GuardianPaid(Guild guild, GuildGuardianElement guardian)
+    {
+        return guardian.items.All(item => item.no == 0
+            || guild.deliveries.Exists(d => d.guardian == guardian.id && d.item_no == item.no && d.amout >= item.amount));
+    }
+
+    /// <summary>The leader or a sub-leader employs the guardian guardian_no once all it asks for is handed in; the
+    /// first guardian of the guild is its appointed one.</summary>
+    void On(Session session, GuildGuardianGetRequest request, List<ResponsePacket> answers)
+    {
+        var c = session.character;
+        var guild = GuildOf(c);
+        var guardian = Array.Find(Table<GuildGuardianData>().elements, g => g.id == request.guardian_no);
+        bool paid = guardian != null && guild != null && GuardianPaid(guild, guardian);
+        if (paid && IsGuildMaster(guild, c))
+        {
+            guild.deliveries.RemoveAll(d => d.guardian == guardian.id);
+            guild.guardians.Add(new GuardianData
+            {
+                uid = nextItemUniqueNo++,
+                mob_no = guardian.mob_no,
+                status_text = string.Empty,
+                taking_state = guild.guardians.Count == 0 ? GuardianData.TAKING_STATE.EMPLOYMENT : GuardianData.TAKING_STATE.NOT_EMPLOYMENT,
+            });
+            answers.Add(new GuildGuardianGetResponse { Info = new GuardianGetData { mob_no = guardian.mob_no } });
+        }
+        else
+        {
+            // no guardian: a monster number 0
+            answers.Add(new GuildGuardianGetResponse());
+        }
+    }
+
+    /// <summary>Changes a guardian of the asker's guild (when the asker leads it) and answers the result (done: the code
+    /// the client reads as success).</summary>
+    void ChangeGuardian(Session session, long uid, Func<Guild, int, bool> change, Func<ServerApiResult, ResponsePacket> answer, List<ResponsePacket> answers,
+        ServerApiResult done = ServerApiResult.SUCCESS)
+    {
+        var c = session.character;
+        var guild = GuildOf(c);
+        int index = guild != null ? guild.guardians.FindIndex(g => g.uid == uid) : -1;
+        answers.Add(answer(index >= 0 && IsGuildMaster(guild, c) && change(guild, index) ? done : ServerApiResult.FAILED));
+    }
+
+    /// <summary>The guardian uid becomes the appointed one.</summary>
+    void On(Session session, GuildGuardianChangeRequest request, List<ResponsePacket> answers)
+    {
+        ChangeGuardian(session, request.uid, (guild, index) =>
+        {
+            for (int i = 0; i < guild.guardians.Count; i++)
+            {
+                var g = guild.guardians[i];
+                g.taking_state = i == index ? GuardianData.TAKING_STATE.EMPLOYMENT : GuardianData.TAKING_STATE.NOT_EMPLOYMENT;
+                guild.guardians[i] = g;
+            }
+            return true;
+        }, result => new GuildGuardianChangeResponse { result = result }, answers, ServerApiResult.GUILD_ENTER_ERROR_3);
+    }
+
+    void On(Session session, GuildGuardianReleaseRequest request, List<ResponsePacket> answers)
+    {
+        ChangeGuardian(session, request.uid, (guild, index) =>
+        {
+            guild.guardians.RemoveAt(index);
+            return true;
+        }, result => new GuildGuardianReleaseResponse { result = result }, answers, ServerApiResult.GUILD_ENTER_ERROR_3);
+    }
+
+    /// <summary>The guardian rises a level: the exp the next level needs is paid in guild points.</summary>
+    void On(Session session, GuildGuardianLvUpRequest request, List<ResponsePacket> answers)
+    {
+        ChangeGuardian(session, request.uid, (guild, index) =>
+        {
+            var g = guild.guardians[index];
+            var levels = Table<GuardianLevelsData>();
+            var now = levels.find(g.exp);
+            var next = now != null ? levels.findFromLevel(now.level + 1) : null;
+            if (next == null || guild.points < next.exp - g.exp) return false;
+            guild.points -= next.exp - g.exp;
+            g.exp = next.exp;
+            guild.guardians[index] = g;
+            return true;
+        }, result => new GuildGuardianLvUpResponse { result = result }, answers);
+    }
+
+    /// <summary>Whether the guardian may share out its status points so: none taken back, no more than its level gives.</summary>
+    static bool StatusFits(GuardianData g, int mhp, int atk, int matk, int def, int mdef, int cri)
+    {
+        var level = Table<GuardianLevelsData>().find(g.exp);
+        return mhp >= g.mhp && atk >= g.atk && matk >= g.matk && def >= g.def && mdef >= g.mdef && cri >= g.cri
+            && mhp + atk + matk + def + mdef + cri <= (level != null ? level.point : 0);
+    }
+
+    void On(Session session, GuildGuardianStUpConfirmRequest request, List<ResponsePacket> answers)
+    {
+        var guild = GuildOf(session.character);
+        var g = guild != null ? guild.guardians.Find(x => x.uid == request.uid) : default(GuardianData);
+        bool fits = g.uid == request.uid && StatusFits(g, request.mhp, request.atk, request.matk, request.def, request.mdef, request.cri);
+        answers.Add(new GuildGuardianStUpConfirmResponse { result = fits ? ServerApiResult.SUCCESS : ServerApiResult.FAILED, proxy_text = string.Empty });
+    }
+
+    /// <summary>The guardian's status points are shared out anew (each value the new total).</summary>
+    void On(Session session, GuildGuardianStUpRequest request, List<ResponsePacket> answers)
+    {
+        ChangeGuardian(session, request.uid, (guild, index) =>
+        {
+            var g = guild.guardians[index];
+            if (!StatusFits(g, request.mhp, request.atk, request.matk, request.def, request.mdef, request.cri)) return false;
+            g.mhp = request.mhp; g.atk = request.atk; g.matk = request.matk; g.def = request.def; g.mdef = request.mdef; g.cri = request.cri;
+            guild.guardians[index] = g;
+            return true;
+        }, result => new GuildGuardianStUpResponse { result = result }, answers);
     }
 }
