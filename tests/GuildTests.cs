@@ -119,7 +119,7 @@ public class GuildTests
     public void LeaderRecruitsAcceptsRemovesAndBreaksUp()
     {
         GameStart.ToField("Iris");
-        GameStart.Run(NetManager.inst, Made());
+        GameStart.Run(NetManager.inst, Made("Hawks"));
         GameStart.Tap(Menu + "OnGuildBoard");
         GameStart.Tap("UI Root (2D)/GuildBoardMenu/RecruitButton");
         GameStart.Tap("UI Root (2D)/GuildAsyncRecruitWindow/EnterButton");
@@ -143,6 +143,7 @@ public class GuildTests
             GameStart.Tap("UI Root (2D)/OKWindow2/m_ok_button_label");
             GameStart.Tap(Menu + "OnGuild");
             GameStart.Tap("UI Root (2D)/GuildInfoWindow/MemberButton");
+            GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildMemberInfoWindow/Grid/GuildMemberBar#2") != null, 300, "both members");
             GameStart.Tap("UI Root (2D)/GuildMemberInfoWindow/Grid/GuildMemberBar#2");
             GameStart.Tap("UI Root (2D)/GuildProfileWindow/m_ExpelButton");
             GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildProfileWindow") == null, 300, "expelled");
@@ -161,7 +162,7 @@ public class GuildTests
     public void GuardianIsEmployedRaisedAndReleased()
     {
         GameStart.ToField("Kira");
-        GameStart.Run(NetManager.inst, Made());
+        GameStart.Run(NetManager.inst, Made("Owls"));
         CommonApi.CheatGetItem(30001, 2);
         GameStart.TapNpc("GuardianKeeper");
         GameStart.Tap("UI Root (2D)/GuildGuardianWindow/EmployButton");
@@ -175,12 +176,11 @@ public class GuildTests
         GameStart.Tap("UI Root (2D)/OkWindow/Button");
         GameStart.Tap("UI Root (2D)/GuildGuardianEmployWindow/CloseButton");
         GameStart.Tap("UI Root (2D)/GuildGuardianWindow/CageButton");
-        var guild = ((System.Collections.IDictionary)GameStart.Field(GameStart.State, "guilds")).Values.Cast<object>().Single(g => (string)GameStart.Field(g, "name") == "Hawks");
+        var guild = ((System.Collections.IDictionary)GameStart.Field(GameStart.State, "guilds")).Values.Cast<object>().Single(g => (string)GameStart.Field(g, "name") == "Owls");
         guild.GetType().GetField("points").SetValue(guild, 80L);
         GameStart.Tap("UI Root (2D)/GuildGuardianCageWindow/RaiseButton");
         GameStart.Tap("UI Root (2D)/GuildGuardianRaiseWindow/LevelUpButton");
         GameStart.Tap("UI Root (2D)/GuildGuardianRaiseLvUpWindow/YesButton");
-        GameStart.Tap("UI Root (2D)/OkWindow/Button");
         GameStart.Until(() => GameStart.Screen().Contains("(1->2)"), 100, "levelled");
         GameStart.Tap("UI Root (2D)/OkWindow/Button");
         GameStart.Tap("UI Root (2D)/GuildGuardianRaiseWindow/StatusUpButton");
@@ -201,10 +201,10 @@ public class GuildTests
         Console.WriteLine(string.Join("\n", EngineLoop.ListOpen().Where(x => x.StartsWith("UI Root"))) + "\n" + GameStart.Screen());
     }
 
-    static System.Collections.IEnumerator Made()
+    static System.Collections.IEnumerator Made(string name)
     {
         ServerApiResult result = ServerApiResult.ERROR;
-        yield return CommonApi.MakeGuildStart(r => result = r, "Hawks", 0);
+        yield return CommonApi.MakeGuildStart(r => result = r, name, 0);
         Assert.Equal(ServerApiResult.SUCCESS, result);
     }
 }

@@ -9,9 +9,23 @@ public class UiComponentControl : MonoBehaviour
 {
     public UiPanelControl panelControll;
 
+    // A button that the window's code wires to it once more (a blank prefab's button is wired when the window
+    // first shows) reaches the window once.
+    bool IsFirst()
+    {
+        foreach (UiComponentControl control in GetComponents<UiComponentControl>())
+        {
+            if (control.panelControll == panelControll)
+            {
+                return control == this;
+            }
+        }
+        return true;
+    }
+
     void OnClick()
     {
-        if (panelControll != null)
+        if (panelControll != null && IsFirst())
         {
             panelControll.OnChildClick(gameObject);
         }
@@ -19,7 +33,7 @@ public class UiComponentControl : MonoBehaviour
 
     void OnPress(bool isPressed)
     {
-        if (panelControll != null)
+        if (panelControll != null && IsFirst())
         {
             panelControll.OnChildPress(gameObject, isPressed);
         }
@@ -27,7 +41,7 @@ public class UiComponentControl : MonoBehaviour
 
     void OnSubmit()
     {
-        if (panelControll != null)
+        if (panelControll != null && IsFirst())
         {
             panelControll.OnChildSubmit(gameObject);
         }
@@ -35,7 +49,7 @@ public class UiComponentControl : MonoBehaviour
 
     void OnScroll(float delta)
     {
-        if (panelControll != null)
+        if (panelControll != null && IsFirst())
         {
             panelControll.OnChildScroll(gameObject, delta);
         }
@@ -43,7 +57,7 @@ public class UiComponentControl : MonoBehaviour
 
     void OnDrag(Vector2 delta)
     {
-        if (panelControll != null)
+        if (panelControll != null && IsFirst())
         {
             panelControll.OnChildDrag(gameObject, delta);
         }
