@@ -31,7 +31,45 @@ public class GuildTests
         GameStart.Tap("UI Root (2D)/GuildMemberInfoWindow/OkButton");
         GameStart.Tap("UI Root (2D)/GuildInfoWindow/StatusButton");
         GameStart.Tap("UI Root (2D)/GuildStatusWindow/LvUpInfoButton");
-        EngineLoop.Frames(30);
+        GameStart.Tap("UI Root (2D)/GuildLevelUpInfoWindow/CloseButton");
+        GameStart.Tap("UI Root (2D)/GuildStatusWindow/BackButton");
+        GameStart.Tap("UI Root (2D)/GuildInfoWindow/NoticeButton");
+        Assert.True(EngineLoop.TypeText("Meet at noon"));
+        GameStart.Tap("UI Root (2D)/GuildInfoWindow/BulletinBoardWindow");
+        GameStart.Tap("UI Root (2D)/GuildBulletinBoardWindow/CommentButton");
+        Assert.True(EngineLoop.TypeText("Hello all"));
+        GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/OkWindow") != null, 100, "posted");
+        GameStart.Tap("UI Root (2D)/OkWindow/Button");
+        GameStart.Tap("UI Root (2D)/GuildBulletinBoardWindow/CloseButton");
+        GameStart.Tap("UI Root (2D)/GuildInfoWindow/CloseButton");
+        CommonApi.CheatGetItem(30001, 5);
+        CommonApi.CheatGetItem(30002, 3);
+        GameStart.TapNpc("GuildMaster");
+        GameStart.Tap("UI Root (2D)/GuildNpcMenu/PointGetButton");
+        GameStart.Tap("UI Root (2D)/GuildPointGetSelectWindow/OKButton");
+        GameStart.Tap("UI Root (2D)/ShopSellSelectWindow/m_BagBar/m_BarRoot/BagItemBar:1");
+        GameStart.Tap("UI Root (2D)/ShopSellSelectWindow/OKButton");
+        GameStart.Tap("UI Root (2D)/ShopSellConfirmWindow/m_OkButton");
+        GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/ShopSellConfirmWindow/m_OkButton") == null, 300, "handed in");
+        GameStart.Tap("UI Root (2D)/ShopSellSelectWindow/BackButton");
+        GameStart.Tap("UI Root (2D)/GuildNpcMenu/CloseButton");
+        GameStart.Tap(Menu + "OnGuild");
+        GameStart.Tap("UI Root (2D)/GuildInfoWindow/StatusButton");
+        GameStart.Tap("UI Root (2D)/GuildStatusWindow/LvUpInfoButton");
+        GameStart.Tap("UI Root (2D)/GuildLevelUpInfoWindow/LvUpButton");
+        GameStart.Tap("UI Root (2D)/GuildLevelUpWindow/OKButton");
+        GameStart.Tap("UI Root (2D)/GuildStatusWindow/StyleButton");
+        GameStart.Tap("UI Root (2D)/GuildStyleListDetailWindow/CloseButton");
+        GameStart.Tap("UI Root (2D)/GuildStatusWindow/BackButton");
+        GameStart.Tap("UI Root (2D)/GuildInfoWindow/CloseButton");
+        GameStart.TapNpc("GuildMaster");
+        GameStart.Tap("UI Root (2D)/GuildNpcMenu/StyleSelectButton");
+        GameStart.Tap("UI Root (2D)/OkWindow/Button");
+        GameStart.Tap("UI Root (2D)/GuildStyleMenuWindow/m_styleBarGrid/GuildStyleBar");
+        GameStart.Until(() => GameStart.Screen().Contains("Merchant style: members sell items for 5% more."), 300, "styles");
+        GameStart.Tap("UI Root (2D)/GuildStyleMenuWindow/CloseButton");
+        GameStart.Tap("UI Root (2D)/GuildNpcMenu/CloseButton");
+        EngineLoop.Frames(60);
         Console.WriteLine(string.Join("\n", EngineLoop.ListOpen().Where(x => x.StartsWith("UI Root"))) + "\n" + GameStart.Screen());
     }
 
@@ -56,8 +94,117 @@ public class GuildTests
             GameStart.Tap(Menu + "OnGuild");
             GameStart.Tap("UI Root (2D)/GuildInfoWindow/MemberButton");
             GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildMemberInfoWindow/Grid/GuildMemberBar") != null, 300, "member list");
-            EngineLoop.Frames(30);
+            GameStart.Tap("UI Root (2D)/GuildMemberInfoWindow/OkButton");
+            GameStart.Tap("UI Root (2D)/GuildInfoWindow/CloseButton");
+            CommonApi.CheatGetItem(30001, 4);
+            GameStart.TapNpc("GuildKeeper");
+            GameStart.Until(() => GameStart.Screen().Contains("Old Guild Coin"), 300, "bag listed");
+            GameStart.Tap("UI Root (2D)/GuildGarageManager/Deposit/GuildGarageBar");
+            GameStart.Tap("UI Root (2D)/GuildGarageInputWindow/OKButton");
+            GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildGarageInputWindow") == null, 300, "deposited");
+            var stored = leader.Exchange<GuildGarageListResponsePacket>(new GuildGarageListRequest()).dataS.Single();
+            Assert.Equal(4, stored.itemCount);
+            Assert.Equal(ServerApiResult.SUCCESS, leader.Exchange<GuildGarageMovetoBagRespons>(new GuildGarageMovetoBagRequest(stored.itemUniqueNo, 4)).result);
+            Assert.Empty(leader.Exchange<GuildGarageListResponsePacket>(new GuildGarageListRequest()).dataS);
+            GameStart.Tap("UI Root (2D)/GuildGarageManager/Deposit/CloseButton");
+            GameStart.TapNpc("GuildGuide");
+            GameStart.Until(() => GameStart.Screen().Contains("Guild Training Grounds"), 300, "maps");
+            GameStart.Tap("UI Root (2D)/GuildDedicatedMapMenu/m_BarGrid/m_BarPrefab");
+            EngineLoop.Frames(60);
             Console.WriteLine(string.Join("\n", EngineLoop.ListOpen().Where(x => x.StartsWith("UI Root"))) + "\n" + GameStart.Screen());
         }
+    }
+
+    [Fact]
+    public void LeaderRecruitsAcceptsRemovesAndBreaksUp()
+    {
+        GameStart.ToField("Iris");
+        GameStart.Run(NetManager.inst, Made("Hawks"));
+        GameStart.Tap(Menu + "OnGuildBoard");
+        GameStart.Tap("UI Root (2D)/GuildBoardMenu/RecruitButton");
+        GameStart.Tap("UI Root (2D)/GuildAsyncRecruitWindow/EnterButton");
+        GameStart.Tap("UI Root (2D)/OkWindow/Button");
+        using (var member = new OtherPlayer("Jack"))
+        {
+            var guild = member.Exchange<GuildRecruitListRespons>(new GuildRecruitListRequestOrder(0, false)).infoS.Single(g => g.name == "Hawks");
+            Assert.Equal(ServerApiResult.SUCCESS, member.Exchange<GuildApplicationSetRespons>(new GuildApplicationSetRequest(null, true, guild.guild_no, null)).result);
+            GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_menuIconPanel/Apply");
+            GameStart.Tap("UI Root (2D)/ApplyCheckWindow/GuildApplyButton");
+            GameStart.Tap("UI Root (2D)/ApplyCheckWindow/m_ScrollBarPanel/m_BarRoot/FriendApplyPlayerBar");
+            GameStart.Tap("UI Root (2D)/YesNoWindowWithButton/m_LeftButtonLabel");
+            GameStart.Tap("UI Root (2D)/OkWindow/Button");
+            GameStart.Tap("UI Root (2D)/ApplyCheckWindow/CloseButton");
+            GameStart.Tap(Menu + "OnGuild");
+            GameStart.Tap("UI Root (2D)/GuildInfoWindow/NotificationsButton");
+            GameStart.Tap("UI Root (2D)/GuildWindow/m_text_input");
+            Assert.True(EngineLoop.TypeText("Raid tonight"));
+            GameStart.Tap("UI Root (2D)/GuildWindow/m_send_button_label");
+            GameStart.Tap("UI Root (2D)/ConfirmationWindow/m_transmission_button_label");
+            GameStart.Tap("UI Root (2D)/OKWindow2/m_ok_button_label");
+            GameStart.Tap(Menu + "OnGuild");
+            GameStart.Tap("UI Root (2D)/GuildInfoWindow/MemberButton");
+            GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildMemberInfoWindow/Grid/GuildMemberBar#2") != null, 300, "both members");
+            GameStart.Tap("UI Root (2D)/GuildMemberInfoWindow/Grid/GuildMemberBar#2");
+            GameStart.Tap("UI Root (2D)/GuildProfileWindow/m_ExpelButton");
+            GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildProfileWindow") == null, 300, "expelled");
+            GameStart.Tap("UI Root (2D)/GuildInfoWindow/CloseButton");
+            GameStart.TapNpc("GuildMaster");
+            GameStart.Tap("UI Root (2D)/GuildNpcMenu/CreateButton");
+            GameStart.Tap("UI Root (2D)/GuildBreakupWindow/BreakupButton");
+            GameStart.Tap("UI Root (2D)/YesNoWindow/m_YesButtonLabel");
+            GameStart.Tap("UI Root (2D)/OkWindow/Button");
+            EngineLoop.Frames(60);
+            Console.WriteLine(string.Join("\n", EngineLoop.ListOpen().Where(x => x.StartsWith("UI Root"))) + "\n" + GameStart.Screen());
+        }
+    }
+
+    [Fact]
+    public void GuardianIsEmployedRaisedAndReleased()
+    {
+        GameStart.ToField("Kira");
+        GameStart.Run(NetManager.inst, Made("Owls"));
+        CommonApi.CheatGetItem(30001, 2);
+        GameStart.TapNpc("GuardianKeeper");
+        GameStart.Tap("UI Root (2D)/GuildGuardianWindow/EmployButton");
+        GameStart.Tap("UI Root (2D)/GuildGuardianEmployWindow/OKButton");
+        GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildGuardianDeliverWindow/m_BarScrollPanel/m_BarRoot/Bar") != null, 300, "items asked for");
+        GameStart.Tap("UI Root (2D)/GuildGuardianDeliverWindow/m_BarScrollPanel/m_BarRoot/Bar/m_CountInput/m_UpArrow");
+        GameStart.Tap("UI Root (2D)/GuildGuardianDeliverWindow/m_BarScrollPanel/m_BarRoot/Bar/m_CountInput/m_UpArrow");
+        GameStart.Tap("UI Root (2D)/GuildGuardianDeliverWindow/OKButton");
+        GameStart.Tap("UI Root (2D)/OkWindow/Button");
+        GameStart.Tap("UI Root (2D)/GuildGuardianEmployWindow/OKButton");
+        GameStart.Tap("UI Root (2D)/OkWindow/Button");
+        GameStart.Tap("UI Root (2D)/GuildGuardianEmployWindow/CloseButton");
+        GameStart.Tap("UI Root (2D)/GuildGuardianWindow/CageButton");
+        var guild = ((System.Collections.IDictionary)GameStart.Field(GameStart.State, "guilds")).Values.Cast<object>().Single(g => (string)GameStart.Field(g, "name") == "Owls");
+        guild.GetType().GetField("points").SetValue(guild, 80L);
+        GameStart.Tap("UI Root (2D)/GuildGuardianCageWindow/RaiseButton");
+        GameStart.Tap("UI Root (2D)/GuildGuardianRaiseWindow/LevelUpButton");
+        GameStart.Tap("UI Root (2D)/GuildGuardianRaiseLvUpWindow/YesButton");
+        GameStart.Until(() => GameStart.Screen().Contains("(1->2)"), 100, "levelled");
+        GameStart.Tap("UI Root (2D)/OkWindow/Button");
+        GameStart.Tap("UI Root (2D)/GuildGuardianRaiseWindow/StatusUpButton");
+        GameStart.Tap("UI Root (2D)/GuildGuardianRaiseStatusUpWindow/m_AtkBar/m_PlusButton");
+        GameStart.Tap("UI Root (2D)/GuildGuardianRaiseStatusUpWindow/m_AtkBar/m_PlusButton");
+        GameStart.Tap("UI Root (2D)/GuildGuardianRaiseStatusUpWindow/OKButton");
+        GameStart.Tap("UI Root (2D)/GuildGuardianRaiseConfirmWindow/OKButton");
+        GameStart.Tap("UI Root (2D)/OkWindow/Button");
+        var guardians = (System.Collections.IList)GameStart.Field(guild, "guardians");
+        GameStart.Until(() => (int)GameStart.Field(guardians[0], "atk") == 2, 100, "status shared out");
+        Assert.Equal(50, GameStart.Field(guardians[0], "exp"));
+        Assert.Equal(30L, GameStart.Field(guild, "points"));
+        GameStart.Tap("UI Root (2D)/GuildGuardianRaiseWindow/CloseButton");
+        GameStart.Tap("UI Root (2D)/GuildGuardianCageWindow/DischargeButton");
+        GameStart.Tap("UI Root (2D)/YesNoWindow/m_YesButtonLabel");
+        GameStart.Tap("UI Root (2D)/OkWindow/Button");
+        GameStart.Until(() => guardians.Count == 0, 100, "released");
+        Console.WriteLine(string.Join("\n", EngineLoop.ListOpen().Where(x => x.StartsWith("UI Root"))) + "\n" + GameStart.Screen());
+    }
+
+    static System.Collections.IEnumerator Made(string name)
+    {
+        ServerApiResult result = ServerApiResult.ERROR;
+        yield return CommonApi.MakeGuildStart(r => result = r, name, 0);
+        Assert.Equal(ServerApiResult.SUCCESS, result);
     }
 }
