@@ -159,8 +159,21 @@ public class RoomTests
         GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/UIClient/FurnitureListWindow/m_bar_list/Bar0") != null, 300, "the garage");
         Assert.Contains("Oak Table", GameStart.Screen());
         GameStart.Tap("UI Root (2D)/UIClient/FurnitureListWindow/m_back_button_label");
-        GameStart.Tap(Housing + "/m_close_button_label");
-        GameStart.Until(() => UIManager.MainUIVisible && EngineLoop.FindActive("UI Root (2D)/UIClient") == null, 100, "the house closed");
+
+        // The layout map's editing lists the garage; publishing the layout goes back to the guild room.
+        GameStart.Tap(Housing + "/m_change_button_label");
+        GameStart.Until(() => GameStart.Screen().Contains("Guild Room Layout") && Object.FindObjectOfType<UGUI.RoomEditIcon>() != null, 600, "the layout map");
+        GameStart.Tap("_roomIconGrid/RoomEditIcon/_button");
+        GameStart.Tap(Edit + "/FurniturePlacementWindow/m_furniture_button");
+        GameStart.Until(() => EngineLoop.FindActive(Edit + "/SelectFurnitureWindow/FurnitureListWindow/m_bar_list/Bar0") != null, 300, "the garage");
+        Assert.Contains("Oak Table", GameStart.Screen());
+        GameStart.Tap(Edit + "/SelectFurnitureWindow/m_back_button");
+        GameStart.Tap(Edit + "/FurniturePlacementWindow/m_publish_menu_button");
+        GameStart.Tap(Edit + "/PublishMenuWindow/m_publish_button");
+        GameStart.Tap(Yes);
+        GameStart.Until(() => GameStart.Screen().Contains("Layout saved"), 300, "published");
+        GameStart.Tap(Ok);
+        GameStart.Until(() => NetManager.inst.channelFieldNo == 70 && UIManager.MainUIVisible && EngineLoop.FindActive(Edit) == null, 600, "back in the guild room");
     }
 
     /// <summary>A new character founds a guild (as the client asks), opens the guild's room from the guild NPC's

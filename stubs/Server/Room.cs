@@ -504,4 +504,11 @@ partial class GameState
         }
         answers.Add(new GuildRoomFarmHarvestClearResponsePacket { result = plot != null ? ServerApiResult.SUCCESS : ServerApiResult.NOT_FOUND });
     }
+
+    /// <summary>A member starts or ends the editing of the guild room's layout (ending it applies the layout).</summary>
+    void On(Session session, GuildRoomHouseLayoutStartRequestPacket request, List<ResponsePacket> answers)
+    {
+        var result = GuildRoomOf(session.character) is GuildRoom room && room.open ? ServerApiResult.SUCCESS : ServerApiResult.ERROR;
+        answers.Add(new GuildRoomHouseLayoutStartResponsePacket { result = result });
+    }
 }

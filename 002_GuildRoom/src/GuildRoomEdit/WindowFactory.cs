@@ -2,7 +2,8 @@
  * Makes the room-editing windows by their WindowType number under this object, hands each window
  * this factory so its buttons can switch windows, and shows the common yes/no and OK dialogs.
  * The Create methods load the guild room's prefabs; a room of another kind overrides them and
- * CreateWindow for the windows it builds differently.
+ * CreateWindow for the windows it builds differently. For the guild room the furniture button
+ * lists the guild's garage, and publishing (through ui_client's managers) goes back to the room.
  */
 using System;
 using UnityEngine;
@@ -11,6 +12,9 @@ namespace GuildRoomEdit
 {
 	public class WindowFactory : MonoBehaviour, IWindowFactory
 	{
+		/// <summary>The guild room's editing client, whose managers the guild room's windows work through.</summary>
+		public UIClient ui_client;
+
 		public enum WindowType
 		{
 			FURNITURE_PLACEMENT_WINDOW,
@@ -33,7 +37,24 @@ namespace GuildRoomEdit
 					CreateFloorFurniturePlacementWindow().SetWindowFactory( this );
 					break;
 				case ( int )WindowType.FURNITURE_SELECT_WINDOW:
-					CreateSelectFurnitureWindow().SetWindowFactory( this );
+					{
+						SelectFurnitureWindow window = CreateSelectFurnitureWindow();
+						window.SetWindowFactory( this );
+						CreateGarageList( window.gameObject );
+					}
+					break;
+				case ( int )WindowType.CONFIRM_PUBLISH_WINDOW:
+					CreateYesNoWindow( result =>
+					{
+						if( !result ){ CreateWindow( ( int )WindowType.PUBLISH_MENU_WINDOW ); return; }
+						ui_client.publish_manager.Publish( publish_result => CreateWindow( publish_result == ServerApiResult.OK
+							? ( int )WindowType.PUBLISH_SUCCESS_OK_WINDOW : ( int )WindowType.PUBLISH_FAILED_OK_WINDOW ) );
+					}, StringTable.GetStringTable( ( int )StringTable.TableData.kWord_Kakunin ), StringTable.GetStringTable( ( int )StringTable.TableData.kWData_DecorationRoomSave ),
+					StringTable.GetStringTable( ( int )StringTable.TableData.kWData_Save ), StringTable.GetStringTable( ( int )StringTable.TableData.kWord_Cancel ) );
+					break;
+				case ( int )WindowType.PUBLISH_SUCCESS_OK_WINDOW:
+					CreateOKWindow( () => ui_client.go_guild_room_manager.GoGuildRoom(),
+						StringTable.GetStringTable( ( int )StringTable.TableData.kWData_DecorationRoomPublish ), StringTable.GetStringTable( ( int )StringTable.TableData.kWData_DecorationRoomPublishGuide ) );
 					break;
 				case ( int )WindowType.PUBLISH_MENU_WINDOW:
 					CreatePublishMenuWindow().SetWindowFactory( this );
@@ -46,6 +67,19 @@ namespace GuildRoomEdit
 					}, StringTable.GetStringTable( ( int )StringTable.TableData.kWData_DecorationRoomPublish ), string.Empty );
 					break;
 			}
+		}
+
+		/// <summary>The guild's garage in the select window: the furniture that may be placed.</summary>
+		void CreateGarageList( GameObject select_window )
+		{
+			GuildRoom.FurnitureListWindow window = CommonApiBase.CreateUi( select_window, GameConstants.UI_ROOT_PATH, "ui/GuildRoom/FurnitureListWindow", false ).GetComponent<GuildRoom.FurnitureListWindow>();
+			window.left_title_label_text = StringTable.GetStringTable( ( int )StringTable.TableData.kWord_Category );
+			window.back_button_label_text = StringTable.GetStringTable( ( int )StringTable.TableData.kWord_Back );
+			ui_client.garage_furniture_manager.UpdateFurniture( () =>
+			{
+				if( window == null ){ return; }
+				window.SetFurnitures( Array.ConvertAll( ui_client.garage_furniture_manager.furnitures, furniture => new GuildRoom.FurnitureBar.BarMetaData { furniture = furniture } ) );
+			} );
 		}
 
 		protected virtual PublishMenuWindow CreatePublishMenuWindow()
