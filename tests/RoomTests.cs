@@ -25,7 +25,7 @@ public class RoomTests
     [Fact]
     public void MyRoomIsBoughtWithEnoughMoneyAndTheOwnerGoesIn()
     {
-        GameStart.ToField("Rina");
+        GameStart.ToField("Mira");
         GameStart.TapNpc("RoomKeeper");
         GameStart.Until(() => EngineLoop.FindActive(Open + "/m_buy_button") != null && GameStart.Screen().Contains("0 G"), 300, "the room's price and the money");
         Assert.Contains("1000 G", GameStart.Screen());
@@ -90,19 +90,19 @@ public class RoomTests
     [Fact]
     public void FriendsRoomIsListedAndEnteredAndRefusedOnceTheyAreNoLongerFriends()
     {
-        GameStart.ToField("Sora");
+        GameStart.ToField("Nell");
         CommonApi.CheatChangeMoney(1000);
         GameStart.Run(NetManager.inst, Send(new MyRoomOpenRoomRequestPacket(1)));
-        using (var friend = RoomOwner("Tama"))
-        using (var stranger = RoomOwner("Ueda"))
+        using (var friend = RoomOwner("Olaf"))
+        using (var stranger = RoomOwner("Pyke"))
         {
             Befriend(friend);
 
             GameStart.TapNpc("RoomKeeper");
             GameStart.Tap(Menu + "/m_go_other_room_button");
             GameStart.Until(() => EngineLoop.FindActive(Select + "/m_bar_list/Bar0") != null, 300, "the rooms");
-            Assert.Contains("Tama", GameStart.Screen());
-            Assert.DoesNotContain("Ueda", GameStart.Screen());
+            Assert.Contains("Olaf", GameStart.Screen());
+            Assert.DoesNotContain("Pyke", GameStart.Screen());
 
             friend.Exchange<FriendDelRespons>(new FrinedDelRequest(NetManager.inst.mainPlayer.playerNo));
             GameStart.Tap(Select + "/m_bar_list/Bar0");
@@ -110,7 +110,7 @@ public class RoomTests
             GameStart.Tap(Ok);
             Befriend(friend);
             GameStart.Tap(Select + "/m_bar_list/Bar0");
-            GameStart.Until(() => GameStart.Screen().Contains("My Room") && NetManager.inst.channelFieldNo == 71, 600, "in Tama's room");
+            GameStart.Until(() => GameStart.Screen().Contains("My Room") && NetManager.inst.channelFieldNo == 71, 600, "in Olaf's room");
             Assert.Equal(friend.CharacterNo, MyRoomEdit.MyRoomEditManager.GetInstance().owner);
             Assert.Null(Object.FindObjectOfType<UGUI.RoomEditIcon>());
         }
@@ -136,7 +136,7 @@ public class RoomTests
     [Fact]
     public void GuildRoomIsOpenedAndEnteredAndItsHouseMakesFurnitureFromMaterials()
     {
-        ToGuildRoom("Gil", "Builders");
+        ToGuildRoom("Quin", "Builders");
         GameStart.TapNpc("HousingKeeper");
         GameStart.Until(() => GameStart.Screen().Contains("Stone 0/100"), 300, "the house");
         Assert.Contains("Housing Lv.1", GameStart.Screen());
@@ -224,7 +224,7 @@ public class RoomTests
     [Fact]
     public void GuildMineGivesMaterialsToTheStoreUpToItsMostAndOreToTheBag()
     {
-        ToGuildRoom("Ivo", "Diggers");
+        ToGuildRoom("Sable", "Diggers");
         ToGuildFarm(false);
         var room = GuildRoomOfPlayer();
         room.GetType().GetField("stone").SetValue(room, 95);
@@ -254,7 +254,7 @@ public class RoomTests
     [Fact]
     public void GuildFarmIsRentedAndItsSeedIsPlantedAndHarvestedIntoTheBag()
     {
-        ToGuildRoom("Hana", "Growers");
+        ToGuildRoom("Rusk", "Growers");
         CommonApi.CheatGetItem(70101, 2);
         ToGuildFarm(true);
 
@@ -287,5 +287,45 @@ public class RoomTests
         GameStart.Tap("UI Root (2D)/UIClient/LockReleaseMaterialSelectWindow/m_lock_release_furniture_create/furniture_create_button");
         GameStart.Until(() => GameStart.Screen().Contains("Make a Table? (stone 10, wood 10)"), 300, "the question");
         GameStart.Tap(Yes);
+    }
+
+    /// <summary>Job 12's rules on the server: only the master opens the guild room and its frames; a frame one member
+    /// holds is not used by another; a guild's room is its own.</summary>
+    [Fact]
+    public void OnlyTheMasterOpensTheRoomAndAFrameHeldByOneMemberIsNotUsedByAnother()
+    {
+        using (var master = new OtherPlayer("Tove"))
+        using (var member = new OtherPlayer("Ulla"))
+        using (var stranger = new OtherPlayer("Vance"))
+        {
+            Assert.Equal(ServerApiResult.SUCCESS, master.Exchange<GuildCreateRespons>(new GuildCreateRequest("Keepers", 0)).result);
+            Assert.Equal(ServerApiResult.SUCCESS, stranger.Exchange<GuildCreateRespons>(new GuildCreateRequest("Others", 0)).result);
+            // the member joins the master's guild (job 10 keeps how)
+            var guildNo = (int)GameStart.Field(Server("FindCharacter", master.CharacterNo), "guildNo");
+            Server("FindCharacter", member.CharacterNo).GetType().GetField("guildNo").SetValue(Server("FindCharacter", member.CharacterNo), guildNo);
+            var guild = ((System.Collections.IDictionary)GameStart.Field(GameStart.State, "guilds"))[guildNo];
+            ((System.Collections.Generic.List<int>)GameStart.Field(guild, "memberNos")).Add(member.CharacterNo);
+
+            member.Send(new CommandRequestPacket("GuildRoomOpen", "", false));
+            member.Exchange<CommandResponsePacket>(new CommandRequestPacket("GuildRoomOpenCheck", "", false));
+            Assert.False((bool)GameStart.Field(Server("GuildRoomOf", Server("FindCharacter", member.CharacterNo)), "open"));
+            master.Send(new CommandRequestPacket("GuildRoomOpen", "", false));
+            member.Receive<CommandPacket>(p => p.command == "notify_guild_room_open");
+            Assert.False((bool)GameStart.Field(Server("GuildRoomOf", Server("FindCharacter", stranger.CharacterNo)), "open"));
+
+            var room = Server("GuildRoomOf", Server("FindCharacter", master.CharacterNo));
+            room.GetType().GetField("stone").SetValue(room, 50);
+            room.GetType().GetField("wood").SetValue(room, 50);
+            Assert.Equal(ServerApiResult.SUCCESS, member.Exchange<GuildRoomHouseSlotLockResponsePacket>(new GuildRoomHouseSlotLockRequestPacket(0, true)).result);
+            Assert.Equal(ServerApiResult.ERROR, master.Exchange<GuildRoomHouseSlotLockResponsePacket>(new GuildRoomHouseSlotLockRequestPacket(0, true)).result);
+            Assert.Equal(ServerApiResult.ERROR, master.Exchange<GuildRoomHouseCreateResponsePacket>(new GuildRoomHouseCreateRequestPacket(0, 1, 0, 0, true)).result);
+            Assert.Equal(ServerApiResult.SUCCESS, member.Exchange<GuildRoomHouseCreateResponsePacket>(new GuildRoomHouseCreateRequestPacket(0, 1, 0, 0, true)).result);
+
+            Assert.Equal(ServerApiResult.ERROR, member.Exchange<GuildRoomHouseSlotOpenResponsePacket>(new GuildRoomHouseSlotOpenRequestPacket(1)).result);
+            Assert.Equal(ServerApiResult.SUCCESS, master.Exchange<GuildRoomHouseSlotOpenResponsePacket>(new GuildRoomHouseSlotOpenRequestPacket(1)).result);
+            var slots = member.Exchange<GuildRoomHouseSlotInfoResponsePacket>(new GuildRoomHouseSlotInfoRequestPacket()).info;
+            Assert.Equal(new[] { GuildRoomHouseSloteState.UNDER_PRODUCTION, GuildRoomHouseSloteState.EMPTY, GuildRoomHouseSloteState.LOCKED }, slots.Select(slot => slot.state));
+            Assert.Equal(ServerApiResult.ERROR, member.Exchange<GuildRoomFacilityRentalResponsePacket>(new GuildRoomFacilityRentalRequestPacket(0, 1, 7, true)).result);
+        }
     }
 }
