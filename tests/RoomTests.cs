@@ -15,6 +15,16 @@ public class RoomTests
     const string Yes = "UI Root (2D)/YesNoWindow/m_yes_button_label";
     const string No = "UI Root (2D)/YesNoWindow/m_no_button_label";
 
+    /// <summary>From the editing's placement window: the publish menu publishes the layout, and OK ends the editing.</summary>
+    static void PublishLayout()
+    {
+        GameStart.Tap(Edit + "/FurniturePlacementWindow/m_publish_menu_button");
+        GameStart.Tap(Edit + "/PublishMenuWindow/m_publish_button");
+        GameStart.Tap(Yes);
+        GameStart.Until(() => GameStart.Screen().Contains("Layout saved"), 300, "published");
+        GameStart.Tap(Ok);
+    }
+
     /// <summary>The server's my room of the character.</summary>
     static object MyRoomOf(int characterNo)
     {
@@ -53,11 +63,7 @@ public class RoomTests
         Assert.Contains("Oak Table", GameStart.Screen());
         Assert.Contains("Lamp", GameStart.Screen());
         GameStart.Tap(List + "/m_back_button_label");
-        GameStart.Tap(Edit + "/FurniturePlacementWindow/m_publish_menu_button");
-        GameStart.Tap(Edit + "/PublishMenuWindow/m_publish_button");
-        GameStart.Tap(Yes);
-        GameStart.Until(() => GameStart.Screen().Contains("Layout saved"), 300, "published");
-        GameStart.Tap(Ok);
+        PublishLayout();
         GameStart.Until(() => UIManager.MainUIVisible && EngineLoop.FindActive(Edit) == null, 100, "the editing ended");
         Assert.True((bool)GameStart.Field(MyRoomOf(NetManager.inst.mainPlayer.playerNo), "published"));
     }
@@ -168,11 +174,7 @@ public class RoomTests
         GameStart.Until(() => EngineLoop.FindActive(Edit + "/SelectFurnitureWindow/FurnitureListWindow/m_bar_list/Bar0") != null, 300, "the garage");
         Assert.Contains("Oak Table", GameStart.Screen());
         GameStart.Tap(Edit + "/SelectFurnitureWindow/m_back_button");
-        GameStart.Tap(Edit + "/FurniturePlacementWindow/m_publish_menu_button");
-        GameStart.Tap(Edit + "/PublishMenuWindow/m_publish_button");
-        GameStart.Tap(Yes);
-        GameStart.Until(() => GameStart.Screen().Contains("Layout saved"), 300, "published");
-        GameStart.Tap(Ok);
+        PublishLayout();
         GameStart.Until(() => NetManager.inst.channelFieldNo == 70 && UIManager.MainUIVisible && EngineLoop.FindActive(Edit) == null, 600, "back in the guild room");
     }
 

@@ -47,11 +47,17 @@ namespace GuildRoomEdit
 
             public void GoGuildRoom()
             {
-                Destroy(m_client);
-                UIManager.MainUIVisible = true;
-                SceneManager.invalidGamePlay = false;
+                EndEditing(m_client);
                 CommonApi.GuildRoomEntry();
             }
+        }
+
+        /// <summary>Closes the editing screens of a room (their client) and gives the player the field again.</summary>
+        public static void EndEditing(GameObject client)
+        {
+            Destroy(client);
+            UIManager.MainUIVisible = true;
+            SceneManager.invalidGamePlay = false;
         }
     }
 }

@@ -74,9 +74,7 @@ namespace MyRoomEdit
 
             public void GoGuildRoom()
             {
-                Destroy(m_client);
-                UIManager.MainUIVisible = true;
-                SceneManager.invalidGamePlay = false;
+                GuildRoomEdit.UIClient.EndEditing(m_client);
             }
         }
     }
