@@ -243,7 +243,9 @@ namespace UnityEngine
                 object cur = f.GetValue(c);
                 if (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType()))
                 {
-                    if (cur == null) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                    int n = 0;
+                    if (cur == null) go.m_arrayLengths?.TryGetValue(f.Name, out n);
+                    if (cur == null) f.SetValue(c, BlankArray(ft.GetElementType(), f.Name, n, go));
                     continue;
                 }
                 if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && typeof(Object).IsAssignableFrom(ft.GetGenericArguments()[0]))
@@ -251,8 +253,15 @@ namespace UnityEngine
                     if (cur == null) f.SetValue(c, Activator.CreateInstance(ft));
                     continue;
                 }
-                if (go.m_placeholderDepth >= MaxPlaceholderDepth) continue;
                 if (cur is Object o && Object.Alive(o)) continue;
+                if (IsWired(go, f.Name, out var target))
+                {
+                    // a field that the prefab leaves empty (the code sets it) stays null
+                    if (target == null) continue;
+                    f.SetValue(c, ft == typeof(GameObject) ? target : (object)target.GetComponent(ft));
+                    continue;
+                }
+                if (go.m_placeholderDepth >= MaxPlaceholderDepth) continue;
                 // a field hidden from the editor is not wired in a scene or prefab: it stays empty until the code sets it
                 if (f.IsDefined(typeof(HideInInspector), false)) continue;
                 if (ft == typeof(GameObject))
@@ -299,6 +308,32 @@ namespace UnityEngine
             bool text = typeof(global::UILabel).IsAssignableFrom(ft) || typeof(UI.Text).IsAssignableFrom(ft);
             var child = NewPlaceholder(name, text ? NewPlaceholder(name, parent, parent.m_isAsset) : parent, parent.m_isAsset);
             return child.GetComponent(ft);
+        }
+
+        /// <summary>The object of its prefab's layout that the prefab's .prefab file wires to field of go ("PATH.FIELD = TARGET",
+        /// PATH empty for the root; TARGET "null": the field stays empty, as the code sets it), if the file wires it.</summary>
+        static bool IsWired(GameObject go, string field, out GameObject target)
+        {
+            target = null;
+            string path = "";
+            var root = go;
+            for (; root != null && root.m_wires == null; root = root.transform.parent?.gameObject)
+                path = path == "" ? root.name : root.name + "/" + path;
+            if (root == null || !root.m_wires.TryGetValue(path + "." + field, out var to)) return false;
+            target = to == "null" ? null : to == "." ? root : root.transform.Find(to)?.gameObject;
+            return true;
+        }
+
+        /// <summary>An array of wired parts: n blank children named FIELD0, FIELD1, ... (a text on a holder of its own).</summary>
+        static Array BlankArray(Type type, string field, int n, GameObject go)
+        {
+            var arr = Array.CreateInstance(type, n);
+            for (int i = 0; i < n; i++)
+            {
+                if (type == typeof(GameObject)) arr.SetValue(NewPlaceholder(field + i, go, go.m_isAsset), i);
+                else if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract) arr.SetValue(BlankPart(type, field + i, go), i);
+            }
+            return arr;
         }
 
         static bool IsSingleton(Type t)
@@ -348,7 +383,7 @@ namespace UnityEngine
             map[src] = g;
             g.m_activeSelf = src.m_activeSelf;
             g.tag = src.tag; g.layer = src.layer;
-            g.m_placeholder = src.m_placeholder; g.m_placeholderDepth = src.m_placeholderDepth;
+            g.m_placeholder = src.m_placeholder; g.m_placeholderDepth = src.m_placeholderDepth; g.m_arrayLengths = src.m_arrayLengths; g.m_wires = src.m_wires;
             var st = (RectTransform)src.transform; var gt = (RectTransform)g.transform;
             map[st] = gt;
             gt.localPosition = st.localPosition; gt.localRotation = st.localRotation; gt.localScale = st.localScale;
@@ -759,11 +794,20 @@ namespace UnityEngine
         public static float FrameStep { get { return Time.s_step; } set { Time.s_step = value; } }
 
         /// <summary>The active object that a name or path names: an exact path from a root ("A/B/C"),
-        /// else the newest active object whose path ends with it ("B/C" or "C").</summary>
+        /// else the newest active object whose path ends with it ("B/C" or "C"); "PATH#N" names the N-th of them.</summary>
         public static GameObject FindActive(string nameOrPath)
         {
             if (string.IsNullOrEmpty(nameOrPath)) return null;
             string n = nameOrPath.Trim().TrimStart('/');
+            // "PATH#N": the N-th (from 1, in the order they were made) of the active objects that the path names, as rows of a list share a name
+            var hash = System.Text.RegularExpressions.Regex.Match(n, "^(.*)#([0-9]+)$");
+            if (hash.Success)
+            {
+                string p0 = hash.Groups[1].Value;
+                var all = SceneObjects().Where(g => g.activeInHierarchy && (PathOf(g) == p0 || g.name == p0 || PathOf(g).EndsWith("/" + p0))).ToList();
+                int i = int.Parse(hash.Groups[2].Value) - 1;
+                return i >= 0 && i < all.Count ? all[i] : null;
+            }
             GameObject best = null;
             foreach (var g in SceneObjects())
             {
