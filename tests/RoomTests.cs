@@ -178,6 +178,14 @@ public class RoomTests
         GameStart.Until(() => NetManager.inst.channelFieldNo == 70 && UIManager.MainUIVisible && EngineLoop.FindActive(Edit) == null, 600, "back in the guild room");
     }
 
+    /// <summary>The points of the guild of the character (job 10 gets them by handing in items).</summary>
+    static void SetGuildPoints(int characterNo, long points)
+    {
+        var guildNo = (int)GameStart.Field(Server("FindCharacter", characterNo), "guildNo");
+        var guild = ((System.Collections.IDictionary)GameStart.Field(GameStart.State, "guilds"))[guildNo];
+        guild.GetType().GetField("points").SetValue(guild, points);
+    }
+
     /// <summary>A new character founds a guild (as the client asks), opens the guild's room from the guild NPC's
     /// menu and goes in.</summary>
     static void ToGuildRoom(string name, string guild)
@@ -199,9 +207,10 @@ public class RoomTests
     /// section, and goes into the farm.</summary>
     static void ToGuildFarm(bool openSection)
     {
+        SetGuildPoints(NetManager.inst.mainPlayer.playerNo, 1000);
         GameStart.TapNpc("HousingKeeper");
         GameStart.Tap(Housing + "/m_facility_button_label");
-        GameStart.Until(() => GameStart.Screen().Contains("Rent the Guild Farm for 7 days"), 300, "the rental");
+        GameStart.Until(() => GameStart.Screen().Contains("Rent the Guild Farm for 7 days (") && GameStart.Screen().Contains("GP of the guild's 1000)?"), 300, "the rental");
         GameStart.Tap(Yes);
         GameStart.Until(() => GameStart.Screen().Contains("The Guild Farm is rented"), 300, "rented");
         GameStart.Tap(Ok);
@@ -323,6 +332,8 @@ public class RoomTests
             Assert.Equal(ServerApiResult.ERROR, master.Exchange<GuildRoomHouseCreateResponsePacket>(new GuildRoomHouseCreateRequestPacket(0, 1, 0, 0, true)).result);
             Assert.Equal(ServerApiResult.SUCCESS, member.Exchange<GuildRoomHouseCreateResponsePacket>(new GuildRoomHouseCreateRequestPacket(0, 1, 0, 0, true)).result);
 
+            Assert.Equal(ServerApiResult.SHORTAGE, master.Exchange<GuildRoomHouseSlotOpenResponsePacket>(new GuildRoomHouseSlotOpenRequestPacket(1)).result);
+            SetGuildPoints(master.CharacterNo, 600);
             Assert.Equal(ServerApiResult.ERROR, member.Exchange<GuildRoomHouseSlotOpenResponsePacket>(new GuildRoomHouseSlotOpenRequestPacket(1)).result);
             Assert.Equal(ServerApiResult.SUCCESS, master.Exchange<GuildRoomHouseSlotOpenResponsePacket>(new GuildRoomHouseSlotOpenRequestPacket(1)).result);
             var slots = member.Exchange<GuildRoomHouseSlotInfoResponsePacket>(new GuildRoomHouseSlotInfoRequestPacket()).info;

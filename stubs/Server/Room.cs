@@ -129,6 +129,9 @@ partial class GameState
     public const int StoneItemNo = 70301, WoodItemNo = 70302;
     /// <summary>The facility that may be rented (the client's GuildRoomFacilityData): the guild farm.</summary>
     public const int FarmFacilityId = 1;
+    /// <summary>The guild points a day of the farm and an opened frame cost (the client's GuildRoomFacilityData and
+    /// GuildRoomFrameOpenGP).</summary>
+    public const int FarmCostPerDay = 100, FrameOpenGP = 500;
     /// <summary>The field a guild farm's rooms show (the client's FieldData).</summary>
     public const int FarmFieldNo = 72;
     public const int RoomMapBase = 2100000000;
@@ -255,14 +258,20 @@ partial class GameState
         answers.Add(new GuildRoomHouseCreateResponsePacket { result = result });
     }
 
-    /// <summary>The master opens the frame that is not open yet; another follows it while there is room.</summary>
+    /// <summary>The master opens the frame that is not open yet, paying the guild's points (the client's
+    /// GuildRoomFrameOpenGP); another follows it while there is room.</summary>
     void On(Session session, GuildRoomHouseSlotOpenRequestPacket request, List<ResponsePacket> answers)
     {
         var room = GuildRoomOf(session.character);
         var frame = room != null && request.slot_id < room.frames.Count ? room.frames[request.slot_id] : null;
         var result = ServerApiResult.ERROR;
-        if (frame != null && frame.locked && IsGuildMaster(session.character))
+        if (frame != null && frame.locked && IsGuildMaster(session.character) && guilds[session.character.guildNo].points < FrameOpenGP)
         {
+            result = ServerApiResult.SHORTAGE;
+        }
+        else if (frame != null && frame.locked && IsGuildMaster(session.character))
+        {
+            guilds[session.character.guildNo].points -= FrameOpenGP;
             frame.locked = false;
             if (room.frames.Count < HouseFramesMax) room.frames.Add(new HouseFrame { locked = true });
             result = ServerApiResult.SUCCESS;
@@ -297,15 +306,23 @@ partial class GameState
         answers.Add(new GuildRoomFacilityEnableRentalResponsePacket { facility_type = new[] { FarmFacilityId }, facility_exp = new[] { 0 } });
     }
 
-    /// <summary>The master rents a facility in an empty rental frame for some days.</summary>
+    /// <summary>The master rents a facility in an empty rental frame for some days, paying the guild's points (the
+    /// game's own rental price of the facility's cost a day).</summary>
     void On(Session session, GuildRoomFacilityRentalRequestPacket request, List<ResponsePacket> answers)
     {
         var room = GuildRoomOf(session.character);
         int i = request.facility_index;
         var result = ServerApiResult.ERROR;
+        int cost = CommonApi.CalculateGuildFacilityRentalGP(FarmCostPerDay, request.rental_date);
         if (room != null && IsGuildMaster(session.character) && i < room.rentals.Count && room.rentalEnds[i] <= DateTime.Now
+            && request.facility_type == FarmFacilityId && request.rental_date > 0 && guilds[session.character.guildNo].points < cost)
+        {
+            result = ServerApiResult.SHORTAGE;
+        }
+        else if (room != null && IsGuildMaster(session.character) && i < room.rentals.Count && room.rentalEnds[i] <= DateTime.Now
             && request.facility_type == FarmFacilityId && request.rental_date > 0)
         {
+            guilds[session.character.guildNo].points -= cost;
             room.rentals[i] = request.facility_type;
             room.rentalEnds[i] = DateTime.Now.AddDays(request.rental_date);
             result = ServerApiResult.SUCCESS;

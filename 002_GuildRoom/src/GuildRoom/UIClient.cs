@@ -27,11 +27,12 @@ namespace GuildRoom
 		const int kTextFrameOpen = 70005;		// "Open a new frame for {0} GP?"
 		const int kTextFrameOpened = 70006;		// "The frame is open"
 		const int kTextRefused = 70007;			// "Only the guild master may do this"
-		const int kTextRentalConfirm = 70008;	// "Rent the {0} for {1} days ({2} GP)?"
+		const int kTextRentalConfirm = 70008;	// "Rent the {0} for {1} days ({2} GP of the guild's {3})?"
 		const int kTextRented = 70009;			// "The {0} is rented"
 		const int kTextEnterFacility = 70010;	// "Go to the {0}?"
 		const int kTextSectionOpen = 70011;		// "Open a new section?"
 		const int kTextSectionOpened = 70012;	// "The section is open"
+		const int kTextShortage = 70013;		// "The guild's points do not pay for it"
 
 		IHousingStatusManager m_housing_status_manager = new HousingStatusManager();
 		IMaterialIteamManager m_material_manager;
@@ -108,6 +109,12 @@ namespace GuildRoom
 		string Text( int no, params object[] args )
 		{
 			return string.Format( StringTable.GetStringTable( no ), args );
+		}
+
+		/// <summary>The text that tells the server's answer: success, too few guild points, or refused.</summary>
+		static int Answer( ServerApiResult result, int success )
+		{
+			return result == ServerApiResult.SUCCESS ? success : result == ServerApiResult.SHORTAGE ? kTextShortage : kTextRefused;
 		}
 
 		void Ok( string title, Action next = null )
@@ -191,7 +198,7 @@ namespace GuildRoom
 				YesNo( Text( kTextFrameOpen, m_frame_extension_manager.GetNeedGP() ), yes =>
 				{
 					if( !yes ){ CreateWindow( ( int )WindowType.kHousing ); return; }
-					m_frame_extension_manager.FrameExtension( result => Ok( Text( result == ServerApiResult.SUCCESS ? kTextFrameOpened : kTextRefused ) ) );
+					m_frame_extension_manager.FrameExtension( result => Ok( Text( Answer( result, kTextFrameOpened ) ) ) );
 				} );
 			}
 			else
@@ -258,6 +265,8 @@ namespace GuildRoom
 			Facility[] can_rental = new Facility[0];
 			yield return m_facility_frame_manager.GetFacilityFrameInfo( infos => frames = infos );
 			yield return m_can_rental_manager.GetCanRentalFacility( facilities => can_rental = facilities );
+			long gp = 0;
+			yield return m_guild_data_manager.GetGuildInfo( info => gp = info.gp );
 			foreach( FacilityRentalInfo frame in frames )
 			{
 				GuildRoomFacilityElement element = frame.facility.facility_element;
@@ -280,7 +289,7 @@ namespace GuildRoom
 				GuildRoomFacilityElement element = can_rental[ 0 ].facility_element;
 				int days = element.min_rental_day;
 				bool? rent = null;
-				YesNo( Text( kTextRentalConfirm, element.name, days, CommonApi.CalculateGuildFacilityRentalGP( element.cost, days ) ), yes => rent = yes );
+				YesNo( Text( kTextRentalConfirm, element.name, days, CommonApi.CalculateGuildFacilityRentalGP( element.cost, days ), gp ), yes => rent = yes );
 				yield return new WaitUntil( () => rent.HasValue );
 				if( rent.Value )
 				{
@@ -288,7 +297,7 @@ namespace GuildRoom
 					m_rental_manager.frame_index = empty.frame_index;
 					m_rental_manager.day = days;
 					m_rental_manager.is_new_rental = true;
-					m_rental_manager.Rental( result => Ok( result == ServerApiResult.SUCCESS ? Text( kTextRented, element.name ) : Text( kTextRefused ) ) );
+					m_rental_manager.Rental( result => Ok( Text( Answer( result, kTextRented ), element.name ) ) );
 					yield break;
 				}
 			}
