@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -11,18 +10,12 @@ public class GachaTests
     const int Coin = 10005;
     static readonly int[] Lineup = { 10001, 10006, 10007 };
 
-    static int Count(int itemNo)
-    {
-        var bag = (IList)GameStart.Field(GameStart.Characters[0], "bag");
-        return bag.Cast<object>().Where(b => (int)GameStart.Field(b, "itemNo") == itemNo).Sum(b => (int)GameStart.Field(b, "itemCount"));
-    }
-
     [Fact]
     public void CopperCoinGachaDrawsForACoinAndRefusesADrawWithoutEnoughCoins()
     {
-        GameStart.ToField("Gus");
+        GameStart.ToField("Goro");
         CommonApi.CheatGetItem(Coin, 2);
-        GameStart.Until(() => Count(Coin) == 2, 100, "coins given");
+        GameStart.Until(() => GameStart.BagCount(Coin) == 2, 100, "coins given");
         GameStart.TapNpc("Dealer");
         GameStart.Tap(Root + "OkWindow/Button");
         GameStart.Tap(Root + "CopperCoinGashaOKWindow/OKButton"); // the notice of the first opening
@@ -34,9 +27,9 @@ public class GachaTests
         Assert.Contains("Draw the Copper Coin Gacha for 1 Copper Coin?", GameStart.Screen());
         GameStart.Tap(Root + "CopperCoinGashaYesNoWindow/m_YesButtonLabel");
         GameStart.Until(() => EngineLoop.FindActive(Root + "CopperCoinGashaResultWindow") != null, 300, "result");
-        Assert.Equal(1, Count(Coin));
-        Assert.Single(Lineup, no => Count(no) == 1);
-        Assert.Contains(GlobalResources.GLOBAL_RESOURCES.itemData.find(Lineup.Single(no => Count(no) == 1)).jpName, GameStart.Screen());
+        Assert.Equal(1, GameStart.BagCount(Coin));
+        Assert.Single(Lineup, no => GameStart.BagCount(no) == 1);
+        Assert.Contains(GlobalResources.GLOBAL_RESOURCES.itemData.find(Lineup.Single(no => GameStart.BagCount(no) == 1)).jpName, GameStart.Screen());
         GameStart.Tap(Root + "CopperCoinGashaResultWindow/OKButton");
 
         // the lucky gacha takes 3 coins: the draw is refused and nothing is taken
@@ -45,7 +38,7 @@ public class GachaTests
         GameStart.Tap(Window + "DrawButton");
         GameStart.Tap(Root + "CopperCoinGashaYesNoWindow/m_YesButtonLabel");
         GameStart.Until(() => GameStart.Screen().Contains("A draw takes 3 Copper Coin."), 100, "refusal");
-        Assert.Equal(1, Count(Coin));
+        Assert.Equal(1, GameStart.BagCount(Coin));
         GameStart.Tap(Root + "CopperCoinGashaOKWindow/OKButton");
         GameStart.Tap(Window + "CloseButton");
         GameStart.Until(() => UIManager.MainUIVisible && !SceneManager.invalidGamePlay, 300, "back in the field");

@@ -227,6 +227,12 @@ static class GameStart
     /// <summary>The characters the server keeps for this device's account.</summary>
     public static IList Characters { get { return (IList)Field(Account, "characters"); } }
 
+    /// <summary>How many of an item the bag of this device's first character holds, as the server keeps it.</summary>
+    public static int BagCount(int itemNo)
+    {
+        return ((IList)Field(Characters[0], "bag")).Cast<object>().Where(b => (int)Field(b, "itemNo") == itemNo).Sum(b => (int)Field(b, "itemCount"));
+    }
+
     /// <summary>Runs a coroutine of the game on one of its objects until it ends.</summary>
     public static void Run(MonoBehaviour owner, IEnumerator task, int maxFrames = 600)
     {

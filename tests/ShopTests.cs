@@ -13,11 +13,6 @@ public class ShopTests
 
     static IList Bag() { return (IList)GameStart.Field(GameStart.Characters[0], "bag"); }
 
-    static int Count(int itemNo)
-    {
-        return Bag().Cast<object>().Where(b => (int)GameStart.Field(b, "itemNo") == itemNo).Sum(b => (int)GameStart.Field(b, "itemCount"));
-    }
-
     static string[] Lineup()
     {
         return UnityEngine.Object.FindObjectsOfType<ShopLineup.ShopLineupItemBar>().Select(b => b.ItemNameText.text).ToArray();
@@ -50,8 +45,8 @@ public class ShopTests
         GameStart.Tap(Root + "ShopSellConfirmWindow/m_OkButton");
         GameStart.Until(() => GameStart.Screen().Contains("1050G"), 300, "the money shown");
         Assert.Equal(1050, (int)GameStart.Field(GameStart.Characters[0], "money"));
-        Assert.Equal(0, Count(Potion));
-        Assert.Equal(3, Count(Ether));
+        Assert.Equal(0, GameStart.BagCount(Potion));
+        Assert.Equal(3, GameStart.BagCount(Ether));
         GameStart.Tap(Root + "ShopSellSelectWindow/BackButton");
         GameStart.Tap(Root + "ShopBuySellSelectWindow/ButtonClose");
         GameStart.Until(() => UIManager.MainUIVisible && !SceneManager.invalidGamePlay, 300, "back in the field");
@@ -72,7 +67,7 @@ public class ShopTests
         GameStart.Until(() => GameStart.Screen().Contains("Ether"), 300, "the box's item");
         GameStart.Tap(Root + "ShopBoxDetailWindow/ReceiptButton");
         GameStart.Until(() => GameStart.Screen().Contains("Received Etherx2."), 300, "received");
-        Assert.Equal(2, Count(Ether));
+        Assert.Equal(2, GameStart.BagCount(Ether));
         GameStart.Tap(Root + "OkWindow/Button");
         GameStart.Tap(Root + "ShopBoxWindow/CloseButton");
         GameStart.Until(() => !SceneManager.invalidGamePlay, 300, "back in the field");
@@ -81,7 +76,7 @@ public class ShopTests
     [Fact]
     public void ServerSellsForTheCostAndRefusesWhatTheGoldDoesNotPayFor()
     {
-        using (var player = new OtherPlayer("Bob"))
+        using (var player = new OtherPlayer("Bram"))
         {
             player.Send(new CommandRequestPacket("cheatMoney", "250", true));
             Assert.Equal(ServerApiResult.SUCCESS, player.Exchange<BuyResponsePacket>(new BuyRequestPacket(Potion, 2)).result);

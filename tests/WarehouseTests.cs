@@ -27,11 +27,6 @@ public class WarehouseTests
 
     static IList Bag() { return (IList)GameStart.Field(GameStart.Characters[0], "bag"); }
 
-    static int Count(IList stacks, int itemNo)
-    {
-        return stacks.Cast<object>().Where(b => (int)GameStart.Field(b, "itemNo") == itemNo).Sum(b => (int)GameStart.Field(b, "itemCount"));
-    }
-
     /// <summary>The warehouse lists are loaded again after a move and take taps.</summary>
     static bool Listed()
     {
@@ -48,7 +43,7 @@ public class WarehouseTests
         GameStart.Tap(Root + "WarehouseCountInputWindow/m_CountInput/m_Input");
         Assert.True(EngineLoop.TypeText("9"));
         GameStart.Tap(Root + "WarehouseCountInputWindow/OKButton");
-        GameStart.Until(() => Listed() && Count(Bag(), Potion) == 0, 300, "potions deposited");
+        GameStart.Until(() => Listed() && GameStart.BagCount(Potion) == 0, 300, "potions deposited");
         GameStart.Tap(BagList);
         GameStart.Tap(Root + "WarehouseCountInputWindow/OKButton");
         GameStart.Until(() => Listed() && Bag().Count == 0, 300, "both in the warehouse");
@@ -57,11 +52,10 @@ public class WarehouseTests
         GameStart.Tap(KeptList);
         GameStart.Tap(Root + "WarehouseDrawerCountInputWindow/OKButton");
         GameStart.Until(() => Bag().Count == 1, 300, "one back in the bag");
-        Assert.Equal(5, Count(Bag(), Potion));
+        Assert.Equal(5, GameStart.BagCount(Potion));
         GameStart.Until(() => Listed(), 100, "lists again");
-        // the back key closes the screen (CloseAll; its shortcut refresh waits for the field's shortcuts, job 4)
         EngineLoop.PressKey(KeyCode.Escape);
-        GameStart.Until(() => UIManager.MainUIVisible, 100, "main UI back");
+        BackInTheField();
     }
 
     /// <summary>The NPC's screen is closed: the main UI is back and play goes on.</summary>
@@ -103,7 +97,7 @@ public class WarehouseTests
         GameStart.Tap(Root + "SyvoDexDepositWindow/SendButton");
         GameStart.Tap(Root + "YesNoWindow/m_YesButtonLabel");
         GameStart.Until(() => GameStart.Screen().Contains("The item is in the SyvoDex."), 300, "deposited");
-        Assert.Equal(4, Count(Bag(), Potion));
+        Assert.Equal(4, GameStart.BagCount(Potion));
 
         GameStart.Tap(Root + "OkWindow/Button");
         GameStart.Tap(Root + "SyvoDexDepositWindow/CloseButton");
@@ -111,7 +105,7 @@ public class WarehouseTests
         GameStart.Until(() => GameStart.Screen().Contains("Potion"), 300, "kept item listed");
         GameStart.Tap(Root + "SyvoDexRetrieveWindow/RetrieveButton");
         GameStart.Until(() => GameStart.Screen().Contains("The item is back in your bag."), 300, "retrieved");
-        Assert.Equal(5, Count(Bag(), Potion));
+        Assert.Equal(5, GameStart.BagCount(Potion));
         GameStart.Tap(Root + "OkWindow/Button");
         GameStart.Tap(Root + "SyvoDexRetrieveWindow/CloseButton");
         GameStart.Tap(Root + "SyvoDexSelectWindow/CloseButton");
