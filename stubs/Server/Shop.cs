@@ -49,7 +49,7 @@ partial class GameState
     static GameGachasData gachaData;
     static ConstData constData;
 
-    static T Table<T>(ref T table) where T : DatTableBase, new()
+    static T ShopTable<T>(ref T table) where T : DatTableBase, new()
     {
         if (table != null) return table;
         var loaded = new T();
@@ -63,7 +63,7 @@ partial class GameState
         return table = loaded;
     }
 
-    static ItemElement Item(int itemNo) { return Table(ref itemData).find(itemNo); }
+    static ItemElement Item(int itemNo) { return ShopTable(ref itemData).find(itemNo); }
 
     static int MaxStack(int itemNo)
     {
@@ -171,7 +171,7 @@ partial class GameState
     void On(Session session, GameGachaListRequest request, List<ResponsePacket> answers)
     {
         var response = new GameGachaListLineupResponse();
-        var gacha = Table(ref gachaData).find(request.gacha_no);
+        var gacha = ShopTable(ref gachaData).find(request.gacha_no);
         var lineup = gacha != null ? gacha.lineup : new int[0];
         response.dataS = Array.ConvertAll(lineup, no => new GameGachaListLineupResponse.LineupData { item_no = no });
         answers.Add(response);
@@ -185,7 +185,7 @@ partial class GameState
         var response = new GameGachaDoResponse();
         response.gain_pet_infoS = new GameGachaDoResponse.GainPetInfo[0];
         var gains = new List<GameGachaDoResponse.GainItemInfo>();
-        var gacha = Table(ref gachaData).find(request.gacha_no);
+        var gacha = ShopTable(ref gachaData).find(request.gacha_no);
         int draws = request.do_set ? GachaSetCount : 1;
         if (c != null && gacha != null && gacha.lineup.Length > 0 && CountOf(c, gacha.cost_item_no) >= gacha.cost_count * draws
             && c.bag.Count + draws <= BagCapacity)
@@ -289,7 +289,7 @@ partial class GameState
     {
         var response = new BankDepositResponse();
         var c = session.character;
-        var consts = Table(ref constData);
+        var consts = ShopTable(ref constData);
         int commission = consts.GetIntValueTry(GameConstants.BANK_DEPOSIT_COMMISSION) ?? 5;
         var max = consts.Find(GameConstants.BANK_STORED_MAX);
         long storedMax = max != null ? long.Parse(max.value[0]) : 50000000000L;
