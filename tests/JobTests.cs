@@ -18,11 +18,10 @@ public class JobTests
         o.GetType().GetField(field).SetValue(o, value);
     }
 
-    /// <summary>Talks to the job NPC (as its tap does) and reads its greeting.</summary>
+    /// <summary>Taps the job NPC and reads its greeting.</summary>
     static void Talk()
     {
-        var npc = GlobalResources.GLOBAL_RESOURCES.npcData.elements.Single(n => n.npcType == NPC_TYPE.JOB);
-        CommonUtilBase.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, PlayerController.inst));
+        GameStart.TapNpc("Job Master");
         GameStart.Tap("UI Root (2D)/OkWindow/Button");
     }
 
