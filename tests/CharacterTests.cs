@@ -45,11 +45,11 @@ public class CharacterTests
         Assert.Equal("SceneCharaMaking", EngineLoop.ActiveScene);
         Assert.Empty(GameStart.Characters);
 
-        // The data holds two genders, skins and hair colours, and one face and hair style of each gender.
+        // The data holds two genders, skins and hair colours, one face and two hair styles of each gender.
         var lists = new (string button, Func<CharacterCreateWindowManager.CharacterSetting, int> index, int count)[]
         {
             ("m_GenderButton", c => c.curGender, 2), ("m_SkinButton", c => c.curSkin, 2), ("m_HairColorButton", c => c.curHairColor, 2),
-            ("m_FaceButton", c => c.curFace, 1), ("m_HairStyleButton", c => c.curHairStyle, 1),
+            ("m_FaceButton", c => c.curFace, 1), ("m_HairStyleButton", c => c.curHairStyle, 2),
         };
         foreach (var list in lists)
         {

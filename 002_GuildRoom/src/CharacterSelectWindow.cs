@@ -80,10 +80,25 @@ public class CharacterSelectWindow : UiPanelControl
 	IEnumerator LoadCharacterList()
 	{
 		yield return NetManager.inst.StartAuth();
+		// each character's looks come as an avatar packet beside the list
+		m_Avatars.Clear();
+		PacketRecieveHandler avatars = (type, packet) =>
+		{
+			if (type == PacketType.CHR_AVATAR2)
+			{
+				ChrAvatar2ResponsePacket avatar = (ChrAvatar2ResponsePacket)packet;
+				m_Avatars[avatar.inCharactorNumber] = avatar;
+			}
+		};
+		NetManager.inst.packetRecieveEvent += avatars;
 		yield return NetManager.inst.ExchangePacket<ChrListResponsePacket>(res => m_ChrListResPacket = res, new ChrListRequestPacket());
+		NetManager.inst.packetRecieveEvent -= avatars;
 		NetManager.inst.EndAuth();
 		CreateBars();
 	}
+
+	/// <summary>受け取ったキャラクターの見た目（キャラクター番号ごと）</summary>
+	readonly Dictionary<int, ChrAvatar2ResponsePacket> m_Avatars = new Dictionary<int, ChrAvatar2ResponsePacket>();
 
 	void CreateBars()
 	{
@@ -187,6 +202,11 @@ public class CharacterSelectWindow : UiPanelControl
 		ChrListResponsePacket.LoginCharacterInfo info = FindCharacter(m_NowSelectBar.PlayerNo);
 		PlayerInfo player_info = new PlayerInfo();
 		player_info.SetInfo(info);
+		ChrAvatar2ResponsePacket avatar;
+		if (m_Avatars.TryGetValue(info.inCharaNo, out avatar))
+		{
+			player_info.SetInfo(avatar);
+		}
 		ChannelSelectWindow window = ChannelSelectWindow.CreateFromTitle();
 		window.CharaInfo = info;
 		window.PlayerInfo = player_info;

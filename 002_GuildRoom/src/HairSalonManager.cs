@@ -80,7 +80,13 @@ public class HairSalonManager : MonoBehaviour
         return Zoom(-1);
     }
 
+    /// <summary>Closes the salon; the closing runs on the salon's own object, as the menu that asks for it goes first.</summary>
     public IEnumerator Close()
+    {
+        yield return StartCoroutine(CloseTask());
+    }
+
+    IEnumerator CloseTask()
     {
         Zoom(-m_Zoom);
         if (m_Menu != null)

@@ -185,6 +185,9 @@ public class NPCController : FieldPlayerController
                 var cases = CaseSelectMenu.CreateNPC(element.npcNo);
                 while (cases != null) yield return null;
                 break;
+            case NPC_TYPE.HAIR_SALON:
+                yield return UntilGone(HairSalonDialog.Create().gameObject);
+                break;
             case NPC_TYPE.JOB:
                 JobWindowManager.Create(element);
                 yield return new WaitWhile(() => JobWindowManager.instance != null);

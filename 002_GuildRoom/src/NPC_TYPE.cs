@@ -26,4 +26,6 @@ public static class NPC_TYPE
     public const int CASE_SELECT = 12;
     /// <summary>The job NPC (JobNPCJampManager leads novices to it): the job change and the job menu.</summary>
     public const int JOB = 8;
+    /// <summary>The hairdresser: the hair salon (hairSalonDialog), its styles and colours on the character.</summary>
+    public const int HAIR_SALON = 30;
 }

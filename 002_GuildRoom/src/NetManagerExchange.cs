@@ -242,6 +242,8 @@ public partial class NetManager : MonoBehaviour
             mainPlayer.playerName = playerInfo.CharaName;
             playerCtrl.playerStatus.charaNo = playerInfo.PlayerNo;
             ShortCutManager.m_inst.loginCharaNo = playerInfo.PlayerNo;
+            // the character's own looks, under what it wears (field entry puts that on)
+            playerCtrl.GetAvatar.set(new AvatarDisplay(playerInfo));
         }
         GameCommandApi.RequestCommand("mapchange", mapNo, 0, 0, 0, 0, playerInfo.PlayerNo);
 

@@ -1,10 +1,11 @@
 // Stand-in for the game's server: a character's growth and looks. Each character has base stats and free
 // status points, which the status screen reads and simulates spending (ChrStatCalc); a profile message that
-// its owner sets and anyone reads; the status effects (buffs) running on it with their times. The game's
-// data tables that these rules read (skills, jobs, constants) are the client's shipped files.
+// its owner sets and anyone reads; the status effects (buffs) running on it with their times; its looks as the
+// hair salon changes them, for money and items. The game's data tables that these rules read (skills, jobs, constants) are the client's shipped files.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 
 partial class GameState
 {
@@ -130,6 +131,44 @@ partial class GameState
             response.result = ServerApiResult.SUCCESS;
         }
         answers.Add(response);
+    }
+
+    /// <summary>The hair salon: the looks asked for (0, or -1 for the face, keeps one), paid with the prices and items of
+    /// the salon's tables; refused when one is not offered or the money or items fall short.</summary>
+    void On(Session session, HairSalonModifyRequest request, List<ResponsePacket> answers)
+    {
+        var response = new HairSalonModifyResponse { result = ServerApiResult.FAILED };
+        answers.Add(response);
+        var c = session.character;
+        if (c == null) return;
+        var changes = new List<IHairSatonTypeElement>();
+        bool offered = Offer(Table<HairSalonTypeListData>().elements, request.hairType, changes)
+            & Offer(Table<HairSalonColorListData>().elements, request.hairColor, changes)
+            & Offer(Table<HairSalonSkinColorListData>().elements, request.skinColor, changes)
+            & Offer(Table<HairSalonFaceListData>().elements, request.faceType < 0 ? 0 : request.faceType, changes);
+        int price = changes.Sum(e => e.Price);
+        if (!offered || changes.Count == 0 || c.money < price
+            || changes.Any(e => e.ItemNo != 0 && c.bag.Where(b => b.itemNo == e.ItemNo).Sum(b => b.itemCount) < e.ItemCount)) return;
+        c.money -= price;
+        foreach (var e in changes) if (e.ItemNo != 0) TakeItems(c, e.ItemNo, e.ItemCount);
+        if (request.hairType != 0) c.hairType = request.hairType;
+        if (request.hairColor != 0) c.hairColorNo = request.hairColor;
+        if (request.skinColor != 0) c.bodyColorNo = request.skinColor;
+        if (request.faceType > 0) c.faceNo = request.faceType;
+        response.result = ServerApiResult.SUCCESS;
+    }
+
+    /// <summary>Adds the salon's row of id to changes (0 asks for none); false when no row has that id.</summary>
+    static bool Offer<T>(IEnumerable<T> rows, int id, List<IHairSatonTypeElement> changes) where T : IHairSatonTypeElement
+    {
+        if (id == 0) return true;
+        foreach (var row in rows)
+        {
+            if (row.ID != id) continue;
+            changes.Add(row);
+            return true;
+        }
+        return false;
     }
 
     /// <summary>A table of the client's shipped data (xml/dat/NAME.txt, NAME the table's class), read once.</summary>

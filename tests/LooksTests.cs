@@ -1,0 +1,71 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Job 24: the hair salon of the hairdresser NPC: a style tried on the preview model, paid and kept by the server,
+// and the refusal without the money.
+public class LooksTests
+{
+    static object Character { get { return GameStart.Characters.Cast<object>().Single(); } }
+
+    /// <summary>Taps the hairdresser and waits for the salon's lists.</summary>
+    static void Visit(bool firstTime)
+    {
+        GameStart.TapNpc("Hairdresser");
+        GameStart.Tap("UI Root (2D)/OkWindow/Button");
+        if (firstTime)
+        {
+            GameStart.Until(() => GameStart.Screen().Contains("Choose a style and colours"), 100, "the salon's guide");
+            GameStart.Tap("UI Root (2D)/OkWindow/Button");
+        }
+        GameStart.Until(() => EngineLoop.FindActive("HairSalonMenu/m_ScrollBarPanel/m_BarRoot/HairSalonBar#2") != null, 300, "the styles");
+        EngineLoop.Frames(10);
+    }
+
+    static string Label(string path)
+    {
+        return EngineLoop.FindActive(path).GetComponent<UILabel>().text;
+    }
+
+    [Fact]
+    public void StyleIsTriedOnThePreviewPaidAndKeptAsTheCharactersLook()
+    {
+        GameStart.ToField("Ada");
+        // the field's avatar wears the character's own looks: the first man's hair style
+        Assert.Equal(1, PlayerController.inst.GetAvatar.hair_id_org);
+        CommonApi.CheatChangeMoney(1000);
+        Visit(true);
+        GameStart.Tap("HairSalonMenu/m_ScrollBarPanel/m_BarRoot/HairSalonBar#2");
+        Assert.Equal(3, HairSalonManager.Instance.Model.GetAvatar.hair_id_org);
+        Assert.Equal(1, PlayerController.inst.GetAvatar.hair_id_org);
+        Assert.Equal("300G", Label("HairSalonMenu/m_SumMoneyValLabel/m_SumMoneyValLabel"));
+
+        GameStart.Tap("HairSalonMenu/OKButton");
+        GameStart.Tap("UI Root (2D)/YesNoWindow/m_YesButtonLabel");
+        GameStart.Until(() => GameStart.Screen().Contains("Your looks were changed."), 300, "changed");
+        GameStart.Tap("UI Root (2D)/YesNoWindow/m_NoButtonLabel");
+        GameStart.Until(() => HairSalonManager.Instance == null && UIManager.MainUIVisible, 300, "the salon closed");
+        Assert.Equal(3, GameStart.Field(Character, "hairType"));
+        Assert.Equal(700, GameStart.Field(Character, "money"));
+        Assert.Equal(3, PlayerController.inst.GetAvatar.hair_id_org);
+
+        // the guide is shown once; the salon now starts from the new style, which costs nothing to keep
+        Visit(false);
+        Assert.Equal("0G", Label("HairSalonMenu/m_SumMoneyValLabel/m_SumMoneyValLabel"));
+    }
+
+    [Fact]
+    public void ChangeWithoutTheMoneyIsRefusedAndTheLookStays()
+    {
+        GameStart.ToField("Bea");
+        Visit(true);
+        GameStart.Tap("HairSalonMenu/m_ScrollBarPanel/m_BarRoot/HairSalonBar#2");
+        GameStart.Tap("HairSalonMenu/OKButton");
+        GameStart.Tap("UI Root (2D)/YesNoWindow/m_YesButtonLabel");
+        GameStart.Until(() => GameStart.Screen().Contains("The change could not be made."), 300, "refused");
+        GameStart.Tap("OKWindow/OKButton");
+        Assert.Equal(1, GameStart.Field(Character, "hairType"));
+        Assert.Equal(1, PlayerController.inst.GetAvatar.hair_id_org);
+        Assert.NotNull(HairSalonManager.Instance);
+    }
+}
