@@ -2,7 +2,8 @@
  * The character creation window. Its buttons step through the choices of the manager's
  * CharacterSetting (gender, face, skin colour, hair style, hair colour) and dress the preview
  * model (TargetPlayer) again after each change; the name field sets the name. Create registers
- * the character with the server and goes on to character select; back (and the back key, while
+ * the character with the server and goes on to character select (a name the server refuses keeps the
+ * window, after a notice); back (and the back key, while
  * IsBackKey) returns to the title.
  */
 using System.Collections.Generic;
@@ -129,7 +130,14 @@ public class CharacterCreateMainWindow : UiPanelControl
 		CharacterCreateSelectionData sel = m_Mane.selDat;
 		CommonApi.MakePlayerStart(response =>
 		{
-			m_Mane.StartCoroutine(m_Mane.ChangeCharaSelect());
+			if (response != null && response.result == ServerApiResult.SUCCESS)
+			{
+				m_Mane.StartCoroutine(m_Mane.ChangeCharaSelect());
+				return;
+			}
+			// 作れなかった（名前が使われている等）: 作成画面のまま
+			OkWindowExec.Create(res => m_IsTask = false, StringTable.GetStringTable(StringTable.TableData.RPART1_CREATE_TITLE),
+				StringTable.GetStringTable(StringTable.TableData.GENERAL_WINDOW_DUPLICATE_ENTRY));
 		}, setting.name, setting.curGender, sel.GetFaceIdBySex(setting.curGender, setting.curFace), sel.GetHairIdBySex(setting.curGender, setting.curHairStyle),
 			sel.hairColorList[setting.curHairColor], sel.skinColorList[setting.curSkin], setting.job);
 	}

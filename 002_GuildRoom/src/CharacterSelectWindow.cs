@@ -5,7 +5,9 @@
  * character and a bar for a new character, and selects the character that logged in last. The
  * login button opens the channel select over this window for the selected character (its back
  * button returns here); the new-character bar goes to character making, the title button asks and
- * then goes back to the title. Texts come from the manager's text table.
+ * then goes back to the title. The delete button asks, counts down (CharacterDeleteCountWindow; its stop button
+ * keeps the character) and deletes the selected character; the rename button asks for a new name
+ * (NameInputWindow) and renames it. Either reads the list again. Texts come from the manager's text table.
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -38,6 +40,10 @@ public class CharacterSelectWindow : UiPanelControl
 	UILabel m_TitleButtonLabel;
 	[SerializeField]
 	ScrollBarPanel m_ScrollBarPanel;
+	[SerializeField]
+	GameObject m_DeleteButton;
+	[SerializeField]
+	GameObject m_RenameButton;
 
 	CharacterSelectWindowManager m_Mane;
 	readonly List<CharacterSelectBar> m_BarList = new List<CharacterSelectBar>();
@@ -65,6 +71,8 @@ public class CharacterSelectWindow : UiPanelControl
 		base.Awake();
 		AddRedirectComponentToChild(m_LoginButton);
 		AddRedirectComponentToChild(m_TitleButton);
+		AddRedirectComponentToChild(m_DeleteButton);
+		AddRedirectComponentToChild(m_RenameButton);
 	}
 
 	/// <summary>マネージャーを受け取り、キャラクター一覧を取り直してバーを作る</summary>
@@ -153,6 +161,8 @@ public class CharacterSelectWindow : UiPanelControl
 		bar.Select();
 		// 新規作成は決定ボタンがいらない
 		m_LoginButton.SetActive(bar.BarType == ChrSelectBarType.CHARACTER);
+		m_DeleteButton.SetActive(bar.BarType == ChrSelectBarType.CHARACTER);
+		m_RenameButton.SetActive(bar.BarType == ChrSelectBarType.CHARACTER);
 	}
 
 	void UpdateFocus()
@@ -177,6 +187,11 @@ public class CharacterSelectWindow : UiPanelControl
 		if (component == m_TitleButton)
 		{
 			OnBackKey();
+			return;
+		}
+		if ((component == m_DeleteButton || component == m_RenameButton) && m_NowSelectBar != null && m_NowSelectBar.BarType == ChrSelectBarType.CHARACTER && !m_IsTask)
+		{
+			StartCoroutine(component == m_DeleteButton ? DeleteTask(m_NowSelectBar.PlayerNo) : RenameTask(m_NowSelectBar.PlayerNo));
 			return;
 		}
 		CharacterSelectBar bar = m_BarList.Find(it => it.gameObject == component);
@@ -210,6 +225,66 @@ public class CharacterSelectWindow : UiPanelControl
 		ChannelSelectWindow window = ChannelSelectWindow.CreateFromTitle();
 		window.CharaInfo = info;
 		window.PlayerInfo = player_info;
+	}
+
+	bool m_IsTask;
+
+	// 確認し、カウントダウンの後にキャラクターを削除する（カウント中の停止で取りやめ）
+	IEnumerator DeleteTask(int player_no)
+	{
+		m_IsTask = true;
+		bool yes = false;
+		YesNoExec confirm = YesNoExec.Create(res => yes = res, Text(CharacterSelectWindowManager.TEXT_KEY.DELETE_TITLE),
+			string.Format(Text(CharacterSelectWindowManager.TEXT_KEY.DELETE_CONFIRM_A), FindCharacter(player_no).inCharaName));
+		yield return new WaitWhile(() => confirm);
+		if (yes)
+		{
+			CharacterDeleteCountWindow count = CommonApiBase.CreateUi("UI Root (2D)", "ui/CharacterSelectWindow/CharacterDeleteCountWindow").GetComponent<CharacterDeleteCountWindow>();
+			count.SetText(Text(CharacterSelectWindowManager.TEXT_KEY.DELETE_TITLE), Text(CharacterSelectWindowManager.TEXT_KEY.DELETE_CANCEL_BUTTON));
+			yield return new WaitWhile(() => count.gameObject.activeSelf);
+			bool counted = count.m_isCountZERO;
+			Destroy(count.gameObject);
+			if (counted)
+			{
+				PacketResult result = PacketResult.FAILURE;
+				yield return CommonApi.DeletePlayerStart(res => result = res, player_no);
+				if (result == PacketResult.SUCCESS)
+				{
+					OkWindowExec done = OkWindowExec.Create(res => { }, Text(CharacterSelectWindowManager.TEXT_KEY.DELETE_TITLE), Text(CharacterSelectWindowManager.TEXT_KEY.DELETE_CONP));
+					yield return new WaitWhile(() => done);
+				}
+				yield return LoadCharacterList();
+			}
+		}
+		m_IsTask = false;
+	}
+
+	// 新しい名前を入れてもらい、キャラクターの名前を変える（空の名前は送らない）
+	IEnumerator RenameTask(int player_no)
+	{
+		m_IsTask = true;
+		bool ok = false;
+		string name = string.Empty;
+		NameInputWindow input = NameInputWindow.Create();
+		input.SetText(StringTable.GetStringTable(StringTable.TableData.SELECTCHARA_PLAYERNAME), FindCharacter(player_no).inCharaName,
+			Text(CharacterSelectWindowManager.TEXT_KEY.OK), StringTable.GetStringTable(StringTable.TableData.BUTTON_NO));
+		input.OnPushButtonFunc = (res, text) => { ok = res; name = text; };
+		yield return new WaitWhile(() => input.gameObject.activeSelf);
+		Destroy(input.gameObject);
+		if (ok && !string.IsNullOrEmpty(name))
+		{
+			ServerApiResult result = ServerApiResult.FAILED;
+			yield return NetManager.inst.StartAuth();
+			yield return CommonApi.RenameSelfStart(res => result = res, player_no, name);
+			NetManager.inst.EndAuth();
+			if (result != ServerApiResult.SUCCESS)
+			{
+				OkWindowExec refused = OkWindowExec.Create(res => { }, StringTable.GetStringTable(StringTable.TableData.SELECTCHARA_PLAYERNAME), StringTable.GetStringTable(StringTable.TableData.GENERAL_WINDOW_DUPLICATE_ENTRY));
+				yield return new WaitWhile(() => refused);
+			}
+			yield return LoadCharacterList();
+		}
+		m_IsTask = false;
 	}
 
 	// タイトルへ戻るか確認する

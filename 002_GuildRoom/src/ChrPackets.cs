@@ -37,6 +37,8 @@ public class ChrAddRequestPacket : RequestPacket<ChrAddResponsePacket>
 public class ChrAddResponsePacket : ResponsePacket
 {
     public override PacketType packetType { get { return PacketType.CHR_ADD; } }
+    /// <summary>Whether the character was made (a name taken or empty, or a full account, refuses it).</summary>
+    public ServerApiResult result;
 }
 
 public class ChrAvatar2ResponsePacket : ResponsePacket

@@ -36,6 +36,13 @@ public class MainMenuExec : UiPanelControl
 		CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/ProfileWindow/ProfileWindow").GetComponent<ProfileWindow>();
 	}
 
+	/// <summary>The character reset: its window asks, resets and closes through its window manager (the prefab's own).</summary>
+	public void OnCharacterReset()
+	{
+		UIManager.MainUIVisible = false;
+		WindowManager.Create(res => UIManager.MainUIVisible = true, "ui/CharacterResetWindow/CharacterResetWindow").gameObject.GetComponent<CharacterResetWindow>();
+	}
+
 	/// <summary>The skill menu, with the skill screen that its windows read.</summary>
 	public void OnSkill()
 	{

@@ -1,7 +1,7 @@
 // Stand-in for the game's server: a character's growth and looks. Each character has base stats and free
 // status points, which the status screen reads and simulates spending (ChrStatCalc); a profile message that
 // its owner sets and anyone reads; the status effects (buffs) running on it with their times; its looks as the
-// hair salon changes them, for money and items. The game's data tables that these rules read (skills, jobs, constants) are the client's shipped files.
+// hair salon changes them, for money and items; its name as it is changed (the old ones are kept). The game's data tables that these rules read (skills, jobs, constants) are the client's shipped files.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -26,6 +26,7 @@ partial class GameState
         public DateTime boostStart;
         public int boostSeconds, coolSeconds;
         public List<StoredJob> jobs = new List<StoredJob>();
+        public List<string> oldNames = new List<string>();
     }
 
     /// <summary>A status effect on a character: the buff (BuffExData id), the item that gave it, its length.</summary>
@@ -169,6 +170,25 @@ partial class GameState
             return true;
         }
         return false;
+    }
+
+    /// <summary>RenameSelf NO NAME: the account's own character takes a name no one has (its old names are kept);
+    /// GetNameChangeHistory NO: a character's old names, oldest first.</summary>
+    void NameCommand(Session session, string command, string[] args, CommandResponsePacket response)
+    {
+        var c = args.Length > 0 ? FindCharacter(int.Parse(args[0], System.Globalization.CultureInfo.InvariantCulture)) : null;
+        if (command == "GetNameChangeHistory")
+        {
+            response.resultS = c != null ? GrowthOf(c).oldNames.ToArray() : new string[0];
+            return;
+        }
+        string name = args.Length > 1 ? string.Join(" ", args, 1, args.Length - 1) : string.Empty;
+        bool taken = accounts.Values.Any(a => a.characters.Any(x => x.name == name));
+        response.resultS[0] = ((int)ServerApiResult.FAILED).ToString(System.Globalization.CultureInfo.InvariantCulture);
+        if (c == null || session.account == null || !session.account.characters.Contains(c) || string.IsNullOrEmpty(name) || taken) return;
+        GrowthOf(c).oldNames.Add(c.name);
+        c.name = name;
+        response.resultS[0] = ((int)ServerApiResult.SUCCESS).ToString(System.Globalization.CultureInfo.InvariantCulture);
     }
 
     /// <summary>A table of the client's shipped data (xml/dat/NAME.txt, NAME the table's class), read once.</summary>

@@ -503,7 +503,7 @@ partial class GameState
             // the server's clock, in Unix seconds
             response.resultS[0] = DateTimeOffset.UtcNow.ToUnixTimeSeconds().ToString(CultureInfo.InvariantCulture);
         }
-        CharacterCommand(session, request.command, args, response.resultS);
+        CharacterCommand(session, request.command, args, response);
         answers.Add(response);
     }
 

@@ -91,9 +91,15 @@ partial class GameState
         g.learned.Clear();
     }
 
-    /// <summary>The answers of this part's game commands, written into resultS (result code first).</summary>
-    void CharacterCommand(Session session, string command, string[] args, string[] resultS)
+    /// <summary>The answers of this part's game commands, written into the answer's resultS (result code first).</summary>
+    void CharacterCommand(Session session, string command, string[] args, CommandResponsePacket response)
     {
+        var resultS = response.resultS;
+        if (command == "RenameSelf" || command == "GetNameChangeHistory")
+        {
+            NameCommand(session, command, args, response);
+            return;
+        }
         var c = session.character;
         if (c == null) return;
         var g = GrowthOf(c);
@@ -166,6 +172,20 @@ partial class GameState
             if (stack.itemCount == 0) c.bag.RemoveAt(i);
             else c.bag[i] = stack;
         }
+    }
+
+    /// <summary>The character reset: back to a level-1 novice with its first stats, skills, JEXP and no job storage.</summary>
+    void On(Session session, EventCharacterResetRequest request, List<ResponsePacket> answers)
+    {
+        var response = new EventCharacterResetResponse { result = ServerApiResult.NOT_FOUND };
+        answers.Add(response);
+        var c = session.character;
+        if (c == null) return;
+        var novice = Table<JobData>().GetNovice();
+        c.level = 1;
+        if (novice != null) c.jobNo = novice.id;
+        growths[c.no] = new Growth { profile = GrowthOf(c).profile, oldNames = GrowthOf(c).oldNames };
+        response.result = ServerApiResult.SUCCESS;
     }
 
     /// <summary>No reincarnation bonus skill is waiting to be learned: nothing to tell.</summary>

@@ -78,7 +78,8 @@ namespace UnityEngine
 
         /// <summary>Gives a placeholder prefab the children and components that its .prefab file names: each line
         /// "A/B/C Type Type ..." ("." the root itself; '#' starts a comment), Type a class of the engine or the program; a word
-        /// "layer=N" puts the object on layer N, and "name=x,y,z" (or a number) sets that property of the component before it.</summary>
+        /// "layer=N" puts the object on layer N, and "name=x,y,z" (or a number) sets that property (or serialized field) of the
+        /// component before it.</summary>
         internal static GameObject ReadPrefab(GameObject root, string file)
         {
             if (file == null) return root;
@@ -102,7 +103,15 @@ namespace UnityEngine
                         var key = words[i].Substring(0, eq);
                         var nums = words[i].Substring(eq + 1).Split(',').Select(n => float.Parse(n, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
                         if (key == "layer") go.layer = (int)nums[0];
-                        else last?.GetType().GetProperty(key)?.SetValue(last, nums.Length == 3 ? new Vector3(nums[0], nums[1], nums[2]) : (object)nums[0]);
+                        else if (last != null)
+                        {
+                            // a property, or a serialized field of the component (a number the layout gives it)
+                            object value = nums.Length == 3 ? new Vector3(nums[0], nums[1], nums[2]) : (object)nums[0];
+                            var prop = last.GetType().GetProperty(key);
+                            var field = prop == null ? last.GetType().GetField(key, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic) : null;
+                            if (prop != null) prop.SetValue(last, value);
+                            else field?.SetValue(last, value is float f && field.FieldType != typeof(float) ? Convert.ChangeType(f, field.FieldType) : value);
+                        }
                         continue;
                     }
                     // a class of the engine, or of the program (a window's own component, which the prefab holds)
