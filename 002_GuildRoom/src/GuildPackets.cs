@@ -747,8 +747,12 @@ public class GuildPaymentListRequest : RequestPacket<GuildPaymentListRespons>
         this.infoS = infoS;
     }
 
+    /// <summary>A stack handed in: its unique number, how many, and whether it lies in the guild garage.</summary>
     public class ListInfo
     {
+        public long item_uid;
+        public int amount;
+        public bool is_garage;
     }
 }
 
@@ -1075,6 +1079,10 @@ public class GuildRoomFarmHarvestRequestPacket : RequestPacket<GuildRoomFarmHarv
 public class GuildRoomFarmHarvestResponsePacket : ResponsePacket
 {
     public override PacketType packetType { get { return PacketType.GUILD_ROOM_FARM_HARVEST; } }
+    /// <summary>What the ready plot gives: items, and (the mine) the guild's materials.</summary>
+    public ServerApiResult result;
+    public CatalogItemInfo[] items;
+    public HarvestInfo[] materials;
 }
 
 public class GuildRoomFarmPlantSeedPacket : RequestPacket<GuildRoomFarmPlantSeedResponsePacket>
@@ -1128,6 +1136,11 @@ public class GuildRoomFarmSingleGetRequestPacket : RequestPacket<GuildRoomFarmSi
 public class GuildRoomFarmSingleGetResponsePacket : ResponsePacket
 {
     public override PacketType packetType { get { return PacketType.GUILD_ROOM_FARM_SINGLE_GET; } }
+    /// <summary>The plot: its state (1 empty, 2 growing, 3 ready), the seed planted and the seconds until it is ready.</summary>
+    public ServerApiResult result;
+    public int state;
+    public int seed_id;
+    public int left_time;
 }
 
 public class GuildRoomFarmTimeItemRequestPacket : RequestPacket<GuildRoomFarmTimeItemResponsePacket>

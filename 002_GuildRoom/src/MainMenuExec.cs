@@ -55,4 +55,22 @@ public class MainMenuExec : UiPanelControl
 			UIManager.MainUIVisible = true;
 		});
 	}
+
+	/// <summary>The mail list.</summary>
+	public void OnMail()
+	{
+		MailMenuWindow.Create();
+	}
+
+	/// <summary>The guild menu: info, members, status, level up (GuildMenuExec).</summary>
+	public void OnGuild()
+	{
+		GuildManager.m_inst.GuildMenuCreate();
+	}
+
+	/// <summary>The guild board: recommended guilds, search and recruiting (GuildBoardMenu).</summary>
+	public void OnGuildBoard()
+	{
+		GuildManager.m_inst.GuildBoardMenuCreate();
+	}
 }

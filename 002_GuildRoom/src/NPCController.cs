@@ -142,6 +142,15 @@ public class NPCController : FieldPlayerController
         UIManager.MainUIVisible = true;
     }
 
+    /// <summary>Waits while the NPC's window is open.</summary>
+    static IEnumerator WhileOpen(GameObject window)
+    {
+        while (window != null)
+        {
+            yield return null;
+        }
+    }
+
     /// <summary>What the NPC offers, by its type.</summary>
     static IEnumerator ExecFunction(NPCElement element, int generalValue, PlayerController player)
     {
@@ -172,6 +181,12 @@ public class NPCController : FieldPlayerController
             case NPC_TYPE.GUILD_ROOM_HOUSING:
                 yield return GuildRoom.UIClient.Run();
                 break;
+            case NPC_TYPE.GUILD_ROOM_FIELD:
+                yield return GuildRoomField.UIClient.Run();
+                break;
+            case NPC_TYPE.GUILD_ROOM_MINING:
+                yield return GuildRoomMining.UIClient.Run();
+                break;
             case NPC_TYPE.EQUIP_UPGRADE:
                 CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/EquipEvolutionMenu/UpgradeUISelectMenu", false);
                 // the windows hide the main UI and show it again as they close
@@ -184,6 +199,15 @@ public class NPCController : FieldPlayerController
             case NPC_TYPE.CASE_SELECT:
                 var cases = CaseSelectMenu.CreateNPC(element.npcNo);
                 while (cases != null) yield return null;
+                break;
+            case NPC_TYPE.GUILD:
+                yield return WhileOpen(GuildManager.m_inst.GuildNpcMenuCreate());
+                break;
+            case NPC_TYPE.GUILD_GUARDIAN:
+                yield return WhileOpen(GuildGuardianWindow.Create(closed => { }).gameObject);
+                break;
+            case NPC_TYPE.GUILD_DEDICATED_MAP:
+                yield return WhileOpen(GuildDedicatedMapMenu.Create(element.shopNoS[0]).gameObject);
                 break;
             case NPC_TYPE.HAIR_SALON:
                 yield return UntilGone(HairSalonDialog.Create().gameObject);

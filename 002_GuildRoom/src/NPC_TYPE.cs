@@ -24,6 +24,12 @@ public static class NPC_TYPE
     public const int EQUIP_CREATE = 11;
     /// <summary>Keeps crystals and element weapons in their cases.</summary>
     public const int CASE_SELECT = 12;
+    /// <summary>The guild NPC: its menu (GuildNpcMenu: create or break up a guild, points, style, room).</summary>
+    public const int GUILD = 20;
+    /// <summary>The guild guardian keeper (GuildGuardianWindow).</summary>
+    public const int GUILD_GUARDIAN = 21;
+    /// <summary>The guide to the guild's dedicated maps (GuildDedicatedMapMenu of the NPC's shop).</summary>
+    public const int GUILD_DEDICATED_MAP = 22;
     /// <summary>The job NPC (JobNPCJampManager leads novices to it): the job change and the job menu.</summary>
     public const int JOB = 8;
     /// <summary>The hairdresser: the hair salon (hairSalonDialog), its styles and colours on the character.</summary>

@@ -101,7 +101,7 @@ partial class GameState
         answers.Add(response);
     }
 
-    /// <summary>The profile of any character (its message, set by its owner).</summary>
+    /// <summary>The profile of any character (its message, set by its owner, and its guild).</summary>
     void On(Session session, GetCharacterProfileRequest request, List<ResponsePacket> answers)
     {
         var response = new GetCharacterProfileRespons();
@@ -116,9 +116,12 @@ partial class GameState
             info.message = GrowthOf(c).profile;
             info.create_date = (int)new DateTimeOffset(c.created).ToUnixTimeSeconds();
             info.release_enabled = true;
-            info.guild_no = c.guildNo;
-            Guild guild;
-            if (guilds.TryGetValue(c.guildNo, out guild)) info.guild_name = guild.name;
+            var guild = GuildOf(c);
+            if (guild != null)
+            {
+                info.guild_no = guild.no;
+                info.guild_name = guild.name;
+            }
         }
         answers.Add(response);
     }

@@ -5,9 +5,8 @@
 // seat and tells it its status (level, HP, SP, money) and what it wears (nothing until it equips);
 // the characters of one field see each other move (their moves go to the others, the first one also
 // brings the others' places), are told who sits in a seat (ChrInfo) and that one left (MobfieldOut); each character's bag is filled by the debug
-// commands cheatItem/cheatMoney, listed (whole or by page) and emptied by item dumps; guilds are
-// founded, read, changed, left and broken up; mails go from character to character, with an
-// item taken from the sender's bag, and are listed, marked, emptied and deleted; friend requests
+// commands cheatItem/cheatMoney, listed (whole or by page) and emptied by item dumps; guilds (Guild.cs)
+// are founded, read, changed, left and broken up; friend requests
 // reach the asked character's connection and its answer reaches the asker; party invitations work
 // the same way, and members join, leave and are expelled with the client's party notices. Other requests are
 // answered in the files beside this one (one a part of the game), each by a method
@@ -51,6 +50,9 @@ partial class GameState
     public const int StartHp = 100;
     public const int StartSp = 50;
 
+    /// <summary>The weight a character can carry.</summary>
+    public const int MaxWeight = 1000;
+
     /// <summary>Equipment slots (EquipListResponsePacket.EquipParts) and avatar slots the client reads.</summary>
     public const int EquipSlots = 11;
     public const int AvatarSlots = 9;
@@ -79,16 +81,6 @@ partial class GameState
         public DateTime created;
     }
 
-    public class Guild
-    {
-        public int no;
-        public string name;
-        public int leaderNo;
-        public string message = string.Empty;
-        public int lv = 1;
-        public List<int> memberNos = new List<int>();
-    }
-
     /// <summary>Field a character enters first (the first field of the client's field table).</summary>
     public int startFieldNo = 1;
 
@@ -114,11 +106,9 @@ partial class GameState
     readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
     int nextCharacterNo = 1;
     int nextItemUniqueNo = 1;
-    int nextGuildNo = 1;
     long nextMailNo = 1;
     long nextPartyId = 1;
     readonly Dictionary<long, Party> parties = new Dictionary<long, Party>();
-    readonly Dictionary<int, Guild> guilds = new Dictionary<int, Guild>();
 
     readonly HashSet<Session> sessions = new HashSet<Session>();
 
@@ -190,62 +180,6 @@ partial class GameState
             else if (session.character != null && request is InventoryDumpRequestPacket)
             {
                 answers.Add(InventoryDump(session.character, (InventoryDumpRequestPacket)request));
-            }
-            else if (session.character != null && request is GuildCreateRequest)
-            {
-                answers.Add(GuildCreate(session.character, (GuildCreateRequest)request));
-            }
-            else if (request is GuildInfoGetRequest)
-            {
-                answers.Add(GuildInfoGet(session, (GuildInfoGetRequest)request));
-            }
-            else if (session.character != null && request is GuildInfoSetRequest)
-            {
-                answers.Add(GuildInfoSet(session.character, (GuildInfoSetRequest)request));
-            }
-            else if (session.character != null && request is GuildMemberRemoveRequest)
-            {
-                answers.Add(GuildMemberRemove(session.character, (GuildMemberRemoveRequest)request));
-            }
-            else if (session.character != null && request is GuildDeleteRequest)
-            {
-                answers.Add(GuildDelete(session.character));
-            }
-            else if (session.character != null && request is MailPostRequest)
-            {
-                answers.Add(MailPost(session.character, (MailPostRequest)request));
-            }
-            else if (session.character != null && request is MailLoadRequest)
-            {
-                var response = new MailLoadResponse();
-                response.infoS = MailInfos(session.character, ((MailLoadRequest)request).group, 0, short.MaxValue).ToArray();
-                answers.Add(response);
-            }
-            else if (session.character != null && request is FriendMailRequestPacket)
-            {
-                var r = (FriendMailRequestPacket)request;
-                var response = new FriendMailResponsePacket();
-                response.MailInfos = MailInfos(session.character, MailGroup.FRIEND, r.startIndex, r.count);
-                answers.Add(response);
-            }
-            else if (session.character != null && request is FriendSendMailRequestPacket)
-            {
-                var r = (FriendSendMailRequestPacket)request;
-                var response = new FriendSendMailResponsePacket();
-                response.MailInfos = MailInfos(session.character, MailGroup.SEND_FRIEND, r.startIndex, r.count);
-                answers.Add(response);
-            }
-            else if (session.character != null && request is MailModifyRequest)
-            {
-                answers.Add(MailModify(session.character, (MailModifyRequest)request));
-            }
-            else if (session.character != null && request is MailGainItemRequest)
-            {
-                answers.Add(MailGainItem(session.character, (MailGainItemRequest)request));
-            }
-            else if (session.character != null && request is MailDeleteRequest)
-            {
-                answers.Add(MailDelete(session.character, (MailDeleteRequest)request));
             }
             else if (session.character != null && request is FrinedAskRequest)
             {
@@ -410,6 +344,7 @@ partial class GameState
             jobNo = request.jobNo,
         };
         account.characters.Add(chara);
+        chara.mails.Add(Greeting(chara));
         Set(response, "result", ServerApiResult.SUCCESS);
         Set(response, "inCharaNo", chara.no);
         return response;
@@ -441,6 +376,7 @@ partial class GameState
             response.inSP = c.sp;
             response.inMaxSP = c.maxSp;
             FillStatus(c, response);
+            response.inMaxWeight = MaxWeight;
             Set(response, "inName", c.name);
             Guild guild;
             if (guilds.TryGetValue(c.guildNo, out guild)) Set(response, "inGuildName", guild.name);
@@ -450,7 +386,7 @@ partial class GameState
 
     /// <summary>
     /// mapchange FIELD [x y z angle [CHARACTER]]: chooses the character (when given) and moves it
-    /// to FIELD; other commands are acknowledged with zeros.
+    /// to FIELD; a command that a part of the game answers (CommandNAME) gives its result; other commands are acknowledged with zeros.
     /// </summary>
     void Command(Session session, CommandRequestPacket request, List<ResponsePacket> answers)
     {
@@ -504,6 +440,9 @@ partial class GameState
             response.resultS[0] = DateTimeOffset.UtcNow.ToUnixTimeSeconds().ToString(CultureInfo.InvariantCulture);
         }
         CharacterCommand(session, request.command, args, response);
+        // a command of a part of the game: string[] CommandNAME(Session, string[] args) in the file of that part gives the result fields
+        var named = typeof(GameState).GetMethod("Command" + request.command, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(Session), typeof(string[]) }, null);
+        if (named != null) response.resultS = (string[])named.Invoke(this, new object[] { session, args });
         answers.Add(response);
     }
 
@@ -525,6 +464,7 @@ partial class GameState
         bag.itemUniqueNo = nextItemUniqueNo++;
         bag.index = c.bag.Count;
         bag.enable_syvodex = SyvoDexEnabled(itemNo);
+        bag.enable_mail_attach = true;
         c.bag.Add(NewItemValues(bag));
     }
 
@@ -579,252 +519,6 @@ partial class GameState
             foreach (var c in a.characters)
                 if (c.no == no) return c;
         return null;
-    }
-
-    /// <summary>Founds a guild led by c, paying cost_money.</summary>
-    GuildCreateRespons GuildCreate(Character c, GuildCreateRequest request)
-    {
-        var response = new GuildCreateRespons();
-        bool nameTaken = false;
-        foreach (var g in guilds.Values) if (g.name == request.name) nameTaken = true;
-        if (c.guildNo != 0) response.result = ServerApiResult.ALREADY_JOINED;
-        else if (string.IsNullOrEmpty(request.name) || nameTaken) response.result = ServerApiResult.GUILD_ALREADY_EXIST;
-        else if (c.money < request.cost_money) response.result = ServerApiResult.not_enough_money;
-        else
-        {
-            c.money -= request.cost_money;
-            var guild = new Guild { no = nextGuildNo++, name = request.name, leaderNo = c.no };
-            guild.memberNos.Add(c.no);
-            guilds.Add(guild.no, guild);
-            c.guildNo = guild.no;
-            response.result = ServerApiResult.SUCCESS;
-        }
-        return response;
-    }
-
-    /// <summary>The guild guild_no (0: the asker's own), with its members when asked.</summary>
-    GuildInfoGetRespons GuildInfoGet(Session session, GuildInfoGetRequest request)
-    {
-        var response = new GuildInfoGetRespons();
-        int no = request.guild_no != 0 ? request.guild_no : (session.character != null ? session.character.guildNo : 0);
-        Guild guild;
-        object info = new GuildInfo();
-        var members = new List<GuildMemberInfo>();
-        if (guilds.TryGetValue(no, out guild))
-        {
-            Set(info, "guild_no", guild.no);
-            Set(info, "name", guild.name);
-            Set(info, "leader_no", guild.leaderNo);
-            Set(info, "message", guild.message);
-            Set(info, "lv", guild.lv);
-            Set(info, "enable", true);
-            if (request.include_member)
-            {
-                foreach (var memberNo in guild.memberNos)
-                {
-                    var c = FindCharacter(memberNo);
-                    if (c == null) continue;
-                    object member = new GuildMemberInfo();
-                    Set(member, "charactor_no", c.no);
-                    Set(member, "name", c.name);
-                    Set(member, "lv", (int)c.level);
-                    Set(member, "job_no", c.jobNo);
-                    members.Add((GuildMemberInfo)member);
-                }
-            }
-        }
-        response.info = (GuildInfo)info;
-        response.member_infoS = members.ToArray();
-        return response;
-    }
-
-    /// <summary>The leader changes the message or hands the lead to a member.</summary>
-    GuildInfoSetRespons GuildInfoSet(Character c, GuildInfoSetRequest request)
-    {
-        var response = new GuildInfoSetRespons();
-        Guild guild;
-        if (!guilds.TryGetValue(c.guildNo, out guild) || guild.leaderNo != c.no)
-        {
-            response.result = ServerApiResult.FAILED;
-            return response;
-        }
-        if (request.leader_no.HasValue)
-        {
-            if (!guild.memberNos.Contains(request.leader_no.Value))
-            {
-                response.result = ServerApiResult.FAILED;
-                return response;
-            }
-            guild.leaderNo = request.leader_no.Value;
-        }
-        if (request.message != null) guild.message = request.message;
-        response.result = ServerApiResult.SUCCESS;
-        return response;
-    }
-
-    /// <summary>A member leaves, or the leader removes one; the leader can't leave (delete instead).</summary>
-    GuildMemberRemoveRespons GuildMemberRemove(Character c, GuildMemberRemoveRequest request)
-    {
-        var response = new GuildMemberRemoveRespons();
-        Guild guild;
-        var target = FindCharacter(request.charactor_no);
-        bool allowed = guilds.TryGetValue(c.guildNo, out guild) && target != null && target.guildNo == guild.no
-            && target.no != guild.leaderNo && (target.no == c.no || c.no == guild.leaderNo);
-        if (!allowed)
-        {
-            response.result = ServerApiResult.FAILED;
-            return response;
-        }
-        guild.memberNos.Remove(target.no);
-        target.guildNo = 0;
-        response.result = ServerApiResult.SUCCESS;
-        return response;
-    }
-
-    /// <summary>The leader breaks the guild up.</summary>
-    GuildDeleteRespons GuildDelete(Character c)
-    {
-        var response = new GuildDeleteRespons();
-        Guild guild;
-        if (!guilds.TryGetValue(c.guildNo, out guild) || guild.leaderNo != c.no)
-        {
-            response.result = ServerApiResult.FAILED;
-            return response;
-        }
-        foreach (var memberNo in guild.memberNos)
-        {
-            var member = FindCharacter(memberNo);
-            if (member != null) member.guildNo = 0;
-        }
-        guilds.Remove(guild.no);
-        response.result = ServerApiResult.SUCCESS;
-        return response;
-    }
-
-    /// <summary>
-    /// Sends a mail from c to character tgt_no, with item_count of the bag stack item_uid attached
-    /// (taken from c's bag); c keeps a copy among its sent mails.
-    /// </summary>
-    MailPostResponse MailPost(Character c, MailPostRequest request)
-    {
-        var response = new MailPostResponse();
-        var target = FindCharacter(request.tgt_no);
-        int stack = c.bag.FindIndex(b => b.itemUniqueNo == request.item_uid);
-        if (target == null)
-        {
-            response.result = ServerApiResult.NOT_FOUND;
-            return response;
-        }
-        if (request.item_count > 0 && (stack < 0 || c.bag[stack].itemCount < request.item_count))
-        {
-            response.result = ServerApiResult.not_enough_item;
-            return response;
-        }
-        int itemNo = 0;
-        if (request.item_count > 0)
-        {
-            var bag = c.bag[stack];
-            itemNo = bag.itemNo;
-            bag.itemCount -= request.item_count;
-            if (bag.itemCount == 0) c.bag.RemoveAt(stack);
-            else c.bag[stack] = bag;
-        }
-        var mail = new Mail
-        {
-            no = nextMailNo++, group = request.group, senderNo = c.no, senderName = c.name, title = request.title, message = request.message,
-            itemNo = itemNo, itemCount = request.item_count > 0 ? request.item_count : 0, created = DateTime.Now,
-        };
-        target.mails.Add(mail);
-        var targetSession = SessionOf(target.no);
-        if (targetSession != null)
-        {
-            // The client's own notice command (NetManager.DoCommand) raises the new-mail marks.
-            var notice = new CommandPacket();
-            notice.command = request.group == MailGroup.GUILD ? "notify_guild_mail_recieve" : "notify_mail_recieve";
-            notice.all_args = string.Empty;
-            targetSession.Push(notice);
-        }
-        c.mails.Add(new Mail
-        {
-            no = nextMailNo++, group = MailGroup.SEND_FRIEND, senderNo = target.no, senderName = target.name, title = mail.title, message = mail.message,
-            created = mail.created, isRead = true,
-        });
-        response.result = ServerApiResult.SUCCESS;
-        return response;
-    }
-
-    /// <summary>count mails of group from startIndex, newest first, as the client's MailInfo.</summary>
-    List<MailInfo> MailInfos(Character c, MailGroup group, int startIndex, int count)
-    {
-        var found = c.mails.FindAll(m => m.group == group);
-        found.Reverse();
-        var infos = new List<MailInfo>();
-        for (int i = Math.Max(0, startIndex); i < found.Count && infos.Count < count; i++)
-        {
-            var m = found[i];
-            object info = new MailInfo();
-            Set(info, "mail_no", m.no);
-            Set(info, "group", (int)m.group);
-            Set(info, "player_no", m.senderNo);
-            Set(info, "player_name", m.senderName);
-            Set(info, "title", m.title);
-            Set(info, "messsage", m.message);
-            Set(info, "appended_item_no", m.itemNo);
-            Set(info, "appended_item_count", m.itemCount);
-            Set(info, "is_already_read", m.isRead);
-            Set(info, "protected_flg", m.isProtected);
-            var created = typeof(MailInfo).GetField("create_time");
-            if (created != null && created.FieldType == typeof(DateTime)) created.SetValue(info, m.created);
-            infos.Add((MailInfo)info);
-        }
-        return infos;
-    }
-
-    MailModifyResponse MailModify(Character c, MailModifyRequest request)
-    {
-        var response = new MailModifyResponse();
-        var mail = c.mails.Find(m => m.no == request.id);
-        if (mail == null)
-        {
-            response.result = ServerApiResult.NOT_FOUND;
-            return response;
-        }
-        if (request.protected_flg.HasValue) mail.isProtected = request.protected_flg.Value;
-        if (request.already_flg.HasValue) mail.isRead = request.already_flg.Value;
-        response.result = ServerApiResult.SUCCESS;
-        return response;
-    }
-
-    /// <summary>Moves amount of the attached item into c's bag.</summary>
-    MailGainItemResponse MailGainItem(Character c, MailGainItemRequest request)
-    {
-        var response = new MailGainItemResponse();
-        var mail = c.mails.Find(m => m.no == request.id);
-        if (mail == null || mail.itemCount <= 0)
-        {
-            response.result = ServerApiResult.NOT_FOUND;
-            return response;
-        }
-        int amount = request.amount > 0 ? Math.Min(request.amount, mail.itemCount) : mail.itemCount;
-        AddItem(c, mail.itemNo, amount);
-        mail.itemCount -= amount;
-        response.result = ServerApiResult.SUCCESS;
-        return response;
-    }
-
-    /// <summary>Deletes a mail that is neither protected nor still carrying an item.</summary>
-    MailDeleteResponse MailDelete(Character c, MailDeleteRequest request)
-    {
-        var response = new MailDeleteResponse();
-        var mail = c.mails.Find(m => m.no == request.id);
-        if (mail == null) response.result = ServerApiResult.NOT_FOUND;
-        else if (mail.isProtected || mail.itemCount > 0) response.result = ServerApiResult.FAILED;
-        else
-        {
-            c.mails.Remove(mail);
-            response.result = ServerApiResult.SUCCESS;
-        }
-        return response;
     }
 
     Session SessionOf(int characterNo)
