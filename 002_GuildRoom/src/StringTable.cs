@@ -1851,7 +1851,7 @@ public static class StringTable
 		public static readonly TableData QUEST_FINISH_TITLE = new TableData(1644);
 		public static readonly TableData QUEST_FINISH_WEAPON_ERR = new TableData(1645);
 		public static readonly TableData QUEST_FINISH_WEAPON_ERR_MESSAGE = new TableData(1646);
-		public static readonly TableData RAID_BOSS_STAGE_TIME = new TableData(1647);
+		public static readonly TableData RAID_BOSS_STAGE_TIME = new TableData(40005);
 		public static readonly TableData RECIPE_MATERIAL = new TableData(1648);
 		public static readonly TableData RECIPE_SELECT_MATERIAL_COUNT = new TableData(1649);
 		public static readonly TableData REMOVE_CONFIRM_MSG = new TableData(1650);
@@ -2189,9 +2189,9 @@ public static class StringTable
 		public static readonly TableData ST_ID_ITEM_25 = new TableData(1982);
 		public static readonly TableData ST_ID_NO = new TableData(1983);
 		public static readonly TableData ST_ID_YES = new TableData(1984);
-		public static readonly TableData ST_JOBCHANGE_CLOSE = new TableData(1985);
-		public static readonly TableData ST_JOBCHANGE_CONFIRM_MSG = new TableData(1986);
-		public static readonly TableData ST_JOBCHANGE_NO_CHANGE = new TableData(1987);
+		public static readonly TableData ST_JOBCHANGE_CLOSE = new TableData(40001);
+		public static readonly TableData ST_JOBCHANGE_CONFIRM_MSG = new TableData(40002);
+		public static readonly TableData ST_JOBCHANGE_NO_CHANGE = new TableData(40003);
 		public static readonly TableData ST_JOBCHANGE_REJOB_COMMENT = new TableData(1988);
 		public static readonly TableData ST_JOBCHANGE_TITLE = new TableData(1989);
 		public static readonly TableData ST_JOBDIALOG_CANCEL = new TableData(1990);
@@ -2203,7 +2203,7 @@ public static class StringTable
 		public static readonly TableData ST_JOBDIALOG_REJOB_COMPLETE_MSG = new TableData(1996);
 		public static readonly TableData ST_JOBDIALOG_REJOB_CONFIRM_CONFIRM_MSG = new TableData(1997);
 		public static readonly TableData ST_JOBDIALOG_REJOB_CONFIRM_MSG = new TableData(1998);
-		public static readonly TableData ST_JOBDIALOG_REJOB_CONFIRM_TITLE = new TableData(1999);
+		public static readonly TableData ST_JOBDIALOG_REJOB_CONFIRM_TITLE = new TableData(40004);
 		public static readonly TableData ST_JOBDIALOG_REJOB_TICKET_COMMENT = new TableData(2000);
 		public static readonly TableData ST_JOBDIALOG_SECOND_JOB_CHANGE_COMPLETE_MSG = new TableData(2001);
 		public static readonly TableData ST_JOBDIALOG_SECOND_JOB_CHANGE_COMPLETE_TITLE = new TableData(2002);
