@@ -11,7 +11,7 @@ public class GuildTests
     [Fact]
     public void GuildIsFoundedAtTheGuildNpc()
     {
-        GameStart.ToField("Gina");
+        GameStart.ToField("Ginny");
         GameStart.TapNpc("GuildMaster");
         GameStart.Tap("UI Root (2D)/GuildNpcMenu/CreateButton");
         GameStart.Tap("UI Root (2D)/GuildCreateWindow/CreateButton");
@@ -38,7 +38,7 @@ public class GuildTests
     [Fact]
     public void OtherPlayersGuildIsFoundInTheBoardAndJoined()
     {
-        GameStart.ToField("Hugo");
+        GameStart.ToField("Hugh");
         using (var leader = new OtherPlayer("Wanda"))
         {
             Assert.Equal(ServerApiResult.SUCCESS, leader.Exchange<GuildCreateRespons>(new GuildCreateRequest("Wolves", 0)).result);
@@ -51,7 +51,7 @@ public class GuildTests
             GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/OkWindow") != null, 100, "applied");
             GameStart.Tap("UI Root (2D)/OkWindow/Button");
             var applicant = leader.Exchange<GuildApplicationListRespons>(new GuildApplicationListRequest(null)).infoS.Single();
-            Assert.Equal("Hugo", applicant.name);
+            Assert.Equal("Hugh", applicant.name);
             Assert.Equal(ServerApiResult.SUCCESS, leader.Exchange<GuildMemberAddRespons>(new GuildMemberAddRequest(null, applicant.charactor_no)).result);
             GameStart.Tap(Menu + "OnGuild");
             GameStart.Tap("UI Root (2D)/GuildInfoWindow/MemberButton");

@@ -57,7 +57,7 @@ public class LooksTests
     [Fact]
     public void ChangeWithoutTheMoneyIsRefusedAndTheLookStays()
     {
-        GameStart.ToField("Bea");
+        GameStart.ToField("Beryl");
         Visit(true);
         GameStart.Tap("HairSalonMenu/m_ScrollBarPanel/m_BarRoot/HairSalonBar#2");
         GameStart.Tap("HairSalonMenu/OKButton");

@@ -35,7 +35,7 @@ public class SkillTests
     [Fact]
     public void SkillIsLearnedLevelledAlongItsChosenBranchAndBoostPutsItsBuffOnTheCharacter()
     {
-        GameStart.ToField("Sora");
+        GameStart.ToField("Sorrel");
         GameStart.Tap(Menu + "OnSkill");
         GameStart.Until(() => Bars() == "Bash1,Guard1,Skill Boost1", 300, "the novice's skills listed");
         // the bars share a name: the first one made is Bash's

@@ -99,7 +99,7 @@ public class StartTests
         PlayerInfo[] characters = null;
         DateTime time = default(DateTime);
         GameStart.Run(NetManager.inst, Hub(r => characters = r, t => time = t));
-        Assert.Equal("Bob", characters.Single().CharaName);
+        Assert.Equal("Bobby", characters.Single().CharaName);
         Assert.Equal(2, characters.Single().SexNo);
         Assert.InRange(time, DateTime.UtcNow.AddMinutes(-5), DateTime.UtcNow.AddMinutes(5));
     }
@@ -109,7 +109,7 @@ public class StartTests
         var net = NetManager.inst;
         net.EndAuth();
         Assert.False(net.isAuthLogin);
-        yield return CommonApi.MakePlayerStart(r => Assert.NotNull(r), "Bob", 2, 1, 1, 1, 1, 1);
+        yield return CommonApi.MakePlayerStart(r => Assert.NotNull(r), "Bobby", 2, 1, 1, 1, 1, 1);
         yield return net.StartAuth();
         Assert.True(net.isAuthLogin);
         yield return CommonApi.GetMyCharaDetailList(characters);
