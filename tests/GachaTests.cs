@@ -20,7 +20,7 @@ public class GachaTests
     [Fact]
     public void CopperCoinGachaDrawsForACoinAndRefusesADrawWithoutEnoughCoins()
     {
-        GameStart.ToField("Gus");
+        GameStart.ToField("Gustav");
         CommonApi.CheatGetItem(Coin, 2);
         GameStart.Until(() => Count(Coin) == 2, 100, "coins given");
         GameStart.TapNpc("Dealer");
