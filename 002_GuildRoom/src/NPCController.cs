@@ -203,6 +203,9 @@ public class NPCController : FieldPlayerController
             case NPC_TYPE.GUILD_DEDICATED_MAP:
                 yield return UntilGone(GuildDedicatedMapMenu.Create(element.shopNoS[0]).gameObject);
                 break;
+            case NPC_TYPE.HAIR_SALON:
+                yield return UntilGone(HairSalonDialog.Create().gameObject);
+                break;
             case NPC_TYPE.JOB:
                 JobWindowManager.Create(element);
                 yield return new WaitWhile(() => JobWindowManager.instance != null);

@@ -36,4 +36,6 @@ public static class NPC_TYPE
     public const int JOB = 8;
     /// <summary>The stall keeper: the street stall's menu (StStallSelectWindow).</summary>
     public const int STREET_STALL = 80;
+    /// <summary>The hairdresser: the hair salon (hairSalonDialog), its styles and colours on the character.</summary>
+    public const int HAIR_SALON = 30;
 }
