@@ -4,6 +4,8 @@ using System.Linq;
 
 public class ChallengeDungeonElement
 {
+    /// <summary>The dungeon's number: the table's key, and the mission a room of it is made for.</summary>
+    public int mission_no;
     public ChallengeDungeonElement.Category category;
     public ChallengeDungeonElement.ConsumeType consumeType;
     public string dispMessage;
@@ -19,11 +21,12 @@ public class ChallengeDungeonElement
     public int portal_pop_pos;
     public string supposition_inspection;
     public int use_dp;
+    /// <summary>Kinds 1 to 6, and ALL (7) for the lists of every kind.</summary>
     public enum Category
     {
-        ADVENT,
-        ALL,
-        WILD
+        WILD = 1,
+        ADVENT = 2,
+        ALL = 7
     }
     public enum ConsumeType
     {

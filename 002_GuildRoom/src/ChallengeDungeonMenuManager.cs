@@ -1,7 +1,8 @@
 /*
  * The challenge dungeon screen of a dungeon NPC (npcElement): the player's dungeon points and
  * tries, the bag (key items, pet box), the current time for the dungeons' periods, and the DP
- * repair windows. inst is the open screen.
+ * repair windows. inst is the open screen. It opens with its main window (ChallengeDungeonMainMenuWindow) and
+ * ends when that window is gone (closed, or left for a dungeon).
  */
 using System;
 using System.Collections;
@@ -34,9 +35,24 @@ public class ChallengeDungeonMenuManager : MonoBehaviour
     /// <summary>The pet box holds no pet.</summary>
     public bool isPetBoxEmpty { get; private set; } = true;
 
+    ChallengeDungeonMainMenuWindow m_Window;
+
     void Awake()
     {
         inst = this;
+    }
+
+    void Start()
+    {
+        m_Window = ChallengeDungeonMainMenuWindow.Create(res => { });
+    }
+
+    void Update()
+    {
+        if (m_Window == null)
+        {
+            Destroy(gameObject);
+        }
     }
 
     void OnDestroy()
@@ -85,8 +101,8 @@ public class ChallengeDungeonMenuManager : MonoBehaviour
     /// <summary>Text of a category of dungeons.</summary>
     public string GetCategoryDispMessage(ChallengeDungeonElement.Category category)
     {
-        StringTable.TableData data;
-        return Enum.TryParse("CHALLENGE_DUNGEON_CATEGORY_" + category, out data) ? StringTable.GetStringTable(data) : category.ToString();
+        string text = StringTable.StringTableGetValue("CHALLENGE_DUNGEON_CATEGORY_" + category);
+        return string.IsNullOrEmpty(text) ? category.ToString() : text;
     }
 
     public IEnumerator CreateRepairWindow(GameObject parent, bool isMessage)

@@ -141,6 +141,16 @@ public class NPCController : FieldPlayerController
     {
         switch (element.npcType)
         {
+            case NPC_TYPE.DUNGEON_SELECT:
+                var dungeonMenu = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/ChallengeDungeon/DungeonSelectMenu").GetComponent<DungeonSelectMenu>();
+                dungeonMenu.npcElement = element;
+                yield return new WaitWhile(() => dungeonMenu != null || ChallengeDungeonMenuManager.inst != null || EvolutionDungeonMenuManager.Instance != null);
+                break;
+            case NPC_TYPE.PVP_ROOM:
+                var pvRoom = new GameObject("PvRoomWindowManager").AddComponent<PvRoomWindowManager>();
+                pvRoom.NPCShopNo = element.shopNoS.Length > 0 ? element.shopNoS[0] : 0;
+                yield return new WaitWhile(() => pvRoom != null);
+                break;
             default:
                 yield break;
         }

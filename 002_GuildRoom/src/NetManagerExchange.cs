@@ -275,7 +275,7 @@ public partial class NetManager : MonoBehaviour
         if (fieldIn != null && fieldIn.inFieldNumber != 0)
         {
             channelFieldNo = fieldIn.inFieldNumber;
-            if (playerCtrl != null)
+            if (playerCtrl != null && !IsRoomMap(fieldIn.inFieldNumber))
             {
                 LastEnteredFieldNo = fieldIn.inFieldNumber;
             }
@@ -333,6 +333,7 @@ public partial class NetManager : MonoBehaviour
         UIManager.inst.mainUI.UpdateChannel(channelNo);
         UIManager.inst.mainUI.UpdateField(SceneManager.currentField);
         yield return SettingWvW();
+        yield return SettingRoom();
         SettingTutorialMovieIcon();
         DestroyLoadingWindow();
         UIManager.MainUIVisible = true;

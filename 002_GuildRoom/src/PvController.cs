@@ -4,7 +4,9 @@
  * every character, names change colour during the fight, and a team may be shown with a fixed
  * avatar (isMonsterAvatarRules / the team's fixed avatar). Team leaders come from the room's team
  * infos; TeamRank pairs a team with its place for the result. Leaving returns the player to the
- * PvP reception at PV_RETURN_CENTER_POS.
+ * PvP reception at PV_RETURN_CENTER_POS. Create builds it when the player is moved into a room that has
+ * started: it plays for the room's time limit (its count, the exit button) until the server ends it
+ * (End), then counts down a moment and returns the player to the field it came from.
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -71,10 +73,77 @@ public class PvController : DungeonControllerSuperClass
         get { return 0; }
     }
 
+    /// <summary>Seconds from the end of the battle to the return.</summary>
+    const float EXIT_WAIT_TIME = 10f;
+
     protected override void Awake()
     {
         base.Awake();
         m_inst = this;
+    }
+
+    public static IEnumerator Create(PvpRoomDetailInfo roomDetailInfo)
+    {
+        if (m_inst != null)
+        {
+            yield break;
+        }
+        PvController controller = new GameObject("PvController").AddComponent<PvController>();
+        controller.myRoomDetailInfo = roomDetailInfo;
+        controller.state = PvState.Playing;
+        controller.SetCountTime(Time.unscaledTime, roomDetailInfo.duration_sec);
+    }
+
+    protected override void PlayingStateExec()
+    {
+        if (!createdExitButton)
+        {
+            UIManager.CreateExitButton(OnExitButtonClick, StringTable.GetStringTable(StringTable.TableData.XME_UI_DUNGEON_GIVEUP_TEXT));
+        }
+        if (countObj == null)
+        {
+            CountUICreate();
+            MemberCountUICreate();
+        }
+        countLabel.text = GetCountTimeMinutesText(GetCountTime());
+    }
+
+    public override void ResponseNotify(PvpNotifyType type)
+    {
+        if (type == PvpNotifyType.End && state == PvState.Playing)
+        {
+            BattleFinishUICreate();
+            UIManager.DestroyExitButton();
+            SetCountTime(Time.unscaledTime, EXIT_WAIT_TIME);
+            state = PvState.ExitWait;
+        }
+    }
+
+    protected override void ExitWaitStateExec()
+    {
+        int countTime = GetCountTime();
+        countLabel.text = GetCountTimeMinutesText(countTime);
+        if (countTime <= 0)
+        {
+            state = PvState.Non;
+            ExitStart();
+        }
+    }
+
+    protected override IEnumerator ExitButtonExec(System.Action<bool> res)
+    {
+        return AskExit(res);
+    }
+
+    /// <summary>Asks whether to give up the room and leave it.</summary>
+    public static IEnumerator AskExit(System.Action<bool> res)
+    {
+        GameObject window = GuildManager.CreateYesNoWindow(flag => res(flag), StringTable.GetStringTable(StringTable.TableData.XME_COMMON_SYSTEM_EXIT),
+            StringTable.GetStringTable(StringTable.TableData.XME_COMMON_SYSTEM_QUEST_EXIT), GameConstants.UI_ROOT_PATH);
+        while (window)
+        {
+            yield return null;
+        }
     }
 
     public bool IsGameFighting()

@@ -43,24 +43,20 @@ public class PvpForceStartResponsePacket : ResponsePacket
 public class PvpListRequest : RequestPacket<PvpListRoomResponsePacket>
 {
     public override PacketType packetType { get { return PacketType.PVP_LIST; } }
-    public bool arg0;
     public int serch_organize_type;
     public PvpRoomMode pvpRoomMode;
     public bool is_inspection;
     public int touNo;
-    public int arg2;
     public PvRuleElement.TeamType search_teamType;
     public bool is_count_mode;
-    public PvRuleElement.TeamType teamType;
-    public bool arg4;
 
     private PvpListRequest()
     {
     }
 
-    public PvpListRequest(bool arg0, int serch_organize_type, PvpRoomMode pvpRoomMode)
+    public PvpListRequest(bool is_inspection, int serch_organize_type, PvpRoomMode pvpRoomMode)
     {
-        this.arg0 = arg0;
+        this.is_inspection = is_inspection;
         this.serch_organize_type = serch_organize_type;
         this.pvpRoomMode = pvpRoomMode;
     }
@@ -73,22 +69,13 @@ public class PvpListRequest : RequestPacket<PvpListRoomResponsePacket>
         this.touNo = touNo;
     }
 
-    public PvpListRequest(bool arg0, int serch_organize_type, int arg2, PvRuleElement.TeamType search_teamType, bool is_count_mode)
+    public PvpListRequest(bool is_inspection, int serch_organize_type, PvpRoomMode pvpRoomMode, PvRuleElement.TeamType search_teamType, bool is_count_mode)
     {
-        this.arg0 = arg0;
-        this.serch_organize_type = serch_organize_type;
-        this.arg2 = arg2;
-        this.search_teamType = search_teamType;
-        this.is_count_mode = is_count_mode;
-    }
-
-    public PvpListRequest(bool arg0, int serch_organize_type, PvpRoomMode pvpRoomMode, PvRuleElement.TeamType teamType, bool arg4)
-    {
-        this.arg0 = arg0;
+        this.is_inspection = is_inspection;
         this.serch_organize_type = serch_organize_type;
         this.pvpRoomMode = pvpRoomMode;
-        this.teamType = teamType;
-        this.arg4 = arg4;
+        this.search_teamType = search_teamType;
+        this.is_count_mode = is_count_mode;
     }
 }
 
@@ -114,7 +101,6 @@ public class PvpMakeRoomRequest : RequestPacket<PvpMakeRoomResponsePacket>
     public int mission_no;
     public int limit_lv_min;
     public int limit_lv_max;
-    public int arg0;
     public int campaignId;
     public FieldVsRule fieldVsRule;
     public int arg7;
@@ -128,8 +114,6 @@ public class PvpMakeRoomRequest : RequestPacket<PvpMakeRoomResponsePacket>
     public string arg17;
     public bool save_mensuration;
     public int arg19;
-    public int arg8;
-    public int id;
     public bool inspection_ok;
     public bool countMode;
     public string roomName;
@@ -159,9 +143,9 @@ public class PvpMakeRoomRequest : RequestPacket<PvpMakeRoomResponsePacket>
         this.limit_lv_max = limit_lv_max;
     }
 
-    public PvpMakeRoomRequest(int arg0, int maximum_jon, int timeLimit_sec, int waitTime_sec, string comment, string password, FieldVsRule rule, int rule_option, PvpRoomMode pvpRoomMode, int mission_no, int limit_lv_min, int limit_lv_max, int campaignId)
+    public PvpMakeRoomRequest(int map_no, int maximum_jon, int timeLimit_sec, int waitTime_sec, string comment, string password, FieldVsRule rule, int rule_option, PvpRoomMode pvpRoomMode, int mission_no, int limit_lv_min, int limit_lv_max, int campaignId)
     {
-        this.arg0 = arg0;
+        this.map_no = map_no;
         this.maximum_jon = maximum_jon;
         this.timeLimit_sec = timeLimit_sec;
         this.waitTime_sec = waitTime_sec;
@@ -200,7 +184,7 @@ public class PvpMakeRoomRequest : RequestPacket<PvpMakeRoomResponsePacket>
         this.campaignId = campaignId;
     }
 
-    public PvpMakeRoomRequest(int map_no, int maximum_jon, int timeLimit_sec, int waitTime_sec, string comment, string password, FieldVsRule rule, int rule_option, PvpRoomMode pvpRoomMode, int mission_no, int limit_lv_min, int limit_lv_max, bool arg12, PvRuleElement.TeamType teamType, bool arg14, int limit_rein_min, int limit_rein_max, string arg17, bool save_mensuration, int arg19)
+    public PvpMakeRoomRequest(int map_no, int maximum_jon, int timeLimit_sec, int waitTime_sec, string comment, string password, FieldVsRule rule, int rule_option, PvpRoomMode pvpRoomMode, int mission_no, int limit_lv_min, int limit_lv_max, bool inspection_ok, PvRuleElement.TeamType teamType, bool countMode, int limit_rein_min, int limit_rein_max, string roomName, bool save_mensuration, int arg19)
     {
         this.map_no = map_no;
         this.maximum_jon = maximum_jon;
@@ -214,37 +198,13 @@ public class PvpMakeRoomRequest : RequestPacket<PvpMakeRoomResponsePacket>
         this.mission_no = mission_no;
         this.limit_lv_min = limit_lv_min;
         this.limit_lv_max = limit_lv_max;
-        this.arg12 = arg12;
-        this.teamType = teamType;
-        this.arg14 = arg14;
-        this.limit_rein_min = limit_rein_min;
-        this.limit_rein_max = limit_rein_max;
-        this.arg17 = arg17;
-        this.save_mensuration = save_mensuration;
-        this.arg19 = arg19;
-    }
-
-    public PvpMakeRoomRequest(int map_no, int maximum_jon, int timeLimit_sec, int waitTime_sec, string comment, string password, FieldVsRule rule, int rule_option, int arg8, int id, int limit_lv_min, int limit_lv_max, bool inspection_ok, PvRuleElement.TeamType teamType, bool countMode, int limit_rein_min, int limit_rein_max, string roomName, bool arg18, int arg19)
-    {
-        this.map_no = map_no;
-        this.maximum_jon = maximum_jon;
-        this.timeLimit_sec = timeLimit_sec;
-        this.waitTime_sec = waitTime_sec;
-        this.comment = comment;
-        this.password = password;
-        this.rule = rule;
-        this.rule_option = rule_option;
-        this.arg8 = arg8;
-        this.id = id;
-        this.limit_lv_min = limit_lv_min;
-        this.limit_lv_max = limit_lv_max;
         this.inspection_ok = inspection_ok;
         this.teamType = teamType;
         this.countMode = countMode;
         this.limit_rein_min = limit_rein_min;
         this.limit_rein_max = limit_rein_max;
         this.roomName = roomName;
-        this.arg18 = arg18;
+        this.save_mensuration = save_mensuration;
         this.arg19 = arg19;
     }
 
@@ -272,9 +232,9 @@ public class PvpMakeRoomRequest : RequestPacket<PvpMakeRoomResponsePacket>
         this.arg19 = arg19;
     }
 
-    public PvpMakeRoomRequest(int arg0, PvpRoomMode pvpRoomMode, int mission_no)
+    public PvpMakeRoomRequest(int map_no, PvpRoomMode pvpRoomMode, int mission_no)
     {
-        this.arg0 = arg0;
+        this.map_no = map_no;
         this.pvpRoomMode = pvpRoomMode;
         this.mission_no = mission_no;
     }

@@ -1,11 +1,14 @@
+/*
+ * The kind of a room. A player-made PvP room sends mode 0 (CommonApi.PvpMakeRoomStart, PvpListRoomStart).
+ */
 public enum PvpRoomMode
 {
+    PVP = 0,
     Defense,
     EvolutionDungeon,
     LEAGUE_MAX,
     Mission,
     Official,
-    PVP,
     SpecialDefeat,
     TEST_PVP_MISSION,
     Technical,

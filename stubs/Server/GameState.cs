@@ -439,6 +439,7 @@ partial class GameState
             response.inMaxHP = c.maxHp;
             response.inSP = c.sp;
             response.inMaxSP = c.maxSp;
+            response.inAdventurePoint = DungeonPointOf(c);
             Set(response, "inName", c.name);
             Guild guild;
             if (guilds.TryGetValue(c.guildNo, out guild)) Set(response, "inGuildName", guild.name);
@@ -468,6 +469,7 @@ partial class GameState
             if (session.character != null)
             {
                 LeaveField(session);
+                LeaveRoom(session.character, field);
                 if (field != 0) session.character.fieldNo = field;
                 else if (session.character.fieldNo == 0) session.character.fieldNo = startFieldNo;
                 session.account.lastLoginCharacterNo = session.character.no;
@@ -495,6 +497,7 @@ partial class GameState
             // the server's clock, in Unix seconds
             response.resultS[0] = DateTimeOffset.UtcNow.ToUnixTimeSeconds().ToString(CultureInfo.InvariantCulture);
         }
+        if (request.command == "GetDungeonPoint") DungeonPoint(session.character, response.resultS);
         answers.Add(response);
     }
 
@@ -1080,7 +1083,7 @@ partial class GameState
         var response = new MobfieldInResponse();
         int field = session.character != null ? session.character.fieldNo : 0;
         response.inFieldNumber = field;
-        response.inFieldGeometryNumber = field;
+        response.inFieldGeometryNumber = GeometryOf(field);
         response.mob_idS = new int[0];
         if (session.seatNo == 0) session.seatNo = nextSeatNo++;
         return response;

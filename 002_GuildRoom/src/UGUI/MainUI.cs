@@ -52,7 +52,6 @@ namespace UGUI
         [SerializeField] SkillTouchButton[] _skillButtons = new SkillTouchButton[0];
 
         readonly List<GameObject> _eventIcons = new List<GameObject>();
-        GameObject _pvpPanel;
         Action _guideCallBack;
         byte _mainMenuMask = byte.MaxValue;
         int _shopMenuMask = -1;
@@ -118,20 +117,18 @@ namespace UGUI
             _eventIcons.Clear();
         }
 
+        /// <summary>PvPやダンジョンの表示（カウント、開始ボタン、人数など）を並べる</summary>
         public void RegistPvpPanel(GameObject panel)
         {
-            DestroyPvpPanel();
-            _pvpPanel = panel;
             panel.transform.SetParent(_pvpPanelRoot.transform, false);
         }
 
         public void DestroyPvpPanel()
         {
-            if (_pvpPanel != null)
+            foreach (Transform panel in _pvpPanelRoot.transform)
             {
-                Destroy(_pvpPanel);
+                Destroy(panel.gameObject);
             }
-            _pvpPanel = null;
         }
 
         /// <summary>メニューアイコンの画面位置（表示中の物のみ）</summary>

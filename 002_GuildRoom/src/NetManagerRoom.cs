@@ -1,0 +1,59 @@
+/*
+ * Entering a room's map (the map number of a room, CommonApi.PvpEnterMap, or the one the server moves a
+ * room's members to when it starts): the room is read from the server and gets the controller of its mode
+ * (GameSystem.inst.dungeonController), which a PvP notice kept from before then reaches. Leaving a room's map
+ * ends its controller.
+ */
+using System.Collections;
+using UnityEngine;
+
+public partial class NetManager : MonoBehaviour
+{
+    /// <summary>Map number of room 0: room n's map is RoomMapNoBase + n.</summary>
+    public const int RoomMapNoBase = 2100000000;
+
+    public static bool IsRoomMap(int fieldNo)
+    {
+        return fieldNo > RoomMapNoBase;
+    }
+
+    IEnumerator SettingRoom()
+    {
+        if (GameSystem.inst.dungeonController)
+        {
+            GameSystem.inst.dungeonController.Delete();
+        }
+        GameSystem.inst.dungeonController = null;
+        GameSystem.inst.dungeonRoomType = DungeonControllerSuperClass.RoomType.None;
+        if (!IsRoomMap(channelFieldNo))
+        {
+            yield break;
+        }
+        yield return CommonApi.PvpGetRoomDetailStart(info => SceneManager.roomDetailInfo = info);
+        if (SceneManager.roomDetailInfo == null)
+        {
+            yield break;
+        }
+        PvpRoomDetailInfo room = SceneManager.roomDetailInfo.Value;
+        switch (room.roomMode)
+        {
+            case PvpRoomMode.TEST_PVP_MISSION:
+                yield return CDgnController.Create(room);
+                break;
+            case PvpRoomMode.PVP:
+                yield return PvController.Create(room);
+                break;
+            case PvpRoomMode.Official:
+                yield return OfficialPvController.Create(room);
+                break;
+            case PvpRoomMode.USER_RAID:
+                yield return UserRaidMapController.Create(room);
+                break;
+        }
+        if (GameSystem.inst.dungeonController)
+        {
+            GameSystem.inst.dungeonRoomType = GameSystem.inst.dungeonController.roomType;
+        }
+        StartCoroutine(CheckPvReserveInternal());
+    }
+}

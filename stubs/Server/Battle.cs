@@ -1,0 +1,392 @@
+// Stand-in for the game's server: the rooms of dungeons and battles (jobs 26 and 27). A room is made
+// (PvpMakeRoomRequest) for one mode (challenge dungeon, PvP, ...), listed by its mode, read in detail and
+// reserved or left by others. Its map is the map number RoomMapNoBase + room number, which the client enters
+// by a mapchange (a dungeon's members at once, a PvP room's when its wait ends: the server then moves them).
+// A room waits for its members until its wait time ends or its owner starts it (PvpForceStartRequest), plays
+// for its time limit and ends; the members in its map hear each step (PvpNotifyResponsePacket). Rooms are
+// looked at when a request about them comes (no timer runs). Entering a challenge dungeon costs its dungeon
+// points (DP), which every character has DP_MAX of at first; the dungeons and their floors are read from the
+// client's data tables.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+partial class GameState
+{
+    /// <summary>Map number of room 0; room n's map is RoomMapNoBase + n (the client's PvpEnterMap).</summary>
+    public const int RoomMapNoBase = 2100000000;
+
+    /// <summary>The wait of a room that has started (its recruitment closed).</summary>
+    const int Started = -1;
+
+    public class Room
+    {
+        public long uid;
+        public PvpRoomMode mode;
+        public int missionNo;
+        /// <summary>The field whose map the room plays on.</summary>
+        public int fieldNo;
+        public int maximumJoin;
+        public int timeLimitSec;
+        public int waitTimeSec;
+        public string comment = string.Empty;
+        public string password = string.Empty;
+        public string name = string.Empty;
+        public FieldVsRule rule;
+        public int limitLvMin;
+        public int limitLvMax;
+        public PvRuleElement.TeamType teamType;
+        public bool countMode;
+        public int campaignId;
+        public int shopNo;
+        public DateTime created;
+        public DateTime started;
+        public bool isStarted;
+        public bool finished;
+        /// <summary>Character numbers of the members (the owner first).</summary>
+        public List<int> memberNos = new List<int>();
+    }
+
+    readonly Dictionary<long, Room> rooms = new Dictionary<long, Room>();
+    long nextRoomUid = 1;
+
+    /// <summary>Dungeon points by character number (DP_MAX until the character spends some).</summary>
+    readonly Dictionary<int, int> dungeonPoints = new Dictionary<int, int>();
+
+    /// <summary>The client's data tables (xml/dat of its StreamingAssets), found above this program.</summary>
+    static string DataFolder
+    {
+        get
+        {
+            for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
+            {
+                string candidate = Path.Combine(dir.FullName, "002_GuildRoom", "resources", "StreamingAssets", "xml", "dat");
+                if (Directory.Exists(candidate)) return candidate;
+            }
+            return Path.Combine("002_GuildRoom", "resources", "StreamingAssets", "xml", "dat");
+        }
+    }
+
+    static T Table<T>() where T : DatTableBase, new()
+    {
+        var table = new T();
+        string path = Path.Combine(DataFolder, table.FileName + ".txt");
+        if (File.Exists(path)) table.Load(File.ReadAllText(path));
+        return table;
+    }
+
+    static readonly Lazy<ChallengeDungeonData> ChallengeDungeons = new Lazy<ChallengeDungeonData>(Table<ChallengeDungeonData>);
+    static readonly Lazy<ChallengeDungeonFloorData> ChallengeFloors = new Lazy<ChallengeDungeonFloorData>(Table<ChallengeDungeonFloorData>);
+    static readonly Lazy<ConstData> Consts = new Lazy<ConstData>(Table<ConstData>);
+
+    static int DungeonPointMax
+    {
+        get
+        {
+            var element = Consts.Value.Find(GameConstants.DP_MAX);
+            int max;
+            return element != null && element.value.Length > 0 && int.TryParse(element.value[0], out max) ? max : 100;
+        }
+    }
+
+    int DungeonPointOf(Character c)
+    {
+        int dp;
+        return c != null && dungeonPoints.TryGetValue(c.no, out dp) ? dp : DungeonPointMax;
+    }
+
+    /// <summary>Command GetDungeonPoint: points, maximum, seconds to the next point (none restores here).</summary>
+    void DungeonPoint(Character c, string[] result)
+    {
+        result[0] = DungeonPointOf(c).ToString();
+        result[1] = DungeonPointMax.ToString();
+        result[2] = "0";
+    }
+
+    /// <summary>The field whose map a field number shows: a room's field for a room map, else the field itself.</summary>
+    int GeometryOf(int fieldNo)
+    {
+        Room room;
+        return fieldNo > RoomMapNoBase && rooms.TryGetValue(fieldNo - RoomMapNoBase, out room) ? room.fieldNo : fieldNo;
+    }
+
+    static int MapNoOf(Room room)
+    {
+        return RoomMapNoBase + (int)room.uid;
+    }
+
+    /// <summary>The room whose map c stands in, or else the room c has reserved, or null.</summary>
+    Room RoomOf(Character c)
+    {
+        if (c == null) return null;
+        Room room;
+        if (c.fieldNo > RoomMapNoBase && rooms.TryGetValue(c.fieldNo - RoomMapNoBase, out room)) return room;
+        return rooms.Values.FirstOrDefault(r => !r.finished && r.memberNos.Contains(c.no));
+    }
+
+    /// <summary>A character moves to another field: leaving its room's map, it leaves the room (an empty room ends).</summary>
+    void LeaveRoom(Character c, int toFieldNo)
+    {
+        if (c == null || c.fieldNo <= RoomMapNoBase || c.fieldNo == toFieldNo) return;
+        Room room;
+        if (!rooms.TryGetValue(c.fieldNo - RoomMapNoBase, out room)) return;
+        room.memberNos.Remove(c.no);
+        if (room.memberNos.Count == 0) room.finished = true;
+    }
+
+    /// <summary>Brings a room up to now: its wait ends (it starts), then its time limit (it ends).</summary>
+    void Tick(Room room)
+    {
+        var now = DateTime.Now;
+        if (!room.isStarted && !room.finished && now >= room.created.AddSeconds(room.waitTimeSec)) StartRoom(room);
+        if (room.isStarted && !room.finished && now >= room.started.AddSeconds(room.timeLimitSec)) EndRoom(room);
+    }
+
+    void StartRoom(Room room)
+    {
+        room.isStarted = true;
+        room.started = DateTime.Now;
+        foreach (int no in room.memberNos)
+        {
+            var session = SessionOf(no);
+            if (session == null) continue;
+            if (session.character.fieldNo != MapNoOf(room))
+            {
+                // a PvP room's members wait in the field until it starts: the server moves them in
+                LeaveField(session);
+                session.character.fieldNo = MapNoOf(room);
+                var change = new MobfieldChangeResponsePacket();
+                Set(change, "mapNo", session.character.fieldNo);
+                session.Push(change);
+            }
+            else
+            {
+                session.Push(new PvpNotifyResponsePacket { type = PvpNotifyType.GAME_START });
+            }
+        }
+    }
+
+    /// <summary>The time limit ends the room: a dungeon not cleared by then is failed, a battle ends.</summary>
+    void EndRoom(Room room)
+    {
+        room.finished = true;
+        bool dungeon = room.mode != PvpRoomMode.PVP && room.mode != PvpRoomMode.Official;
+        foreach (int no in room.memberNos)
+        {
+            var session = SessionOf(no);
+            if (session != null && session.character.fieldNo == MapNoOf(room))
+            {
+                session.Push(new PvpNotifyResponsePacket { type = dungeon ? PvpNotifyType.PVE_FAIL : PvpNotifyType.End });
+            }
+        }
+    }
+
+    /// <summary>Seconds of a room's wait left; Started once it has started.</summary>
+    static int WaitLeft(Room room)
+    {
+        if (room.isStarted || room.finished) return Started;
+        return Math.Max(0, (int)Math.Ceiling((room.created.AddSeconds(room.waitTimeSec) - DateTime.Now).TotalSeconds));
+    }
+
+    PvpRoomInfo InfoOf(Room room)
+    {
+        var info = new PvpRoomInfo();
+        info.room_uid = room.uid;
+        info.mission_no = room.missionNo;
+        info.map_no = room.fieldNo.ToString();
+        info.comment = room.comment;
+        info.current_join = room.memberNos.Count;
+        info.maximum_join = room.maximumJoin;
+        info.has_password = room.password.Length > 0;
+        info.waitTime_sec = WaitLeft(room);
+        info.duration_sec = room.timeLimitSec.ToString();
+        info.rule = room.rule.ToString();
+        info.campaign_id = room.campaignId;
+        info.team_amount = 1;
+        info.team_capacity = room.maximumJoin.ToString();
+        return info;
+    }
+
+    PvpRoomDetailInfo DetailOf(Room room)
+    {
+        var detail = new PvpRoomDetailInfo();
+        detail.roomMode = room.mode;
+        detail.rule = room.rule;
+        detail.maximum_join = room.maximumJoin;
+        detail.limit_lv_min = room.limitLvMin;
+        detail.limit_lv_max = room.limitLvMax;
+        detail.waitTime_sec = WaitLeft(room);
+        detail.duration_sec = room.timeLimitSec;
+        detail.finished = room.finished;
+        detail.any_master_id = room.missionNo;
+        detail.playerInfoS = room.memberNos.Select(no => FindCharacter(no)).Where(c => c != null).Select(c => new PvpRoomPalyerInfo
+        {
+            character_no = c.no,
+            name = c.name,
+            base_lv = c.level,
+            team_type = GameConstants.TeamType.GOOD,
+            all_kill_count = "0",
+            rankingScore = "0",
+        }).ToArray();
+        detail.teamInfoS = new PvpRoomTeamInfo[0];
+        return detail;
+    }
+
+    /// <summary>Why c may not join room (null: it may): full, past its wait, outside its levels, too few DP.</summary>
+    string JoinRefusal(Character c, Room room)
+    {
+        if (room.finished || room.isStarted) return "started";
+        if (room.memberNos.Count >= room.maximumJoin) return "full";
+        if (c.level < room.limitLvMin || (room.limitLvMax > 0 && c.level > room.limitLvMax)) return "level";
+        if (DungeonPointOf(c) < DungeonPointCost(room)) return "dungeon points";
+        return null;
+    }
+
+    /// <summary>Dungeon points a room's entry costs (a challenge dungeon's use_dp).</summary>
+    static int DungeonPointCost(Room room)
+    {
+        if (room.mode != PvpRoomMode.TEST_PVP_MISSION) return 0;
+        var dungeon = ChallengeDungeons.Value.Find(room.missionNo);
+        return dungeon != null ? dungeon.use_dp : 0;
+    }
+
+    void Join(Character c, Room room)
+    {
+        foreach (var other in rooms.Values) other.memberNos.Remove(c.no);
+        room.memberNos.Add(c.no);
+        dungeonPoints[c.no] = DungeonPointOf(c) - DungeonPointCost(room);
+    }
+
+    void On(Session session, PvpMakeRoomRequest request, List<ResponsePacket> answers)
+    {
+        var response = new PvpMakeRoomResponsePacket();
+        var c = session.character;
+        var room = new Room
+        {
+            uid = nextRoomUid,
+            mode = request.pvpRoomMode,
+            missionNo = request.mission_no,
+            fieldNo = request.map_no,
+            maximumJoin = request.maximum_jon,
+            timeLimitSec = request.timeLimit_sec,
+            waitTimeSec = request.waitTime_sec,
+            comment = request.comment ?? string.Empty,
+            password = request.password ?? string.Empty,
+            name = request.roomName ?? string.Empty,
+            rule = request.rule,
+            limitLvMin = request.limit_lv_min,
+            limitLvMax = request.limit_lv_max,
+            teamType = request.teamType,
+            countMode = request.countMode,
+            campaignId = request.campaignId,
+            shopNo = request.mission_no,
+            created = DateTime.Now,
+        };
+        if (room.mode == PvpRoomMode.TEST_PVP_MISSION)
+        {
+            // a challenge dungeon plays on its first floor's field
+            var floors = ChallengeFloors.Value.Find(room.missionNo);
+            room.fieldNo = floors.Length > 0 ? floors[0].field_no : 0;
+        }
+        string refusal = c == null ? "no character" : room.fieldNo == 0 ? "no map" : room.maximumJoin <= 0 ? "no place" : JoinRefusal(c, room);
+        if (refusal != null)
+        {
+            Console.WriteLine("room not made: " + refusal);
+            response.result = ServerApiResult.Fail;
+            response.result_as_mapapi = MapApiResult.Failed;
+            answers.Add(response);
+            return;
+        }
+        nextRoomUid++;
+        rooms.Add(room.uid, room);
+        Join(c, room);
+        response.result = ServerApiResult.Success;
+        answers.Add(response);
+    }
+
+    void On(Session session, PvpListRequest request, List<ResponsePacket> answers)
+    {
+        var response = new PvpListRoomResponsePacket();
+        var list = new List<PvpRoomInfo>();
+        foreach (var room in rooms.Values)
+        {
+            Tick(room);
+            if (room.finished || room.mode != request.pvpRoomMode) continue;
+            if (room.mode == PvpRoomMode.PVP && room.countMode != request.is_count_mode) continue;
+            list.Add(InfoOf(room));
+        }
+        response.infoS = list.ToArray();
+        var mine = RoomOf(session.character);
+        response.reserve_map_uid = mine != null && mine.mode == request.pvpRoomMode ? mine.uid : 0;
+        answers.Add(response);
+    }
+
+    void On(Session session, PvpRoomDetailRequest request, List<ResponsePacket> answers)
+    {
+        Room room;
+        if (request.room_uid == 0) room = RoomOf(session.character);
+        else rooms.TryGetValue(request.room_uid, out room);
+        if (room != null) Tick(room);
+        var response = new PvpRoomDetailResponsePacket();
+        response.info = room != null && !room.finished ? DetailOf(room) : (PvpRoomDetailInfo?)null;
+        answers.Add(response);
+    }
+
+    void On(Session session, PvpReserveRequest request, List<ResponsePacket> answers)
+    {
+        var response = new PvpReserveResponsePacket();
+        Room room;
+        var c = session.character;
+        string refusal = c == null || !rooms.TryGetValue(request.room_uid, out room) ? "no room" : JoinRefusal(c, room);
+        if (refusal == null)
+        {
+            var other = session.account.characters.Find(o => o != c && RoomOf(o) != null);
+            if (other != null)
+            {
+                response.result = ServerApiResult.PVP_RESERVE_DUPLICATE_ENTRY;
+                response.deplicateEntryCharacterNo = other.no;
+                answers.Add(response);
+                return;
+            }
+            Join(c, rooms[request.room_uid]);
+            response.result = ServerApiResult.Success;
+        }
+        else
+        {
+            Console.WriteLine("not reserved: " + refusal);
+            response.result = ServerApiResult.Fail;
+        }
+        answers.Add(response);
+    }
+
+    void On(Session session, PvpReserveCancelRequest request, List<ResponsePacket> answers)
+    {
+        var response = new PvpCancelResponsePacket { result = ServerApiResult.Fail };
+        Room room;
+        var c = session.character;
+        if (c != null && rooms.TryGetValue(request.room_uid, out room) && !room.isStarted && room.memberNos.Remove(c.no))
+        {
+            // the reservation is given back with its points
+            dungeonPoints[c.no] = DungeonPointOf(c) + DungeonPointCost(room);
+            if (room.memberNos.Count == 0) room.finished = true;
+            response.result = ServerApiResult.Success;
+        }
+        answers.Add(response);
+    }
+
+    /// <summary>The owner starts its waiting room at once.</summary>
+    void On(Session session, PvpForceStartRequest request, List<ResponsePacket> answers)
+    {
+        var response = new PvpForceStartResponsePacket { result = ServerApiResult.Fail };
+        var room = RoomOf(session.character);
+        if (room != null && !room.isStarted && !room.finished && room.memberNos[0] == session.character.no)
+        {
+            response.result = ServerApiResult.Success;
+            answers.Add(response);
+            StartRoom(room);
+            return;
+        }
+        answers.Add(response);
+    }
+}

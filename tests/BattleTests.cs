@@ -1,0 +1,84 @@
+using System.Collections;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Jobs 26 and 27: dungeons and battles, from the NPCs of the starting town that offer them.
+public class BattleTests
+{
+    const string MainUI = "UGUI(Clone)/_canvas/MainUI/MainUI/";
+    const string Dungeons = "ChallengeDungeonMainMenuWindow";
+
+    /// <summary>Taps an NPC of the starting town (its function, as PlayerController runs it).</summary>
+    static void TapNpc(int npcNo)
+    {
+        var npc = GlobalResources.GLOBAL_RESOURCES.npcData.find(npcNo);
+        PlayerController.inst.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, PlayerController.inst));
+    }
+
+    static string FieldName
+    {
+        get
+        {
+            var text = EngineLoop.FindActive(MainUI + "_fieldText/_fieldText");
+            return text != null ? text.GetComponent<UnityEngine.UI.Text>().text : null;
+        }
+    }
+
+    /// <summary>The dungeon points the server keeps for the player's character.</summary>
+    static int DungeonPoints
+    {
+        get
+        {
+            var points = (IDictionary)GameStart.Field(GameStart.State, "dungeonPoints");
+            return (int)points[PlayerController.inst.fieldPlayer.playerNo];
+        }
+    }
+
+    /// <summary>From the dungeon NPC to the challenge dungeons' list of the dungeons one can try.</summary>
+    static void OpenDungeonsToTry()
+    {
+        TapNpc(50);
+        GameStart.Tap("DungeonSelectMenu/ChallengeDungeonButton");
+        // the recruiting parties are listed first (none: a notice bar)
+        GameStart.Until(() => EngineLoop.FindActive(Dungeons + "/m_Grid/ChallengeDungeonMenuBar") != null, 300, "recruiting list");
+        GameStart.Tap(Dungeons + "/CreateButton");
+        GameStart.Tap(Dungeons + "/m_Grid/ChallengeDungeonMenuBar");
+    }
+
+    static string[] ListedDungeons
+    {
+        get
+        {
+            return Object.FindObjectsOfType<ChallengeDungeonMenuBar>().Where(b => b.gameObject.activeInHierarchy && b.DungeonInfo != null)
+                .Select(b => b.DungeonInfo.dungeon_name).ToArray();
+        }
+    }
+
+    [Fact]
+    public void ChallengeDungeonIsMadeEnteredForItsPointsAndLeft()
+    {
+        GameStart.ToField("Dana");
+        OpenDungeonsToTry();
+        Assert.Equal(new[] { "Mossy Cave", "Ember Hall" }, ListedDungeons);
+        // the newest bar is the last dungeon of the list
+        GameStart.Tap(Dungeons + "/m_Grid/ChallengeDungeonMenuBar");
+        GameStart.Tap("ChallengeDungeonCreateMenu/m_CreateButton");
+        GameStart.Until(() => CDgnController.m_inst != null && FieldName == "Ember Hall", 1200, "in the dungeon");
+        Assert.Equal(40, DungeonPoints);
+        Assert.True(NetManager.IsRoomMap(NetManager.inst.channelFieldNo));
+        // the room waits for more members: its count and the owner's start button
+        Assert.Equal(PvController.PvState.Waiting, CDgnController.m_inst.GetState());
+        GameStart.Until(() => EngineLoop.FindActive(MainUI + "_pvpPanelRoot/GameStartButton") != null, 100, "start button");
+        Assert.Matches("0[45]:[0-9][0-9]", GameStart.Screen());
+
+        GameStart.Tap(MainUI + "_exitButton");
+        GameStart.Tap("YesNoWindow/m_YesButtonLabel");
+        GameStart.Until(() => FieldName == "Starting Town" && CDgnController.m_inst == null, 1200, "back in town");
+        Assert.False(NetManager.IsRoomMap(NetManager.inst.channelFieldNo));
+
+        // 40 points left: only the cave (30) is offered now, the hall (60) is not
+        OpenDungeonsToTry();
+        Assert.Equal(new[] { "Mossy Cave" }, ListedDungeons);
+    }
+}
