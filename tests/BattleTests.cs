@@ -81,4 +81,40 @@ public class BattleTests
         OpenDungeonsToTry();
         Assert.Equal(new[] { "Mossy Cave" }, ListedDungeons);
     }
+
+    [Fact]
+    public void JoiningARecruitingDungeonNeedsItsPointsAndItsOwnerStartsIt()
+    {
+        GameStart.ToField("Eve");
+        using (var owner = new OtherPlayer("Finn"))
+        {
+            // Finn makes a room of the cave and enters its map
+            Assert.Equal(0, (int)owner.Exchange<PvpMakeRoomResponsePacket>(new PvpMakeRoomRequest(0, 6, 600, 300, "0", "", FieldVsRule.DUNGEON, 0,
+                PvpRoomMode.TEST_PVP_MISSION, 50001, 1, ReincarnationUtilBase.GetMaxLevelFromReinCountMax(), 0)).result_as_mapapi);
+            long room = owner.Exchange<PvpListRoomResponsePacket>(new PvpListRequest(false, 0, PvpRoomMode.TEST_PVP_MISSION)).reserve_map_uid;
+            owner.Exchange<MobfieldChangeResponsePacket>(new CommandRequestPacket("mapchange", (NetManager.RoomMapNoBase + room).ToString(), false));
+
+            var points = (IDictionary)GameStart.Field(GameStart.State, "dungeonPoints");
+            points[PlayerController.inst.fieldPlayer.playerNo] = 10;
+            TapNpc(50);
+            GameStart.Tap("DungeonSelectMenu/ChallengeDungeonButton");
+            GameStart.Until(() => Object.FindObjectsOfType<ChallengeDungeonMenuBar>().Any(b => b.gameObject.activeInHierarchy && b.RoomInfo.room_uid == room), 300, "Finn's room listed");
+            GameStart.Tap(Dungeons + "/m_Grid/ChallengeDungeonMenuBar");
+            GameStart.Tap("ChallengeDungeonRecruitMenu/JoinButton");
+            // 10 points are too few for the cave's 30: the points are to be restored first
+            GameStart.Until(() => EngineLoop.FindActive("DPRepairItemMenu") != null, 300, "DP repair");
+            Assert.Null(CDgnController.m_inst);
+            GameStart.Tap("DPRepairItemMenu/BackButton");
+
+            points[PlayerController.inst.fieldPlayer.playerNo] = 100;
+            GameStart.Tap("ChallengeDungeonRecruitMenu/JoinButton");
+            GameStart.Until(() => CDgnController.m_inst != null && FieldName == "Mossy Cave", 1200, "in Finn's room");
+            Assert.Equal(70, DungeonPoints);
+            Assert.Equal(PvController.PvState.Waiting, CDgnController.m_inst.GetState());
+            // only the owner starts the room: then its members play
+            Assert.Null(EngineLoop.FindActive(MainUI + "_pvpPanelRoot/GameStartButton"));
+            Assert.Equal(ServerApiResult.Success, owner.Exchange<PvpForceStartResponsePacket>(new PvpForceStartRequest()).result);
+            GameStart.Until(() => CDgnController.m_inst.GetState() == PvController.PvState.Playing, 300, "playing");
+        }
+    }
 }

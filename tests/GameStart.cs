@@ -66,6 +66,8 @@ static class GameStart
         GameSystemBase.isInitFinished = false;
         GameSystemBase.shaderLoadFinished = false;
         typeof(GameSystemBase).GetMethod("ResetInitSceneState", All).Invoke(null, null);
+        // a bag request that the last run left waiting would hold the next one's
+        CommonApi.ResetBlockRequestedInventoryList();
         Host("Install", Path.Combine(Shipped, "StreamingAssets"), Application.streamingAssetsPath);
         Host("Pack", Path.Combine(Shipped, "Resources", "data", "InternalRevisionInfo"), Path.Combine(run, "Resources", "data", "InternalRevisionInfo.zip"));
         var server = State;
