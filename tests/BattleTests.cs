@@ -117,4 +117,64 @@ public class BattleTests
             GameStart.Until(() => CDgnController.m_inst.GetState() == PvController.PvState.Playing, 300, "playing");
         }
     }
+
+    static IList Rooms { get { return new ArrayList(((IDictionary)GameStart.Field(GameStart.State, "rooms")).Values); } }
+
+    /// <summary>Another player's PvP room of the arena: its number.</summary>
+    static long MakePvpRoom(OtherPlayer owner, int maximumJoin, int waitSec, int limitSec)
+    {
+        owner.Exchange<PvpMakeRoomResponsePacket>(new PvpMakeRoomRequest(50100, maximumJoin, limitSec, waitSec, "", "", FieldVsRule.PVP, 0, PvpRoomMode.PVP, 1, 1, 100,
+            true, PvRuleElement.TeamType.eALL, false, 0, 0, "", false, 0));
+        return owner.Exchange<PvpListRoomResponsePacket>(new PvpListRequest(false, 0, PvpRoomMode.PVP)).reserve_map_uid;
+    }
+
+    [Fact]
+    public void PvpRoomIsMadeListedJoinedCountedDownFoughtAndLeft()
+    {
+        GameStart.ToField("Gus");
+        using (var other = new OtherPlayer("Hana"))
+        {
+            const string Lobby = "PvRoomSearchWindow";
+            TapNpc(51);
+            GameStart.Tap(Lobby + "/m_CreateButton");
+            GameStart.Tap("PvRoomCreateWindow/m_NameInput");
+            EngineLoop.TypeText("Duel");
+            GameStart.Tap("PvRoomCreateWindow/m_CreateButton");
+            GameStart.Until(() => PvStartTimer.inst != null, 300, "count to the start of Gus's room");
+            var gusRoom = Rooms.Cast<object>().Single(r => (string)GameStart.Field(r, "name") == "Duel");
+            Assert.Equal(50100, GameStart.Field(gusRoom, "fieldNo"));
+            string gusBar = Lobby + "/m_BarRoot/Room" + GameStart.Field(gusRoom, "uid");
+            GameStart.Until(() => EngineLoop.FindActive(gusBar) != null, 300, "Gus's room listed");
+            // Gus's own room: he is in it already, and then cancels his reservation
+            GameStart.Tap(gusBar);
+            GameStart.Tap("PvRoomDetailWindow/m_JoinButton");
+            EngineLoop.Frames(30);
+            GameStart.Tap("PvRoomDetailWindow/m_JoinButton");
+            GameStart.Until(() => ((IList)GameStart.Field(gusRoom, "memberNos")).Count == 0, 300, "reservation cancelled");
+
+            // Hana's room for one is full for Gus; her next room takes him
+            long full = MakePvpRoom(other, 1, 60, 60);
+            GameStart.Tap(Lobby + "/m_CloseButton");
+            TapNpc(51);
+            GameStart.Until(() => EngineLoop.FindActive(Lobby + "/m_BarRoot/Room" + full) != null, 300, "Hana's room listed");
+            Assert.Contains("1/1", GameStart.Screen());
+            GameStart.Tap(Lobby + "/m_BarRoot/Room" + full);
+            GameStart.Tap("PvRoomDetailWindow/m_JoinButton");
+            EngineLoop.Frames(60);
+            Assert.True(PvStartTimer.inst == null, "no count to a room he is not in");
+            long room = MakePvpRoom(other, 2, 3, 5);
+            GameStart.Tap("PvRoomDetailWindow/m_BackButton");
+            GameStart.Tap(Lobby + "/m_BarRoot/Room" + room);
+            GameStart.Tap("PvRoomDetailWindow/m_JoinButton");
+            GameStart.Until(() => PvStartTimer.inst != null, 300, "count to the start");
+            GameStart.Tap("PvRoomDetailWindow/m_BackButton");
+            GameStart.Tap(Lobby + "/m_CloseButton");
+
+            // the wait ends: the server moves both into the arena, where they fight until the time limit
+            GameStart.Until(() => { other.Send(new PvpRoomDetailRequest(room)); return PvController.m_inst != null && FieldName == "Arena"; }, 3000, "in the arena");
+            Assert.True(PvController.m_inst.IsGameFighting());
+            GameStart.Until(() => { other.Send(new PvpRoomDetailRequest(room)); return !PvController.m_inst.IsGameFighting(); }, 3000, "battle over");
+            GameStart.Until(() => PvController.m_inst == null && FieldName == "Starting Town", 1200, "back in town");
+        }
+    }
 }

@@ -1,10 +1,13 @@
 /*
  * The PvP room lobby's room creation: the room's name, comment and password and its numbers
  * (players, time limit, wait time, level range). Create makes the room on the server and returns
- * to the list, where it is now shown; back or the back key return without making one. Init
- * tells it whether the room is a count battle room.
+ * to the list, where it is now shown, and the count to its start begins (PvStartTimer); when the
+ * server refuses the room, it says so. Back or the back key return without making one. Init
+ * tells it whether the room is a count battle room; the room plays on the map of the lobby's first
+ * rule (its NPC's shop).
  */
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 public class PvRoomCreateWindow : UiPanelControl
@@ -44,6 +47,11 @@ public class PvRoomCreateWindow : UiPanelControl
 		m_NameInput.text = string.Empty;
 		m_CommentInput.text = string.Empty;
 		m_PasswordInput.text = string.Empty;
+		List<PvRuleElement> rules = GlobalResources.GLOBAL_RESOURCES.pvRuleData.findShopNoList(PvRoomWindowManager.inst.NPCShopNo);
+		if (rules.Count > 0)
+		{
+			m_MapNo = rules[0].map_no;
+		}
 	}
 
 	public override void OnChildClick(GameObject component)
@@ -75,11 +83,27 @@ public class PvRoomCreateWindow : UiPanelControl
 		m_IsTask = true;
 		PvRoomWindowManager manager = PvRoomWindowManager.inst;
 		int max_lv = ReincarnationUtilBase.GetMaxLevelFromReinCountMax();
+		ServerApiResult result = ServerApiResult.Fail;
+		long roomUid = 0L;
 		CommonUtilBase.CreateConnectDialog();
-		yield return CommonApi.PvpMakeRoomStart(res => { }, m_MapNo, m_MaximumJoin, m_TimeLimitSec, m_WaitTimeSec, m_CommentInput.text, m_PasswordInput.text,
+		yield return CommonApi.PvpMakeRoomStart(res => result = res, m_MapNo, m_MaximumJoin, m_TimeLimitSec, m_WaitTimeSec, m_CommentInput.text, m_PasswordInput.text,
 			default(FieldVsRule), 0, manager.NPCShopNo, 1, max_lv, true, PvRuleElement.TeamType.eALL, m_CountMode, 0, 0, m_NameInput.text);
+		if (result == ServerApiResult.Success)
+		{
+			yield return CommonApi.PvpListRoomStart((uid, rooms) => roomUid = uid);
+		}
 		CommonUtilBase.DeleteConnectDialog();
 		m_IsTask = false;
+		if (roomUid == 0L)
+		{
+			OkWindowExec okw = OkWindowExec.Create(res => { }, manager.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.CRED_COMP_TITLE], manager.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.CRED_FAIL_MSG]);
+			while (okw)
+			{
+				yield return null;
+			}
+			yield break;
+		}
+		manager.TimeManagerCreate(m_WaitTimeSec, roomUid);
 		manager.OpenSearchWindow_SetCountMode(m_CountMode ? PvRoomSearchWindow.COUNT_MODE.COUNT : PvRoomSearchWindow.COUNT_MODE.NORMAL);
 	}
 }

@@ -1,8 +1,9 @@
 /*
  * The PvP room lobby's room detail: Init reads the room (its rule, players and limits) from the
- * server. In Join mode the join button reserves a place in the room; once in (Remove mode, also
+ * server. In Join mode the join button reserves a place in the room and the count to its start
+ * begins (PvStartTimer); once in (Remove mode, also
  * when the lobby opens on the room the player already waits in) the same button cancels the
- * reservation and goes back to the list. Back or the back key return to the list.
+ * reservation (and its count) and goes back to the list. Back or the back key return to the list.
  */
 using System.Collections;
 using System.Text;
@@ -31,6 +32,7 @@ public class PvRoomDetailWindow : UiPanelControl
 
 	Mode m_Mode;
 	long m_RoomUid;
+	int m_WaitTimeSec;
 	bool m_IsTask;
 
 	protected override void Awake()
@@ -56,6 +58,7 @@ public class PvRoomDetailWindow : UiPanelControl
 			yield break;
 		}
 		PvpRoomDetailInfo info = detail.Value;
+		m_WaitTimeSec = info.waitTime_sec;
 		m_RuleLabel.text = info.rule + " Lv" + info.limit_lv_min + "-" + info.limit_lv_max;
 		StringBuilder players = new StringBuilder();
 		if (info.playerInfoS != null)
@@ -102,6 +105,7 @@ public class PvRoomDetailWindow : UiPanelControl
 		m_IsTask = false;
 		if (result == ServerApiResult.OK)
 		{
+			PvRoomWindowManager.inst.TimeManagerCreate(m_WaitTimeSec, m_RoomUid);
 			yield return Init(Mode.Remove, m_RoomUid);
 		}
 	}
@@ -112,6 +116,10 @@ public class PvRoomDetailWindow : UiPanelControl
 		CommonUtilBase.CreateConnectDialog();
 		yield return CommonApi.PvpCancelStart(res => { }, m_RoomUid);
 		CommonUtilBase.DeleteConnectDialog();
+		if (PvStartTimer.inst != null)
+		{
+			PvStartTimer.inst.Destroy();
+		}
 		m_IsTask = false;
 		PvRoomWindowManager.inst.OpenSearchWindow();
 	}

@@ -6,6 +6,8 @@ public class PvRuleElement
 {
     public int shopNo;
     public int teamType;
+    /// <summary>The field a room of this rule plays on.</summary>
+    public int map_no;
     public enum TeamType
     {
         ALL,

@@ -220,12 +220,13 @@ partial class GameState
         detail.duration_sec = room.timeLimitSec;
         detail.finished = room.finished;
         detail.any_master_id = room.missionNo;
-        detail.playerInfoS = room.memberNos.Select(no => FindCharacter(no)).Where(c => c != null).Select(c => new PvpRoomPalyerInfo
+        // a PvP room's members are two teams in turn; a dungeon's are one party
+        detail.playerInfoS = room.memberNos.Select(no => FindCharacter(no)).Where(c => c != null).Select((c, i) => new PvpRoomPalyerInfo
         {
             character_no = c.no,
             name = c.name,
             base_lv = c.level,
-            team_type = GameConstants.TeamType.GOOD,
+            team_type = room.mode != PvpRoomMode.PVP ? GameConstants.TeamType.GOOD : i % 2 == 0 ? GameConstants.TeamType.Team01 : GameConstants.TeamType.Team02,
             all_kill_count = "0",
             rankingScore = "0",
         }).ToArray();
@@ -237,6 +238,7 @@ partial class GameState
     string JoinRefusal(Character c, Room room)
     {
         if (room.finished || room.isStarted) return "started";
+        if (room.memberNos.Contains(c.no)) return null;
         if (room.memberNos.Count >= room.maximumJoin) return "full";
         if (c.level < room.limitLvMin || (room.limitLvMax > 0 && c.level > room.limitLvMax)) return "level";
         if (DungeonPointOf(c) < DungeonPointCost(room)) return "dungeon points";
@@ -253,7 +255,11 @@ partial class GameState
 
     void Join(Character c, Room room)
     {
-        foreach (var other in rooms.Values) other.memberNos.Remove(c.no);
+        if (room.memberNos.Contains(c.no)) return;
+        foreach (var other in rooms.Values)
+        {
+            if (other != room && other.memberNos.Remove(c.no) && other.memberNos.Count == 0) other.finished = true;
+        }
         room.memberNos.Add(c.no);
         dungeonPoints[c.no] = DungeonPointOf(c) - DungeonPointCost(room);
     }

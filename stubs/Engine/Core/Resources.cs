@@ -76,7 +76,8 @@ namespace UnityEngine
         }
 
         /// <summary>Gives a placeholder prefab the children and components that its .prefab file names: each line
-        /// "A/B/C Type Type ..." ("." the root itself; '#' starts a comment), Type a class of the engine.</summary>
+        /// "A/B/C Type Type ..." ("." the root itself; '#' starts a comment), Type a class of the engine or a
+        /// script of the game (as the real prefab holds it).</summary>
         static GameObject ReadPrefab(GameObject root, string file)
         {
             if (file == null) return root;
@@ -93,8 +94,9 @@ namespace UnityEngine
                     }
                 for (int i = 1; i < words.Length; i++)
                 {
-                    var type = typeof(Object).Assembly.GetType("UnityEngine." + words[i]);
-                    if (type == null) Debug.LogError(file + ": no engine class " + words[i]);
+                    var type = typeof(Object).Assembly.GetType("UnityEngine." + words[i])
+                        ?? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(words[i])).FirstOrDefault(t => t != null && typeof(Component).IsAssignableFrom(t));
+                    if (type == null) Debug.LogError(file + ": no component class " + words[i]);
                     else go.GetComponent(type);
                 }
             }
