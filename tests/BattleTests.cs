@@ -118,7 +118,7 @@ public class BattleTests
         }
     }
 
-    static IList Rooms { get { return new ArrayList(((IDictionary)GameStart.Field(GameStart.State, "rooms")).Values); } }
+    static IList Rooms { get { return new ArrayList(((IDictionary)GameStart.Field(GameStart.State, "battleRooms")).Values); } }
 
     /// <summary>Another player's PvP room of the arena: its number.</summary>
     static long MakePvpRoom(OtherPlayer owner, int maximumJoin, int waitSec, int limitSec)

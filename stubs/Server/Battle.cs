@@ -1,4 +1,4 @@
-// Stand-in for the game's server: the rooms of dungeons and battles (jobs 26 and 27). A room is made
+// Stand-in for the game's server: the battleRooms of dungeons and battles (jobs 26 and 27). A room is made
 // (PvpMakeRoomRequest) for one mode (challenge dungeon, PvP, ...), listed by its mode, read in detail and
 // reserved or left by others. Its map is the map number RoomMapNoBase + room number, which the client enters
 // by a mapchange (a dungeon's members at once, a PvP room's when its wait ends: the server then moves them).
@@ -20,7 +20,7 @@ partial class GameState
     /// <summary>The wait of a room that has started (its recruitment closed).</summary>
     const int Started = -1;
 
-    public class Room
+    public class BattleRoom
     {
         public long uid;
         public PvpRoomMode mode;
@@ -48,14 +48,14 @@ partial class GameState
         public List<int> memberNos = new List<int>();
     }
 
-    readonly Dictionary<long, Room> rooms = new Dictionary<long, Room>();
+    readonly Dictionary<long, BattleRoom> battleRooms = new Dictionary<long, BattleRoom>();
     long nextRoomUid = 1;
 
     /// <summary>Dungeon points by character number (DP_MAX until the character spends some).</summary>
     readonly Dictionary<int, int> dungeonPoints = new Dictionary<int, int>();
 
     /// <summary>The client's data tables (xml/dat of its StreamingAssets), found above this program.</summary>
-    static string DataFolder
+    static string BattleDataFolder
     {
         get
         {
@@ -68,23 +68,23 @@ partial class GameState
         }
     }
 
-    static T Table<T>() where T : DatTableBase, new()
+    static T BattleTable<T>() where T : DatTableBase, new()
     {
         var table = new T();
-        string path = Path.Combine(DataFolder, table.FileName + ".txt");
+        string path = Path.Combine(BattleDataFolder, table.FileName + ".txt");
         if (File.Exists(path)) table.Load(File.ReadAllText(path));
         return table;
     }
 
-    static readonly Lazy<ChallengeDungeonData> ChallengeDungeons = new Lazy<ChallengeDungeonData>(Table<ChallengeDungeonData>);
-    static readonly Lazy<ChallengeDungeonFloorData> ChallengeFloors = new Lazy<ChallengeDungeonFloorData>(Table<ChallengeDungeonFloorData>);
-    static readonly Lazy<ConstData> Consts = new Lazy<ConstData>(Table<ConstData>);
+    static readonly Lazy<ChallengeDungeonData> ChallengeDungeons = new Lazy<ChallengeDungeonData>(BattleTable<ChallengeDungeonData>);
+    static readonly Lazy<ChallengeDungeonFloorData> ChallengeFloors = new Lazy<ChallengeDungeonFloorData>(BattleTable<ChallengeDungeonFloorData>);
+    static readonly Lazy<ConstData> BattleConsts = new Lazy<ConstData>(BattleTable<ConstData>);
 
     static int DungeonPointMax
     {
         get
         {
-            var element = Consts.Value.Find(GameConstants.DP_MAX);
+            var element = BattleConsts.Value.Find(GameConstants.DP_MAX);
             int max;
             return element != null && element.value.Length > 0 && int.TryParse(element.value[0], out max) ? max : 100;
         }
@@ -107,43 +107,43 @@ partial class GameState
     /// <summary>The field whose map a field number shows: a room's field for a room map, else the field itself.</summary>
     int GeometryOf(int fieldNo)
     {
-        Room room;
-        return fieldNo > RoomMapNoBase && rooms.TryGetValue(fieldNo - RoomMapNoBase, out room) ? room.fieldNo : fieldNo;
+        BattleRoom room;
+        return fieldNo > RoomMapNoBase && battleRooms.TryGetValue(fieldNo - RoomMapNoBase, out room) ? room.fieldNo : fieldNo;
     }
 
-    static int MapNoOf(Room room)
+    static int MapNoOf(BattleRoom room)
     {
         return RoomMapNoBase + (int)room.uid;
     }
 
     /// <summary>The room whose map c stands in, or else the room c has reserved, or null.</summary>
-    Room RoomOf(Character c)
+    BattleRoom RoomOf(Character c)
     {
         if (c == null) return null;
-        Room room;
-        if (c.fieldNo > RoomMapNoBase && rooms.TryGetValue(c.fieldNo - RoomMapNoBase, out room)) return room;
-        return rooms.Values.FirstOrDefault(r => !r.finished && r.memberNos.Contains(c.no));
+        BattleRoom room;
+        if (c.fieldNo > RoomMapNoBase && battleRooms.TryGetValue(c.fieldNo - RoomMapNoBase, out room)) return room;
+        return battleRooms.Values.FirstOrDefault(r => !r.finished && r.memberNos.Contains(c.no));
     }
 
     /// <summary>A character moves to another field: leaving its room's map, it leaves the room (an empty room ends).</summary>
     void LeaveRoom(Character c, int toFieldNo)
     {
         if (c == null || c.fieldNo <= RoomMapNoBase || c.fieldNo == toFieldNo) return;
-        Room room;
-        if (!rooms.TryGetValue(c.fieldNo - RoomMapNoBase, out room)) return;
+        BattleRoom room;
+        if (!battleRooms.TryGetValue(c.fieldNo - RoomMapNoBase, out room)) return;
         room.memberNos.Remove(c.no);
         if (room.memberNos.Count == 0) room.finished = true;
     }
 
     /// <summary>Brings a room up to now: its wait ends (it starts), then its time limit (it ends).</summary>
-    void Tick(Room room)
+    void Tick(BattleRoom room)
     {
         var now = DateTime.Now;
         if (!room.isStarted && !room.finished && now >= room.created.AddSeconds(room.waitTimeSec)) StartRoom(room);
         if (room.isStarted && !room.finished && now >= room.started.AddSeconds(room.timeLimitSec)) EndRoom(room);
     }
 
-    void StartRoom(Room room)
+    void StartRoom(BattleRoom room)
     {
         room.isStarted = true;
         room.started = DateTime.Now;
@@ -168,7 +168,7 @@ partial class GameState
     }
 
     /// <summary>The time limit ends the room: a dungeon not cleared by then is failed, a battle ends.</summary>
-    void EndRoom(Room room)
+    void EndRoom(BattleRoom room)
     {
         room.finished = true;
         bool dungeon = room.mode != PvpRoomMode.PVP && room.mode != PvpRoomMode.Official;
@@ -183,13 +183,13 @@ partial class GameState
     }
 
     /// <summary>Seconds of a room's wait left; Started once it has started.</summary>
-    static int WaitLeft(Room room)
+    static int WaitLeft(BattleRoom room)
     {
         if (room.isStarted || room.finished) return Started;
         return Math.Max(0, (int)Math.Ceiling((room.created.AddSeconds(room.waitTimeSec) - DateTime.Now).TotalSeconds));
     }
 
-    PvpRoomInfo InfoOf(Room room)
+    PvpRoomInfo InfoOf(BattleRoom room)
     {
         var info = new PvpRoomInfo();
         info.room_uid = room.uid;
@@ -208,7 +208,7 @@ partial class GameState
         return info;
     }
 
-    PvpRoomDetailInfo DetailOf(Room room)
+    PvpRoomDetailInfo DetailOf(BattleRoom room)
     {
         var detail = new PvpRoomDetailInfo();
         detail.roomMode = room.mode;
@@ -235,7 +235,7 @@ partial class GameState
     }
 
     /// <summary>Why c may not join room (null: it may): full, past its wait, outside its levels, too few DP.</summary>
-    string JoinRefusal(Character c, Room room)
+    string JoinRefusal(Character c, BattleRoom room)
     {
         if (room.finished || room.isStarted) return "started";
         if (room.memberNos.Contains(c.no)) return null;
@@ -246,17 +246,17 @@ partial class GameState
     }
 
     /// <summary>Dungeon points a room's entry costs (a challenge dungeon's use_dp).</summary>
-    static int DungeonPointCost(Room room)
+    static int DungeonPointCost(BattleRoom room)
     {
         if (room.mode != PvpRoomMode.TEST_PVP_MISSION) return 0;
         var dungeon = ChallengeDungeons.Value.Find(room.missionNo);
         return dungeon != null ? dungeon.use_dp : 0;
     }
 
-    void Join(Character c, Room room)
+    void Join(Character c, BattleRoom room)
     {
         if (room.memberNos.Contains(c.no)) return;
-        foreach (var other in rooms.Values)
+        foreach (var other in battleRooms.Values)
         {
             if (other != room && other.memberNos.Remove(c.no) && other.memberNos.Count == 0) other.finished = true;
         }
@@ -268,7 +268,7 @@ partial class GameState
     {
         var response = new PvpMakeRoomResponsePacket();
         var c = session.character;
-        var room = new Room
+        var room = new BattleRoom
         {
             uid = nextRoomUid,
             mode = request.pvpRoomMode,
@@ -305,7 +305,7 @@ partial class GameState
             return;
         }
         nextRoomUid++;
-        rooms.Add(room.uid, room);
+        battleRooms.Add(room.uid, room);
         Join(c, room);
         response.result = ServerApiResult.Success;
         answers.Add(response);
@@ -315,7 +315,7 @@ partial class GameState
     {
         var response = new PvpListRoomResponsePacket();
         var list = new List<PvpRoomInfo>();
-        foreach (var room in rooms.Values)
+        foreach (var room in battleRooms.Values)
         {
             Tick(room);
             if (room.finished || room.mode != request.pvpRoomMode) continue;
@@ -330,9 +330,9 @@ partial class GameState
 
     void On(Session session, PvpRoomDetailRequest request, List<ResponsePacket> answers)
     {
-        Room room;
+        BattleRoom room;
         if (request.room_uid == 0) room = RoomOf(session.character);
-        else rooms.TryGetValue(request.room_uid, out room);
+        else battleRooms.TryGetValue(request.room_uid, out room);
         if (room != null) Tick(room);
         var response = new PvpRoomDetailResponsePacket();
         response.info = room != null && !room.finished ? DetailOf(room) : (PvpRoomDetailInfo?)null;
@@ -342,9 +342,9 @@ partial class GameState
     void On(Session session, PvpReserveRequest request, List<ResponsePacket> answers)
     {
         var response = new PvpReserveResponsePacket();
-        Room room;
+        BattleRoom room;
         var c = session.character;
-        string refusal = c == null || !rooms.TryGetValue(request.room_uid, out room) ? "no room" : JoinRefusal(c, room);
+        string refusal = c == null || !battleRooms.TryGetValue(request.room_uid, out room) ? "no room" : JoinRefusal(c, room);
         if (refusal == null)
         {
             var other = session.account.characters.Find(o => o != c && RoomOf(o) != null);
@@ -355,7 +355,7 @@ partial class GameState
                 answers.Add(response);
                 return;
             }
-            Join(c, rooms[request.room_uid]);
+            Join(c, battleRooms[request.room_uid]);
             response.result = ServerApiResult.Success;
         }
         else
@@ -369,9 +369,9 @@ partial class GameState
     void On(Session session, PvpReserveCancelRequest request, List<ResponsePacket> answers)
     {
         var response = new PvpCancelResponsePacket { result = ServerApiResult.Fail };
-        Room room;
+        BattleRoom room;
         var c = session.character;
-        if (c != null && rooms.TryGetValue(request.room_uid, out room) && !room.isStarted && room.memberNos.Remove(c.no))
+        if (c != null && battleRooms.TryGetValue(request.room_uid, out room) && !room.isStarted && room.memberNos.Remove(c.no))
         {
             // the reservation is given back with its points
             dungeonPoints[c.no] = DungeonPointOf(c) + DungeonPointCost(room);
