@@ -38,4 +38,8 @@ public static class NPC_TYPE
     public const int STREET_STALL = 80;
     /// <summary>The hairdresser: the hair salon (hairSalonDialog), its styles and colours on the character.</summary>
     public const int HAIR_SALON = 30;
+    /// <summary>Offers the dungeons (DungeonSelectMenu: training and challenge dungeons).</summary>
+    public const int DUNGEON_SELECT = 40;
+    /// <summary>Keeps the PvP room lobby (PvRoomWindowManager) of its shop's rules (shopNoS).</summary>
+    public const int PVP_ROOM = 41;
 }

@@ -129,7 +129,7 @@ namespace UnityEngine
                     }
                     // a class of the engine, or of the program (a window's own component, which the prefab holds)
                     var type = typeof(Object).Assembly.GetType("UnityEngine." + words[i])
-                        ?? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(words[i])).FirstOrDefault(t => t != null);
+                        ?? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(words[i])).FirstOrDefault(t => t != null && typeof(Component).IsAssignableFrom(t));
                     if (type == null) Debug.LogError(file + ": no class " + words[i]);
                     else last = go.GetComponent(type);
                 }
