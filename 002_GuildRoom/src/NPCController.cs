@@ -142,8 +142,6 @@ public class NPCController : FieldPlayerController
         UIManager.MainUIVisible = true;
     }
 
-    }
-
     /// <summary>What the NPC offers, by its type.</summary>
     static IEnumerator ExecFunction(NPCElement element, int generalValue, PlayerController player)
     {
