@@ -198,7 +198,7 @@ public class NPCController : FieldPlayerController
                 yield return UntilGone(GuildGuardianWindow.Create(closed => { }).gameObject);
                 break;
             case NPC_TYPE.GUILD_GARAGE:
-                yield return WhileOpen(CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/GuildWindow/GuildGarageManager").GetComponent<GuildGarageManager>().gameObject);
+                yield return UntilGone(CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/GuildWindow/GuildGarageManager").GetComponent<GuildGarageManager>().gameObject);
                 break;
             case NPC_TYPE.GUILD_DEDICATED_MAP:
                 yield return UntilGone(GuildDedicatedMapMenu.Create(element.shopNoS[0]).gameObject);
