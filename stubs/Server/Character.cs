@@ -193,37 +193,4 @@ partial class GameState
         c.name = name;
         response.resultS[0] = ((int)ServerApiResult.SUCCESS).ToString(System.Globalization.CultureInfo.InvariantCulture);
     }
-
-    /// <summary>A table of the client's shipped data (xml/dat/NAME.txt, NAME the table's class), read once.</summary>
-    static T Table<T>() where T : DatTableBase, new()
-    {
-        lock (tables)
-        {
-            DatTableBase table;
-            if (!tables.TryGetValue(typeof(T), out table))
-            {
-                table = new T();
-                string path = Path.Combine(DataFolder, table.FileName + ".txt");
-                if (File.Exists(path)) table.Load(File.ReadAllText(path));
-                tables.Add(typeof(T), table);
-            }
-            return (T)table;
-        }
-    }
-
-    static readonly Dictionary<Type, DatTableBase> tables = new Dictionary<Type, DatTableBase>();
-
-    /// <summary>The shipped data folder: found above the program, where the repository holds it.</summary>
-    static string DataFolder
-    {
-        get
-        {
-            for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
-            {
-                string candidate = Path.Combine(dir.FullName, "002_GuildRoom", "resources", "StreamingAssets", "xml", "dat");
-                if (Directory.Exists(candidate)) return candidate;
-            }
-            return string.Empty;
-        }
-    }
 }
