@@ -142,15 +142,6 @@ public class NPCController : FieldPlayerController
         UIManager.MainUIVisible = true;
     }
 
-    /// <summary>Waits while the NPC's window is open.</summary>
-    static IEnumerator WhileOpen(GameObject window)
-    {
-        while (window != null)
-        {
-            yield return null;
-        }
-    }
-
     /// <summary>What the NPC offers, by its type.</summary>
     static IEnumerator ExecFunction(NPCElement element, int generalValue, PlayerController player)
     {
@@ -201,17 +192,41 @@ public class NPCController : FieldPlayerController
                 while (cases != null) yield return null;
                 break;
             case NPC_TYPE.GUILD:
-                yield return WhileOpen(GuildManager.m_inst.GuildNpcMenuCreate());
+                yield return UntilGone(GuildManager.m_inst.GuildNpcMenuCreate());
                 break;
             case NPC_TYPE.GUILD_GUARDIAN:
-                yield return WhileOpen(GuildGuardianWindow.Create(closed => { }).gameObject);
+                yield return UntilGone(GuildGuardianWindow.Create(closed => { }).gameObject);
+                break;
+            case NPC_TYPE.GUILD_GARAGE:
+                yield return UntilGone(CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/GuildWindow/GuildGarageManager").GetComponent<GuildGarageManager>().gameObject);
                 break;
             case NPC_TYPE.GUILD_DEDICATED_MAP:
-                yield return WhileOpen(GuildDedicatedMapMenu.Create(element.shopNoS[0]).gameObject);
+                yield return UntilGone(GuildDedicatedMapMenu.Create(element.shopNoS[0]).gameObject);
+                break;
+            case NPC_TYPE.HAIR_SALON:
+                yield return UntilGone(HairSalonDialog.Create().gameObject);
                 break;
             case NPC_TYPE.JOB:
                 JobWindowManager.Create(element);
                 yield return new WaitWhile(() => JobWindowManager.instance != null);
+                break;
+            case NPC_TYPE.STREET_STALL:
+                StreetStallManager stall = new GameObject("StreetStallManager").AddComponent<StreetStallManager>();
+                stall.ChangeSelect();
+                while (stall != null)
+                {
+                    yield return null;
+                }
+                break;
+            case NPC_TYPE.DUNGEON_SELECT:
+                var dungeonMenu = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/ChallengeDungeon/DungeonSelectMenu").GetComponent<DungeonSelectMenu>();
+                dungeonMenu.npcElement = element;
+                yield return new WaitWhile(() => dungeonMenu != null || ChallengeDungeonMenuManager.inst != null || EvolutionDungeonMenuManager.Instance != null);
+                break;
+            case NPC_TYPE.PVP_ROOM:
+                var pvRoom = new GameObject("PvRoomWindowManager").AddComponent<PvRoomWindowManager>();
+                pvRoom.NPCShopNo = element.shopNoS.Length > 0 ? element.shopNoS[0] : 0;
+                yield return new WaitWhile(() => pvRoom != null);
                 break;
             default:
                 yield break;

@@ -30,6 +30,16 @@ public static class NPC_TYPE
     public const int GUILD_GUARDIAN = 21;
     /// <summary>The guide to the guild's dedicated maps (GuildDedicatedMapMenu of the NPC's shop).</summary>
     public const int GUILD_DEDICATED_MAP = 22;
+    /// <summary>The keeper of the guild garage (GuildGarageManager: deposit and drawer).</summary>
+    public const int GUILD_GARAGE = 23;
     /// <summary>The job NPC (JobNPCJampManager leads novices to it): the job change and the job menu.</summary>
     public const int JOB = 8;
+    /// <summary>The stall keeper: the street stall's menu (StStallSelectWindow).</summary>
+    public const int STREET_STALL = 80;
+    /// <summary>The hairdresser: the hair salon (hairSalonDialog), its styles and colours on the character.</summary>
+    public const int HAIR_SALON = 30;
+    /// <summary>Offers the dungeons (DungeonSelectMenu: training and challenge dungeons).</summary>
+    public const int DUNGEON_SELECT = 40;
+    /// <summary>Keeps the PvP room lobby (PvRoomWindowManager) of its shop's rules (shopNoS).</summary>
+    public const int PVP_ROOM = 41;
 }

@@ -242,6 +242,8 @@ public partial class NetManager : MonoBehaviour
             mainPlayer.playerName = playerInfo.CharaName;
             playerCtrl.playerStatus.charaNo = playerInfo.PlayerNo;
             ShortCutManager.m_inst.loginCharaNo = playerInfo.PlayerNo;
+            // the character's own looks, under what it wears (field entry puts that on)
+            playerCtrl.GetAvatar.set(new AvatarDisplay(playerInfo));
         }
         // the shortcuts are the logged-in character's (new slots, filled on entering the field)
         ShortCutManager.m_inst.loginCharaNo = playerInfo.PlayerNo;
@@ -279,7 +281,7 @@ public partial class NetManager : MonoBehaviour
         if (fieldIn != null && fieldIn.inFieldNumber != 0)
         {
             channelFieldNo = fieldIn.inFieldNumber;
-            if (playerCtrl != null)
+            if (playerCtrl != null && !IsRoomMap(fieldIn.inFieldNumber))
             {
                 LastEnteredFieldNo = fieldIn.inFieldNumber;
             }
@@ -343,6 +345,7 @@ public partial class NetManager : MonoBehaviour
         UIManager.inst.mainUI.UpdateChannel(channelNo);
         UIManager.inst.mainUI.UpdateField(SceneManager.currentField);
         yield return SettingWvW();
+        yield return SettingRoom();
         SettingTutorialMovieIcon();
         MenuIconExec.CheckCreateRoomEditIcon();
         DestroyLoadingWindow();

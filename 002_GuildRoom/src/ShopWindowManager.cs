@@ -287,6 +287,10 @@ public class ShopWindowManager : MonoBehaviour
             m_ArmorIndividualInfo[bag.itemUniqueNo] = CommonUtil.GetDisguiseClothUniquePacket(ref bag);
         }
         yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>(status => MyMoney = status.inHaveMoney, new ChrStatRequestPacket());
+        if (IsGuildPointGet)
+        {
+            yield return CommonApi.GetGuildInfoStart((info, members) => MyGP = info.deliveryPoint, 0, false);
+        }
     }
 
     public void SetGuildPointGet()

@@ -1,10 +1,11 @@
 // Stand-in for the game's server: a character's growth and looks. Each character has base stats and free
 // status points, which the status screen reads and simulates spending (ChrStatCalc); a profile message that
-// its owner sets and anyone reads; the status effects (buffs) running on it with their times. The game's
-// data tables that these rules read (skills, jobs, constants) are the client's shipped files.
+// its owner sets and anyone reads; the status effects (buffs) running on it with their times; its looks as the
+// hair salon changes them, for money and items; its name as it is changed (the old ones are kept). The game's data tables that these rules read (skills, jobs, constants) are the client's shipped files.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 
 partial class GameState
 {
@@ -25,6 +26,7 @@ partial class GameState
         public DateTime boostStart;
         public int boostSeconds, coolSeconds;
         public List<StoredJob> jobs = new List<StoredJob>();
+        public List<string> oldNames = new List<string>();
     }
 
     /// <summary>A status effect on a character: the buff (BuffExData id), the item that gave it, its length.</summary>
@@ -99,7 +101,7 @@ partial class GameState
         answers.Add(response);
     }
 
-    /// <summary>The profile of any character (its message, set by its owner).</summary>
+    /// <summary>The profile of any character (its message, set by its owner, and its guild).</summary>
     void On(Session session, GetCharacterProfileRequest request, List<ResponsePacket> answers)
     {
         var response = new GetCharacterProfileRespons();
@@ -114,9 +116,12 @@ partial class GameState
             info.message = GrowthOf(c).profile;
             info.create_date = (int)new DateTimeOffset(c.created).ToUnixTimeSeconds();
             info.release_enabled = true;
-            info.guild_no = c.guildNo;
-            Guild guild;
-            if (guilds.TryGetValue(c.guildNo, out guild)) info.guild_name = guild.name;
+            var guild = GuildOf(c);
+            if (guild != null)
+            {
+                info.guild_no = guild.no;
+                info.guild_name = guild.name;
+            }
         }
         answers.Add(response);
     }
@@ -132,4 +137,60 @@ partial class GameState
         answers.Add(response);
     }
 
+    /// <summary>The hair salon: the looks asked for (0, or -1 for the face, keeps one), paid with the prices and items of
+    /// the salon's tables; refused when one is not offered or the money or items fall short.</summary>
+    void On(Session session, HairSalonModifyRequest request, List<ResponsePacket> answers)
+    {
+        var response = new HairSalonModifyResponse { result = ServerApiResult.FAILED };
+        answers.Add(response);
+        var c = session.character;
+        if (c == null) return;
+        var changes = new List<IHairSatonTypeElement>();
+        bool offered = Offer(Table<HairSalonTypeListData>().elements, request.hairType, changes)
+            & Offer(Table<HairSalonColorListData>().elements, request.hairColor, changes)
+            & Offer(Table<HairSalonSkinColorListData>().elements, request.skinColor, changes)
+            & Offer(Table<HairSalonFaceListData>().elements, request.faceType < 0 ? 0 : request.faceType, changes);
+        int price = changes.Sum(e => e.Price);
+        if (!offered || changes.Count == 0 || c.money < price
+            || changes.Any(e => e.ItemNo != 0 && c.bag.Where(b => b.itemNo == e.ItemNo).Sum(b => b.itemCount) < e.ItemCount)) return;
+        c.money -= price;
+        foreach (var e in changes) if (e.ItemNo != 0) TakeItems(c, e.ItemNo, e.ItemCount);
+        if (request.hairType != 0) c.hairType = request.hairType;
+        if (request.hairColor != 0) c.hairColorNo = request.hairColor;
+        if (request.skinColor != 0) c.bodyColorNo = request.skinColor;
+        if (request.faceType > 0) c.faceNo = request.faceType;
+        response.result = ServerApiResult.SUCCESS;
+    }
+
+    /// <summary>Adds the salon's row of id to changes (0 asks for none); false when no row has that id.</summary>
+    static bool Offer<T>(IEnumerable<T> rows, int id, List<IHairSatonTypeElement> changes) where T : IHairSatonTypeElement
+    {
+        if (id == 0) return true;
+        foreach (var row in rows)
+        {
+            if (row.ID != id) continue;
+            changes.Add(row);
+            return true;
+        }
+        return false;
+    }
+
+    /// <summary>RenameSelf NO NAME: the account's own character takes a name no one has (its old names are kept);
+    /// GetNameChangeHistory NO: a character's old names, oldest first.</summary>
+    void NameCommand(Session session, string command, string[] args, CommandResponsePacket response)
+    {
+        var c = args.Length > 0 ? FindCharacter(int.Parse(args[0], System.Globalization.CultureInfo.InvariantCulture)) : null;
+        if (command == "GetNameChangeHistory")
+        {
+            response.resultS = c != null ? GrowthOf(c).oldNames.ToArray() : new string[0];
+            return;
+        }
+        string name = args.Length > 1 ? string.Join(" ", args, 1, args.Length - 1) : string.Empty;
+        bool taken = accounts.Values.Any(a => a.characters.Any(x => x.name == name));
+        response.resultS[0] = ((int)ServerApiResult.FAILED).ToString(System.Globalization.CultureInfo.InvariantCulture);
+        if (c == null || session.account == null || !session.account.characters.Contains(c) || string.IsNullOrEmpty(name) || taken) return;
+        GrowthOf(c).oldNames.Add(c.name);
+        c.name = name;
+        response.resultS[0] = ((int)ServerApiResult.SUCCESS).ToString(System.Globalization.CultureInfo.InvariantCulture);
+    }
 }

@@ -6,7 +6,6 @@
 // character uses (InvokeSkill) is shown to the others in its field.
 using System;
 using System.Collections.Generic;
-using System.IO;
 
 partial class GameState
 {
@@ -19,12 +18,17 @@ partial class GameState
     }
 
     /// <summary>A row of the shipped FieldMonsterData as the server reads it (where the monster stands).</summary>
-    class FieldMonsterRow
+    public class FieldMonsterRow
     {
         public int field_no;
         public int monster_no;
         public float pos_x;
         public float pos_z;
+    }
+
+    public class FieldMonsterRows : DatTable<FieldMonsterRow>
+    {
+        public FieldMonsterRows() : base("FieldMonsterData") { }
     }
 
     /// <summary>Damage of a character's hit: its base, and more for each level.</summary>
@@ -33,18 +37,6 @@ partial class GameState
 
     readonly Dictionary<string, List<Mob>> mobs = new Dictionary<string, List<Mob>>();
 
-    /// <summary>A folder or file that ships with the client (under 002_GuildRoom/resources/StreamingAssets), found
-    /// above this program.</summary>
-    public static string Shipped(string relative)
-    {
-        for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
-        {
-            string candidate = Path.Combine(dir.FullName, "002_GuildRoom", "resources", "StreamingAssets", relative);
-            if (Directory.Exists(candidate) || File.Exists(candidate)) return candidate;
-        }
-        return null;
-    }
-
     /// <summary>The monsters of the field and channel the character stands in (made from the data the first time).</summary>
     List<Mob> MobsOf(Character c)
     {
@@ -52,17 +44,11 @@ partial class GameState
         List<Mob> list;
         if (mobs.TryGetValue(key, out list)) return list;
         list = new List<Mob>();
-        string monsters = Shipped("xml/dat/MonsterData.txt"), placed = Shipped("xml/dat/FieldMonsterData.txt");
-        if (monsters != null && placed != null)
+        foreach (var row in Table<FieldMonsterRows>().elements)
         {
-            var monsterData = new MonsterData();
-            monsterData.Load(File.ReadAllText(monsters));
-            foreach (var row in DatTableBase.ReadRows<FieldMonsterRow>(File.ReadAllText(placed)))
-            {
-                var monster = monsterData.find(row.monster_no);
-                if (row.field_no != c.fieldNo || monster == null) continue;
-                list.Add(new Mob { seat = list.Count + 1, monster = monster, hp = monster.status_mhp, position = new UnityEngine.Vector3(row.pos_x, 0f, row.pos_z) });
-            }
+            var monster = Table<MonsterData>().find(row.monster_no);
+            if (row.field_no != c.fieldNo || monster == null) continue;
+            list.Add(new Mob { seat = list.Count + 1, monster = monster, hp = monster.status_mhp, position = new UnityEngine.Vector3(row.pos_x, 0f, row.pos_z) });
         }
         mobs.Add(key, list);
         return list;

@@ -6,6 +6,12 @@
 // other member (GUILD) and the sender keeps a copy (GUILD_SEND); the server's own notices (GIFT) start with a
 // greeting to each new character. A connected addressee is told at once (the client's notify_*_recieve
 // commands). The client takes a mail as sent on MT_ITEM_MASTER_DELETE, the answer of a post that went out.
+// Party: an invited character is prompted and answers later; on yes it joins the inviter's party (a new one that
+// the inviter leads when there is none); members leave and are expelled with the client's party notices, and a
+// party of one ends. A leader may recruit (a party of one is made for it), which lists its party to all channels;
+// a character joins a recruiting party by its leader's seat and password, or the first one open to it.
+// Stalls: an item of the bag is put up for sale at a unit price (with a password, if given) for ListingHours;
+// the owner lists its own and takes back what is left (the client's True), others buy with the password.
 using System;
 using System.Collections.Generic;
 
