@@ -41,6 +41,8 @@ public static class Program
         EngineLoop.RegisterScene("SceneInitGameSystem");
         EngineLoop.RegisterSceneObject("SceneInitGameSystem", "GameSystem", typeof(GameSystem), typeof(ShortCutManager));
         EngineLoop.RegisterSceneObject("SceneInitGameSystem", "GameSystem/MyPlayer", typeof(PlayerController), typeof(CharacterController), typeof(PlayerCamera));
+        // PlayerController makes its FieldPlayer when it starts (a blank one would run a second, empty player)
+        EngineLoop.LeaveEmpty("GameSystem/MyPlayer", "fieldPlayer");
         EngineLoop.RegisterSceneObject("SceneInitGameSystem", "UIManager", typeof(UIManager));
         EngineLoop.RegisterScene("SceneTitle", typeof(TitleWindowExec));
         EngineLoop.RegisterScene("SceneCharaSelect", typeof(CharacterSelectWindowManager));

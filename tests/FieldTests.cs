@@ -16,6 +16,8 @@ public class FieldTests
         GameStart.ToField("Fern");
         Assert.NotNull(EngineLoop.FindActive("field_1(Clone)"));
         Assert.Null(EngineLoop.FindActive("CharaSelectMap(Clone)"));
+        // one player runs there: no blank second one under it (whose sheathing threw each frame)
+        Assert.Single(PlayerController.inst.GetComponentsInChildren<FieldPlayerController>());
         using (var other = new OtherPlayer("Gale"))
         {
             // the other player steps into the field where Fern stands: Fern's game shows it there, and sees it walk on

@@ -681,6 +681,7 @@ namespace UnityEngine
                 var g = new GameObject(parent != null ? o.Key.Substring(cut + 1) : o.Key) { m_activeSelf = false };
                 if (parent != null) { g.transform.m_parent = parent.transform; parent.transform.m_children.Add(g.transform); }
                 foreach (var t in o.Value) g.AddComponent(t);
+                if (s_emptyFields.TryGetValue(o.Key, out var empty)) g.m_wires = empty.ToDictionary(f => "." + f, f => "null");
                 // wired parts are filled once the object holds all its components, so they can point at each other
                 g.m_placeholder = true;
                 foreach (var c in g.m_components.ToArray()) FillSerializedFields(c, g);
@@ -753,6 +754,12 @@ namespace UnityEngine
         {
             s_sceneObjects.Add(new KeyValuePair<string, KeyValuePair<string, Type[]>>(sceneName, new KeyValuePair<string, Type[]>(objectName, components)));
         }
+
+        static readonly Dictionary<string, string[]> s_emptyFields = new Dictionary<string, string[]>();
+
+        /// <summary>Fields of a registered scene object's components that its scene leaves empty (the code sets
+        /// them): they get no blank part.</summary>
+        public static void LeaveEmpty(string objectName, params string[] fields) { s_emptyFields[objectName] = fields; }
 
         /// <summary>Loads a registered scene now (what SceneManager.LoadScene does on the next frame).</summary>
         public static void LoadScene(string sceneName) { DoLoadScene(sceneName, false); }
