@@ -58,4 +58,25 @@ public class FieldTests
         }
         Assert.True(slime.IsDead);
     }
+
+    /// <summary>Walks by the stick a few frames at a time until the server has moved the character to field,
+    /// then waits for the field's map and name.</summary>
+    static void WalkTo(Vector2 drag, int field, string name)
+    {
+        System.Func<int> fieldNo = () => (int)GameStart.Field(GameStart.Characters[0], "fieldNo");
+        for (int i = 0; i < 60 && fieldNo() != field; i++) EngineLoop.Hold("MainUI/_stick", 5, drag, () => Frames(1));
+        GameStart.Until(() => EngineLoop.FindActive("field_" + field + "(Clone)") != null && GameStart.Screen().Contains(name), 1200, name);
+    }
+
+    [Fact]
+    public void TheGateBehindThePlayerLeadsToTheMeadowAndBack()
+    {
+        GameStart.ToField("Iris");
+        // walking back into the town's gate: the server moves Iris to the meadow's entrance, whose map comes in
+        WalkTo(new Vector2(0, -100), 80, "Meadow");
+        Assert.Null(EngineLoop.FindActive("field_1(Clone)"));
+        // the meadow's gate ahead leads back to the town's entrance, before its gate
+        WalkTo(new Vector2(0, 100), 1, "Starting Town");
+        Assert.Equal(new Vector3(0, 0, -4), PlayerController.inst.transform.position);
+    }
 }

@@ -1,9 +1,10 @@
-// Stand-in for the game's server: the monsters of the fields. Each field (and channel) has the monsters that
+// Stand-in for the game's server: the monsters and portals of the fields. Each field (and channel) has the monsters that
 // the client's FieldMonsterData places there (at the row's pos_x, pos_z), with the HP of their MonsterData row.
 // A character that steps into a field is told where the living ones stand (then asks who sits in each seat:
 // MobInfo); its skill's hits (HitAttack) take HP off a monster, and everyone in the field hears the new HP
 // (HitSkill). A monster whose HP is gone stays down until a character next steps into its field. A skill a
 // character uses (InvokeSkill) is shown to the others in its field.
+// A character that walks into a portal (FieldPortalData: its spot and the FieldEntranceData it leads to) is moved there.
 using System;
 using System.Collections.Generic;
 
@@ -30,6 +31,25 @@ partial class GameState
     {
         public FieldMonsterRows() : base("FieldMonsterData") { }
     }
+
+    /// <summary>A row of the shipped FieldPortalData as the server reads it: where the portal stands in its
+    /// field and the entrance (FieldEntranceData) it leads to.</summary>
+    public class FieldPortalRow
+    {
+        public int field_no;
+        public float pos_x;
+        public float pos_z;
+        public int to_field_no;
+        public byte to_entrance_no;
+    }
+
+    public class FieldPortalRows : DatTable<FieldPortalRow>
+    {
+        public FieldPortalRows() : base("FieldPortalData") { }
+    }
+
+    /// <summary>How far from a portal's spot its touch counts.</summary>
+    const float PortalReach = 2f;
 
     /// <summary>Damage of a character's hit: its base, and more for each level.</summary>
     public const int HitDamageBase = 10;
@@ -116,5 +136,21 @@ partial class GameState
         invoke.inPos = new UnityEngine.Vector3(request.x, request.y, request.z);
         invoke.inTarget = new InvokeSkillResponsePacket.Target { x = request.targetX, y = request.targetY, z = request.targetZ };
         foreach (var other in Neighbours(session)) other.Push(invoke);
+    }
+
+    /// <summary>The character walked into a portal of its field: it is moved to the portal's entrance (as by
+    /// mapchange), and told the touch is done (the client then lets the player move again).</summary>
+    void On(Session session, PortalTouchRequestPacket request, List<ResponsePacket> answers)
+    {
+        if (session.character == null) return;
+        var portal = Array.Find(Table<FieldPortalRows>().elements, p => p.field_no == session.character.fieldNo
+            && Math.Abs(p.pos_x - request.x) <= PortalReach && Math.Abs(p.pos_z - request.z) <= PortalReach);
+        var entrance = portal == null ? null : Table<FieldEntranceData>().find(portal.to_field_no, portal.to_entrance_no);
+        if (entrance != null)
+        {
+            string to = string.Join(" ", entrance.field_no, entrance.position_x, entrance.position_y, entrance.position_z, entrance.angle);
+            Command(session, new CommandRequestPacket("mapchange", to, false), answers);
+        }
+        answers.Add(new PortalTouchResposePacket());
     }
 }

@@ -178,7 +178,7 @@ namespace UnityEngine
         public static AssetBundle LoadFromMemory(byte[] binary) { return binary != null ? Open("memory") : null; }
         public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) { var r = new AssetBundleCreateRequest { m_bundle = LoadFromMemory(binary) }; r.Finish(); return r; }
         /// <summary>A blank bundle holds one prefab named after the bundle (its main asset).</summary>
-        public string[] GetAllAssetNames() { return m_assets.Count > 0 ? m_assets.Keys.ToArray() : new[] { Path.GetFileNameWithoutExtension(m_path) + ".prefab" }; }
+        public string[] GetAllAssetNames() { return m_assets.Count > 0 ? m_assets.Keys.Select(k => k.Substring(k.IndexOf(':') + 1)).Distinct().ToArray() : new[] { Path.GetFileNameWithoutExtension(m_path) + ".prefab" }; }
         public string[] GetAllScenePaths() { return new string[0]; }
         Object Get(string name, Type type)
         {
