@@ -92,4 +92,22 @@ public class MainMenuExec : UiPanelControl
 	{
 		PartyEasyAcceptManager.Create().GetComponent<PartyEasyAcceptManager>();
 	}
+
+	/// <summary>Saying a line (RemarkWindow: the keyboard in the chosen chat type, or the whisper window).</summary>
+	public void OnChat()
+	{
+		StartCoroutine(Remark(new RemarkWindow()));
+	}
+
+	/// <summary>Runs the remark window, which reads its keyboard each frame, until it is done.</summary>
+	static System.Collections.IEnumerator Remark(RemarkWindow remark)
+	{
+		bool done = false;
+		remark.StartWindow(() => done = true);
+		while (!done)
+		{
+			remark.Update();
+			yield return null;
+		}
+	}
 }

@@ -1,0 +1,36 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Job 6: chat in the field.
+public class ChatTests
+{
+    static bool Logged(string name, string message)
+    {
+        return GameSystem.inst.chatDatas.allLogDatas.Any(l => l.name == name && l.message == message);
+    }
+
+    [Fact]
+    public void ALineSaidInTheFieldReachesBothPlayersLogs()
+    {
+        GameStart.ToField("Cleo");
+        using (var other = new OtherPlayer("Dax"))
+        {
+            other.Send(new MoveDetailRequestPacket(3, 0, 4, 0, 0, 0));
+            other.Receive<MoveDetailResponsePacket>();
+            // the main menu's chat opens the keyboard; the typed line goes out and comes back to both
+            GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_mainMenu/OnChat");
+            Assert.True(EngineLoop.TypeText("Hello all"));
+            GameStart.Until(() => Logged("Cleo", "Hello all"), 300, "Cleo's line in her log");
+            var heard = other.Receive<ChatResponsePacket>();
+            Assert.Equal(("Cleo", "Hello all", (int)ChatType.SAY), (heard.inName, heard.inMessage, heard.inChatType));
+            // what the other says in the field comes into Cleo's log; an empty keyboard sends nothing
+            other.Send(new ChatRequestPacket(" ", "Hi Cleo", (sbyte)ChatType.SAY, 0));
+            GameStart.Until(() => Logged("Dax", "Hi Cleo"), 300, "Dax's line in Cleo's log");
+            GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_mainMenu/OnChat");
+            Assert.True(EngineLoop.TypeText(""));
+            EngineLoop.Frames(30);
+            Assert.Equal(2, GameSystem.inst.chatDatas.allLogDatas.Count(l => l.name != ""));
+        }
+    }
+}
