@@ -31,6 +31,10 @@ public class ChatTests
             Assert.True(EngineLoop.TypeText(""));
             EngineLoop.Frames(30);
             Assert.Equal(2, GameSystem.inst.chatDatas.allLogDatas.Count(l => l.name != ""));
+            // the chat log window lists both lines
+            GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_mainMenu/OnChatLog");
+            GameStart.Until(() => Object.FindObjectsOfType<ChatLogBar>().Select(b => b.CharName + ": " + b.Msg).OrderBy(t => t)
+                .SequenceEqual(new[] { "Cleo: Hello all", "Dax: Hi Cleo" }), 100, "the chat log");
         }
     }
 }

@@ -99,6 +99,12 @@ public class MainMenuExec : UiPanelControl
 		StartCoroutine(Remark(new RemarkWindow()));
 	}
 
+	/// <summary>The chat log (DetailChatExec): the lines said and heard, filtered by chat type.</summary>
+	public void OnChatLog()
+	{
+		CommonApiBase.CreateUi("UI Root (2D)", "ui/ChatWindow/DetailChatWindow").GetComponent<DetailChatExec>();
+	}
+
 	/// <summary>Runs the remark window, which reads its keyboard each frame, until it is done.</summary>
 	static System.Collections.IEnumerator Remark(RemarkWindow remark)
 	{
