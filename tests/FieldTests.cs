@@ -46,6 +46,9 @@ public class FieldTests
         Assert.NotNull(EngineLoop.FindActive("_miniMap/PLAYER/_playerIcon"));
         Assert.NotNull(EngineLoop.FindActive("_miniMap/NPC/_iconPrefab(Clone)"));
         GameStart.Until(() => EngineLoop.FindActive("_miniMap/MOB").transform.childCount == 2, 300, "both monsters on the mini map");
+        // the client keeps a monster only while the server tells of it: after 40 seconds of standing it is still there
+        EngineLoop.Frames(40 * 30);
+        Assert.True(slime && SceneManager.mobManager.Contains(slime));
         Assert.True(EngineLoop.Hold("MainUI/_stick", 30, new Vector2(0, 100), () => Frames(1)));
         // each press of the attack button hits it: the answers' HP rate falls, it is the target, then it falls
         Assert.True(EngineLoop.Hold("MainUI/_skill/SkillTouchButton1", 10, Vector2.zero, () => Frames(1)));

@@ -78,8 +78,17 @@ partial class GameState
     void ShowMobs(Session session, List<ResponsePacket> answers)
     {
         foreach (var mob in MobsOf(session.character))
-        {
             if (mob.hp <= 0) mob.hp = mob.monster.status_mhp;
+        TellMobs(session, answers);
+    }
+
+    /// <summary>Where the living monsters of the character's field stand: told on entry and at each ping, as the
+    /// client keeps a monster only while it hears of it (FieldPlayerController.aliveTime).</summary>
+    void TellMobs(Session session, List<ResponsePacket> answers)
+    {
+        foreach (var mob in MobsOf(session.character))
+        {
+            if (mob.hp <= 0) continue;
             var move = new MoveDetailResponsePacket();
             move.inSeatNumber = mob.seat;
             move.inPos = mob.position;

@@ -220,6 +220,7 @@ partial class GameState
             }
             else if (request is PingRequestPacket)
             {
+                if (session.inField && session.character != null) TellMobs(session, answers);
             }
             else if (Handlers.TryGetValue(request.GetType(), out var handler))
             {
