@@ -105,6 +105,12 @@ public class MainMenuExec : UiPanelControl
 		CommonApiBase.CreateUi("UI Root (2D)", "ui/ChatWindow/DetailChatWindow").GetComponent<DetailChatExec>();
 	}
 
+	/// <summary>The options (OptionWindowManager opens the option select window and the setting windows), as the title's option button opens them.</summary>
+	public void OnOption()
+	{
+		((UnityEngine.GameObject)Instantiate(UnityEngine.Resources.Load("ui/OptionWindow/OptionWindowManager"))).GetComponent<OptionWindowManager>();
+	}
+
 	/// <summary>Runs the remark window, which reads its keyboard each frame, until it is done.</summary>
 	static System.Collections.IEnumerator Remark(RemarkWindow remark)
 	{
