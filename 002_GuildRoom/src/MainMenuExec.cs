@@ -111,6 +111,12 @@ public class MainMenuExec : UiPanelControl
 		((UnityEngine.GameObject)Instantiate(UnityEngine.Resources.Load("ui/OptionWindow/OptionWindowManager"))).GetComponent<OptionWindowManager>();
 	}
 
+	/// <summary>The voice chat settings (VoiceChatWindow): receiving, its volume and sending.</summary>
+	public void OnVoiceChat()
+	{
+		VoiceChatWindow.Create();
+	}
+
 	/// <summary>Runs the remark window, which reads its keyboard each frame, until it is done.</summary>
 	static System.Collections.IEnumerator Remark(RemarkWindow remark)
 	{

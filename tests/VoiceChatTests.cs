@@ -1,0 +1,31 @@
+using ExitGames.Client.Photon.Voice;
+using Xunit;
+
+// Job 32: voice chat of the party.
+public class VoiceChatTests
+{
+    const string Root = "UI Root (2D)/";
+
+    [Fact]
+    public void APartyOfTwoTalksInItsRoomUntilReceivingIsTurnedOff()
+    {
+        GameStart.ToField("Vera");
+        using (var wren = Social.Nearby("Wren"))
+        {
+            wren.Send(new PartyInviteAskRequest(Social.Me, "talk"));
+            GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_menuIconPanel/Apply");
+            GameStart.Tap(Root + "ApplyCheckWindow/m_ScrollBarPanel/m_BarRoot/FriendApplyPlayerBar");
+            GameStart.Tap(Root + "PartyPromptWithMemberWindow/Yes");
+            GameStart.Tap(Root + "OkWindow/Button");
+            GameStart.Tap(Root + "ApplyCheckWindow/CloseButton");
+            // both members logged in: the party's voice room is joined
+            GameStart.Until(() => PhotonVoiceNetwork.InRoom, 6000, "the party's voice room");
+            Assert.Equal("Party:" + PartyManager.inst.partyId, PhotonVoiceNetwork.CurrentRoomName);
+            Social.OpenMenu("OnVoiceChat");
+            GameStart.Tap(Root + "VoiceChatWindow/ReceiveOnOffButton");
+            Assert.False(PhotonVoiceNetwork.InRoom);
+            GameStart.Tap(Root + "VoiceChatWindow/OkButton");
+            Assert.Equal(1, UnityEngine.PlayerPrefs.GetInt("OptionSoundIsMuteVoiceChat"));
+        }
+    }
+}
