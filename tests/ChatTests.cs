@@ -37,4 +37,27 @@ public class ChatTests
                 .SequenceEqual(new[] { "Cleo: Hello all", "Dax: Hi Cleo" }), 100, "the chat log");
         }
     }
+
+    [Fact]
+    public void AWhisperReachesOnlyTheFriendItIsFor()
+    {
+        GameStart.ToField("Wanda");
+        using (var friend = Social.Nearby("Xeno"))
+        using (var bystander = Social.Nearby("Yuri"))
+        {
+            Social.BeFriends(friend);
+            Social.OpenMenu("OnWhisper");
+            GameStart.Tap("UI Root (2D)/WisperChatWindow/MessageInput");
+            Assert.True(EngineLoop.TypeText("Psst"));
+            GameStart.Tap("UI Root (2D)/WisperChatWindow/m_Grid/WisperFriendBar");
+            GameStart.Tap("UI Root (2D)/WisperChatWindow/SpeechButton");
+            var heard = friend.Receive<ChatResponsePacket>();
+            Assert.Equal(("Wanda", "Psst", (int)ChatType.WHIS), (heard.inName, heard.inMessage, heard.inChatType));
+            GameStart.Until(() => Logged("Wanda", "Psst"), 300, "the whisper in Wanda's log");
+            GameStart.Until(() => GameSystem.inst.chatDatas.remarkType == ChatType.SAY, 100, "the chat type said before");
+            // the bystander in the same field hears a line said, but not the whisper before it
+            friend.Send(new ChatRequestPacket(" ", "Hello", (sbyte)ChatType.SAY, 0));
+            Assert.Equal("Hello", bystander.Receive<ChatResponsePacket>().inMessage);
+        }
+    }
 }

@@ -96,7 +96,22 @@ public class MainMenuExec : UiPanelControl
 	/// <summary>Saying a line (RemarkWindow: the keyboard in the chosen chat type, or the whisper window).</summary>
 	public void OnChat()
 	{
-		StartCoroutine(Remark(new RemarkWindow()));
+		CommonUtilBase.StartCoroutine(Remark(new RemarkWindow()));
+	}
+
+	/// <summary>A whisper to a friend (RemarkWindow in the whisper type opens WisperChatExec); the chosen chat type is kept.</summary>
+	public void OnWhisper()
+	{
+		CommonUtilBase.StartCoroutine(Whisper());
+	}
+
+	static System.Collections.IEnumerator Whisper()
+	{
+		var chat = GameSystem.inst.chatDatas;
+		var type = chat.remarkType;
+		chat.remarkType = ChatType.WHIS;
+		yield return Remark(new RemarkWindow());
+		chat.remarkType = type;
 	}
 
 	/// <summary>The chat log (DetailChatExec): the lines said and heard, filtered by chat type.</summary>
@@ -117,7 +132,8 @@ public class MainMenuExec : UiPanelControl
 		VoiceChatWindow.Create();
 	}
 
-	/// <summary>Runs the remark window, which reads its keyboard each frame, until it is done.</summary>
+	/// <summary>Runs the remark window, which reads its keyboard each frame, until it is done (on the common
+	/// coroutine object: the main menu is hidden while the whisper window is open).</summary>
 	static System.Collections.IEnumerator Remark(RemarkWindow remark)
 	{
 		bool done = false;
