@@ -13,6 +13,9 @@ public class OptionTests
         GameStart.ToField("Opal");
         var bgm = (AudioSource)GameStart.Field(Object.FindObjectOfType<SoundManager>(), "m_Bgm");
         GameStart.Tap(Menu + "OnOption");
+        // one select window (the manager's prefab leaves its windows to the code), naming the setting windows
+        GameStart.Until(() => GameStart.Screen().Contains("Sound"), 100, "the option menu");
+        Assert.Single(Object.FindObjectsOfType<OptionSelectWindow>());
         GameStart.Tap("OptionSelectWindow/SoundButton");
         GameStart.Tap("OptionSoundSettingWindow/BGMOnOffButton");
         Assert.True(bgm.mute);
