@@ -166,6 +166,7 @@ public class GuildTests
         CommonApi.CheatGetItem(30001, 2);
         GameStart.TapNpc("GuardianKeeper");
         GameStart.Tap("UI Root (2D)/GuildGuardianWindow/EmployButton");
+        GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildGuardianEmployWindow/m_BarScrollPanel/m_BarRoot/Bar") != null, 300, "guardians listed");
         GameStart.Tap("UI Root (2D)/GuildGuardianEmployWindow/OKButton");
         GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildGuardianDeliverWindow/m_BarScrollPanel/m_BarRoot/Bar") != null, 300, "items asked for");
         GameStart.Tap("UI Root (2D)/GuildGuardianDeliverWindow/m_BarScrollPanel/m_BarRoot/Bar/m_CountInput/m_UpArrow");
@@ -175,6 +176,18 @@ public class GuildTests
         GameStart.Tap("UI Root (2D)/GuildGuardianEmployWindow/OKButton");
         GameStart.Tap("UI Root (2D)/OkWindow/Button");
         GameStart.Tap("UI Root (2D)/GuildGuardianEmployWindow/CloseButton");
+        CommonApi.CheatGetItem(30002, 3);
+        GameStart.Tap("UI Root (2D)/GuildGuardianWindow/FacilitiesButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Training Yard"), 300, "facilities listed");
+        GameStart.Tap("UI Root (2D)/GuildGuardianFacilitiesWindow/OKButton");
+        GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildGuardianDeliverWindow/m_BarScrollPanel/m_BarRoot/Bar#2") != null, 300, "facility's items");
+        GameStart.Tap("UI Root (2D)/GuildGuardianDeliverWindow/m_BarScrollPanel/m_BarRoot/Bar/m_CountInput/m_UpArrow#2");
+        GameStart.Tap("UI Root (2D)/GuildGuardianDeliverWindow/m_BarScrollPanel/m_BarRoot/Bar/m_CountInput/m_UpArrow#2");
+        GameStart.Tap("UI Root (2D)/GuildGuardianDeliverWindow/OKButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Items handed in for Training Yard."), 100, "handed in");
+        GameStart.Tap("UI Root (2D)/OkWindow/Button");
+        GameStart.Until(() => GameStart.Screen().Contains("40%"), 300, "facility raised");
+        GameStart.Tap("UI Root (2D)/GuildGuardianFacilitiesWindow/CloseButton");
         GameStart.Tap("UI Root (2D)/GuildGuardianWindow/CageButton");
         var guild = ((System.Collections.IDictionary)GameStart.Field(GameStart.State, "guilds")).Values.Cast<object>().Single(g => (string)GameStart.Field(g, "name") == "Owls");
         guild.GetType().GetField("points").SetValue(guild, 80L);
@@ -199,6 +212,27 @@ public class GuildTests
         GameStart.Tap("UI Root (2D)/OkWindow/Button");
         GameStart.Until(() => guardians.Count == 0, 100, "released");
         Console.WriteLine(string.Join("\n", EngineLoop.ListOpen().Where(x => x.StartsWith("UI Root"))) + "\n" + GameStart.Screen());
+    }
+
+    [Fact]
+    public void FacilityExpAddsUpToTheLastFacilityTheGuildLevelAllows()
+    {
+        using (var leader = new OtherPlayer("Lena"))
+        {
+            Assert.Equal(ServerApiResult.SUCCESS, leader.Exchange<GuildCreateRespons>(new GuildCreateRequest("Bears", 0)).result);
+            leader.Send(new CommandRequestPacket("cheatItem", "30002 8", true));
+            Func<int, ServerApiResult> handIn = n => leader.Exchange<GuildGuardianFacilityUpResponse>(new GuildGuardianFacilityUpRequest(1, new[] { 30002 }, new[] { n }, new[] { 0 })).result;
+            Func<FacilityData> training = () => leader.Exchange<GuildGuardianGetFacilityInfoResponse>(new GuildGuardianGetFacilityInfoRequest()).infoS.Single();
+            Assert.Equal(ServerApiResult.FAILED, handIn(9));
+            Assert.Equal(ServerApiResult.SUCCESS, handIn(3));
+            Assert.Equal((1, 60L), (training().facility_no, training().exp_long));
+            Assert.Equal(ServerApiResult.CONGRATULATIONS, handIn(3));
+            Assert.Equal((1, 100L), (training().facility_no, training().exp_long));
+            var guild = ((System.Collections.IDictionary)GameStart.Field(GameStart.State, "guilds")).Values.Cast<object>().Single(g => (string)GameStart.Field(g, "name") == "Bears");
+            guild.GetType().GetField("lv").SetValue(guild, 2);
+            Assert.Equal(ServerApiResult.SUCCESS, handIn(2));
+            Assert.Equal((1, 140L), (training().facility_no, training().exp_long));
+        }
     }
 
     static System.Collections.IEnumerator Made(string name)

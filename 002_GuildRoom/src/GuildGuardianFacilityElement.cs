@@ -13,8 +13,9 @@ public class GuildGuardianFacilityElement
     public string text;
     public int type;
     public int value;
+    /// <summary>The facility types (GuildGuardianWindow.GetFacilityBuffStatus: 0-5 raise a status, 6 the pen, 7 the revival's cost).</summary>
     public static class TYPE
     {
-        public const int CAGE = 0;
+        public const int CAGE = 6;
     }
 }

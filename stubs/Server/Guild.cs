@@ -8,6 +8,7 @@
 // sub-leader once the members have handed in the items each asks for; the first one employed is the guild's
 // appointed guardian until another is; a guardian rises a level for guild points (GuardianLevelsData: the
 // exp of each level, also the status points it may share out), shares out its points, and is released.
+// Items handed in for the guardians' facilities (GuildGuardianFacilityData) raise them.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -656,6 +657,40 @@ partial class GameState
             else delivered.amout += request.amout;
             // all it asks for is in: CONGRATULATIONS
             response.result = GuardianPaid(guild, guardian) ? ServerApiResult.CONGRATULATIONS : ServerApiResult.SUCCESS;
+        }
+        answers.Add(response);
+    }
+
+    /// <summary>A member hands in items (from the bag, then the guild garage) toward the guild's facility of each
+    /// type: each item gives the exp of GuildGuardianFacilityExpData. The exp of a type adds up; its facility is the
+    /// last of the type (GuildGuardianFacilityData, those the guild's level allows) whose exp it reaches, the first
+    /// until then; the exp stops at the last one's (CONGRATULATIONS: the last one is reached).</summary>
+    void On(Session session, GuildGuardianFacilityUpRequest request, List<ResponsePacket> answers)
+    {
+        var c = session.character;
+        var guild = GuildOf(c);
+        var response = new GuildGuardianFacilityUpResponse { result = ServerApiResult.FAILED };
+        for (int i = 0; guild != null && request.item_no != null && i < request.item_no.Length; i++)
+        {
+            int itemNo = request.item_no[i], amount = request.amout[i];
+            var rows = Table<GuildGuardianFacilityExpData>().elements.Where(r => r.item_no == itemNo && (request.type == null || r.type == request.type[i])).ToList();
+            var reachable = rows.Count > 0 ? Table<GuildGuardianFacilityData>().GetListFromType(rows[0].type).Where(f => f.rank <= guild.lv).ToList() : null;
+            var stacks = c.bag.Where(b => b.itemNo == itemNo).Select(b => (c.bag, b.itemUniqueNo, b.itemCount))
+                .Concat(guild.garage.Where(b => b.itemNo == itemNo).Select(b => (guild.garage, b.itemUniqueNo, b.itemCount))).ToList();
+            if (reachable == null || reachable.Count == 0 || amount <= 0 || stacks.Sum(s => s.itemCount) < amount) continue;
+            for (int left = amount, k = 0; left > 0; k++)
+            {
+                int take = Math.Min(left, stacks[k].itemCount);
+                MoveStack(stacks[k].Item1, null, stacks[k].itemUniqueNo, take);
+                left -= take;
+            }
+            var type = rows[0].type;
+            var facility = guild.facilities.Find(f => Table<GuildGuardianFacilityData>().find(f.facility_no)?.type == type);
+            if (facility == null) guild.facilities.Add(facility = new FacilityData());
+            long top = reachable[reachable.Count - 1].exp_long;
+            facility.exp_long = Math.Min(top, facility.exp_long + (long)rows[0].GetExp(type) * amount);
+            facility.facility_no = (reachable.LastOrDefault(f => f.exp_long <= facility.exp_long) ?? reachable[0]).no;
+            response.result = facility.exp_long >= top ? ServerApiResult.CONGRATULATIONS : ServerApiResult.SUCCESS;
         }
         answers.Add(response);
     }
