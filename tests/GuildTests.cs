@@ -132,6 +132,7 @@ public class GuildTests
             GameStart.Tap("UI Root (2D)/ApplyCheckWindow/GuildApplyButton");
             GameStart.Tap("UI Root (2D)/ApplyCheckWindow/m_ScrollBarPanel/m_BarRoot/FriendApplyPlayerBar");
             GameStart.Tap("UI Root (2D)/YesNoWindowWithButton/m_LeftButtonLabel");
+            GameStart.Until(() => GameStart.Screen().Contains("Jack joined the guild."), 300, "accepted");
             GameStart.Tap("UI Root (2D)/OkWindow/Button");
             GameStart.Tap("UI Root (2D)/ApplyCheckWindow/CloseButton");
             GameStart.Tap(Menu + "OnGuild");
