@@ -82,8 +82,9 @@ public class GuildTests
             Assert.Equal(ServerApiResult.SUCCESS, leader.Exchange<GuildCreateRespons>(new GuildCreateRequest("Wolves", 0)).result);
             Assert.Equal(ServerApiResult.SUCCESS, leader.Exchange<GuildRecruitSetRespons>(new GuildRecruitSetRequest(null, 9, 1, 99, "join us", 0)).result);
             GameStart.Tap(Menu + "OnGuildBoard");
-            GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildBoardMenu") != null, 300, "board");
-            GameStart.Tap("UI Root (2D)/GuildBoardMenu/m_grid/m_guildBar");
+            GameStart.Tap("UI Root (2D)/GuildBoardMenu/SearchButton");
+            GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildListWindow/m_Grid/GuildBar") != null, 300, "guild list");
+            GameStart.Tap("UI Root (2D)/GuildListWindow/m_Grid/GuildBar");
             GameStart.Tap("UI Root (2D)/GuildDetailWindow/ApplyButton");
             GameStart.Tap("UI Root (2D)/YesNoWindow/m_YesButtonLabel");
             GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/OkWindow") != null, 100, "applied");

@@ -887,6 +887,7 @@ public class GuildRecruitListRespons : ResponsePacket
     public bool exist_next;
     public GuildRecruitListRespons.GuildRecruitInfo[] infoS;
 
+    [Serializable]
     public class GuildRecruitInfo
     {
         public int guild_master_no;
