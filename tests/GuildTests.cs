@@ -105,8 +105,12 @@ public class GuildTests
             GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildGarageInputWindow") == null, 300, "deposited");
             var stored = leader.Exchange<GuildGarageListResponsePacket>(new GuildGarageListRequest()).dataS.Single();
             Assert.Equal(4, stored.itemCount);
-            Assert.Equal(ServerApiResult.SUCCESS, leader.Exchange<GuildGarageMovetoBagRespons>(new GuildGarageMovetoBagRequest(stored.itemUniqueNo, 4)).result);
-            Assert.Empty(leader.Exchange<GuildGarageListResponsePacket>(new GuildGarageListRequest()).dataS);
+            Assert.Equal(ServerApiResult.SUCCESS, leader.Exchange<GuildGarageMovetoBagRespons>(new GuildGarageMovetoBagRequest(stored.itemUniqueNo, 1)).result);
+            GameStart.Tap("UI Root (2D)/GuildGarageManager/Deposit/CloseButton");
+            GameStart.TapNpc("GuildKeeper");
+            GameStart.Tap("UI Root (2D)/GuildGarageManager/Drawer/GuildGarageBar");
+            GameStart.Tap("UI Root (2D)/GuildGarageInputWindow/OKButton");
+            GameStart.Until(() => leader.Exchange<GuildGarageListResponsePacket>(new GuildGarageListRequest()).dataS.Length == 0, 300, "drawn out");
             GameStart.Tap("UI Root (2D)/GuildGarageManager/Deposit/CloseButton");
             GameStart.TapNpc("GuildGuide");
             GameStart.Until(() => GameStart.Screen().Contains("Guild Training Grounds"), 300, "maps");
