@@ -146,6 +146,7 @@ public class GuildTests
             Assert.True(EngineLoop.TypeText("Raid tonight"));
             GameStart.Tap("UI Root (2D)/GuildWindow/m_send_button_label");
             GameStart.Tap("UI Root (2D)/ConfirmationWindow/m_transmission_button_label");
+            GameStart.Until(() => GameStart.Screen().Contains("Sent"), 300, "notice sent");
             GameStart.Tap("UI Root (2D)/OKWindow2/m_ok_button_label");
             GameStart.Tap(Menu + "OnGuild");
             GameStart.Tap("UI Root (2D)/GuildInfoWindow/MemberButton");

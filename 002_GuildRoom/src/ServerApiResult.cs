@@ -183,7 +183,7 @@ public enum ServerApiResult
     FAILURE = 253,
     MY_CHARACTER_DEAD = 254,
     NPC_DEAD = 255,
-    GuildChatNotify = 256,
+    GuildChatNotify = SUCCESS,
     e_reliefmoveMapPlayerBusy = 257,
     MAX_ = 258,
     NONE_ = 259,
