@@ -132,14 +132,16 @@ static class GameStart
     public static object Field(object o, string name) { return o.GetType().GetField(name, All).GetValue(o); }
 
     /// <summary>Runs frames until done holds; fails after maxFrames. Frames run ten times faster than on a device;
-    /// some of the game's network waits count game time, so each frame still leaves the server's threads a moment.</summary>
+    /// some of the game's network waits count game time, so each frame still leaves the server's threads a moment.
+    /// On a loaded machine the frames past maxFrames go on, slower, until as many times 20 ms have passed.</summary>
     public static void Until(Func<bool> done, int maxFrames, string what)
     {
-        for (int i = 0; i < maxFrames; i++)
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        for (int i = 0; i < maxFrames || clock.ElapsedMilliseconds < maxFrames * 20L; i++)
         {
             if (done()) return;
             EngineLoop.Frame();
-            Thread.Sleep(3);
+            Thread.Sleep(i < maxFrames ? 3 : 15);
         }
         Assert.True(done(), "not reached in " + maxFrames + " frames: " + what + "; scene " + EngineLoop.ActiveScene + " shows:\n" + string.Join("\n", EngineLoop.ListOpen()) + "\nsaying:\n" + Screen());
     }

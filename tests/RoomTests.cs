@@ -305,8 +305,8 @@ public class RoomTests
     [Fact]
     public void OnlyTheMasterOpensTheRoomAndAFrameHeldByOneMemberIsNotUsedByAnother()
     {
-        using (var master = new OtherPlayer("Tove"))
-        using (var member = new OtherPlayer("Ulla"))
+        using (var master = new OtherPlayer("Tekla"))
+        using (var member = new OtherPlayer("Unni"))
         using (var stranger = new OtherPlayer("Vance"))
         {
             Assert.Equal(ServerApiResult.SUCCESS, master.Exchange<GuildCreateRespons>(new GuildCreateRequest("Keepers", 0)).result);

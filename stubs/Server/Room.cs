@@ -134,7 +134,8 @@ partial class GameState
     public const int FarmCostPerDay = 100, FrameOpenGP = 500;
     /// <summary>The field a guild farm's rooms show (the client's FieldData).</summary>
     public const int FarmFieldNo = 72;
-    public const int RoomMapBase = 2100000000;
+    /// <summary>Number of the first farm room: below it are the battle rooms (Battle.cs), on the same room maps.</summary>
+    public const int FarmRoomUidBase = 10000000;
 
     /// <summary>The room of c's guild, made when first asked; null when c is in no guild.</summary>
     GuildRoom GuildRoomOf(Character c)
@@ -183,8 +184,8 @@ partial class GameState
     /// in that farm.</summary>
     int RoomMap(Session session, int map)
     {
-        if (map <= RoomMapBase || session.character == null) return map;
-        farmOf[session.character.no] = map - RoomMapBase;
+        if (map <= RoomMapNoBase + FarmRoomUidBase || session.character == null) return map;
+        farmOf[session.character.no] = map - RoomMapNoBase;
         return FarmFieldNo;
     }
 
@@ -354,7 +355,7 @@ partial class GameState
         if (room != null && i < room.rentals.Count && room.rentals[i] != 0 && room.rentalEnds[i] > DateTime.Now)
         {
             response.result = ServerApiResult.SUCCESS;
-            response.room_uid = c.guildNo * RentalFramesMax + i + 1;
+            response.room_uid = FarmRoomUidBase + c.guildNo * RentalFramesMax + i + 1;
         }
         answers.Add(response);
     }
