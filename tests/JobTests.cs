@@ -130,4 +130,71 @@ public class JobTests
         Assert.Equal(6, GameStart.Field(Character, "jobNo"));
         Assert.Empty((IList)GameStart.Field(Character, "bag"));
     }
+
+    /// <summary>A level-70 knight who mastered the knight and the berserker (their skill trees learned).</summary>
+    static object MasteredKnight(string name)
+    {
+        GameStart.ToField(name);
+        Set(Character, "jobNo", 4);
+        Set(Character, "level", (short)70);
+        var growth = Growth;
+        var jobs = (IList)GameStart.Field(growth, "jobs");
+        foreach (var no in new[] { 4, 5 })
+        {
+            var job = System.Activator.CreateInstance(jobs.GetType().GetGenericArguments()[0]);
+            Set(job, "jobNo", no);
+            Set(job, "held", true);
+            jobs.Add(job);
+        }
+        var learned = (System.Collections.Generic.HashSet<int>)GameStart.Field(growth, "learned");
+        learned.Add(40012);
+        learned.Add(40013);
+        return growth;
+    }
+
+    static void ThirdJobMenu()
+    {
+        GameStart.TapNpc("Job Sage");
+        GameStart.Tap("UI Root (2D)/OkWindow/Button");
+        Assert.Equal("The third way lies before you.", Message());
+        Next();
+    }
+
+    static string[] ThirdJobs()
+    {
+        GameStart.Until(() => EngineLoop.FindActive("ThirdJobChangeMenu/OKButton") != null, 300, "the third job menu");
+        EngineLoop.Frames(5);
+        return Object.FindObjectsOfType<ThirdJobChangeMenuBar>().Where(b => b.gameObject.activeInHierarchy).Select(b => b.JobInfo.name + ":" + b.JobState).ToArray();
+    }
+
+    [Fact]
+    public void MasteredSecondJobsAndTheRelicUnlockAThirdJobAtTheJobSage()
+    {
+        MasteredKnight("Ines");
+        ThirdJobMenu();
+        GameStart.Tap("OKWindowWithFrame/OKButton");
+        Assert.Equal(new[] { "Paladin:Lock", "Warlord:Lock" }, ThirdJobs());
+        // without the relic the unlock stays shut: its condition is not met and OK takes no tap
+        GameStart.Tap("ThirdJobChangeMenu/OKButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Knight mastered"), 300, "the unlock conditions");
+        Assert.Equal(new[] { "Cleared", "Cleared", "Cleared", "Not yet" }, Object.FindObjectOfType<ThirdJobChangeUnlockMenu>().GetComponentsInChildren<UILabel>().Where(l => l.transform.parent.name.StartsWith("m_ConditionResultLabels")).Select(l => l.text));
+        GameStart.Tap("ThirdJobChangeUnlockMenu/OKButton");
+        EngineLoop.Frames(30);
+        Assert.Equal(4, GameStart.Field(Character, "jobNo"));
+        GameStart.Tap("ThirdJobChangeUnlockMenu/CancelButton");
+        GameStart.Tap("ThirdJobChangeMenu/CloseButton");
+        GameStart.Until(() => ThirdJobChangeMenuManager.Inst == null && UIManager.MainUIVisible, 300, "the sage done");
+
+        CommonApi.CheatGetItem(40005, 1);
+        GameStart.Until(() => GameStart.BagCount(40005) == 1, 100, "the relic");
+        ThirdJobMenu();
+        GameStart.Tap("ThirdJobChangeMenu/OKButton");
+        GameStart.Tap("ThirdJobChangeUnlockMenu/OKButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Paladin is unlocked."), 300, "unlocked");
+        GameStart.Tap("OKWindow/OKButton");
+        Assert.Equal(new[] { "Paladin:Unlock", "Warlord:Lock" }, ThirdJobs());
+        Assert.Equal(7, GameStart.Field(Character, "jobNo"));
+        Assert.Equal(0, GameStart.BagCount(40005));
+        Assert.Equal(7, PlayerController.inst.playerStatus.featureNo);
+    }
 }

@@ -210,6 +210,14 @@ public class NPCController : FieldPlayerController
                 JobWindowManager.Create(element);
                 yield return new WaitWhile(() => JobWindowManager.instance != null);
                 break;
+            case NPC_TYPE.THIRD_JOB:
+                var thirdJob = ThirdJobChangeMenuManager.Create();
+                thirdJob.NPCNo = element.npcNo;
+                yield return UntilGone(thirdJob.gameObject);
+                break;
+            case NPC_TYPE.REINCARNATION:
+                yield return UntilGone(ReincarnationManager.Create());
+                break;
             case NPC_TYPE.STREET_STALL:
                 StreetStallManager stall = new GameObject("StreetStallManager").AddComponent<StreetStallManager>();
                 stall.ChangeSelect();

@@ -38,6 +38,10 @@ public static class NPC_TYPE
     public const int STREET_STALL = 80;
     /// <summary>The hairdresser: the hair salon (hairSalonDialog), its styles and colours on the character.</summary>
     public const int HAIR_SALON = 30;
+    /// <summary>The third job's master: the third job menu (ThirdJobChangeMenuManager), its unlock and change.</summary>
+    public const int THIRD_JOB = 31;
+    /// <summary>The priest of rebirth: the reincarnation windows (ReincarnationManager).</summary>
+    public const int REINCARNATION = 32;
     /// <summary>Offers the dungeons (DungeonSelectMenu: training and challenge dungeons).</summary>
     public const int DUNGEON_SELECT = 40;
     /// <summary>Keeps the PvP room lobby (PvRoomWindowManager) of its shop's rules (shopNoS).</summary>

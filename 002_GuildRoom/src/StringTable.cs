@@ -1218,11 +1218,11 @@ public static class StringTable
 		public static readonly TableData ItemSubKind_SubOther = new TableData(1011);
 		public static readonly TableData ItemSubKind_SubTool = new TableData(1012);
 		public static readonly TableData ItemUsed = new TableData(1013);
-		public static readonly TableData JOB_CHANGE_ERROR_MESSAGE = new TableData(1014);
-		public static readonly TableData JOB_CHANGE_ERROR_TITLE = new TableData(1015);
-		public static readonly TableData JOB_LIBERATION_BUTTON = new TableData(1016);
-		public static readonly TableData JOB_LIBERATION_FAILED = new TableData(1017);
-		public static readonly TableData JOB_LIBERATION_SUCCESS = new TableData(1018);
+		public static readonly TableData JOB_CHANGE_ERROR_MESSAGE = new TableData(40006);
+		public static readonly TableData JOB_CHANGE_ERROR_TITLE = new TableData(40007);
+		public static readonly TableData JOB_LIBERATION_BUTTON = new TableData(40008);
+		public static readonly TableData JOB_LIBERATION_FAILED = new TableData(40009);
+		public static readonly TableData JOB_LIBERATION_SUCCESS = new TableData(40010);
 		public static readonly TableData KOZENI_NO = new TableData(1019);
 		public static readonly TableData KOZENI_YES = new TableData(1020);
 		public static readonly TableData LABEL_MAP_HIT = new TableData(1021);
@@ -2693,7 +2693,7 @@ public static class StringTable
 		public static readonly TableData bmp_string_0399 = new TableData(2486);
 		public static readonly TableData bmp_string_0812 = new TableData(2487);
 		public static readonly TableData btn_levelup = new TableData(2488);
-		public static readonly TableData cancel = new TableData(2489);
+		public static readonly TableData cancel = new TableData(40011);
 		public static readonly TableData close = new TableData(2490);
 		public static readonly TableData eCaptionCreateTransform = new TableData(2491);
 		public static readonly TableData eCaptionLackHit = new TableData(2492);

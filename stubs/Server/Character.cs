@@ -27,6 +27,9 @@ partial class GameState
         public int boostSeconds, coolSeconds;
         public List<StoredJob> jobs = new List<StoredJob>();
         public List<string> oldNames = new List<string>();
+        /// <summary>Rebirths so far, and the quests cleared (the reincarnation's conditions).</summary>
+        public int reincarnations;
+        public HashSet<int> clearedQuests = new HashSet<int>();
     }
 
     /// <summary>A status effect on a character: the buff (BuffExData id), the item that gave it, its length.</summary>
@@ -58,6 +61,7 @@ partial class GameState
         response.inBaseMEN = g.men;
         response.inStatPt = g.statPt;
         response.inJobNowExp = g.jobExp;
+        response.inReincarnationCount = g.reincarnations;
         if (response.inGuildName == null) response.inGuildName = string.Empty;
     }
 

@@ -2,9 +2,11 @@
 // job data (a first job from the novice at the level the constants name; a job of a higher rank when it is
 // unlocked), or, while its level allows, to another first job (the novice's re-change, which gives back the
 // JEXP its skills took). Its job storage holds the first job whose way on it opened (with JEXP) and the higher jobs
-// it unlocked (with their materials or a stone; the first change to such a job answers LOCK_SUCCESS). Its skills and status points
-// can be reset, giving back what they took. The commands of this part (BeginnerJobChange, BeginnerStatusReset,
-// LiberationJob) come through the game's command request.
+// it unlocked (with their materials or a stone; the first change to such a job answers LOCK_SUCCESS, to a third job
+// SUCCESS; a third job also wants its second jobs mastered: their skill trees learned to the top). Its skills and
+// status points can be reset, giving back what they took. A character of the level and cleared quest its rebirth
+// count asks is reborn at level 1 for money and cost items. The commands of this part (BeginnerJobChange,
+// BeginnerStatusReset, LiberationJob, QuestClearCheck) come through the game's command request.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -38,9 +40,22 @@ partial class GameState
         if (session.character != null)
         {
             var g = GrowthOf(session.character);
-            response.infoS = g.jobs.Select(j => new JobStrageRespons.JobStrageInfo { job_no = j.jobNo, master_skillitem_no = j.masterSkillItemNo, job_exp = g.jobExp }).ToArray();
+            response.infoS = g.jobs.Select(j => new JobStrageRespons.JobStrageInfo { job_no = j.jobNo, master_skillitem_no = j.masterSkillItemNo, job_exp = g.jobExp, is_skill_complete = Mastered(g, j.jobNo) }).ToArray();
         }
         answers.Add(response);
+    }
+
+    /// <summary>A job is mastered when every skill line of its tree (SkillTreeNodeList) is learned to its top level.</summary>
+    static bool Mastered(Growth g, int jobNo)
+    {
+        var items = Table<SkillItemData>();
+        var lines = Table<SkillTreeNodeList>().FindAll(n => n.jobNo == jobNo).Select(n => items.find(n.skill_item_no)).Where(e => e != null).Select(e => e.skill_no).ToList();
+        return lines.Count > 0 && lines.All(line =>
+        {
+            var levels = items.elements.Where(e => e.skill_no == line).ToList();
+            int top = levels.Max(e => e.skill_level);
+            return levels.Any(e => e.skill_level == top && g.learned.Contains(e.skill_item_no));
+        });
     }
 
     /// <summary>Changes the job: refused for an unknown job, one that does not follow the character's, too low a
@@ -61,7 +76,8 @@ partial class GameState
         c.jobNo = target.id;
         // a first job is stored once its way on is opened (LiberationJob); a higher one is stored when unlocked
         var stored = g.jobs.Find(j => j.jobNo == target.id);
-        response.result = stored == null || stored.held ? ServerApiResult.SUCCESS : ServerApiResult.LOCK_SUCCESS;
+        // a second job's first change answers LOCK_SUCCESS (its unlock window reads that), a third job's SUCCESS (its own reads that)
+        response.result = stored == null || stored.held || target.jobRank >= 3 ? ServerApiResult.SUCCESS : ServerApiResult.LOCK_SUCCESS;
         if (stored != null) stored.held = true;
     }
 
@@ -141,8 +157,9 @@ partial class GameState
                     resultS[0] = Code(ServerApiResult.SUCCESS);
                     return;
                 }
-                // a job of its own unlocks with its materials, or with an unlock stone
+                // a job of its own unlocks with its materials, or with an unlock stone; a third job also wants its masters
                 if (c.level < feature.unlockLevel || !g.jobs.Any(j => j.jobNo == job.formerJobId)) return;
+                if (feature.needMasterJobIDList.Any(m => !g.jobs.Any(j => j.jobNo == m) || !Mastered(g, m))) return;
                 var cost = new Dictionary<int, int>(feature.unlockItemDict);
                 if (command == "LiberationJob_stone")
                 {
@@ -153,9 +170,13 @@ partial class GameState
                 if (cost.Any(kv => c.bag.Where(b => b.itemNo == kv.Key).Sum(b => b.itemCount) < kv.Value)) return;
                 foreach (var kv in cost) TakeItems(c, kv.Key, kv.Value);
                 g.jobs.Add(new StoredJob { jobNo = job.id });
-                resultS[0] = Code(ServerApiResult.LOCK_SUCCESS);
+                resultS[0] = Code(job.jobRank >= 3 ? ServerApiResult.SUCCESS : ServerApiResult.LOCK_SUCCESS);
                 break;
             }
+            case "QuestClearCheck":
+                // 0 (QuestCheckResult.completed) when every quest asked for is cleared
+                resultS[0] = args.All(a => g.clearedQuests.Contains(int.Parse(a, CultureInfo.InvariantCulture))) ? "0" : "1";
+                break;
         }
     }
 
@@ -185,6 +206,29 @@ partial class GameState
         c.level = 1;
         if (novice != null) c.jobNo = novice.id;
         growths[c.no] = new Growth { profile = GrowthOf(c).profile, oldNames = GrowthOf(c).oldNames };
+        response.result = ServerApiResult.SUCCESS;
+    }
+
+    /// <summary>Reincarnation: the rule of the character's rebirth count (ReincarnationTriggerData) wants its level and
+    /// cleared quest, the cost of its level (ReincarnationLevelCostData, at the rule's level at least) its money and
+    /// cost items (REINCARNATION_COST_ITEM_NO, and the extra ones asked for); the character goes back to level 1.</summary>
+    void On(Session session, ReinCarnationExecRequestPacket request, List<ResponsePacket> answers)
+    {
+        var response = new ReinCarnationExecResponsePacket { result = ServerApiResult.FAILED };
+        answers.Add(response);
+        var c = session.character;
+        if (c == null) return;
+        var g = GrowthOf(c);
+        var rule = Table<ReincarnationTriggerData>().find(g.reincarnations);
+        if (rule == null || c.level < rule.lower_limit_lv || !g.clearedQuests.Contains(rule.quest_no)) return;
+        var cost = Table<ReincarnationLevelCostData>().find(Math.Max(c.level, rule.lower_limit_lv));
+        if (cost == null) return;
+        int itemNo = ConstInt(GameConstants.REINCARNATION_COST_ITEM_NO, 0), items = cost.cost_item_num + Math.Max((short)0, request.reinItemCount);
+        if (c.money < cost.cost_money || c.bag.Where(b => b.itemNo == itemNo).Sum(b => b.itemCount) < items) return;
+        c.money -= cost.cost_money;
+        TakeItems(c, itemNo, items);
+        c.level = 1;
+        g.reincarnations++;
         response.result = ServerApiResult.SUCCESS;
     }
 
