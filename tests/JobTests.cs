@@ -197,4 +197,45 @@ public class JobTests
         Assert.Equal(0, GameStart.BagCount(40005));
         Assert.Equal(7, PlayerController.inst.playerStatus.featureNo);
     }
+
+    static string[] RebirthConditions()
+    {
+        GameStart.Until(() => EngineLoop.FindActive("ReincarnationConfirmationWindow/OKButton") != null, 300, "the rebirth conditions");
+        EngineLoop.Frames(5);
+        return Object.FindObjectOfType<ReincarnationConfirmationWindow>().GetComponentsInChildren<UILabel>().Where(l => l.transform.parent.name.StartsWith("m_conditionResultLabels")).Select(l => l.text).ToArray();
+    }
+
+    [Fact]
+    public void CharacterOfTheLevelAndQuestIsRebornAtLevelOneForItsMoneyAndStone()
+    {
+        GameStart.ToField("Jory");
+        Set(Character, "level", (short)55);
+        Set(Character, "money", 12000);
+        CommonApi.CheatGetItem(40006, 2);
+        GameStart.Until(() => GameStart.BagCount(40006) == 2, 100, "the stones");
+        GameStart.TapNpc("Rebirth Priest");
+        GameStart.Tap("UI Root (2D)/OkWindow/Button");
+        GameStart.Tap("UI Root (2D)/OKWindow/OKButton");
+        // the quest of the rule is not cleared: its row is not met and OK takes no tap
+        GameStart.Tap("ReincarnationWindow/OKButton");
+        Assert.Equal(new[] { "OK", "Not met", "OK", "OK" }, RebirthConditions());
+        Assert.Contains("Quest cleared: Trial of Rebirth", GameStart.Screen());
+        GameStart.Tap("ReincarnationConfirmationWindow/OKButton");
+        EngineLoop.Frames(30);
+        Assert.Equal((short)55, GameStart.Field(Character, "level"));
+
+        GameStart.Tap("ReincarnationConfirmationWindow/BackButton");
+        ((System.Collections.Generic.HashSet<int>)GameStart.Field(Growth, "clearedQuests")).Add(40001);
+        GameStart.Tap("ReincarnationWindow/OKButton");
+        Assert.Equal(new[] { "OK", "OK", "OK", "OK" }, RebirthConditions());
+        GameStart.Tap("ReincarnationConfirmationWindow/OKButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Jory is born anew!"), 300, "reborn");
+        GameStart.Tap("UI Root (2D)/OKWindow/OKButton");
+        GameStart.Until(() => Object.FindObjectOfType<ReincarnationManager>() == null && UIManager.MainUIVisible, 300, "the priest done");
+        Assert.Equal((short)1, GameStart.Field(Character, "level"));
+        Assert.Equal(7000, GameStart.Field(Character, "money"));
+        Assert.Equal(1, GameStart.BagCount(40006));
+        Assert.Equal(1, PlayerController.inst.playerStatus.reincarnationCount);
+        Assert.Equal(1, PlayerController.inst.playerStatus.level);
+    }
 }

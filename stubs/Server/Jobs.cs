@@ -230,6 +230,7 @@ partial class GameState
         c.level = 1;
         g.reincarnations++;
         response.result = ServerApiResult.SUCCESS;
+        answers.Add(Status(session));
     }
 
     /// <summary>No reincarnation bonus skill is waiting to be learned: nothing to tell.</summary>
