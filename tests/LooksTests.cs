@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 // Job 24: the hair salon of the hairdresser NPC: a style tried on the preview model, paid and kept by the server,
-// and the refusal without the money.
+// paid with a makeup stone instead, and the refusal without the money.
 public class LooksTests
 {
     static object Character { get { return GameStart.Characters.Cast<object>().Single(); } }
@@ -67,5 +67,22 @@ public class LooksTests
         Assert.Equal(1, GameStart.Field(Character, "hairType"));
         Assert.Equal(1, PlayerController.inst.GetAvatar.hair_id_org);
         Assert.NotNull(HairSalonManager.Instance);
+    }
+
+    [Fact]
+    public void MakeupStonePaysForTheChangeInsteadOfTheMoney()
+    {
+        GameStart.ToField("Coral");
+        CommonApi.CheatGetItem(40007, 1);
+        GameStart.Until(() => GameStart.BagCount(40007) == 1, 100, "the stone");
+        Visit(true);
+        GameStart.Tap("HairSalonMenu/m_ScrollBarPanel/m_BarRoot/HairSalonBar#2");
+        GameStart.Tap("HairSalonMenu/StoneBuyButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Makeup Stone"), 300, "asked with the stone's name");
+        GameStart.Tap("UI Root (2D)/YesNoWindow/m_YesButtonLabel");
+        GameStart.Until(() => GameStart.Screen().Contains("Your looks were changed."), 300, "changed");
+        Assert.Equal(3, GameStart.Field(Character, "hairType"));
+        Assert.Equal(0, GameStart.BagCount(40007));
+        Assert.Equal(3, PlayerController.inst.GetAvatar.hair_id_org);
     }
 }

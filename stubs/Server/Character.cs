@@ -155,10 +155,20 @@ partial class GameState
             & Offer(Table<HairSalonSkinColorListData>().elements, request.skinColor, changes)
             & Offer(Table<HairSalonFaceListData>().elements, request.faceType < 0 ? 0 : request.faceType, changes);
         int price = changes.Sum(e => e.Price);
-        if (!offered || changes.Count == 0 || c.money < price
-            || changes.Any(e => e.ItemNo != 0 && c.bag.Where(b => b.itemNo == e.ItemNo).Sum(b => b.itemCount) < e.ItemCount)) return;
-        c.money -= price;
-        foreach (var e in changes) if (e.ItemNo != 0) TakeItems(c, e.ItemNo, e.ItemCount);
+        if (!offered || changes.Count == 0) return;
+        if (request.useMakeupStone)
+        {
+            // a makeup stone (the constant's item) pays for the whole change instead of the money and items
+            int stone = ConstInt(GameConstants.HAIR_SALON_MAKEUP_STONE_NO, 0);
+            if (!c.bag.Any(b => b.itemNo == stone)) return;
+            TakeItems(c, stone, 1);
+        }
+        else
+        {
+            if (c.money < price || changes.Any(e => e.ItemNo != 0 && c.bag.Where(b => b.itemNo == e.ItemNo).Sum(b => b.itemCount) < e.ItemCount)) return;
+            c.money -= price;
+            foreach (var e in changes) if (e.ItemNo != 0) TakeItems(c, e.ItemNo, e.ItemCount);
+        }
         if (request.hairType != 0) c.hairType = request.hairType;
         if (request.hairColor != 0) c.hairColorNo = request.hairColor;
         if (request.skinColor != 0) c.bodyColorNo = request.skinColor;
