@@ -67,6 +67,14 @@ public class LooksTests
         Assert.Equal(1, GameStart.Field(Character, "hairType"));
         Assert.Equal(1, PlayerController.inst.GetAvatar.hair_id_org);
         Assert.NotNull(HairSalonManager.Instance);
+        // without a makeup stone its button offers one from the paid shop; closed, the salon stays as it was
+        GameStart.Tap("HairSalonMenu/StoneBuyButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Makeup Stone"), 100, "the stone offered");
+        GameStart.Tap("HairSalonMakeUpStoneBuyDialog/CloseButton");
+        Assert.Equal(1, GameStart.Field(Character, "hairType"));
+        GameStart.Tap("HairSalonMenu/CancelButton");
+        GameStart.Tap("UI Root (2D)/YesNoWindow/m_YesButtonLabel");
+        GameStart.Until(() => HairSalonManager.Instance == null, 300, "the salon left");
     }
 
     [Fact]
