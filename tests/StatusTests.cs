@@ -73,6 +73,13 @@ public class StatusTests
         GameStart.Tap(Menu + "OnProfile");
         GameStart.Until(() => EngineLoop.FindActive(Window + "m_IntroductionLabel") != null && Label(Window + "m_IntroductionLabel") == "Hello  there", 300, "introduction again");
         Assert.Null(EngineLoop.FindActive(Window + "m_TapMessage"));
+
+        // the former names (a rename at character selection keeps them) are listed from the profile
+        ((System.Collections.Generic.List<string>)GameStart.Field(Growth, "oldNames")).AddRange(new[] { "Ren", "Wenna" });
+        GameStart.Tap(Window + "NameChangeHistoryButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Ren\nWenna"), 300, "the former names");
+        GameStart.Tap("UI Root (2D)/OkWindow/Button");
+        GameStart.Until(() => EngineLoop.FindActive(Window + "m_IntroductionLabel") != null, 300, "the profile again");
     }
 
     [Fact]
