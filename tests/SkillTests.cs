@@ -69,6 +69,15 @@ public class SkillTests
         Assert.Equal(0, GameStart.Field(Growth, "jobExp"));
         Assert.Equal(new[] { 40010 }, ((IEnumerable)GameStart.Field(Growth, "buffs")).Cast<object>().Select(b => (int)GameStart.Field(b, "id")));
 
+        // the boost's button now stops it: its buff ends and it cools down
+        GameStart.Tap("SkillDetailWindow/SkillBoostButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Stop the skill boost?"), 100, "asked to stop");
+        GameStart.Tap(Yes);
+        GameStart.Until(() => GameStart.Screen().Contains("The skill boost stopped."), 300, "stopped");
+        GameStart.Tap(Ok);
+        GameStart.Until(() => PlayerController.inst.skillBoostState == SKILLBOOST_STATE.COOL_TIME, 300, "cooling down");
+        Assert.Empty((IEnumerable)GameStart.Field(Growth, "buffs"));
+
         GameStart.Tap("SkillMenuWindow/CloseButton");
         Assert.Null(Object.FindObjectOfType<SkillWindowManager>());
     }
