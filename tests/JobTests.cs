@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 // Job 23: the job NPC (npcType 8) — the first job change, the job menu's re-change and resets, the second job
-// change with its unlock materials — and the refusals the job windows rest on.
+// change with its unlock materials or stone — and the refusals the job windows rest on.
 public class JobTests
 {
     const string Yes = "UI Root (2D)/YesNoWindow/m_YesButtonLabel";
@@ -129,6 +129,35 @@ public class JobTests
         Finished();
         Assert.Equal(6, GameStart.Field(Character, "jobNo"));
         Assert.Empty((IList)GameStart.Field(Character, "bag"));
+    }
+
+    [Fact]
+    public void SecondJobIsUnlockedWithAnUnlockStoneInsteadOfItsMaterials()
+    {
+        GameStart.ToField("Xavi");
+        // a level-50 mage whose way on is open
+        Set(Character, "jobNo", 3);
+        Set(Character, "level", (short)50);
+        var jobs = (IList)GameStart.Field(Growth, "jobs");
+        var mage = System.Activator.CreateInstance(jobs.GetType().GetGenericArguments()[0]);
+        Set(mage, "jobNo", 3);
+        Set(mage, "held", true);
+        jobs.Add(mage);
+        CommonApi.CheatGetItem(40003, 1);
+        GameStart.Until(() => GameStart.BagCount(40003) == 1, 100, "the stone");
+        Talk();
+        Assert.Equal("The way on is open to you.", Message());
+        Next();
+        Assert.Equal(new[] { "Wizard" }, Jobs());
+        GameStart.Tap("JobChangeWindow(Clone)/m_ButtonPanel/m_OkayButton");
+        GameStart.Tap("SecondJobChangeUnlockMenu/UnlockItemButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Unlock Stone"), 300, "asked with the stone's name");
+        GameStart.Tap(Yes);
+        GameStart.Until(() => GameStart.Screen().Contains("Wizard is unlocked."), 300, "unlocked");
+        GameStart.Tap("OKWindow/OKButton");
+        Finished();
+        Assert.Equal(6, GameStart.Field(Character, "jobNo"));
+        Assert.Equal(0, GameStart.BagCount(40003));
     }
 
     /// <summary>A level-70 knight who mastered the knight and the berserker (their skill trees learned).</summary>
