@@ -112,11 +112,7 @@ public class JobTests
         Finished();
         Assert.Equal(30, GameStart.Field(growth, "jobExp"));
         // then the wizard wants its materials: without them the unlock is refused, with them the mage becomes one
-        Talk();
-        Assert.Equal("The way on is open to you.", Message());
-        Next();
-        Assert.Equal(new[] { "Wizard" }, Jobs());
-        GameStart.Tap("JobChangeWindow(Clone)/m_ButtonPanel/m_OkayButton");
+        ToWizardUnlock();
         GameStart.Tap("SecondJobChangeUnlockMenu/OKButton");
         GameStart.Until(() => GameStart.Screen().Contains("The materials are not enough."), 300, "unlock refused");
         GameStart.Tap("OKWindow/OKButton");
@@ -131,6 +127,26 @@ public class JobTests
         Assert.Empty((IList)GameStart.Field(Character, "bag"));
     }
 
+    /// <summary>The job NPC's way on for a mage: the wizard's unlock menu.</summary>
+    static void ToWizardUnlock()
+    {
+        Talk();
+        Assert.Equal("The way on is open to you.", Message());
+        Next();
+        Assert.Equal(new[] { "Wizard" }, Jobs());
+        GameStart.Tap("JobChangeWindow(Clone)/m_ButtonPanel/m_OkayButton");
+    }
+
+    /// <summary>Gives the character a job it holds on the server stand-in.</summary>
+    static void Holds(int jobNo)
+    {
+        var jobs = (IList)GameStart.Field(Growth, "jobs");
+        var job = System.Activator.CreateInstance(jobs.GetType().GetGenericArguments()[0]);
+        Set(job, "jobNo", jobNo);
+        Set(job, "held", true);
+        jobs.Add(job);
+    }
+
     [Fact]
     public void SecondJobIsUnlockedWithAnUnlockStoneInsteadOfItsMaterials()
     {
@@ -138,18 +154,10 @@ public class JobTests
         // a level-50 mage whose way on is open
         Set(Character, "jobNo", 3);
         Set(Character, "level", (short)50);
-        var jobs = (IList)GameStart.Field(Growth, "jobs");
-        var mage = System.Activator.CreateInstance(jobs.GetType().GetGenericArguments()[0]);
-        Set(mage, "jobNo", 3);
-        Set(mage, "held", true);
-        jobs.Add(mage);
+        Holds(3);
         CommonApi.CheatGetItem(40003, 1);
         GameStart.Until(() => GameStart.BagCount(40003) == 1, 100, "the stone");
-        Talk();
-        Assert.Equal("The way on is open to you.", Message());
-        Next();
-        Assert.Equal(new[] { "Wizard" }, Jobs());
-        GameStart.Tap("JobChangeWindow(Clone)/m_ButtonPanel/m_OkayButton");
+        ToWizardUnlock();
         GameStart.Tap("SecondJobChangeUnlockMenu/UnlockItemButton");
         GameStart.Until(() => GameStart.Screen().Contains("Unlock Stone"), 300, "asked with the stone's name");
         GameStart.Tap(Yes);
@@ -167,14 +175,8 @@ public class JobTests
         Set(Character, "jobNo", 4);
         Set(Character, "level", (short)70);
         var growth = Growth;
-        var jobs = (IList)GameStart.Field(growth, "jobs");
-        foreach (var no in new[] { 4, 5 })
-        {
-            var job = System.Activator.CreateInstance(jobs.GetType().GetGenericArguments()[0]);
-            Set(job, "jobNo", no);
-            Set(job, "held", true);
-            jobs.Add(job);
-        }
+        Holds(4);
+        Holds(5);
         var learned = (System.Collections.Generic.HashSet<int>)GameStart.Field(growth, "learned");
         learned.Add(40012);
         learned.Add(40013);
