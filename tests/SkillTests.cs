@@ -3,8 +3,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 22: the skill menu of the main menu — a skill learned, levelled, its branch chosen, the skill boost — and the
-// rules the skill windows rest on.
+// Job 22: the skill menu of the main menu — a skill learned (and set on a shortcut), levelled, its branch chosen, the
+// skill boost — and the rules the skill windows rest on.
 public class SkillTests
 {
     const string Menu = "UGUI(Clone)/_canvas/MainUI/MainUI/_mainMenu/";
@@ -43,7 +43,10 @@ public class SkillTests
         Assert.Equal("Bash", Object.FindObjectOfType<SkillDetailWindow>().SelectSkill.japanese_name);
         GameStart.Tap("SkillDetailWindow/LevelUpButton");
         GameStart.Tap(Yes);
-        GameStart.Tap("UI Root (2D)/YesNoWindow/m_NoButtonLabel");   // no shortcut for it
+        // learned, the active skill is set on the first shortcut slot
+        GameStart.Tap(Yes);
+        GameStart.Tap("ShortCutRegistWindow/m_SlotGrid/Slot0");
+        Assert.Equal("Bash", ((SkillShortcutData)ShortCutManager.m_inst.myCharaShortcut.shortcutData[0]).skillInfo.skillName);
         GameStart.Tap("SkillDetailWindow/LevelUpButton");
         GameStart.Tap("SkillLevelUpWindow/LearnButton");
         GameStart.Tap(Yes);
