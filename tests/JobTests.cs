@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 // Job 23: the job NPC (npcType 8) — the first job change, the job menu's re-change and resets, the second job
-// change with its unlock materials — and the refusals the job windows rest on.
+// change with its unlock materials or stone — and the refusals the job windows rest on.
 public class JobTests
 {
     const string Yes = "UI Root (2D)/YesNoWindow/m_YesButtonLabel";
@@ -112,11 +112,7 @@ public class JobTests
         Finished();
         Assert.Equal(30, GameStart.Field(growth, "jobExp"));
         // then the wizard wants its materials: without them the unlock is refused, with them the mage becomes one
-        Talk();
-        Assert.Equal("The way on is open to you.", Message());
-        Next();
-        Assert.Equal(new[] { "Wizard" }, Jobs());
-        GameStart.Tap("JobChangeWindow(Clone)/m_ButtonPanel/m_OkayButton");
+        ToWizardUnlock();
         GameStart.Tap("SecondJobChangeUnlockMenu/OKButton");
         GameStart.Until(() => GameStart.Screen().Contains("The materials are not enough."), 300, "unlock refused");
         GameStart.Tap("OKWindow/OKButton");
@@ -129,5 +125,148 @@ public class JobTests
         Finished();
         Assert.Equal(6, GameStart.Field(Character, "jobNo"));
         Assert.Empty((IList)GameStart.Field(Character, "bag"));
+    }
+
+    /// <summary>The job NPC's way on for a mage: the wizard's unlock menu.</summary>
+    static void ToWizardUnlock()
+    {
+        Talk();
+        Assert.Equal("The way on is open to you.", Message());
+        Next();
+        Assert.Equal(new[] { "Wizard" }, Jobs());
+        GameStart.Tap("JobChangeWindow(Clone)/m_ButtonPanel/m_OkayButton");
+    }
+
+    /// <summary>Gives the character a job it holds on the server stand-in.</summary>
+    static void Holds(int jobNo)
+    {
+        var jobs = (IList)GameStart.Field(Growth, "jobs");
+        var job = System.Activator.CreateInstance(jobs.GetType().GetGenericArguments()[0]);
+        Set(job, "jobNo", jobNo);
+        Set(job, "held", true);
+        jobs.Add(job);
+    }
+
+    [Fact]
+    public void SecondJobIsUnlockedWithAnUnlockStoneInsteadOfItsMaterials()
+    {
+        GameStart.ToField("Xavi");
+        // a level-50 mage whose way on is open
+        Set(Character, "jobNo", 3);
+        Set(Character, "level", (short)50);
+        Holds(3);
+        CommonApi.CheatGetItem(40003, 1);
+        GameStart.Until(() => GameStart.BagCount(40003) == 1, 100, "the stone");
+        ToWizardUnlock();
+        GameStart.Tap("SecondJobChangeUnlockMenu/UnlockItemButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Unlock Stone"), 300, "asked with the stone's name");
+        GameStart.Tap(Yes);
+        GameStart.Until(() => GameStart.Screen().Contains("Wizard is unlocked."), 300, "unlocked");
+        GameStart.Tap("OKWindow/OKButton");
+        Finished();
+        Assert.Equal(6, GameStart.Field(Character, "jobNo"));
+        Assert.Equal(0, GameStart.BagCount(40003));
+    }
+
+    /// <summary>A level-70 knight who mastered the knight and the berserker (their skill trees learned).</summary>
+    static object MasteredKnight(string name)
+    {
+        GameStart.ToField(name);
+        Set(Character, "jobNo", 4);
+        Set(Character, "level", (short)70);
+        var growth = Growth;
+        Holds(4);
+        Holds(5);
+        var learned = (System.Collections.Generic.HashSet<int>)GameStart.Field(growth, "learned");
+        learned.Add(40012);
+        learned.Add(40013);
+        return growth;
+    }
+
+    static void ThirdJobMenu()
+    {
+        GameStart.TapNpc("Job Sage");
+        GameStart.Tap("UI Root (2D)/OkWindow/Button");
+        Assert.Equal("The third way lies before you.", Message());
+        Next();
+    }
+
+    static string[] ThirdJobs()
+    {
+        GameStart.Until(() => EngineLoop.FindActive("ThirdJobChangeMenu/OKButton") != null, 300, "the third job menu");
+        EngineLoop.Frames(5);
+        return Object.FindObjectsOfType<ThirdJobChangeMenuBar>().Where(b => b.gameObject.activeInHierarchy).Select(b => b.JobInfo.name + ":" + b.JobState).ToArray();
+    }
+
+    [Fact]
+    public void MasteredSecondJobsAndTheRelicUnlockAThirdJobAtTheJobSage()
+    {
+        MasteredKnight("Ines");
+        ThirdJobMenu();
+        GameStart.Tap("OKWindowWithFrame/OKButton");
+        Assert.Equal(new[] { "Paladin:Lock", "Warlord:Lock" }, ThirdJobs());
+        // without the relic the unlock stays shut: its condition is not met and OK takes no tap
+        GameStart.Tap("ThirdJobChangeMenu/OKButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Knight mastered"), 300, "the unlock conditions");
+        Assert.Equal(new[] { "Cleared", "Cleared", "Cleared", "Not yet" }, Object.FindObjectOfType<ThirdJobChangeUnlockMenu>().GetComponentsInChildren<UILabel>().Where(l => l.transform.parent.name.StartsWith("m_ConditionResultLabels")).Select(l => l.text));
+        GameStart.Tap("ThirdJobChangeUnlockMenu/OKButton");
+        EngineLoop.Frames(30);
+        Assert.Equal(4, GameStart.Field(Character, "jobNo"));
+        GameStart.Tap("ThirdJobChangeUnlockMenu/CancelButton");
+        GameStart.Tap("ThirdJobChangeMenu/CloseButton");
+        GameStart.Until(() => ThirdJobChangeMenuManager.Inst == null && UIManager.MainUIVisible, 300, "the sage done");
+
+        CommonApi.CheatGetItem(40005, 1);
+        GameStart.Until(() => GameStart.BagCount(40005) == 1, 100, "the relic");
+        ThirdJobMenu();
+        GameStart.Tap("ThirdJobChangeMenu/OKButton");
+        GameStart.Tap("ThirdJobChangeUnlockMenu/OKButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Paladin is unlocked."), 300, "unlocked");
+        GameStart.Tap("OKWindow/OKButton");
+        Assert.Equal(new[] { "Paladin:Unlock", "Warlord:Lock" }, ThirdJobs());
+        Assert.Equal(7, GameStart.Field(Character, "jobNo"));
+        Assert.Equal(0, GameStart.BagCount(40005));
+        Assert.Equal(7, PlayerController.inst.playerStatus.featureNo);
+    }
+
+    static string[] RebirthConditions()
+    {
+        GameStart.Until(() => EngineLoop.FindActive("ReincarnationConfirmationWindow/OKButton") != null, 300, "the rebirth conditions");
+        EngineLoop.Frames(5);
+        return Object.FindObjectOfType<ReincarnationConfirmationWindow>().GetComponentsInChildren<UILabel>().Where(l => l.transform.parent.name.StartsWith("m_conditionResultLabels")).Select(l => l.text).ToArray();
+    }
+
+    [Fact]
+    public void CharacterOfTheLevelAndQuestIsRebornAtLevelOneForItsMoneyAndStone()
+    {
+        GameStart.ToField("Jory");
+        Set(Character, "level", (short)55);
+        Set(Character, "money", 12000);
+        CommonApi.CheatGetItem(40006, 2);
+        GameStart.Until(() => GameStart.BagCount(40006) == 2, 100, "the stones");
+        GameStart.TapNpc("Rebirth Priest");
+        GameStart.Tap("UI Root (2D)/OkWindow/Button");
+        GameStart.Tap("UI Root (2D)/OKWindow/OKButton");
+        // the quest of the rule is not cleared: its row is not met and OK takes no tap
+        GameStart.Tap("ReincarnationWindow/OKButton");
+        Assert.Equal(new[] { "OK", "Not met", "OK", "OK" }, RebirthConditions());
+        Assert.Contains("Quest cleared: Trial of Rebirth", GameStart.Screen());
+        GameStart.Tap("ReincarnationConfirmationWindow/OKButton");
+        EngineLoop.Frames(30);
+        Assert.Equal((short)55, GameStart.Field(Character, "level"));
+
+        GameStart.Tap("ReincarnationConfirmationWindow/BackButton");
+        ((System.Collections.Generic.HashSet<int>)GameStart.Field(Growth, "clearedQuests")).Add(40001);
+        GameStart.Tap("ReincarnationWindow/OKButton");
+        Assert.Equal(new[] { "OK", "OK", "OK", "OK" }, RebirthConditions());
+        GameStart.Tap("ReincarnationConfirmationWindow/OKButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Jory is born anew!"), 300, "reborn");
+        GameStart.Tap("UI Root (2D)/OKWindow/OKButton");
+        GameStart.Until(() => Object.FindObjectOfType<ReincarnationManager>() == null && UIManager.MainUIVisible, 300, "the priest done");
+        Assert.Equal((short)1, GameStart.Field(Character, "level"));
+        Assert.Equal(7000, GameStart.Field(Character, "money"));
+        Assert.Equal(1, GameStart.BagCount(40006));
+        Assert.Equal(1, PlayerController.inst.playerStatus.reincarnationCount);
+        Assert.Equal(1, PlayerController.inst.playerStatus.level);
     }
 }
