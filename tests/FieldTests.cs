@@ -16,6 +16,8 @@ public class FieldTests
         GameStart.ToField("Fern");
         Assert.NotNull(EngineLoop.FindActive("field_1(Clone)"));
         Assert.Null(EngineLoop.FindActive("CharaSelectMap(Clone)"));
+        // one player runs there: no blank second one under it (whose sheathing threw each frame)
+        Assert.Single(PlayerController.inst.GetComponentsInChildren<FieldPlayerController>());
         using (var other = new OtherPlayer("Gale"))
         {
             // the other player steps into the field where Fern stands: Fern's game shows it there, and sees it walk on
@@ -31,5 +33,53 @@ public class FieldTests
             Assert.True(PlayerController.inst.transform.position.z > 3f);
             other.Receive<MoveDetailResponsePacket>(m => m.inPos.Value.z > 3f);
         }
+    }
+
+    [Fact]
+    public void AMobOfTheFieldIsTargetedAndFallsToTheAttackButton()
+    {
+        GameStart.ToField("Hawk");
+        FieldPlayerController slime = null;
+        GameStart.Until(() => (slime = SceneManager.mobManager.FirstOrDefault(m => m.monster.monster_jname == "Slime")) != null, 300, "the slime stands");
+        Assert.Equal(100, slime.stHpRate);
+        // the mini map shows the player, the guide and both monsters
+        Assert.NotNull(EngineLoop.FindActive("_miniMap/PLAYER/_playerIcon"));
+        Assert.NotNull(EngineLoop.FindActive("_miniMap/NPC/_iconPrefab(Clone)"));
+        GameStart.Until(() => EngineLoop.FindActive("_miniMap/MOB").transform.childCount == 2, 300, "both monsters on the mini map");
+        // the client keeps a monster only while the server tells of it: after 40 seconds of standing it is still there
+        EngineLoop.Frames(40 * 30);
+        Assert.True(slime && SceneManager.mobManager.Contains(slime));
+        Assert.True(EngineLoop.Hold("MainUI/_stick", 30, new Vector2(0, 100), () => Frames(1)));
+        // each press of the attack button hits it: the answers' HP rate falls, it is the target, then it falls
+        Assert.True(EngineLoop.Hold("MainUI/_skill/SkillTouchButton1", 10, Vector2.zero, () => Frames(1)));
+        GameStart.Until(() => slime.stHpRate < 100, 120, "the slime hit");
+        Assert.Same(slime, PlayerController.inst.TargetCameraWork.target);
+        for (int i = 0; i < 10 && slime.stHpRate > 0; i++)
+        {
+            EngineLoop.Hold("MainUI/_skill/SkillTouchButton1", 10, Vector2.zero, () => Frames(1));
+            Frames(30);
+        }
+        Assert.True(slime.IsDead);
+    }
+
+    /// <summary>Walks by the stick a few frames at a time until the server has moved the character to field,
+    /// then waits for the field's map and name.</summary>
+    static void WalkTo(Vector2 drag, int field, string name)
+    {
+        System.Func<int> fieldNo = () => (int)GameStart.Field(GameStart.Characters[0], "fieldNo");
+        for (int i = 0; i < 60 && fieldNo() != field; i++) EngineLoop.Hold("MainUI/_stick", 5, drag, () => Frames(1));
+        GameStart.Until(() => EngineLoop.FindActive("field_" + field + "(Clone)") != null && GameStart.Screen().Contains(name), 1200, name);
+    }
+
+    [Fact]
+    public void TheGateBehindThePlayerLeadsToTheMeadowAndBack()
+    {
+        GameStart.ToField("Iris");
+        // walking back into the town's gate: the server moves Iris to the meadow's entrance, whose map comes in
+        WalkTo(new Vector2(0, -100), 80, "Meadow");
+        Assert.Null(EngineLoop.FindActive("field_1(Clone)"));
+        // the meadow's gate ahead leads back to the town's entrance, before its gate
+        WalkTo(new Vector2(0, 100), 1, "Starting Town");
+        Assert.Equal(new Vector3(0, 0, -4), PlayerController.inst.transform.position);
     }
 }
