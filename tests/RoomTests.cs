@@ -305,9 +305,9 @@ public class RoomTests
     [Fact]
     public void OnlyTheMasterOpensTheRoomAndAFrameHeldByOneMemberIsNotUsedByAnother()
     {
-        using (var master = new OtherPlayer("Tove"))
-        using (var member = new OtherPlayer("Ulla"))
-        using (var stranger = new OtherPlayer("Vance"))
+        using (var master = new OtherPlayer("Thyra"))
+        using (var member = new OtherPlayer("Ulrik"))
+        using (var stranger = new OtherPlayer("Vesna"))
         {
             Assert.Equal(ServerApiResult.SUCCESS, master.Exchange<GuildCreateRespons>(new GuildCreateRequest("Keepers", 0)).result);
             Assert.Equal(ServerApiResult.SUCCESS, stranger.Exchange<GuildCreateRespons>(new GuildCreateRequest("Others", 0)).result);
