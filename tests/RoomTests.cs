@@ -91,8 +91,8 @@ public class RoomTests
         GameStart.Run(NetManager.inst, Send(new FrinedAnswerRequest(other.CharacterNo, true)));
     }
 
-    /// <summary>Job 15: the rooms of the owner's friends are listed to visit, and a room whose owner is no longer a
-    /// friend is refused.</summary>
+    /// <summary>Job 15: the rooms of the owner's friends are listed to visit, a room whose owner is no longer a
+    /// friend is refused, and a friend's profile goes to the friend's room.</summary>
     [Fact]
     public void FriendsRoomIsListedAndEnteredAndRefusedOnceTheyAreNoLongerFriends()
     {
@@ -114,8 +114,17 @@ public class RoomTests
             GameStart.Tap(Select + "/m_bar_list/Bar0");
             GameStart.Until(() => GameStart.Screen().Contains("Cannot enter"), 300, "refused");
             GameStart.Tap(Ok);
+            GameStart.Tap(Select + "/m_back_button");
+            GameStart.Tap(Menu + "/m_close_button");
+            GameStart.Until(() => UIManager.MainUIVisible, 100, "the main UI back");
+
+            // A friend again, Olaf's profile in the friend list goes to his room.
             Befriend(friend);
-            GameStart.Tap(Select + "/m_bar_list/Bar0");
+            Social.OpenMenu("OnFriend");
+            GameStart.Tap("UI Root (2D)/FriendMenuWindow/m_ScrollBarPanel/m_BarRoot/FriendBar");
+            GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/FriendProfileWindow") != null && GameStart.Screen().Contains("Olaf"), 300, "Olaf's profile");
+            GameStart.Tap("UI Root (2D)/FriendProfileWindow/MyRoomButton");
+            GameStart.Tap("UI Root (2D)/YesNoWindow/m_YesButtonLabel");
             GameStart.Until(() => GameStart.Screen().Contains("My Room") && NetManager.inst.channelFieldNo == 71, 600, "in Olaf's room");
             Assert.Equal(friend.CharacterNo, MyRoomEdit.MyRoomEditManager.GetInstance().owner);
             Assert.Null(Object.FindObjectOfType<UGUI.RoomEditIcon>());
