@@ -182,7 +182,31 @@ public class RoomTests
         GameStart.Tap(Edit + "/FurniturePlacementWindow/m_furniture_button");
         GameStart.Until(() => EngineLoop.FindActive(Edit + "/SelectFurnitureWindow/FurnitureListWindow/m_bar_list/Bar0") != null, 300, "the garage");
         Assert.Contains("Oak Table", GameStart.Screen());
-        GameStart.Tap(Edit + "/SelectFurnitureWindow/m_back_button");
+
+        // The garage's table is placed where the player stands, moved to where the player goes, and put back.
+        GameStart.Tap(Edit + "/SelectFurnitureWindow/FurnitureListWindow/m_bar_list/Bar0");
+        GameStart.Until(() => GameStart.Screen().Contains("Place the Oak Table here?"), 300, "asked");
+        GameStart.Tap(Yes);
+        GameStart.Until(() => GameStart.Screen().Contains("The Oak Table is placed"), 300, "placed");
+        GameStart.Tap(Ok);
+        GameStart.Until(() => EngineLoop.FindActive(Edit + "/Furnitures/Oak Table") != null, 300, "the table in the room");
+        var layout = (IList)GameStart.Field(room, "layout");
+        Assert.Equal(0, ((IList)GameStart.Field(room, "garage")).Count);
+        PlayerController.inst.transform.position += new Vector3(3, 0, 2);
+        GameStart.Tap(Edit + "/Furnitures/Oak Table");
+        GameStart.Tap(Edit + "/FurnitureControl/FurnitureEditWindow/m_move_button_label");
+        GameStart.Until(() => GameStart.Screen().Contains("The Oak Table is moved here"), 300, "moved");
+        GameStart.Tap(Ok);
+        Assert.Equal(PlayerController.inst.transform.position, (Vector3)GameStart.Field(layout[0], "position"));
+        GameStart.Tap(Edit + "/Furnitures/Oak Table");
+        GameStart.Tap(Edit + "/FurnitureControl/FurnitureEditWindow/m_removal_button_label");
+        GameStart.Until(() => GameStart.Screen().Contains("Put the Oak Table back in the garage?"), 300, "asked");
+        GameStart.Tap(Yes);
+        GameStart.Until(() => GameStart.Screen().Contains("The Oak Table is back in the garage"), 300, "removed");
+        GameStart.Tap(Ok);
+        Assert.Empty(layout);
+        Assert.Equal(1, ((IList)GameStart.Field(room, "garage")).Count);
+        GameStart.Until(() => EngineLoop.FindActive(Edit + "/Furnitures/Oak Table") == null, 300, "the table gone");
         PublishLayout();
         GameStart.Until(() => NetManager.inst.channelFieldNo == 70 && UIManager.MainUIVisible && EngineLoop.FindActive(Edit) == null, 600, "back in the guild room");
     }

@@ -1301,6 +1301,11 @@ public class GuildRoomHouseLayoutGetRequestPacket : RequestPacket<GuildRoomHouse
 public class GuildRoomHouseLayoutGetResponsePacket : ResponsePacket
 {
     public override PacketType packetType { get { return PacketType.GUILD_ROOM_HOUSE_LAYOUT_GET; } }
+    /// <summary>The placed furniture (ids, unique numbers, positions and directions, in step).</summary>
+    public int[] furniture_ids;
+    public long[] furniture_uids;
+    public UnityEngine.Vector3[] positions;
+    public int[] directions;
 }
 
 public class GuildRoomHouseLayoutStartRequestPacket : RequestPacket<GuildRoomHouseLayoutStartResponsePacket>

@@ -3,7 +3,7 @@
 // A guild's master opens the guild's room (its members hear it), which its members enter: its house
 // makes furniture of a category from the guild's stone and wood in production frames (a member holds
 // an empty frame while choosing; the master opens more frames), and a finished furniture goes to the
-// guild's garage; the master rents facilities in the rental frames (and opens more sections), and a
+// guild's garage, from which members place it in the room (and move it, or put it back); the master rents facilities in the rental frames (and opens more sections), and a
 // rented guild farm is entered as a room of its own (map 2100000000 + its room number). A farm has a
 // field, whose plots grow the seeds planted in them into items, and a mine, which gives ore and the
 // guild's stone and wood again and again; a ready plot's harvest is taken item by item (to the bag),
@@ -95,9 +95,19 @@ partial class GameState
         public int stone, wood;
         public List<HouseFrame> frames = new List<HouseFrame> { new HouseFrame(), new HouseFrame { locked = true } };
         public List<KeyValuePair<int, long>> garage = new List<KeyValuePair<int, long>>();
+        /// <summary>The furniture placed in the room.</summary>
+        public List<PlacedFurniture> layout = new List<PlacedFurniture>();
         /// <summary>The facility rented in each rental frame (0: none), and until when.</summary>
         public List<int> rentals = new List<int> { 0 };
         public List<DateTime> rentalEnds = new List<DateTime> { DateTime.MinValue };
+    }
+
+    public class PlacedFurniture
+    {
+        public int id;
+        public long uid;
+        public UnityEngine.Vector3 position;
+        public int direction;
     }
 
     /// <summary>A production frame of the guild house: not open yet (locked), held by a member choosing what to
@@ -527,5 +537,50 @@ partial class GameState
     {
         var result = GuildRoomOf(session.character) is GuildRoom room && room.open ? ServerApiResult.SUCCESS : ServerApiResult.ERROR;
         answers.Add(new GuildRoomHouseLayoutStartResponsePacket { result = result });
+    }
+
+    /// <summary>A member places a piece of the garage in the guild room, moves a placed one, or puts it back in the
+    /// garage.</summary>
+    void On(Session session, GuildRoomHouseLayoutChangeRequestPacket request, List<ResponsePacket> answers)
+    {
+        var room = GuildRoomOf(session.character);
+        var result = ServerApiResult.NOT_FOUND;
+        var placed = room?.layout.Find(f => f.uid == request.item_no);
+        switch ((GuildRoomLayoutChangeType)request.change_type)
+        {
+            case GuildRoomLayoutChangeType.PLACEMENT:
+                int index = room == null ? -1 : room.garage.FindIndex(f => f.Value == request.item_no);
+                if (index < 0) break;
+                room.layout.Add(new PlacedFurniture { id = room.garage[index].Key, uid = request.item_no, position = request.pos, direction = request.direction });
+                room.garage.RemoveAt(index);
+                result = ServerApiResult.SUCCESS;
+                break;
+            case GuildRoomLayoutChangeType.MOVE:
+                if (placed == null) break;
+                placed.position = request.pos;
+                placed.direction = request.direction;
+                result = ServerApiResult.SUCCESS;
+                break;
+            case GuildRoomLayoutChangeType.REMOVAL:
+                if (placed == null) break;
+                if (room.garage.Count >= GarageMax) { result = ServerApiResult.ERROR; break; }
+                room.layout.Remove(placed);
+                room.garage.Add(new KeyValuePair<int, long>(placed.id, placed.uid));
+                result = ServerApiResult.SUCCESS;
+                break;
+        }
+        answers.Add(new GuildRoomHouseLayoutChangeResponsePacket { result = result });
+    }
+
+    void On(Session session, GuildRoomHouseLayoutGetRequestPacket request, List<ResponsePacket> answers)
+    {
+        var layout = (GuildRoomOf(session.character) ?? new GuildRoom()).layout;
+        answers.Add(new GuildRoomHouseLayoutGetResponsePacket
+        {
+            furniture_ids = layout.Select(f => f.id).ToArray(),
+            furniture_uids = layout.Select(f => f.uid).ToArray(),
+            positions = layout.Select(f => f.position).ToArray(),
+            directions = layout.Select(f => f.direction).ToArray(),
+        });
     }
 }

@@ -2,7 +2,8 @@
  * Lists furniture, one FurnitureBar each, under a left title, with a category pull-down and a back
  * button. Awake gives the back button a ChangeWindowComponent that goes back to the housing
  * window; SetWindowFactory hands it the factory, so it must run after Awake. Picking a bar shows
- * that furniture's status preview when the window has a preview panel.
+ * that furniture's status preview when the window has a preview panel, and hands the furniture to
+ * furniture_select_action when one is set.
  */
 using System;
 using System.Collections.Generic;
@@ -24,6 +25,9 @@ namespace GuildRoom
 		protected StatusPreviewUI m_status_preview;
 
 		private UIFocusableComponent m_focus;
+
+		/// <summary>What a list that picks furniture does with the picked one (the editing places it).</summary>
+		public Action<Furniture> furniture_select_action;
 
 		protected GameObject back_button
 		{
@@ -77,6 +81,10 @@ namespace GuildRoom
 			if( m_status_preview != null && meta_data != null && meta_data.furniture != null )
 			{
 				m_status_preview.SetInfo( CreateStatusPreviewInfo( meta_data.furniture ) );
+			}
+			if( furniture_select_action != null && meta_data != null && meta_data.furniture != null )
+			{
+				furniture_select_action( meta_data.furniture );
 			}
 		}
 

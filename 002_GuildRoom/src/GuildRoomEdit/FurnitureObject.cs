@@ -11,6 +11,9 @@ namespace GuildRoomEdit
     {
         public Furniture furniture { get; set; }
 
+        /// <summary>The editing windows, which a tap on the piece asks for its edit panel.</summary>
+        public WindowFactory window_factory { get; set; }
+
         public bool on_pedestal { get; set; }
 
         /// <summary>The accessory locations on this piece.</summary>
@@ -38,6 +41,14 @@ namespace GuildRoomEdit
                     bounds.Encapsulate(renderers[i].bounds.max);
                 }
                 return new Vector3(bounds.center.x, bounds.max.y, bounds.center.z);
+            }
+        }
+
+        void OnClick()
+        {
+            if (window_factory != null)
+            {
+                window_factory.EditFurniture(this);
             }
         }
     }

@@ -24,6 +24,7 @@ namespace GuildRoomEdit
             WindowFactory factory = gameObject.AddComponent<WindowFactory>();
             factory.ui_client = this;
             factory.CreateWindow((int)WindowFactory.WindowType.FURNITURE_PLACEMENT_WINDOW);
+            factory.ShowLayout();
         }
 
         /// <summary>Applies the layout to the guild room: the layout editing ends on the server.</summary>

@@ -3,7 +3,9 @@
  * this factory so its buttons can switch windows, and shows the common yes/no and OK dialogs.
  * The Create methods load the guild room's prefabs; a room of another kind overrides them and
  * CreateWindow for the windows it builds differently. For the guild room the furniture button
- * lists the guild's garage, and publishing (through ui_client's managers) goes back to the room.
+ * lists the guild's garage, whose furniture is placed where the player stands; a tap on a placed
+ * piece opens its edit panel (FurnitureControl), which moves it to the player or puts it back in
+ * the garage; publishing (through ui_client's managers) goes back to the room.
  */
 using System;
 using UnityEngine;
@@ -14,6 +16,16 @@ namespace GuildRoomEdit
 	{
 		/// <summary>The guild room's editing client, whose managers the guild room's windows work through.</summary>
 		public UIClient ui_client;
+
+		const int kTextPlaceConfirm = 70040;	// "Place the {0} here?"
+		const int kTextPlaced = 70041;			// "The {0} is placed"
+		const int kTextMoved = 70042;			// "The {0} is moved here"
+		const int kTextRemoveConfirm = 70043;	// "Put the {0} back in the garage?"
+		const int kTextRemoved = 70044;			// "The {0} is back in the garage"
+		const int kTextUnchanged = 70045;		// "The layout was not changed"
+
+		/// <summary>The furniture placed in the room, whose objects a tap edits.</summary>
+		GameObject m_furniture_root;
 
 		public enum WindowType
 		{
@@ -80,6 +92,84 @@ namespace GuildRoomEdit
 				if( window == null ){ return; }
 				window.SetFurnitures( Array.ConvertAll( ui_client.garage_furniture_manager.furnitures, furniture => new GuildRoom.FurnitureBar.BarMetaData { furniture = furniture } ) );
 			} );
+			window.furniture_select_action = furniture => CreateYesNoWindow( result =>
+			{
+				if( !result ){ return; }
+				Destroy( select_window );
+				ChangeLayout( furniture, GuildRoomLayoutChangeType.PLACEMENT, kTextPlaced, () => CreateWindow( ( int )WindowType.FURNITURE_PLACEMENT_WINDOW ) );
+			}, string.Format( StringTable.GetStringTable( kTextPlaceConfirm ), NameOf( furniture ) ), string.Empty,
+			StringTable.GetStringTable( StringTable.TableData.kWord_Yes ), StringTable.GetStringTable( StringTable.TableData.kWord_No ) );
+		}
+
+		/// <summary>Shows the furniture placed in the room as objects under this factory, each of which a tap edits.</summary>
+		public Coroutine ShowLayout()
+		{
+			return CommonApi.GuildRoomHouseLayoutGet( packet =>
+			{
+				if( this == null ){ return; }
+				if( m_furniture_root != null ){ DestroyImmediate( m_furniture_root ); }
+				m_furniture_root = new GameObject( "Furnitures" );
+				m_furniture_root.transform.parent = transform;
+				for( int i = 0; i < packet.furniture_ids.Length; i++ )
+				{
+					GuildRoom.Furniture furniture = new GuildRoom.Furniture { id = packet.furniture_ids[ i ], uid = packet.furniture_uids[ i ] };
+					GameObject placed = new GameObject( NameOf( furniture ) );
+					placed.transform.parent = m_furniture_root.transform;
+					placed.transform.position = packet.positions[ i ];
+					placed.transform.eulerAngles = new Vector3( 0, packet.directions[ i ], 0 );
+					placed.AddComponent<BoxCollider>();
+					FurnitureObject furniture_object = placed.AddComponent<FurnitureObject>();
+					furniture_object.furniture = furniture;
+					furniture_object.window_factory = this;
+				}
+			} );
+		}
+
+		/// <summary>The edit panel of a placed piece, on a holder that its close button takes away.</summary>
+		public void EditFurniture( FurnitureObject furniture_object )
+		{
+			GameObject holder = new GameObject( "FurnitureControl" );
+			holder.transform.parent = transform;
+			FurnitureControl.FurnitureButtonWindowFactory factory = holder.AddComponent<FurnitureControl.FurnitureButtonWindowFactory>();
+			factory.room_window_factory = this;
+			factory.furniture_object = furniture_object;
+			FurnitureControl.FurnitureEditWindow window = CommonApiBase.CreateUi( holder, GameConstants.UI_ROOT_PATH, FurnitureControl.FurnitureEditWindow.kResourcePath, false ).GetComponent<FurnitureControl.FurnitureEditWindow>();
+			window.SetWindowFactory( factory );
+			window.SetFurniture( furniture_object );
+		}
+
+		/// <summary>Moves the piece to where the player stands, facing as the player does.</summary>
+		public void MoveFurniture( FurnitureObject furniture_object )
+		{
+			ChangeLayout( furniture_object.furniture, GuildRoomLayoutChangeType.MOVE, kTextMoved, () => {} );
+		}
+
+		public void ConfirmRemoval( FurnitureObject furniture_object )
+		{
+			GuildRoom.Furniture furniture = furniture_object.furniture;
+			CreateYesNoWindow( result =>
+			{
+				if( result ){ ChangeLayout( furniture, GuildRoomLayoutChangeType.REMOVAL, kTextRemoved, () => {} ); }
+			}, string.Format( StringTable.GetStringTable( kTextRemoveConfirm ), NameOf( furniture ) ), string.Empty,
+			StringTable.GetStringTable( StringTable.TableData.kWord_Yes ), StringTable.GetStringTable( StringTable.TableData.kWord_No ) );
+		}
+
+		/// <summary>Sends a layout change of the piece at the player's place, shows the layout again and tells how it went;
+		/// after runs when that is read.</summary>
+		void ChangeLayout( GuildRoom.Furniture furniture, GuildRoomLayoutChangeType change_type, int done_text, Action after )
+		{
+			Transform player = PlayerController.inst.transform;
+			CommonApi.GuildRoomHouseLayoutChange( result =>
+			{
+				if( this == null ){ return; }
+				ShowLayout();
+				CreateOKWindow( after, result == ServerApiResult.SUCCESS ? string.Format( StringTable.GetStringTable( done_text ), NameOf( furniture ) ) : StringTable.GetStringTable( kTextUnchanged ), string.Empty );
+			}, furniture.uid, change_type, player.position, Mathf.RoundToInt( player.eulerAngles.y ), 0, 0 );
+		}
+
+		static string NameOf( GuildRoom.Furniture furniture )
+		{
+			return furniture.furniture_element != null ? furniture.furniture_element.name : furniture.id.ToString();
 		}
 
 		protected virtual PublishMenuWindow CreatePublishMenuWindow()
