@@ -334,7 +334,7 @@ public class RoomTests
     }
 
     /// <summary>Job 12's rules on the server: only the master opens the guild room and its frames; a frame one member
-    /// holds is not used by another; a guild's room is its own.</summary>
+    /// holds is not used by another, and a piece one member placed is not placed by another; a guild's room is its own.</summary>
     [Fact]
     public void OnlyTheMasterOpensTheRoomAndAFrameHeldByOneMemberIsNotUsedByAnother()
     {
@@ -372,6 +372,15 @@ public class RoomTests
             var slots = member.Exchange<GuildRoomHouseSlotInfoResponsePacket>(new GuildRoomHouseSlotInfoRequestPacket()).info;
             Assert.Equal(new[] { GuildRoomHouseSloteState.UNDER_PRODUCTION, GuildRoomHouseSloteState.EMPTY, GuildRoomHouseSloteState.LOCKED }, slots.Select(slot => slot.state));
             Assert.Equal(ServerApiResult.ERROR, member.Exchange<GuildRoomFacilityRentalResponsePacket>(new GuildRoomFacilityRentalRequestPacket(0, 1, 7, true)).result);
+
+            // a garage piece placed by one member is not placed again by another, nor moved by another guild
+            ((System.Collections.IList)GameStart.Field(room, "garage")).Add(new System.Collections.Generic.KeyValuePair<int, long>(70001, 900));
+            Assert.Equal(ServerApiResult.SUCCESS, member.Exchange<GuildRoomHouseLayoutChangeResponsePacket>(new GuildRoomHouseLayoutChangeRequestPacket(900, 0, Vector3.one, 90, 0, 0, 0, 0)).result);
+            Assert.Equal(ServerApiResult.NOT_FOUND, master.Exchange<GuildRoomHouseLayoutChangeResponsePacket>(new GuildRoomHouseLayoutChangeRequestPacket(900, 0, Vector3.zero, 0, 0, 0, 0, 0)).result);
+            Assert.Equal(ServerApiResult.NOT_FOUND, stranger.Exchange<GuildRoomHouseLayoutChangeResponsePacket>(new GuildRoomHouseLayoutChangeRequestPacket(900, 1, Vector3.zero, 0, 0, 0, 0, 0)).result);
+            var layout = master.Exchange<GuildRoomHouseLayoutGetResponsePacket>(new GuildRoomHouseLayoutGetRequestPacket());
+            Assert.Equal(new long[] { 900 }, layout.furniture_uids);
+            Assert.Equal(new[] { Vector3.one }, layout.positions);
         }
     }
 }
