@@ -31,7 +31,8 @@ public class RoomTests
         return ((IDictionary)GameStart.Field(GameStart.State, "myRooms"))[characterNo];
     }
 
-    /// <summary>Job 15: the room keeper sells a room to whom has the money, and its owner goes into it.</summary>
+    /// <summary>Job 15: the room keeper sells a room to whom has the money, and its owner goes into it and places and
+    /// moves the furniture of the bag there.</summary>
     [Fact]
     public void MyRoomIsBoughtWithEnoughMoneyAndTheOwnerGoesIn()
     {
@@ -62,7 +63,25 @@ public class RoomTests
         GameStart.Until(() => EngineLoop.FindActive(List + "/m_bar_list/Bar1") != null, 300, "the furniture");
         Assert.Contains("Oak Table", GameStart.Screen());
         Assert.Contains("Lamp", GameStart.Screen());
-        GameStart.Tap(List + "/m_back_button_label");
+
+        // The table is placed where the owner stands, once (the second time the layout stays), and moved.
+        for (int i = 0; i < 2; i++)
+        {
+            if (i == 1) GameStart.Tap(Edit + "/FurniturePlacementWindow/m_furniture_button");
+            GameStart.Tap(List + "/m_bar_list/Bar0");
+            GameStart.Until(() => GameStart.Screen().Contains("Place the Oak Table here?"), 300, "asked");
+            GameStart.Tap(Yes);
+            GameStart.Until(() => GameStart.Screen().Contains(i == 0 ? "The Oak Table is placed" : "The layout was not changed"), 300, "placed");
+            GameStart.Tap(Ok);
+        }
+        GameStart.Until(() => EngineLoop.FindActive(Edit + "/Furnitures/Oak Table") != null, 300, "the table in the room");
+        PlayerController.inst.transform.position += new Vector3(-2, 0, 1);
+        GameStart.Tap(Edit + "/Furnitures/Oak Table");
+        GameStart.Tap(Edit + "/FurnitureControl/FurnitureEditWindow/m_move_button_label");
+        GameStart.Until(() => GameStart.Screen().Contains("The Oak Table is moved here"), 300, "moved");
+        GameStart.Tap(Ok);
+        var layout = (IList)GameStart.Field(MyRoomOf(NetManager.inst.mainPlayer.playerNo), "layout");
+        Assert.Equal(PlayerController.inst.transform.position, ((MyRoomLayoutInfo)Assert.Single(layout)).Position);
         PublishLayout();
         GameStart.Until(() => UIManager.MainUIVisible && EngineLoop.FindActive(Edit) == null, 100, "the editing ended");
         Assert.True((bool)GameStart.Field(MyRoomOf(NetManager.inst.mainPlayer.playerNo), "published"));

@@ -1,5 +1,6 @@
 // Stand-in for the game's server: the rooms. A character buys (opens) its my room with money and
-// enters it, and so may its friends; the room's owner publishes the room's layout when editing ends.
+// enters it, and so may its friends; the room's owner places the furniture items of the bag in it and
+// publishes the room's layout when editing ends.
 // A guild's master opens the guild's room (its members hear it), which its members enter: its house
 // makes furniture of a category from the guild's stone and wood in production frames (a member holds
 // an empty frame while choosing; the master opens more frames), and a finished furniture goes to the
@@ -18,6 +19,8 @@ partial class GameState
     {
         public int type;
         public bool published;
+        /// <summary>The furniture of the owner's bag placed in the room.</summary>
+        public List<MyRoomLayoutInfo> layout = new List<MyRoomLayoutInfo>();
     }
 
     /// <summary>The my rooms by their owner's character number.</summary>
@@ -69,7 +72,39 @@ partial class GameState
     void On(Session session, MyRoomGetLayoutInfoRequestPacket request, List<ResponsePacket> answers)
     {
         var result = MayEnterMyRoom(session.character, request.character_no) ? ServerApiResult.SUCCESS : ServerApiResult.NOT_FOUND;
-        answers.Add(new MyRoomGetLayoutInfoResponsePacket { Infos = new MyRoomLayoutInfo[0], Result = result });
+        MyRoom room;
+        var infos = myRooms.TryGetValue(request.character_no, out room) ? room.layout.ToArray() : new MyRoomLayoutInfo[0];
+        answers.Add(new MyRoomGetLayoutInfoResponsePacket { Infos = infos, Result = result });
+    }
+
+    /// <summary>The owner places a furniture item of the bag in the room (once), moves a placed one, or takes it away.</summary>
+    void On(Session session, MyRoomChangeLayoutRequestPacket request, List<ResponsePacket> answers)
+    {
+        MyRoom room = null;
+        var c = session.character;
+        var info = request.layoutInfo;
+        var result = ServerApiResult.NOT_FOUND;
+        var placed = c != null && info != null && myRooms.TryGetValue(c.no, out room) ? room.layout.Find(p => p.ItemUniqueNo == info.ItemUniqueNo) : null;
+        switch ((GuildRoomLayoutChangeType)request.changeType)
+        {
+            case GuildRoomLayoutChangeType.PLACEMENT:
+                if (room == null || placed != null || !c.bag.Any(b => b.itemUniqueNo == info.ItemUniqueNo)) break;
+                room.layout.Add(new MyRoomLayoutInfo { ItemNo = c.bag.Find(b => b.itemUniqueNo == info.ItemUniqueNo).itemNo, ItemUniqueNo = info.ItemUniqueNo, Position = info.Position, Direction = info.Direction });
+                result = ServerApiResult.SUCCESS;
+                break;
+            case GuildRoomLayoutChangeType.MOVE:
+                if (placed == null) break;
+                placed.Position = info.Position;
+                placed.Direction = info.Direction;
+                result = ServerApiResult.SUCCESS;
+                break;
+            case GuildRoomLayoutChangeType.REMOVAL:
+                if (placed == null) break;
+                room.layout.Remove(placed);
+                result = ServerApiResult.SUCCESS;
+                break;
+        }
+        answers.Add(new MyRoomChangeLayoutResponsePacket { Result = result });
     }
 
     /// <summary>The other characters' rooms that the character may enter.</summary>

@@ -92,6 +92,13 @@ namespace GuildRoomEdit
 				if( window == null ){ return; }
 				window.SetFurnitures( Array.ConvertAll( ui_client.garage_furniture_manager.furnitures, furniture => new GuildRoom.FurnitureBar.BarMetaData { furniture = furniture } ) );
 			} );
+			SetPlacementAction( window, select_window );
+		}
+
+		/// <summary>A furniture picked in the list is placed where the player stands, when the player says so; the select
+		/// window goes.</summary>
+		protected void SetPlacementAction( GuildRoom.FurnitureListWindow window, GameObject select_window )
+		{
 			window.furniture_select_action = furniture => CreateYesNoWindow( result =>
 			{
 				if( !result ){ return; }
@@ -104,19 +111,19 @@ namespace GuildRoomEdit
 		/// <summary>Shows the furniture placed in the room as objects under this factory, each of which a tap edits.</summary>
 		public Coroutine ShowLayout()
 		{
-			return CommonApi.GuildRoomHouseLayoutGet( packet =>
+			return GetLayout( ( furnitures, positions, directions ) =>
 			{
 				if( this == null ){ return; }
 				if( m_furniture_root != null ){ DestroyImmediate( m_furniture_root ); }
 				m_furniture_root = new GameObject( "Furnitures" );
 				m_furniture_root.transform.parent = transform;
-				for( int i = 0; i < packet.furniture_ids.Length; i++ )
+				for( int i = 0; i < furnitures.Length; i++ )
 				{
-					GuildRoom.Furniture furniture = new GuildRoom.Furniture { id = packet.furniture_ids[ i ], uid = packet.furniture_uids[ i ] };
+					GuildRoom.Furniture furniture = furnitures[ i ];
 					GameObject placed = new GameObject( NameOf( furniture ) );
 					placed.transform.parent = m_furniture_root.transform;
-					placed.transform.position = packet.positions[ i ];
-					placed.transform.eulerAngles = new Vector3( 0, packet.directions[ i ], 0 );
+					placed.transform.position = positions[ i ];
+					placed.transform.eulerAngles = new Vector3( 0, directions[ i ], 0 );
 					placed.AddComponent<BoxCollider>();
 					FurnitureObject furniture_object = placed.AddComponent<FurnitureObject>();
 					furniture_object.furniture = furniture;
@@ -159,12 +166,31 @@ namespace GuildRoomEdit
 		void ChangeLayout( GuildRoom.Furniture furniture, GuildRoomLayoutChangeType change_type, int done_text, Action after )
 		{
 			Transform player = PlayerController.inst.transform;
-			CommonApi.GuildRoomHouseLayoutChange( result =>
+			SendLayoutChange( result =>
 			{
 				if( this == null ){ return; }
 				ShowLayout();
 				CreateOKWindow( after, result == ServerApiResult.SUCCESS ? string.Format( StringTable.GetStringTable( done_text ), NameOf( furniture ) ) : StringTable.GetStringTable( kTextUnchanged ), string.Empty );
-			}, furniture.uid, change_type, player.position, Mathf.RoundToInt( player.eulerAngles.y ), 0, 0 );
+			}, furniture, change_type, player.position, Mathf.RoundToInt( player.eulerAngles.y ) );
+		}
+
+		/// <summary>The furniture placed in the guild room, with their positions and directions.</summary>
+		protected virtual Coroutine GetLayout( Action<GuildRoom.Furniture[], Vector3[], int[]> dst )
+		{
+			return CommonApi.GuildRoomHouseLayoutGet( packet =>
+			{
+				GuildRoom.Furniture[] furnitures = new GuildRoom.Furniture[ packet.furniture_ids.Length ];
+				for( int i = 0; i < furnitures.Length; i++ )
+				{
+					furnitures[ i ] = new GuildRoom.Furniture { id = packet.furniture_ids[ i ], uid = packet.furniture_uids[ i ] };
+				}
+				dst( furnitures, packet.positions, packet.directions );
+			} );
+		}
+
+		protected virtual Coroutine SendLayoutChange( Action<ServerApiResult> dst, GuildRoom.Furniture furniture, GuildRoomLayoutChangeType change_type, Vector3 position, int direction )
+		{
+			return CommonApi.GuildRoomHouseLayoutChange( dst, furniture.uid, change_type, position, direction, 0, 0 );
 		}
 
 		static string NameOf( GuildRoom.Furniture furniture )

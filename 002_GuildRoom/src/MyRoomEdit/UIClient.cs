@@ -27,6 +27,7 @@ namespace MyRoomEdit
             WindowFactory factory = gameObject.AddComponent<WindowFactory>();
             factory.my_room_ui_client = this;
             factory.CreateWindow((int)WindowFactory.WindowType.FURNITURE_PLACEMENT_WINDOW);
+            factory.ShowLayout();
         }
 
         /// <summary>The furniture the player has: the furniture items in the bag.</summary>

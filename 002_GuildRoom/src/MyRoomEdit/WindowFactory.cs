@@ -2,7 +2,8 @@
  * Builds the room-editing screens for a player's own room by reusing the guild room edit flow and
  * overriding only the parts that differ. CreateWindow handles the furniture selection list and the
  * publish confirmation and success dialogs itself, and passes every other window type to the base
- * class. The Create overrides load this room's prefabs under this factory's object and give them
+ * class. The layout is the own room's: the furniture items of the bag are placed in it. The
+ * Create overrides load this room's prefabs under this factory's object and give them
  * the room size and preview factory from the UI client. Everything here reads from the client
  * given through my_room_ui_client, so that setter must be called before any window is created.
  */
@@ -49,6 +50,7 @@ namespace MyRoomEdit
               CreateWindow((int)WindowType.FURNITURE_PLACEMENT_WINDOW);
             });
             window.SetFurnitureStatusPreviewInfoFactory(m_my_room_ui_client.furniture_status_preview_info_factory);
+            SetPlacementAction(window, window.gameObject);
             window.left_title_label_text = StringTable.GetStringTable((int)StringTable.TableData.kWord_Category);
             window.back_button_label_text = StringTable.GetStringTable((int)StringTable.TableData.kWord_Back);
             m_my_room_ui_client.all_furniture_manager.UpdateFurniture(() =>
@@ -106,6 +108,22 @@ namespace MyRoomEdit
       }
     }
 
+
+    /// <summary>The furniture placed in the own room.</summary>
+    protected override Coroutine GetLayout(System.Action<GuildRoom.Furniture[], Vector3[], int[]> dst)
+    {
+      return CommonApi.GetMyRoomLayoutInfos((result, infos) =>
+      {
+        infos = result == ServerApiResult.SUCCESS && infos != null ? infos : new MyRoomLayoutInfo[0];
+        dst(System.Array.ConvertAll(infos, info => new GuildRoom.Furniture { id = info.ItemNo, uid = info.ItemUniqueNo }),
+          System.Array.ConvertAll(infos, info => info.Position), System.Array.ConvertAll(infos, info => info.Direction));
+      }, ShortCutManager.m_inst.loginCharaNo);
+    }
+
+    protected override Coroutine SendLayoutChange(System.Action<ServerApiResult> dst, GuildRoom.Furniture furniture, GuildRoomLayoutChangeType change_type, Vector3 position, int direction)
+    {
+      return CommonApi.ChangeMyRoomLayout(dst, (int)change_type, new MyRoomLayoutInfo { ItemNo = furniture.id, ItemUniqueNo = furniture.uid, Position = position, Direction = direction });
+    }
 
     protected override GuildRoomEdit.PublishMenuWindow CreatePublishMenuWindow()
     {
