@@ -87,6 +87,18 @@ public class RoomTests
         Assert.True((bool)GameStart.Field(MyRoomOf(NetManager.inst.mainPlayer.playerNo), "published"));
     }
 
+    /// <summary>Job 15: a character without a room visits the model room from the room keeper's window.</summary>
+    [Fact]
+    public void ModelRoomIsVisitedFromTheRoomKeeper()
+    {
+        GameStart.ToField("Maren");
+        GameStart.TapNpc("RoomKeeper");
+        GameStart.Tap(Open + "/m_sampleRoomVisitButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Go to the model room?"), 300, "asked");
+        GameStart.Tap("UI Root (2D)/YesNoWindow/m_YesButtonLabel");
+        GameStart.Until(() => GameStart.Screen().Contains("Model Room") && NetManager.inst.channelFieldNo == 73, 600, "in the model room");
+    }
+
     /// <summary>A player who buys a room (the server's money cheat pays for it).</summary>
     static OtherPlayer RoomOwner(string name)
     {
