@@ -178,7 +178,8 @@ public class RoomTests
 
     /// <summary>Job 12: the guild master opens the guild room from the guild NPC's menu and goes in; the housing
     /// keeper makes a furniture of a category from the guild's materials (refused while they are too few), and the
-    /// finished furniture goes to the garage.</summary>
+    /// finished furniture goes to the garage, from which it is placed, moved and put back in the layout map, and sold
+    /// (nothing to sell while the garage is empty).</summary>
     [Fact]
     public void GuildRoomIsOpenedAndEnteredAndItsHouseMakesFurnitureFromMaterials()
     {
@@ -186,6 +187,9 @@ public class RoomTests
         GameStart.TapNpc("HousingKeeper");
         GameStart.Until(() => GameStart.Screen().Contains("Stone 0/100"), 300, "the house");
         Assert.Contains("Housing Lv.1", GameStart.Screen());
+        GameStart.Tap(Housing + "/m_sale_button_label");
+        GameStart.Until(() => GameStart.Screen().Contains("Nothing in the garage to sell"), 300, "nothing to sell");
+        GameStart.Tap(Ok);
         MakeTable();
         GameStart.Until(() => GameStart.Screen().Contains("Not enough materials"), 300, "refused");
         GameStart.Tap(Ok);
@@ -240,6 +244,16 @@ public class RoomTests
         GameStart.Until(() => EngineLoop.FindActive(Edit + "/Furnitures/Oak Table") == null, 300, "the table gone");
         PublishLayout();
         GameStart.Until(() => NetManager.inst.channelFieldNo == 70 && UIManager.MainUIVisible && EngineLoop.FindActive(Edit) == null, 600, "back in the guild room");
+
+        // The garage's table is sold for its sell price.
+        GameStart.TapNpc("HousingKeeper");
+        GameStart.Tap(Housing + "/m_sale_button_label");
+        GameStart.Tap("UI Root (2D)/UIClient/FurnitureListWindow/m_bar_list/Bar0");
+        GameStart.Until(() => GameStart.Screen().Contains("Sell the Oak Table for 10 G?"), 300, "asked");
+        GameStart.Tap(Yes);
+        GameStart.Until(() => GameStart.Screen().Contains("The Oak Table was sold"), 300, "sold");
+        Assert.Empty((IList)GameStart.Field(room, "garage"));
+        Assert.Equal(10, (int)GameStart.Field(Server("FindCharacter", NetManager.inst.mainPlayer.playerNo), "money"));
     }
 
     /// <summary>The points of the guild of the character (job 10 gets them by handing in items).</summary>

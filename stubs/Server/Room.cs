@@ -4,7 +4,7 @@
 // A guild's master opens the guild's room (its members hear it), which its members enter: its house
 // makes furniture of a category from the guild's stone and wood in production frames (a member holds
 // an empty frame while choosing; the master opens more frames), and a finished furniture goes to the
-// guild's garage, from which members place it in the room (and move it, or put it back); the master rents facilities in the rental frames (and opens more sections), and a
+// guild's garage, from which members place it in the room (and move it, or put it back) or sell it; the master rents facilities in the rental frames (and opens more sections), and a
 // rented guild farm is entered as a room of its own (map 2100000000 + its room number). A farm has a
 // field, whose plots grow the seeds planted in them into items, and a mine, which gives ore and the
 // guild's stone and wood again and again; a ready plot's harvest is taken item by item (to the bag),
@@ -605,6 +605,21 @@ partial class GameState
                 break;
         }
         answers.Add(new GuildRoomHouseLayoutChangeResponsePacket { result = result });
+    }
+
+    /// <summary>A member sells a piece of the guild's garage for its item's sell price.</summary>
+    void On(Session session, GuildRoomFirnitureSelRequestPacket request, List<ResponsePacket> answers)
+    {
+        var room = GuildRoomOf(session.character);
+        int index = room == null ? -1 : room.garage.FindIndex(f => f.Value == request.item_no);
+        if (index >= 0)
+        {
+            var item = ItemOf(room.garage[index].Key);
+            session.character.money += item != null ? item.sellPrice : 0;
+            room.garage.RemoveAt(index);
+        }
+        answers.Add(new GuildRoomFurnitureSelResponsePacket { result = index >= 0 ? ServerApiResult.SUCCESS : ServerApiResult.NOT_FOUND });
+        if (index >= 0) answers.Add(Status(session));
     }
 
     void On(Session session, GuildRoomHouseLayoutGetRequestPacket request, List<ResponsePacket> answers)

@@ -1,8 +1,8 @@
 /*
  * The managers of the guild room housing flow that talk to the server: making furniture in a
  * production frame, the categories that may be made, taking a finished furniture to the garage,
- * opening a new frame, the garage's furniture, and the facility rental frames and the facilities
- * that may be rented.
+ * opening a new frame, the garage's furniture and its sale, and the facility rental frames and the
+ * facilities that may be rented.
  */
 using System;
 using System.Collections;
@@ -120,6 +120,28 @@ namespace GuildRoom
 				}
 				dst();
 			} );
+		}
+	}
+
+	/// <summary>Sells the furniture of the guild's garage one after another; dst gets the first answer that is not a
+	/// success, else success.</summary>
+	public class FurnitureSaleManager : IFurnitureSaleManager
+	{
+		public Furniture[] furnitures { get; set; } = new Furniture[0];
+
+		public Coroutine Sell( Action<ServerApiResult> dst )
+		{
+			return CommonUtilBase.StartCoroutine( SellTask( dst ) );
+		}
+
+		IEnumerator SellTask( Action<ServerApiResult> dst )
+		{
+			ServerApiResult result = ServerApiResult.SUCCESS;
+			for( int i = 0; i < furnitures.Length && result == ServerApiResult.SUCCESS; i++ )
+			{
+				yield return CommonApi.GuildRoomFirnitureSel( answer => result = answer, furnitures[ i ].uid );
+			}
+			dst( result );
 		}
 	}
 

@@ -33,6 +33,10 @@ namespace GuildRoom
 		const int kTextSectionOpen = 70011;		// "Open a new section?"
 		const int kTextSectionOpened = 70012;	// "The section is open"
 		const int kTextShortage = 70013;		// "The guild's points do not pay for it"
+		const int kTextSaleConfirm = 70046;		// "Sell the {0} for {1} G?"
+		const int kTextSold = 70047;			// "The {0} was sold"
+		const int kTextNothingToSell = 70048;	// "Nothing in the garage to sell"
+		const int kTextNotSold = 70049;			// "Not sold"
 
 		IHousingStatusManager m_housing_status_manager = new HousingStatusManager();
 		IMaterialIteamManager m_material_manager;
@@ -43,6 +47,7 @@ namespace GuildRoom
 		IFurnitureTakeManager m_take_manager = new FurnitureTakeManager();
 		IFrameExtensionManager m_frame_extension_manager;
 		IGarageFurnitureManager m_garage_manager = new GarageFurnitureManager();
+		IFurnitureSaleManager m_sale_manager = new FurnitureSaleManager();
 		IGuildDataManager m_guild_data_manager = new GuildDataManager();
 		IFacilityFrameManager m_facility_frame_manager = new FacilityFrameManager();
 		ICanRentalFacilityManager m_can_rental_manager = new CanRentalFacilityManager();
@@ -96,6 +101,9 @@ namespace GuildRoom
 					break;
 				case ( int )UiWindowNameEnum.WarehouseWindow:
 					CreateWarehouseWindow();
+					break;
+				case ( int )UiWindowNameEnum.MaterialSaleWindow:
+					StartCoroutine( SaleTask() );
 					break;
 				case ( int )UiWindowNameEnum.FurnitureChangeWindow:
 					m_go_layout_map_manager.GoLayoutMap( result => Destroy( gameObject ) );
@@ -161,6 +169,34 @@ namespace GuildRoom
 				if( window == null ){ return; }
 				window.SetFurnitures( Array.ConvertAll( m_garage_manager.furnitures, furniture => new FurnitureBar.BarMetaData { furniture = furniture } ) );
 			} );
+		}
+
+		/// <summary>The sale button: the garage's furniture is listed, and a picked one sold for its item's sell price
+		/// when the player says so; with an empty garage there is nothing to sell.</summary>
+		IEnumerator SaleTask()
+		{
+			yield return m_garage_manager.UpdateFurniture( () => {} );
+			if( m_garage_manager.furnitures.Length == 0 )
+			{
+				Ok( Text( kTextNothingToSell ) );
+				yield break;
+			}
+			FurnitureListWindow window = CommonApiBase.CreateUi( gameObject, GameConstants.UI_ROOT_PATH, "ui/GuildRoom/FurnitureListWindow" ).GetComponent<FurnitureListWindow>();
+			m_window = window.gameObject;
+			window.SetWindowFactory( this );
+			window.left_title_label_text = StringTable.GetStringTable( StringTable.TableData.rumLobbyMaterialSale );
+			window.back_button_label_text = StringTable.GetStringTable( StringTable.TableData.globalNameBack );
+			window.SetFurnitures( Array.ConvertAll( m_garage_manager.furnitures, furniture => new FurnitureBar.BarMetaData { furniture = furniture } ) );
+			window.furniture_select_action = furniture =>
+			{
+				string name = furniture.item_element != null ? furniture.item_element.jpName : furniture.id.ToString();
+				YesNo( Text( kTextSaleConfirm, name, furniture.item_element != null ? furniture.item_element.sellPrice : 0 ), yes =>
+				{
+					if( !yes ){ return; }
+					m_sale_manager.furnitures = new Furniture[] { furniture };
+					m_sale_manager.Sell( result => Ok( result == ServerApiResult.SUCCESS ? Text( kTextSold, name ) : Text( kTextNotSold ) ) );
+				} );
+			};
 		}
 
 		/// <summary>The create button: a finished frame's furniture is taken, else an empty frame is used, else a
