@@ -53,6 +53,23 @@ public class ShopTests
     }
 
     [Fact]
+    public void LineupPreviewDressesTheAvatarInTheChosenItem()
+    {
+        GameStart.ToField("Pia");
+        GameStart.TapNpc("Armorer");
+        GameStart.Tap(Root + "OkWindow/Button");
+        GameStart.Tap(Root + "ShopBuySellSelectWindow/ButtonBuy");
+        GameStart.Tap(Root + "ShopCategorySelectWindow/OKButton");
+        GameStart.Until(() => Lineup().Contains("Iron Sword 300G"), 300, "lineup");
+        // the first item is chosen; an item of the data's isPrev shows the preview button
+        GameStart.Tap("ShopLineupCanvas/iconButton");
+        Func<AvatarDisplay> dressed = () => UnityEngine.Object.FindObjectsOfType<AvatarPreviewPlayer>().Select(p => p.GetAvatar).FirstOrDefault(a => a != null);
+        GameStart.Until(() => dressed() != null, 300, "the preview");
+        Assert.Equal(10003, dressed().rightweapon_id_org);
+        EngineLoop.PressKey(KeyCode.Escape);
+    }
+
+    [Fact]
     public void ShopBoxListsWhatWaitsInItAndGivesItToTheBag()
     {
         GameStart.ToField("Bea");
