@@ -55,7 +55,7 @@ public class ShopTests
     [Fact]
     public void LineupPreviewDressesTheAvatarInTheChosenItem()
     {
-        GameStart.ToField("Pia");
+        GameStart.ToField("Piet");
         GameStart.TapNpc("Armorer");
         GameStart.Tap(Root + "OkWindow/Button");
         GameStart.Tap(Root + "ShopBuySellSelectWindow/ButtonBuy");
