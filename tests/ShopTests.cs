@@ -48,6 +48,19 @@ public class ShopTests
         Assert.Equal(0, GameStart.BagCount(Potion));
         Assert.Equal(3, GameStart.BagCount(Ether));
         GameStart.Tap(Root + "ShopSellSelectWindow/BackButton");
+
+        // with the count check a tap asks the count: 2 of the 3 ethers
+        GameStart.Tap(Root + "ShopBuySellSelectWindow/m_CntCheck");
+        GameStart.Tap(Root + "ShopBuySellSelectWindow/ButtonSell");
+        GameStart.Tap(Root + "ShopSellSelectWindow/m_BagBar/m_BarRoot/BagItemBar:0");
+        GameStart.Tap(Root + "ShopSellItemCountWindow/DownButton");
+        GameStart.Tap(Root + "ShopSellItemCountWindow/OKButton");
+        GameStart.Tap(Root + "ShopSellSelectWindow/OKButton");
+        Assert.Contains("Ether x2", GameStart.Screen());
+        GameStart.Tap(Root + "ShopSellConfirmWindow/m_OkButton");
+        GameStart.Until(() => GameStart.Screen().Contains("1090G"), 300, "the money shown");
+        Assert.Equal(1, GameStart.BagCount(Ether));
+        GameStart.Tap(Root + "ShopSellSelectWindow/BackButton");
         GameStart.Tap(Root + "ShopBuySellSelectWindow/ButtonClose");
         GameStart.Until(() => UIManager.MainUIVisible && !SceneManager.invalidGamePlay, 300, "back in the field");
     }
