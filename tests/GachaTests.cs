@@ -29,7 +29,12 @@ public class GachaTests
         GameStart.Until(() => EngineLoop.FindActive(Root + "CopperCoinGashaResultWindow") != null, 300, "result");
         Assert.Equal(1, GameStart.BagCount(Coin));
         Assert.Single(Lineup, no => GameStart.BagCount(no) == 1);
-        Assert.Contains(GlobalResources.GLOBAL_RESOURCES.itemData.find(Lineup.Single(no => GameStart.BagCount(no) == 1)).jpName, GameStart.Screen());
+        var drawn = GlobalResources.GLOBAL_RESOURCES.itemData.find(Lineup.Single(no => GameStart.BagCount(no) == 1));
+        Assert.Contains(drawn.jpName, GameStart.Screen());
+        // the drawn item's bar shows its status
+        GameStart.Tap(Root + "CopperCoinGashaResultWindow/m_scroll_bar_panel/m_BarRoot/CopperCoinGashaLineupBar");
+        GameStart.Until(() => GameStart.Screen().Contains(drawn.jpDescription), 300, "the item's status");
+        GameStart.Tap(Root + "CopperCoinGashaStatusWindow/m_close_button_label");
         GameStart.Tap(Root + "CopperCoinGashaResultWindow/OKButton");
 
         // the lucky gacha takes 3 coins: the draw is refused and nothing is taken
