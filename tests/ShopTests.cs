@@ -48,8 +48,38 @@ public class ShopTests
         Assert.Equal(0, GameStart.BagCount(Potion));
         Assert.Equal(3, GameStart.BagCount(Ether));
         GameStart.Tap(Root + "ShopSellSelectWindow/BackButton");
+
+        // with the count check a tap asks the count: 2 of the 3 ethers
+        GameStart.Tap(Root + "ShopBuySellSelectWindow/m_CntCheck");
+        GameStart.Tap(Root + "ShopBuySellSelectWindow/ButtonSell");
+        GameStart.Tap(Root + "ShopSellSelectWindow/m_BagBar/m_BarRoot/BagItemBar:0");
+        GameStart.Tap(Root + "ShopSellItemCountWindow/DownButton");
+        GameStart.Tap(Root + "ShopSellItemCountWindow/OKButton");
+        GameStart.Tap(Root + "ShopSellSelectWindow/OKButton");
+        Assert.Contains("Ether x2", GameStart.Screen());
+        GameStart.Tap(Root + "ShopSellConfirmWindow/m_OkButton");
+        GameStart.Until(() => GameStart.Screen().Contains("1090G"), 300, "the money shown");
+        Assert.Equal(1, GameStart.BagCount(Ether));
+        GameStart.Tap(Root + "ShopSellSelectWindow/BackButton");
         GameStart.Tap(Root + "ShopBuySellSelectWindow/ButtonClose");
         GameStart.Until(() => UIManager.MainUIVisible && !SceneManager.invalidGamePlay, 300, "back in the field");
+    }
+
+    [Fact]
+    public void LineupPreviewDressesTheAvatarInTheChosenItem()
+    {
+        GameStart.ToField("Piet");
+        GameStart.TapNpc("Armorer");
+        GameStart.Tap(Root + "OkWindow/Button");
+        GameStart.Tap(Root + "ShopBuySellSelectWindow/ButtonBuy");
+        GameStart.Tap(Root + "ShopCategorySelectWindow/OKButton");
+        GameStart.Until(() => Lineup().Contains("Iron Sword 300G"), 300, "lineup");
+        // the first item is chosen; an item of the data's isPrev shows the preview button
+        GameStart.Tap("ShopLineupCanvas/iconButton");
+        Func<AvatarDisplay> dressed = () => UnityEngine.Object.FindObjectsOfType<AvatarPreviewPlayer>().Select(p => p.GetAvatar).FirstOrDefault(a => a != null);
+        GameStart.Until(() => dressed() != null, 300, "the preview");
+        Assert.Equal(10003, dressed().rightweapon_id_org);
+        EngineLoop.PressKey(KeyCode.Escape);
     }
 
     [Fact]
