@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-public class EquipElementData
+public struct EquipElementData
 {
     public ItemElement equipElement;
     public ItemInfo itemInfo;
