@@ -4,7 +4,7 @@
  * the effect line, the status lines (attack, defence, weight ...) — the equipment site an armour
  * kind goes on, and the description of a weapon or armour compared with what is equipped.
  * ItemCategory numbers the bag's category tabs (the lists of a window are indexed by it);
- * ItemKind mirrors the item kinds of the master data.
+ * ItemKind names the item kinds of the master data.
  */
 using System;
 using System.Collections;
@@ -17,29 +17,30 @@ public class ItemBagUIManager : MonoBehaviour
     {
         ALL = 0,
         All = ALL,
-        WEAPON = 1,
+        ETC = 1,
+        WEAPON = 2,
         Weapon = WEAPON,
-        ARMOR = 2,
+        ARMOR = 3,
         ARMOUR = ARMOR,
         Armor = ARMOR,
-        HEALTH = 3,
-        TOOL = 4,
-        MATERIAL = 5,
-        CRYSTAL = 6,
-        PET = 7,
-        COSTUME = 8,
-        DECOLATION = 9,
-        ETC = 10,
+        COSTUME = 4,
+        CRYSTAL = 5,
+        MATERIAL = 6,
+        HEALTH = 7,
+        TOOL = 8,
+        PET = 9,
+        DECOLATION = 10,
     }
 
+    /// <summary>The item kinds of the master data (itemKind).</summary>
     public enum ItemKind
     {
-        GENERAL = 0,
-        WEAPON = 1,
-        ARMOR = 2,
-        FACE_ACCESSORY = 3,
-        BODY_ACCESSORY = 4,
-        MATERIAL = 5,
+        GENERAL = 1,
+        WEAPON = 2,
+        ARMOR = 3,
+        MATERIAL = 4,
+        FACE_ACCESSORY = 6,
+        BODY_ACCESSORY = 7,
     }
 
     /// <summary>Values of the equipped item an item is compared with.</summary>

@@ -10,4 +10,28 @@ public class MainMenuExec : UiPanelControl
 		PARTY_JOIN,
 		PARTY_ACCEPT,
 	}
+
+	/// <summary>The bag to throw items away from (job 20).</summary>
+	public void OnItemDestroy()
+	{
+		IndividualItemDestroyBagWindow.Create(res => { });
+	}
+
+	/// <summary>The recycle point menu (job 20).</summary>
+	public void OnRecyclePoint()
+	{
+		RecyclePoint.RecyclePointTopMenu.Create();
+	}
+
+	/// <summary>The crystal and element cases, opened from the menu (job 19).</summary>
+	public void OnCase()
+	{
+		CaseSelectMenu.CreateMainMenu(null);
+	}
+
+	/// <summary>The pet windows (job 21).</summary>
+	public void OnPet()
+	{
+		PetWindowManager.Create();
+	}
 }
