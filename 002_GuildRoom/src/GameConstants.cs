@@ -81,7 +81,7 @@ public static class GameConstants
     public static string MAIL_PROTECT_MAX = "MAIL_PROTECT_MAX";
     public static string MAX_PLAYER_NAME_CHAR = "MAX_PLAYER_NAME_CHAR";
     public static string MOB_HIDE_ON_OFF_FLAG = "MOB_HIDE_ON_OFF_FLAG";
-    public static int MONEY_MAX;
+    public static int MONEY_MAX = 999999999;
     public static string MarketURL;
     public static string NOT_REVIVE_DEATH_WAIT_SECOND = "NOT_REVIVE_DEATH_WAIT_SECOND";
     public static string NOVICE_CHANGE_JOB_MAX_LV = "NOVICE_CHANGE_JOB_MAX_LV";
@@ -377,13 +377,13 @@ public static class GameConstants
     }
 
     /// <summary>
-    /// The pages of the terms of use in a language: term/&lt;language&gt;/term1.txt, term2.txt, ... beside the game's data files
+    /// The pages of the terms of use in a language, on the game's web host: /term/&lt;language&gt;/term1.txt, term2.txt, ...
     /// (the review build reads the review pages, review1.txt, ...).
     /// </summary>
     public static string[] GetTermURL(LanguageType language, LanguageType userLanguage, bool isUnderReview)
     {
         const int pageCount = 2;
-        string folder = ServerInfo.currentServerInfo.ResourceServerXmlUrl + "term/" + global::StringTable.GetLanguageCode(language) + "/";
+        string folder = "http://" + WebAPIHttpHost + "/term/" + global::StringTable.GetLanguageCode(language) + "/";
         var urls = new string[pageCount];
         for (int i = 0; i < pageCount; i++)
         {

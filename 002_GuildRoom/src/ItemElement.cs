@@ -124,10 +124,11 @@ public class ItemElement : ItemElementBase
         BOOTS = 3,
         ACCESSORY = 4
     }
+    /// <summary>Kinds of the item table (itemKind).</summary>
     public enum ITEM_KIND
     {
-        KIND_CLOTHING,
-        KIND_WEAPON
+        KIND_CLOTHING = 3,
+        KIND_WEAPON = 2
     }
     public static class ItemID
     {

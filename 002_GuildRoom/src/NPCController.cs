@@ -21,6 +21,12 @@ public class NPCController : FieldPlayerController
         get { return m_Visible; }
     }
 
+    /// <summary>An NPC stands where it is placed: the frame work of a player or a mob (walking, gravity,
+    /// sheathing, skills) does not run for it.</summary>
+    void Update()
+    {
+    }
+
     public void Init(NPCElement element)
     {
         NpcElement = element;
@@ -141,6 +147,37 @@ public class NPCController : FieldPlayerController
     {
         switch (element.npcType)
         {
+            case NPC_TYPE.ITEM_SHOP:
+            case NPC_TYPE.WEAPON_ARMOR_SHOP:
+                yield return UntilGone(ShopWindowManager.Create(element.npcType == NPC_TYPE.ITEM_SHOP ? NPCType.ItemShop : NPCType.WeaponAndArmorShop, element.shopNoS).gameObject);
+                break;
+            case NPC_TYPE.SHOP_BOX:
+                yield return UntilGone(ShopBoxWindow.Create().gameObject);
+                break;
+            case NPC_TYPE.COPPER_COIN_GACHA:
+                yield return UntilGone(CopperCoinGashaManager.Create(res => { }).gameObject);
+                break;
+            case NPC_TYPE.WAREHOUSE:
+                yield return UntilGone(WarehouseWindowManager.Create().gameObject);
+                break;
+            case NPC_TYPE.GOLD_WAREHOUSE:
+                yield return UntilGone(GoldWarehouse.Control.GoldWarehouseDepositController.Create().gameObject);
+                break;
+            case NPC_TYPE.SYVODEX:
+                yield return UntilGone(new GameObject("SyvoDexUIManager").AddComponent<SyvoDexUIManager>().gameObject);
+                break;
+            case NPC_TYPE.MY_ROOM:
+                yield return MyRoomEnter.UIClient.Run();
+                break;
+            case NPC_TYPE.GUILD_ROOM_HOUSING:
+                yield return GuildRoom.UIClient.Run();
+                break;
+            case NPC_TYPE.GUILD_ROOM_FIELD:
+                yield return GuildRoomField.UIClient.Run();
+                break;
+            case NPC_TYPE.GUILD_ROOM_MINING:
+                yield return GuildRoomMining.UIClient.Run();
+                break;
             case NPC_TYPE.EQUIP_UPGRADE:
                 CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/EquipEvolutionMenu/UpgradeUISelectMenu", false);
                 // the windows hide the main UI and show it again as they close
@@ -154,8 +191,54 @@ public class NPCController : FieldPlayerController
                 var cases = CaseSelectMenu.CreateNPC(element.npcNo);
                 while (cases != null) yield return null;
                 break;
+            case NPC_TYPE.GUILD:
+                yield return UntilGone(GuildManager.m_inst.GuildNpcMenuCreate());
+                break;
+            case NPC_TYPE.GUILD_GUARDIAN:
+                yield return UntilGone(GuildGuardianWindow.Create(closed => { }).gameObject);
+                break;
+            case NPC_TYPE.GUILD_GARAGE:
+                yield return UntilGone(CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/GuildWindow/GuildGarageManager").GetComponent<GuildGarageManager>().gameObject);
+                break;
+            case NPC_TYPE.GUILD_DEDICATED_MAP:
+                yield return UntilGone(GuildDedicatedMapMenu.Create(element.shopNoS[0]).gameObject);
+                break;
+            case NPC_TYPE.HAIR_SALON:
+                yield return UntilGone(HairSalonDialog.Create().gameObject);
+                break;
+            case NPC_TYPE.JOB:
+                JobWindowManager.Create(element);
+                yield return new WaitWhile(() => JobWindowManager.instance != null);
+                break;
+            case NPC_TYPE.STREET_STALL:
+                StreetStallManager stall = new GameObject("StreetStallManager").AddComponent<StreetStallManager>();
+                stall.ChangeSelect();
+                while (stall != null)
+                {
+                    yield return null;
+                }
+                break;
+            case NPC_TYPE.DUNGEON_SELECT:
+                var dungeonMenu = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/ChallengeDungeon/DungeonSelectMenu").GetComponent<DungeonSelectMenu>();
+                dungeonMenu.npcElement = element;
+                yield return new WaitWhile(() => dungeonMenu != null || ChallengeDungeonMenuManager.inst != null || EvolutionDungeonMenuManager.Instance != null);
+                break;
+            case NPC_TYPE.PVP_ROOM:
+                var pvRoom = new GameObject("PvRoomWindowManager").AddComponent<PvRoomWindowManager>();
+                pvRoom.NPCShopNo = element.shopNoS.Length > 0 ? element.shopNoS[0] : 0;
+                yield return new WaitWhile(() => pvRoom != null);
+                break;
             default:
                 yield break;
+        }
+    }
+
+    /// <summary>Waits until the window that the NPC opened is closed.</summary>
+    static IEnumerator UntilGone(GameObject window)
+    {
+        while (window != null)
+        {
+            yield return null;
         }
     }
 }

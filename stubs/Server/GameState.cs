@@ -5,9 +5,8 @@
 // seat and tells it its status (level, HP, SP, money) and what it wears (nothing until it equips);
 // the characters of one field see each other move (their moves go to the others, the first one also
 // brings the others' places), are told who sits in a seat (ChrInfo) and that one left (MobfieldOut); each character's bag is filled by the debug
-// commands cheatItem/cheatMoney, listed (whole or by page) and emptied by item dumps; guilds are
-// founded, read, changed, left and broken up; mails go from character to character, with an
-// item taken from the sender's bag, and are listed, marked, emptied and deleted; friend requests
+// commands cheatItem/cheatMoney, listed (whole or by page) and emptied by item dumps; guilds (Guild.cs)
+// are founded, read, changed, left and broken up; friend requests
 // reach the asked character's connection and its answer reaches the asker; party invitations work
 // the same way, and members join, leave and are expelled with the client's party notices. Other requests are
 // answered in the files beside this one (one a part of the game), each by a method
@@ -18,6 +17,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Reflection;
 
 partial class GameState
@@ -44,11 +44,15 @@ partial class GameState
         /// <summary>Bag unique numbers of what is worn, by EquipListResponsePacket.EquipParts, and of the avatar items over them (0: none).</summary>
         public long[] equipUids = new long[EquipSlots];
         public long[] avatarUids = new long[AvatarSlots];
+        public DateTime created = DateTime.Now;
     }
 
     /// <summary>HP and SP a new character starts with (full).</summary>
     public const int StartHp = 100;
     public const int StartSp = 50;
+
+    /// <summary>The weight a character can carry.</summary>
+    public const int MaxWeight = 1000;
 
     /// <summary>Equipment slots (EquipListResponsePacket.EquipParts) and avatar slots the client reads.</summary>
     public const int EquipSlots = 11;
@@ -78,16 +82,6 @@ partial class GameState
         public DateTime created;
     }
 
-    public class Guild
-    {
-        public int no;
-        public string name;
-        public int leaderNo;
-        public string message = string.Empty;
-        public int lv = 1;
-        public List<int> memberNos = new List<int>();
-    }
-
     /// <summary>Field a character enters first (the first field of the client's field table).</summary>
     public int startFieldNo = 1;
 
@@ -113,11 +107,9 @@ partial class GameState
     readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
     int nextCharacterNo = 1;
     int nextItemUniqueNo = 1;
-    int nextGuildNo = 1;
     long nextMailNo = 1;
     long nextPartyId = 1;
     readonly Dictionary<long, Party> parties = new Dictionary<long, Party>();
-    readonly Dictionary<int, Guild> guilds = new Dictionary<int, Guild>();
 
     readonly HashSet<Session> sessions = new HashSet<Session>();
 
@@ -190,62 +182,6 @@ partial class GameState
             {
                 answers.Add(InventoryDump(session.character, (InventoryDumpRequestPacket)request));
             }
-            else if (session.character != null && request is GuildCreateRequest)
-            {
-                answers.Add(GuildCreate(session.character, (GuildCreateRequest)request));
-            }
-            else if (request is GuildInfoGetRequest)
-            {
-                answers.Add(GuildInfoGet(session, (GuildInfoGetRequest)request));
-            }
-            else if (session.character != null && request is GuildInfoSetRequest)
-            {
-                answers.Add(GuildInfoSet(session.character, (GuildInfoSetRequest)request));
-            }
-            else if (session.character != null && request is GuildMemberRemoveRequest)
-            {
-                answers.Add(GuildMemberRemove(session.character, (GuildMemberRemoveRequest)request));
-            }
-            else if (session.character != null && request is GuildDeleteRequest)
-            {
-                answers.Add(GuildDelete(session.character));
-            }
-            else if (session.character != null && request is MailPostRequest)
-            {
-                answers.Add(MailPost(session.character, (MailPostRequest)request));
-            }
-            else if (session.character != null && request is MailLoadRequest)
-            {
-                var response = new MailLoadResponse();
-                response.infoS = MailInfos(session.character, ((MailLoadRequest)request).group, 0, short.MaxValue).ToArray();
-                answers.Add(response);
-            }
-            else if (session.character != null && request is FriendMailRequestPacket)
-            {
-                var r = (FriendMailRequestPacket)request;
-                var response = new FriendMailResponsePacket();
-                response.MailInfos = MailInfos(session.character, MailGroup.FRIEND, r.startIndex, r.count);
-                answers.Add(response);
-            }
-            else if (session.character != null && request is FriendSendMailRequestPacket)
-            {
-                var r = (FriendSendMailRequestPacket)request;
-                var response = new FriendSendMailResponsePacket();
-                response.MailInfos = MailInfos(session.character, MailGroup.SEND_FRIEND, r.startIndex, r.count);
-                answers.Add(response);
-            }
-            else if (session.character != null && request is MailModifyRequest)
-            {
-                answers.Add(MailModify(session.character, (MailModifyRequest)request));
-            }
-            else if (session.character != null && request is MailGainItemRequest)
-            {
-                answers.Add(MailGainItem(session.character, (MailGainItemRequest)request));
-            }
-            else if (session.character != null && request is MailDeleteRequest)
-            {
-                answers.Add(MailDelete(session.character, (MailDeleteRequest)request));
-            }
             else if (session.character != null && request is FrinedAskRequest)
             {
                 FriendAsk(session, (FrinedAskRequest)request, answers);
@@ -261,31 +197,6 @@ partial class GameState
             else if (session.character != null && request is FriendInfoRequestPacket)
             {
                 answers.Add(FriendList(session.character));
-            }
-            else if (session.character != null && request is PartyInviteAskRequest)
-            {
-                PartyInvite(session, (PartyInviteAskRequest)request, answers);
-            }
-            else if (session.character != null && request is PartyInviteAnswerRequest)
-            {
-                answers.Add(PartyAnswer(session, (PartyInviteAnswerRequest)request));
-            }
-            else if (session.character != null && request is PartyInfoRequest)
-            {
-                answers.Add(PartyInfo(session.character));
-            }
-            else if (session.character != null && request is PartyLeaveRequest)
-            {
-                PartyRemove(session.character, session.character, "notify_party_leave");
-            }
-            else if (session.character != null && request is PartyExpelRequest)
-            {
-                Party party;
-                var target = FindCharacter(((PartyExpelRequest)request).tgt_playerNo);
-                if (target != null && parties.TryGetValue(session.character.partyId, out party) && party.leaderNo == session.character.no && target.partyId == party.id && target != session.character)
-                {
-                    PartyRemove(target, session.character, "notify_party_expel");
-                }
             }
             else if (request is MobfieldInfoRequest)
             {
@@ -409,6 +320,7 @@ partial class GameState
             jobNo = request.jobNo,
         };
         account.characters.Add(chara);
+        chara.mails.Add(Greeting(chara));
         Set(response, "result", ServerApiResult.SUCCESS);
         Set(response, "inCharaNo", chara.no);
         return response;
@@ -439,6 +351,9 @@ partial class GameState
             response.inMaxHP = c.maxHp;
             response.inSP = c.sp;
             response.inMaxSP = c.maxSp;
+            FillStatus(c, response);
+            response.inMaxWeight = MaxWeight;
+            response.inAdventurePoint = DungeonPointOf(c);
             Set(response, "inName", c.name);
             Guild guild;
             if (guilds.TryGetValue(c.guildNo, out guild)) Set(response, "inGuildName", guild.name);
@@ -448,14 +363,14 @@ partial class GameState
 
     /// <summary>
     /// mapchange FIELD [x y z angle [CHARACTER]]: chooses the character (when given) and moves it
-    /// to FIELD; other commands are acknowledged with zeros.
+    /// to FIELD; a command that a part of the game answers (CommandNAME) gives its result; other commands are acknowledged with zeros.
     /// </summary>
     void Command(Session session, CommandRequestPacket request, List<ResponsePacket> answers)
     {
         var args = string.IsNullOrEmpty(request.args) ? new string[0] : request.args.Split(' ');
         if (request.command == "mapchange" && args.Length > 0)
         {
-            int field = int.Parse(args[0], CultureInfo.InvariantCulture);
+            int field = RoomMap(session, int.Parse(args[0], CultureInfo.InvariantCulture));
             if (args.Length > 5)
             {
                 int no = int.Parse(args[5], CultureInfo.InvariantCulture);
@@ -468,6 +383,12 @@ partial class GameState
             if (session.character != null)
             {
                 LeaveField(session);
+                // it stands where the command says (a portal's or the return point's spot; 0 0 0: none), else where it
+                // stood in a field it stays in, else at the field's start
+                var spot = args.Length > 3 ? new UnityEngine.Vector3(float.Parse(args[1], CultureInfo.InvariantCulture), float.Parse(args[2], CultureInfo.InvariantCulture), float.Parse(args[3], CultureInfo.InvariantCulture)) : UnityEngine.Vector3.zero;
+                if (spot != UnityEngine.Vector3.zero) session.position = spot;
+                else if (field != 0 && field != session.character.fieldNo) session.position = UnityEngine.Vector3.zero;
+                LeaveRoom(session.character, field);
                 if (field != 0) session.character.fieldNo = field;
                 else if (session.character.fieldNo == 0) session.character.fieldNo = startFieldNo;
                 session.account.lastLoginCharacterNo = session.character.no;
@@ -487,6 +408,7 @@ partial class GameState
             session.character.money += int.Parse(args[0], CultureInfo.InvariantCulture);
             return;
         }
+        RoomCommand(session, request.command, args);
         var response = new CommandResponsePacket();
         response.command = request.command;
         response.resultS = new[] { "0", "0", "0" };
@@ -495,6 +417,11 @@ partial class GameState
             // the server's clock, in Unix seconds
             response.resultS[0] = DateTimeOffset.UtcNow.ToUnixTimeSeconds().ToString(CultureInfo.InvariantCulture);
         }
+        CharacterCommand(session, request.command, args, response);
+        // a command of a part of the game: string[] CommandNAME(Session, string[] args) in the file of that part gives the result fields
+        var named = typeof(GameState).GetMethod("Command" + request.command, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(Session), typeof(string[]) }, null);
+        if (named != null) response.resultS = (string[])named.Invoke(this, new object[] { session, args });
+        if (request.command == "GetDungeonPoint") DungeonPoint(session.character, response.resultS);
         answers.Add(response);
     }
 
@@ -515,6 +442,8 @@ partial class GameState
         bag.itemCount = amount;
         bag.itemUniqueNo = nextItemUniqueNo++;
         bag.index = c.bag.Count;
+        bag.enable_syvodex = SyvoDexEnabled(itemNo);
+        bag.enable_mail_attach = true;
         c.bag.Add(NewItemValues(bag));
     }
 
@@ -569,252 +498,6 @@ partial class GameState
             foreach (var c in a.characters)
                 if (c.no == no) return c;
         return null;
-    }
-
-    /// <summary>Founds a guild led by c, paying cost_money.</summary>
-    GuildCreateRespons GuildCreate(Character c, GuildCreateRequest request)
-    {
-        var response = new GuildCreateRespons();
-        bool nameTaken = false;
-        foreach (var g in guilds.Values) if (g.name == request.name) nameTaken = true;
-        if (c.guildNo != 0) response.result = ServerApiResult.ALREADY_JOINED;
-        else if (string.IsNullOrEmpty(request.name) || nameTaken) response.result = ServerApiResult.GUILD_ALREADY_EXIST;
-        else if (c.money < request.cost_money) response.result = ServerApiResult.not_enough_money;
-        else
-        {
-            c.money -= request.cost_money;
-            var guild = new Guild { no = nextGuildNo++, name = request.name, leaderNo = c.no };
-            guild.memberNos.Add(c.no);
-            guilds.Add(guild.no, guild);
-            c.guildNo = guild.no;
-            response.result = ServerApiResult.SUCCESS;
-        }
-        return response;
-    }
-
-    /// <summary>The guild guild_no (0: the asker's own), with its members when asked.</summary>
-    GuildInfoGetRespons GuildInfoGet(Session session, GuildInfoGetRequest request)
-    {
-        var response = new GuildInfoGetRespons();
-        int no = request.guild_no != 0 ? request.guild_no : (session.character != null ? session.character.guildNo : 0);
-        Guild guild;
-        object info = new GuildInfo();
-        var members = new List<GuildMemberInfo>();
-        if (guilds.TryGetValue(no, out guild))
-        {
-            Set(info, "guild_no", guild.no);
-            Set(info, "name", guild.name);
-            Set(info, "leader_no", guild.leaderNo);
-            Set(info, "message", guild.message);
-            Set(info, "lv", guild.lv);
-            Set(info, "enable", true);
-            if (request.include_member)
-            {
-                foreach (var memberNo in guild.memberNos)
-                {
-                    var c = FindCharacter(memberNo);
-                    if (c == null) continue;
-                    object member = new GuildMemberInfo();
-                    Set(member, "charactor_no", c.no);
-                    Set(member, "name", c.name);
-                    Set(member, "lv", (int)c.level);
-                    Set(member, "job_no", c.jobNo);
-                    members.Add((GuildMemberInfo)member);
-                }
-            }
-        }
-        response.info = (GuildInfo)info;
-        response.member_infoS = members.ToArray();
-        return response;
-    }
-
-    /// <summary>The leader changes the message or hands the lead to a member.</summary>
-    GuildInfoSetRespons GuildInfoSet(Character c, GuildInfoSetRequest request)
-    {
-        var response = new GuildInfoSetRespons();
-        Guild guild;
-        if (!guilds.TryGetValue(c.guildNo, out guild) || guild.leaderNo != c.no)
-        {
-            response.result = ServerApiResult.FAILED;
-            return response;
-        }
-        if (request.leader_no.HasValue)
-        {
-            if (!guild.memberNos.Contains(request.leader_no.Value))
-            {
-                response.result = ServerApiResult.FAILED;
-                return response;
-            }
-            guild.leaderNo = request.leader_no.Value;
-        }
-        if (request.message != null) guild.message = request.message;
-        response.result = ServerApiResult.SUCCESS;
-        return response;
-    }
-
-    /// <summary>A member leaves, or the leader removes one; the leader can't leave (delete instead).</summary>
-    GuildMemberRemoveRespons GuildMemberRemove(Character c, GuildMemberRemoveRequest request)
-    {
-        var response = new GuildMemberRemoveRespons();
-        Guild guild;
-        var target = FindCharacter(request.charactor_no);
-        bool allowed = guilds.TryGetValue(c.guildNo, out guild) && target != null && target.guildNo == guild.no
-            && target.no != guild.leaderNo && (target.no == c.no || c.no == guild.leaderNo);
-        if (!allowed)
-        {
-            response.result = ServerApiResult.FAILED;
-            return response;
-        }
-        guild.memberNos.Remove(target.no);
-        target.guildNo = 0;
-        response.result = ServerApiResult.SUCCESS;
-        return response;
-    }
-
-    /// <summary>The leader breaks the guild up.</summary>
-    GuildDeleteRespons GuildDelete(Character c)
-    {
-        var response = new GuildDeleteRespons();
-        Guild guild;
-        if (!guilds.TryGetValue(c.guildNo, out guild) || guild.leaderNo != c.no)
-        {
-            response.result = ServerApiResult.FAILED;
-            return response;
-        }
-        foreach (var memberNo in guild.memberNos)
-        {
-            var member = FindCharacter(memberNo);
-            if (member != null) member.guildNo = 0;
-        }
-        guilds.Remove(guild.no);
-        response.result = ServerApiResult.SUCCESS;
-        return response;
-    }
-
-    /// <summary>
-    /// Sends a mail from c to character tgt_no, with item_count of the bag stack item_uid attached
-    /// (taken from c's bag); c keeps a copy among its sent mails.
-    /// </summary>
-    MailPostResponse MailPost(Character c, MailPostRequest request)
-    {
-        var response = new MailPostResponse();
-        var target = FindCharacter(request.tgt_no);
-        int stack = c.bag.FindIndex(b => b.itemUniqueNo == request.item_uid);
-        if (target == null)
-        {
-            response.result = ServerApiResult.NOT_FOUND;
-            return response;
-        }
-        if (request.item_count > 0 && (stack < 0 || c.bag[stack].itemCount < request.item_count))
-        {
-            response.result = ServerApiResult.not_enough_item;
-            return response;
-        }
-        int itemNo = 0;
-        if (request.item_count > 0)
-        {
-            var bag = c.bag[stack];
-            itemNo = bag.itemNo;
-            bag.itemCount -= request.item_count;
-            if (bag.itemCount == 0) c.bag.RemoveAt(stack);
-            else c.bag[stack] = bag;
-        }
-        var mail = new Mail
-        {
-            no = nextMailNo++, group = request.group, senderNo = c.no, senderName = c.name, title = request.title, message = request.message,
-            itemNo = itemNo, itemCount = request.item_count > 0 ? request.item_count : 0, created = DateTime.Now,
-        };
-        target.mails.Add(mail);
-        var targetSession = SessionOf(target.no);
-        if (targetSession != null)
-        {
-            // The client's own notice command (NetManager.DoCommand) raises the new-mail marks.
-            var notice = new CommandPacket();
-            notice.command = request.group == MailGroup.GUILD ? "notify_guild_mail_recieve" : "notify_mail_recieve";
-            notice.all_args = string.Empty;
-            targetSession.Push(notice);
-        }
-        c.mails.Add(new Mail
-        {
-            no = nextMailNo++, group = MailGroup.SEND_FRIEND, senderNo = target.no, senderName = target.name, title = mail.title, message = mail.message,
-            created = mail.created, isRead = true,
-        });
-        response.result = ServerApiResult.SUCCESS;
-        return response;
-    }
-
-    /// <summary>count mails of group from startIndex, newest first, as the client's MailInfo.</summary>
-    List<MailInfo> MailInfos(Character c, MailGroup group, int startIndex, int count)
-    {
-        var found = c.mails.FindAll(m => m.group == group);
-        found.Reverse();
-        var infos = new List<MailInfo>();
-        for (int i = Math.Max(0, startIndex); i < found.Count && infos.Count < count; i++)
-        {
-            var m = found[i];
-            object info = new MailInfo();
-            Set(info, "mail_no", m.no);
-            Set(info, "group", (int)m.group);
-            Set(info, "player_no", m.senderNo);
-            Set(info, "player_name", m.senderName);
-            Set(info, "title", m.title);
-            Set(info, "messsage", m.message);
-            Set(info, "appended_item_no", m.itemNo);
-            Set(info, "appended_item_count", m.itemCount);
-            Set(info, "is_already_read", m.isRead);
-            Set(info, "protected_flg", m.isProtected);
-            var created = typeof(MailInfo).GetField("create_time");
-            if (created != null && created.FieldType == typeof(DateTime)) created.SetValue(info, m.created);
-            infos.Add((MailInfo)info);
-        }
-        return infos;
-    }
-
-    MailModifyResponse MailModify(Character c, MailModifyRequest request)
-    {
-        var response = new MailModifyResponse();
-        var mail = c.mails.Find(m => m.no == request.id);
-        if (mail == null)
-        {
-            response.result = ServerApiResult.NOT_FOUND;
-            return response;
-        }
-        if (request.protected_flg.HasValue) mail.isProtected = request.protected_flg.Value;
-        if (request.already_flg.HasValue) mail.isRead = request.already_flg.Value;
-        response.result = ServerApiResult.SUCCESS;
-        return response;
-    }
-
-    /// <summary>Moves amount of the attached item into c's bag.</summary>
-    MailGainItemResponse MailGainItem(Character c, MailGainItemRequest request)
-    {
-        var response = new MailGainItemResponse();
-        var mail = c.mails.Find(m => m.no == request.id);
-        if (mail == null || mail.itemCount <= 0)
-        {
-            response.result = ServerApiResult.NOT_FOUND;
-            return response;
-        }
-        int amount = request.amount > 0 ? Math.Min(request.amount, mail.itemCount) : mail.itemCount;
-        AddItem(c, mail.itemNo, amount);
-        mail.itemCount -= amount;
-        response.result = ServerApiResult.SUCCESS;
-        return response;
-    }
-
-    /// <summary>Deletes a mail that is neither protected nor still carrying an item.</summary>
-    MailDeleteResponse MailDelete(Character c, MailDeleteRequest request)
-    {
-        var response = new MailDeleteResponse();
-        var mail = c.mails.Find(m => m.no == request.id);
-        if (mail == null) response.result = ServerApiResult.NOT_FOUND;
-        else if (mail.isProtected || mail.itemCount > 0) response.result = ServerApiResult.FAILED;
-        else
-        {
-            c.mails.Remove(mail);
-            response.result = ServerApiResult.SUCCESS;
-        }
-        return response;
     }
 
     Session SessionOf(int characterNo)
@@ -926,132 +609,6 @@ partial class GameState
         session.Push(notice);
     }
 
-    /// <summary>Invites a connected character without a party; it is prompted and answers later.</summary>
-    void PartyInvite(Session session, PartyInviteAskRequest request, List<ResponsePacket> answers)
-    {
-        var c = session.character;
-        var target = FindCharacter(request.charactor_no);
-        var targetSession = SessionOf(request.charactor_no);
-        Party party;
-        bool full = parties.TryGetValue(c.partyId, out party) && party.memberNos.Count >= PartyMax;
-        ServerApiResult refusal = ServerApiResult.SUCCESS;
-        if (target == null || target == c || targetSession == null) refusal = ServerApiResult.NOT_FOUND;
-        else if (target.partyId != 0) refusal = ServerApiResult.CE_CHARACTER_IS_ALREADY_AFFILIATED_PARTY;
-        else if (full) refusal = ServerApiResult.CE_PARTY_FULL;
-        if (refusal != ServerApiResult.SUCCESS)
-        {
-            var response = new PartyInviteAskRespons();
-            response.charactor_no = request.charactor_no;
-            response.result = refusal;
-            answers.Add(response);
-            return;
-        }
-        if (!target.partyInviterNos.Contains(c.no)) target.partyInviterNos.Add(c.no);
-        var prompt = new PartyInvitePromptRespons();
-        prompt.charactor_no = c.no;
-        prompt.charactor_name = c.name;
-        prompt.message = request.message;
-        prompt.party_no = c.partyId;
-        targetSession.Push(prompt);
-    }
-
-    /// <summary>The invited character answers; on yes it joins (the inviter's party, or a new one it leads).</summary>
-    PartyInviteAnswerRespons PartyAnswer(Session session, PartyInviteAnswerRequest request)
-    {
-        var c = session.character;
-        var response = new PartyInviteAnswerRespons();
-        var inviter = FindCharacter(request.charactor_no);
-        if (inviter == null || !c.partyInviterNos.Remove(inviter.no))
-        {
-            response.result = ServerApiResult.NOT_FOUND;
-            return response;
-        }
-        Party party = null;
-        if (request.answer)
-        {
-            if (!parties.TryGetValue(inviter.partyId, out party))
-            {
-                party = new Party { id = nextPartyId++, leaderNo = inviter.no };
-                party.memberNos.Add(inviter.no);
-                parties.Add(party.id, party);
-                inviter.partyId = party.id;
-            }
-            if (party.memberNos.Count >= PartyMax || c.partyId != 0)
-            {
-                response.result = ServerApiResult.CE_PARTY_FULL;
-                return response;
-            }
-            party.memberNos.Add(c.no);
-            c.partyId = party.id;
-            foreach (var no in party.memberNos) Notify(no, "notify_party_join", c.name);
-        }
-        var inviterSession = SessionOf(inviter.no);
-        if (inviterSession != null)
-        {
-            var outcome = new PartyInviteAskRespons();
-            outcome.charactor_no = c.no;
-            outcome.result = ServerApiResult.SUCCESS;
-            outcome.userResult = request.answer;
-            inviterSession.Push(outcome);
-        }
-        response.result = ServerApiResult.SUCCESS;
-        return response;
-    }
-
-    object PartyMember(Character m)
-    {
-        object info = new PartyMemberInfo();
-        Set(info, "playerNo", m.no);
-        Set(info, "name", m.name);
-        Set(info, "lv", (int)m.level);
-        Set(info, "jobNo", m.jobNo);
-        Set(info, "logined", SessionOf(m.no) != null);
-        Set(info, "hpRate", 1f);
-        Set(info, "mpRate", 1f);
-        return info;
-    }
-
-    PartyInfoResponse PartyInfo(Character c)
-    {
-        var response = new PartyInfoResponse();
-        Party party;
-        var members = new List<PartyMemberInfo>();
-        if (parties.TryGetValue(c.partyId, out party))
-        {
-            response.party_id = party.id;
-            var leader = FindCharacter(party.leaderNo);
-            if (leader != null) response.leaderInfo = (PartyMemberInfo)PartyMember(leader);
-            foreach (var no in party.memberNos)
-            {
-                var m = FindCharacter(no);
-                if (m != null) members.Add((PartyMemberInfo)PartyMember(m));
-            }
-        }
-        response.memberInfoS = members.ToArray();
-        return response;
-    }
-
-    /// <summary>target leaves (or is expelled from) its party; the lead passes on, a party of one ends.</summary>
-    void PartyRemove(Character target, Character by, string command)
-    {
-        Party party;
-        if (!parties.TryGetValue(target.partyId, out party)) return;
-        party.memberNos.Remove(target.no);
-        target.partyId = 0;
-        Notify(target.no, command, target.name);
-        foreach (var no in party.memberNos) Notify(no, "notify_party_leave", target.name);
-        if (party.leaderNo == target.no && party.memberNos.Count > 0) party.leaderNo = party.memberNos[0];
-        if (party.memberNos.Count <= 1)
-        {
-            foreach (var no in party.memberNos)
-            {
-                var m = FindCharacter(no);
-                if (m != null) m.partyId = 0;
-            }
-            parties.Remove(party.id);
-        }
-    }
-
     /// <summary>The channels of field_no, each with how full it is from the connected characters standing there.</summary>
     MobfieldInfoRespons Channels(int fieldNo)
     {
@@ -1081,9 +638,11 @@ partial class GameState
         var response = new MobfieldInResponse();
         int field = session.character != null ? session.character.fieldNo : 0;
         response.inFieldNumber = field;
-        response.inFieldGeometryNumber = field;
+        response.inFieldGeometryNumber = GeometryOf(field);
         response.mob_idS = new int[0];
         if (session.seatNo == 0) session.seatNo = nextSeatNo++;
+        response.inSeatNumber = session.seatNo;
+        response.inPos = session.position;
         return response;
     }
 
@@ -1162,6 +721,42 @@ partial class GameState
             return info;
         }
         return null;
+    }
+
+    /// <summary>A table of the client's shipped data (xml/dat/NAME.txt, NAME the table's class), read once.</summary>
+    static T Table<T>() where T : DatTableBase, new()
+    {
+        lock (tables)
+        {
+            DatTableBase table;
+            if (!tables.TryGetValue(typeof(T), out table))
+            {
+                table = new T();
+                string path = Path.Combine(DataFolder, table.FileName + ".txt");
+                if (File.Exists(path)) table.Load(File.ReadAllText(path));
+                tables.Add(typeof(T), table);
+            }
+            return (T)table;
+        }
+    }
+
+    static readonly Dictionary<Type, DatTableBase> tables = new Dictionary<Type, DatTableBase>();
+
+    /// <summary>Folder of the shipped data tables (xml/dat); Program sets it from the settings path, else it is
+    /// found above the program's folder, where the repository holds it.</summary>
+    public static string dataFolder;
+
+    static string DataFolder
+    {
+        get
+        {
+            for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dataFolder == null && dir != null; dir = dir.Parent)
+            {
+                string candidate = Path.Combine(dir.FullName, "002_GuildRoom", "resources", "StreamingAssets", "xml", "dat");
+                if (Directory.Exists(candidate)) dataFolder = candidate;
+            }
+            return dataFolder ?? string.Empty;
+        }
     }
 
     /// <summary>The handlers of the other files: each method On(Session, a request type, List of answers), by that type.</summary>

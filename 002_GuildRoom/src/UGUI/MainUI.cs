@@ -32,9 +32,10 @@ namespace UGUI
         [SerializeField] GameObject _menu;
         [SerializeField] GameObject _shortcutMenu;
         [SerializeField] MainMenuExec _mainMenu;
+        [SerializeField] MenuIconPanel _menuIconPanel;
         [SerializeField] GameObject _chat;
         [SerializeField] GameObject _skill;
-        [SerializeField] GameObject _stick;
+        [SerializeField] TouchStick _stick;
         [SerializeField] GameObject _touchScreen;
         [SerializeField] GameObject _controlPad;
         [SerializeField] GameObject _portrait;
@@ -52,7 +53,6 @@ namespace UGUI
         [SerializeField] SkillTouchButton[] _skillButtons = new SkillTouchButton[0];
 
         readonly List<GameObject> _eventIcons = new List<GameObject>();
-        GameObject _pvpPanel;
         Action _guideCallBack;
         byte _mainMenuMask = byte.MaxValue;
         int _shopMenuMask = -1;
@@ -79,7 +79,7 @@ namespace UGUI
         public bool mainMenuActive { get { return _mainMenu.gameObject.activeSelf; } set { _mainMenu.gameObject.SetActive(value); } }
         public bool chatActive { get { return _chat.activeSelf; } set { _chat.SetActive(value); } }
         public bool skillActive { get { return _skill.activeSelf; } set { _skill.SetActive(value); } }
-        public bool stickActive { get { return _stick.activeSelf; } set { _stick.SetActive(value); } }
+        public bool stickActive { get { return _stick.gameObject.activeSelf; } set { _stick.gameObject.SetActive(value); } }
         public bool touchScreenActive { get { return _touchScreen.activeSelf; } set { _touchScreen.SetActive(value); } }
         public bool controlPadEnable { get { return _controlPad.activeSelf; } set { _controlPad.SetActive(value); } }
         public bool portraitEnable { get { return _portrait.activeSelf; } set { _portrait.SetActive(value); } }
@@ -118,20 +118,18 @@ namespace UGUI
             _eventIcons.Clear();
         }
 
+        /// <summary>PvPやダンジョンの表示（カウント、開始ボタン、人数など）を並べる</summary>
         public void RegistPvpPanel(GameObject panel)
         {
-            DestroyPvpPanel();
-            _pvpPanel = panel;
             panel.transform.SetParent(_pvpPanelRoot.transform, false);
         }
 
         public void DestroyPvpPanel()
         {
-            if (_pvpPanel != null)
+            foreach (Transform panel in _pvpPanelRoot.transform)
             {
-                Destroy(_pvpPanel);
+                Destroy(panel.gameObject);
             }
-            _pvpPanel = null;
         }
 
         /// <summary>メニューアイコンの画面位置（表示中の物のみ）</summary>

@@ -4,7 +4,7 @@
 // the real file when one exists under the resource folder the host names, else it is blank. Where the code
 // finds parts of a model by name (bones), or a window's prefab holds the window's own component, a plain text
 // file PATH.prefab beside it names the placeholder's children, one path a line, each followed by the components
-// it holds (see ReadPrefab).
+// it holds, how many blank parts a window's wired array holds, and which of its objects a wired field is (see ReadPrefab).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -77,14 +77,29 @@ namespace UnityEngine
         }
 
         /// <summary>Gives a placeholder prefab the children and components that its .prefab file names: each line
-        /// "A/B/C Type Type ..." ("." the root itself; '#' starts a comment), Type a class of the engine or the program.</summary>
-        static GameObject ReadPrefab(GameObject root, string file)
+        /// "A/B/C Type Type ..." ("." the root itself; '#' starts a comment), Type a class of the engine or the program; a word
+        /// "layer=N" puts the object on layer N, and "name=x,y,z" (or a number) sets that property (or serialized field) of the
+        /// component before it; a line "FIELD[N]" gives the window's wired array FIELD N blank parts; a line "PATH.FIELD = TARGET"
+        /// wires the field FIELD of the components on the object PATH (".FIELD": on the root) to the object TARGET of the layout,
+        /// as the prefab does ("null": left empty).</summary>
+        internal static GameObject ReadPrefab(GameObject root, string file)
         {
             if (file == null) return root;
             foreach (var raw in File.ReadAllLines(file))
             {
                 var words = raw.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
                 if (words.Length == 0 || words[0].StartsWith("#")) continue;
+                if (words.Length == 3 && words[1] == "=")
+                {
+                    (root.m_wires ??= new Dictionary<string, string>())[words[0]] = words[2];
+                    continue;
+                }
+                var array = System.Text.RegularExpressions.Regex.Match(words[0], @"^(\w+)\[(\d+)\]$");
+                if (array.Success)
+                {
+                    (root.m_arrayLengths ??= new Dictionary<string, int>())[array.Groups[1].Value] = int.Parse(array.Groups[2].Value);
+                    continue;
+                }
                 var go = root;
                 if (words[0] != ".")
                     foreach (var part in words[0].Split('/'))
@@ -92,13 +107,31 @@ namespace UnityEngine
                         var child = go.transform.m_children.FirstOrDefault(c => c.name == part);
                         go = child != null ? child.gameObject : EngineLoop.NewPlaceholder(part, go, true);
                     }
+                Component last = null;
                 for (int i = 1; i < words.Length; i++)
                 {
+                    int eq = words[i].IndexOf('=');
+                    if (eq > 0)
+                    {
+                        var key = words[i].Substring(0, eq);
+                        var nums = words[i].Substring(eq + 1).Split(',').Select(n => float.Parse(n, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+                        if (key == "layer") go.layer = (int)nums[0];
+                        else if (last != null)
+                        {
+                            // a property, or a serialized field of the component (a number the layout gives it)
+                            object value = nums.Length == 3 ? new Vector3(nums[0], nums[1], nums[2]) : (object)nums[0];
+                            var prop = last.GetType().GetProperty(key);
+                            var field = prop == null ? last.GetType().GetField(key, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic) : null;
+                            if (prop != null) prop.SetValue(last, value);
+                            else field?.SetValue(last, value is float f && field.FieldType != typeof(float) ? Convert.ChangeType(f, field.FieldType) : value);
+                        }
+                        continue;
+                    }
                     // a class of the engine, or of the program (a window's own component, which the prefab holds)
                     var type = typeof(Object).Assembly.GetType("UnityEngine." + words[i])
-                        ?? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(words[i])).FirstOrDefault(t => t != null);
+                        ?? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(words[i])).FirstOrDefault(t => t != null && typeof(Component).IsAssignableFrom(t));
                     if (type == null) Debug.LogError(file + ": no class " + words[i]);
-                    else go.GetComponent(type);
+                    else last = go.GetComponent(type);
                 }
             }
             return root;
@@ -153,6 +186,9 @@ namespace UnityEngine
             string key = type.FullName + ":" + name;
             if (m_assets.TryGetValue(key, out var o) && Alive(o)) return o;
             o = Resources.Make(m_path + "/" + name, type);
+            // a text file beside the bundle file (X.unity3d: X.prefab) describes its prefab as Resources' .prefab files do
+            string described = m_path == null ? null : Path.ChangeExtension(m_path.StartsWith("file://") ? new Uri(m_path).LocalPath : m_path, ".prefab");
+            if (o is GameObject go && File.Exists(described)) Resources.ReadPrefab(go, described);
             if (o != null) o.name = Path.GetFileNameWithoutExtension(name);
             m_assets[key] = o;
             return o;
