@@ -42,11 +42,10 @@ public class EquipmentTests
         GameStart.Tap(path);
     }
 
-    /// <summary>Talks to the NPC npcNo of the NPC data and closes its message.</summary>
-    internal static void TalkTo(int npcNo)
+    /// <summary>Taps the field's NPC of that name and closes its message.</summary>
+    internal static void TalkTo(string npc)
     {
-        var npc = GlobalResources.GLOBAL_RESOURCES.npcData.find(npcNo);
-        PlayerController.inst.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, PlayerController.inst));
+        GameStart.TapNpc(npc);
         GameStart.Tap(Root + "OkWindow/Button");
     }
 
@@ -59,7 +58,7 @@ public class EquipmentTests
         var sword = Bag.Single(b => b.itemNo == 20001);
         Assert.Equal((int)ServerApiResult.TCP_SUCCEED, Exchange(new EquipPutOnRequestPacket(sword.itemUniqueNo, 3, false)).inResult);
 
-        TalkTo(20);
+        TalkTo("Smith");
         GameStart.Tap(Root + "UpgradeUISelectMenu/UpgradeButton");
         TapWhenShown(Root + "EQUpgradeSelectWindow/m_ItemList/m_BarRoot/ItemBarBase");
         var choice = Object.FindObjectOfType<EQUpgradeItemSelectWindow>();

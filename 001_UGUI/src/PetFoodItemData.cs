@@ -5,5 +5,6 @@ using System.Linq;
 public class PetFoodItemData : DatTable<PetFoodItemElement>
 {
     public PetFoodItemElement Find(object a0, int a1) { return FindRow(a0, a1); }
-    public List<int> GetUseFoodList(int a0) {  return default; }
+    /// <summary>The food items the pet pet_no eats (rows: item_no, pet_no, exp).</summary>
+    public List<int> GetUseFoodList(int pet_no) { return elements.Where(e => e.pet_no == pet_no).Select(e => e.item_no).ToList(); }
 }

@@ -111,9 +111,24 @@ public class MainMenuExec : UiPanelControl
 		CaseSelectMenu.CreateMainMenu(null);
 	}
 
-	/// <summary>The pet windows (job 21).</summary>
+	/// <summary>The pet windows (job 21); they hide the main UI, which comes back once they are closed.</summary>
 	public void OnPet()
 	{
-		PetWindowManager.Create();
+		UIManager.inst.StartCoroutine(ShowMainUIWhenGone(PetWindowManager.Create().gameObject));
+	}
+
+	static System.Collections.IEnumerator ShowMainUIWhenGone(UnityEngine.GameObject window)
+	{
+		while (window != null)
+		{
+			yield return null;
+		}
+		UIManager.MainUIVisible = true;
+	}
+
+	/// <summary>The pet collection: the pets one has had, and those still to find (job 21).</summary>
+	public void OnPetCollection()
+	{
+		PetCollectionMenu.Create();
 	}
 }

@@ -493,31 +493,31 @@ public class PetBoxWindow : UiPanelControl
 					text = "[FFFF00]" + StringTable.GetStringTable(3966) + "\n";
 					if (info.Value.add_hp != 0)
 					{
-						text += string.Format(StringTable.GetStringTable(1300) + ":{0} ", info.Value.add_hp);
+						text += string.Format(StringTable.GetStringTable(StringTable.TableData.PET_1300) + ":{0} ", info.Value.add_hp);
 					}
 					if (info.Value.add_sp != 0)
 					{
-						text += string.Format(StringTable.GetStringTable(1301) + ":{0} ", info.Value.add_sp);
+						text += string.Format(StringTable.GetStringTable(StringTable.TableData.PET_1301) + ":{0} ", info.Value.add_sp);
 					}
 					if (info.Value.add_str != 0)
 					{
-						text += string.Format(StringTable.GetStringTable(1275) + ":{0} ", info.Value.add_str);
+						text += string.Format(StringTable.GetStringTable(StringTable.TableData.PET_1275) + ":{0} ", info.Value.add_str);
 					}
 					if (info.Value.add_vit != 0)
 					{
-						text += string.Format(StringTable.GetStringTable(1277) + ":{0} ", info.Value.add_vit);
+						text += string.Format(StringTable.GetStringTable(StringTable.TableData.PET_1277) + ":{0} ", info.Value.add_vit);
 					}
 					if (info.Value.add_int != 0)
 					{
-						text += string.Format(StringTable.GetStringTable(1276) + ":{0} ", info.Value.add_int);
+						text += string.Format(StringTable.GetStringTable(StringTable.TableData.PET_1276) + ":{0} ", info.Value.add_int);
 					}
 					if (info.Value.add_men != 0)
 					{
-						text += string.Format(StringTable.GetStringTable(1278) + ":{0} ", info.Value.add_men);
+						text += string.Format(StringTable.GetStringTable(StringTable.TableData.PET_1278) + ":{0} ", info.Value.add_men);
 					}
 					if (info.Value.add_dex != 0)
 					{
-						text += string.Format(StringTable.GetStringTable(1279) + ":{0} ", info.Value.add_dex);
+						text += string.Format(StringTable.GetStringTable(StringTable.TableData.PET_1279) + ":{0} ", info.Value.add_dex);
 					}
 					text += "[FFFFFF]\n\n";
 				}

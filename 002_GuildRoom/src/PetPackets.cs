@@ -9,8 +9,9 @@ public class PetChangeStateRequest : RequestPacket<PetChangeStateResponse>
 {
     public override PacketType packetType { get { return PacketType.PET_CHANGE_STATE; } }
     public long pet_uid;
-    public bool locked;
-    public int taking;
+    /// <summary>What the request changes: the lock, or whether the pet is taken along (1) or not (0); null where it changes nothing.</summary>
+    public bool? locked;
+    public int? taking;
 
     private PetChangeStateRequest()
     {
@@ -169,17 +170,18 @@ public class PetMixRequest : RequestPacket<PetMixResponse>
     public override PacketType packetType { get { return PacketType.PET_MIX; } }
     public long pet_uid;
     public long[] cost_pet_uidS;
-    public bool arg2;
+    /// <summary>Only reckon the mix (level after, experience gained, cost), without mixing.</summary>
+    public bool calc_only;
 
     private PetMixRequest()
     {
     }
 
-    public PetMixRequest(long pet_uid, long[] cost_pet_uidS, bool arg2)
+    public PetMixRequest(long pet_uid, long[] cost_pet_uidS, bool calc_only)
     {
         this.pet_uid = pet_uid;
         this.cost_pet_uidS = cost_pet_uidS;
-        this.arg2 = arg2;
+        this.calc_only = calc_only;
     }
 }
 
