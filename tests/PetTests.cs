@@ -98,4 +98,92 @@ public class PetTests
         GameStart.Tap(Root + "PetManageWindow/CloseButton");
         GameStart.Until(() => UIManager.MainUIVisible, 100, "the main UI back");
     }
+
+    [Fact]
+    public void ChosenPetsAreMixedIntoOneAnotherIsSoldAndTheCollectionKeepsThemAll()
+    {
+        GameStart.ToField("Mixie");
+        EquipmentTests.Give(PetFood, 1, 1000);
+        OpenPetsWithGift();
+        for (int i = 0; i < 3; i++) GivePet(Kitten);
+        GameStart.Tap(Root + "PetManageWindow/CloseButton");
+        GameStart.Until(() => UIManager.MainUIVisible, 100, "the main UI back");
+        GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_mainMenu/OnPet");
+        // the first gift is offered until it is taken once; a second claim is refused
+        GameStart.Tap(Root + "OkWindow/Button");
+        GameStart.Tap(Root + "PetGiftWindow/m_StatusWindow/EnterButton");
+        GameStart.Tap(Root + "PetStatusWindow/OkButton");
+        GameStart.Until(() => GameStart.Screen().Contains("The gift could not be received."), 300, "second gift refused");
+        GameStart.Tap(Root + "OkWindow/Button");
+        GameStart.Until(() => GameStart.Screen().Contains("Pet box (4)"), 300, "pet manage window");
+
+        // two kittens (120 experience each, one gold a point) into the pup: 240 carries it to level 2 with 140
+        GameStart.Tap(Root + "PetManageWindow/CreEvoButton");
+        TapWhenShown(Root + "PetSynEvoMenuWindow/m_ScrollBarPanel/m_BarRoot/PetBar");
+        GameStart.Tap(Root + "PetStatusWindow/OkButton");
+        GameStart.Tap(Root + "PetSynthesisMenu/m_DecideButton");
+        Assert.Null(EngineLoop.FindActive(Root + "PetSynthesisConfirmWindow"));
+        GameStart.Tap(Root + "PetSynthesisMenu/m_PetGrid/MaterialPetBar#1");
+        GameStart.Tap(Root + "PetSynthesisMenu/m_PetGrid/MaterialPetBar#2");
+        GameStart.Tap(Root + "PetSynthesisMenu/m_DecideButton");
+        GameStart.Until(() => GameStart.Screen().Contains("240G"), 300, "the mix's cost");
+        Assert.Contains("Lv2 (93%)", GameStart.Screen());
+        GameStart.Tap(Root + "PetSynthesisConfirmWindow/SynthesisButton");
+        GameStart.Tap(Root + "PetSynthesisResultWindow/OkButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Pet box (2)"), 300, "two pets left");
+        var pup = Pets.Single(p => p.pet_no == Pup);
+        Assert.Equal(2, pup.st_lv);
+        Assert.Equal(140, pup.st_exp);
+        Assert.Equal(760, EquipmentTests.Money);
+
+        // the last kitten is sold; the pup stays
+        var kitten = Pets.Single(p => p.pet_no == Kitten);
+        GameStart.Tap(Root + "PetManageWindow/SellButton");
+        GameStart.Tap(Root + "PetChooseMenu/m_PetGrid/Pet" + kitten.pet_uid);
+        GameStart.Tap(Root + "PetChooseMenu/m_DecideButton");
+        GameStart.Tap(Root + "PetSellConfirmMenu/OKButton");
+        GameStart.Until(() => GameStart.Screen().Contains("The pets were sold."), 300, "sold");
+        GameStart.Tap(Root + "OkWindow/Button");
+        GameStart.Until(() => GameStart.Screen().Contains("Pet box (1)"), 300, "one pet left");
+        Assert.Equal(Pup, Pets.Single().pet_no);
+        GameStart.Tap(Root + "PetManageWindow/CloseButton");
+
+        // the collection names the pets ever had, and hides the hound not had yet
+        GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_mainMenu/OnPetCollection");
+        GameStart.Until(() => Object.FindObjectsOfType<PetCollectionBar>().Length == 3, 300, "collection bars");
+        var names = Object.FindObjectsOfType<PetCollectionBar>().Select(b => b.Element != null ? b.Element.pet_name : "???");
+        Assert.Equal(new[] { "???", "Kitten", "Pup" }, names.OrderBy(n => n));
+    }
+
+    [Fact]
+    public void ServerRefusesFoodThatIsNoFoodEvolutionBelowTheTopOrWithoutGoldAndLockedOrLastPets()
+    {
+        GameStart.ToField("Rulo");
+        EquipmentTests.Give(PetFood, 5);
+        EquipmentTests.Give(20003, 1);
+        Assert.Equal(ServerApiResult.SUCCESS, EquipmentTests.Exchange(new PetDrawSpecialEventRequest(Pup)).result);
+        GivePet(Kitten);
+        long pup = Pets.Single(p => p.pet_no == Pup).pet_uid, kitten = Pets.Single(p => p.pet_no == Kitten).pet_uid;
+        var stone = EquipmentTests.Bag.Single(b => b.itemNo == 20003);
+
+        // an item the pet food table does not list for the pet is refused and stays in the bag
+        var notFood = new MinimumItemInfo { item_uid = stone.itemUniqueNo, item_no = 20003, item_amount = 1 };
+        Assert.Equal(ServerApiResult.FAILED, EquipmentTests.Exchange(new PetFeedRequest(pup, new[] { notFood })).result);
+        Assert.Equal(1, GameStart.BagCount(20003));
+
+        // evolution: refused below the top level, short of gold at it
+        Assert.Equal(ServerApiResult.FAILED, EquipmentTests.Exchange(new PetEvolveRequest(pup)).result);
+        var food = new MinimumItemInfo { item_uid = EquipmentTests.Bag.Single(b => b.itemNo == PetFood).itemUniqueNo, item_no = PetFood, item_amount = 5 };
+        Assert.Equal(ServerApiResult.SUCCESS, EquipmentTests.Exchange(new PetFeedRequest(pup, new[] { food })).result);
+        Assert.Equal(ServerApiResult.SHORTAGE, EquipmentTests.Exchange(new PetEvolveRequest(pup)).result);
+        Assert.Equal(Pup, Pets.Single(p => p.pet_uid == pup).pet_no);
+
+        // a locked pet is neither mixed nor sold, and the last pets are not all sold
+        Assert.Equal(ServerApiResult.CHG_LOCK_PET, EquipmentTests.Exchange(new PetChangeStateRequest(kitten, true)).result);
+        Assert.Equal(ServerApiResult.FAILED, EquipmentTests.Exchange(new PetMixRequest(pup, new[] { kitten }, false)).result);
+        Assert.Equal(ServerApiResult.FAILED, EquipmentTests.Exchange(new PetSellRequest(new[] { kitten })).result);
+        Assert.Equal(ServerApiResult.CHG_LOCK_PET, EquipmentTests.Exchange(new PetChangeStateRequest(kitten, false)).result);
+        Assert.Equal(ServerApiResult.FAILED, EquipmentTests.Exchange(new PetSellRequest(new[] { pup, kitten })).result);
+        Assert.Equal(2, Pets.Length);
+    }
 }
