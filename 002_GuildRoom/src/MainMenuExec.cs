@@ -144,4 +144,43 @@ public class MainMenuExec : UiPanelControl
 			yield return null;
 		}
 	}
+
+	/// <summary>The bag to throw items away from (job 20).</summary>
+	public void OnItemDestroy()
+	{
+		IndividualItemDestroyBagWindow.Create(res => { });
+	}
+
+	/// <summary>The recycle point menu (job 20).</summary>
+	public void OnRecyclePoint()
+	{
+		RecyclePoint.RecyclePointTopMenu.Create();
+	}
+
+	/// <summary>The crystal and element cases, opened from the menu (job 19).</summary>
+	public void OnCase()
+	{
+		CaseSelectMenu.CreateMainMenu(null);
+	}
+
+	/// <summary>The pet windows (job 21); they hide the main UI, which comes back once they are closed.</summary>
+	public void OnPet()
+	{
+		UIManager.inst.StartCoroutine(ShowMainUIWhenGone(PetWindowManager.Create().gameObject));
+	}
+
+	static System.Collections.IEnumerator ShowMainUIWhenGone(UnityEngine.GameObject window)
+	{
+		while (window != null)
+		{
+			yield return null;
+		}
+		UIManager.MainUIVisible = true;
+	}
+
+	/// <summary>The pet collection: the pets one has had, and those still to find (job 21).</summary>
+	public void OnPetCollection()
+	{
+		PetCollectionMenu.Create();
+	}
 }
