@@ -226,7 +226,7 @@ public class NPCController : FieldPlayerController
             case NPC_TYPE.PVP_ROOM:
                 var pvRoom = new GameObject("PvRoomWindowManager").AddComponent<PvRoomWindowManager>();
                 pvRoom.NPCShopNo = element.shopNoS.Length > 0 ? element.shopNoS[0] : 0;
-                yield return new WaitWhile(() => pvRoom != null);
+                yield return UntilGone(pvRoom.gameObject);
                 break;
             default:
                 yield break;

@@ -9,7 +9,6 @@
 // client's data tables.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 
 partial class GameState
@@ -49,42 +48,17 @@ partial class GameState
     }
 
     readonly Dictionary<long, BattleRoom> battleRooms = new Dictionary<long, BattleRoom>();
-    long nextRoomUid = 1;
+    /// <summary>Room numbers of the battle rooms, above those of the guild farms (Room.cs), which share the room maps.</summary>
+    long nextRoomUid = 1000001;
 
     /// <summary>Dungeon points by character number (DP_MAX until the character spends some).</summary>
     readonly Dictionary<int, int> dungeonPoints = new Dictionary<int, int>();
-
-    /// <summary>The client's data tables (xml/dat of its StreamingAssets), found above this program.</summary>
-    static string BattleDataFolder
-    {
-        get
-        {
-            for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
-            {
-                string candidate = Path.Combine(dir.FullName, "002_GuildRoom", "resources", "StreamingAssets", "xml", "dat");
-                if (Directory.Exists(candidate)) return candidate;
-            }
-            return Path.Combine("002_GuildRoom", "resources", "StreamingAssets", "xml", "dat");
-        }
-    }
-
-    static T BattleTable<T>() where T : DatTableBase, new()
-    {
-        var table = new T();
-        string path = Path.Combine(BattleDataFolder, table.FileName + ".txt");
-        if (File.Exists(path)) table.Load(File.ReadAllText(path));
-        return table;
-    }
-
-    static readonly Lazy<ChallengeDungeonData> ChallengeDungeons = new Lazy<ChallengeDungeonData>(BattleTable<ChallengeDungeonData>);
-    static readonly Lazy<ChallengeDungeonFloorData> ChallengeFloors = new Lazy<ChallengeDungeonFloorData>(BattleTable<ChallengeDungeonFloorData>);
-    static readonly Lazy<ConstData> BattleConsts = new Lazy<ConstData>(BattleTable<ConstData>);
 
     static int DungeonPointMax
     {
         get
         {
-            var element = BattleConsts.Value.Find(GameConstants.DP_MAX);
+            var element = Table<ConstData>().Find(GameConstants.DP_MAX);
             int max;
             return element != null && element.value.Length > 0 && int.TryParse(element.value[0], out max) ? max : 100;
         }
@@ -249,7 +223,7 @@ partial class GameState
     static int DungeonPointCost(BattleRoom room)
     {
         if (room.mode != PvpRoomMode.TEST_PVP_MISSION) return 0;
-        var dungeon = ChallengeDungeons.Value.Find(room.missionNo);
+        var dungeon = Table<ChallengeDungeonData>().Find(room.missionNo);
         return dungeon != null ? dungeon.use_dp : 0;
     }
 
@@ -292,7 +266,7 @@ partial class GameState
         if (room.mode == PvpRoomMode.TEST_PVP_MISSION)
         {
             // a challenge dungeon plays on its first floor's field
-            var floors = ChallengeFloors.Value.Find(room.missionNo);
+            var floors = Table<ChallengeDungeonFloorData>().Find(room.missionNo);
             room.fieldNo = floors.Length > 0 ? floors[0].field_no : 0;
         }
         string refusal = c == null ? "no character" : room.fieldNo == 0 ? "no map" : room.maximumJoin <= 0 ? "no place" : JoinRefusal(c, room);

@@ -180,10 +180,10 @@ partial class GameState
     }
 
     /// <summary>The field a map change goes to: a guild farm's room shows the farm's field, and the character is
-    /// in that farm.</summary>
+    /// in that farm (a battle room's map stays, Battle.cs).</summary>
     int RoomMap(Session session, int map)
     {
-        if (map <= RoomMapBase || session.character == null) return map;
+        if (map <= RoomMapBase || session.character == null || battleRooms.ContainsKey(map - RoomMapBase)) return map;
         farmOf[session.character.no] = map - RoomMapBase;
         return FarmFieldNo;
     }
