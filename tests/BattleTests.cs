@@ -177,4 +177,40 @@ public class BattleTests
             GameStart.Until(() => PvController.m_inst == null && FieldName == "Starting Town", 1200, "back in town");
         }
     }
+    [Fact]
+    public void TechBattleListsTheRoomsOfThePlayersLevelAndShowsOne()
+    {
+        GameStart.ToField("Ivy");
+        using (var jon = new OtherPlayer("Jon"))
+        using (var kai = new OtherPlayer("Kai"))
+        {
+            // rooms of the two battles: the second needs level 5, which Ivy has not
+            foreach (var owner in new[] { jon, kai })
+            {
+                int battle = owner == jon ? 50001 : 50002;
+                owner.Exchange<PvpMakeRoomResponsePacket>(new PvpMakeRoomRequest(50100, 4, 300, 600, "Run " + battle, "", FieldVsRule.CheckBattle, 0, PvpRoomMode.Technical,
+                    battle, 1, 100, false, PvRuleElement.TeamType.PVP, false, false, false, 0, 0, 0));
+            }
+            TapNpc(52);
+            GameStart.Until(() => ListedTechRooms.Length > 0, 1200, "the tech battle rooms");
+            Assert.Equal(new[] { "1/4 Run 50001" }, ListedTechRooms);
+            Assert.Contains("100P", GameStart.Screen());
+
+            GameStart.Tap("TechBattleRoomSelectMenu/m_BarPanel/m_BarRoot/TechBattleRoomBar");
+            GameStart.Until(() => EngineLoop.FindActive("TechBattleRoomDetailMenu") != null, 300, "the room's detail");
+            Assert.Contains("1/4 Run 50001", GameStart.Screen());
+            // back from the detail closes the tech battle screen
+            GameStart.Tap("TechBattleRoomDetailMenu/m_BackButton");
+            GameStart.Until(() => TechBattleManager.Inst == null && Object.FindObjectOfType<TechBattleRoomSelectMenu>() == null, 300, "closed");
+        }
+    }
+
+    static string[] ListedTechRooms
+    {
+        get
+        {
+            return Object.FindObjectsOfType<TechBattleRoomBar>().Where(b => b.gameObject.activeInHierarchy && b.RoomInfo != null)
+                .Select(b => b.RoomInfo.Value.current_join + "/" + b.RoomInfo.Value.maximum_join + " " + b.RoomInfo.Value.comment).ToArray();
+        }
+    }
 }

@@ -228,6 +228,9 @@ public class NPCController : FieldPlayerController
                 pvRoom.NPCShopNo = element.shopNoS.Length > 0 ? element.shopNoS[0] : 0;
                 yield return UntilGone(pvRoom.gameObject);
                 break;
+            case NPC_TYPE.TECH_BATTLE:
+                yield return UntilGone(TechBattleManager.Create().gameObject);
+                break;
             default:
                 yield break;
         }

@@ -42,4 +42,6 @@ public static class NPC_TYPE
     public const int DUNGEON_SELECT = 40;
     /// <summary>Keeps the PvP room lobby (PvRoomWindowManager) of its shop's rules (shopNoS).</summary>
     public const int PVP_ROOM = 41;
+    /// <summary>Keeps the tech battle rooms (TechBattleRoomSelectMenu under TechBattleManager).</summary>
+    public const int TECH_BATTLE = 42;
 }

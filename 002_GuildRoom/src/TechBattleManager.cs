@@ -1,6 +1,6 @@
 /*
  * The tech battle screen: the player's dungeon points (NowDP / MaxDP) and their restore time, the
- * bag (repair items), the DP repair windows, and closing the screen. Inst is the open screen.
+ * bag (repair items), the DP repair windows, and closing the screen with its room list. Inst is the open screen.
  */
 using System;
 using System.Collections;
@@ -12,6 +12,7 @@ public class TechBattleManager : MonoBehaviour
     public static TechBattleManager Inst;
 
     readonly DungeonMenuManagerCore m_Core = new DungeonMenuManagerCore();
+    GameObject m_RoomSelect;
 
     public List<InventoryListResponsePacket.Bag> BagItem
     {
@@ -26,6 +27,16 @@ public class TechBattleManager : MonoBehaviour
     public int MaxDP
     {
         get { return m_Core.dp.MaxDP; }
+    }
+
+    /// <summary>Opens the screen at its room list.</summary>
+    public static TechBattleManager Create()
+    {
+        TechBattleManager manager = new GameObject("TechBattleManager").AddComponent<TechBattleManager>();
+        TechBattleRoomSelectMenu menu = TechBattleRoomSelectMenu.Create();
+        manager.m_RoomSelect = menu.gameObject;
+        menu.Init(true);
+        return manager;
     }
 
     void Awake()
@@ -82,6 +93,7 @@ public class TechBattleManager : MonoBehaviour
     public void Close()
     {
         m_Core.DeleteRepairWindow();
+        Destroy(m_RoomSelect);
         UIManager.MainUIVisible = true;
         Destroy(gameObject);
     }

@@ -35,6 +35,8 @@ partial class GameState
         public FieldVsRule rule;
         public int limitLvMin;
         public int limitLvMax;
+        public int limitReinMin;
+        public int limitReinMax;
         public PvRuleElement.TeamType teamType;
         public bool countMode;
         public int campaignId;
@@ -190,6 +192,8 @@ partial class GameState
         detail.maximum_join = room.maximumJoin;
         detail.limit_lv_min = room.limitLvMin;
         detail.limit_lv_max = room.limitLvMax;
+        detail.limit_reincarnation_count_min = room.limitReinMin;
+        detail.limit_reincarnation_count_max = room.limitReinMax;
         detail.waitTime_sec = WaitLeft(room);
         detail.duration_sec = room.timeLimitSec;
         detail.finished = room.finished;
@@ -257,6 +261,8 @@ partial class GameState
             rule = request.rule,
             limitLvMin = request.limit_lv_min,
             limitLvMax = request.limit_lv_max,
+            limitReinMin = request.limit_rein_min,
+            limitReinMax = request.limit_rein_max,
             teamType = request.teamType,
             countMode = request.countMode,
             campaignId = request.campaignId,
