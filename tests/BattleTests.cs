@@ -8,6 +8,7 @@ public class BattleTests
 {
     const string MainUI = "UGUI(Clone)/_canvas/MainUI/MainUI/";
     const string Dungeons = "ChallengeDungeonMainMenuWindow";
+    const int DpPotion = 50010;
 
     /// <summary>Taps an NPC of the starting town (its function, as PlayerController runs it).</summary>
     static void TapNpc(int npcNo)
@@ -96,17 +97,23 @@ public class BattleTests
 
             var points = (IDictionary)GameStart.Field(GameStart.State, "dungeonPoints");
             points[PlayerController.inst.fieldPlayer.playerNo] = 10;
+            CommonApi.CheatGetItem(DpPotion, 1);
             TapNpc(50);
             GameStart.Tap("DungeonSelectMenu/ChallengeDungeonButton");
             GameStart.Until(() => Object.FindObjectsOfType<ChallengeDungeonMenuBar>().Any(b => b.gameObject.activeInHierarchy && b.RoomInfo.room_uid == room), 300, "Finn's room listed");
             GameStart.Tap(Dungeons + "/m_Grid/ChallengeDungeonMenuBar");
             GameStart.Tap("ChallengeDungeonRecruitMenu/JoinButton");
-            // 10 points are too few for the cave's 30: the points are to be restored first
+            // 10 points are too few for the cave's 30: the points are to be restored first, here with a DP potion
             GameStart.Until(() => EngineLoop.FindActive("DPRepairItemMenu") != null, 300, "DP repair");
             Assert.Null(CDgnController.m_inst);
-            GameStart.Tap("DPRepairItemMenu/BackButton");
+            GameStart.Tap("DPRepairItemMenu/EvoDungeonItemBar");
+            GameStart.Tap("DPRepairItemSelectMenu/OKButton");
+            GameStart.Tap("DPRepairItemMenu/OKButton");
+            GameStart.Tap("OkWindow/Button");
+            GameStart.Until(() => EngineLoop.FindActive("DPRepairItemMenu") == null, 300, "DP repair closed");
+            Assert.Equal(100, DungeonPoints);
+            Assert.Equal(0, GameStart.BagCount(DpPotion));
 
-            points[PlayerController.inst.fieldPlayer.playerNo] = 100;
             GameStart.Tap("ChallengeDungeonRecruitMenu/JoinButton");
             GameStart.Until(() => CDgnController.m_inst != null && FieldName == "Mossy Cave", 1200, "in Finn's room");
             Assert.Equal(70, DungeonPoints);
@@ -211,6 +218,24 @@ public class BattleTests
         {
             return Object.FindObjectsOfType<TechBattleRoomBar>().Where(b => b.gameObject.activeInHierarchy && b.RoomInfo != null)
                 .Select(b => b.RoomInfo.Value.current_join + "/" + b.RoomInfo.Value.maximum_join + " " + b.RoomInfo.Value.comment).ToArray();
+        }
+    }
+    [Fact]
+    public void DungeonPointsAreRestoredOnlyWithARepairItemOfTheBag()
+    {
+        using (var player = new OtherPlayer("Lou"))
+        {
+            var points = (IDictionary)GameStart.Field(GameStart.State, "dungeonPoints");
+            points[player.CharacterNo] = 5;
+            player.Send(new CommandRequestPacket("cheatItem", "10001 1", true));
+            System.Func<int, string> heal = item => player.Exchange<CommandResponsePacket>(new CommandRequestPacket("HealAdventurePoint", item + " 1 1", false)).resultS[0];
+            // a potion is no repair item, and a DP potion must be in the bag
+            Assert.Equal(((int)ServerApiResult.Fail).ToString(), heal(10001));
+            Assert.Equal(((int)ServerApiResult.Fail).ToString(), heal(DpPotion));
+            Assert.Equal(5, (int)points[player.CharacterNo]);
+            player.Send(new CommandRequestPacket("cheatItem", DpPotion + " 1", true));
+            Assert.Equal("0", heal(DpPotion));
+            Assert.Equal(100, (int)points[player.CharacterNo]);
         }
     }
 }

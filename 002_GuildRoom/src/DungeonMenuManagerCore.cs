@@ -60,6 +60,8 @@ public class DungeonMenuManagerCore
     {
         DeleteRepairWindow();
         m_RepairWindow = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/DungeonMenu/DPRepairItemMenu");
+        // the window closes itself after telling whether an item was used
+        m_RepairWindow.GetComponent<DPRepairItemMenu>().SetBackAction(used => { });
         while (m_RepairWindow != null)
         {
             yield return null;

@@ -80,6 +80,22 @@ partial class GameState
         result[2] = "0";
     }
 
+    /// <summary>Command HealAdventurePoint ITEM AMOUNT [IGNORE_LOCK]: a repair item (ConstData's DUNGEON_POINT_REPAIR_ITEM)
+    /// taken from the bag fills the points up; Fail when the item is no repair item or not in the bag.</summary>
+    string[] CommandHealAdventurePoint(Session session, string[] args)
+    {
+        var c = session.character;
+        int itemNo = int.Parse(args[0]), amount = int.Parse(args[1]);
+        bool repairs = Table<ConstData>().FindList(GameConstants.DUNGEON_POINT_REPAIR_ITEM).Any(e => e.value.Length > 0 && e.value[0] == itemNo.ToString());
+        if (c == null || !repairs || amount <= 0 || c.bag.Where(b => b.itemNo == itemNo).Sum(b => b.itemCount) < amount)
+        {
+            return new[] { ((int)ServerApiResult.Fail).ToString() };
+        }
+        TakeItem(c, itemNo, amount);
+        dungeonPoints[c.no] = DungeonPointMax;
+        return new[] { ((int)ServerApiResult.SUCCESS).ToString() };
+    }
+
     /// <summary>The field whose map a field number shows: a room's field for a room map, else the field itself.</summary>
     int GeometryOf(int fieldNo)
     {
