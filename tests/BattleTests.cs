@@ -9,6 +9,7 @@ public class BattleTests
     const string MainUI = "UGUI(Clone)/_canvas/MainUI/MainUI/";
     const string Dungeons = "ChallengeDungeonMainMenuWindow";
     const int DpPotion = 50010;
+    const int DefenseTicket = 50011;
 
     /// <summary>Taps an NPC of the starting town (its function, as PlayerController runs it).</summary>
     static void TapNpc(int npcNo)
@@ -236,6 +237,48 @@ public class BattleTests
             player.Send(new CommandRequestPacket("cheatItem", DpPotion + " 1", true));
             Assert.Equal("0", heal(DpPotion));
             Assert.Equal(100, (int)points[player.CharacterNo]);
+        }
+    }
+    [Fact]
+    public void DefenseLobbyListsItsShopsRoomsAndRecoversItsStamina()
+    {
+        GameStart.ToField("Mia");
+        using (var ned = new OtherPlayer("Ned"))
+        using (var oli = new OtherPlayer("Oli"))
+        {
+            // Ned's defense is one of the captain's shop 1; Oli's (shop 2) is not
+            foreach (var owner in new[] { ned, oli })
+            {
+                owner.Exchange<PvpMakeRoomResponsePacket>(new PvpMakeRoomRequest(50100, 4, 600, 600, owner == ned ? "Ned's wall" : "Oli's gate", "", FieldVsRule.Defense, 0, PvpRoomMode.Defense,
+                    owner == ned ? 50001 : 50002, 1, 99, false, PvRuleElement.TeamType.NoNeed, false, 0, 0, string.Empty, false, 0));
+            }
+            var stamina = (IDictionary)GameStart.Field(GameStart.State, "defenseStamina");
+            stamina[PlayerController.inst.fieldPlayer.playerNo] = 1;
+            CommonApi.CheatGetItem(DefenseTicket, 1);
+            TapNpc(53);
+            // the list shows the rooms with a password first; the check box turns to the open ones
+            GameStart.Until(() => GameStart.Screen().Contains("No item"), 600, "no room with a password");
+            GameStart.Tap("DefenseTopWindow/_passRoomCheckBox");
+            GameStart.Until(() => GameStart.Screen().Contains("Ned's wall"), 600, "Ned's defense listed");
+            Assert.DoesNotContain("Oli's gate", GameStart.Screen());
+            Assert.Contains("1 left", GameStart.Screen());
+
+            // the ticket fills the stamina up, and the lobby shows it
+            GameStart.Tap("DefenseTopWindow/_ticketButton");
+            GameStart.Tap("DefenseStaminaChargeWindow/_selectButton");
+            GameStart.Tap("DefenseStaminaItemSelectWindow/OKButton");
+            GameStart.Tap("DefenseStaminaChargeWindow/_chargeButton");
+            GameStart.Until(() => GameStart.Screen().Contains("The stamina was recovered."), 300, "recovered");
+            GameStart.Tap("OkWindow/Button");
+            GameStart.Until(() => GameStart.Screen().Contains("3 left"), 600, "the lobby again");
+            Assert.Equal(0, GameStart.BagCount(DefenseTicket));
+
+            // full now: the recovery is refused before any item is used
+            GameStart.Tap("DefenseTopWindow/_ticketButton");
+            GameStart.Until(() => GameStart.Screen().Contains("The stamina is full."), 300, "full");
+            GameStart.Tap("OkWindow/Button");
+            GameStart.Tap("DefenseTopWindow/_closeButton");
+            GameStart.Until(() => EngineLoop.FindActive("DefenseTopWindow") == null && UIManager.MainUIVisible, 300, "closed");
         }
     }
 }

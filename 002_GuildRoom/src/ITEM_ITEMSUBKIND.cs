@@ -1,4 +1,5 @@
 public static class ITEM_ITEMSUBKIND
 {
-    public const int DEFENSE_RECOVER = 0;
+    /// <summary>Items that recover the defense stamina (0 is every plain item's subkind).</summary>
+    public const int DEFENSE_RECOVER = 50;
 }

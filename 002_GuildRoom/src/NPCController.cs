@@ -5,6 +5,7 @@
  * UI is hidden while the NPC talks (its message in a window), then play goes on.
  */
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 public class NPCController : FieldPlayerController
@@ -231,8 +232,35 @@ public class NPCController : FieldPlayerController
             case NPC_TYPE.TECH_BATTLE:
                 yield return UntilGone(TechBattleManager.Create().gameObject);
                 break;
+            case NPC_TYPE.DEFENSE:
+                yield return DefenseLobby(element);
+                break;
             default:
                 yield break;
+        }
+    }
+
+    /// <summary>The defense lobby of the NPC's shops, again after its stamina is recovered; other choices close it.</summary>
+    static IEnumerator DefenseLobby(NPCElement element)
+    {
+        var choice = DefenseTopControl.ResultType.Stamina;
+        while (choice == DefenseTopControl.ResultType.Stamina)
+        {
+            DefenseStatusGetResponse status = null;
+            yield return CommonApi.DefenseStatusGetStart(res => status = res);
+            choice = DefenseTopControl.ResultType.None;
+            var top = new GameObject("DefenseTopControl").AddComponent<DefenseTopControl>();
+            top.Init((res, room) => choice = res, element, status);
+            yield return new WaitWhile(() => choice == DefenseTopControl.ResultType.None);
+            Destroy(top.gameObject);
+            if (choice != DefenseTopControl.ResultType.Stamina) break;
+            List<InventoryListResponsePacket.Bag> bag = null;
+            yield return CommonApi.ListupBagStart((items, max) => bag = new List<InventoryListResponsePacket.Bag>(items ?? new InventoryListResponsePacket.Bag[0]));
+            bool ended = false;
+            var stamina = new GameObject("DefenseStaminaControl").AddComponent<DefenseStaminaControl>();
+            stamina.Init(res => ended = true, bag, status);
+            yield return new WaitUntil(() => ended);
+            Destroy(stamina.gameObject);
         }
     }
 

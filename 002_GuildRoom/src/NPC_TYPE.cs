@@ -44,4 +44,6 @@ public static class NPC_TYPE
     public const int PVP_ROOM = 41;
     /// <summary>Keeps the tech battle rooms (TechBattleRoomSelectMenu under TechBattleManager).</summary>
     public const int TECH_BATTLE = 42;
+    /// <summary>Keeps the defense lobby of its shops' defenses (DefenseTopControl) and its stamina (DefenseStaminaControl).</summary>
+    public const int DEFENSE = 43;
 }

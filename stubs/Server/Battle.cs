@@ -56,14 +56,54 @@ partial class GameState
     /// <summary>Dungeon points by character number (DP_MAX until the character spends some).</summary>
     readonly Dictionary<int, int> dungeonPoints = new Dictionary<int, int>();
 
-    static int DungeonPointMax
+    static int DungeonPointMax { get { return ConstNumber(GameConstants.DP_MAX, 100); } }
+
+    /// <summary>A number of the client's constant table, or otherwise when it has none.</summary>
+    static int ConstNumber(string name, int otherwise)
     {
-        get
+        var element = Table<ConstData>().Find(name);
+        int value;
+        return element != null && element.value.Length > 0 && int.TryParse(element.value[0], out value) ? value : otherwise;
+    }
+
+    /// <summary>Defense stamina by character number (DEFENSE_STAMINA_MAX until spent), and the recovery items each used.</summary>
+    readonly Dictionary<int, int> defenseStamina = new Dictionary<int, int>();
+    readonly Dictionary<int, int> defenseItemsUsed = new Dictionary<int, int>();
+
+    DefenseStatusGetResponse DefenseStatusOf(Character c)
+    {
+        int stamina, used;
+        var status = new DefenseStatusGetResponse();
+        status.stamina_max = ConstNumber(GameConstants.DEFENSE_STAMINA_MAX, 3);
+        status.stamina = defenseStamina.TryGetValue(c.no, out stamina) ? stamina : status.stamina_max;
+        status.item_use_count = defenseItemsUsed.TryGetValue(c.no, out used) ? used : 0;
+        status.item_use_count_max = ConstNumber(GameConstants.DEFENSE_RECOVER_ITEM_USE_LIMIT, 3);
+        return status;
+    }
+
+    void On(Session session, DefenseStatusGetRequest request, List<ResponsePacket> answers)
+    {
+        if (session.character != null) answers.Add(DefenseStatusOf(session.character));
+    }
+
+    /// <summary>A recovery item of the bag fills the stamina up, as often a day as the limit allows.</summary>
+    void On(Session session, DefenseStaminaRecoverItemUseRequest request, List<ResponsePacket> answers)
+    {
+        var c = session.character;
+        var response = new DefenseStaminaRecoverItemUseResponse();
+        var status = DefenseStatusOf(c);
+        var item = Table<ItemData>().find(request.item_no);
+        if (item == null || item.itemsubKind != ITEM_ITEMSUBKIND.DEFENSE_RECOVER || !c.bag.Any(b => b.itemNo == request.item_no)) response.result = InventoryUseResponsePacket.Result.TargetNotFound;
+        else if (status.item_use_count >= status.item_use_count_max) response.result = InventoryUseResponsePacket.Result.itemUseLimitOver;
+        else if (status.stamina >= status.stamina_max) response.result = InventoryUseResponsePacket.Result.alreadyHasMaxStamina;
+        else
         {
-            var element = Table<ConstData>().Find(GameConstants.DP_MAX);
-            int max;
-            return element != null && element.value.Length > 0 && int.TryParse(element.value[0], out max) ? max : 100;
+            TakeItem(c, request.item_no, 1);
+            defenseStamina[c.no] = status.stamina_max;
+            defenseItemsUsed[c.no] = status.item_use_count + 1;
+            response.result = InventoryUseResponsePacket.Result.success;
         }
+        answers.Add(response);
     }
 
     int DungeonPointOf(Character c)
