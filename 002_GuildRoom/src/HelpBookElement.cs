@@ -7,5 +7,5 @@ public class HelpBookElement
     public string helpItemName;
     public byte helpNo;
     public bool released;
-    public HelpBookElement url;
+    public string url;
 }

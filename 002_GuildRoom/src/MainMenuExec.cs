@@ -85,4 +85,17 @@ public class MainMenuExec : UiPanelControl
 	{
 		PartyEasyAcceptManager.Create().GetComponent<PartyEasyAcceptManager>();
 	}
+
+	/// <summary>The help book: its released topics, each opened in the web view.</summary>
+	public void OnHelp()
+	{
+		HelpBookManager.m_inst.Create();
+	}
+
+	/// <summary>The information window: the notices of the client's settings.</summary>
+	public void OnInformation()
+	{
+		UIManager.MainUIVisible = false;
+		InformationExec.Create(res => UIManager.MainUIVisible = true);
+	}
 }
