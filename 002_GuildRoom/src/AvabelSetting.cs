@@ -74,6 +74,9 @@ public class AvabelSetting
 	public int CachingExpirationDelayDay = -1;
 	public bool NeedForceOptionSetting;
 
+	/// <summary>The servers of this file are development servers: the game allows its debug menus (GameSystemBase.isDevelopServer).</summary>
+	public bool isDevelopServer;
+
 	/// <summary>Host (and port) of the game's web API (GameConstants.WebAPIHttpHost).</summary>
 	public string WebAPIHttpHost = string.Empty;
 
@@ -94,6 +97,7 @@ public class AvabelSetting
 			server.ResourceServerUrl = LocalUrl(server.ResourceServerUrl);
 			server.ResourceServerXmlUrl = LocalUrl(server.ResourceServerXmlUrl);
 		}
+		GameSystemBase.isDevelopServer = Instance.isDevelopServer;
 		if (ServerInfo.currentServerInfo == null && Instance.ServerInfoList.Count > 0)
 		{
 			ServerInfo.currentServerInfo = Instance.ServerInfoList[0];

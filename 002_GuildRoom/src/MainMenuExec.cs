@@ -98,4 +98,14 @@ public class MainMenuExec : UiPanelControl
 		UIManager.MainUIVisible = false;
 		InformationExec.Create(res => UIManager.MainUIVisible = true);
 	}
+
+	/// <summary>The debug menu (its panels draw on the GUI pass), where the settings allow debug: a development server.</summary>
+	public void OnDebugMenu()
+	{
+		if (!GameSystemBase.isDevelopServer)
+		{
+			return;
+		}
+		CommonApi.CreateDebugMenu();
+	}
 }

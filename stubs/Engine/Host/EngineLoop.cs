@@ -906,7 +906,8 @@ namespace UnityEngine
 
         static bool TapGui(string name)
         {
-            string key = name.StartsWith("GUI:") ? name : "GUI:" + name;
+            // a label's line breaks are typed as \n
+            string key = (name.StartsWith("GUI:") ? name : "GUI:" + name).Replace("\\n", "\n");
             if (!ImGui.s_lastDrawn.Contains(key)) return false;
             string label = key.Substring(4);
             if (label.StartsWith("field") && int.TryParse(label.Substring(5), out int i)) ImGui.s_focusField = i;
