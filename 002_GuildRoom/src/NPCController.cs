@@ -197,8 +197,14 @@ public class NPCController : FieldPlayerController
             case NPC_TYPE.GUILD_GUARDIAN:
                 yield return UntilGone(GuildGuardianWindow.Create(closed => { }).gameObject);
                 break;
+            case NPC_TYPE.GUILD_GARAGE:
+                yield return UntilGone(CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/GuildWindow/GuildGarageManager").GetComponent<GuildGarageManager>().gameObject);
+                break;
             case NPC_TYPE.GUILD_DEDICATED_MAP:
                 yield return UntilGone(GuildDedicatedMapMenu.Create(element.shopNoS[0]).gameObject);
+                break;
+            case NPC_TYPE.HAIR_SALON:
+                yield return UntilGone(HairSalonDialog.Create().gameObject);
                 break;
             case NPC_TYPE.JOB:
                 JobWindowManager.Create(element);
@@ -211,6 +217,16 @@ public class NPCController : FieldPlayerController
                 {
                     yield return null;
                 }
+                break;
+            case NPC_TYPE.DUNGEON_SELECT:
+                var dungeonMenu = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/ChallengeDungeon/DungeonSelectMenu").GetComponent<DungeonSelectMenu>();
+                dungeonMenu.npcElement = element;
+                yield return new WaitWhile(() => dungeonMenu != null || ChallengeDungeonMenuManager.inst != null || EvolutionDungeonMenuManager.Instance != null);
+                break;
+            case NPC_TYPE.PVP_ROOM:
+                var pvRoom = new GameObject("PvRoomWindowManager").AddComponent<PvRoomWindowManager>();
+                pvRoom.NPCShopNo = element.shopNoS.Length > 0 ? element.shopNoS[0] : 0;
+                yield return new WaitWhile(() => pvRoom != null);
                 break;
             default:
                 yield break;

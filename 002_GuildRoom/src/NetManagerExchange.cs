@@ -242,6 +242,8 @@ public partial class NetManager : MonoBehaviour
             mainPlayer.playerName = playerInfo.CharaName;
             playerCtrl.playerStatus.charaNo = playerInfo.PlayerNo;
             ShortCutManager.m_inst.loginCharaNo = playerInfo.PlayerNo;
+            // the character's own looks, under what it wears (field entry puts that on)
+            playerCtrl.GetAvatar.set(new AvatarDisplay(playerInfo));
         }
         GameCommandApi.RequestCommand("mapchange", mapNo, 0, 0, 0, 0, playerInfo.PlayerNo);
 
@@ -277,7 +279,7 @@ public partial class NetManager : MonoBehaviour
         if (fieldIn != null && fieldIn.inFieldNumber != 0)
         {
             channelFieldNo = fieldIn.inFieldNumber;
-            if (playerCtrl != null)
+            if (playerCtrl != null && !IsRoomMap(fieldIn.inFieldNumber))
             {
                 LastEnteredFieldNo = fieldIn.inFieldNumber;
             }
@@ -339,6 +341,7 @@ public partial class NetManager : MonoBehaviour
         UIManager.inst.mainUI.UpdateChannel(channelNo);
         UIManager.inst.mainUI.UpdateField(SceneManager.currentField);
         yield return SettingWvW();
+        yield return SettingRoom();
         SettingTutorialMovieIcon();
         MenuIconExec.CheckCreateRoomEditIcon();
         DestroyLoadingWindow();

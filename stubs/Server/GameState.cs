@@ -353,6 +353,7 @@ partial class GameState
             response.inMaxSP = c.maxSp;
             FillStatus(c, response);
             response.inMaxWeight = MaxWeight;
+            response.inAdventurePoint = DungeonPointOf(c);
             Set(response, "inName", c.name);
             Guild guild;
             if (guilds.TryGetValue(c.guildNo, out guild)) Set(response, "inGuildName", guild.name);
@@ -387,6 +388,7 @@ partial class GameState
                 var spot = args.Length > 3 ? new UnityEngine.Vector3(float.Parse(args[1], CultureInfo.InvariantCulture), float.Parse(args[2], CultureInfo.InvariantCulture), float.Parse(args[3], CultureInfo.InvariantCulture)) : UnityEngine.Vector3.zero;
                 if (spot != UnityEngine.Vector3.zero) session.position = spot;
                 else if (field != 0 && field != session.character.fieldNo) session.position = UnityEngine.Vector3.zero;
+                LeaveRoom(session.character, field);
                 if (field != 0) session.character.fieldNo = field;
                 else if (session.character.fieldNo == 0) session.character.fieldNo = startFieldNo;
                 session.account.lastLoginCharacterNo = session.character.no;
@@ -415,10 +417,11 @@ partial class GameState
             // the server's clock, in Unix seconds
             response.resultS[0] = DateTimeOffset.UtcNow.ToUnixTimeSeconds().ToString(CultureInfo.InvariantCulture);
         }
-        CharacterCommand(session, request.command, args, response.resultS);
+        CharacterCommand(session, request.command, args, response);
         // a command of a part of the game: string[] CommandNAME(Session, string[] args) in the file of that part gives the result fields
         var named = typeof(GameState).GetMethod("Command" + request.command, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(Session), typeof(string[]) }, null);
         if (named != null) response.resultS = (string[])named.Invoke(this, new object[] { session, args });
+        if (request.command == "GetDungeonPoint") DungeonPoint(session.character, response.resultS);
         answers.Add(response);
     }
 
@@ -635,7 +638,7 @@ partial class GameState
         var response = new MobfieldInResponse();
         int field = session.character != null ? session.character.fieldNo : 0;
         response.inFieldNumber = field;
-        response.inFieldGeometryNumber = field;
+        response.inFieldGeometryNumber = GeometryOf(field);
         response.mob_idS = new int[0];
         if (session.seatNo == 0) session.seatNo = nextSeatNo++;
         response.inSeatNumber = session.seatNo;

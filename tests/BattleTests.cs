@@ -1,0 +1,180 @@
+using System.Collections;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Jobs 26 and 27: dungeons and battles, from the NPCs of the starting town that offer them.
+public class BattleTests
+{
+    const string MainUI = "UGUI(Clone)/_canvas/MainUI/MainUI/";
+    const string Dungeons = "ChallengeDungeonMainMenuWindow";
+
+    /// <summary>Taps an NPC of the starting town (its function, as PlayerController runs it).</summary>
+    static void TapNpc(int npcNo)
+    {
+        var npc = GlobalResources.GLOBAL_RESOURCES.npcData.find(npcNo);
+        PlayerController.inst.StartCoroutine(NPCController.ExecNPCFunctionTask(npc, 0, PlayerController.inst));
+    }
+
+    static string FieldName
+    {
+        get
+        {
+            var text = EngineLoop.FindActive(MainUI + "_fieldText/_fieldText");
+            return text != null ? text.GetComponent<UnityEngine.UI.Text>().text : null;
+        }
+    }
+
+    /// <summary>The dungeon points the server keeps for the player's character.</summary>
+    static int DungeonPoints
+    {
+        get
+        {
+            var points = (IDictionary)GameStart.Field(GameStart.State, "dungeonPoints");
+            return (int)points[PlayerController.inst.fieldPlayer.playerNo];
+        }
+    }
+
+    /// <summary>From the dungeon NPC to the challenge dungeons' list of the dungeons one can try.</summary>
+    static void OpenDungeonsToTry()
+    {
+        TapNpc(50);
+        GameStart.Tap("DungeonSelectMenu/ChallengeDungeonButton");
+        // the recruiting parties are listed first (none: a notice bar)
+        GameStart.Until(() => EngineLoop.FindActive(Dungeons + "/m_Grid/ChallengeDungeonMenuBar") != null, 300, "recruiting list");
+        GameStart.Tap(Dungeons + "/CreateButton");
+        GameStart.Tap(Dungeons + "/m_Grid/ChallengeDungeonMenuBar");
+    }
+
+    static string[] ListedDungeons
+    {
+        get
+        {
+            return Object.FindObjectsOfType<ChallengeDungeonMenuBar>().Where(b => b.gameObject.activeInHierarchy && b.DungeonInfo != null)
+                .Select(b => b.DungeonInfo.dungeon_name).ToArray();
+        }
+    }
+
+    [Fact]
+    public void ChallengeDungeonIsMadeEnteredForItsPointsAndLeft()
+    {
+        GameStart.ToField("Dana");
+        OpenDungeonsToTry();
+        Assert.Equal(new[] { "Mossy Cave", "Ember Hall" }, ListedDungeons);
+        // the newest bar is the last dungeon of the list
+        GameStart.Tap(Dungeons + "/m_Grid/ChallengeDungeonMenuBar");
+        GameStart.Tap("ChallengeDungeonCreateMenu/m_CreateButton");
+        GameStart.Until(() => CDgnController.m_inst != null && FieldName == "Ember Hall", 1200, "in the dungeon");
+        Assert.Equal(40, DungeonPoints);
+        Assert.True(NetManager.IsRoomMap(NetManager.inst.channelFieldNo));
+        // the room waits for more members: its count and the owner's start button
+        Assert.Equal(PvController.PvState.Waiting, CDgnController.m_inst.GetState());
+        GameStart.Until(() => EngineLoop.FindActive(MainUI + "_pvpPanelRoot/GameStartButton") != null, 100, "start button");
+        Assert.Matches("0[45]:[0-9][0-9]", GameStart.Screen());
+
+        GameStart.Tap(MainUI + "_exitButton");
+        GameStart.Tap("YesNoWindow/m_YesButtonLabel");
+        GameStart.Until(() => FieldName == "Starting Town" && CDgnController.m_inst == null, 1200, "back in town");
+        Assert.False(NetManager.IsRoomMap(NetManager.inst.channelFieldNo));
+
+        // 40 points left: only the cave (30) is offered now, the hall (60) is not
+        OpenDungeonsToTry();
+        Assert.Equal(new[] { "Mossy Cave" }, ListedDungeons);
+    }
+
+    [Fact]
+    public void JoiningARecruitingDungeonNeedsItsPointsAndItsOwnerStartsIt()
+    {
+        GameStart.ToField("Eve");
+        using (var owner = new OtherPlayer("Finn"))
+        {
+            // Finn makes a room of the cave and enters its map
+            Assert.Equal(0, (int)owner.Exchange<PvpMakeRoomResponsePacket>(new PvpMakeRoomRequest(0, 6, 600, 300, "0", "", FieldVsRule.DUNGEON, 0,
+                PvpRoomMode.TEST_PVP_MISSION, 50001, 1, ReincarnationUtilBase.GetMaxLevelFromReinCountMax(), 0)).result_as_mapapi);
+            long room = owner.Exchange<PvpListRoomResponsePacket>(new PvpListRequest(false, 0, PvpRoomMode.TEST_PVP_MISSION)).reserve_map_uid;
+            owner.Exchange<MobfieldChangeResponsePacket>(new CommandRequestPacket("mapchange", (NetManager.RoomMapNoBase + room).ToString(), false));
+
+            var points = (IDictionary)GameStart.Field(GameStart.State, "dungeonPoints");
+            points[PlayerController.inst.fieldPlayer.playerNo] = 10;
+            TapNpc(50);
+            GameStart.Tap("DungeonSelectMenu/ChallengeDungeonButton");
+            GameStart.Until(() => Object.FindObjectsOfType<ChallengeDungeonMenuBar>().Any(b => b.gameObject.activeInHierarchy && b.RoomInfo.room_uid == room), 300, "Finn's room listed");
+            GameStart.Tap(Dungeons + "/m_Grid/ChallengeDungeonMenuBar");
+            GameStart.Tap("ChallengeDungeonRecruitMenu/JoinButton");
+            // 10 points are too few for the cave's 30: the points are to be restored first
+            GameStart.Until(() => EngineLoop.FindActive("DPRepairItemMenu") != null, 300, "DP repair");
+            Assert.Null(CDgnController.m_inst);
+            GameStart.Tap("DPRepairItemMenu/BackButton");
+
+            points[PlayerController.inst.fieldPlayer.playerNo] = 100;
+            GameStart.Tap("ChallengeDungeonRecruitMenu/JoinButton");
+            GameStart.Until(() => CDgnController.m_inst != null && FieldName == "Mossy Cave", 1200, "in Finn's room");
+            Assert.Equal(70, DungeonPoints);
+            Assert.Equal(PvController.PvState.Waiting, CDgnController.m_inst.GetState());
+            // only the owner starts the room: then its members play
+            Assert.Null(EngineLoop.FindActive(MainUI + "_pvpPanelRoot/GameStartButton"));
+            Assert.Equal(ServerApiResult.Success, owner.Exchange<PvpForceStartResponsePacket>(new PvpForceStartRequest()).result);
+            GameStart.Until(() => CDgnController.m_inst.GetState() == PvController.PvState.Playing, 300, "playing");
+        }
+    }
+
+    static IList Rooms { get { return new ArrayList(((IDictionary)GameStart.Field(GameStart.State, "battleRooms")).Values); } }
+
+    /// <summary>Another player's PvP room of the arena: its number.</summary>
+    static long MakePvpRoom(OtherPlayer owner, int maximumJoin, int waitSec, int limitSec)
+    {
+        owner.Exchange<PvpMakeRoomResponsePacket>(new PvpMakeRoomRequest(50100, maximumJoin, limitSec, waitSec, "", "", FieldVsRule.PVP, 0, PvpRoomMode.PVP, 1, 1, 100,
+            true, PvRuleElement.TeamType.eALL, false, 0, 0, "", false, 0));
+        return owner.Exchange<PvpListRoomResponsePacket>(new PvpListRequest(false, 0, PvpRoomMode.PVP)).reserve_map_uid;
+    }
+
+    [Fact]
+    public void PvpRoomIsMadeListedJoinedCountedDownFoughtAndLeft()
+    {
+        GameStart.ToField("Gus");
+        using (var other = new OtherPlayer("Hana"))
+        {
+            const string Lobby = "PvRoomSearchWindow";
+            TapNpc(51);
+            GameStart.Tap(Lobby + "/m_CreateButton");
+            GameStart.Tap("PvRoomCreateWindow/m_NameInput");
+            EngineLoop.TypeText("Duel");
+            GameStart.Tap("PvRoomCreateWindow/m_CreateButton");
+            GameStart.Until(() => PvStartTimer.inst != null, 300, "count to the start of Gus's room");
+            var gusRoom = Rooms.Cast<object>().Single(r => (string)GameStart.Field(r, "name") == "Duel");
+            Assert.Equal(50100, GameStart.Field(gusRoom, "fieldNo"));
+            string gusBar = Lobby + "/m_BarRoot/Room" + GameStart.Field(gusRoom, "uid");
+            GameStart.Until(() => EngineLoop.FindActive(gusBar) != null, 300, "Gus's room listed");
+            // Gus's own room: he is in it already, and then cancels his reservation
+            GameStart.Tap(gusBar);
+            GameStart.Tap("PvRoomDetailWindow/m_JoinButton");
+            EngineLoop.Frames(30);
+            GameStart.Tap("PvRoomDetailWindow/m_JoinButton");
+            GameStart.Until(() => ((IList)GameStart.Field(gusRoom, "memberNos")).Count == 0, 300, "reservation cancelled");
+
+            // Hana's room for one is full for Gus; her next room takes him
+            long full = MakePvpRoom(other, 1, 60, 60);
+            GameStart.Tap(Lobby + "/m_CloseButton");
+            TapNpc(51);
+            GameStart.Until(() => EngineLoop.FindActive(Lobby + "/m_BarRoot/Room" + full) != null, 300, "Hana's room listed");
+            Assert.Contains("1/1", GameStart.Screen());
+            GameStart.Tap(Lobby + "/m_BarRoot/Room" + full);
+            GameStart.Tap("PvRoomDetailWindow/m_JoinButton");
+            EngineLoop.Frames(60);
+            Assert.True(PvStartTimer.inst == null, "no count to a room he is not in");
+            long room = MakePvpRoom(other, 2, 3, 5);
+            GameStart.Tap("PvRoomDetailWindow/m_BackButton");
+            GameStart.Tap(Lobby + "/m_BarRoot/Room" + room);
+            GameStart.Tap("PvRoomDetailWindow/m_JoinButton");
+            GameStart.Until(() => PvStartTimer.inst != null, 300, "count to the start");
+            GameStart.Tap("PvRoomDetailWindow/m_BackButton");
+            GameStart.Tap(Lobby + "/m_CloseButton");
+
+            // the wait ends: the server moves both into the arena, where they fight until the time limit
+            GameStart.Until(() => { other.Send(new PvpRoomDetailRequest(room)); return PvController.m_inst != null && FieldName == "Arena"; }, 3000, "in the arena");
+            Assert.True(PvController.m_inst.IsGameFighting());
+            GameStart.Until(() => { other.Send(new PvpRoomDetailRequest(room)); return !PvController.m_inst.IsGameFighting(); }, 3000, "battle over");
+            GameStart.Until(() => PvController.m_inst == null && FieldName == "Starting Town", 1200, "back in town");
+        }
+    }
+}
