@@ -71,6 +71,9 @@ static class GameStart
         typeof(GameSystemBase).GetMethod("ResetInitSceneState", All).Invoke(null, null);
         // a bag request that the last run left waiting would hold the next one's
         CommonApi.ResetBlockRequestedInventoryList();
+        // the resident effects that an earlier boot loaded went with its world
+        var effects = typeof(EffectManager).GetField("sysEffectPrehabTable", All).GetValue(null);
+        effects.GetType().GetMethod("Clear").Invoke(effects, null);
         Host("Install", Path.Combine(Shipped, "StreamingAssets"), Application.streamingAssetsPath);
         Host("Pack", Path.Combine(Shipped, "Resources", "data", "InternalRevisionInfo"), Path.Combine(run, "Resources", "data", "InternalRevisionInfo.zip"));
         var server = State;

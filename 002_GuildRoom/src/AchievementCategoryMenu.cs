@@ -307,10 +307,10 @@ public class AchievementCategoryMenu : UiPanelControl
 		gameObject.SetActive (false);
 		AchievementResult window = AchievementResult.Create (
 			delegate(GameConstants.WindowResult res) {
-				if(res == GameConstants.WindowResult.Close){
+				if(res == GameConstants.WindowResult.Close || res == GameConstants.WindowResult.BACK){
 					Close();
 				}
-				else if(res == GameConstants.WindowResult.UserChanged){
+				else if(res == GameConstants.WindowResult.UserChanged || res == GameConstants.WindowResult.ACHIEVE_CATEGORY){
 					gameObject.SetActive (true);
 					UpdateActiveGoogleAchieveButton();
 					StartCoroutine (InfoUpdate ());

@@ -70,7 +70,7 @@ public static class GameConstants
     public static string JOBEXP_RATE_COURSE_700 = "JOBEXP_RATE_COURSE_700";
     public static string JOBEXP_RATE_COURSE_ALL = "JOBEXP_RATE_COURSE_ALL";
     public static int LEAGUE_MODE_ENABLE;
-    public static int LOGIN_DATE_SEVEN;
+    public static int LOGIN_DATE_SEVEN = 7;
     public static string LOGIN_NOTIFY_DISABLE = "LOGIN_NOTIFY_DISABLE";
     public static string MAIL_APPEND_ADD_NUM_COURSE_300 = "MAIL_APPEND_ADD_NUM_COURSE_300";
     public static string MAIL_APPEND_ADD_NUM_COURSE_500 = "MAIL_APPEND_ADD_NUM_COURSE_500";

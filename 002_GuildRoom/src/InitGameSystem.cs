@@ -494,6 +494,7 @@ public class InitGameSystem:MonoBehaviour
         yield return EffectManager.LoadSystemEffectStart ((obj)=>{
             err_text = obj;
         });      // エフェクト初期化.
+        EffectManager.BackgroundLoadSystemEffectStart(obj => { });   // the other system effects (level up, achievement, ...), in the background
 
         SubtaskCountUp();
         updateProgress();

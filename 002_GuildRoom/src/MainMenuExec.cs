@@ -115,4 +115,10 @@ public class MainMenuExec : UiPanelControl
 		}
 		CommonApi.CreateDebugMenu();
 	}
+
+	/// <summary>The achievements: their categories, each category's list and an achievement's reward.</summary>
+	public void OnAchievement()
+	{
+		AchievementCategoryMenu.Create();
+	}
 }

@@ -260,6 +260,8 @@ public partial class NetManager : MonoBehaviour
         isLogined = true;
         reloginState = ReloginState.Off;
         yield return ChangeFieldTask(fieldChangePacket);
+        // the login's first entry asks for the login bonus (its menu icon shows what it gave)
+        GameSystem.inst.loginBonusReceive.StartLoginBonusRequest(isLogin);
         isLoginWorking = false;
     }
 

@@ -604,7 +604,7 @@ public static class StringTable
 		public static readonly TableData Common_Error = new TableData(397);
 		public static readonly TableData Common_OK = new TableData(398);
 		public static readonly TableData Common_Yes = new TableData(399);
-		public static readonly TableData ContinueLoginContent = new TableData(400);
+		public static readonly TableData ContinueLoginContent = new TableData(2717);   // 400 is the friend search title (FriendSearchExec)
 		public static readonly TableData CreateMaterialLocked = new TableData(401);
 		public static readonly TableData CreateMaterialShortage = new TableData(402);
 		public static readonly TableData CreateStackOver = new TableData(403);
