@@ -36,4 +36,53 @@ public class EventsTests
         Assert.Null(EngineLoop.FindActive(Icons + "LoginBonus"));
         Assert.True(UIManager.MainUIVisible);
     }
+
+    /// <summary>The server gives a day's bonus once, counts days in a row and in all, starts the total calendar again
+    /// after its last day, and welcomes a character back once after a week away.</summary>
+    [Fact]
+    public void LoginBonusIsGivenOnceADayAndItsCalendarStartsAgainAfterItsLastDay()
+    {
+        var state = GameStart.State;
+        var today = state.GetType().GetField("today");
+        var day = (System.DateTime)today.GetValue(state);
+        try
+        {
+            using (var player = new OtherPlayer("Ezra"))
+            {
+                LoginBonusGetResponsePacket Login(int days)
+                {
+                    today.SetValue(state, day.AddDays(days));
+                    return player.Exchange<LoginBonusGetResponsePacket>(new LoginBonusGetRequestPacket());
+                }
+                Assert.True(Login(0).totalLoginBonusInfo.isGetBonus);
+                var again = Login(0);
+                Assert.False(again.dailyLoginBonusInfo.isGetBonus || again.totalLoginBonusInfo.isGetBonus);
+                Assert.Equal(1, again.totalLoginBonusInfo.chainGainCount);
+                Assert.Equal(ServerApiResult.FAILED, player.Exchange<ComeBackCheckResponsePacket>(new ComeBackCheckRequestPacket()).result);
+
+                // a day missed starts the days in a row again; the days in all go on
+                var third = Login(2);
+                Assert.Equal(1, third.dailyLoginBonusInfo.chainGainCount);
+                Assert.Equal(2, third.totalLoginBonusInfo.chainGainCount);
+
+                // after ten days away: welcomed back once; the eleventh login day takes the calendar's first day again
+                today.SetValue(state, day.AddDays(12));
+                var welcome = player.Exchange<ComeBackCheckResponsePacket>(new ComeBackCheckRequestPacket());
+                Assert.Equal(ServerApiResult.SERVER_CODE_SUCCESS, welcome.result);
+                Assert.Contains("10 days", welcome.message);
+                Assert.Equal(ServerApiResult.FAILED, player.Exchange<ComeBackCheckResponsePacket>(new ComeBackCheckRequestPacket()).result);
+                for (int next = 12; next < 19; next++) Login(next);
+                var bag = player.Exchange<InventoryListResponsePacket>(new InventoryListRequestPacket()).inBag;
+                int potions = bag.Where(b => b.itemNo == 10001).Sum(b => b.itemCount);
+                Assert.Equal(10, Login(19).totalLoginBonusInfo.chainGainCount);
+                Assert.Equal(11, Login(20).totalLoginBonusInfo.chainGainCount);
+                bag = player.Exchange<InventoryListResponsePacket>(new InventoryListRequestPacket()).inBag;
+                Assert.Equal(potions + 1, bag.Where(b => b.itemNo == 10001).Sum(b => b.itemCount));
+            }
+        }
+        finally
+        {
+            today.SetValue(state, day);
+        }
+    }
 }
