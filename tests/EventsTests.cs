@@ -18,23 +18,31 @@ public class EventsTests
     [Fact]
     public void FirstLoginOfTheDayGivesTheLoginBonusShownByItsIcon()
     {
-        GameStart.ToField("Eve");
-        GameStart.Until(() => EngineLoop.FindActive(Icons + "LoginBonus") != null && GameSystem.inst.loginBonusReceive.loginBonusResponse != null, 600, "the login bonus icon");
-        // the day's bonus (the everyday one and the total calendar's first day) is already in the bag
-        Assert.Equal(1, Count(3001));
-        Assert.Equal(1, Count(10001));
-        GameStart.Tap(Icons + "LoginBonus");
-        GameStart.Until(() => GameStart.Screen().Contains("Login day 1 in a row"), 300, "the everyday bonus");
-        Assert.Contains("Login bonus", GameStart.Screen());
-        GameStart.Tap("UI Root (2D)/OkWindowLoginBonusNotify/Button");
-        GameStart.Tap("UI Root (2D)/NotifyLoginContinueWindow/OKButton");
-        GameStart.Until(() => GameStart.Screen().Contains("Login day 1 in all"), 300, "the total bonus");
-        Assert.Contains("Total login bonus", GameStart.Screen());
-        GameStart.Tap("UI Root (2D)/OkWindowLoginBonusNotify/Button");
-        GameStart.Tap("UI Root (2D)/NotifyLoginTotalWindow/OKButton");
-        GameStart.Until(() => Object.FindObjectOfType<LoginBonusDispExec>() == null, 300, "the bonus shown");
-        Assert.Null(EngineLoop.FindActive(Icons + "LoginBonus"));
-        Assert.True(UIManager.MainUIVisible);
+        GameStart.LoginBonusCampaign(true);
+        try
+        {
+            GameStart.ToField("Eve");
+            GameStart.Until(() => EngineLoop.FindActive(Icons + "LoginBonus") != null && GameSystem.inst.loginBonusReceive.loginBonusResponse != null, 600, "the login bonus icon");
+            // the day's bonus (the everyday one and the total calendar's first day) is already in the bag
+            Assert.Equal(1, Count(3001));
+            Assert.Equal(1, Count(10001));
+            GameStart.Tap(Icons + "LoginBonus");
+            GameStart.Until(() => GameStart.Screen().Contains("Login day 1 in a row"), 300, "the everyday bonus");
+            Assert.Contains("Login bonus", GameStart.Screen());
+            GameStart.Tap("UI Root (2D)/OkWindowLoginBonusNotify/Button");
+            GameStart.Tap("UI Root (2D)/NotifyLoginContinueWindow/OKButton");
+            GameStart.Until(() => GameStart.Screen().Contains("Login day 1 in all"), 300, "the total bonus");
+            Assert.Contains("Total login bonus", GameStart.Screen());
+            GameStart.Tap("UI Root (2D)/OkWindowLoginBonusNotify/Button");
+            GameStart.Tap("UI Root (2D)/NotifyLoginTotalWindow/OKButton");
+            GameStart.Until(() => Object.FindObjectOfType<LoginBonusDispExec>() == null, 300, "the bonus shown");
+            Assert.Null(EngineLoop.FindActive(Icons + "LoginBonus"));
+            Assert.True(UIManager.MainUIVisible);
+        }
+        finally
+        {
+            GameStart.LoginBonusCampaign(false);
+        }
     }
 
     /// <summary>The server gives a day's bonus once, counts days in a row and in all, starts the total calendar again
@@ -45,6 +53,7 @@ public class EventsTests
         var state = GameStart.State;
         var today = state.GetType().GetField("today");
         var day = (System.DateTime)today.GetValue(state);
+        GameStart.LoginBonusCampaign(true);
         try
         {
             using (var player = new OtherPlayer("Ezra"))
@@ -83,6 +92,7 @@ public class EventsTests
         finally
         {
             today.SetValue(state, day);
+            GameStart.LoginBonusCampaign(false);
         }
     }
 }

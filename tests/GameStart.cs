@@ -134,6 +134,9 @@ static class GameStart
 
     public static object Field(object o, string name) { return o.GetType().GetField(name, All).GetValue(o); }
 
+    /// <summary>Switches the server stand-in's login bonus campaign (off unless the server starts with it).</summary>
+    public static void LoginBonusCampaign(bool on) { State.GetType().GetField("loginBonusCampaign").SetValue(State, on); }
+
     /// <summary>Runs frames until done holds; fails after maxFrames. Frames run ten times faster than on a device;
     /// some of the game's network waits count game time, so each frame still leaves the server's threads a moment.</summary>
     public static void Until(Func<bool> done, int maxFrames, string what)

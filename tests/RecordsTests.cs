@@ -19,28 +19,36 @@ public class RecordsTests
     [Fact]
     public void ClearedAchievementIsToldShownInItsCategoryAndItsRewardTakenOnce()
     {
-        GameStart.ToField("Rina");
-        // the first login clears "First Login": the server tells it, the book icon shows
-        GameStart.Until(() => EngineLoop.FindActive(Icons + "Achieve") != null, 600, "the Achieve icon");
-        Assert.Equal(new[] { "Adventure" }, AchievementManager.m_inst.newCategoryList);
-        GameStart.Tap(Icons + "Achieve");
-        GameStart.Until(() => Bars<AchievementCategoryBar>(b => b.CategoryName).Length == 3, 300, "the categories");
-        Assert.Equal(new[] { "Adventure", "Social", "Growth" }, Bars<AchievementCategoryBar>(b => b.CategoryName));
+        GameStart.LoginBonusCampaign(true);
+        try
+        {
+            GameStart.ToField("Rina");
+            // the first login clears "First Login": the server tells it, the book icon shows
+            GameStart.Until(() => EngineLoop.FindActive(Icons + "Achieve") != null, 600, "the Achieve icon");
+            Assert.Equal(new[] { "Adventure" }, AchievementManager.m_inst.newCategoryList);
+            GameStart.Tap(Icons + "Achieve");
+            GameStart.Until(() => Bars<AchievementCategoryBar>(b => b.CategoryName).Length == 3, 300, "the categories");
+            Assert.Equal(new[] { "Adventure", "Social", "Growth" }, Bars<AchievementCategoryBar>(b => b.CategoryName));
 
-        GameStart.Tap("UI Root (2D)/AchievementCategoryMenu/m_ScrollBarPanel/m_BarRoot/AchievementCategoryBar");
-        GameStart.Until(() => Bars<AchievementBar>(b => b.AchiveInfo.element.name).Length == 2, 300, "the category's achievements");
-        // the reward waiting comes first; the tutorial's achievement stays hidden until it is cleared
-        Assert.Equal(new[] { "First Login", "Three Days" }, Bars<AchievementBar>(b => b.AchiveInfo.element.name));
-        GameStart.Tap("UI Root (2D)/AchievementResult/m_ScrollBarPanel/m_BarRoot/AchievementBar");
-        GameStart.Tap("AchievementCategory/m_GainButton");
-        GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/AchievementResult") != null && Bars<AchievementBar>(b => b.AchiveInfo.element.name).FirstOrDefault() == "Three Days", 300, "the list again");
-        Assert.Equal(100, GameStart.Field(Character, "money"));
-        Assert.True(Bars<AchievementBar>(b => b.AchiveInfo.isClear ? b.AchiveInfo.element.name : null).Contains("First Login"));
+            GameStart.Tap("UI Root (2D)/AchievementCategoryMenu/m_ScrollBarPanel/m_BarRoot/AchievementCategoryBar");
+            GameStart.Until(() => Bars<AchievementBar>(b => b.AchiveInfo.element.name).Length == 2, 300, "the category's achievements");
+            // the reward waiting comes first; the tutorial's achievement stays hidden until it is cleared
+            Assert.Equal(new[] { "First Login", "Three Days" }, Bars<AchievementBar>(b => b.AchiveInfo.element.name));
+            GameStart.Tap("UI Root (2D)/AchievementResult/m_ScrollBarPanel/m_BarRoot/AchievementBar");
+            GameStart.Tap("AchievementCategory/m_GainButton");
+            GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/AchievementResult") != null && Bars<AchievementBar>(b => b.AchiveInfo.element.name).FirstOrDefault() == "Three Days", 300, "the list again");
+            Assert.Equal(100, GameStart.Field(Character, "money"));
+            Assert.True(Bars<AchievementBar>(b => b.AchiveInfo.isClear ? b.AchiveInfo.element.name : null).Contains("First Login"));
 
-        GameStart.Tap("UI Root (2D)/AchievementResult/BackButton");
-        GameStart.Tap("UI Root (2D)/AchievementCategoryMenu/CloseButton");
-        Assert.Null(EngineLoop.FindActive(Icons + "Achieve"));
-        Assert.True(UIManager.MainUIVisible);
+            GameStart.Tap("UI Root (2D)/AchievementResult/BackButton");
+            GameStart.Tap("UI Root (2D)/AchievementCategoryMenu/CloseButton");
+            Assert.Null(EngineLoop.FindActive(Icons + "Achieve"));
+            Assert.True(UIManager.MainUIVisible);
+        }
+        finally
+        {
+            GameStart.LoginBonusCampaign(false);
+        }
     }
 
     /// <summary>The server clears what a character meets at its checks, tells it once, and gives each reward once.</summary>
@@ -50,6 +58,7 @@ public class RecordsTests
         var state = GameStart.State;
         var today = state.GetType().GetField("today");
         var day = (System.DateTime)today.GetValue(state);
+        GameStart.LoginBonusCampaign(true);
         try
         {
             using (var player = new OtherPlayer("Remy"))
@@ -83,6 +92,7 @@ public class RecordsTests
         finally
         {
             today.SetValue(state, day);
+            GameStart.LoginBonusCampaign(false);
         }
     }
 }

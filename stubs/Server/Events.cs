@@ -3,6 +3,8 @@
 // a week, counted over days logged in one after another) and the total bonus (the login bonus table's row of the
 // count of login days, the calendar starting again after its last day). Another login the same day gives nothing.
 // A character back after a week or more away is welcomed back once, before the day's bonus counts its login.
+// The bonus runs while the server holds its campaign (started with the argument "loginbonus"); without it a login
+// gets nothing and counts no day.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -22,6 +24,9 @@ partial class GameState
     public const int ComeBackDays = 7;
 
     readonly Dictionary<int, LoginDays> logins = new Dictionary<int, LoginDays>();
+
+    /// <summary>Whether the login bonus campaign runs; a test may switch it.</summary>
+    public bool loginBonusCampaign;
 
     /// <summary>The server's date; a test may move it.</summary>
     public DateTime today = DateTime.Today;
@@ -55,7 +60,7 @@ partial class GameState
             dailyLoginBonusInfo = new LoginBonusGetResponsePacket.DailyLoginBonusInfo(),
             totalLoginBonusInfo = new LoginBonusGetResponsePacket.TotalLoginBonusInfo(),
         };
-        var c = session.character;
+        var c = loginBonusCampaign ? session.character : null;
         if (c != null)
         {
             var d = LoginOf(c);
@@ -83,6 +88,6 @@ partial class GameState
             response.totalLoginBonusInfo.chainGainCount = d.totalDays;
         }
         answers.Add(response);
-        CheckAchievements(session);
+        if (c != null) CheckAchievements(session);
     }
 }

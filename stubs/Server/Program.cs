@@ -5,7 +5,7 @@
 // for this run (GameState): accounts, characters, the selected character and its field.
 // The start-up web API (WebApi) answers on the next port, over plain http.
 //
-// Usage: dotnet run --project stubs/Server -- <path of AvabelSetting.xml>   (or a port number)
+// Usage: dotnet run --project stubs/Server -- <path of AvabelSetting.xml>   (or a port number) [loginbonus]
 using System;
 using System.IO;
 using System.Net;
@@ -29,6 +29,7 @@ static class Program
         }
 
         var state = new GameState();
+        state.loginBonusCampaign = Array.IndexOf(args, "loginbonus") > 0;
         string fields = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(args[0])), "xml", "dat", "FieldData.txt");
         if (Directory.Exists(Path.GetDirectoryName(fields))) GameState.dataFolder = Path.GetDirectoryName(fields);
         if (File.Exists(fields))
