@@ -183,4 +183,33 @@ public class MainMenuExec : UiPanelControl
 	{
 		PetCollectionMenu.Create();
 	}
+
+	/// <summary>The help book: its released topics, each opened in the web view.</summary>
+	public void OnHelp()
+	{
+		HelpBookManager.m_inst.Create();
+	}
+
+	/// <summary>The information window: the notices of the client's settings.</summary>
+	public void OnInformation()
+	{
+		UIManager.MainUIVisible = false;
+		InformationExec.Create(res => UIManager.MainUIVisible = true);
+	}
+
+	/// <summary>The debug menu (its panels draw on the GUI pass), where the settings allow debug: a development server.</summary>
+	public void OnDebugMenu()
+	{
+		if (!GameSystemBase.isDevelopServer)
+		{
+			return;
+		}
+		CommonApi.CreateDebugMenu();
+	}
+
+	/// <summary>The achievements: their categories, each category's list and an achievement's reward.</summary>
+	public void OnAchievement()
+	{
+		AchievementCategoryMenu.Create();
+	}
 }
