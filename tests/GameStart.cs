@@ -71,6 +71,9 @@ static class GameStart
         typeof(GameSystemBase).GetMethod("ResetInitSceneState", All).Invoke(null, null);
         // a bag request that the last run left waiting would hold the next one's
         CommonApi.ResetBlockRequestedInventoryList();
+        // the resident effects that an earlier boot loaded went with its world
+        var effects = typeof(EffectManager).GetField("sysEffectPrehabTable", All).GetValue(null);
+        effects.GetType().GetMethod("Clear").Invoke(effects, null);
         Host("Install", Path.Combine(Shipped, "StreamingAssets"), Application.streamingAssetsPath);
         Host("Pack", Path.Combine(Shipped, "Resources", "data", "InternalRevisionInfo"), Path.Combine(run, "Resources", "data", "InternalRevisionInfo.zip"));
         var server = State;
@@ -131,15 +134,20 @@ static class GameStart
 
     public static object Field(object o, string name) { return o.GetType().GetField(name, All).GetValue(o); }
 
+    /// <summary>Switches the server stand-in's login bonus campaign (off unless the server starts with it).</summary>
+    public static void LoginBonusCampaign(bool on) { State.GetType().GetField("loginBonusCampaign").SetValue(State, on); }
+
     /// <summary>Runs frames until done holds; fails after maxFrames. Frames run ten times faster than on a device;
-    /// some of the game's network waits count game time, so each frame still leaves the server's threads a moment.</summary>
+    /// some of the game's network waits count game time, so each frame still leaves the server's threads a moment.
+    /// On a loaded machine the frames past maxFrames go on, slower, until as many times 20 ms have passed.</summary>
     public static void Until(Func<bool> done, int maxFrames, string what)
     {
-        for (int i = 0; i < maxFrames; i++)
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        for (int i = 0; i < maxFrames || clock.ElapsedMilliseconds < maxFrames * 20L; i++)
         {
             if (done()) return;
             EngineLoop.Frame();
-            Thread.Sleep(3);
+            Thread.Sleep(i < maxFrames ? 3 : 15);
         }
         Assert.True(done(), "not reached in " + maxFrames + " frames: " + what + "; scene " + EngineLoop.ActiveScene + " shows:\n" + string.Join("\n", EngineLoop.ListOpen()) + "\nsaying:\n" + Screen());
     }

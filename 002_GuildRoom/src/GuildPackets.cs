@@ -887,6 +887,7 @@ public class GuildRecruitListRespons : ResponsePacket
     public bool exist_next;
     public GuildRecruitListRespons.GuildRecruitInfo[] infoS;
 
+    [Serializable]
     public class GuildRecruitInfo
     {
         public int guild_master_no;
@@ -1301,6 +1302,11 @@ public class GuildRoomHouseLayoutGetRequestPacket : RequestPacket<GuildRoomHouse
 public class GuildRoomHouseLayoutGetResponsePacket : ResponsePacket
 {
     public override PacketType packetType { get { return PacketType.GUILD_ROOM_HOUSE_LAYOUT_GET; } }
+    /// <summary>The placed furniture (ids, unique numbers, positions and directions, in step).</summary>
+    public int[] furniture_ids;
+    public long[] furniture_uids;
+    public UnityEngine.Vector3[] positions;
+    public int[] directions;
 }
 
 public class GuildRoomHouseLayoutStartRequestPacket : RequestPacket<GuildRoomHouseLayoutStartResponsePacket>

@@ -144,4 +144,72 @@ public class MainMenuExec : UiPanelControl
 			yield return null;
 		}
 	}
+
+	/// <summary>The bag to throw items away from (job 20).</summary>
+	public void OnItemDestroy()
+	{
+		IndividualItemDestroyBagWindow.Create(res => { });
+	}
+
+	/// <summary>The recycle point menu (job 20).</summary>
+	public void OnRecyclePoint()
+	{
+		RecyclePoint.RecyclePointTopMenu.Create();
+	}
+
+	/// <summary>The crystal and element cases, opened from the menu (job 19).</summary>
+	public void OnCase()
+	{
+		CaseSelectMenu.CreateMainMenu(null);
+	}
+
+	/// <summary>The pet windows (job 21); they hide the main UI, which comes back once they are closed.</summary>
+	public void OnPet()
+	{
+		UIManager.inst.StartCoroutine(ShowMainUIWhenGone(PetWindowManager.Create().gameObject));
+	}
+
+	static System.Collections.IEnumerator ShowMainUIWhenGone(UnityEngine.GameObject window)
+	{
+		while (window != null)
+		{
+			yield return null;
+		}
+		UIManager.MainUIVisible = true;
+	}
+
+	/// <summary>The pet collection: the pets one has had, and those still to find (job 21).</summary>
+	public void OnPetCollection()
+	{
+		PetCollectionMenu.Create();
+	}
+
+	/// <summary>The help book: its released topics, each opened in the web view.</summary>
+	public void OnHelp()
+	{
+		HelpBookManager.m_inst.Create();
+	}
+
+	/// <summary>The information window: the notices of the client's settings.</summary>
+	public void OnInformation()
+	{
+		UIManager.MainUIVisible = false;
+		InformationExec.Create(res => UIManager.MainUIVisible = true);
+	}
+
+	/// <summary>The debug menu (its panels draw on the GUI pass), where the settings allow debug: a development server.</summary>
+	public void OnDebugMenu()
+	{
+		if (!GameSystemBase.isDevelopServer)
+		{
+			return;
+		}
+		CommonApi.CreateDebugMenu();
+	}
+
+	/// <summary>The achievements: their categories, each category's list and an achievement's reward.</summary>
+	public void OnAchievement()
+	{
+		AchievementCategoryMenu.Create();
+	}
 }
