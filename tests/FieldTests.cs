@@ -36,6 +36,15 @@ public class FieldTests
     }
 
     [Fact]
+    public void TheCreationPreviewRunsOneCharacter()
+    {
+        GameStart.ToCreation();
+        // the preview model's FieldPlayer is its own, not a blank part whose second character threw in SheatheMotionPlay
+        GameStart.Until(() => Object.FindObjectOfType<CharacterSelectPlayer>() != null, 300, "the preview model");
+        Assert.IsType<CharacterSelectPlayer>(Assert.Single(Object.FindObjectsOfType<FieldPlayerController>().Where(f => !(f is PlayerController))));
+    }
+
+    [Fact]
     public void AMobOfTheFieldIsTargetedAndFallsToTheAttackButton()
     {
         GameStart.ToField("Hawk");
