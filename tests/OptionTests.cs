@@ -16,7 +16,14 @@ public class OptionTests
         // one select window (the manager's prefab leaves its windows to the code), naming the setting windows
         GameStart.Until(() => GameStart.Screen().Contains("Sound"), 100, "the option menu");
         Assert.Single(Object.FindObjectsOfType<OptionSelectWindow>());
+        // each setting window opens from its button
+        foreach (var name in new[] { "Control", "Chat", "MiniMap", "Graphic" })
+        {
+            GameStart.Tap("OptionSelectWindow/" + name + "Button");
+            Assert.NotNull(EngineLoop.FindActive("Option" + name + "SettingWindow"));
+        }
         GameStart.Tap("OptionSelectWindow/SoundButton");
+        Assert.Null(EngineLoop.FindActive("OptionGraphicSettingWindow"));
         GameStart.Tap("OptionSoundSettingWindow/BGMOnOffButton");
         Assert.True(bgm.mute);
         GameStart.Tap("OptionSelectWindow/OKButton");
