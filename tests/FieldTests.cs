@@ -83,8 +83,8 @@ public class FieldTests
     [Fact]
     public void TheGateBehindThePlayerLeadsToTheMeadowAndBack()
     {
-        GameStart.ToField("Iris");
-        // walking back into the town's gate: the server moves Iris to the meadow's entrance, whose map comes in
+        GameStart.ToField("Ilse");
+        // walking back into the town's gate: the server moves Ilse to the meadow's entrance, whose map comes in
         WalkTo(new Vector2(0, -100), 80, "Meadow");
         Assert.Null(EngineLoop.FindActive("field_1(Clone)"));
         // the meadow's gate ahead leads back to the town's entrance, before its gate

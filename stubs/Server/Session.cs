@@ -24,14 +24,21 @@ class Session
 
     readonly object writeLock = new object();
 
-    /// <summary>Sends a packet to this client (answers, and notices other sessions cause).</summary>
+    /// <summary>Sends a packet to this client (answers, and notices other sessions cause). A client that has
+    /// closed its connection, and whose session has not yet left, gets nothing.</summary>
     public void Push(ResponsePacket packet)
     {
         var frame = packet.ToFrame();
         lock (writeLock)
         {
-            stream.Write(frame, 0, frame.Length);
-            stream.Flush();
+            try
+            {
+                stream.Write(frame, 0, frame.Length);
+                stream.Flush();
+            }
+            catch (Exception e) when (e is System.IO.IOException || e is ObjectDisposedException)
+            {
+            }
         }
     }
 
