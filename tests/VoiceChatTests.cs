@@ -9,6 +9,8 @@ public class VoiceChatTests
     [Fact]
     public void APartyOfTwoTalksInItsRoomUntilReceivingIsTurnedOff()
     {
+        // the voice service is one per process: an earlier test's party may have left its room joined
+        VoiceChatManager.Kill();
         GameStart.ToField("Velma");
         using (var wren = Social.Nearby("Wystan"))
         {
