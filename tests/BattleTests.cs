@@ -243,7 +243,7 @@ public class BattleTests
     public void DefenseLobbyListsItsShopsRoomsAndRecoversItsStamina()
     {
         GameStart.ToField("Mia");
-        using (var ned = new OtherPlayer("Ned"))
+        using (var ned = new OtherPlayer("Nils"))
         using (var oli = new OtherPlayer("Oli"))
         {
             // Ned's defense is one of the captain's shop 1; Oli's (shop 2) is not

@@ -41,7 +41,7 @@ public class ChatTests
     [Fact]
     public void AWhisperReachesOnlyTheFriendItIsFor()
     {
-        GameStart.ToField("Wanda");
+        GameStart.ToField("Wilma");
         using (var friend = Social.Nearby("Xeno"))
         using (var bystander = Social.Nearby("Yuri"))
         {
@@ -52,8 +52,8 @@ public class ChatTests
             GameStart.Tap("UI Root (2D)/WisperChatWindow/m_Grid/WisperFriendBar");
             GameStart.Tap("UI Root (2D)/WisperChatWindow/SpeechButton");
             var heard = friend.Receive<ChatResponsePacket>();
-            Assert.Equal(("Wanda", "Psst", (int)ChatType.WHIS), (heard.inName, heard.inMessage, heard.inChatType));
-            GameStart.Until(() => Logged("Wanda", "Psst"), 300, "the whisper in Wanda's log");
+            Assert.Equal(("Wilma", "Psst", (int)ChatType.WHIS), (heard.inName, heard.inMessage, heard.inChatType));
+            GameStart.Until(() => Logged("Wilma", "Psst"), 300, "the whisper in Wilma's log");
             GameStart.Until(() => GameSystem.inst.chatDatas.remarkType == ChatType.SAY, 100, "the chat type said before");
             // the bystander in the same field hears a line said, but not the whisper before it
             friend.Send(new ChatRequestPacket(" ", "Hello", (sbyte)ChatType.SAY, 0));

@@ -61,6 +61,8 @@ static class GameStart
         run = Folder = run ?? Path.Combine(runs, Guid.NewGuid().ToString("N"));
         // The game of an earlier boot leaves the server, as when the app's process ends: its connection closes.
         if (NetManager.inst != null) typeof(NetManager).GetMethod("CloseSocket", All).Invoke(NetManager.inst, null);
+        // and its voice room
+        ExitGames.Client.Photon.Voice.PhotonVoiceNetwork.Disconnect();
         EngineLoop.Init(run, Path.Combine(Shipped, "Resources"));
         // Managers that the game makes once for its whole run: a new world needs new ones.
         typeof(UGUI.CanvasManager).GetField("_instance", All).SetValue(null, null);

@@ -70,7 +70,6 @@ public class GuildTests
         GameStart.Tap("UI Root (2D)/GuildStyleMenuWindow/CloseButton");
         GameStart.Tap("UI Root (2D)/GuildNpcMenu/CloseButton");
         EngineLoop.Frames(60);
-        Console.WriteLine(string.Join("\n", EngineLoop.ListOpen().Where(x => x.StartsWith("UI Root"))) + "\n" + GameStart.Screen());
     }
 
     [Fact]
@@ -108,6 +107,7 @@ public class GuildTests
             Assert.Equal(ServerApiResult.SUCCESS, leader.Exchange<GuildGarageMovetoBagRespons>(new GuildGarageMovetoBagRequest(stored.itemUniqueNo, 1)).result);
             GameStart.Tap("UI Root (2D)/GuildGarageManager/Deposit/CloseButton");
             GameStart.TapNpc("GuildKeeper");
+            GameStart.Until(() => GameStart.Screen().Contains("x3"), 300, "garage listed");
             GameStart.Tap("UI Root (2D)/GuildGarageManager/Drawer/GuildGarageBar");
             GameStart.Tap("UI Root (2D)/GuildGarageInputWindow/OKButton");
             GameStart.Until(() => leader.Exchange<GuildGarageListResponsePacket>(new GuildGarageListRequest()).dataS.Length == 0, 300, "drawn out");
@@ -116,14 +116,13 @@ public class GuildTests
             GameStart.Until(() => GameStart.Screen().Contains("Guild Training Grounds"), 300, "maps");
             GameStart.Tap("UI Root (2D)/GuildDedicatedMapMenu/m_BarGrid/m_BarPrefab");
             EngineLoop.Frames(60);
-            Console.WriteLine(string.Join("\n", EngineLoop.ListOpen().Where(x => x.StartsWith("UI Root"))) + "\n" + GameStart.Screen());
         }
     }
 
     [Fact]
     public void LeaderRecruitsAcceptsRemovesAndBreaksUp()
     {
-        GameStart.ToField("Iris");
+        GameStart.ToField("Irma");
         GameStart.Run(NetManager.inst, Made("Hawks"));
         GameStart.Tap(Menu + "OnGuildBoard");
         GameStart.Tap("UI Root (2D)/GuildBoardMenu/RecruitButton");
@@ -161,7 +160,6 @@ public class GuildTests
             GameStart.Tap("UI Root (2D)/YesNoWindow/m_YesButtonLabel");
             GameStart.Tap("UI Root (2D)/OkWindow/Button");
             EngineLoop.Frames(60);
-            Console.WriteLine(string.Join("\n", EngineLoop.ListOpen().Where(x => x.StartsWith("UI Root"))) + "\n" + GameStart.Screen());
         }
     }
 
@@ -213,12 +211,18 @@ public class GuildTests
         GameStart.Until(() => (int)GameStart.Field(guardians[0], "atk") == 2, 100, "status shared out");
         Assert.Equal(50, GameStart.Field(guardians[0], "exp"));
         Assert.Equal(30L, GameStart.Field(guild, "points"));
-        GameStart.Tap("UI Root (2D)/GuildGuardianRaiseWindow/CloseButton");
-        GameStart.Tap("UI Root (2D)/GuildGuardianCageWindow/DischargeButton");
+        TapWhenOn<GuildGuardianRaiseWindow>("UI Root (2D)/GuildGuardianRaiseWindow/CloseButton");
+        TapWhenOn<GuildGuardianCageWindow>("UI Root (2D)/GuildGuardianCageWindow/DischargeButton");
         GameStart.Tap("UI Root (2D)/YesNoWindow/m_YesButtonLabel");
         GameStart.Tap("UI Root (2D)/OkWindow/Button");
         GameStart.Until(() => guardians.Count == 0, 100, "released");
-        Console.WriteLine(string.Join("\n", EngineLoop.ListOpen().Where(x => x.StartsWith("UI Root"))) + "\n" + GameStart.Screen());
+    }
+
+    /// <summary>Taps a button of a window that takes no click while it reloads from the server, once it takes one.</summary>
+    static void TapWhenOn<T>(string path) where T : UnityEngine.Object
+    {
+        GameStart.Until(() => UnityEngine.Object.FindObjectOfType<T>() is T window && !(bool)GameStart.Field(window, "m_IsClickDisable"), 600, path + " on");
+        GameStart.Tap(path);
     }
 
     [Fact]

@@ -15,7 +15,7 @@ public class HelpTests
     [Fact]
     public void HelpBookListsItsReleasedTopicsAndOpensOneAndInformationShowsTheNotices()
     {
-        GameStart.ToField("Hana");
+        GameStart.ToField("Hanne");
         GameStart.Tap(Menu + "OnHelp");
         GameStart.Until(() => Topics().Length == 3, 300, "the released topics");
         Assert.Equal(new[] { "Controls", "Equipment", "Skills" }, Topics());

@@ -9,8 +9,8 @@ public class VoiceChatTests
     [Fact]
     public void APartyOfTwoTalksInItsRoomUntilReceivingIsTurnedOff()
     {
-        GameStart.ToField("Vera");
-        using (var wren = Social.Nearby("Wren"))
+        GameStart.ToField("Viveka");
+        using (var wren = Social.Nearby("Wrenna"))
         {
             wren.Send(new PartyInviteAskRequest(Social.Me, "talk"));
             GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_menuIconPanel/Apply");

@@ -1,6 +1,7 @@
 // Stand-in for the game's server: chat. A line a character says (ChatRequestPacket) comes back to the sayer and
 // reaches those its type names: a whisper only its addressee, a party or guild line the party's or guild's
-// members, a shout everyone, any other line the characters in the sayer's field and channel.
+// members, a shout everyone, any other line the characters in the sayer's field and channel. A line that begins
+// with "/" is a debug command (Records.cs).
 using System.Collections.Generic;
 
 partial class GameState
@@ -9,6 +10,11 @@ partial class GameState
     {
         var me = session.character;
         if (me == null) return;
+        if (request.text != null && request.text.StartsWith("/"))
+        {
+            DebugChat(session, request, answers);
+            return;
+        }
         var line = new ChatResponsePacket
         {
             inCharacterNo = me.no, inName = me.name, inChatType = request.type, inMessage = request.text,

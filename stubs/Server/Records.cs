@@ -140,9 +140,10 @@ partial class GameState
     readonly Dictionary<int, int> pvpScores = new Dictionary<int, int>();
     readonly Dictionary<int, int> gvgScores = new Dictionary<int, int>();
 
-    void On(Session session, ChatRequestPacket request, List<ResponsePacket> answers)
+    /// <summary>A chat line that begins with "/" is a debug command (Chat.cs hands it on).</summary>
+    void DebugChat(Session session, ChatRequestPacket request, List<ResponsePacket> answers)
     {
-        if (session.character != null && request.text != null && request.text.StartsWith("/"))
+        if (session.character != null)
         {
             DebugCommand(session.character, request.text.Substring(1).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries), answers);
         }
