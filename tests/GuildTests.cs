@@ -27,7 +27,6 @@ public class GuildTests
         GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildInfoWindow") != null, 300, "guild info");
         GameStart.Tap("UI Root (2D)/GuildInfoWindow/MemberButton");
         GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildMemberInfoWindow/Grid/GuildMemberBar") != null, 300, "member list");
-        Console.WriteLine(GameStart.Screen());
         GameStart.Tap("UI Root (2D)/GuildMemberInfoWindow/OkButton");
         GameStart.Tap("UI Root (2D)/GuildInfoWindow/StatusButton");
         GameStart.Tap("UI Root (2D)/GuildStatusWindow/LvUpInfoButton");
