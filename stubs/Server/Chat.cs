@@ -1,7 +1,6 @@
 // Stand-in for the game's server: chat. A line a character says (ChatRequestPacket) comes back to the sayer and
 // reaches those its type names: a whisper only its addressee, a party or guild line the party's or guild's
-// members, a shout everyone, any other line the characters in the sayer's field and channel. A line that begins
-// with "/" is a debug command (Records.cs).
+// members, a shout everyone, any other line the characters in the sayer's field and channel.
 using System.Collections.Generic;
 
 partial class GameState
@@ -9,12 +8,7 @@ partial class GameState
     void On(Session session, ChatRequestPacket request, List<ResponsePacket> answers)
     {
         var me = session.character;
-        if (me == null) return;
-        if (request.text != null && request.text.StartsWith("/"))
-        {
-            DebugChat(session, request, answers);
-            return;
-        }
+        if (me == null || DebugChat(session, request, answers)) return;
         var line = new ChatResponsePacket
         {
             inCharacterNo = me.no, inName = me.name, inChatType = request.type, inMessage = request.text,
