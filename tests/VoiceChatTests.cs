@@ -9,10 +9,8 @@ public class VoiceChatTests
     [Fact]
     public void APartyOfTwoTalksInItsRoomUntilReceivingIsTurnedOff()
     {
-        // the voice service is one per process: an earlier test's party may have left its room joined
-        VoiceChatManager.Kill();
-        GameStart.ToField("Velma");
-        using (var wren = Social.Nearby("Wystan"))
+        GameStart.ToField("Viveka");
+        using (var wren = Social.Nearby("Wrenna"))
         {
             wren.Send(new PartyInviteAskRequest(Social.Me, "talk"));
             GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_menuIconPanel/Apply");

@@ -140,7 +140,7 @@ partial class GameState
     readonly Dictionary<int, int> pvpScores = new Dictionary<int, int>();
     readonly Dictionary<int, int> gvgScores = new Dictionary<int, int>();
 
-    /// <summary>A chat line that is a debug command is applied (Chat.cs says the other lines); false when it is none.</summary>
+    /// <summary>A chat line that starts with '/' is a debug command (the chat handler asks first): true when it was one.</summary>
     bool DebugChat(Session session, ChatRequestPacket request, List<ResponsePacket> answers)
     {
         if (session.character != null && request.text != null && request.text.StartsWith("/"))
