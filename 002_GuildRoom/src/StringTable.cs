@@ -649,8 +649,8 @@ public static class StringTable
 		public static readonly TableData DP_REPAIR_SUCESS_MESSGAE = new TableData(442);
 		public static readonly TableData DRAWER_BUTTON = new TableData(443);
 		public static readonly TableData DRAWER_TITLE = new TableData(444);
-		public static readonly TableData DUMMY_NUMBER_2248 = new TableData(445);
-		public static readonly TableData DUMMY_NUMBER_2249 = new TableData(446);
+		public static readonly TableData DUMMY_NUMBER_2248 = new TableData(200445);
+		public static readonly TableData DUMMY_NUMBER_2249 = new TableData(200446);
 		public static readonly TableData DUMMY_NUMBER_2250 = new TableData(447);
 		public static readonly TableData DUMMY_NUMBER_2251 = new TableData(448);
 		public static readonly TableData DUMMY_NUMBER_2278 = new TableData(449);
