@@ -82,4 +82,33 @@ public class EquipmentTests
         Assert.DoesNotContain(Bag, b => b.itemNo == 20003);
         Assert.Equal(4500, Money);
     }
+
+    [Fact]
+    public void SwordIsTypeEnhancedAgainstBeastsAndAShortTypeIsRefused()
+    {
+        GameStart.ToField("Typha");
+        Give(20001, 1, 1000);
+        Give(20003, 2);
+        var sword = Bag.Single(b => b.itemNo == 20001);
+        Assert.Equal((int)ServerApiResult.TCP_SUCCEED, Exchange(new EquipPutOnRequestPacket(sword.itemUniqueNo, 3, false)).inResult);
+        TalkTo("Smith");
+        GameStart.Tap(Root + "UpgradeUISelectMenu/TypeEnhanceButton");
+        GameStart.Until(() => Object.FindObjectsOfType<UILabel>().Any(l => l.name.StartsWith("Slot") && l.text == "Iron Sword"), 300, "the worn sword's slot");
+        GameStart.Tap(Object.FindObjectsOfType<UILabel>().Single(l => l.name.StartsWith("Slot") && l.text == "Iron Sword").name);
+
+        // the undead type takes a star stone, which the bag lacks: refused before anything is sent
+        TapWhenShown("2:NameBar");
+        GameStart.Tap(Root + "EquipTypeEnhanceTypeSelectMenu/OKButton");
+        GameStart.Until(() => GameStart.Screen().Contains("The materials or the gold are short."), 300, "the refusal");
+        GameStart.Tap(Root + "OkWindow/Button");
+
+        // the beast type: two stones and half the sword's cost (1000) in gold
+        GameStart.Tap("1:NameBar");
+        Assert.Contains("Enhance against: Beast", GameStart.Screen());
+        GameStart.Tap(Root + "EquipTypeEnhanceTypeSelectMenu/OKButton");
+        GameStart.Tap(Root + "EquipTypeEnhanceConfirmMenu/m_OkButton");
+        GameStart.Until(() => Bag.Single(b => b.itemUniqueNo == sword.itemUniqueNo).monster_type == 1, 300, "the sword's type");
+        Assert.DoesNotContain(Bag, b => b.itemNo == 20003);
+        Assert.Equal(500, Money);
+    }
 }

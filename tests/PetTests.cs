@@ -41,6 +41,22 @@ public class PetTests
         GameStart.Until(() => GameStart.Screen().Contains("Pet box ("), 300, "pet manage window");
     }
 
+    /// <summary>Taps a button of the pet manage window once it has loaded (it drops taps while it loads).</summary>
+    static void TapInManageWindow(string button)
+    {
+        GameStart.Until(() => Object.FindObjectOfType<PetManageWindow>() is PetManageWindow w && (bool)GameStart.Field(w, "isInitialize")
+            && StatusWindowManager.Inst != null && StatusWindowManager.Inst.isInitialize, 600, "the pet manage window loaded");
+        GameStart.Tap(Root + "PetManageWindow/" + button);
+    }
+
+    /// <summary>Taps a button of the pet box once the chosen pet's details are in (its buttons wait for them).</summary>
+    static void TapInBox(string button)
+    {
+        GameStart.Until(() => Object.FindObjectOfType<PetBoxWindow>() is PetBoxWindow w && !(bool)GameStart.Field(w, "m_IsClick")
+            && GameStart.Field(w, "m_SelectPetData") != null, 600, "the pet box loaded");
+        GameStart.Tap(Root + "PetBoxWindow/" + button);
+    }
+
     static void TapWhenShown(string path)
     {
         GameStart.Until(() => EngineLoop.FindActive(path) != null, 300, path);
@@ -56,9 +72,9 @@ public class PetTests
         Assert.Equal(Pup, Pets.Single().pet_no);
 
         // taken along from the box: the pup follows the player in the field
-        GameStart.Tap(Root + "PetManageWindow/BoxButton");
+        TapInManageWindow("BoxButton");
         GameStart.Until(() => GameStart.Screen().Contains("Pets 1/50"), 300, "box count");
-        GameStart.Tap(Root + "PetBoxWindow/StrollButton");
+        TapInBox("StrollButton");
         GameStart.Until(() => GameStart.Screen().Contains("Pup is with you now."), 300, "taken along");
         GameStart.Tap(Root + "OkWindow/Button");
         Assert.Equal(1, Pets.Single().taking_mode);
@@ -72,7 +88,7 @@ public class PetTests
         GameStart.Tap(Root + "PetBoxWindow/BackButton");
 
         // five of the six foods: 300 experience carries the pup through the level table (100, 150) to its top level 3
-        GameStart.Tap(Root + "PetManageWindow/FoodButton");
+        TapInManageWindow("FoodButton");
         TapWhenShown(Root + "PetFoodChooseMenu/m_LeftBarPabel/m_BarRoot/PetFoodBar");
         for (int i = 0; i < 4; i++) GameStart.Tap(Root + "ItemDetailPreviewWindow/m_CountInput/m_UpArrow");
         GameStart.Tap(Root + "ItemDetailPreviewWindow/m_OKButton");
@@ -85,7 +101,7 @@ public class PetTests
         Assert.Equal(1, GameStart.BagCount(PetFood));
 
         // at its top level the pup evolves into the next rank's pet for 500 gold
-        GameStart.Tap(Root + "PetManageWindow/CreEvoButton");
+        TapInManageWindow("CreEvoButton");
         GameStart.Tap(Root + "PetSynEvoMenuWindow/EvolutionButton");
         TapWhenShown(Root + "PetSynEvoMenuWindow/m_ScrollBarPanel/m_BarRoot/PetBar");
         GameStart.Until(() => GameStart.Screen().Contains("The pet can evolve."), 300, "evolution window");
@@ -95,7 +111,7 @@ public class PetTests
         GameStart.Until(() => GameStart.Screen().Contains("Hound Lv1"), 300, "the hound in the manage window");
         Assert.Equal(Hound, Pets.Single().pet_no);
         Assert.Equal(100, EquipmentTests.Money);
-        GameStart.Tap(Root + "PetManageWindow/CloseButton");
+        TapInManageWindow("CloseButton");
         GameStart.Until(() => UIManager.MainUIVisible, 100, "the main UI back");
     }
 
@@ -106,7 +122,7 @@ public class PetTests
         EquipmentTests.Give(PetFood, 1, 1000);
         OpenPetsWithGift();
         for (int i = 0; i < 3; i++) GivePet(Kitten);
-        GameStart.Tap(Root + "PetManageWindow/CloseButton");
+        TapInManageWindow("CloseButton");
         GameStart.Until(() => UIManager.MainUIVisible, 100, "the main UI back");
         GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_mainMenu/OnPet");
         // the first gift is offered until it is taken once; a second claim is refused
@@ -118,7 +134,7 @@ public class PetTests
         GameStart.Until(() => GameStart.Screen().Contains("Pet box (4)"), 300, "pet manage window");
 
         // two kittens (120 experience each, one gold a point) into the pup: 240 carries it to level 2 with 140
-        GameStart.Tap(Root + "PetManageWindow/CreEvoButton");
+        TapInManageWindow("CreEvoButton");
         TapWhenShown(Root + "PetSynEvoMenuWindow/m_ScrollBarPanel/m_BarRoot/PetBar");
         GameStart.Tap(Root + "PetStatusWindow/OkButton");
         GameStart.Tap(Root + "PetSynthesisMenu/m_DecideButton");
@@ -138,7 +154,7 @@ public class PetTests
 
         // the last kitten is sold; the pup stays
         var kitten = Pets.Single(p => p.pet_no == Kitten);
-        GameStart.Tap(Root + "PetManageWindow/SellButton");
+        TapInManageWindow("SellButton");
         GameStart.Tap(Root + "PetChooseMenu/m_PetGrid/Pet" + kitten.pet_uid);
         GameStart.Tap(Root + "PetChooseMenu/m_DecideButton");
         GameStart.Tap(Root + "PetSellConfirmMenu/OKButton");
@@ -146,7 +162,7 @@ public class PetTests
         GameStart.Tap(Root + "OkWindow/Button");
         GameStart.Until(() => GameStart.Screen().Contains("Pet box (1)"), 300, "one pet left");
         Assert.Equal(Pup, Pets.Single().pet_no);
-        GameStart.Tap(Root + "PetManageWindow/CloseButton");
+        TapInManageWindow("CloseButton");
 
         // the collection names the pets ever had, and hides the hound not had yet
         GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_mainMenu/OnPetCollection");

@@ -98,9 +98,9 @@ public abstract class DatTableBase
 			return Convert.ChangeType(cell, type, CultureInfo.InvariantCulture);
 		}
 		if (type == typeof(DateTime)) return cell.Length == 0 ? default(DateTime) : DateTime.Parse(cell, CultureInfo.InvariantCulture);
-		if (type.IsValueType)
+		if (type.IsValueType || type.IsClass && cell.Length > 0 && type.GetConstructor(Type.EmptyTypes) != null)
 		{
-			// a value of number fields (a colour, a vector): the parts split at ',' fill the fields in order
+			// a value of number fields (a colour, a vector, a class such as an item and its count): the parts split at ',' fill the fields in order
 			var fields = type.GetFields(BindingFlags.Public | BindingFlags.Instance);
 			var parts = cell.Length == 0 ? new string[0] : cell.Split(',');
 			object value = Activator.CreateInstance(type);

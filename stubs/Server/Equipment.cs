@@ -2,10 +2,11 @@
 // of the shipped data) as the server would: equipment is kept one piece a stack with its own values (upgrade
 // count, experience, attack or defence), which the item info request reports; an item is put on in the slot of
 // its kind and taken off; an upgrade spends materials and money for experience that raises the upgrade count
-// through the level table.
+// through the level table; a type enhance gives it a monster type for items and gold.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 
 partial class GameState
 {
@@ -163,6 +164,47 @@ partial class GameState
         response.result = ServerApiResult.SUCCESS_CONSUME_ITEM;
         response.success_code = ItemBuildup2Respons.SUCCESS_CODE.NORMAL;
         response.buildup_value = bag.upgrade_count;
+    }
+
+    /// <summary>
+    /// Type enhance: gives a piece of equipment of no monster type yet the type of the ItemTypeEnhanceData row
+    /// enhanceTypeID, for the row's items (from the bag) and half the item's cost in gold.
+    /// </summary>
+    void On(Session session, ItemTypeEnhancesRequest request, List<ResponsePacket> answers)
+    {
+        var c = session.character;
+        var response = new ItemTypeEnhancesResponse { result = ServerApiResult.FAILED };
+        answers.Add(response);
+        int target = c != null ? BagIndex(c, request.targetItemUniqueID) : -1;
+        var item = target >= 0 ? ItemOf(c.bag[target].itemNo) : null;
+        var row = Array.Find(Table<ItemTypeEnhanceData>().elements, e => e.id == request.enhanceTypeID);
+        if (!IsEquipment(item) || c.bag[target].monster_type != 0 || row == null) return;
+        var costs = Array.FindAll(new[] { row.cost_item1, row.cost_item2, row.cost_item3 }, cost => cost != null && cost.num > 0);
+        foreach (var cost in costs)
+        {
+            if (c.bag.FindAll(b => b.itemNo == cost.id).Sum(b => b.itemCount) < cost.num) return;
+        }
+        if (c.money < item.cost / 2)
+        {
+            response.result = ServerApiResult.ERR_MONEY_NOT_ENOUGH;
+            return;
+        }
+        c.money -= item.cost / 2;
+        foreach (var cost in costs)
+        {
+            for (int left = cost.num; left > 0;)
+            {
+                var stack = c.bag.Find(b => b.itemNo == cost.id);
+                int taken = Math.Min(left, stack.itemCount);
+                TakeFromBag(c, stack.itemUniqueNo, taken);
+                left -= taken;
+            }
+        }
+        target = BagIndex(c, request.targetItemUniqueID);
+        var bag = c.bag[target];
+        bag.monster_type = row.type;
+        c.bag[target] = bag;
+        response.result = ServerApiResult.SUCCESS;
     }
 
     /// <summary>Takes count from the stack uid; an emptied stack leaves the bag.</summary>
