@@ -604,7 +604,7 @@ public static class StringTable
 		public static readonly TableData Common_Error = new TableData(397);
 		public static readonly TableData Common_OK = new TableData(398);
 		public static readonly TableData Common_Yes = new TableData(399);
-		public static readonly TableData ContinueLoginContent = new TableData(400);
+		public static readonly TableData ContinueLoginContent = new TableData(2717);   // 400 is the friend search title (FriendSearchExec)
 		public static readonly TableData CreateMaterialLocked = new TableData(401);
 		public static readonly TableData CreateMaterialShortage = new TableData(402);
 		public static readonly TableData CreateStackOver = new TableData(403);
@@ -1218,11 +1218,11 @@ public static class StringTable
 		public static readonly TableData ItemSubKind_SubOther = new TableData(1011);
 		public static readonly TableData ItemSubKind_SubTool = new TableData(1012);
 		public static readonly TableData ItemUsed = new TableData(1013);
-		public static readonly TableData JOB_CHANGE_ERROR_MESSAGE = new TableData(1014);
-		public static readonly TableData JOB_CHANGE_ERROR_TITLE = new TableData(1015);
-		public static readonly TableData JOB_LIBERATION_BUTTON = new TableData(1016);
-		public static readonly TableData JOB_LIBERATION_FAILED = new TableData(1017);
-		public static readonly TableData JOB_LIBERATION_SUCCESS = new TableData(1018);
+		public static readonly TableData JOB_CHANGE_ERROR_MESSAGE = new TableData(201014);
+		public static readonly TableData JOB_CHANGE_ERROR_TITLE = new TableData(201015);
+		public static readonly TableData JOB_LIBERATION_BUTTON = new TableData(201016);
+		public static readonly TableData JOB_LIBERATION_FAILED = new TableData(201017);
+		public static readonly TableData JOB_LIBERATION_SUCCESS = new TableData(201018);
 		public static readonly TableData KOZENI_NO = new TableData(201019);
 		public static readonly TableData KOZENI_YES = new TableData(1020);
 		public static readonly TableData LABEL_MAP_HIT = new TableData(1021);

@@ -9,7 +9,6 @@
 // client's data tables.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 
 partial class GameState
@@ -36,6 +35,8 @@ partial class GameState
         public FieldVsRule rule;
         public int limitLvMin;
         public int limitLvMax;
+        public int limitReinMin;
+        public int limitReinMax;
         public PvRuleElement.TeamType teamType;
         public bool countMode;
         public int campaignId;
@@ -49,45 +50,60 @@ partial class GameState
     }
 
     readonly Dictionary<long, BattleRoom> battleRooms = new Dictionary<long, BattleRoom>();
-    long nextRoomUid = 1;
+    /// <summary>Room numbers of the battle rooms, above those of the guild farms (Room.cs), which share the room maps.</summary>
+    long nextRoomUid = 1000001;
 
     /// <summary>Dungeon points by character number (DP_MAX until the character spends some).</summary>
     readonly Dictionary<int, int> dungeonPoints = new Dictionary<int, int>();
 
-    /// <summary>The client's data tables (xml/dat of its StreamingAssets), found above this program.</summary>
-    static string BattleDataFolder
+    static int DungeonPointMax { get { return ConstNumber(GameConstants.DP_MAX, 100); } }
+
+    /// <summary>A number of the client's constant table, or otherwise when it has none.</summary>
+    static int ConstNumber(string name, int otherwise)
     {
-        get
-        {
-            for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
-            {
-                string candidate = Path.Combine(dir.FullName, "002_GuildRoom", "resources", "StreamingAssets", "xml", "dat");
-                if (Directory.Exists(candidate)) return candidate;
-            }
-            return Path.Combine("002_GuildRoom", "resources", "StreamingAssets", "xml", "dat");
-        }
+        var element = Table<ConstData>().Find(name);
+        int value;
+        return element != null && element.value.Length > 0 && int.TryParse(element.value[0], out value) ? value : otherwise;
     }
 
-    static T BattleTable<T>() where T : DatTableBase, new()
+    /// <summary>Defense stamina by character number (DEFENSE_STAMINA_MAX until spent), and the recovery items each used.</summary>
+    readonly Dictionary<int, int> defenseStamina = new Dictionary<int, int>();
+    readonly Dictionary<int, int> defenseItemsUsed = new Dictionary<int, int>();
+
+    DefenseStatusGetResponse DefenseStatusOf(Character c)
     {
-        var table = new T();
-        string path = Path.Combine(BattleDataFolder, table.FileName + ".txt");
-        if (File.Exists(path)) table.Load(File.ReadAllText(path));
-        return table;
+        int stamina, used;
+        var status = new DefenseStatusGetResponse();
+        status.stamina_max = ConstNumber(GameConstants.DEFENSE_STAMINA_MAX, 3);
+        status.stamina = defenseStamina.TryGetValue(c.no, out stamina) ? stamina : status.stamina_max;
+        status.item_use_count = defenseItemsUsed.TryGetValue(c.no, out used) ? used : 0;
+        status.item_use_count_max = ConstNumber(GameConstants.DEFENSE_RECOVER_ITEM_USE_LIMIT, 3);
+        return status;
     }
 
-    static readonly Lazy<ChallengeDungeonData> ChallengeDungeons = new Lazy<ChallengeDungeonData>(BattleTable<ChallengeDungeonData>);
-    static readonly Lazy<ChallengeDungeonFloorData> ChallengeFloors = new Lazy<ChallengeDungeonFloorData>(BattleTable<ChallengeDungeonFloorData>);
-    static readonly Lazy<ConstData> BattleConsts = new Lazy<ConstData>(BattleTable<ConstData>);
-
-    static int DungeonPointMax
+    void On(Session session, DefenseStatusGetRequest request, List<ResponsePacket> answers)
     {
-        get
+        if (session.character != null) answers.Add(DefenseStatusOf(session.character));
+    }
+
+    /// <summary>A recovery item of the bag fills the stamina up, as often a day as the limit allows.</summary>
+    void On(Session session, DefenseStaminaRecoverItemUseRequest request, List<ResponsePacket> answers)
+    {
+        var c = session.character;
+        var response = new DefenseStaminaRecoverItemUseResponse();
+        var status = DefenseStatusOf(c);
+        var item = Table<ItemData>().find(request.item_no);
+        if (item == null || item.itemsubKind != ITEM_ITEMSUBKIND.DEFENSE_RECOVER || !c.bag.Any(b => b.itemNo == request.item_no)) response.result = InventoryUseResponsePacket.Result.TargetNotFound;
+        else if (status.item_use_count >= status.item_use_count_max) response.result = InventoryUseResponsePacket.Result.itemUseLimitOver;
+        else if (status.stamina >= status.stamina_max) response.result = InventoryUseResponsePacket.Result.alreadyHasMaxStamina;
+        else
         {
-            var element = BattleConsts.Value.Find(GameConstants.DP_MAX);
-            int max;
-            return element != null && element.value.Length > 0 && int.TryParse(element.value[0], out max) ? max : 100;
+            TakeItem(c, request.item_no, 1);
+            defenseStamina[c.no] = status.stamina_max;
+            defenseItemsUsed[c.no] = status.item_use_count + 1;
+            response.result = InventoryUseResponsePacket.Result.success;
         }
+        answers.Add(response);
     }
 
     int DungeonPointOf(Character c)
@@ -102,6 +118,22 @@ partial class GameState
         result[0] = DungeonPointOf(c).ToString();
         result[1] = DungeonPointMax.ToString();
         result[2] = "0";
+    }
+
+    /// <summary>Command HealAdventurePoint ITEM AMOUNT [IGNORE_LOCK]: a repair item (ConstData's DUNGEON_POINT_REPAIR_ITEM)
+    /// taken from the bag fills the points up; Fail when the item is no repair item or not in the bag.</summary>
+    string[] CommandHealAdventurePoint(Session session, string[] args)
+    {
+        var c = session.character;
+        int itemNo = int.Parse(args[0]), amount = int.Parse(args[1]);
+        bool repairs = Table<ConstData>().FindList(GameConstants.DUNGEON_POINT_REPAIR_ITEM).Any(e => e.value.Length > 0 && e.value[0] == itemNo.ToString());
+        if (c == null || !repairs || amount <= 0 || c.bag.Where(b => b.itemNo == itemNo).Sum(b => b.itemCount) < amount)
+        {
+            return new[] { ((int)ServerApiResult.Fail).ToString() };
+        }
+        TakeItem(c, itemNo, amount);
+        dungeonPoints[c.no] = DungeonPointMax;
+        return new[] { ((int)ServerApiResult.SUCCESS).ToString() };
     }
 
     /// <summary>The field whose map a field number shows: a room's field for a room map, else the field itself.</summary>
@@ -216,6 +248,8 @@ partial class GameState
         detail.maximum_join = room.maximumJoin;
         detail.limit_lv_min = room.limitLvMin;
         detail.limit_lv_max = room.limitLvMax;
+        detail.limit_reincarnation_count_min = room.limitReinMin;
+        detail.limit_reincarnation_count_max = room.limitReinMax;
         detail.waitTime_sec = WaitLeft(room);
         detail.duration_sec = room.timeLimitSec;
         detail.finished = room.finished;
@@ -249,7 +283,7 @@ partial class GameState
     static int DungeonPointCost(BattleRoom room)
     {
         if (room.mode != PvpRoomMode.TEST_PVP_MISSION) return 0;
-        var dungeon = ChallengeDungeons.Value.Find(room.missionNo);
+        var dungeon = Table<ChallengeDungeonData>().Find(room.missionNo);
         return dungeon != null ? dungeon.use_dp : 0;
     }
 
@@ -283,6 +317,8 @@ partial class GameState
             rule = request.rule,
             limitLvMin = request.limit_lv_min,
             limitLvMax = request.limit_lv_max,
+            limitReinMin = request.limit_rein_min,
+            limitReinMax = request.limit_rein_max,
             teamType = request.teamType,
             countMode = request.countMode,
             campaignId = request.campaignId,
@@ -292,7 +328,7 @@ partial class GameState
         if (room.mode == PvpRoomMode.TEST_PVP_MISSION)
         {
             // a challenge dungeon plays on its first floor's field
-            var floors = ChallengeFloors.Value.Find(room.missionNo);
+            var floors = Table<ChallengeDungeonFloorData>().Find(room.missionNo);
             room.fieldNo = floors.Length > 0 ? floors[0].field_no : 0;
         }
         string refusal = c == null ? "no character" : room.fieldNo == 0 ? "no map" : room.maximumJoin <= 0 ? "no place" : JoinRefusal(c, room);

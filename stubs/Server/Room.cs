@@ -1,9 +1,10 @@
 // Stand-in for the game's server: the rooms. A character buys (opens) its my room with money and
-// enters it, and so may its friends; the room's owner publishes the room's layout when editing ends.
+// enters it, and so may its friends; the room's owner places the furniture items of the bag in it and
+// publishes the room's layout when editing ends.
 // A guild's master opens the guild's room (its members hear it), which its members enter: its house
 // makes furniture of a category from the guild's stone and wood in production frames (a member holds
 // an empty frame while choosing; the master opens more frames), and a finished furniture goes to the
-// guild's garage; the master rents facilities in the rental frames (and opens more sections), and a
+// guild's garage, from which members place it in the room (and move it, or put it back) or sell it; the master rents facilities in the rental frames (and opens more sections), and a
 // rented guild farm is entered as a room of its own (map 2100000000 + its room number). A farm has a
 // field, whose plots grow the seeds planted in them into items, and a mine, which gives ore and the
 // guild's stone and wood again and again; a ready plot's harvest is taken item by item (to the bag),
@@ -18,6 +19,8 @@ partial class GameState
     {
         public int type;
         public bool published;
+        /// <summary>The furniture of the owner's bag placed in the room.</summary>
+        public List<MyRoomLayoutInfo> layout = new List<MyRoomLayoutInfo>();
     }
 
     /// <summary>The my rooms by their owner's character number.</summary>
@@ -69,7 +72,39 @@ partial class GameState
     void On(Session session, MyRoomGetLayoutInfoRequestPacket request, List<ResponsePacket> answers)
     {
         var result = MayEnterMyRoom(session.character, request.character_no) ? ServerApiResult.SUCCESS : ServerApiResult.NOT_FOUND;
-        answers.Add(new MyRoomGetLayoutInfoResponsePacket { Infos = new MyRoomLayoutInfo[0], Result = result });
+        MyRoom room;
+        var infos = myRooms.TryGetValue(request.character_no, out room) ? room.layout.ToArray() : new MyRoomLayoutInfo[0];
+        answers.Add(new MyRoomGetLayoutInfoResponsePacket { Infos = infos, Result = result });
+    }
+
+    /// <summary>The owner places a furniture item of the bag in the room (once), moves a placed one, or takes it away.</summary>
+    void On(Session session, MyRoomChangeLayoutRequestPacket request, List<ResponsePacket> answers)
+    {
+        MyRoom room = null;
+        var c = session.character;
+        var info = request.layoutInfo;
+        var result = ServerApiResult.NOT_FOUND;
+        var placed = c != null && info != null && myRooms.TryGetValue(c.no, out room) ? room.layout.Find(p => p.ItemUniqueNo == info.ItemUniqueNo) : null;
+        switch ((GuildRoomLayoutChangeType)request.changeType)
+        {
+            case GuildRoomLayoutChangeType.PLACEMENT:
+                if (room == null || placed != null || !c.bag.Any(b => b.itemUniqueNo == info.ItemUniqueNo)) break;
+                room.layout.Add(new MyRoomLayoutInfo { ItemNo = c.bag.Find(b => b.itemUniqueNo == info.ItemUniqueNo).itemNo, ItemUniqueNo = info.ItemUniqueNo, Position = info.Position, Direction = info.Direction });
+                result = ServerApiResult.SUCCESS;
+                break;
+            case GuildRoomLayoutChangeType.MOVE:
+                if (placed == null) break;
+                placed.Position = info.Position;
+                placed.Direction = info.Direction;
+                result = ServerApiResult.SUCCESS;
+                break;
+            case GuildRoomLayoutChangeType.REMOVAL:
+                if (placed == null) break;
+                room.layout.Remove(placed);
+                result = ServerApiResult.SUCCESS;
+                break;
+        }
+        answers.Add(new MyRoomChangeLayoutResponsePacket { Result = result });
     }
 
     /// <summary>The other characters' rooms that the character may enter.</summary>
@@ -95,9 +130,19 @@ partial class GameState
         public int stone, wood;
         public List<HouseFrame> frames = new List<HouseFrame> { new HouseFrame(), new HouseFrame { locked = true } };
         public List<KeyValuePair<int, long>> garage = new List<KeyValuePair<int, long>>();
+        /// <summary>The furniture placed in the room.</summary>
+        public List<PlacedFurniture> layout = new List<PlacedFurniture>();
         /// <summary>The facility rented in each rental frame (0: none), and until when.</summary>
         public List<int> rentals = new List<int> { 0 };
         public List<DateTime> rentalEnds = new List<DateTime> { DateTime.MinValue };
+    }
+
+    public class PlacedFurniture
+    {
+        public int id;
+        public long uid;
+        public UnityEngine.Vector3 position;
+        public int direction;
     }
 
     /// <summary>A production frame of the guild house: not open yet (locked), held by a member choosing what to
@@ -134,7 +179,8 @@ partial class GameState
     public const int FarmCostPerDay = 100, FrameOpenGP = 500;
     /// <summary>The field a guild farm's rooms show (the client's FieldData).</summary>
     public const int FarmFieldNo = 72;
-    public const int RoomMapBase = 2100000000;
+    /// <summary>Number of the first farm room: below it are the battle rooms (Battle.cs), on the same room maps.</summary>
+    public const int FarmRoomUidBase = 10000000;
 
     /// <summary>The room of c's guild, made when first asked; null when c is in no guild.</summary>
     GuildRoom GuildRoomOf(Character c)
@@ -180,11 +226,11 @@ partial class GameState
     }
 
     /// <summary>The field a map change goes to: a guild farm's room shows the farm's field, and the character is
-    /// in that farm.</summary>
+    /// in that farm (a battle room's map stays, Battle.cs).</summary>
     int RoomMap(Session session, int map)
     {
-        if (map <= RoomMapBase || session.character == null) return map;
-        farmOf[session.character.no] = map - RoomMapBase;
+        if (map <= RoomMapNoBase + FarmRoomUidBase || session.character == null) return map;
+        farmOf[session.character.no] = map - RoomMapNoBase;
         return FarmFieldNo;
     }
 
@@ -354,7 +400,7 @@ partial class GameState
         if (room != null && i < room.rentals.Count && room.rentals[i] != 0 && room.rentalEnds[i] > DateTime.Now)
         {
             response.result = ServerApiResult.SUCCESS;
-            response.room_uid = c.guildNo * RentalFramesMax + i + 1;
+            response.room_uid = FarmRoomUidBase + c.guildNo * RentalFramesMax + i + 1;
         }
         answers.Add(response);
     }
@@ -527,5 +573,65 @@ partial class GameState
     {
         var result = GuildRoomOf(session.character) is GuildRoom room && room.open ? ServerApiResult.SUCCESS : ServerApiResult.ERROR;
         answers.Add(new GuildRoomHouseLayoutStartResponsePacket { result = result });
+    }
+
+    /// <summary>A member places a piece of the garage in the guild room, moves a placed one, or puts it back in the
+    /// garage.</summary>
+    void On(Session session, GuildRoomHouseLayoutChangeRequestPacket request, List<ResponsePacket> answers)
+    {
+        var room = GuildRoomOf(session.character);
+        var result = ServerApiResult.NOT_FOUND;
+        var placed = room?.layout.Find(f => f.uid == request.item_no);
+        switch ((GuildRoomLayoutChangeType)request.change_type)
+        {
+            case GuildRoomLayoutChangeType.PLACEMENT:
+                int index = room == null ? -1 : room.garage.FindIndex(f => f.Value == request.item_no);
+                if (index < 0) break;
+                room.layout.Add(new PlacedFurniture { id = room.garage[index].Key, uid = request.item_no, position = request.pos, direction = request.direction });
+                room.garage.RemoveAt(index);
+                result = ServerApiResult.SUCCESS;
+                break;
+            case GuildRoomLayoutChangeType.MOVE:
+                if (placed == null) break;
+                placed.position = request.pos;
+                placed.direction = request.direction;
+                result = ServerApiResult.SUCCESS;
+                break;
+            case GuildRoomLayoutChangeType.REMOVAL:
+                if (placed == null) break;
+                if (room.garage.Count >= GarageMax) { result = ServerApiResult.ERROR; break; }
+                room.layout.Remove(placed);
+                room.garage.Add(new KeyValuePair<int, long>(placed.id, placed.uid));
+                result = ServerApiResult.SUCCESS;
+                break;
+        }
+        answers.Add(new GuildRoomHouseLayoutChangeResponsePacket { result = result });
+    }
+
+    /// <summary>A member sells a piece of the guild's garage for its item's sell price.</summary>
+    void On(Session session, GuildRoomFirnitureSelRequestPacket request, List<ResponsePacket> answers)
+    {
+        var room = GuildRoomOf(session.character);
+        int index = room == null ? -1 : room.garage.FindIndex(f => f.Value == request.item_no);
+        if (index >= 0)
+        {
+            var item = ItemOf(room.garage[index].Key);
+            session.character.money += item != null ? item.sellPrice : 0;
+            room.garage.RemoveAt(index);
+        }
+        answers.Add(new GuildRoomFurnitureSelResponsePacket { result = index >= 0 ? ServerApiResult.SUCCESS : ServerApiResult.NOT_FOUND });
+        if (index >= 0) answers.Add(Status(session));
+    }
+
+    void On(Session session, GuildRoomHouseLayoutGetRequestPacket request, List<ResponsePacket> answers)
+    {
+        var layout = (GuildRoomOf(session.character) ?? new GuildRoom()).layout;
+        answers.Add(new GuildRoomHouseLayoutGetResponsePacket
+        {
+            furniture_ids = layout.Select(f => f.id).ToArray(),
+            furniture_uids = layout.Select(f => f.uid).ToArray(),
+            positions = layout.Select(f => f.position).ToArray(),
+            directions = layout.Select(f => f.direction).ToArray(),
+        });
     }
 }
