@@ -176,6 +176,11 @@ public class GuildTests
         GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildGuardianEmployWindow/m_BarScrollPanel/m_BarRoot/Bar") != null, 300, "guardians listed");
         GameStart.Tap("UI Root (2D)/GuildGuardianEmployWindow/OKButton");
         GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildGuardianDeliverWindow/m_BarScrollPanel/m_BarRoot/Bar") != null, 300, "items asked for");
+        GameStart.Tap("UI Root (2D)/GuildGuardianDeliverWindow/OKButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Choose items to hand in."), 100, "none chosen");
+        GameStart.Tap("UI Root (2D)/OkWindow/Button");
+        GameStart.Tap("UI Root (2D)/GuildGuardianEmployWindow/OKButton");
+        GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildGuardianDeliverWindow/m_BarScrollPanel/m_BarRoot/Bar") != null, 300, "asked again");
         GameStart.Tap("UI Root (2D)/GuildGuardianDeliverWindow/m_BarScrollPanel/m_BarRoot/Bar/m_CountInput/m_UpArrow");
         GameStart.Tap("UI Root (2D)/GuildGuardianDeliverWindow/m_BarScrollPanel/m_BarRoot/Bar/m_CountInput/m_UpArrow");
         GameStart.Tap("UI Root (2D)/GuildGuardianDeliverWindow/OKButton");
