@@ -166,6 +166,29 @@ public class GuildTests
     }
 
     [Fact]
+    public void LeaderRefusesAnApplication()
+    {
+        GameStart.ToField("Mona");
+        GameStart.Run(NetManager.inst, Made("Crows"));
+        GameStart.Tap(Menu + "OnGuildBoard");
+        GameStart.Tap("UI Root (2D)/GuildBoardMenu/RecruitButton");
+        GameStart.Tap("UI Root (2D)/GuildAsyncRecruitWindow/EnterButton");
+        GameStart.Tap("UI Root (2D)/OkWindow/Button");
+        using (var applicant = new OtherPlayer("Nils"))
+        {
+            var guild = applicant.Exchange<GuildRecruitListRespons>(new GuildRecruitListRequestOrder(0, false)).infoS.Single(g => g.name == "Crows");
+            Assert.Equal(ServerApiResult.SUCCESS, applicant.Exchange<GuildApplicationSetRespons>(new GuildApplicationSetRequest(null, true, guild.guild_no, null)).result);
+            GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_menuIconPanel/Apply");
+            GameStart.Tap("UI Root (2D)/ApplyCheckWindow/GuildApplyButton");
+            GameStart.Tap("UI Root (2D)/ApplyCheckWindow/m_ScrollBarPanel/m_BarRoot/FriendApplyPlayerBar");
+            GameStart.Tap("UI Root (2D)/YesNoWindowWithButton/m_RightButtonLabel");
+            GameStart.Until(() => GameStart.Screen().Contains("The application is refused."), 300, "refused");
+            var answer = applicant.Exchange<GuildApplicationGetRespons>(new GuildApplicationGetRequest(null));
+            Assert.Equal((false, (bool?)false), (answer.enable, answer.last_result));
+        }
+    }
+
+    [Fact]
     public void GuardianIsEmployedRaisedAndReleased()
     {
         GameStart.ToField("Kira");

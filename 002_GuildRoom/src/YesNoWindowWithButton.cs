@@ -3,7 +3,7 @@
  * one as a number and destroys itself; callers wait until it is gone. The middle button and the
  * back key answer 0. Create answers 2 for the left button and 1 for the right one (e.g. status /
  * no / yes on the rescue board); CreateWithButton2 answers 1 for the left and 2 for the right
- * (e.g. OK / cancel / join notification on a guild application).
+ * (e.g. OK / cancel / refuse on a guild application).
  */
 using System;
 using UnityEngine;
