@@ -384,7 +384,7 @@ public class GuildManager : MonoBehaviour
     {
         YesNoWindowWithButton ok = YesNoWindowWithButton.CreateWithButton2(res);
         ok.SetMsgLabel(title, text);
-        // Three buttons labelled OK, cancel (answered later) and refuse. The chosen button is reported
+        // Three buttons labelled OK, cancel and join notification. The chosen button is reported
         // to res as an sbyte.
         ok.SetButtonLabel(StringTable.GetStringTable(StringTable.TableData.eData_CommonOK), StringTable.GetStringTable(StringTable.TableData.eData_CommonCansel), StringTable.GetStringTable(StringTable.TableData.eData_GuildNpcMenuJoinNotification));
         return ok.gameObject;
