@@ -3,8 +3,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 22: the skill menu of the main menu — a skill learned, levelled, its branch chosen, the skill boost — and the
-// rules the skill windows rest on.
+// Job 22: the skill menu of the main menu — a skill learned (and set on a shortcut), levelled, its branch chosen, the
+// skill boost — and the rules the skill windows rest on.
 public class SkillTests
 {
     const string Menu = "UGUI(Clone)/_canvas/MainUI/MainUI/_mainMenu/";
@@ -43,7 +43,10 @@ public class SkillTests
         Assert.Equal("Bash", Object.FindObjectOfType<SkillDetailWindow>().SelectSkill.japanese_name);
         GameStart.Tap("SkillDetailWindow/LevelUpButton");
         GameStart.Tap(Yes);
-        GameStart.Tap("UI Root (2D)/YesNoWindow/m_NoButtonLabel");   // no shortcut for it
+        // learned, the active skill is set on the first shortcut slot
+        GameStart.Tap(Yes);
+        GameStart.Tap("ShortCutRegistWindow/m_SlotGrid/Slot0");
+        Assert.Equal("Bash", ((SkillShortcutData)ShortCutManager.m_inst.myCharaShortcut.shortcutData[0]).skillInfo.skillName);
         GameStart.Tap("SkillDetailWindow/LevelUpButton");
         GameStart.Tap("SkillLevelUpWindow/LearnButton");
         GameStart.Tap(Yes);
@@ -68,6 +71,15 @@ public class SkillTests
         GameStart.Until(() => PlayerController.inst.skillBoostState == SKILLBOOST_STATE.BOOST, 300, "boosting");
         Assert.Equal(0, GameStart.Field(Growth, "jobExp"));
         Assert.Equal(new[] { 40010 }, ((IEnumerable)GameStart.Field(Growth, "buffs")).Cast<object>().Select(b => (int)GameStart.Field(b, "id")));
+
+        // the boost's button now stops it: its buff ends and it cools down
+        GameStart.Tap("SkillDetailWindow/SkillBoostButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Stop the skill boost?"), 100, "asked to stop");
+        GameStart.Tap(Yes);
+        GameStart.Until(() => GameStart.Screen().Contains("The skill boost stopped."), 300, "stopped");
+        GameStart.Tap(Ok);
+        GameStart.Until(() => PlayerController.inst.skillBoostState == SKILLBOOST_STATE.COOL_TIME, 300, "cooling down");
+        Assert.Empty((IEnumerable)GameStart.Field(Growth, "buffs"));
 
         GameStart.Tap("SkillMenuWindow/CloseButton");
         Assert.Null(Object.FindObjectOfType<SkillWindowManager>());

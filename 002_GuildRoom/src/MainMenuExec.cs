@@ -92,4 +92,124 @@ public class MainMenuExec : UiPanelControl
 	{
 		PartyEasyAcceptManager.Create().GetComponent<PartyEasyAcceptManager>();
 	}
+
+	/// <summary>Saying a line (RemarkWindow: the keyboard in the chosen chat type, or the whisper window).</summary>
+	public void OnChat()
+	{
+		CommonUtilBase.StartCoroutine(Remark(new RemarkWindow()));
+	}
+
+	/// <summary>A whisper to a friend (RemarkWindow in the whisper type opens WisperChatExec); the chosen chat type is kept.</summary>
+	public void OnWhisper()
+	{
+		CommonUtilBase.StartCoroutine(Whisper());
+	}
+
+	static System.Collections.IEnumerator Whisper()
+	{
+		var chat = GameSystem.inst.chatDatas;
+		var type = chat.remarkType;
+		chat.remarkType = ChatType.WHIS;
+		yield return Remark(new RemarkWindow());
+		chat.remarkType = type;
+	}
+
+	/// <summary>The chat log (DetailChatExec): the lines said and heard, filtered by chat type.</summary>
+	public void OnChatLog()
+	{
+		CommonApiBase.CreateUi("UI Root (2D)", "ui/ChatWindow/DetailChatWindow").GetComponent<DetailChatExec>();
+	}
+
+	/// <summary>The options (OptionWindowManager opens the option select window and the setting windows), as the title's option button opens them.</summary>
+	public void OnOption()
+	{
+		((UnityEngine.GameObject)Instantiate(UnityEngine.Resources.Load("ui/OptionWindow/OptionWindowManager"))).GetComponent<OptionWindowManager>();
+	}
+
+	/// <summary>The voice chat settings (VoiceChatWindow): receiving, its volume and sending.</summary>
+	public void OnVoiceChat()
+	{
+		VoiceChatWindow.Create();
+	}
+
+	/// <summary>Runs the remark window, which reads its keyboard each frame, until it is done (on the common
+	/// coroutine object: the main menu is hidden while the whisper window is open).</summary>
+	static System.Collections.IEnumerator Remark(RemarkWindow remark)
+	{
+		bool done = false;
+		remark.StartWindow(() => done = true);
+		while (!done)
+		{
+			remark.Update();
+			yield return null;
+		}
+	}
+
+	/// <summary>The bag to throw items away from (job 20).</summary>
+	public void OnItemDestroy()
+	{
+		IndividualItemDestroyBagWindow.Create(res => { });
+	}
+
+	/// <summary>The recycle point menu (job 20).</summary>
+	public void OnRecyclePoint()
+	{
+		RecyclePoint.RecyclePointTopMenu.Create();
+	}
+
+	/// <summary>The crystal and element cases, opened from the menu (job 19).</summary>
+	public void OnCase()
+	{
+		CaseSelectMenu.CreateMainMenu(null);
+	}
+
+	/// <summary>The pet windows (job 21); they hide the main UI, which comes back once they are closed.</summary>
+	public void OnPet()
+	{
+		UIManager.inst.StartCoroutine(ShowMainUIWhenGone(PetWindowManager.Create().gameObject));
+	}
+
+	static System.Collections.IEnumerator ShowMainUIWhenGone(UnityEngine.GameObject window)
+	{
+		while (window != null)
+		{
+			yield return null;
+		}
+		UIManager.MainUIVisible = true;
+	}
+
+	/// <summary>The pet collection: the pets one has had, and those still to find (job 21).</summary>
+	public void OnPetCollection()
+	{
+		PetCollectionMenu.Create();
+	}
+
+	/// <summary>The help book: its released topics, each opened in the web view.</summary>
+	public void OnHelp()
+	{
+		HelpBookManager.m_inst.Create();
+	}
+
+	/// <summary>The information window: the notices of the client's settings.</summary>
+	public void OnInformation()
+	{
+		UIManager.MainUIVisible = false;
+		InformationExec.Create(res => UIManager.MainUIVisible = true);
+	}
+
+	/// <summary>The debug menu (its panels draw on the GUI pass), where the settings allow debug: a development server.</summary>
+	public void OnDebugMenu()
+	{
+		if (!GameSystemBase.isDevelopServer)
+		{
+			return;
+		}
+		CommonApi.CreateDebugMenu();
+	}
+
+	/// <summary>The achievements: their categories, each category's list and an achievement's reward.</summary>
+	public void OnAchievement()
+	{
+		AchievementCategoryMenu.Create();
+	}
 }

@@ -1,0 +1,98 @@
+using System.Collections;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Job 29: the events (the login bonus so far)
+// and the rules they rest on.
+public class EventsTests
+{
+    const string Icons = "UGUI(Clone)/_canvas/MainUI/MainUI/_menuIconPanel/";
+
+    static int Count(int itemNo)
+    {
+        var character = GameStart.Characters.Cast<object>().Single();
+        return ((IList)GameStart.Field(character, "bag")).Cast<InventoryListResponsePacket.Bag>().Where(b => b.itemNo == itemNo).Sum(b => b.itemCount);
+    }
+
+    [Fact]
+    public void FirstLoginOfTheDayGivesTheLoginBonusShownByItsIcon()
+    {
+        GameStart.LoginBonusCampaign(true);
+        try
+        {
+            GameStart.ToField("Eve");
+            GameStart.Until(() => EngineLoop.FindActive(Icons + "LoginBonus") != null && GameSystem.inst.loginBonusReceive.loginBonusResponse != null, 600, "the login bonus icon");
+            // the day's bonus (the everyday one and the total calendar's first day) is already in the bag
+            Assert.Equal(1, Count(3001));
+            Assert.Equal(1, Count(10001));
+            GameStart.Tap(Icons + "LoginBonus");
+            GameStart.Until(() => GameStart.Screen().Contains("Login day 1 in a row"), 300, "the everyday bonus");
+            Assert.Contains("Login bonus", GameStart.Screen());
+            GameStart.Tap("UI Root (2D)/OkWindowLoginBonusNotify/Button");
+            GameStart.Tap("UI Root (2D)/NotifyLoginContinueWindow/OKButton");
+            GameStart.Until(() => GameStart.Screen().Contains("Login day 1 in all"), 300, "the total bonus");
+            Assert.Contains("Total login bonus", GameStart.Screen());
+            GameStart.Tap("UI Root (2D)/OkWindowLoginBonusNotify/Button");
+            GameStart.Tap("UI Root (2D)/NotifyLoginTotalWindow/OKButton");
+            GameStart.Until(() => Object.FindObjectOfType<LoginBonusDispExec>() == null, 300, "the bonus shown");
+            Assert.Null(EngineLoop.FindActive(Icons + "LoginBonus"));
+            Assert.True(UIManager.MainUIVisible);
+        }
+        finally
+        {
+            GameStart.LoginBonusCampaign(false);
+        }
+    }
+
+    /// <summary>The server gives a day's bonus once, counts days in a row and in all, starts the total calendar again
+    /// after its last day, and welcomes a character back once after a week away.</summary>
+    [Fact]
+    public void LoginBonusIsGivenOnceADayAndItsCalendarStartsAgainAfterItsLastDay()
+    {
+        var state = GameStart.State;
+        var today = state.GetType().GetField("today");
+        var day = (System.DateTime)today.GetValue(state);
+        GameStart.LoginBonusCampaign(true);
+        try
+        {
+            using (var player = new OtherPlayer("Ezra"))
+            {
+                LoginBonusGetResponsePacket Login(int days)
+                {
+                    today.SetValue(state, day.AddDays(days));
+                    return player.Exchange<LoginBonusGetResponsePacket>(new LoginBonusGetRequestPacket());
+                }
+                Assert.True(Login(0).totalLoginBonusInfo.isGetBonus);
+                var again = Login(0);
+                Assert.False(again.dailyLoginBonusInfo.isGetBonus || again.totalLoginBonusInfo.isGetBonus);
+                Assert.Equal(1, again.totalLoginBonusInfo.chainGainCount);
+                Assert.Equal(ServerApiResult.FAILED, player.Exchange<ComeBackCheckResponsePacket>(new ComeBackCheckRequestPacket()).result);
+
+                // a day missed starts the days in a row again; the days in all go on
+                var third = Login(2);
+                Assert.Equal(1, third.dailyLoginBonusInfo.chainGainCount);
+                Assert.Equal(2, third.totalLoginBonusInfo.chainGainCount);
+
+                // after ten days away: welcomed back once; the eleventh login day takes the calendar's first day again
+                today.SetValue(state, day.AddDays(12));
+                var welcome = player.Exchange<ComeBackCheckResponsePacket>(new ComeBackCheckRequestPacket());
+                Assert.Equal(ServerApiResult.SERVER_CODE_SUCCESS, welcome.result);
+                Assert.Contains("10 days", welcome.message);
+                Assert.Equal(ServerApiResult.FAILED, player.Exchange<ComeBackCheckResponsePacket>(new ComeBackCheckRequestPacket()).result);
+                for (int next = 12; next < 19; next++) Login(next);
+                var bag = player.Exchange<InventoryListResponsePacket>(new InventoryListRequestPacket()).inBag;
+                int potions = bag.Where(b => b.itemNo == 10001).Sum(b => b.itemCount);
+                Assert.Equal(10, Login(19).totalLoginBonusInfo.chainGainCount);
+                Assert.Equal(11, Login(20).totalLoginBonusInfo.chainGainCount);
+                bag = player.Exchange<InventoryListResponsePacket>(new InventoryListRequestPacket()).inBag;
+                Assert.Equal(potions + 1, bag.Where(b => b.itemNo == 10001).Sum(b => b.itemCount));
+            }
+        }
+        finally
+        {
+            today.SetValue(state, day);
+            GameStart.LoginBonusCampaign(false);
+        }
+    }
+}
