@@ -171,7 +171,7 @@ public class GuildTests
         GameStart.Tap("UI Root (2D)/GuildBoardMenu/RecruitButton");
         GameStart.Tap("UI Root (2D)/GuildAsyncRecruitWindow/EnterButton");
         GameStart.Tap("UI Root (2D)/OkWindow/Button");
-        using (var applicant = new OtherPlayer("Nils"))
+        using (var applicant = new OtherPlayer("Quinn"))
         {
             var guild = applicant.Exchange<GuildRecruitListRespons>(new GuildRecruitListRequestOrder(0, false)).infoS.Single(g => g.name == "Crows");
             Assert.Equal(ServerApiResult.SUCCESS, applicant.Exchange<GuildApplicationSetRespons>(new GuildApplicationSetRequest(null, true, guild.guild_no, null)).result);
@@ -192,63 +192,66 @@ public class GuildTests
         GameStart.Run(NetManager.inst, Made("Owls"));
         CommonApi.CheatGetItem(30001, 2);
         GameStart.TapNpc("GuardianKeeper");
-        GameStart.Tap("UI Root (2D)/GuildGuardianWindow/EmployButton");
+        TapWhenOn("UI Root (2D)/GuildGuardianWindow/EmployButton");
         GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildGuardianEmployWindow/m_BarScrollPanel/m_BarRoot/Bar") != null, 300, "guardians listed");
-        GameStart.Tap("UI Root (2D)/GuildGuardianEmployWindow/OKButton");
+        TapWhenOn("UI Root (2D)/GuildGuardianEmployWindow/OKButton");
         GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildGuardianDeliverWindow/m_BarScrollPanel/m_BarRoot/Bar") != null, 300, "items asked for");
-        GameStart.Tap("UI Root (2D)/GuildGuardianDeliverWindow/OKButton");
+        TapWhenOn("UI Root (2D)/GuildGuardianDeliverWindow/OKButton");
         GameStart.Until(() => GameStart.Screen().Contains("Choose items to hand in."), 100, "none chosen");
         GameStart.Tap("UI Root (2D)/OkWindow/Button");
-        GameStart.Tap("UI Root (2D)/GuildGuardianEmployWindow/OKButton");
+        TapWhenOn("UI Root (2D)/GuildGuardianEmployWindow/OKButton");
         GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildGuardianDeliverWindow/m_BarScrollPanel/m_BarRoot/Bar") != null, 300, "asked again");
-        GameStart.Tap("UI Root (2D)/GuildGuardianDeliverWindow/m_BarScrollPanel/m_BarRoot/Bar/m_CountInput/m_UpArrow");
-        GameStart.Tap("UI Root (2D)/GuildGuardianDeliverWindow/m_BarScrollPanel/m_BarRoot/Bar/m_CountInput/m_UpArrow");
-        GameStart.Tap("UI Root (2D)/GuildGuardianDeliverWindow/OKButton");
+        TapWhenOn("UI Root (2D)/GuildGuardianDeliverWindow/m_BarScrollPanel/m_BarRoot/Bar/m_CountInput/m_UpArrow");
+        TapWhenOn("UI Root (2D)/GuildGuardianDeliverWindow/m_BarScrollPanel/m_BarRoot/Bar/m_CountInput/m_UpArrow");
+        TapWhenOn("UI Root (2D)/GuildGuardianDeliverWindow/OKButton");
         GameStart.Tap("UI Root (2D)/OkWindow/Button");
-        GameStart.Tap("UI Root (2D)/GuildGuardianEmployWindow/OKButton");
+        TapWhenOn("UI Root (2D)/GuildGuardianEmployWindow/OKButton");
         GameStart.Tap("UI Root (2D)/OkWindow/Button");
-        GameStart.Tap("UI Root (2D)/GuildGuardianEmployWindow/CloseButton");
+        TapWhenOn("UI Root (2D)/GuildGuardianEmployWindow/CloseButton");
         CommonApi.CheatGetItem(30002, 3);
-        GameStart.Tap("UI Root (2D)/GuildGuardianWindow/FacilitiesButton");
+        TapWhenOn("UI Root (2D)/GuildGuardianWindow/FacilitiesButton");
         GameStart.Until(() => GameStart.Screen().Contains("Training Yard"), 300, "facilities listed");
-        GameStart.Tap("UI Root (2D)/GuildGuardianFacilitiesWindow/OKButton");
+        TapWhenOn("UI Root (2D)/GuildGuardianFacilitiesWindow/OKButton");
         GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildGuardianDeliverWindow/m_BarScrollPanel/m_BarRoot/Bar#2") != null, 300, "facility's items");
-        GameStart.Tap("UI Root (2D)/GuildGuardianDeliverWindow/m_BarScrollPanel/m_BarRoot/Bar/m_CountInput/m_UpArrow#2");
-        GameStart.Tap("UI Root (2D)/GuildGuardianDeliverWindow/m_BarScrollPanel/m_BarRoot/Bar/m_CountInput/m_UpArrow#2");
-        GameStart.Tap("UI Root (2D)/GuildGuardianDeliverWindow/OKButton");
+        TapWhenOn("UI Root (2D)/GuildGuardianDeliverWindow/m_BarScrollPanel/m_BarRoot/Bar/m_CountInput/m_UpArrow#2");
+        TapWhenOn("UI Root (2D)/GuildGuardianDeliverWindow/m_BarScrollPanel/m_BarRoot/Bar/m_CountInput/m_UpArrow#2");
+        TapWhenOn("UI Root (2D)/GuildGuardianDeliverWindow/OKButton");
         GameStart.Until(() => GameStart.Screen().Contains("Items handed in for Training Yard."), 100, "handed in");
         GameStart.Tap("UI Root (2D)/OkWindow/Button");
         GameStart.Until(() => GameStart.Screen().Contains("40%"), 300, "facility raised");
-        GameStart.Tap("UI Root (2D)/GuildGuardianFacilitiesWindow/CloseButton");
-        GameStart.Tap("UI Root (2D)/GuildGuardianWindow/CageButton");
+        TapWhenOn("UI Root (2D)/GuildGuardianFacilitiesWindow/CloseButton");
+        TapWhenOn("UI Root (2D)/GuildGuardianWindow/CageButton");
         var guild = ((System.Collections.IDictionary)GameStart.Field(GameStart.State, "guilds")).Values.Cast<object>().Single(g => (string)GameStart.Field(g, "name") == "Owls");
         guild.GetType().GetField("points").SetValue(guild, 80L);
-        GameStart.Tap("UI Root (2D)/GuildGuardianCageWindow/RaiseButton");
-        GameStart.Tap("UI Root (2D)/GuildGuardianRaiseWindow/LevelUpButton");
-        GameStart.Tap("UI Root (2D)/GuildGuardianRaiseLvUpWindow/YesButton");
+        TapWhenOn("UI Root (2D)/GuildGuardianCageWindow/RaiseButton");
+        TapWhenOn("UI Root (2D)/GuildGuardianRaiseWindow/LevelUpButton");
+        TapWhenOn("UI Root (2D)/GuildGuardianRaiseLvUpWindow/YesButton");
         GameStart.Until(() => GameStart.Screen().Contains("(1->2)"), 100, "levelled");
         GameStart.Tap("UI Root (2D)/OkWindow/Button");
-        GameStart.Tap("UI Root (2D)/GuildGuardianRaiseWindow/StatusUpButton");
-        GameStart.Tap("UI Root (2D)/GuildGuardianRaiseStatusUpWindow/m_AtkBar/m_PlusButton");
-        GameStart.Tap("UI Root (2D)/GuildGuardianRaiseStatusUpWindow/m_AtkBar/m_PlusButton");
-        GameStart.Tap("UI Root (2D)/GuildGuardianRaiseStatusUpWindow/OKButton");
-        GameStart.Tap("UI Root (2D)/GuildGuardianRaiseConfirmWindow/OKButton");
+        TapWhenOn("UI Root (2D)/GuildGuardianRaiseWindow/StatusUpButton");
+        GameStart.Until(() => UnityEngine.Object.FindObjectOfType<GuildGuardianRaiseStatusUpWindow>() is GuildGuardianRaiseStatusUpWindow w && ((UILabel)GameStart.Field(w, "m_StatusPointNumLabel")).text == "3", 300, "points to share");
+        TapWhenOn("UI Root (2D)/GuildGuardianRaiseStatusUpWindow/m_AtkBar/m_PlusButton");
+        TapWhenOn("UI Root (2D)/GuildGuardianRaiseStatusUpWindow/m_AtkBar/m_PlusButton");
+        TapWhenOn("UI Root (2D)/GuildGuardianRaiseStatusUpWindow/OKButton");
+        TapWhenOn("UI Root (2D)/GuildGuardianRaiseConfirmWindow/OKButton");
         GameStart.Tap("UI Root (2D)/OkWindow/Button");
         var guardians = (System.Collections.IList)GameStart.Field(guild, "guardians");
         GameStart.Until(() => (int)GameStart.Field(guardians[0], "atk") == 2, 100, "status shared out");
         Assert.Equal(50, GameStart.Field(guardians[0], "exp"));
         Assert.Equal(30L, GameStart.Field(guild, "points"));
-        TapWhenOn<GuildGuardianRaiseWindow>("UI Root (2D)/GuildGuardianRaiseWindow/CloseButton");
-        TapWhenOn<GuildGuardianCageWindow>("UI Root (2D)/GuildGuardianCageWindow/DischargeButton");
+        TapWhenOn("UI Root (2D)/GuildGuardianRaiseWindow/CloseButton");
+        TapWhenOn("UI Root (2D)/GuildGuardianCageWindow/DischargeButton");
         GameStart.Tap("UI Root (2D)/YesNoWindow/m_YesButtonLabel");
         GameStart.Tap("UI Root (2D)/OkWindow/Button");
         GameStart.Until(() => guardians.Count == 0, 100, "released");
     }
 
-    /// <summary>Taps a button of a window that takes no click while it reloads from the server, once it takes one.</summary>
-    static void TapWhenOn<T>(string path) where T : UnityEngine.Object
+    /// <summary>Taps a button of a guardian window (the path's window, of the class of its name), which takes no
+    /// click while it reloads from the server, once it takes one.</summary>
+    static void TapWhenOn(string path)
     {
-        GameStart.Until(() => UnityEngine.Object.FindObjectOfType<T>() is T window && !(bool)GameStart.Field(window, "m_IsClickDisable"), 600, path + " on");
+        var type = typeof(GuildGuardianWindow).Assembly.GetType(path.Split('/')[1]);
+        GameStart.Until(() => UnityEngine.Object.FindObjectOfType(type) is UnityEngine.Object window && !(bool)GameStart.Field(window, "m_IsClickDisable"), 600, path + " on");
         GameStart.Tap(path);
     }
 
