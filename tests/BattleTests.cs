@@ -257,7 +257,7 @@ public class BattleTests
             CommonApi.CheatGetItem(DefenseTicket, 1);
             TapNpc(53);
             // the list shows the rooms with a password first; the check box turns to the open ones
-            GameStart.Until(() => GameStart.Screen().Contains("No item"), 600, "no room with a password");
+            GameStart.Until(() => GameStart.Screen().Contains(StringTable.GetStringTable(StringTable.TableData.ITEM_NONE)), 600, "no room with a password");
             GameStart.Tap("DefenseTopWindow/_passRoomCheckBox");
             GameStart.Until(() => GameStart.Screen().Contains("Ned's wall"), 600, "Ned's defense listed");
             Assert.DoesNotContain("Oli's gate", GameStart.Screen());

@@ -50,8 +50,8 @@ partial class GameState
     }
 
     readonly Dictionary<long, BattleRoom> battleRooms = new Dictionary<long, BattleRoom>();
-    /// <summary>Room numbers of the battle rooms, above those of the guild farms (Room.cs), which share the room maps.</summary>
-    long nextRoomUid = 1000001;
+    /// <summary>Room numbers of the battle rooms, below those of the guild farms (Room.cs, FarmRoomUidBase), which share the room maps.</summary>
+    long nextRoomUid = 1;
 
     /// <summary>Dungeon points by character number (DP_MAX until the character spends some).</summary>
     readonly Dictionary<int, int> dungeonPoints = new Dictionary<int, int>();
