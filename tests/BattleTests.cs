@@ -253,7 +253,7 @@ public class BattleTests
                     owner == ned ? 50001 : 50002, 1, 99, false, PvRuleElement.TeamType.NoNeed, false, 0, 0, string.Empty, false, 0));
             }
             var stamina = (IDictionary)GameStart.Field(GameStart.State, "defenseStamina");
-            stamina[PlayerController.inst.fieldPlayer.playerNo] = 1;
+            stamina[PlayerController.inst.fieldPlayer.playerNo] = 0;
             CommonApi.CheatGetItem(DefenseTicket, 1);
             TapNpc(53);
             // the list shows the rooms with a password first; the check box turns to the open ones
@@ -261,7 +261,11 @@ public class BattleTests
             GameStart.Tap("DefenseTopWindow/_passRoomCheckBox");
             GameStart.Until(() => GameStart.Screen().Contains("Ned's wall"), 600, "Ned's defense listed");
             Assert.DoesNotContain("Oli's gate", GameStart.Screen());
-            Assert.Contains("1 left", GameStart.Screen());
+            Assert.Contains("0 left", GameStart.Screen());
+            // without stamina the defense is refused: the lobby again
+            GameStart.Tap("DefenseTopWindow/_barRoot/DefenseRoomBar");
+            GameStart.Until(() => EngineLoop.FindActive("DefenseTopWindow") != null && GameStart.Screen().Contains("0 left"), 600, "the lobby after the refusal");
+            Assert.False(NetManager.IsRoomMap(NetManager.inst.channelFieldNo));
 
             // the ticket fills the stamina up, and the lobby shows it
             GameStart.Tap("DefenseTopWindow/_ticketButton");
@@ -277,8 +281,15 @@ public class BattleTests
             GameStart.Tap("DefenseTopWindow/_ticketButton");
             GameStart.Until(() => GameStart.Screen().Contains("The stamina is full."), 300, "full");
             GameStart.Tap("OkWindow/Button");
-            GameStart.Tap("DefenseTopWindow/_closeButton");
-            GameStart.Until(() => EngineLoop.FindActive("DefenseTopWindow") == null && UIManager.MainUIVisible, 300, "closed");
+
+            // now the room is entered for one stamina
+            GameStart.Tap("DefenseTopWindow/_passRoomCheckBox");
+            GameStart.Tap("DefenseTopWindow/_barRoot/DefenseRoomBar");
+            GameStart.Until(() => DefenseController.instance != null && FieldName == "Arena", 1200, "in Ned's defense");
+            Assert.Equal(2, (int)stamina[PlayerController.inst.fieldPlayer.playerNo]);
+            GameStart.Tap(MainUI + "_exitButton");
+            GameStart.Tap("YesNoWindow/m_YesButtonLabel");
+            GameStart.Until(() => FieldName == "Starting Town" && DefenseController.instance == null, 1200, "back in town");
         }
     }
 }

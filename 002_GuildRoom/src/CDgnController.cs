@@ -49,13 +49,14 @@ public class CDgnController : DungeonControllerSuperClass
         m_inst = this;
     }
 
-    public static IEnumerator Create(PvpRoomDetailInfo roomDetailInfo)
+    /// <summary>Builds the room's controller (defense: a defense room's, which plays as a challenge dungeon's).</summary>
+    public static IEnumerator Create(PvpRoomDetailInfo roomDetailInfo, bool defense = false)
     {
         if (m_inst != null)
         {
             yield break;
         }
-        CDgnController controller = new GameObject("CDgnController").AddComponent<CDgnController>();
+        CDgnController controller = defense ? new GameObject("DefenseController").AddComponent<DefenseController>() : new GameObject("CDgnController").AddComponent<CDgnController>();
         controller.myRoomDetailInfo = roomDetailInfo;
         controller.participantList.AddRange(System.Array.ConvertAll(roomDetailInfo.playerInfoS, p => p.character_no));
         if (roomDetailInfo.waitTime_sec > 0)

@@ -248,20 +248,30 @@ public class NPCController : FieldPlayerController
         }
     }
 
-    /// <summary>The defense lobby of the NPC's shops, again after its stamina is recovered; other choices close it.</summary>
+    /// <summary>The defense lobby of the NPC's shops: a room chosen is reserved for a stamina and entered; the lobby
+    /// shows again after the stamina's recovery or a refused reservation (no stamina); other choices close it.</summary>
     static IEnumerator DefenseLobby(NPCElement element)
     {
-        var choice = DefenseTopControl.ResultType.Stamina;
-        while (choice == DefenseTopControl.ResultType.Stamina)
+        while (true)
         {
             DefenseStatusGetResponse status = null;
             yield return CommonApi.DefenseStatusGetStart(res => status = res);
-            choice = DefenseTopControl.ResultType.None;
+            var choice = DefenseTopControl.ResultType.None;
+            var joined = default(PvpRoomInfo);
             var top = new GameObject("DefenseTopControl").AddComponent<DefenseTopControl>();
-            top.Init((res, room) => choice = res, element, status);
+            top.Init((res, room) => { choice = res; if (room != null) joined = room.Value; }, element, status);
             yield return new WaitWhile(() => choice == DefenseTopControl.ResultType.None);
             Destroy(top.gameObject);
-            if (choice != DefenseTopControl.ResultType.Stamina) break;
+            if (choice == DefenseTopControl.ResultType.JoinRoom)
+            {
+                var reserved = ServerApiResult.Fail;
+                yield return CommonApi.PvpReserveStart(res => reserved = res, joined.room_uid);
+                if (reserved != ServerApiResult.OK) continue;
+                NetManager.inst.LastEnteredFieldNo = NetManager.inst.channelFieldNo;
+                CommonApi.PvpEnterMap(joined.room_uid);
+                yield break;
+            }
+            if (choice != DefenseTopControl.ResultType.Stamina) yield break;
             List<InventoryListResponsePacket.Bag> bag = null;
             yield return CommonApi.ListupBagStart((items, max) => bag = new List<InventoryListResponsePacket.Bag>(items ?? new InventoryListResponsePacket.Bag[0]));
             bool ended = false;

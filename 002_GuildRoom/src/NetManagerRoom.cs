@@ -46,6 +46,9 @@ public partial class NetManager : MonoBehaviour
             case PvpRoomMode.Official:
                 yield return OfficialPvController.Create(room);
                 break;
+            case PvpRoomMode.Defense:
+                yield return CDgnController.Create(room, true);
+                break;
             case PvpRoomMode.USER_RAID:
                 yield return UserRaidMapController.Create(room);
                 break;

@@ -276,6 +276,7 @@ partial class GameState
         if (room.memberNos.Count >= room.maximumJoin) return "full";
         if (c.level < room.limitLvMin || (room.limitLvMax > 0 && c.level > room.limitLvMax)) return "level";
         if (DungeonPointOf(c) < DungeonPointCost(room)) return "dungeon points";
+        if (room.mode == PvpRoomMode.Defense && DefenseStatusOf(c).stamina <= 0) return "stamina";
         return null;
     }
 
@@ -296,6 +297,8 @@ partial class GameState
         }
         room.memberNos.Add(c.no);
         dungeonPoints[c.no] = DungeonPointOf(c) - DungeonPointCost(room);
+        // a defense takes one stamina
+        if (room.mode == PvpRoomMode.Defense) defenseStamina[c.no] = DefenseStatusOf(c).stamina - 1;
     }
 
     void On(Session session, PvpMakeRoomRequest request, List<ResponsePacket> answers)
@@ -411,6 +414,7 @@ partial class GameState
         {
             // the reservation is given back with its points
             dungeonPoints[c.no] = DungeonPointOf(c) + DungeonPointCost(room);
+            if (room.mode == PvpRoomMode.Defense) defenseStamina[c.no] = DefenseStatusOf(c).stamina + 1;
             if (room.memberNos.Count == 0) room.finished = true;
             response.result = ServerApiResult.Success;
         }
