@@ -292,4 +292,26 @@ public class BattleTests
             GameStart.Until(() => FieldName == "Starting Town" && DefenseController.instance == null, 1200, "back in town");
         }
     }
+    [Fact]
+    public void OfficialPvpTournamentIsEnteredAtItsDeskOnce()
+    {
+        GameStart.ToField("Pia");
+        for (int visit = 0; visit < 2; visit++)
+        {
+            TapNpc(54);
+            GameStart.Until(() => EngineLoop.FindActive("PagedMessageWindow/_nextButton") != null, 600, "the desk's message");
+            Assert.Contains("The Grand Tournament takes entries.", GameStart.Screen());
+            while (EngineLoop.FindActive("PagedMessageWindow/_nextButton") != null) GameStart.Tap("PagedMessageWindow/_nextButton");
+            GameStart.Tap("OfficialPvMenu/EntryButton");
+            if (visit == 1) break;
+            GameStart.Tap("YesNoWindow/m_YesButtonLabel");
+            GameStart.Until(() => GameStart.Screen().Contains("You are entered in the tournament."), 600, "entered");
+            GameStart.Tap("OkWindow/Button");
+            GameStart.Until(() => OfficialPvMenuManager.inst == null, 300, "the desk closed");
+        }
+        // entered, the entry button shows the team
+        GameStart.Until(() => EngineLoop.FindActive("OfficialPvTeamInfoWindow") != null, 600, "the team");
+        var teams = (IDictionary)((IDictionary)GameStart.Field(GameStart.State, "officialTeams"))[50001];
+        Assert.Equal(1, teams.Count);
+    }
 }

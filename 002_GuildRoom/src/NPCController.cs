@@ -243,6 +243,9 @@ public class NPCController : FieldPlayerController
             case NPC_TYPE.DEFENSE:
                 yield return DefenseLobby(element);
                 break;
+            case NPC_TYPE.OFFICIAL_PV:
+                yield return UntilGone(OfficialPvMenuManager.Create(element.npcNo, element.shopNoS).gameObject);
+                break;
             default:
                 yield break;
         }

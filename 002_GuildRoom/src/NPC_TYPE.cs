@@ -50,4 +50,6 @@ public static class NPC_TYPE
     public const int TECH_BATTLE = 42;
     /// <summary>Keeps the defense lobby of its shops' defenses (DefenseTopControl) and its stamina (DefenseStaminaControl).</summary>
     public const int DEFENSE = 43;
+    /// <summary>The tournament desk of official PvP (OfficialPvMenuManager) for the tournaments of its shops.</summary>
+    public const int OFFICIAL_PV = 44;
 }

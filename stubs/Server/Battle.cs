@@ -136,6 +136,36 @@ partial class GameState
         return new[] { ((int)ServerApiResult.SUCCESS).ToString() };
     }
 
+    /// <summary>Official PvP teams by tournament number, then by their leader's character number (one a character).</summary>
+    readonly Dictionary<int, Dictionary<int, OfficialPvpTeamdata>> officialTeams = new Dictionary<int, Dictionary<int, OfficialPvpTeamdata>>();
+    int nextOfficialTeamNo = 1;
+
+    /// <summary>A character enters a tournament of its level as a team of its own.</summary>
+    void On(Session session, OfficialPvPTeamEntryRequestPacket request, List<ResponsePacket> answers)
+    {
+        var c = session.character;
+        var response = new OffisialPvPMakeTeamResponse { result = ServerApiResult.Success };
+        var tournament = Table<OfficialPvData>().find(request.tounNo);
+        Dictionary<int, OfficialPvpTeamdata> teams;
+        if (!officialTeams.TryGetValue(request.tounNo, out teams)) officialTeams[request.tounNo] = teams = new Dictionary<int, OfficialPvpTeamdata>();
+        if (tournament == null || teams.ContainsKey(c.no)) response.result = ServerApiResult.Fail;
+        else if (tournament.IsLimitSetting() && (c.level < tournament.limit_level_lower || c.level > tournament.limit_level_upper)) response.result = ServerApiResult.Invalid_LevelLimit_Out;
+        else teams[c.no] = new OfficialPvpTeamdata { team_no = nextOfficialTeamNo++, team_name = request.name, leader_name = c.name, leader_no = c.no, member_num = 1, score = "0" };
+        answers.Add(response);
+    }
+
+    /// <summary>A team of a tournament (no team number: the character's own; none: team_no 0).</summary>
+    void On(Session session, OPvPGetTeamInfoRequest request, List<ResponsePacket> answers)
+    {
+        Dictionary<int, OfficialPvpTeamdata> teams;
+        var response = new OffisialPvPGetTeaminfoResponse();
+        if (officialTeams.TryGetValue(request.tounNo, out teams))
+        {
+            response.infoS = teams.Values.FirstOrDefault(t => request.teamNo > 0 ? t.team_no == request.teamNo : t.leader_no == session.character.no);
+        }
+        answers.Add(response);
+    }
+
     /// <summary>The field whose map a field number shows: a room's field for a room map, else the field itself.</summary>
     int GeometryOf(int fieldNo)
     {
