@@ -293,25 +293,30 @@ public class BattleTests
         }
     }
     [Fact]
-    public void OfficialPvpTournamentIsEnteredAtItsDeskOnce()
+    public void OfficialPvpTournamentIsEnteredAtItsDeskOnceAndRanksItsTeams()
     {
         GameStart.ToField("Pia");
+        using (var quin = new OtherPlayer("Quin"))
+        {
+            Assert.Equal(ServerApiResult.Success, quin.Exchange<OffisialPvPMakeTeamResponse>(new OfficialPvPTeamEntryRequestPacket("Quin's team", 50001)).result);
+            Assert.Equal(ServerApiResult.Fail, quin.Exchange<OffisialPvPMakeTeamResponse>(new OfficialPvPTeamEntryRequestPacket("Quin's team", 50001)).result);
+        }
         for (int visit = 0; visit < 2; visit++)
         {
             TapNpc(54);
             GameStart.Until(() => EngineLoop.FindActive("PagedMessageWindow/_nextButton") != null, 600, "the desk's message");
             Assert.Contains("The Grand Tournament takes entries.", GameStart.Screen());
             while (EngineLoop.FindActive("PagedMessageWindow/_nextButton") != null) GameStart.Tap("PagedMessageWindow/_nextButton");
-            GameStart.Tap("OfficialPvMenu/EntryButton");
             if (visit == 1) break;
+            GameStart.Tap("OfficialPvMenu/EntryButton");
             GameStart.Tap("YesNoWindow/m_YesButtonLabel");
             GameStart.Until(() => GameStart.Screen().Contains("You are entered in the tournament."), 600, "entered");
             GameStart.Tap("OkWindow/Button");
             GameStart.Until(() => OfficialPvMenuManager.inst == null, 300, "the desk closed");
         }
-        // entered, the entry button shows the team
-        GameStart.Until(() => EngineLoop.FindActive("OfficialPvTeamInfoWindow") != null, 600, "the team");
-        var teams = (IDictionary)((IDictionary)GameStart.Field(GameStart.State, "officialTeams"))[50001];
-        Assert.Equal(1, teams.Count);
+        // entered, the desk shows the qualifying rounds, whose ranking lists both teams
+        GameStart.Tap("OfficialPvPreliminaryMenuWindow/RankingButton");
+        GameStart.Until(() => EngineLoop.FindActive("OfficialPvRankingWindow") != null && GameStart.Screen().Contains("Quin's team"), 600, "the ranking");
+        Assert.Contains("Pia", GameStart.Screen());
     }
 }

@@ -166,6 +166,17 @@ partial class GameState
         answers.Add(response);
     }
 
+    /// <summary>A tournament's ranking: its teams by their score (without a tournament: none here).</summary>
+    void On(Session session, PvpTotalRankingRequest request, List<ResponsePacket> answers)
+    {
+        Dictionary<int, OfficialPvpTeamdata> teams;
+        var ranking = officialTeams.TryGetValue(request.touNo, out teams) ? teams.Values.OrderByDescending(t => t.final_score).ThenBy(t => t.team_no) : Enumerable.Empty<OfficialPvpTeamdata>();
+        answers.Add(new PvpTotalRankingResponsePacket
+        {
+            infoS = ranking.Select(t => new PvpTotalRanking { character_no = t.team_no, name = t.team_name, level = FindCharacter(t.leader_no).level, pvp_point = t.final_score, job_no = new object[0], rankingRank = new object[0] }).ToArray(),
+        });
+    }
+
     /// <summary>The field whose map a field number shows: a room's field for a room map, else the field itself.</summary>
     int GeometryOf(int fieldNo)
     {
