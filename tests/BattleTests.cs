@@ -243,7 +243,7 @@ public class BattleTests
     public void DefenseLobbyListsItsShopsRoomsAndRecoversItsStamina()
     {
         GameStart.ToField("Mia");
-        using (var ned = new OtherPlayer("Ned"))
+        using (var ned = new OtherPlayer("Nils"))
         using (var oli = new OtherPlayer("Oli"))
         {
             // Ned's defense is one of the captain's shop 1; Oli's (shop 2) is not
@@ -295,11 +295,11 @@ public class BattleTests
     [Fact]
     public void OfficialPvpTournamentIsEnteredAtItsDeskOnceAndRanksItsTeams()
     {
-        GameStart.ToField("Pia");
-        using (var quin = new OtherPlayer("Quin"))
+        GameStart.ToField("Ardith");
+        using (var bertram = new OtherPlayer("Bertram"))
         {
-            Assert.Equal(ServerApiResult.Success, quin.Exchange<OffisialPvPMakeTeamResponse>(new OfficialPvPTeamEntryRequestPacket("Quin's team", 50001)).result);
-            Assert.Equal(ServerApiResult.Fail, quin.Exchange<OffisialPvPMakeTeamResponse>(new OfficialPvPTeamEntryRequestPacket("Quin's team", 50001)).result);
+            Assert.Equal(ServerApiResult.Success, bertram.Exchange<OffisialPvPMakeTeamResponse>(new OfficialPvPTeamEntryRequestPacket("Bertram's team", 50001)).result);
+            Assert.Equal(ServerApiResult.Fail, bertram.Exchange<OffisialPvPMakeTeamResponse>(new OfficialPvPTeamEntryRequestPacket("Bertram's team", 50001)).result);
         }
         for (int visit = 0; visit < 2; visit++)
         {
@@ -316,7 +316,7 @@ public class BattleTests
         }
         // entered, the desk shows the qualifying rounds, whose ranking lists both teams
         GameStart.Tap("OfficialPvPreliminaryMenuWindow/RankingButton");
-        GameStart.Until(() => EngineLoop.FindActive("OfficialPvRankingWindow") != null && GameStart.Screen().Contains("Quin's team"), 600, "the ranking");
-        Assert.Contains("Pia", GameStart.Screen());
+        GameStart.Until(() => EngineLoop.FindActive("OfficialPvRankingWindow") != null && GameStart.Screen().Contains("Bertram's team"), 600, "the ranking");
+        Assert.Contains("Ardith", GameStart.Screen());
     }
 }
