@@ -50,8 +50,8 @@ partial class GameState
     }
 
     readonly Dictionary<long, BattleRoom> battleRooms = new Dictionary<long, BattleRoom>();
-    /// <summary>Room numbers of the battle rooms, above those of the guild farms (Room.cs), which share the room maps.</summary>
-    long nextRoomUid = 1000001;
+    /// <summary>Room numbers of the battle rooms, below those of the guild farms (Room.cs, FarmRoomUidBase), which share the room maps.</summary>
+    long nextRoomUid = 1;
 
     /// <summary>Dungeon points by character number (DP_MAX until the character spends some).</summary>
     readonly Dictionary<int, int> dungeonPoints = new Dictionary<int, int>();
@@ -134,6 +134,47 @@ partial class GameState
         TakeItem(c, itemNo, amount);
         dungeonPoints[c.no] = DungeonPointMax;
         return new[] { ((int)ServerApiResult.SUCCESS).ToString() };
+    }
+
+    /// <summary>Official PvP teams by tournament number, then by their leader's character number (one a character).</summary>
+    readonly Dictionary<int, Dictionary<int, OfficialPvpTeamdata>> officialTeams = new Dictionary<int, Dictionary<int, OfficialPvpTeamdata>>();
+    int nextOfficialTeamNo = 1;
+
+    /// <summary>A character enters a tournament of its level as a team of its own.</summary>
+    void On(Session session, OfficialPvPTeamEntryRequestPacket request, List<ResponsePacket> answers)
+    {
+        var c = session.character;
+        var response = new OffisialPvPMakeTeamResponse { result = ServerApiResult.Success };
+        var tournament = Table<OfficialPvData>().find(request.tounNo);
+        Dictionary<int, OfficialPvpTeamdata> teams;
+        if (!officialTeams.TryGetValue(request.tounNo, out teams)) officialTeams[request.tounNo] = teams = new Dictionary<int, OfficialPvpTeamdata>();
+        if (tournament == null || teams.ContainsKey(c.no)) response.result = ServerApiResult.Fail;
+        else if (tournament.IsLimitSetting() && (c.level < tournament.limit_level_lower || c.level > tournament.limit_level_upper)) response.result = ServerApiResult.Invalid_LevelLimit_Out;
+        else teams[c.no] = new OfficialPvpTeamdata { team_no = nextOfficialTeamNo++, team_name = request.name, leader_name = c.name, leader_no = c.no, member_num = 1, score = "0" };
+        answers.Add(response);
+    }
+
+    /// <summary>A team of a tournament (no team number: the character's own; none: team_no 0).</summary>
+    void On(Session session, OPvPGetTeamInfoRequest request, List<ResponsePacket> answers)
+    {
+        Dictionary<int, OfficialPvpTeamdata> teams;
+        var response = new OffisialPvPGetTeaminfoResponse();
+        if (officialTeams.TryGetValue(request.tounNo, out teams))
+        {
+            response.infoS = teams.Values.FirstOrDefault(t => request.teamNo > 0 ? t.team_no == request.teamNo : t.leader_no == session.character.no);
+        }
+        answers.Add(response);
+    }
+
+    /// <summary>A tournament's ranking: its teams by their score (without a tournament: none here).</summary>
+    void On(Session session, PvpTotalRankingRequest request, List<ResponsePacket> answers)
+    {
+        Dictionary<int, OfficialPvpTeamdata> teams;
+        var ranking = officialTeams.TryGetValue(request.touNo, out teams) ? teams.Values.OrderByDescending(t => t.final_score).ThenBy(t => t.team_no) : Enumerable.Empty<OfficialPvpTeamdata>();
+        answers.Add(new PvpTotalRankingResponsePacket
+        {
+            infoS = ranking.Select(t => new PvpTotalRanking { character_no = t.team_no, name = t.team_name, level = FindCharacter(t.leader_no).level, pvp_point = t.final_score, job_no = new object[0], rankingRank = new object[0] }).ToArray(),
+        });
     }
 
     /// <summary>The field whose map a field number shows: a room's field for a room map, else the field itself.</summary>
@@ -276,6 +317,7 @@ partial class GameState
         if (room.memberNos.Count >= room.maximumJoin) return "full";
         if (c.level < room.limitLvMin || (room.limitLvMax > 0 && c.level > room.limitLvMax)) return "level";
         if (DungeonPointOf(c) < DungeonPointCost(room)) return "dungeon points";
+        if (room.mode == PvpRoomMode.Defense && DefenseStatusOf(c).stamina <= 0) return "stamina";
         return null;
     }
 
@@ -296,6 +338,8 @@ partial class GameState
         }
         room.memberNos.Add(c.no);
         dungeonPoints[c.no] = DungeonPointOf(c) - DungeonPointCost(room);
+        // a defense takes one stamina
+        if (room.mode == PvpRoomMode.Defense) defenseStamina[c.no] = DefenseStatusOf(c).stamina - 1;
     }
 
     void On(Session session, PvpMakeRoomRequest request, List<ResponsePacket> answers)
@@ -411,6 +455,7 @@ partial class GameState
         {
             // the reservation is given back with its points
             dungeonPoints[c.no] = DungeonPointOf(c) + DungeonPointCost(room);
+            if (room.mode == PvpRoomMode.Defense) defenseStamina[c.no] = DefenseStatusOf(c).stamina + 1;
             if (room.memberNos.Count == 0) room.finished = true;
             response.result = ServerApiResult.Success;
         }
