@@ -31,7 +31,7 @@ public class DebugMenuTests
     [Fact]
     public void DebugMenuOpensOnADevelopmentServerOnlyAndItsItemPanelPutsTheItemInTheBag()
     {
-        GameStart.ToField("Dora");
+        GameStart.ToField("Doraly");
         GameStart.Tap(Menu + "OnDebugMenu");
         EngineLoop.Frames(5);
         Assert.Null(Object.FindObjectOfType<SimpleDebugControl>());
@@ -72,7 +72,7 @@ public class DebugMenuTests
     [Fact]
     public void ServerAppliesTheDebugCommandsWhoseResultShowsAndTellsTheRest()
     {
-        using (var player = new OtherPlayer("Dirk"))
+        using (var player = new OtherPlayer("Dirkje"))
         {
             string Say(string text) => player.Exchange<SysMsgResponsePacket>(new ChatRequestPacket(" ", text, (sbyte)ChatType.SYSTEM, 0)).inMessage;
             Assert.Equal("/item: no such item or count", Say("/item 99999 1"));

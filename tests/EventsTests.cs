@@ -21,7 +21,7 @@ public class EventsTests
         GameStart.LoginBonusCampaign(true);
         try
         {
-            GameStart.ToField("Eve");
+            GameStart.ToField("Elvina");
             GameStart.Until(() => EngineLoop.FindActive(Icons + "LoginBonus") != null && GameSystem.inst.loginBonusReceive.loginBonusResponse != null, 600, "the login bonus icon");
             // the day's bonus (the everyday one and the total calendar's first day) is already in the bag
             Assert.Equal(1, Count(3001));
@@ -56,7 +56,7 @@ public class EventsTests
         GameStart.LoginBonusCampaign(true);
         try
         {
-            using (var player = new OtherPlayer("Ezra"))
+            using (var player = new OtherPlayer("Ezran"))
             {
                 LoginBonusGetResponsePacket Login(int days)
                 {

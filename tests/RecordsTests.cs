@@ -22,7 +22,7 @@ public class RecordsTests
         GameStart.LoginBonusCampaign(true);
         try
         {
-            GameStart.ToField("Rina");
+            GameStart.ToField("Rinka");
             // the first login clears "First Login": the server tells it, the book icon shows
             GameStart.Until(() => EngineLoop.FindActive(Icons + "Achieve") != null, 600, "the Achieve icon");
             Assert.Equal(new[] { "Adventure" }, AchievementManager.m_inst.newCategoryList);
@@ -61,7 +61,7 @@ public class RecordsTests
         GameStart.LoginBonusCampaign(true);
         try
         {
-            using (var player = new OtherPlayer("Remy"))
+            using (var player = new OtherPlayer("Remko"))
             {
                 player.Exchange<LoginBonusGetResponsePacket>(new LoginBonusGetRequestPacket());
                 Assert.Equal(1001, player.Receive<AchieveNotifyResponsePacket>().achive_no);
