@@ -95,4 +95,27 @@ public class RecordsTests
             GameStart.LoginBonusCampaign(false);
         }
     }
+
+    [Fact]
+    public void InspectionRankingListsThePlayersByInspectionAndOnesOwnRank()
+    {
+        using (var other = new OtherPlayer("Ranko"))
+        {
+            var state = GameStart.State;
+            var chara = state.GetType().GetMethod("FindCharacter", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(state, new object[] { other.CharacterNo });
+            var records = state.GetType().GetMethod("RecordsOf", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(state, new[] { chara });
+            records.GetType().GetField("inspection").SetValue(records, 50);
+            GameStart.ToField("Inka");
+            GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_mainMenu/OnInspectionRanking");
+            InspectionRanking.InspectionRankingBar.InspectionBarMetaData[] Bars() => Object.FindObjectsOfType<InspectionRanking.InspectionRankingBar>()
+                .Where(b => b.gameObject.activeInHierarchy && b.MetaData != null).Select(b => (InspectionRanking.InspectionRankingBar.InspectionBarMetaData)b.MetaData).ToArray();
+            GameStart.Until(() => Bars().Any(b => b.name == "Inka"), 300, "the ranking");
+            // the first has the most; the others, all at 0, share the next rank, one's own bar too
+            var first = Bars().OrderBy(b => b.ranking).First();
+            Assert.Equal(("Ranko", 1, 50), (first.name, first.ranking, first.inspection));
+            Assert.All(Bars().Where(b => b.name != "Ranko"), b => Assert.Equal(2, b.ranking));
+            EngineLoop.PressKey(KeyCode.Escape);
+            GameStart.Until(() => Object.FindObjectOfType<InspectionRanking.InspectionRankingWindow>() == null, 100, "closed");
+        }
+    }
 }

@@ -116,6 +116,12 @@ public class MainMenuExec : UiPanelControl
 		CommonApi.CreateDebugMenu();
 	}
 
+	/// <summary>The inspection ranking: the players by their inspection, and one's own rank.</summary>
+	public void OnInspectionRanking()
+	{
+		InspectionRanking.InspectionRankingWindow.Create();
+	}
+
 	/// <summary>The achievements: their categories, each category's list and an achievement's reward.</summary>
 	public void OnAchievement()
 	{

@@ -3,6 +3,8 @@
 // condition and its target: login days, friends, level, the tutorial's end) and what it gives (an item, money).
 // An achievement is cleared when its condition is met at a check (the login bonus, the achievement lists, the
 // tutorial's end), which tells the character (AchieveNotify); its reward is taken once, alone or with all others.
+// The inspection ranking lists every character by the inspection its records keep (nothing in the stand-in raises
+// it from 0): a character's rank is one more than the characters above it, so equals share a rank.
 // The debug commands that the client's debug panels send as chat ("/item 100001 3").
 // A command applies to the speaker's character when its result shows on a screen: /item puts items in the bag
 // (one when no count is given), /setPvPScore and /setGvGScore keep a score that /getPvPScore and /getGvGScore tell
@@ -31,11 +33,13 @@ partial class GameState
         public AchievementRule find(int no) { return FindRow(no); }
     }
 
-    /// <summary>A character's records: its cleared achievements (true: the reward is taken) and whether it left the tutorial.</summary>
+    /// <summary>A character's records: its cleared achievements (true: the reward is taken), whether it left the
+    /// tutorial, and its inspection.</summary>
     public class Records
     {
         public Dictionary<int, bool> cleared = new Dictionary<int, bool>();
         public bool tutorialCleared;
+        public int inspection;
     }
 
     readonly Dictionary<int, Records> records = new Dictionary<int, Records>();
@@ -102,6 +106,36 @@ partial class GameState
         if (session.character != null) Gain(session.character, request.achieve_id, new AchieveGainAllResponsePacket { gain_itemS = new MinimumItemInfo[0] });
         answers.Add(new AchieveGainResponsePacket());
         if (session.character != null) answers.Add(Status(session));
+    }
+
+    /// <summary>The characters of all accounts, by inspection and then by number.</summary>
+    List<Character> InspectionOrder()
+    {
+        return accounts.Values.SelectMany(a => a.characters).OrderByDescending(c => RecordsOf(c).inspection).ThenBy(c => c.no).ToList();
+    }
+
+    int InspectionRank(List<Character> order, Character c)
+    {
+        return 1 + order.Count(o => RecordsOf(o).inspection > RecordsOf(c).inspection);
+    }
+
+    void On(Session session, InspectionRankingBoardOrderRequestPacket request, List<ResponsePacket> answers)
+    {
+        var order = InspectionOrder();
+        answers.Add(new InspectionRankingBoardOrderResponsePacket
+        {
+            rankingInfo = order.Select(c => new InspectionRankingBoardOrderResponsePacket.RankingData
+            {
+                rank = InspectionRank(order, c), characterNo = c.no, characterName = c.name, inspection = RecordsOf(c).inspection,
+            }).ToArray()
+        });
+    }
+
+    void On(Session session, InspectionRankingBoardMyRankRequestPacket request, List<ResponsePacket> answers)
+    {
+        var c = FindCharacter(request.characterNo);
+        answers.Add(c == null ? new InspectionRankingBoardMyRankResponsePacket()
+            : new InspectionRankingBoardMyRankResponsePacket { rank = InspectionRank(InspectionOrder(), c), characterName = c.name, inspection = RecordsOf(c).inspection });
     }
 
     /// <summary>Gives the rewards of every cleared achievement not taken yet, and tells what they were.</summary>
