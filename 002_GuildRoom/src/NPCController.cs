@@ -5,6 +5,7 @@
  * UI is hidden while the NPC talks (its message in a window), then play goes on.
  */
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 public class NPCController : FieldPlayerController
@@ -210,6 +211,14 @@ public class NPCController : FieldPlayerController
                 JobWindowManager.Create(element);
                 yield return new WaitWhile(() => JobWindowManager.instance != null);
                 break;
+            case NPC_TYPE.THIRD_JOB:
+                var thirdJob = ThirdJobChangeMenuManager.Create();
+                thirdJob.NPCNo = element.npcNo;
+                yield return UntilGone(thirdJob.gameObject);
+                break;
+            case NPC_TYPE.REINCARNATION:
+                yield return UntilGone(ReincarnationManager.Create());
+                break;
             case NPC_TYPE.STREET_STALL:
                 StreetStallManager stall = new GameObject("StreetStallManager").AddComponent<StreetStallManager>();
                 stall.ChangeSelect();
@@ -226,10 +235,40 @@ public class NPCController : FieldPlayerController
             case NPC_TYPE.PVP_ROOM:
                 var pvRoom = new GameObject("PvRoomWindowManager").AddComponent<PvRoomWindowManager>();
                 pvRoom.NPCShopNo = element.shopNoS.Length > 0 ? element.shopNoS[0] : 0;
-                yield return new WaitWhile(() => pvRoom != null);
+                yield return UntilGone(pvRoom.gameObject);
+                break;
+            case NPC_TYPE.TECH_BATTLE:
+                yield return UntilGone(TechBattleManager.Create().gameObject);
+                break;
+            case NPC_TYPE.DEFENSE:
+                yield return DefenseLobby(element);
                 break;
             default:
                 yield break;
+        }
+    }
+
+    /// <summary>The defense lobby of the NPC's shops, again after its stamina is recovered; other choices close it.</summary>
+    static IEnumerator DefenseLobby(NPCElement element)
+    {
+        var choice = DefenseTopControl.ResultType.Stamina;
+        while (choice == DefenseTopControl.ResultType.Stamina)
+        {
+            DefenseStatusGetResponse status = null;
+            yield return CommonApi.DefenseStatusGetStart(res => status = res);
+            choice = DefenseTopControl.ResultType.None;
+            var top = new GameObject("DefenseTopControl").AddComponent<DefenseTopControl>();
+            top.Init((res, room) => choice = res, element, status);
+            yield return new WaitWhile(() => choice == DefenseTopControl.ResultType.None);
+            Destroy(top.gameObject);
+            if (choice != DefenseTopControl.ResultType.Stamina) break;
+            List<InventoryListResponsePacket.Bag> bag = null;
+            yield return CommonApi.ListupBagStart((items, max) => bag = new List<InventoryListResponsePacket.Bag>(items ?? new InventoryListResponsePacket.Bag[0]));
+            bool ended = false;
+            var stamina = new GameObject("DefenseStaminaControl").AddComponent<DefenseStaminaControl>();
+            stamina.Init(res => ended = true, bag, status);
+            yield return new WaitUntil(() => ended);
+            Destroy(stamina.gameObject);
         }
     }
 

@@ -11,10 +11,11 @@ public class SkillItemData : DatTable<SkillItemElement>
         var b = find(skillItemNoB);
         return a != null && b != null && a.skill_no == b.skill_no;
     }
-    public SkillItemElement FindByTriggerType(object a0) { return FindRow(a0); }
+    /// <summary>The first skill item of the trigger (a SkillItemElement.SkillTrigger).</summary>
+    public SkillItemElement FindByTriggerType(object a0) { return Array.Find(elements, e => e.trigger == Convert.ToInt32(a0)); }
     /// <summary>The skills every character has from the start (IsDefaultSKill).</summary>
     public List<SkillItemElement> FindDefaultSkill() { return elements.Where(e => e.IsDefaultSKill).ToList(); }
-    public SkillItemElement FindSkill(object a0) { return FindRow(a0); }
+    public SkillItemElement FindSkill(object a0) { return FindByTriggerType(a0); }
     /// <summary>The first level of the skill line of skill item skillItemNo.</summary>
     public SkillItemElement GetLevelOneSkill(int skillItemNo)
     {
