@@ -8,7 +8,7 @@ partial class GameState
     void On(Session session, ChatRequestPacket request, List<ResponsePacket> answers)
     {
         var me = session.character;
-        if (me == null) return;
+        if (me == null || DebugChat(session, request, answers)) return;
         var line = new ChatResponsePacket
         {
             inCharacterNo = me.no, inName = me.name, inChatType = request.type, inMessage = request.text,

@@ -174,12 +174,12 @@ partial class GameState
     readonly Dictionary<int, int> pvpScores = new Dictionary<int, int>();
     readonly Dictionary<int, int> gvgScores = new Dictionary<int, int>();
 
-    void On(Session session, ChatRequestPacket request, List<ResponsePacket> answers)
+    /// <summary>A chat line that starts with "/" is a debug command, applied here and not said; true when it was one.</summary>
+    bool DebugChat(Session session, ChatRequestPacket request, List<ResponsePacket> answers)
     {
-        if (session.character != null && request.text != null && request.text.StartsWith("/"))
-        {
-            DebugCommand(session.character, request.text.Substring(1).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries), answers);
-        }
+        if (session.character == null || request.text == null || !request.text.StartsWith("/")) return false;
+        DebugCommand(session.character, request.text.Substring(1).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries), answers);
+        return true;
     }
 
     /// <summary>Applies a debug command (its name and arguments) to c and tells the result as a system message.</summary>
