@@ -264,6 +264,9 @@ public partial class NetManager : MonoBehaviour
         yield return ChangeFieldTask(fieldChangePacket);
         // the login's first entry asks for the login bonus (its menu icon shows what it gave)
         GameSystem.inst.loginBonusReceive.StartLoginBonusRequest(isLogin);
+        // at the start the server tells whether the tutorial was cleared; after it the town lists the pickup events
+        yield return TutorialClearAchieve.CheckTutorialClearAchieve(PlayerController.inst.fieldPlayer.playerNo);
+        if (PickupEventListExec.IsCreateField()) PickupEventListExec.Create();
         isLoginWorking = false;
     }
 
