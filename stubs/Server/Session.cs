@@ -30,8 +30,10 @@ class Session
         var frame = packet.ToFrame();
         lock (writeLock)
         {
-            stream.Write(frame, 0, frame.Length);
-            stream.Flush();
+            // a client that has gone gets nothing: its own session's loop ends and leaves it
+            try { stream.Write(frame, 0, frame.Length); stream.Flush(); }
+            catch (System.IO.IOException) { }
+            catch (ObjectDisposedException) { }
         }
     }
 
