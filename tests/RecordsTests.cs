@@ -22,7 +22,7 @@ public class RecordsTests
         GameStart.LoginBonusCampaign(true);
         try
         {
-            GameStart.ToField("Rina");
+            GameStart.ToField("Rinka");
             // the first login clears "First Login": the server tells it, the book icon shows
             GameStart.Until(() => EngineLoop.FindActive(Icons + "Achieve") != null, 600, "the Achieve icon");
             Assert.Equal(new[] { "Adventure" }, AchievementManager.m_inst.newCategoryList);
@@ -61,7 +61,7 @@ public class RecordsTests
         GameStart.LoginBonusCampaign(true);
         try
         {
-            using (var player = new OtherPlayer("Remy"))
+            using (var player = new OtherPlayer("Remko"))
             {
                 player.Exchange<LoginBonusGetResponsePacket>(new LoginBonusGetRequestPacket());
                 Assert.Equal(1001, player.Receive<AchieveNotifyResponsePacket>().achive_no);
@@ -93,6 +93,29 @@ public class RecordsTests
         {
             today.SetValue(state, day);
             GameStart.LoginBonusCampaign(false);
+        }
+    }
+
+    [Fact]
+    public void InspectionRankingListsThePlayersByInspectionAndOnesOwnRank()
+    {
+        using (var other = new OtherPlayer("Ranko"))
+        {
+            var state = GameStart.State;
+            var chara = state.GetType().GetMethod("FindCharacter", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(state, new object[] { other.CharacterNo });
+            var records = state.GetType().GetMethod("RecordsOf", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(state, new[] { chara });
+            records.GetType().GetField("inspection").SetValue(records, 50);
+            GameStart.ToField("Inka");
+            GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_mainMenu/OnInspectionRanking");
+            InspectionRanking.InspectionRankingBar.InspectionBarMetaData[] Bars() => Object.FindObjectsOfType<InspectionRanking.InspectionRankingBar>()
+                .Where(b => b.gameObject.activeInHierarchy && b.MetaData != null).Select(b => (InspectionRanking.InspectionRankingBar.InspectionBarMetaData)b.MetaData).ToArray();
+            GameStart.Until(() => Bars().Any(b => b.name == "Inka"), 300, "the ranking");
+            // the first has the most; the others, all at 0, share the next rank, one's own bar too
+            var first = Bars().OrderBy(b => b.ranking).First();
+            Assert.Equal(("Ranko", 1, 50), (first.name, first.ranking, first.inspection));
+            Assert.All(Bars().Where(b => b.name != "Ranko"), b => Assert.Equal(2, b.ranking));
+            EngineLoop.PressKey(KeyCode.Escape);
+            GameStart.Until(() => Object.FindObjectOfType<InspectionRanking.InspectionRankingWindow>() == null, 100, "closed");
         }
     }
 }
