@@ -131,6 +131,9 @@ static class GameStart
 
     public static object Field(object o, string name) { return o.GetType().GetField(name, All).GetValue(o); }
 
+    /// <summary>Changes the server stand-in's state under its lock, so that no request in flight reads it meanwhile.</summary>
+    public static void Locked(Action change) { lock (Field(State, "gate")) change(); }
+
     /// <summary>Runs frames until done holds; fails after maxFrames. Frames run ten times faster than on a device;
     /// some of the game's network waits count game time, so each frame still leaves the server's threads a moment.
     /// On a loaded machine the frames past maxFrames go on, slower, until as many times 20 ms have passed.</summary>

@@ -77,7 +77,7 @@ public class JobTests
         GameStart.ToField("Zane");
         Set(Character, "jobNo", 2);
         var growth = Growth;
-        ((System.Collections.Generic.HashSet<int>)GameStart.Field(growth, "learned")).Add(40011);
+        GameStart.Locked(() => ((System.Collections.Generic.HashSet<int>)GameStart.Field(growth, "learned")).Add(40011));
         Set(growth, "jobExp", 40);
         // a level-1 swordsman gets the job menu: its re-change lists the other first job
         Talk();
@@ -144,7 +144,7 @@ public class JobTests
         var job = System.Activator.CreateInstance(jobs.GetType().GetGenericArguments()[0]);
         Set(job, "jobNo", jobNo);
         Set(job, "held", true);
-        jobs.Add(job);
+        GameStart.Locked(() => jobs.Add(job));
     }
 
     [Fact]
@@ -178,8 +178,7 @@ public class JobTests
         Holds(4);
         Holds(5);
         var learned = (System.Collections.Generic.HashSet<int>)GameStart.Field(growth, "learned");
-        learned.Add(40012);
-        learned.Add(40013);
+        GameStart.Locked(() => learned.UnionWith(new[] { 40012, 40013 }));
         return growth;
     }
 
@@ -256,7 +255,7 @@ public class JobTests
         Assert.Equal((short)55, GameStart.Field(Character, "level"));
 
         GameStart.Tap("ReincarnationConfirmationWindow/BackButton");
-        ((System.Collections.Generic.HashSet<int>)GameStart.Field(Growth, "clearedQuests")).Add(40001);
+        GameStart.Locked(() => ((System.Collections.Generic.HashSet<int>)GameStart.Field(Growth, "clearedQuests")).Add(40001));
         GameStart.Tap("ReincarnationWindow/OKButton");
         Assert.Equal(new[] { "OK", "OK", "OK", "OK" }, RebirthConditions());
         GameStart.Tap("ReincarnationConfirmationWindow/OKButton");

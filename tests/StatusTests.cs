@@ -75,7 +75,7 @@ public class StatusTests
         Assert.Null(EngineLoop.FindActive(Window + "m_TapMessage"));
 
         // the former names (a rename at character selection keeps them) are listed from the profile
-        ((System.Collections.Generic.List<string>)GameStart.Field(Growth, "oldNames")).AddRange(new[] { "Ren", "Wenna" });
+        GameStart.Locked(() => ((System.Collections.Generic.List<string>)GameStart.Field(Growth, "oldNames")).AddRange(new[] { "Ren", "Wenna" }));
         GameStart.Tap(Window + "NameChangeHistoryButton");
         GameStart.Until(() => GameStart.Screen().Contains("Ren\nWenna"), 300, "the former names");
         GameStart.Tap("UI Root (2D)/OkWindow/Button");
@@ -93,8 +93,7 @@ public class StatusTests
         var over = Activator.CreateInstance(buff.GetType());
         foreach (var (field, value) in new (string, object)[] { ("id", 40010), ("seconds", 60), ("start", DateTime.Now.AddSeconds(-61)) })
             over.GetType().GetField(field).SetValue(over, value);
-        buffs.Add(buff);
-        buffs.Add(over);
+        GameStart.Locked(() => { buffs.Add(buff); buffs.Add(over); });
 
         GameStart.Tap(Menu + "OnStatusEffect");
         // the total first, then the running buff (the one that ran out is gone)
