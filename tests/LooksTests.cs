@@ -39,6 +39,12 @@ public class LooksTests
         Assert.Equal(3, HairSalonManager.Instance.Model.GetAvatar.hair_id_org);
         Assert.Equal(1, PlayerController.inst.GetAvatar.hair_id_org);
         Assert.Equal("300G", Label("HairSalonMenu/m_SumMoneyValLabel/m_SumMoneyValLabel"));
+        // the hair colour category: a second colour is added to the price
+        GameStart.Tap("HairSalonMenu/SalonCategoryButton");
+        GameStart.Tap("HairSalonMenu/m_SalonCategoryGrid/CategoryBar#2");
+        GameStart.Until(() => Label("HairSalonMenu/m_SalonCategoryButtonLabel/m_SalonCategoryButtonLabel") == "Hair colour", 100, "the colours");
+        GameStart.Tap("HairSalonMenu/m_ScrollBarPanel/m_BarRoot/HairSalonBar#2");
+        Assert.Equal("350G", Label("HairSalonMenu/m_SumMoneyValLabel/m_SumMoneyValLabel"));
 
         GameStart.Tap("HairSalonMenu/OKButton");
         GameStart.Tap("UI Root (2D)/YesNoWindow/m_YesButtonLabel");
@@ -46,7 +52,8 @@ public class LooksTests
         GameStart.Tap("UI Root (2D)/YesNoWindow/m_NoButtonLabel");
         GameStart.Until(() => HairSalonManager.Instance == null && UIManager.MainUIVisible, 300, "the salon closed");
         Assert.Equal(3, GameStart.Field(Character, "hairType"));
-        Assert.Equal(700, GameStart.Field(Character, "money"));
+        Assert.Equal(2, GameStart.Field(Character, "hairColorNo"));
+        Assert.Equal(650, GameStart.Field(Character, "money"));
         Assert.Equal(3, PlayerController.inst.GetAvatar.hair_id_org);
 
         // the guide is shown once; the salon now starts from the new style, which costs nothing to keep
