@@ -127,6 +127,40 @@ public class JobTests
         Assert.Empty((IList)GameStart.Field(Character, "bag"));
     }
 
+    [Fact]
+    public void JobMenuResetsGiveBackTheSpentStatusPointsAndTheSkillsWithTheirShortcuts()
+    {
+        GameStart.ToField("Yves");
+        Set(Character, "jobNo", 2);
+        var growth = Growth;
+        GameStart.Locked(() =>
+        {
+            Set(growth, "str", (short)8);
+            Set(growth, "statPt", (short)7);
+            ((System.Collections.Generic.HashSet<int>)GameStart.Field(growth, "learned")).Add(40011);
+            Set(growth, "jobExp", 40);
+        });
+        ShortCutManager.m_inst.ShortcutSave(new SkillShortcutData(new SkillInstance(GlobalResources.GLOBAL_RESOURCES.skillItemData.find(40011))), ShortcutKind.Skill, 0, "40011");
+
+        Talk();
+        Next();
+        GameStart.Tap("JObMenuWindow/StatusResetButton");
+        GameStart.Tap(Yes);
+        GameStart.Tap("OKWindow/OKButton");
+        Assert.Equal((short)5, GameStart.Field(growth, "str"));
+        Assert.Equal((short)10, GameStart.Field(growth, "statPt"));
+
+        Talk();
+        Next();
+        GameStart.Tap("JObMenuWindow/SkillResetButton");
+        GameStart.Tap(Yes);
+        GameStart.Tap("OKWindow/OKButton");
+        Finished();
+        Assert.Empty((IEnumerable)GameStart.Field(growth, "learned"));
+        Assert.Equal(50, GameStart.Field(growth, "jobExp"));
+        Assert.NotEqual(ShortcutKind.Skill, ShortCutManager.m_inst.myCharaShortcut.shortcutData[0].kind);
+    }
+
     /// <summary>The job NPC's way on for a mage: the wizard's unlock menu.</summary>
     static void ToWizardUnlock()
     {
