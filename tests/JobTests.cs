@@ -257,6 +257,9 @@ public class JobTests
         GameStart.Until(() => GameStart.Screen().Contains("Paladin is unlocked."), 300, "unlocked");
         GameStart.Tap("OKWindow/OKButton");
         Assert.Equal(new[] { "Paladin:Unlock", "Warlord:Lock" }, ThirdJobs());
+        GameStart.Tap("ThirdJobChangeMenu/SkillListButton");
+        GameStart.Until(() => Object.FindObjectsOfType<ThirdJobChangeSkillBar>().Any(b => b.gameObject.activeInHierarchy && b.SkillNode.skillItem.japanese_name == "Holy Aura"), 300, "the paladin's skills");
+        GameStart.Tap("ThirdJobChangeSkillListMenu/BackButton");
         Assert.Equal(7, GameStart.Field(Character, "jobNo"));
         Assert.Equal(0, GameStart.BagCount(40005));
         Assert.Equal(7, PlayerController.inst.playerStatus.featureNo);
