@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 // Job 24: the hair salon of the hairdresser NPC: a style tried on the preview model, paid and kept by the server,
-// paid with a makeup stone instead, and the refusal without the money.
+// paid with a makeup stone instead, the refusal without the money and the reset of the preview.
 public class LooksTests
 {
     static object Character { get { return GameStart.Characters.Cast<object>().Single(); } }
@@ -74,6 +74,13 @@ public class LooksTests
         Assert.Equal(1, GameStart.Field(Character, "hairType"));
         Assert.Equal(1, PlayerController.inst.GetAvatar.hair_id_org);
         Assert.NotNull(HairSalonManager.Instance);
+        // the reset takes the preview back to the character's own looks
+        GameStart.Tap("HairSalonMenu/ResetButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Go back to your current looks?"), 100, "asked");
+        GameStart.Tap("UI Root (2D)/YesNoWindow/m_YesButtonLabel");
+        GameStart.Until(() => Label("HairSalonMenu/m_SumMoneyValLabel/m_SumMoneyValLabel") == "0G", 300, "nothing to pay");
+        Assert.Equal(1, HairSalonManager.Instance.Model.GetAvatar.hair_id_org);
+        GameStart.Tap("HairSalonMenu/m_ScrollBarPanel/m_BarRoot/HairSalonBar#2");
         // without a makeup stone its button offers one from the paid shop; closed, the salon stays as it was
         GameStart.Tap("HairSalonMenu/StoneBuyButton");
         GameStart.Until(() => GameStart.Screen().Contains("Makeup Stone"), 100, "the stone offered");
