@@ -8,6 +8,8 @@ public class BattleTests
 {
     const string MainUI = "UGUI(Clone)/_canvas/MainUI/MainUI/";
     const string Dungeons = "ChallengeDungeonMainMenuWindow";
+    const int DpPotion = 50010;
+    const int DefenseTicket = 50011;
 
     /// <summary>Taps an NPC of the starting town (its function, as PlayerController runs it).</summary>
     static void TapNpc(int npcNo)
@@ -96,17 +98,23 @@ public class BattleTests
 
             var points = (IDictionary)GameStart.Field(GameStart.State, "dungeonPoints");
             points[PlayerController.inst.fieldPlayer.playerNo] = 10;
+            CommonApi.CheatGetItem(DpPotion, 1);
             TapNpc(50);
             GameStart.Tap("DungeonSelectMenu/ChallengeDungeonButton");
             GameStart.Until(() => Object.FindObjectsOfType<ChallengeDungeonMenuBar>().Any(b => b.gameObject.activeInHierarchy && b.RoomInfo.room_uid == room), 300, "Finn's room listed");
             GameStart.Tap(Dungeons + "/m_Grid/ChallengeDungeonMenuBar");
             GameStart.Tap("ChallengeDungeonRecruitMenu/JoinButton");
-            // 10 points are too few for the cave's 30: the points are to be restored first
+            // 10 points are too few for the cave's 30: the points are to be restored first, here with a DP potion
             GameStart.Until(() => EngineLoop.FindActive("DPRepairItemMenu") != null, 300, "DP repair");
             Assert.Null(CDgnController.m_inst);
-            GameStart.Tap("DPRepairItemMenu/BackButton");
+            GameStart.Tap("DPRepairItemMenu/EvoDungeonItemBar");
+            GameStart.Tap("DPRepairItemSelectMenu/OKButton");
+            GameStart.Tap("DPRepairItemMenu/OKButton");
+            GameStart.Tap("OkWindow/Button");
+            GameStart.Until(() => EngineLoop.FindActive("DPRepairItemMenu") == null, 300, "DP repair closed");
+            Assert.Equal(100, DungeonPoints);
+            Assert.Equal(0, GameStart.BagCount(DpPotion));
 
-            points[PlayerController.inst.fieldPlayer.playerNo] = 100;
             GameStart.Tap("ChallengeDungeonRecruitMenu/JoinButton");
             GameStart.Until(() => CDgnController.m_inst != null && FieldName == "Mossy Cave", 1200, "in Finn's room");
             Assert.Equal(70, DungeonPoints);
@@ -175,6 +183,102 @@ public class BattleTests
             Assert.True(PvController.m_inst.IsGameFighting());
             GameStart.Until(() => { other.Send(new PvpRoomDetailRequest(room)); return !PvController.m_inst.IsGameFighting(); }, 3000, "battle over");
             GameStart.Until(() => PvController.m_inst == null && FieldName == "Starting Town", 1200, "back in town");
+        }
+    }
+    [Fact]
+    public void TechBattleListsTheRoomsOfThePlayersLevelAndShowsOne()
+    {
+        GameStart.ToField("Ivy");
+        using (var jon = new OtherPlayer("Jon"))
+        using (var kai = new OtherPlayer("Kai"))
+        {
+            // rooms of the two battles: the second needs level 5, which Ivy has not
+            foreach (var owner in new[] { jon, kai })
+            {
+                int battle = owner == jon ? 50001 : 50002;
+                owner.Exchange<PvpMakeRoomResponsePacket>(new PvpMakeRoomRequest(50100, 4, 300, 600, "Run " + battle, "", FieldVsRule.CheckBattle, 0, PvpRoomMode.Technical,
+                    battle, 1, 100, false, PvRuleElement.TeamType.PVP, false, false, false, 0, 0, 0));
+            }
+            TapNpc(52);
+            GameStart.Until(() => ListedTechRooms.Length > 0, 1200, "the tech battle rooms");
+            Assert.Equal(new[] { "1/4 Run 50001" }, ListedTechRooms);
+            Assert.Contains("100P", GameStart.Screen());
+
+            GameStart.Tap("TechBattleRoomSelectMenu/m_BarPanel/m_BarRoot/TechBattleRoomBar");
+            GameStart.Until(() => EngineLoop.FindActive("TechBattleRoomDetailMenu") != null, 300, "the room's detail");
+            Assert.Contains("1/4 Run 50001", GameStart.Screen());
+            // back from the detail closes the tech battle screen
+            GameStart.Tap("TechBattleRoomDetailMenu/m_BackButton");
+            GameStart.Until(() => TechBattleManager.Inst == null && Object.FindObjectOfType<TechBattleRoomSelectMenu>() == null, 300, "closed");
+        }
+    }
+
+    static string[] ListedTechRooms
+    {
+        get
+        {
+            return Object.FindObjectsOfType<TechBattleRoomBar>().Where(b => b.gameObject.activeInHierarchy && b.RoomInfo != null)
+                .Select(b => b.RoomInfo.Value.current_join + "/" + b.RoomInfo.Value.maximum_join + " " + b.RoomInfo.Value.comment).ToArray();
+        }
+    }
+    [Fact]
+    public void DungeonPointsAreRestoredOnlyWithARepairItemOfTheBag()
+    {
+        using (var player = new OtherPlayer("Lou"))
+        {
+            var points = (IDictionary)GameStart.Field(GameStart.State, "dungeonPoints");
+            points[player.CharacterNo] = 5;
+            player.Send(new CommandRequestPacket("cheatItem", "10001 1", true));
+            System.Func<int, string> heal = item => player.Exchange<CommandResponsePacket>(new CommandRequestPacket("HealAdventurePoint", item + " 1 1", false)).resultS[0];
+            // a potion is no repair item, and a DP potion must be in the bag
+            Assert.Equal(((int)ServerApiResult.Fail).ToString(), heal(10001));
+            Assert.Equal(((int)ServerApiResult.Fail).ToString(), heal(DpPotion));
+            Assert.Equal(5, (int)points[player.CharacterNo]);
+            player.Send(new CommandRequestPacket("cheatItem", DpPotion + " 1", true));
+            Assert.Equal("0", heal(DpPotion));
+            Assert.Equal(100, (int)points[player.CharacterNo]);
+        }
+    }
+    [Fact]
+    public void DefenseLobbyListsItsShopsRoomsAndRecoversItsStamina()
+    {
+        GameStart.ToField("Mia");
+        using (var ned = new OtherPlayer("Nils"))
+        using (var oli = new OtherPlayer("Oli"))
+        {
+            // Ned's defense is one of the captain's shop 1; Oli's (shop 2) is not
+            foreach (var owner in new[] { ned, oli })
+            {
+                owner.Exchange<PvpMakeRoomResponsePacket>(new PvpMakeRoomRequest(50100, 4, 600, 600, owner == ned ? "Ned's wall" : "Oli's gate", "", FieldVsRule.Defense, 0, PvpRoomMode.Defense,
+                    owner == ned ? 50001 : 50002, 1, 99, false, PvRuleElement.TeamType.NoNeed, false, 0, 0, string.Empty, false, 0));
+            }
+            var stamina = (IDictionary)GameStart.Field(GameStart.State, "defenseStamina");
+            stamina[PlayerController.inst.fieldPlayer.playerNo] = 1;
+            CommonApi.CheatGetItem(DefenseTicket, 1);
+            TapNpc(53);
+            // the list shows the rooms with a password first; the check box turns to the open ones
+            GameStart.Until(() => GameStart.Screen().Contains("No item"), 600, "no room with a password");
+            GameStart.Tap("DefenseTopWindow/_passRoomCheckBox");
+            GameStart.Until(() => GameStart.Screen().Contains("Ned's wall"), 600, "Ned's defense listed");
+            Assert.DoesNotContain("Oli's gate", GameStart.Screen());
+            Assert.Contains("1 left", GameStart.Screen());
+
+            // the ticket fills the stamina up, and the lobby shows it
+            GameStart.Tap("DefenseTopWindow/_ticketButton");
+            GameStart.Tap("DefenseStaminaChargeWindow/_selectButton");
+            GameStart.Tap("DefenseStaminaItemSelectWindow/OKButton");
+            GameStart.Tap("DefenseStaminaChargeWindow/_chargeButton");
+            GameStart.Until(() => GameStart.Screen().Contains("The stamina was recovered."), 300, "recovered");
+            GameStart.Tap("OkWindow/Button");
+            GameStart.Until(() => GameStart.Screen().Contains("3 left"), 600, "the lobby again");
+            Assert.Equal(0, GameStart.BagCount(DefenseTicket));
+
+            // full now: the recovery is refused before any item is used
+            GameStart.Tap("DefenseTopWindow/_ticketButton");
+            GameStart.Until(() => GameStart.Screen().Contains("The stamina is full."), 300, "full");
+            GameStart.Tap("OkWindow/Button");
+            GameStart.Tap("DefenseTopWindow/_closeButton");
+            GameStart.Until(() => EngineLoop.FindActive("DefenseTopWindow") == null && UIManager.MainUIVisible, 300, "closed");
         }
     }
 }

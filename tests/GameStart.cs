@@ -61,6 +61,8 @@ static class GameStart
         run = Folder = run ?? Path.Combine(runs, Guid.NewGuid().ToString("N"));
         // The game of an earlier boot leaves the server, as when the app's process ends: its connection closes.
         if (NetManager.inst != null) typeof(NetManager).GetMethod("CloseSocket", All).Invoke(NetManager.inst, null);
+        // and its voice room
+        ExitGames.Client.Photon.Voice.PhotonVoiceNetwork.Disconnect();
         EngineLoop.Init(run, Path.Combine(Shipped, "Resources"));
         // Managers that the game makes once for its whole run: a new world needs new ones.
         typeof(UGUI.CanvasManager).GetField("_instance", All).SetValue(null, null);
@@ -71,6 +73,9 @@ static class GameStart
         typeof(GameSystemBase).GetMethod("ResetInitSceneState", All).Invoke(null, null);
         // a bag request that the last run left waiting would hold the next one's
         CommonApi.ResetBlockRequestedInventoryList();
+        // the resident effects that an earlier boot loaded went with its world
+        var effects = typeof(EffectManager).GetField("sysEffectPrehabTable", All).GetValue(null);
+        effects.GetType().GetMethod("Clear").Invoke(effects, null);
         Host("Install", Path.Combine(Shipped, "StreamingAssets"), Application.streamingAssetsPath);
         Host("Pack", Path.Combine(Shipped, "Resources", "data", "InternalRevisionInfo"), Path.Combine(run, "Resources", "data", "InternalRevisionInfo.zip"));
         var server = State;
@@ -133,6 +138,9 @@ static class GameStart
 
     /// <summary>Changes the server stand-in's state under its lock, so that no request in flight reads it meanwhile.</summary>
     public static void Locked(Action change) { lock (Field(State, "gate")) change(); }
+
+    /// <summary>Switches the server stand-in's login bonus campaign (off unless the server starts with it).</summary>
+    public static void LoginBonusCampaign(bool on) { State.GetType().GetField("loginBonusCampaign").SetValue(State, on); }
 
     /// <summary>Runs frames until done holds; fails after maxFrames. Frames run ten times faster than on a device;
     /// some of the game's network waits count game time, so each frame still leaves the server's threads a moment.

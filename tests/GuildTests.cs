@@ -27,7 +27,6 @@ public class GuildTests
         GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildInfoWindow") != null, 300, "guild info");
         GameStart.Tap("UI Root (2D)/GuildInfoWindow/MemberButton");
         GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildMemberInfoWindow/Grid/GuildMemberBar") != null, 300, "member list");
-        Console.WriteLine(GameStart.Screen());
         GameStart.Tap("UI Root (2D)/GuildMemberInfoWindow/OkButton");
         GameStart.Tap("UI Root (2D)/GuildInfoWindow/StatusButton");
         GameStart.Tap("UI Root (2D)/GuildStatusWindow/LvUpInfoButton");
@@ -70,7 +69,6 @@ public class GuildTests
         GameStart.Tap("UI Root (2D)/GuildStyleMenuWindow/CloseButton");
         GameStart.Tap("UI Root (2D)/GuildNpcMenu/CloseButton");
         EngineLoop.Frames(60);
-        Console.WriteLine(string.Join("\n", EngineLoop.ListOpen().Where(x => x.StartsWith("UI Root"))) + "\n" + GameStart.Screen());
     }
 
     [Fact]
@@ -82,8 +80,9 @@ public class GuildTests
             Assert.Equal(ServerApiResult.SUCCESS, leader.Exchange<GuildCreateRespons>(new GuildCreateRequest("Wolves", 0)).result);
             Assert.Equal(ServerApiResult.SUCCESS, leader.Exchange<GuildRecruitSetRespons>(new GuildRecruitSetRequest(null, 9, 1, 99, "join us", 0)).result);
             GameStart.Tap(Menu + "OnGuildBoard");
-            GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildBoardMenu") != null, 300, "board");
-            GameStart.Tap("UI Root (2D)/GuildBoardMenu/m_grid/m_guildBar");
+            GameStart.Tap("UI Root (2D)/GuildBoardMenu/SearchButton");
+            GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildListWindow/m_Grid/GuildBar") != null, 300, "guild list");
+            GameStart.Tap("UI Root (2D)/GuildListWindow/m_Grid/GuildBar");
             GameStart.Tap("UI Root (2D)/GuildDetailWindow/ApplyButton");
             GameStart.Tap("UI Root (2D)/YesNoWindow/m_YesButtonLabel");
             GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/OkWindow") != null, 100, "applied");
@@ -104,21 +103,25 @@ public class GuildTests
             GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildGarageInputWindow") == null, 300, "deposited");
             var stored = leader.Exchange<GuildGarageListResponsePacket>(new GuildGarageListRequest()).dataS.Single();
             Assert.Equal(4, stored.itemCount);
-            Assert.Equal(ServerApiResult.SUCCESS, leader.Exchange<GuildGarageMovetoBagRespons>(new GuildGarageMovetoBagRequest(stored.itemUniqueNo, 4)).result);
-            Assert.Empty(leader.Exchange<GuildGarageListResponsePacket>(new GuildGarageListRequest()).dataS);
+            Assert.Equal(ServerApiResult.SUCCESS, leader.Exchange<GuildGarageMovetoBagRespons>(new GuildGarageMovetoBagRequest(stored.itemUniqueNo, 1)).result);
+            GameStart.Tap("UI Root (2D)/GuildGarageManager/Deposit/CloseButton");
+            GameStart.TapNpc("GuildKeeper");
+            GameStart.Until(() => GameStart.Screen().Contains("x3"), 300, "garage listed");
+            GameStart.Tap("UI Root (2D)/GuildGarageManager/Drawer/GuildGarageBar");
+            GameStart.Tap("UI Root (2D)/GuildGarageInputWindow/OKButton");
+            GameStart.Until(() => leader.Exchange<GuildGarageListResponsePacket>(new GuildGarageListRequest()).dataS.Length == 0, 300, "drawn out");
             GameStart.Tap("UI Root (2D)/GuildGarageManager/Deposit/CloseButton");
             GameStart.TapNpc("GuildGuide");
             GameStart.Until(() => GameStart.Screen().Contains("Guild Training Grounds"), 300, "maps");
             GameStart.Tap("UI Root (2D)/GuildDedicatedMapMenu/m_BarGrid/m_BarPrefab");
             EngineLoop.Frames(60);
-            Console.WriteLine(string.Join("\n", EngineLoop.ListOpen().Where(x => x.StartsWith("UI Root"))) + "\n" + GameStart.Screen());
         }
     }
 
     [Fact]
     public void LeaderRecruitsAcceptsRemovesAndBreaksUp()
     {
-        GameStart.ToField("Iris");
+        GameStart.ToField("Irma");
         GameStart.Run(NetManager.inst, Made("Hawks"));
         GameStart.Tap(Menu + "OnGuildBoard");
         GameStart.Tap("UI Root (2D)/GuildBoardMenu/RecruitButton");
@@ -132,6 +135,7 @@ public class GuildTests
             GameStart.Tap("UI Root (2D)/ApplyCheckWindow/GuildApplyButton");
             GameStart.Tap("UI Root (2D)/ApplyCheckWindow/m_ScrollBarPanel/m_BarRoot/FriendApplyPlayerBar");
             GameStart.Tap("UI Root (2D)/YesNoWindowWithButton/m_LeftButtonLabel");
+            GameStart.Until(() => GameStart.Screen().Contains("Jack joined the guild."), 300, "accepted");
             GameStart.Tap("UI Root (2D)/OkWindow/Button");
             GameStart.Tap("UI Root (2D)/ApplyCheckWindow/CloseButton");
             GameStart.Tap(Menu + "OnGuild");
@@ -140,6 +144,7 @@ public class GuildTests
             Assert.True(EngineLoop.TypeText("Raid tonight"));
             GameStart.Tap("UI Root (2D)/GuildWindow/m_send_button_label");
             GameStart.Tap("UI Root (2D)/ConfirmationWindow/m_transmission_button_label");
+            GameStart.Until(() => GameStart.Screen().Contains("Sent"), 300, "notice sent");
             GameStart.Tap("UI Root (2D)/OKWindow2/m_ok_button_label");
             GameStart.Tap(Menu + "OnGuild");
             GameStart.Tap("UI Root (2D)/GuildInfoWindow/MemberButton");
@@ -154,7 +159,6 @@ public class GuildTests
             GameStart.Tap("UI Root (2D)/YesNoWindow/m_YesButtonLabel");
             GameStart.Tap("UI Root (2D)/OkWindow/Button");
             EngineLoop.Frames(60);
-            Console.WriteLine(string.Join("\n", EngineLoop.ListOpen().Where(x => x.StartsWith("UI Root"))) + "\n" + GameStart.Screen());
         }
     }
 
@@ -166,6 +170,7 @@ public class GuildTests
         CommonApi.CheatGetItem(30001, 2);
         GameStart.TapNpc("GuardianKeeper");
         GameStart.Tap("UI Root (2D)/GuildGuardianWindow/EmployButton");
+        GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildGuardianEmployWindow/m_BarScrollPanel/m_BarRoot/Bar") != null, 300, "guardians listed");
         GameStart.Tap("UI Root (2D)/GuildGuardianEmployWindow/OKButton");
         GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildGuardianDeliverWindow/m_BarScrollPanel/m_BarRoot/Bar") != null, 300, "items asked for");
         GameStart.Tap("UI Root (2D)/GuildGuardianDeliverWindow/m_BarScrollPanel/m_BarRoot/Bar/m_CountInput/m_UpArrow");
@@ -175,6 +180,18 @@ public class GuildTests
         GameStart.Tap("UI Root (2D)/GuildGuardianEmployWindow/OKButton");
         GameStart.Tap("UI Root (2D)/OkWindow/Button");
         GameStart.Tap("UI Root (2D)/GuildGuardianEmployWindow/CloseButton");
+        CommonApi.CheatGetItem(30002, 3);
+        GameStart.Tap("UI Root (2D)/GuildGuardianWindow/FacilitiesButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Training Yard"), 300, "facilities listed");
+        GameStart.Tap("UI Root (2D)/GuildGuardianFacilitiesWindow/OKButton");
+        GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildGuardianDeliverWindow/m_BarScrollPanel/m_BarRoot/Bar#2") != null, 300, "facility's items");
+        GameStart.Tap("UI Root (2D)/GuildGuardianDeliverWindow/m_BarScrollPanel/m_BarRoot/Bar/m_CountInput/m_UpArrow#2");
+        GameStart.Tap("UI Root (2D)/GuildGuardianDeliverWindow/m_BarScrollPanel/m_BarRoot/Bar/m_CountInput/m_UpArrow#2");
+        GameStart.Tap("UI Root (2D)/GuildGuardianDeliverWindow/OKButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Items handed in for Training Yard."), 100, "handed in");
+        GameStart.Tap("UI Root (2D)/OkWindow/Button");
+        GameStart.Until(() => GameStart.Screen().Contains("40%"), 300, "facility raised");
+        GameStart.Tap("UI Root (2D)/GuildGuardianFacilitiesWindow/CloseButton");
         GameStart.Tap("UI Root (2D)/GuildGuardianWindow/CageButton");
         var guild = ((System.Collections.IDictionary)GameStart.Field(GameStart.State, "guilds")).Values.Cast<object>().Single(g => (string)GameStart.Field(g, "name") == "Owls");
         guild.GetType().GetField("points").SetValue(guild, 80L);
@@ -193,12 +210,39 @@ public class GuildTests
         GameStart.Until(() => (int)GameStart.Field(guardians[0], "atk") == 2, 100, "status shared out");
         Assert.Equal(50, GameStart.Field(guardians[0], "exp"));
         Assert.Equal(30L, GameStart.Field(guild, "points"));
-        GameStart.Tap("UI Root (2D)/GuildGuardianRaiseWindow/CloseButton");
-        GameStart.Tap("UI Root (2D)/GuildGuardianCageWindow/DischargeButton");
+        TapWhenOn<GuildGuardianRaiseWindow>("UI Root (2D)/GuildGuardianRaiseWindow/CloseButton");
+        TapWhenOn<GuildGuardianCageWindow>("UI Root (2D)/GuildGuardianCageWindow/DischargeButton");
         GameStart.Tap("UI Root (2D)/YesNoWindow/m_YesButtonLabel");
         GameStart.Tap("UI Root (2D)/OkWindow/Button");
         GameStart.Until(() => guardians.Count == 0, 100, "released");
-        Console.WriteLine(string.Join("\n", EngineLoop.ListOpen().Where(x => x.StartsWith("UI Root"))) + "\n" + GameStart.Screen());
+    }
+
+    /// <summary>Taps a button of a window that takes no click while it reloads from the server, once it takes one.</summary>
+    static void TapWhenOn<T>(string path) where T : UnityEngine.Object
+    {
+        GameStart.Until(() => UnityEngine.Object.FindObjectOfType<T>() is T window && !(bool)GameStart.Field(window, "m_IsClickDisable"), 600, path + " on");
+        GameStart.Tap(path);
+    }
+
+    [Fact]
+    public void FacilityExpAddsUpToTheLastFacilityTheGuildLevelAllows()
+    {
+        using (var leader = new OtherPlayer("Lena"))
+        {
+            Assert.Equal(ServerApiResult.SUCCESS, leader.Exchange<GuildCreateRespons>(new GuildCreateRequest("Bears", 0)).result);
+            leader.Send(new CommandRequestPacket("cheatItem", "30002 8", true));
+            Func<int, ServerApiResult> handIn = n => leader.Exchange<GuildGuardianFacilityUpResponse>(new GuildGuardianFacilityUpRequest(1, new[] { 30002 }, new[] { n }, new[] { 0 })).result;
+            Func<FacilityData> training = () => leader.Exchange<GuildGuardianGetFacilityInfoResponse>(new GuildGuardianGetFacilityInfoRequest()).infoS.Single();
+            Assert.Equal(ServerApiResult.FAILED, handIn(9));
+            Assert.Equal(ServerApiResult.SUCCESS, handIn(3));
+            Assert.Equal((1, 60L), (training().facility_no, training().exp_long));
+            Assert.Equal(ServerApiResult.CONGRATULATIONS, handIn(3));
+            Assert.Equal((1, 100L), (training().facility_no, training().exp_long));
+            var guild = ((System.Collections.IDictionary)GameStart.Field(GameStart.State, "guilds")).Values.Cast<object>().Single(g => (string)GameStart.Field(g, "name") == "Bears");
+            guild.GetType().GetField("lv").SetValue(guild, 2);
+            Assert.Equal(ServerApiResult.SUCCESS, handIn(2));
+            Assert.Equal((1, 140L), (training().facility_no, training().exp_long));
+        }
     }
 
     static System.Collections.IEnumerator Made(string name)

@@ -31,7 +31,8 @@ public class RoomTests
         return ((IDictionary)GameStart.Field(GameStart.State, "myRooms"))[characterNo];
     }
 
-    /// <summary>Job 15: the room keeper sells a room to whom has the money, and its owner goes into it.</summary>
+    /// <summary>Job 15: the room keeper sells a room to whom has the money, and its owner goes into it and places and
+    /// moves the furniture of the bag there.</summary>
     [Fact]
     public void MyRoomIsBoughtWithEnoughMoneyAndTheOwnerGoesIn()
     {
@@ -62,10 +63,40 @@ public class RoomTests
         GameStart.Until(() => EngineLoop.FindActive(List + "/m_bar_list/Bar1") != null, 300, "the furniture");
         Assert.Contains("Oak Table", GameStart.Screen());
         Assert.Contains("Lamp", GameStart.Screen());
-        GameStart.Tap(List + "/m_back_button_label");
+
+        // The table is placed where the owner stands, once (the second time the layout stays), and moved.
+        for (int i = 0; i < 2; i++)
+        {
+            if (i == 1) GameStart.Tap(Edit + "/FurniturePlacementWindow/m_furniture_button");
+            GameStart.Tap(List + "/m_bar_list/Bar0");
+            GameStart.Until(() => GameStart.Screen().Contains("Place the Oak Table here?"), 300, "asked");
+            GameStart.Tap(Yes);
+            GameStart.Until(() => GameStart.Screen().Contains(i == 0 ? "The Oak Table is placed" : "The layout was not changed"), 300, "placed");
+            GameStart.Tap(Ok);
+        }
+        GameStart.Until(() => EngineLoop.FindActive(Edit + "/Furnitures/Oak Table") != null, 300, "the table in the room");
+        PlayerController.inst.transform.position += new Vector3(-2, 0, 1);
+        GameStart.Tap(Edit + "/Furnitures/Oak Table");
+        GameStart.Tap(Edit + "/FurnitureControl/FurnitureEditWindow/m_move_button_label");
+        GameStart.Until(() => GameStart.Screen().Contains("The Oak Table is moved here"), 300, "moved");
+        GameStart.Tap(Ok);
+        var layout = (IList)GameStart.Field(MyRoomOf(NetManager.inst.mainPlayer.playerNo), "layout");
+        Assert.Equal(PlayerController.inst.transform.position, ((MyRoomLayoutInfo)Assert.Single(layout)).Position);
         PublishLayout();
         GameStart.Until(() => UIManager.MainUIVisible && EngineLoop.FindActive(Edit) == null, 100, "the editing ended");
         Assert.True((bool)GameStart.Field(MyRoomOf(NetManager.inst.mainPlayer.playerNo), "published"));
+    }
+
+    /// <summary>Job 15: a character without a room visits the model room from the room keeper's window.</summary>
+    [Fact]
+    public void ModelRoomIsVisitedFromTheRoomKeeper()
+    {
+        GameStart.ToField("Maren");
+        GameStart.TapNpc("RoomKeeper");
+        GameStart.Tap(Open + "/m_sampleRoomVisitButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Go to the model room?"), 300, "asked");
+        GameStart.Tap("UI Root (2D)/YesNoWindow/m_YesButtonLabel");
+        GameStart.Until(() => GameStart.Screen().Contains("Model Room") && NetManager.inst.channelFieldNo == 73, 600, "in the model room");
     }
 
     /// <summary>A player who buys a room (the server's money cheat pays for it).</summary>
@@ -91,8 +122,8 @@ public class RoomTests
         GameStart.Run(NetManager.inst, Send(new FrinedAnswerRequest(other.CharacterNo, true)));
     }
 
-    /// <summary>Job 15: the rooms of the owner's friends are listed to visit, and a room whose owner is no longer a
-    /// friend is refused.</summary>
+    /// <summary>Job 15: the rooms of the owner's friends are listed to visit, a room whose owner is no longer a
+    /// friend is refused, and a friend's profile goes to the friend's room.</summary>
     [Fact]
     public void FriendsRoomIsListedAndEnteredAndRefusedOnceTheyAreNoLongerFriends()
     {
@@ -114,8 +145,17 @@ public class RoomTests
             GameStart.Tap(Select + "/m_bar_list/Bar0");
             GameStart.Until(() => GameStart.Screen().Contains("Cannot enter"), 300, "refused");
             GameStart.Tap(Ok);
+            GameStart.Tap(Select + "/m_back_button");
+            GameStart.Tap(Menu + "/m_close_button");
+            GameStart.Until(() => UIManager.MainUIVisible, 100, "the main UI back");
+
+            // A friend again, Olaf's profile in the friend list goes to his room.
             Befriend(friend);
-            GameStart.Tap(Select + "/m_bar_list/Bar0");
+            Social.OpenMenu("OnFriend");
+            GameStart.Tap("UI Root (2D)/FriendMenuWindow/m_ScrollBarPanel/m_BarRoot/FriendBar");
+            GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/FriendProfileWindow") != null && GameStart.Screen().Contains("Olaf"), 300, "Olaf's profile");
+            GameStart.Tap("UI Root (2D)/FriendProfileWindow/MyRoomButton");
+            GameStart.Tap("UI Root (2D)/YesNoWindow/m_YesButtonLabel");
             GameStart.Until(() => GameStart.Screen().Contains("My Room") && NetManager.inst.channelFieldNo == 71, 600, "in Olaf's room");
             Assert.Equal(friend.CharacterNo, MyRoomEdit.MyRoomEditManager.GetInstance().owner);
             Assert.Null(Object.FindObjectOfType<UGUI.RoomEditIcon>());
@@ -138,7 +178,8 @@ public class RoomTests
 
     /// <summary>Job 12: the guild master opens the guild room from the guild NPC's menu and goes in; the housing
     /// keeper makes a furniture of a category from the guild's materials (refused while they are too few), and the
-    /// finished furniture goes to the garage.</summary>
+    /// finished furniture goes to the garage, from which it is placed, moved and put back in the layout map, and sold
+    /// (nothing to sell while the garage is empty).</summary>
     [Fact]
     public void GuildRoomIsOpenedAndEnteredAndItsHouseMakesFurnitureFromMaterials()
     {
@@ -146,6 +187,9 @@ public class RoomTests
         GameStart.TapNpc("HousingKeeper");
         GameStart.Until(() => GameStart.Screen().Contains("Stone 0/100"), 300, "the house");
         Assert.Contains("Housing Lv.1", GameStart.Screen());
+        GameStart.Tap(Housing + "/m_sale_button_label");
+        GameStart.Until(() => GameStart.Screen().Contains("Nothing in the garage to sell"), 300, "nothing to sell");
+        GameStart.Tap(Ok);
         MakeTable();
         GameStart.Until(() => GameStart.Screen().Contains("Not enough materials"), 300, "refused");
         GameStart.Tap(Ok);
@@ -173,9 +217,43 @@ public class RoomTests
         GameStart.Tap(Edit + "/FurniturePlacementWindow/m_furniture_button");
         GameStart.Until(() => EngineLoop.FindActive(Edit + "/SelectFurnitureWindow/FurnitureListWindow/m_bar_list/Bar0") != null, 300, "the garage");
         Assert.Contains("Oak Table", GameStart.Screen());
-        GameStart.Tap(Edit + "/SelectFurnitureWindow/m_back_button");
+
+        // The garage's table is placed where the player stands, moved to where the player goes, and put back.
+        GameStart.Tap(Edit + "/SelectFurnitureWindow/FurnitureListWindow/m_bar_list/Bar0");
+        GameStart.Until(() => GameStart.Screen().Contains("Place the Oak Table here?"), 300, "asked");
+        GameStart.Tap(Yes);
+        GameStart.Until(() => GameStart.Screen().Contains("The Oak Table is placed"), 300, "placed");
+        GameStart.Tap(Ok);
+        GameStart.Until(() => EngineLoop.FindActive(Edit + "/Furnitures/Oak Table") != null, 300, "the table in the room");
+        var layout = (IList)GameStart.Field(room, "layout");
+        Assert.Equal(0, ((IList)GameStart.Field(room, "garage")).Count);
+        PlayerController.inst.transform.position += new Vector3(3, 0, 2);
+        GameStart.Tap(Edit + "/Furnitures/Oak Table");
+        GameStart.Tap(Edit + "/FurnitureControl/FurnitureEditWindow/m_move_button_label");
+        GameStart.Until(() => GameStart.Screen().Contains("The Oak Table is moved here"), 300, "moved");
+        GameStart.Tap(Ok);
+        Assert.Equal(PlayerController.inst.transform.position, (Vector3)GameStart.Field(layout[0], "position"));
+        GameStart.Tap(Edit + "/Furnitures/Oak Table");
+        GameStart.Tap(Edit + "/FurnitureControl/FurnitureEditWindow/m_removal_button_label");
+        GameStart.Until(() => GameStart.Screen().Contains("Put the Oak Table back in the garage?"), 300, "asked");
+        GameStart.Tap(Yes);
+        GameStart.Until(() => GameStart.Screen().Contains("The Oak Table is back in the garage"), 300, "removed");
+        GameStart.Tap(Ok);
+        Assert.Empty(layout);
+        Assert.Equal(1, ((IList)GameStart.Field(room, "garage")).Count);
+        GameStart.Until(() => EngineLoop.FindActive(Edit + "/Furnitures/Oak Table") == null, 300, "the table gone");
         PublishLayout();
         GameStart.Until(() => NetManager.inst.channelFieldNo == 70 && UIManager.MainUIVisible && EngineLoop.FindActive(Edit) == null, 600, "back in the guild room");
+
+        // The garage's table is sold for its sell price.
+        GameStart.TapNpc("HousingKeeper");
+        GameStart.Tap(Housing + "/m_sale_button_label");
+        GameStart.Tap("UI Root (2D)/UIClient/FurnitureListWindow/m_bar_list/Bar0");
+        GameStart.Until(() => GameStart.Screen().Contains("Sell the Oak Table for 10 G?"), 300, "asked");
+        GameStart.Tap(Yes);
+        GameStart.Until(() => GameStart.Screen().Contains("The Oak Table was sold"), 300, "sold");
+        Assert.Empty((IList)GameStart.Field(room, "garage"));
+        Assert.Equal(10, (int)GameStart.Field(Server("FindCharacter", NetManager.inst.mainPlayer.playerNo), "money"));
     }
 
     /// <summary>The points of the guild of the character (job 10 gets them by handing in items).</summary>
@@ -301,13 +379,13 @@ public class RoomTests
     }
 
     /// <summary>Job 12's rules on the server: only the master opens the guild room and its frames; a frame one member
-    /// holds is not used by another; a guild's room is its own.</summary>
+    /// holds is not used by another, and a piece one member placed is not placed by another; a guild's room is its own.</summary>
     [Fact]
     public void OnlyTheMasterOpensTheRoomAndAFrameHeldByOneMemberIsNotUsedByAnother()
     {
-        using (var master = new OtherPlayer("Tekla"))
-        using (var member = new OtherPlayer("Unni"))
-        using (var stranger = new OtherPlayer("Vance"))
+        using (var master = new OtherPlayer("Thyra"))
+        using (var member = new OtherPlayer("Ulrik"))
+        using (var stranger = new OtherPlayer("Vesna"))
         {
             Assert.Equal(ServerApiResult.SUCCESS, master.Exchange<GuildCreateRespons>(new GuildCreateRequest("Keepers", 0)).result);
             Assert.Equal(ServerApiResult.SUCCESS, stranger.Exchange<GuildCreateRespons>(new GuildCreateRequest("Others", 0)).result);
@@ -339,6 +417,15 @@ public class RoomTests
             var slots = member.Exchange<GuildRoomHouseSlotInfoResponsePacket>(new GuildRoomHouseSlotInfoRequestPacket()).info;
             Assert.Equal(new[] { GuildRoomHouseSloteState.UNDER_PRODUCTION, GuildRoomHouseSloteState.EMPTY, GuildRoomHouseSloteState.LOCKED }, slots.Select(slot => slot.state));
             Assert.Equal(ServerApiResult.ERROR, member.Exchange<GuildRoomFacilityRentalResponsePacket>(new GuildRoomFacilityRentalRequestPacket(0, 1, 7, true)).result);
+
+            // a garage piece placed by one member is not placed again by another, nor moved by another guild
+            ((System.Collections.IList)GameStart.Field(room, "garage")).Add(new System.Collections.Generic.KeyValuePair<int, long>(70001, 900));
+            Assert.Equal(ServerApiResult.SUCCESS, member.Exchange<GuildRoomHouseLayoutChangeResponsePacket>(new GuildRoomHouseLayoutChangeRequestPacket(900, 0, Vector3.one, 90, 0, 0, 0, 0)).result);
+            Assert.Equal(ServerApiResult.NOT_FOUND, master.Exchange<GuildRoomHouseLayoutChangeResponsePacket>(new GuildRoomHouseLayoutChangeRequestPacket(900, 0, Vector3.zero, 0, 0, 0, 0, 0)).result);
+            Assert.Equal(ServerApiResult.NOT_FOUND, stranger.Exchange<GuildRoomHouseLayoutChangeResponsePacket>(new GuildRoomHouseLayoutChangeRequestPacket(900, 1, Vector3.zero, 0, 0, 0, 0, 0)).result);
+            var layout = master.Exchange<GuildRoomHouseLayoutGetResponsePacket>(new GuildRoomHouseLayoutGetRequestPacket());
+            Assert.Equal(new long[] { 900 }, layout.furniture_uids);
+            Assert.Equal(new[] { Vector3.one }, layout.positions);
         }
     }
 }

@@ -214,11 +214,13 @@ partial class GameState
             }
             else if (request is ChrInfoRequestPacket)
             {
-                var info = ChrInfo(((ChrInfoRequestPacket)request).seatId);
+                var seat = ((ChrInfoRequestPacket)request).seatId;
+                var info = (ResponsePacket)ChrInfo(seat) ?? MobInfo(session, seat);
                 if (info != null) answers.Add(info);
             }
             else if (request is PingRequestPacket)
             {
+                if (session.inField && session.character != null) TellMobs(session, answers);
             }
             else if (Handlers.TryGetValue(request.GetType(), out var handler))
             {
@@ -683,6 +685,7 @@ partial class GameState
             other.Push(MoveOf(session));
             if (!session.inField) answers.Add(MoveOf(other));
         }
+        if (!session.inField) ShowMobs(session, answers);
         session.inField = true;
     }
 

@@ -1,0 +1,63 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Job 6: chat in the field.
+public class ChatTests
+{
+    static bool Logged(string name, string message)
+    {
+        return GameSystem.inst.chatDatas.allLogDatas.Any(l => l.name == name && l.message == message);
+    }
+
+    [Fact]
+    public void ALineSaidInTheFieldReachesBothPlayersLogs()
+    {
+        GameStart.ToField("Cleo");
+        using (var other = new OtherPlayer("Dax"))
+        {
+            other.Send(new MoveDetailRequestPacket(3, 0, 4, 0, 0, 0));
+            other.Receive<MoveDetailResponsePacket>();
+            // the main menu's chat opens the keyboard; the typed line goes out and comes back to both
+            GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_mainMenu/OnChat");
+            Assert.True(EngineLoop.TypeText("Hello all"));
+            GameStart.Until(() => Logged("Cleo", "Hello all"), 300, "Cleo's line in her log");
+            var heard = other.Receive<ChatResponsePacket>();
+            Assert.Equal(("Cleo", "Hello all", (int)ChatType.SAY), (heard.inName, heard.inMessage, heard.inChatType));
+            // what the other says in the field comes into Cleo's log; an empty keyboard sends nothing
+            other.Send(new ChatRequestPacket(" ", "Hi Cleo", (sbyte)ChatType.SAY, 0));
+            GameStart.Until(() => Logged("Dax", "Hi Cleo"), 300, "Dax's line in Cleo's log");
+            GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_mainMenu/OnChat");
+            Assert.True(EngineLoop.TypeText(""));
+            EngineLoop.Frames(30);
+            Assert.Equal(2, GameSystem.inst.chatDatas.allLogDatas.Count(l => l.name != ""));
+            // the chat log window lists both lines
+            GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_mainMenu/OnChatLog");
+            GameStart.Until(() => Object.FindObjectsOfType<ChatLogBar>().Select(b => b.CharName + ": " + b.Msg).OrderBy(t => t)
+                .SequenceEqual(new[] { "Cleo: Hello all", "Dax: Hi Cleo" }), 100, "the chat log");
+        }
+    }
+
+    [Fact]
+    public void AWhisperReachesOnlyTheFriendItIsFor()
+    {
+        GameStart.ToField("Wilma");
+        using (var friend = Social.Nearby("Xeno"))
+        using (var bystander = Social.Nearby("Yuri"))
+        {
+            Social.BeFriends(friend);
+            Social.OpenMenu("OnWhisper");
+            GameStart.Tap("UI Root (2D)/WisperChatWindow/MessageInput");
+            Assert.True(EngineLoop.TypeText("Psst"));
+            GameStart.Tap("UI Root (2D)/WisperChatWindow/m_Grid/WisperFriendBar");
+            GameStart.Tap("UI Root (2D)/WisperChatWindow/SpeechButton");
+            var heard = friend.Receive<ChatResponsePacket>();
+            Assert.Equal(("Wilma", "Psst", (int)ChatType.WHIS), (heard.inName, heard.inMessage, heard.inChatType));
+            GameStart.Until(() => Logged("Wilma", "Psst"), 300, "the whisper in Wilma's log");
+            GameStart.Until(() => GameSystem.inst.chatDatas.remarkType == ChatType.SAY, 100, "the chat type said before");
+            // the bystander in the same field hears a line said, but not the whisper before it
+            friend.Send(new ChatRequestPacket(" ", "Hello", (sbyte)ChatType.SAY, 0));
+            Assert.Equal("Hello", bystander.Receive<ChatResponsePacket>().inMessage);
+        }
+    }
+}
