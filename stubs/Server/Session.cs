@@ -30,8 +30,15 @@ class Session
         var frame = packet.ToFrame();
         lock (writeLock)
         {
-            stream.Write(frame, 0, frame.Length);
-            stream.Flush();
+            try
+            {
+                stream.Write(frame, 0, frame.Length);
+                stream.Flush();
+            }
+            catch (Exception e) when (e is System.IO.IOException || e is ObjectDisposedException)
+            {
+                // the client is gone (its own session ends and leaves): a notice to it is dropped, not the sender's session
+            }
         }
     }
 
