@@ -136,6 +136,9 @@ static class GameStart
 
     public static object Field(object o, string name) { return o.GetType().GetField(name, All).GetValue(o); }
 
+    /// <summary>Changes the server stand-in's state under its lock, so that no request in flight reads it meanwhile.</summary>
+    public static void Locked(Action change) { lock (Field(State, "gate")) change(); }
+
     /// <summary>Switches the server stand-in's login bonus campaign (off unless the server starts with it).</summary>
     public static void LoginBonusCampaign(bool on) { State.GetType().GetField("loginBonusCampaign").SetValue(State, on); }
 

@@ -77,7 +77,7 @@ public class JobTests
         GameStart.ToField("Zane");
         Set(Character, "jobNo", 2);
         var growth = Growth;
-        ((System.Collections.Generic.HashSet<int>)GameStart.Field(growth, "learned")).Add(40011);
+        GameStart.Locked(() => ((System.Collections.Generic.HashSet<int>)GameStart.Field(growth, "learned")).Add(40011));
         Set(growth, "jobExp", 40);
         // a level-1 swordsman gets the job menu: its re-change lists the other first job
         Talk();
@@ -127,6 +127,40 @@ public class JobTests
         Assert.Empty((IList)GameStart.Field(Character, "bag"));
     }
 
+    [Fact]
+    public void JobMenuResetsGiveBackTheSpentStatusPointsAndTheSkillsWithTheirShortcuts()
+    {
+        GameStart.ToField("Yves");
+        Set(Character, "jobNo", 2);
+        var growth = Growth;
+        GameStart.Locked(() =>
+        {
+            Set(growth, "str", (short)8);
+            Set(growth, "statPt", (short)7);
+            ((System.Collections.Generic.HashSet<int>)GameStart.Field(growth, "learned")).Add(40011);
+            Set(growth, "jobExp", 40);
+        });
+        ShortCutManager.m_inst.ShortcutSave(new SkillShortcutData(new SkillInstance(GlobalResources.GLOBAL_RESOURCES.skillItemData.find(40011))), ShortcutKind.Skill, 0, "40011");
+
+        Talk();
+        Next();
+        GameStart.Tap("JObMenuWindow/StatusResetButton");
+        GameStart.Tap(Yes);
+        GameStart.Tap("OKWindow/OKButton");
+        Assert.Equal((short)5, GameStart.Field(growth, "str"));
+        Assert.Equal((short)10, GameStart.Field(growth, "statPt"));
+
+        Talk();
+        Next();
+        GameStart.Tap("JObMenuWindow/SkillResetButton");
+        GameStart.Tap(Yes);
+        GameStart.Tap("OKWindow/OKButton");
+        Finished();
+        Assert.Empty((IEnumerable)GameStart.Field(growth, "learned"));
+        Assert.Equal(50, GameStart.Field(growth, "jobExp"));
+        Assert.NotEqual(ShortcutKind.Skill, ShortCutManager.m_inst.myCharaShortcut.shortcutData[0].kind);
+    }
+
     /// <summary>The job NPC's way on for a mage: the wizard's unlock menu.</summary>
     static void ToWizardUnlock()
     {
@@ -144,7 +178,7 @@ public class JobTests
         var job = System.Activator.CreateInstance(jobs.GetType().GetGenericArguments()[0]);
         Set(job, "jobNo", jobNo);
         Set(job, "held", true);
-        jobs.Add(job);
+        GameStart.Locked(() => jobs.Add(job));
     }
 
     [Fact]
@@ -178,8 +212,7 @@ public class JobTests
         Holds(4);
         Holds(5);
         var learned = (System.Collections.Generic.HashSet<int>)GameStart.Field(growth, "learned");
-        learned.Add(40012);
-        learned.Add(40013);
+        GameStart.Locked(() => learned.UnionWith(new[] { 40012, 40013 }));
         return growth;
     }
 
@@ -224,6 +257,9 @@ public class JobTests
         GameStart.Until(() => GameStart.Screen().Contains("Paladin is unlocked."), 300, "unlocked");
         GameStart.Tap("OKWindow/OKButton");
         Assert.Equal(new[] { "Paladin:Unlock", "Warlord:Lock" }, ThirdJobs());
+        GameStart.Tap("ThirdJobChangeMenu/SkillListButton");
+        GameStart.Until(() => Object.FindObjectsOfType<ThirdJobChangeSkillBar>().Any(b => b.gameObject.activeInHierarchy && b.SkillNode.skillItem.japanese_name == "Holy Aura"), 300, "the paladin's skills");
+        GameStart.Tap("ThirdJobChangeSkillListMenu/BackButton");
         Assert.Equal(7, GameStart.Field(Character, "jobNo"));
         Assert.Equal(0, GameStart.BagCount(40005));
         Assert.Equal(7, PlayerController.inst.playerStatus.featureNo);
@@ -256,7 +292,7 @@ public class JobTests
         Assert.Equal((short)55, GameStart.Field(Character, "level"));
 
         GameStart.Tap("ReincarnationConfirmationWindow/BackButton");
-        ((System.Collections.Generic.HashSet<int>)GameStart.Field(Growth, "clearedQuests")).Add(40001);
+        GameStart.Locked(() => ((System.Collections.Generic.HashSet<int>)GameStart.Field(Growth, "clearedQuests")).Add(40001));
         GameStart.Tap("ReincarnationWindow/OKButton");
         Assert.Equal(new[] { "OK", "OK", "OK", "OK" }, RebirthConditions());
         GameStart.Tap("ReincarnationConfirmationWindow/OKButton");

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 // Job 24: the hair salon of the hairdresser NPC: a style tried on the preview model, paid and kept by the server,
-// paid with a makeup stone instead, and the refusal without the money.
+// paid with a makeup stone instead, the refusal without the money and the reset of the preview.
 public class LooksTests
 {
     static object Character { get { return GameStart.Characters.Cast<object>().Single(); } }
@@ -39,6 +39,12 @@ public class LooksTests
         Assert.Equal(3, HairSalonManager.Instance.Model.GetAvatar.hair_id_org);
         Assert.Equal(1, PlayerController.inst.GetAvatar.hair_id_org);
         Assert.Equal("300G", Label("HairSalonMenu/m_SumMoneyValLabel/m_SumMoneyValLabel"));
+        // the hair colour category: a second colour is added to the price
+        GameStart.Tap("HairSalonMenu/SalonCategoryButton");
+        GameStart.Tap("HairSalonMenu/m_SalonCategoryGrid/CategoryBar#2");
+        GameStart.Until(() => Label("HairSalonMenu/m_SalonCategoryButtonLabel/m_SalonCategoryButtonLabel") == "Hair colour", 100, "the colours");
+        GameStart.Tap("HairSalonMenu/m_ScrollBarPanel/m_BarRoot/HairSalonBar#2");
+        Assert.Equal("350G", Label("HairSalonMenu/m_SumMoneyValLabel/m_SumMoneyValLabel"));
 
         GameStart.Tap("HairSalonMenu/OKButton");
         GameStart.Tap("UI Root (2D)/YesNoWindow/m_YesButtonLabel");
@@ -46,7 +52,8 @@ public class LooksTests
         GameStart.Tap("UI Root (2D)/YesNoWindow/m_NoButtonLabel");
         GameStart.Until(() => HairSalonManager.Instance == null && UIManager.MainUIVisible, 300, "the salon closed");
         Assert.Equal(3, GameStart.Field(Character, "hairType"));
-        Assert.Equal(700, GameStart.Field(Character, "money"));
+        Assert.Equal(2, GameStart.Field(Character, "hairColorNo"));
+        Assert.Equal(650, GameStart.Field(Character, "money"));
         Assert.Equal(3, PlayerController.inst.GetAvatar.hair_id_org);
 
         // the guide is shown once; the salon now starts from the new style, which costs nothing to keep
@@ -67,6 +74,13 @@ public class LooksTests
         Assert.Equal(1, GameStart.Field(Character, "hairType"));
         Assert.Equal(1, PlayerController.inst.GetAvatar.hair_id_org);
         Assert.NotNull(HairSalonManager.Instance);
+        // the reset takes the preview back to the character's own looks
+        GameStart.Tap("HairSalonMenu/ResetButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Go back to your current looks?"), 100, "asked");
+        GameStart.Tap("UI Root (2D)/YesNoWindow/m_YesButtonLabel");
+        GameStart.Until(() => Label("HairSalonMenu/m_SumMoneyValLabel/m_SumMoneyValLabel") == "0G", 300, "nothing to pay");
+        Assert.Equal(1, HairSalonManager.Instance.Model.GetAvatar.hair_id_org);
+        GameStart.Tap("HairSalonMenu/m_ScrollBarPanel/m_BarRoot/HairSalonBar#2");
         // without a makeup stone its button offers one from the paid shop; closed, the salon stays as it was
         GameStart.Tap("HairSalonMenu/StoneBuyButton");
         GameStart.Until(() => GameStart.Screen().Contains("Makeup Stone"), 100, "the stone offered");
