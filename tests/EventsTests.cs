@@ -21,7 +21,7 @@ public class EventsTests
         GameStart.LoginBonusCampaign(true);
         try
         {
-            GameStart.ToField("Evike");
+            GameStart.ToField("Elvina");
             GameStart.Until(() => EngineLoop.FindActive(Icons + "LoginBonus") != null && GameSystem.inst.loginBonusReceive.loginBonusResponse != null, 600, "the login bonus icon");
             // the day's bonus (the everyday one and the total calendar's first day) is already in the bag
             Assert.Equal(1, Count(3001));
@@ -56,7 +56,7 @@ public class EventsTests
         GameStart.LoginBonusCampaign(true);
         try
         {
-            using (var player = new OtherPlayer("Ezra"))
+            using (var player = new OtherPlayer("Ezran"))
             {
                 LoginBonusGetResponsePacket Login(int days)
                 {
@@ -94,5 +94,28 @@ public class EventsTests
             today.SetValue(state, day);
             GameStart.LoginBonusCampaign(false);
         }
+    }
+
+    /// <summary>After the tutorial's clear, which the server tells at the start, the town lists the pickup events
+    /// of their time, newest first, and opens one.</summary>
+    [Fact]
+    public void PickupEventsOfTheirTimeAreListedOnceTheTutorialIsCleared()
+    {
+        GameStart.ToTitle("Pikka");
+        var state = GameStart.State;
+        var chara = GameStart.Characters.Cast<object>().Single();
+        var records = state.GetType().GetMethod("RecordsOf", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(state, new[] { chara });
+        ((System.Collections.Generic.Dictionary<int, bool>)records.GetType().GetField("cleared").GetValue(records))[1015] = true;
+        GameStart.Tap("UGUI(Clone)/_preNGUICanvas/WebView/PaidShopWebViewWindow/_closeButton");
+        GameStart.Tap("SceneTitle/GameStartButton");
+        GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/CharacterSelectWindow/m_LoginButton") != null && GameStart.Screen().Contains("Pikka"), 1200, "Pikka to log in");
+        GameStart.Tap("UI Root (2D)/CharacterSelectWindow/m_LoginButton");
+        GameStart.Tap("UI Root (2D)/ChannelSelectWindow/OKButton");
+        string[] Banners() => Object.FindObjectsOfType<PickupEventListBanner>().Where(b => b.gameObject.activeInHierarchy && b.element != null).Select(b => b.element.title).ToArray();
+        GameStart.Until(() => Banners().Length == 2, 3000, "the pickup events");
+        Assert.Equal(new[] { "Raid Week", "Spring Fair" }, Banners());
+        Assert.True(PickupEventListExec.Instance.IsCraetedIcon());
+        GameStart.Tap("UI Root (2D)/PickupEventListWindow/CloseButton");
+        Assert.True(UIManager.MainUIVisible);
     }
 }

@@ -17,7 +17,7 @@ public class FriendTests
         GameStart.ToField("Aino");
         using (var gunnar = Social.Nearby("Gunnar"))
         {
-            AskFirstNearby();
+            AskNearby("Gunnar");
             Assert.Contains("Gunnar", GameStart.Screen());
             GameStart.Tap(Root + "FriendInputWindow/OkButton");
             var prompt = gunnar.Receive<FriendPromptRespons>();
@@ -70,7 +70,7 @@ public class FriendTests
         GameStart.ToField("Cosima");
         using (var ignaz = Social.Nearby("Ignaz"))
         {
-            AskFirstNearby();
+            AskNearby("Ignaz");
             GameStart.Tap(Root + "FriendInputWindow/OkButton");
             var prompt = ignaz.Receive<FriendPromptRespons>();
             ignaz.Exchange<FriendAnswerRespons>(new FrinedAnswerRequest(prompt.charactor_no, false));
@@ -78,7 +78,7 @@ public class FriendTests
             Assert.Empty(Social.FriendNos(Social.Me));
             GameStart.Tap(Root + "OkWindow/Button");
 
-            AskFirstNearby();
+            AskNearby("Ignaz");
             ignaz.Dispose();
             GameStart.Tap(Root + "FriendInputWindow/OkButton");
             GameStart.Until(() => GameStart.Screen().Contains("The player can't be asked now."), 300, "unreachable");
@@ -121,11 +121,15 @@ public class FriendTests
     }
 
     /// <summary>From the friend list: the players nearby, the first one's profile, its friend request's message.</summary>
-    static void AskFirstNearby()
+    /// <summary>Finds the player of that name among those nearby (players of earlier tests may stand there too) and asks.</summary>
+    static void AskNearby(string name)
     {
         Social.OpenMenu("OnFriend");
         GameStart.Tap(Root + "FriendMenuWindow/FriendSearchButton");
-        GameStart.Tap(Root + "FriendSearchWindow/m_ScrollBarPanel/m_BarRoot/FriendSearchBar");
+        string bar = Root + "FriendSearchWindow/m_ScrollBarPanel/m_BarRoot/FriendSearchBar#";
+        int n = 0;
+        GameStart.Until(() => Enumerable.Range(1, 50).Any(i => EngineLoop.FindActive(bar + (n = i)) is GameObject b && b.GetComponent<FriendSearchBar>().CharInfo?.name == name), 300, name + " nearby");
+        GameStart.Tap(bar + n);
         GameStart.Tap(Root + "FriendProfileWindow/ApplyButton");
     }
 }

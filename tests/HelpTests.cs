@@ -15,7 +15,7 @@ public class HelpTests
     [Fact]
     public void HelpBookListsItsReleasedTopicsAndOpensOneAndInformationShowsTheNotices()
     {
-        GameStart.ToField("Hanne");
+        GameStart.ToField("Hanja");
         GameStart.Tap(Menu + "OnHelp");
         GameStart.Until(() => Topics().Length == 3, 300, "the released topics");
         Assert.Equal(new[] { "Controls", "Equipment", "Skills" }, Topics());
@@ -38,7 +38,7 @@ public class HelpTests
     [Fact]
     public void ATopicReleasedInPlayIsMarkedNewOnceAndKeptOnTheDevice()
     {
-        GameStart.ToField("Hiro");
+        GameStart.ToField("Hisako");
         var help = HelpBookManager.m_inst;
         help.HelpUpdateMessage(4);
         help.HelpUpdateMessage(99);   // no such topic: nothing changes

@@ -102,9 +102,12 @@ public class RecordsTests
         using (var other = new OtherPlayer("Ranko"))
         {
             var state = GameStart.State;
-            var chara = state.GetType().GetMethod("FindCharacter", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(state, new object[] { other.CharacterNo });
-            var records = state.GetType().GetMethod("RecordsOf", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(state, new[] { chara });
-            records.GetType().GetField("inspection").SetValue(records, 50);
+            GameStart.Locked(() =>
+            {
+                var chara = state.GetType().GetMethod("FindCharacter", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(state, new object[] { other.CharacterNo });
+                var records = state.GetType().GetMethod("RecordsOf", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(state, new[] { chara });
+                records.GetType().GetField("inspection").SetValue(records, 50);
+            });
             GameStart.ToField("Inka");
             GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_mainMenu/OnInspectionRanking");
             InspectionRanking.InspectionRankingBar.InspectionBarMetaData[] Bars() => Object.FindObjectsOfType<InspectionRanking.InspectionRankingBar>()

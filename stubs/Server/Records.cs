@@ -3,6 +3,8 @@
 // condition and its target: login days, friends, level, the tutorial's end) and what it gives (an item, money).
 // An achievement is cleared when its condition is met at a check (the login bonus, the achievement lists, the
 // tutorial's end), which tells the character (AchieveNotify); its reward is taken once, alone or with all others.
+// The inspection ranking lists every character by the inspection its records keep (nothing in the stand-in raises
+// it from 0): a character's rank is one more than the characters above it, so equals share a rank.
 // The debug commands that the client's debug panels send as chat ("/item 100001 3").
 // A command applies to the speaker's character when its result shows on a screen: /item puts items in the bag
 // (one when no count is given), /setPvPScore and /setGvGScore keep a score that /getPvPScore and /getGvGScore tell
@@ -31,11 +33,13 @@ partial class GameState
         public AchievementRule find(int no) { return FindRow(no); }
     }
 
-    /// <summary>A character's records: its cleared achievements (true: the reward is taken) and whether it left the tutorial.</summary>
+    /// <summary>A character's records: its cleared achievements (true: the reward is taken), whether it left the
+    /// tutorial, and its inspection.</summary>
     public class Records
     {
         public Dictionary<int, bool> cleared = new Dictionary<int, bool>();
         public bool tutorialCleared;
+        public int inspection;
     }
 
     readonly Dictionary<int, Records> records = new Dictionary<int, Records>();
@@ -104,6 +108,36 @@ partial class GameState
         if (session.character != null) answers.Add(Status(session));
     }
 
+    /// <summary>The characters of all accounts, by inspection and then by number.</summary>
+    List<Character> InspectionOrder()
+    {
+        return accounts.Values.SelectMany(a => a.characters).OrderByDescending(c => RecordsOf(c).inspection).ThenBy(c => c.no).ToList();
+    }
+
+    int InspectionRank(List<Character> order, Character c)
+    {
+        return 1 + order.Count(o => RecordsOf(o).inspection > RecordsOf(c).inspection);
+    }
+
+    void On(Session session, InspectionRankingBoardOrderRequestPacket request, List<ResponsePacket> answers)
+    {
+        var order = InspectionOrder();
+        answers.Add(new InspectionRankingBoardOrderResponsePacket
+        {
+            rankingInfo = order.Select(c => new InspectionRankingBoardOrderResponsePacket.RankingData
+            {
+                rank = InspectionRank(order, c), characterNo = c.no, characterName = c.name, inspection = RecordsOf(c).inspection,
+            }).ToArray()
+        });
+    }
+
+    void On(Session session, InspectionRankingBoardMyRankRequestPacket request, List<ResponsePacket> answers)
+    {
+        var c = FindCharacter(request.characterNo);
+        answers.Add(c == null ? new InspectionRankingBoardMyRankResponsePacket()
+            : new InspectionRankingBoardMyRankResponsePacket { rank = InspectionRank(InspectionOrder(), c), characterName = c.name, inspection = RecordsOf(c).inspection });
+    }
+
     /// <summary>Gives the rewards of every cleared achievement not taken yet, and tells what they were.</summary>
     void On(Session session, AchieveGainAllRequest request, List<ResponsePacket> answers)
     {
@@ -140,15 +174,12 @@ partial class GameState
     readonly Dictionary<int, int> pvpScores = new Dictionary<int, int>();
     readonly Dictionary<int, int> gvgScores = new Dictionary<int, int>();
 
-    /// <summary>A chat line that starts with '/' is a debug command (the chat handler asks first): true when it was one.</summary>
+    /// <summary>A chat line that starts with "/" is a debug command, applied here and not said; true when it was one.</summary>
     bool DebugChat(Session session, ChatRequestPacket request, List<ResponsePacket> answers)
     {
-        if (session.character != null && request.text != null && request.text.StartsWith("/"))
-        {
-            DebugCommand(session.character, request.text.Substring(1).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries), answers);
-            return true;
-        }
-        return false;
+        if (session.character == null || request.text == null || !request.text.StartsWith("/")) return false;
+        DebugCommand(session.character, request.text.Substring(1).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries), answers);
+        return true;
     }
 
     /// <summary>Applies a debug command (its name and arguments) to c and tells the result as a system message.</summary>
