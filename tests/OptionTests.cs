@@ -34,5 +34,38 @@ public class OptionTests
         Assert.False(bgm.mute);
         GameStart.Tap(Menu + "OnOption");
         GameStart.Until(() => GameSystem.inst.soundConfig.isMuteBgm && bgm.mute, 300, "the music muted again");
+        // the graphics distance: a step further, taken by the mobs, NPCs and other players, and kept after a restart
+        GameStart.Tap("OptionSelectWindow/GraphicButton");
+        int distance = PlayerPrefs.GetInt("OptionGraphicDistance");
+        GameStart.Tap("OptionGraphicSettingWindow/DrawDistanceButton");
+        // name display, notify, screenshot, icon window (sub windows, changed and closed), chat and mini map
+        var subs = new[] { ("Graphic", "DrawNameButton", "NameDisp", "DispOtherNameButton", "OptionGraphicName"),
+            ("Control", "NotifySettingButton", "Notify", "RaidNotifyButton", "OptionControlUserRaidNotifyEnable"),
+            ("Control", "ScreenshotButton", "ScreenShot", "EnableShutterSoundButton", "OptionControlScreenshotShutterSoundEnable"),
+            ("Control", "IconWindowSettingButton", "IconWindowDisp", "DispReturnIconButton", "OptionControlHomeReturnIconEnable"),
+            ("Chat", "CharaSizeButton", null, null, "OptionChatLogCharaSize"), ("MiniMap", "MapScaleButton", null, null, "OptionMiniMapScale") };
+        var before = subs.Select(s => PlayerPrefs.GetInt(s.Item5, -1)).ToArray();
+        foreach (var (tab, open, sub, change, _) in subs)
+        {
+            GameStart.Tap("OptionSelectWindow/" + tab + "Button");
+            GameStart.Tap("Option" + tab + "SettingWindow/" + open);
+            if (sub == null) continue;
+            GameStart.Tap("Option" + sub + "SettingWindow/" + change);
+            GameStart.Tap("Option" + sub + "SettingWindow/CloseButton");
+        }
+        GameStart.Tap("OptionSelectWindow/OKButton");
+        GameStart.Until(() => EngineLoop.FindActive("OptionSelectWindow") == null, 300, "the options closed");
+        var far = (OptionGraphicSettingWindow.DistanceNum)PlayerPrefs.GetInt("OptionGraphicDistance");
+        Assert.Equal(distance % 3 + 1, (int)far);
+        Assert.Equal(far, SceneManager.mobManager.opDisNum);
+        Assert.Equal(far, SceneManager.opcManager.opDisNum);
+        void Changed() => Assert.All(subs.Zip(before), p => Assert.NotEqual(p.Second, PlayerPrefs.GetInt(p.First.Item5, -1)));
+        Changed();
+        Assert.Equal(PlayerPrefs.GetInt("OptionMiniMapScale"), (int)GameSystem.inst.mainUISetting.minimapScale);
+        PlayerPrefs.Save();
+        GameStart.Boot(GameStart.Folder);
+        Assert.Equal((int)far, PlayerPrefs.GetInt("OptionGraphicDistance"));
+        Assert.Equal(1, PlayerPrefs.GetInt("OptionSoundIsMuteBGM"));
+        Changed();
     }
 }
