@@ -82,10 +82,10 @@ namespace UnityEngine
         /// component before it; a line "FIELD[N]" gives the window's wired array FIELD N blank parts; a line "PATH.FIELD = TARGET"
         /// wires the field FIELD of the components on the object PATH (".FIELD": on the root) to the object TARGET of the layout,
         /// as the prefab does ("null": left empty).</summary>
-        internal static GameObject ReadPrefab(GameObject root, string file)
+        internal static GameObject ReadPrefab(GameObject root, string file, string[] lines = null)
         {
             if (file == null) return root;
-            foreach (var raw in File.ReadAllLines(file))
+            foreach (var raw in lines ?? File.ReadAllLines(file))
             {
                 var words = raw.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
                 if (words.Length == 0 || words[0].StartsWith("#")) continue;
@@ -163,19 +163,20 @@ namespace UnityEngine
         static readonly List<AssetBundle> s_loaded = new List<AssetBundle>();
         readonly Dictionary<string, Object> m_assets = new Dictionary<string, Object>();
         internal string m_path;
+        internal byte[] m_bytes; // a blank bundle's bytes, fetched or cached: its layout, as the text file beside a shipped one
 
         public bool isStreamedSceneAssetBundle { get { return false; } }
         public Object mainAsset { get { return Get(name, typeof(GameObject)); } }
 
-        internal static AssetBundle Open(string name)
+        internal static AssetBundle Open(string name, byte[] bytes = null)
         {
-            var b = new AssetBundle { m_path = name };
+            var b = new AssetBundle { m_path = name, m_bytes = bytes };
             b.name = Path.GetFileName(name ?? "");
             s_loaded.Add(b);
             return b;
         }
-        public static AssetBundle LoadFromFile(string path) { return File.Exists(path) ? Open(path) : null; }
-        public static AssetBundle LoadFromMemory(byte[] binary) { return binary != null ? Open("memory") : null; }
+        public static AssetBundle LoadFromFile(string path) { return File.Exists(path) ? Open(path, File.ReadAllBytes(path)) : null; }
+        public static AssetBundle LoadFromMemory(byte[] binary) { return binary != null ? Open("memory", binary) : null; }
         public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) { var r = new AssetBundleCreateRequest { m_bundle = LoadFromMemory(binary) }; r.Finish(); return r; }
         /// <summary>A blank bundle holds one prefab named after the bundle (its main asset).</summary>
         public string[] GetAllAssetNames() { return m_assets.Count > 0 ? m_assets.Keys.Select(k => k.Substring(k.IndexOf(':') + 1)).Distinct().ToArray() : new[] { Path.GetFileNameWithoutExtension(m_path) + ".prefab" }; }
@@ -189,6 +190,7 @@ namespace UnityEngine
             // a text file beside the bundle file (X.unity3d: X.prefab) describes its prefab as Resources' .prefab files do
             string described = m_path == null ? null : Path.ChangeExtension(m_path.StartsWith("file://") ? new Uri(m_path).LocalPath : m_path, ".prefab");
             if (o is GameObject go && File.Exists(described)) Resources.ReadPrefab(go, described);
+            else if (o is GameObject got && m_bytes?.Length > 0) Resources.ReadPrefab(got, m_path, System.Text.Encoding.UTF8.GetString(m_bytes).Split('\n', '\r'));
             if (o != null) o.name = Path.GetFileNameWithoutExtension(name);
             m_assets[key] = o;
             return o;

@@ -189,7 +189,7 @@ namespace UnityEngine
             }
         }
         public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(m_result.body); return t; } }
-        public AssetBundle assetBundle { get { return error == null ? AssetBundle.Open(url) : null; } }
+        public AssetBundle assetBundle { get { return error == null ? AssetBundle.Open(url, bytes) : null; } }
         public override bool keepWaiting { get { return false; } }
         public void Dispose() { }
         public static WWW LoadFromCacheOrDownload(string url, int version, uint crc) { return Cached(url, version.ToString()); }
