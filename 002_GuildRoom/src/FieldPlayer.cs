@@ -48,7 +48,7 @@ public class FieldPlayer : MonoBehaviour
     public void Init(PlayerController player)
     {
         FieldPlayerCtrl = player;
-        playerType = GameConstants.PlayerType.PLAYER;
+        playerType = GameConstants.PlayerType.ME;
         teamType = GameConstants.TeamType.GOOD;
     }
 

@@ -476,4 +476,24 @@ partial class GameState
         }
         answers.Add(response);
     }
+
+    /// <summary>Damage a living monster deals back to the character that hit it.</summary>
+    public const int StrikeBackDamage = 10;
+
+    /// <summary>A monster still standing strikes back at the character that hit it: the character's HP falls,
+    /// and at none the character lies dead (its client then shows the return and revival dialog).</summary>
+    void StrikeBack(Session session, Mob mob, List<ResponsePacket> answers)
+    {
+        var c = session.character;
+        if (mob.hp <= 0 || c.hp <= 0) return;
+        c.hp = Math.Max(0, c.hp - StrikeBackDamage);
+        var hit = new HitSkillResponsePacket();
+        hit.inDamage = StrikeBackDamage;
+        hit.inHitHpPercent = c.hp * 100 / Math.Max(1, c.maxHp);
+        hit.inHitSeatNumber = session.seatNo;
+        hit.res_owner_seat_no = mob.seat;
+        hit.viewDamage = true;
+        answers.Add(hit);
+        foreach (var other in Neighbours(session)) other.Push(hit);
+    }
 }

@@ -134,6 +134,7 @@ partial class GameState
         hit.viewDamage = true;
         answers.Add(hit);
         foreach (var other in Neighbours(session)) other.Push(hit);
+        StrikeBack(session, mob, answers);
     }
 
     /// <summary>The character used a skill: the others in its field see it use it.</summary>
