@@ -111,4 +111,27 @@ public class EquipmentTests
         Assert.DoesNotContain(Bag, b => b.itemNo == 20003);
         Assert.Equal(500, Money);
     }
+
+    [Fact]
+    public void SwordEvolvesByItsRecipeOnceTheStarStonesAreThere()
+    {
+        GameStart.ToField("Evolva");
+        Give(20001, 1, 1000);
+        Give(20004, 1);
+        var sword = Bag.Single(b => b.itemNo == 20001);
+        var recipe = GlobalResources.GLOBAL_RESOURCES.clientRecipesData.FindAll(20001).Single();
+        Assert.Equal(new[] { 20001, 20004 }, recipe.createMaterialInfos.Select(m => m.item_no));
+        CreationResponsePacket answer = null;
+        long[] uids = { sword.itemUniqueNo, Bag.Single(b => b.itemNo == 20004).itemUniqueNo };
+        GameStart.Run(NetManager.inst, Wait(CommonApi.CreationStart(r => answer = r, CreatinRequest.CreationMode.EVOLUTION, recipe.recipe_no, uids, new[] { 20004 })));
+        Assert.Equal(ServerApiResult.FAILED, answer.result);
+        Assert.Equal(1000, Money);
+        Give(20004, 1);
+        GameStart.Run(NetManager.inst, Wait(CommonApi.CreationStart(r => answer = r, CreatinRequest.CreationMode.EVOLUTION, recipe.recipe_no, uids, new[] { 20004 })));
+        Assert.Equal(ServerApiResult.RESULT_SUCCESS, answer.result);
+        Assert.Equal(20005, answer.item_no);
+        Assert.Equal(500, Money);
+        Assert.Equal(sword.itemUniqueNo, Bag.Single(b => b.itemNo == 20005).itemUniqueNo);
+        Assert.DoesNotContain(Bag, b => b.itemNo == 20001 || b.itemNo == 20004);
+    }
 }

@@ -2,7 +2,8 @@
 // of the shipped data) as the server would: equipment is kept one piece a stack with its own values (upgrade
 // count, experience, attack or defence), which the item info request reports; an item is put on in the slot of
 // its kind and taken off; an upgrade spends materials and money for experience that raises the upgrade count
-// through the level table; a type enhance gives it a monster type for items and gold.
+// through the level table; a type enhance gives it a monster type for items and gold; an evolution (ClientRecipesData)
+// turns it into the recipe's product for materials and gold.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -205,6 +206,49 @@ partial class GameState
         bag.monster_type = row.type;
         c.bag[target] = bag;
         response.result = ServerApiResult.SUCCESS;
+    }
+
+    /// <summary>
+    /// Creation by a ClientRecipesData row (gain_item_no: the recipe number) from the bag's stacks arrayCostitemUid:
+    /// the recipe's materials (item and count) must stand among them, and its create_cost in gold. Evolution turns the
+    /// first stack (the recipe's first material) into the product, keeping its unique number; the other materials
+    /// and the gold are taken.
+    /// </summary>
+    void On(Session session, CreatinRequest request, List<ResponsePacket> answers)
+    {
+        var c = session.character;
+        var recipe = Table<ClientRecipesData>().find(request.gain_item_no);
+        var response = new CreationResponsePacket { result = ServerApiResult.FAILED, recipe_no = request.gain_item_no };
+        answers.Add(response);
+        var uids = request.arrayCostitemUid ?? new long[0];
+        if (c == null || recipe == null || recipe.createMaterialInfos.Length == 0 || recipe.createProductInfos.Count == 0 || uids.Length == 0
+            || request.mode != CreatinRequest.CreationMode.EVOLUTION) return;
+        var stacks = uids.Select(uid => BagIndex(c, uid)).Where(index => index >= 0).Select(index => c.bag[index]).ToList();
+        if (stacks.Count == 0 || stacks[0].itemNo != recipe.createMaterialInfos[0].item_no) return;
+        var materials = recipe.createMaterialInfos.Skip(1).Where(m => m.item_no != 0).ToList();
+        if (materials.Any(m => stacks.Skip(1).Where(b => b.itemNo == m.item_no).Sum(b => b.itemCount) < m.need_count)) return;
+        if (c.money < recipe.create_cost)
+        {
+            response.result = ServerApiResult.ERR_MONEY_NOT_ENOUGH;
+            return;
+        }
+        c.money -= recipe.create_cost;
+        foreach (var m in materials)
+        {
+            for (int left = m.need_count; left > 0;)
+            {
+                var stack = stacks.Skip(1).First(b => b.itemNo == m.item_no && BagIndex(c, b.itemUniqueNo) >= 0);
+                int taken = Math.Min(left, c.bag[BagIndex(c, stack.itemUniqueNo)].itemCount);
+                TakeFromBag(c, stack.itemUniqueNo, taken);
+                left -= taken;
+            }
+        }
+        int target = BagIndex(c, uids[0]);
+        var evolved = new InventoryListResponsePacket.Bag { itemNo = recipe.createProductInfos[0].item_no, itemCount = 1, itemUniqueNo = uids[0], index = c.bag[target].index, enable_mail_attach = true };
+        c.bag[target] = NewItemValues(evolved);
+        response.result = ServerApiResult.RESULT_SUCCESS;
+        response.item_no = evolved.itemNo;
+        response.amount = 1;
     }
 
     /// <summary>Takes count from the stack uid; an emptied stack leaves the bag.</summary>
