@@ -60,4 +60,32 @@ public class ChatTests
             Assert.Equal("Hello", bystander.Receive<ChatResponsePacket>().inMessage);
         }
     }
+
+    [Fact]
+    public void AnEmotionOfTheMenuIsShownToBothPlayers()
+    {
+        GameStart.ToField("Emil");
+        using (var other = new OtherPlayer("Faye"))
+        {
+            other.Send(new MoveDetailRequestPacket(3, 0, 4, 0, 0, 0));
+            other.Receive<MoveDetailResponsePacket>();
+            // the main menu's emotions list the released ones; the first is put on a shortcut slot
+            GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_mainMenu/OnEmotion");
+            GameStart.Until(() => Object.FindObjectsOfType<EmotionBar>().Any(b => b.Element?.emotion_name == "Wave"), 300, "the emotion list");
+            GameStart.Tap("EmotionMenuWindow/ShortcutButton");
+            GameStart.Tap("ShortCutRegistWindow/m_SlotGrid/Slot3");
+            GameStart.Tap("EmotionMenuWindow/CloseButton");
+            // (a blank model holds no weapon to hide, so an emotion starts once the weapon is sheathed)
+            var slot = Enumerable.Range(0, PlayerController.inst.ShortcutButtonCount).First(i => PlayerController.inst.GetShortcutButton(i).kind == ShortcutKind.Emotion);
+            GameStart.Until(() => PlayerController.inst.IsSheathe(), 600, "Emil's weapon sheathed");
+            Assert.True(EngineLoop.Hold("MainUI/_skill/SkillTouchButton" + (slot + 1), 5, Vector2.zero, () => EngineLoop.Frames(1)));
+            // the shortcut's press shows it on Emil, and the other player is told; the other's emotion is shown on Emil's screen
+            GameStart.Until(() => PlayerController.inst.getIsEmotioning(), 100, "Emil's emotion");
+            other.Receive<EmotionResponsePacket>(e => e.emotion_no == 1);
+            var faye = SceneManager.opcManager.First(o => o.fieldPlayer.playerName == "Faye");
+            GameStart.Until(() => faye.IsSheathe(), 600, "Faye's weapon sheathed");
+            other.Send(new EmotionRequest(2, false, 0));
+            GameStart.Until(() => faye.getIsEmotioning(), 100, "Faye's emotion");
+        }
+    }
 }

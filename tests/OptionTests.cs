@@ -68,4 +68,22 @@ public class OptionTests
         Assert.Equal(1, PlayerPrefs.GetInt("OptionSoundIsMuteBGM"));
         Changed();
     }
+
+    [Fact]
+    public void APadButtonPressedTakesTheBindingAndIsKept()
+    {
+        GameStart.ToField("Padma");
+        GameStart.Tap(Menu + "OnOption");
+        GameStart.Tap("OptionSelectWindow/ControlButton");
+        GameStart.Tap("OptionControlSettingWindow/PadConfigButton");
+        // the basic panel: the accept function, then the first pad button pressed (Y) takes it; A goes to the first function that had Y
+        GameStart.Tap("PadConfig01_basic/b01_submit");
+        GameStart.Until(() => EngineLoop.FindActive("PadConfigConfirm") != null, 100, "the confirm dialog");
+        EngineLoop.PressKey(KeyCode.JoystickButton3);
+        GameStart.Until(() => EngineLoop.FindActive("PadConfigConfirm") == null, 100, "the binding taken");
+        Assert.Equal("Y", EngineLoop.FindActive("PadConfig01_basic/b01_keyLabel").GetComponent<UILabel>().text);
+        Assert.Equal((int)ControllerButtons.A, PadInput.Axes2ButtonID(PadInput.Axes.ACTION4));
+        GameStart.Boot(GameStart.Folder);
+        Assert.Equal((int)ControllerButtons.Y, PadInput.Axes2ButtonID(PadInput.Axes.Accept));
+    }
 }

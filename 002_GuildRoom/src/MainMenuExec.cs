@@ -126,6 +126,13 @@ public class MainMenuExec : UiPanelControl
 		((UnityEngine.GameObject)Instantiate(UnityEngine.Resources.Load("ui/OptionWindow/OptionWindowManager"))).GetComponent<OptionWindowManager>();
 	}
 
+	/// <summary>The emotions (EmotionMenuExec), registered on a shortcut; the window waits for the release check started here.</summary>
+	public void OnEmotion()
+	{
+		CommonUtilBase.StartCoroutine(EmotionMenuExec.EmotionReleaseCheckTask());
+		EmotionMenuExec.Create(res => { });
+	}
+
 	/// <summary>The voice chat settings (VoiceChatWindow): receiving, its volume and sending.</summary>
 	public void OnVoiceChat()
 	{

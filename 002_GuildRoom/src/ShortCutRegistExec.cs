@@ -1,7 +1,8 @@
 /*
  * Registration of a skill, skill item or emotion on a shortcut slot. Create opens it with what is
  * to be registered; one button per slot of the player's shortcuts is shown, and a tap on a slot
- * saves the shortcut there (ShortCutManager.ShortcutSave) and answers true. Back or the back key
+ * saves the shortcut there (ShortCutManager.ShortcutSave; an emotion for the emotion mode in its own
+ * shortcuts), redraws the shortcut buttons and answers true. Back or the back key
  * answer false. The answer goes to the callback and the window destroys itself.
  */
 using System;
@@ -94,7 +95,16 @@ public class ShortCutRegistExec : UiPanelControl
 		int index;
 		if (component.transform.parent == m_SlotGrid.transform && component.name.StartsWith("Slot") && int.TryParse(component.name.Substring(4), out index) && m_Data != null)
 		{
-			ShortCutManager.m_inst.ShortcutSave(m_Data, m_Kind, index, m_Value);
+			ShortCutManager manager = ShortCutManager.m_inst;
+			if (m_Mode == ShortcutMode.Emotion && m_Data is EmotionShortcutData)
+			{
+				manager.myEmotionCharaShortcut.ShortcutSave((EmotionShortcutData)m_Data, m_Kind, index, m_Value, manager.loginCharaNo);
+			}
+			else
+			{
+				manager.ShortcutSave(m_Data, m_Kind, index, m_Value);
+			}
+			manager.ShortCutButtonUpdate();
 			End(true);
 		}
 	}

@@ -23,7 +23,8 @@ namespace UnityEngine
         F1 = 282,
         Mouse0 = 323,
         JoystickButton0 = 330,
-        JoystickButton1 = 331
+        JoystickButton1 = 331, JoystickButton2 = 332, JoystickButton3 = 333, JoystickButton4 = 334, JoystickButton5 = 335,
+        JoystickButton6 = 336, JoystickButton7 = 337, JoystickButton8 = 338, JoystickButton9 = 339
     }
 
     public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
