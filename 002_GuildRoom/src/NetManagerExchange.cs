@@ -336,6 +336,12 @@ public partial class NetManager : MonoBehaviour
         {
             yield return AvatarUpdate(playerCtrl);
         }
+        // a fallen character (returned home by the death dialog) stands again with the HP the server gives it
+        if (playerCtrl != null && playerCtrl.IsDead)
+        {
+            yield return ExchangePacket<ChrStatResponsePacket>(res => playerCtrl.playerStatus.UpdateStatus(res), new ChrStatRequestPacket());
+            playerCtrl.Revival(false);
+        }
         // the character's shortcut buttons (as kept on the device, or the defaults), which the field's fixed shortcuts may replace
         yield return ShortCutManager.m_inst.LoadShortCut(() => { }, mainPlayer.playerNo);
         foreach (NPCElement npc in GlobalResources.GLOBAL_RESOURCES.npcData.elements)

@@ -391,6 +391,8 @@ partial class GameState
                 if (spot != UnityEngine.Vector3.zero) session.position = spot;
                 else if (field != 0 && field != session.character.fieldNo) session.position = UnityEngine.Vector3.zero;
                 LeaveRoom(session.character, field);
+                // a fallen character leaves the field (the death dialog's return home) with its HP again
+                if (session.character.hp <= 0) session.character.hp = session.character.maxHp;
                 if (field != 0) session.character.fieldNo = field;
                 else if (session.character.fieldNo == 0) session.character.fieldNo = startFieldNo;
                 session.account.lastLoginCharacterNo = session.character.no;
