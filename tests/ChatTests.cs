@@ -88,4 +88,24 @@ public class ChatTests
             GameStart.Until(() => faye.getIsEmotioning(), 100, "Faye's emotion");
         }
     }
+
+    [Fact]
+    public void AStampSentByAnotherPlayerShowsOverItsHead()
+    {
+        GameStart.ToField("Greta");
+        using (var other = new OtherPlayer("Hugo"))
+        {
+            other.Send(new MoveDetailRequestPacket(3, 0, 4, 0, 0, 0));
+            FieldPlayerController hugo = null;
+            GameStart.Until(() => (hugo = SceneManager.opcManager.FirstOrDefault(o => o.fieldPlayer.playerName == "Hugo")) != null, 300, "Hugo shown");
+            // a line with a stamp (StampData) shows the stamp over the sayer's head; one the table lacks shows none
+            other.Send(new ChatRequestPacket(" ", "Yo", (sbyte)ChatType.SAY, 99));
+            GameStart.Until(() => Logged("Hugo", "Yo"), 300, "Hugo's first line");
+            System.Func<UGUI.AtlasImage> stamp = () => hugo.overheadPanel.stampIcon.GetComponentsInChildren<UGUI.AtlasImage>().FirstOrDefault(i => i.name == "Stamp");
+            Assert.Null(stamp());
+            other.Send(new ChatRequestPacket(" ", "Hi", (sbyte)ChatType.SAY, 2));
+            GameStart.Until(() => Logged("Hugo", "Hi"), 300, "Hugo's line");
+            Assert.Equal("stamp_thanks", stamp().spriteName);
+        }
+    }
 }
