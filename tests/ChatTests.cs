@@ -108,4 +108,19 @@ public class ChatTests
             Assert.Equal("stamp_thanks", stamp().spriteName);
         }
     }
+
+    [Fact]
+    public void AnEmotionForTheEmotionModeGoesOnItsOwnShortcuts()
+    {
+        GameStart.ToField("Iona");
+        GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_mainMenu/OnEmotion");
+        GameStart.Until(() => Object.FindObjectsOfType<EmotionBar>().Any(b => b.Element?.emotion_name == "Wave"), 300, "the emotion list");
+        GameStart.Tap("EmotionMenuWindow/EmoShortCutButton");
+        GameStart.Tap("ShortCutRegistWindow/m_SlotGrid/Slot0");
+        GameStart.Tap("EmotionMenuWindow/CloseButton");
+        // the normal shortcuts keep the attack; the menu icon's emotion mode shows the emotion on the first button
+        Assert.Equal(ShortcutKind.Attack, PlayerController.inst.GetShortcutButton(0).kind);
+        GameStart.Tap("_menuIconPanel/EmotionShortCutOff");
+        GameStart.Until(() => PlayerController.inst.GetShortcutButton(0).emotionElement?.emotion_name == "Wave", 100, "the emotion mode's shortcut");
+    }
 }
