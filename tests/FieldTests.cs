@@ -96,17 +96,12 @@ public class FieldTests
     public void TheDeathDialogsReturnTakesTheFallenCharacterHome()
     {
         GameStart.ToField("Ossian");
-        // one strike back is left in the character: the slime's answer to a hit fells it, and the death dialog shows
+        MonstersHealed();
+        // the monsters whole (earlier tests may have hurt them), and one strike back left in the character: the slime's
+        // answer to a hit fells it, and the death dialog shows
         var me = GameStart.Characters[0];
         GameStart.Locked(() => me.GetType().GetField("hp").SetValue(me, 10));
-        // (the mole's: the slime stays unhurt for the other tests)
-        FieldPlayerController mole = null;
-        GameStart.Until(() => (mole = SceneManager.mobManager.FirstOrDefault(m => m.monster.monster_jname == "Mole")) != null, 300, "the mole stands");
-        for (int i = 0; i < 40 && (mole.transform.position - PlayerController.inst.transform.position).magnitude > 1.5f; i++)
-        {
-            var way = mole.transform.position - PlayerController.inst.transform.position;
-            EngineLoop.Hold("MainUI/_stick", 3, new Vector2(way.x, way.z).normalized * 100, () => Frames(1));
-        }
+        Assert.True(EngineLoop.Hold("MainUI/_stick", 30, new Vector2(0, 100), () => Frames(1)));
         for (int i = 0; i < 10 && !PlayerController.inst.IsDead; i++) EngineLoop.Hold("MainUI/_skill/SkillTouchButton1", 10, Vector2.zero, () => Frames(1));
         GameStart.Until(() => PlayerController.inst.IsDead, 300, "Ossian fallen");
         // its return button takes the character home: the field again, standing with its HP
@@ -115,5 +110,16 @@ public class FieldTests
         Assert.Equal(GameStart.Field(me, "maxHp"), GameStart.Field(me, "hp"));
         Assert.Equal(100, PlayerController.inst.stHpRate);
         Assert.Null(EngineLoop.FindActive("ReturnHomePointDialog"));
+        MonstersHealed();
+    }
+
+    /// <summary>The server's monsters at their full HP (as a new server has them), before and after a test that hurts one.</summary>
+    static void MonstersHealed()
+    {
+        GameStart.Locked(() =>
+        {
+            foreach (System.Collections.IEnumerable field in ((System.Collections.IDictionary)GameStart.Field(GameStart.State, "mobs")).Values)
+                foreach (var mob in field) mob.GetType().GetField("hp").SetValue(mob, ((Monster)GameStart.Field(mob, "monster")).status_mhp);
+        });
     }
 }

@@ -14,6 +14,8 @@ public class VoiceChatTests
         {
             wren.Send(new PartyInviteAskRequest(Social.Me, "talk"));
             GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_menuIconPanel/Apply");
+            // (the bar is tapped once it shows the applicant's profile)
+            GameStart.Until(() => GameStart.Screen().Contains("Wrenna"), 300, "Wrenna's application");
             GameStart.Tap(Root + "ApplyCheckWindow/m_ScrollBarPanel/m_BarRoot/FriendApplyPlayerBar");
             GameStart.Tap(Root + "PartyPromptWithMemberWindow/Yes");
             GameStart.Tap(Root + "OkWindow/Button");
