@@ -112,6 +112,16 @@ public class EquipmentTests
         Assert.Equal(500, Money);
     }
 
+    /// <summary>From the smith's evolution button to the evolution menu of the sword (the first bar of the list).</summary>
+    static void ToSwordEvolution()
+    {
+        TalkTo("Smith");
+        GameStart.Tap(Root + "UpgradeUISelectMenu/EvolutionButton");
+        GameStart.Tap(Root + "EquipEvolutionEquipSelectWindow/m_bar_manager/Bar0");
+        GameStart.Tap(Root + "EquipEvolutionItemDetailWindow/m_DecideButtonLabel");
+        GameStart.Until(() => GameStart.Screen().Contains("500G"), 300, "the recipe's cost");
+    }
+
     [Fact]
     public void SwordEvolvesByItsRecipeOnceTheStarStonesAreThere()
     {
@@ -119,17 +129,21 @@ public class EquipmentTests
         Give(20001, 1, 1000);
         Give(20004, 1);
         var sword = Bag.Single(b => b.itemNo == 20001);
-        var recipe = GlobalResources.GLOBAL_RESOURCES.clientRecipesData.FindAll(20001).Single();
-        Assert.Equal(new[] { 20001, 20004 }, recipe.createMaterialInfos.Select(m => m.item_no));
-        CreationResponsePacket answer = null;
-        long[] uids = { sword.itemUniqueNo, Bag.Single(b => b.itemNo == 20004).itemUniqueNo };
-        GameStart.Run(NetManager.inst, Wait(CommonApi.CreationStart(r => answer = r, CreatinRequest.CreationMode.EVOLUTION, recipe.recipe_no, uids, new[] { 20004 })));
-        Assert.Equal(ServerApiResult.FAILED, answer.result);
-        Assert.Equal(1000, Money);
+        // one star stone of the recipe's two: the evolution button takes no touch
+        ToSwordEvolution();
+        GameStart.Tap(Root + "EquipEvolutionMenu/EvolutionButton");
+        Assert.Null(EngineLoop.FindActive(Root + "EquipEvolutionConfirmMenu"));
+        GameStart.Tap(Root + "EquipEvolutionMenu/CloseButton");
+        GameStart.Tap(Root + "EquipEvolutionEquipSelectWindow/m_close_button_label");
         Give(20004, 1);
-        GameStart.Run(NetManager.inst, Wait(CommonApi.CreationStart(r => answer = r, CreatinRequest.CreationMode.EVOLUTION, recipe.recipe_no, uids, new[] { 20004 })));
-        Assert.Equal(ServerApiResult.RESULT_SUCCESS, answer.result);
-        Assert.Equal(20005, answer.item_no);
+
+        ToSwordEvolution();
+        GameStart.Tap(Root + "EquipEvolutionMenu/EvolutionButton");
+        GameStart.Tap(Root + "EquipEvolutionConfirmMenu/EvolutionButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Lv1 ATK -0 MATK -0 [Standard]"), 600, "the result shows the steel sword");
+        Assert.Contains("Steel Sword", GameStart.Screen());
+        GameStart.Tap(Root + "EquipEvolutionResultSuccessMenu/OKButton");
+        GameStart.Until(() => EquipEvolutionMenuManager.Inst == null, 600, "the evolution screen closes");
         Assert.Equal(500, Money);
         Assert.Equal(sword.itemUniqueNo, Bag.Single(b => b.itemNo == 20005).itemUniqueNo);
         Assert.DoesNotContain(Bag, b => b.itemNo == 20001 || b.itemNo == 20004);

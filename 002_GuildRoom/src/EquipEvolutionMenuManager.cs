@@ -38,6 +38,8 @@ public class EquipEvolutionMenuManager : MonoBehaviour
     readonly Dictionary<long, ItemInfoWeaponResponsePacket> m_WeaponInfos = new Dictionary<long, ItemInfoWeaponResponsePacket>();
     readonly Dictionary<long, ItemInfoClothingResponsePacket> m_ClothInfos = new Dictionary<long, ItemInfoClothingResponsePacket>();
     GameObject m_Menu;
+    /// <summary>The equipment chosen in the detail window, which the main menu evolves.</summary>
+    EquipEvolutionEquipSelectBar.BarMetaData m_Selected;
 
     void Awake()
     {
@@ -66,7 +68,7 @@ public class EquipEvolutionMenuManager : MonoBehaviour
         yield return CommonApi.ListupElementCaseStart((items, max) => SetList(ITEMLIST_TYPE.ELEMENTCASE, items));
         yield return CommonUtil.GetEquipList(list => EquipList = list);
         CommonUtilBase.DeleteConnectDialog();
-        ChangeMainMenu();
+        ChangeSelectWindow();
     }
 
     void SetList(ITEMLIST_TYPE type, InventoryListResponsePacket.Bag[] items)
@@ -182,19 +184,52 @@ public class EquipEvolutionMenuManager : MonoBehaviour
         EquipEvolutionMenu menu = OpenMenu<EquipEvolutionMenu>("EquipEvolutionMenu");
         if (menu != null)
         {
+            menu.selected_item = m_Selected;
             StartCoroutine(menu.Init(useSuccessItemCount, ItemList[(int)ITEMLIST_TYPE.BAG], ItemList[(int)ITEMLIST_TYPE.GARAGE], selectItemInCase));
         }
     }
 
+    /// <summary>The equipment of each list (weapons and armor) to choose from.</summary>
     public void ChangeSelectWindow()
     {
-        OpenMenu<EquipEvolutionEquipSelectWindow>("EquipEvolutionEquipSelectWindow");
+        EquipEvolutionEquipSelectWindow window = OpenMenu<EquipEvolutionEquipSelectWindow>("EquipEvolutionEquipSelectWindow");
+        List<EquipEvolutionEquipSelectBar.BarMetaData>[] lists = new List<EquipEvolutionEquipSelectBar.BarMetaData>[ItemList.Count];
+        for (int i = 0; i < lists.Length; i++)
+        {
+            lists[i] = new List<EquipEvolutionEquipSelectBar.BarMetaData>();
+            foreach (InventoryListResponsePacket.Bag item in ItemList[i])
+            {
+                ItemElement element = GlobalResources.GLOBAL_RESOURCES.itemData.find(item.itemNo);
+                if (element != null && (element.isWeapon || element.isArmor))
+                {
+                    lists[i].Add(MetaData(item, i >= (int)ITEMLIST_TYPE.CRYSTALCASE));
+                }
+            }
+        }
+        if (window != null)
+        {
+            window.SetItemList(lists);
+        }
     }
 
+    EquipEvolutionEquipSelectBar.BarMetaData MetaData(InventoryListResponsePacket.Bag item, bool isInCase)
+    {
+        EquipEvolutionEquipSelectBar.BarMetaData data = new EquipEvolutionEquipSelectBar.BarMetaData();
+        data.item_info = item;
+        ItemElement element = GlobalResources.GLOBAL_RESOURCES.itemData.find(item.itemNo);
+        data.weapon_info = element != null && element.isWeapon ? GetWeaponInfo(item.itemUniqueNo) : null;
+        data.clothing_info = element != null && element.isArmor ? GetClothInfo(item.itemUniqueNo) : null;
+        data.is_equipped = CheckEquipItem(item.itemUniqueNo);
+        data.is_InCase = isInCase;
+        return data;
+    }
+
+    /// <summary>The chosen equipment's details; their decision opens the main menu for it.</summary>
     public IEnumerator ChangeDetailWindow(InventoryListResponsePacket.Bag item, bool isInCase)
     {
-        GameObject obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, PATH + "EquipEvolutionItemDetailWindow");
-        EquipEvolutionItemDetailWindow window = obj != null ? obj.GetComponent<EquipEvolutionItemDetailWindow>() : null;
+        m_Selected = MetaData(item, isInCase);
+        selectItemInCase = isInCase;
+        EquipEvolutionItemDetailWindow window = OpenMenu<EquipEvolutionItemDetailWindow>("EquipEvolutionItemDetailWindow");
         if (window != null)
         {
             yield return window.setInfo(item, isInCase);
