@@ -148,4 +148,40 @@ public class EquipmentTests
         Assert.Equal(sword.itemUniqueNo, Bag.Single(b => b.itemNo == 20005).itemUniqueNo);
         Assert.DoesNotContain(Bag, b => b.itemNo == 20001 || b.itemNo == 20004);
     }
+
+    /// <summary>From the smith's element button to the element of the worn sword with the fire stone chosen.</summary>
+    static void ToFireStoneChosen()
+    {
+        TalkTo("Smith");
+        GameStart.Tap(Root + "UpgradeUISelectMenu/ElementGranrButton");
+        GameStart.Until(() => GameStart.Screen().Contains("500G"), 300, "the sword's cost");
+        GameStart.Tap(Root + "ElementGranrWindow/UsedItemSelectButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Gives equipment the fire element."), 300, "the stone's description");
+        GameStart.Tap(Root + "ElementGranrItemSelectWindow/EnterButton");
+        GameStart.Tap(Root + "ElementGranrWindow/GranrButton");
+    }
+
+    [Fact]
+    public void WornSwordTakesTheFireElementFromAStone()
+    {
+        GameStart.ToField("Granra");
+        Give(20001, 1);
+        Give(20007, 1);
+        var sword = Bag.Single(b => b.itemNo == 20001);
+        Assert.Equal((int)ServerApiResult.TCP_SUCCEED, Exchange(new EquipPutOnRequestPacket(sword.itemUniqueNo, 3, false)).inResult);
+        // half the sword's cost (1000) is due and the character has no gold: refused before anything is sent
+        ToFireStoneChosen();
+        GameStart.Until(() => GameStart.Screen().Contains("Not enough money."), 300, "the refusal");
+        GameStart.Tap(Root + "OkWindow/Button");
+        GameStart.Tap(Root + "ElementGranrWindow/CloseButton");
+        Give(20007, 0, 600);
+
+        ToFireStoneChosen();
+        GameStart.Tap(Root + "ElementGranrDialogWindow/GranrButton");
+        GameStart.Until(() => GameStart.Screen().Contains("The equipment took the stone's element."), 300, "the element given");
+        GameStart.Tap(Root + "OkWindow/Button");
+        Assert.Equal(1, Bag.Single(b => b.itemUniqueNo == sword.itemUniqueNo).element);
+        Assert.DoesNotContain(Bag, b => b.itemNo == 20007);
+        Assert.Equal(100, Money);
+    }
 }

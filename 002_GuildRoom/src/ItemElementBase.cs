@@ -120,6 +120,7 @@ public class ItemElementBase
     }
     public enum WeaponUniqueItemKind
     {
-        GRANR_ITEM
+        /// <summary>The element stones (ElementGranrWindow lists the bag's items of this sub kind).</summary>
+        GRANR_ITEM = 39
     }
 }

@@ -251,6 +251,26 @@ partial class GameState
         response.amount = 1;
     }
 
+    /// <summary>Gives a piece of equipment the element of an element stone (the item's generalValue1) for half the
+    /// equipment's cost, as the element window asks: one stone and the gold are taken; a missing stone or short gold fails.</summary>
+    void On(Session session, WeaponElementAddRequest request, List<ResponsePacket> answers)
+    {
+        var c = session.character;
+        var response = new WeaponElementAddResponse { result = ServerApiResult.FAILED };
+        answers.Add(response);
+        int index = c != null ? BagIndex(c, request.weapon_uid) : -1;
+        var item = index >= 0 ? ItemOf(c.bag[index].itemNo) : null;
+        var stone = ItemOf(request.insitem_no);
+        int stoneIndex = c != null ? c.bag.FindIndex(b => b.itemNo == request.insitem_no) : -1;
+        if (item == null || !IsEquipment(item) || stone == null || stone.itemsubKind != (int)ItemElementBase.WeaponUniqueItemKind.GRANR_ITEM || stoneIndex < 0 || c.money < item.cost / 2) return;
+        c.money -= item.cost / 2;
+        TakeFromBag(c, c.bag[stoneIndex].itemUniqueNo, 1);
+        var bag = c.bag[BagIndex(c, request.weapon_uid)];
+        bag.element = stone.generalValue1;
+        c.bag[BagIndex(c, request.weapon_uid)] = bag;
+        response.result = ServerApiResult.SUCCEEDED;
+    }
+
     /// <summary>Takes count from the stack uid; an emptied stack leaves the bag.</summary>
     static void TakeFromBag(Character c, long uid, int count)
     {
