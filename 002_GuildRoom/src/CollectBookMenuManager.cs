@@ -52,6 +52,34 @@ public class CollectBookMenuManager : MonoBehaviour
         }
     }
 
+    /// <summary>Opens the book of a character: its categories are the book's table, its registered items the server's list.</summary>
+    public static void Open(int charaNo)
+    {
+        CollectBookMenuManager mane = new GameObject("CollectBookMenuManager").AddComponent<CollectBookMenuManager>();
+        mane.OpenCharaNo = charaNo;
+        mane.IsOwn = charaNo == NetManager.inst.mainPlayer.playerNo;
+        foreach (CollectBookItemElement element in GlobalResources.GLOBAL_RESOURCES.collectBookItemData.elements)
+        {
+            if (!mane.AssortItemDic.ContainsKey(element.cat1_name))
+            {
+                mane.AssortItemDic.Add(element.cat1_name, new Dictionary<string, List<CollectBookUI.CollectBookItemInfo>>());
+            }
+            Dictionary<string, List<CollectBookUI.CollectBookItemInfo>> subs = mane.AssortItemDic[element.cat1_name];
+            if (!subs.ContainsKey(element.cat2_name))
+            {
+                subs.Add(element.cat2_name, new List<CollectBookUI.CollectBookItemInfo>());
+            }
+            subs[element.cat2_name].Add(new CollectBookUI.CollectBookItemInfo { itemNo = element.item_no });
+        }
+        mane.StartCoroutine(mane.OpenMainMenu());
+    }
+
+    IEnumerator OpenMainMenu()
+    {
+        yield return GetRegistItems();
+        yield return ChangeMainMenu();
+    }
+
     public bool IsRegistItem(int itemNo)
     {
         return RegistItemNos.Contains(itemNo);
@@ -101,7 +129,9 @@ public class CollectBookMenuManager : MonoBehaviour
     public IEnumerator ChangeMainMenu()
     {
         yield return null;
-        ReplaceMenu(CollectBookMainMenu.Create().gameObject);
+        CollectBookMainMenu menu = CollectBookMainMenu.Create();
+        ReplaceMenu(menu.gameObject);
+        StartCoroutine(menu.Init());
     }
 
     public void ChangeCatSelectMenu(string category)
@@ -141,21 +171,26 @@ public class CollectBookMenuManager : MonoBehaviour
     {
         while (this != null)
         {
-            yield return CommonApi.CollectBookGetDisplayList(items =>
-            {
-                if (items == null)
-                {
-                    return;
-                }
-                RegistItemNos.Clear();
-                foreach (CollectBookDisplayListResponse.CollectBookItemInfo item in items)
-                {
-                    RegistItemNos.Add(item.item_no);
-                }
-                TotalCompItemNum = RegistItemNos.Count;
-            }, OpenCharaNo, 0, byte.MaxValue);
+            yield return GetRegistItems();
             yield return new WaitForSeconds(5f);
         }
+    }
+
+    Coroutine GetRegistItems()
+    {
+        return CommonApi.CollectBookGetDisplayList(items =>
+        {
+            if (items == null)
+            {
+                return;
+            }
+            RegistItemNos.Clear();
+            foreach (CollectBookDisplayListResponse.CollectBookItemInfo item in items)
+            {
+                RegistItemNos.Add(item.item_no);
+            }
+            TotalCompItemNum = RegistItemNos.Count;
+        }, OpenCharaNo, 0, byte.MaxValue);
     }
 
     public void Close()

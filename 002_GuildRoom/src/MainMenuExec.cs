@@ -218,4 +218,17 @@ public class MainMenuExec : UiPanelControl
 	{
 		AchievementCategoryMenu.Create();
 	}
+
+	/// <summary>The collect book of one's own character: its categories and their registered items.</summary>
+	public void OnCollectBook()
+	{
+		CollectBookMenuManager.Open(NetManager.inst.mainPlayer.playerNo);
+	}
+
+	/// <summary>The mob book: the mobs by field, race and element, named once defeated.</summary>
+	public void OnMobBook()
+	{
+		UIManager.MainUIVisible = false;
+		new MobBook.UIFactory(new MobBook.OperationFactory(), () => UIManager.MainUIVisible = true).Start();
+	}
 }

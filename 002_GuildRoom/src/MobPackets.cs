@@ -33,12 +33,13 @@ public class MobBookListGetResponse : ResponsePacket
     public class MobBookListData
     {
         public bool hasNext;
-        public int[] mobInfoS;
+        public MobBookListGetResponse.MobInfo[] mobInfoS;
         public int offset;
     }
 
     public class MobInfo
     {
+        public int monster_id;
     }
 }
 

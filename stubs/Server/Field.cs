@@ -126,6 +126,7 @@ partial class GameState
         if (mob == null || mob.hp <= 0) return;
         int damage = HitDamageBase + HitDamagePerLevel * session.character.level;
         mob.hp = Math.Max(0, mob.hp - damage);
+        if (mob.hp == 0) Defeated(session.character, mob.monster.monster_no);
         var hit = new HitSkillResponsePacket();
         hit.inDamage = damage;
         hit.inHitHpPercent = HpRate(mob);
