@@ -69,12 +69,12 @@ public class BookTests
         FieldPlayerController slime = null;
         GameStart.Until(() => (slime = SceneManager.mobManager.FirstOrDefault(m => m.monster.monster_jname == "Slime")) != null, 300, "the slime stands");
         Assert.True(EngineLoop.Hold("MainUI/_stick", 30, new Vector2(0, 100), () => Frames(1)));
-        for (int i = 0; i < 20 && !slime.IsDead; i++)
+        for (int i = 0; i < 40 && slime.stHpRate > 0; i++)
         {
             EngineLoop.Hold("MainUI/_skill/SkillTouchButton1", 10, Vector2.zero, () => Frames(1));
             Frames(30);
         }
-        Assert.True(slime.IsDead);
+        GameStart.Until(() => slime.IsDead, 600, "the slime fallen");
 
         GameStart.Tap(Menu + "OnMobBook");
         GameStart.Tap("MenuWindow/m_field_button");
@@ -100,5 +100,14 @@ public class BookTests
         GameStart.Tap("ElementSelectWindow/m_back_button");
         GameStart.Tap("MenuWindow/m_close_button");
         GameStart.Until(() => UIManager.MainUIVisible, 300, "the main UI again");
+
+        // a longer list comes in pages of 300, which the client gathers whole
+        var books = (System.Collections.IDictionary)GameStart.Field(GameStart.State, "collectBooks");
+        var defeated = (System.Collections.Generic.SortedSet<int>)GameStart.Field(books[GameStart.Field(GameStart.Characters[0], "no")], "defeatedMobs");
+        GameStart.Locked(() => { for (int no = 1; no <= 400; no++) defeated.Add(no); });
+        MobBookListGetResponse.MobInfo[] all = null;
+        GameStart.Run(NetManager.inst, CommonApi.MobBookListGetAll((result, list) => all = list));
+        Assert.Equal(401, all.Length);
+        Assert.Equal(80001, all.Last().monster_id);
     }
 }
