@@ -1,10 +1,61 @@
 using System.IO;
+using UnityEngine;
 using Xunit;
 
-// Job 35 (downloads), so far: the revision list's cache (CacheUtil) is kept and counts as current only while the
-// server's md5 of it matches.
+// Job 35 (downloads): the bundles of the revision list come from the server stand-in's web API into the engine's
+// cache in the run folder; the revision list's own cache (CacheUtil) counts as current only while the server's md5
+// of it matches.
 public class DownloadTests
 {
+    /// <summary>Loads a map bundle as the field does: the error, or the names of the map's parts.</summary>
+    static string LoadMap(string path)
+    {
+        string result = null;
+        AssetBundleManager.loadMapResourceStart((error, asset, scene) => result = error ?? string.Join(",", System.Linq.Enumerable.Select(((GameObject)asset).GetComponentsInChildren<Transform>(true), t => t.name)), path);
+        GameStart.Until(() => result != null, 600, "map " + path);
+        return result;
+    }
+
+    [Fact]
+    public void TheTitlesDownloadKeepsTheListedBundlesAndTheNextStartLoadsThemFromTheCacheUnlessNewer()
+    {
+        // the web API serves a copy of the shipped bundles, which this test changes
+        object web = GameStart.Web;
+        var shipped = (string)GameStart.Field(web, "assetFolder");
+        string served = Path.Combine(Path.GetTempPath(), "h22-assets-" + System.Guid.NewGuid().ToString("N"));
+        foreach (var file in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(served, Path.GetRelativePath(shipped, file))));
+            File.Copy(file, Path.Combine(served, Path.GetRelativePath(shipped, file)));
+        }
+        web.GetType().GetField("assetFolder").SetValue(web, served);
+        try
+        {
+            GameStart.ToTitle("Fetcher");
+            Assert.False(AssetBundleManager.inst.isCachedFromPath("map/field_80"));
+            GameStart.Tap("SceneTitle/ResourceDownloadButton");
+            GameStart.Until(() => GameObject.Find("ResourceDownload") == null, 600, "download done");
+            Assert.True(AssetBundleManager.inst.isCachedFromPath("map/field_80"));
+            Assert.True(AssetBundleManager.inst.isCachedFromPath("map/field_1"));
+
+            // the server loses the meadow's bundle and gets a newer starting town
+            File.Delete(Path.Combine(served, "map", "field_80.unity3d"));
+            File.WriteAllText(Path.Combine(served, "map", "field_1.prefab"), "Tower Transform\n");
+            File.WriteAllText(Path.Combine(served, "RevisionInfo", "RevisionInfo.csv"), "path,revision\nmap/field_1.unity3d,2\nmap/field_80.unity3d,1\n");
+            GameStart.Boot(GameStart.Folder);
+            GameStart.Tap("UI Root (2D)/OkWindow/Button");
+            GameStart.Tap("DirectionSkipPanel/_skipButton", 3000);
+            GameStart.Until(() => EngineLoop.ActiveScene == "SceneTitle", 600, "title");
+            Assert.Contains("Gate", LoadMap("map/field_80"));             // from the cache
+            Assert.Equal("field_1,Tower", LoadMap("map/field_1"));         // fetched again
+            Assert.Equal("404 Not Found", LoadMap("map/field_2"));        // neither served nor cached
+        }
+        finally
+        {
+            web.GetType().GetField("assetFolder").SetValue(web, shipped);
+        }
+    }
+
     static bool UpdateRequired(string md5Url, string cachedPath)
     {
         bool required = false;

@@ -25,6 +25,10 @@ static class GameStart
     static object state;
     static int port;
 
+    /// <summary>The server stand-in's web API (WebApi).</summary>
+    public static object Web { get { var s = State; return web; } }
+    static object web;
+
     /// <summary>The server stand-in's packet port.</summary>
     public static int Port { get { var s = State; return port; } }
 
@@ -114,6 +118,7 @@ static class GameStart
                 continue;
             }
             GameStart.state = state;
+            GameStart.web = web;
             var accept = new Thread(() =>
             {
                 while (true)

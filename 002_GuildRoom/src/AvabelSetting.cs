@@ -82,7 +82,7 @@ public class AvabelSetting
 
 	/// <summary>
 	/// Reads the settings file's text and makes it the one in use; the first server is the current one until one is chosen.
-	/// A resource URL without a scheme is a folder under the streaming assets.
+	/// A resource URL without a scheme is a folder under the streaming assets; one that begins with "/" is a path on the web API's host.
 	/// </summary>
 	public static void Load(string xml)
 	{
@@ -107,6 +107,7 @@ public class AvabelSetting
 	static string LocalUrl(string url)
 	{
 		if (string.IsNullOrEmpty(url) || url.Contains("://")) return url;
+		if (url.StartsWith("/")) return "http://" + Instance.WebAPIHttpHost + url;
 		return "file://" + Application.streamingAssetsPath + "/" + url;
 	}
 

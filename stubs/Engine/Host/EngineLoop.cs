@@ -730,7 +730,6 @@ namespace UnityEngine
             Random.InitState(0);
             Input.Reset();
             ImGui.Reset();
-            Caching.ClearCache();
             TouchScreenKeyboard.s_open = null;
             Resources.Reset(resourceFolder);
             Application.Init(runFolder);

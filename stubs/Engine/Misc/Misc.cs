@@ -20,18 +20,29 @@ namespace UnityEngine
         public override int GetHashCode() { return (int)(m_u0 ^ m_u1 ^ m_u2 ^ m_u3); }
     }
 
-    /// <summary>The engine's asset bundle cache: remembers which url/version pairs were downloaded through
-    /// WWW.LoadFromCacheOrDownload.</summary>
+    /// <summary>The engine's asset bundle cache: the bundles downloaded through WWW.LoadFromCacheOrDownload, kept
+    /// by url and version in the run folder (UnityCache), so a later start of the app finds them.</summary>
     public static class Caching
     {
-        static readonly HashSet<string> s_cached = new HashSet<string>();
-        internal static void Add(string url, string version) { s_cached.Add(Strip(url) + "#" + version); }
+        static string Folder { get { return System.IO.Path.Combine(Application.RunFolder, "UnityCache"); } }
+        internal static string File(string url, Hash128 hash) { return System.IO.Path.Combine(Folder, Uri.EscapeDataString(Strip(url)) + "@" + hash); }
         static string Strip(string url) { int q = url?.IndexOf('?') ?? -1; return q >= 0 ? url.Substring(0, q) : url; }
         public static bool ready { get { return true; } }
         public static int expirationDelay { get; set; } = 150 * 24 * 60 * 60;
-        public static bool IsVersionCached(string url, int version) { return s_cached.Contains(Strip(url) + "#" + version); }
-        public static bool ClearCache() { s_cached.Clear(); return true; }
-        public static bool ClearOtherCachedVersions(string assetBundleName, Hash128 hash) { s_cached.RemoveWhere(k => k.Contains(assetBundleName) && !k.EndsWith("#" + hash)); return true; }
+        public static bool IsVersionCached(string url, int version) { return System.IO.File.Exists(File(url, new Hash128(0, 0, 0, (uint)version))); }
+        public static bool ClearCache() { if (System.IO.Directory.Exists(Folder)) System.IO.Directory.Delete(Folder, true); return true; }
+        /// <summary>Removes the cached versions other than hash of the bundle of that name (its url's last part, no extension).</summary>
+        public static bool ClearOtherCachedVersions(string assetBundleName, Hash128 hash)
+        {
+            if (!System.IO.Directory.Exists(Folder)) return true;
+            foreach (var f in System.IO.Directory.GetFiles(Folder))
+            {
+                string key = Uri.UnescapeDataString(System.IO.Path.GetFileName(f));
+                int at = key.LastIndexOf('@');
+                if (System.IO.Path.GetFileNameWithoutExtension(key.Substring(0, at)) == assetBundleName && key.Substring(at + 1) != hash.ToString()) System.IO.File.Delete(f);
+            }
+            return true;
+        }
     }
 
     /// <summary>Public fields of T to and from JSON.</summary>

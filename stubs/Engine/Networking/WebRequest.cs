@@ -173,11 +173,13 @@ namespace UnityEngine
             m_result = Transport.Send(url, postData != null ? "POST" : "GET", postData,
                 headers != null && headers.TryGetValue("Content-Type", out var ct) ? ct : (postData != null ? "application/x-www-form-urlencoded" : null), headers, 30);
         }
+        WWW(string url, Transport.Result result) { this.url = url; m_result = result; }
         public string url { get; private set; }
         public bool isDone { get { return true; } }
         public float progress { get { return 1f; } }
         public int bytesDownloaded { get { return m_result.body.Length; } }
-        public string error { get { return m_result.error; } }
+        /// <summary>As the engine's WWW tells an http error: its status and reason ("404 Not Found").</summary>
+        public string error { get { return m_result.error != null && m_result.error.StartsWith("HTTP/1.1 ") ? m_result.error.Substring(9) : m_result.error; } }
         public byte[] bytes { get { return m_result.body; } }
         public string text
         {
@@ -192,11 +194,13 @@ namespace UnityEngine
         public AssetBundle assetBundle { get { return error == null ? AssetBundle.Open(url, bytes) : null; } }
         public override bool keepWaiting { get { return false; } }
         public void Dispose() { }
-        public static WWW LoadFromCacheOrDownload(string url, int version, uint crc) { return Cached(url, version.ToString()); }
-        static WWW Cached(string url, string version)
+        /// <summary>The bundle of url in that version from the engine's cache, else downloaded and kept there.</summary>
+        public static WWW LoadFromCacheOrDownload(string url, int version, uint crc)
         {
+            string file = Caching.File(url, new Hash128(0, 0, 0, (uint)version));
+            if (File.Exists(file)) return new WWW(url, new Transport.Result { code = 200, body = File.ReadAllBytes(file) });
             var w = new WWW(url);
-            if (w.error == null) Caching.Add(url, version);
+            if (w.error == null) { Directory.CreateDirectory(Path.GetDirectoryName(file)); File.WriteAllBytes(file, w.bytes); }
             return w;
         }
 
