@@ -16,10 +16,9 @@ public class DownloadTests
         return result;
     }
 
-    [Fact]
-    public void TheTitlesDownloadKeepsTheListedBundlesAndTheNextStartLoadsThemFromTheCacheUnlessNewer()
+    /// <summary>Runs test while the web API serves a copy of the shipped bundles (the folder given), which it may change.</summary>
+    static void ServingACopy(System.Action<string> test)
     {
-        // the web API serves a copy of the shipped bundles, which this test changes
         object web = GameStart.Web;
         var shipped = (string)GameStart.Field(web, "assetFolder");
         string served = Path.Combine(Path.GetTempPath(), "h22-assets-" + System.Guid.NewGuid().ToString("N"));
@@ -30,6 +29,20 @@ public class DownloadTests
         }
         web.GetType().GetField("assetFolder").SetValue(web, served);
         try
+        {
+            test(served);
+        }
+        finally
+        {
+            web.GetType().GetField("assetFolder").SetValue(web, shipped);
+            Directory.Delete(served, true);
+        }
+    }
+
+    [Fact]
+    public void TheTitlesDownloadKeepsTheListedBundlesAndTheNextStartLoadsThemFromTheCacheUnlessNewer()
+    {
+        ServingACopy(served =>
         {
             GameStart.ToTitle("Fetcher");
             Assert.False(AssetBundleManager.inst.isCachedFromPath("map/field_80"));
@@ -49,11 +62,23 @@ public class DownloadTests
             Assert.Contains("Gate", LoadMap("map/field_80"));             // from the cache
             Assert.Equal("field_1,Tower", LoadMap("map/field_1"));         // fetched again
             Assert.Equal("404 Not Found", LoadMap("map/field_2"));        // neither served nor cached
-        }
-        finally
+        });
+    }
+
+    [Fact]
+    public void TheGamesOwnCacheKeepsTheDownloadedBundlesInTheRunFolder()
+    {
+        ServingACopy(served =>
         {
-            web.GetType().GetField("assetFolder").SetValue(web, shipped);
-        }
+            GameStart.ToTitle("Hoarder");
+            AvabelSetting.Instance.MyCacheSystem = true;
+            GameStart.Tap("SceneTitle/ResourceDownloadButton");
+            GameStart.Until(() => GameObject.Find("ResourceDownload") == null, 600, "download done");
+            Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "assets", CommonApi.ConversionFileName("map/field_80.unity3d"))));
+            Assert.Equal(1, PlayerPrefs.GetInt("map/field_80.unity3d"));
+            File.Delete(Path.Combine(served, "map", "field_80.unity3d"));
+            Assert.Contains("Gate", LoadMap("map/field_80"));             // from the game's cache
+        });
     }
 
     static bool UpdateRequired(string md5Url, string cachedPath)

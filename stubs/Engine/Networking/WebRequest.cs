@@ -33,7 +33,8 @@ namespace UnityEngine.Networking
             if (string.IsNullOrEmpty(url) || !Uri.TryCreate(url, UriKind.Absolute, out var uri)) { r.error = "Malformed URL"; r.networkError = true; return r; }
             if (uri.IsFile)
             {
-                string path = uri.LocalPath;
+                // "file:///" before an absolute path ("file:////dir/...") is that path to the engine, not a network share
+                string path = uri.IsUnc ? "/" + uri.Host + Uri.UnescapeDataString(uri.AbsolutePath) : uri.LocalPath;
                 if (File.Exists(path)) { r.body = File.ReadAllBytes(path); r.code = 200; }
                 // the shipped folders stand in for the game's resource server, where a missing file is not found
                 else { r.error = "404 Not Found"; r.code = 404; }
