@@ -86,6 +86,30 @@ public class SkillTests
     }
 
     [Fact]
+    public void ASkillSetOnAShortcutIsUsedOnAMobFromItsFieldButton()
+    {
+        GameStart.ToField("Quince");
+        GameStart.Tap(Menu + "OnSkill");
+        GameStart.Until(() => Bars() == "Bash1,Guard1,Skill Boost1", 300, "the novice's skills listed");
+        Choose("Bash");
+        GameStart.Tap("SkillDetailWindow/LevelUpButton");
+        GameStart.Tap(Yes);
+        GameStart.Tap(Yes);
+        // the fourth slot: the field's fourth button shows Bash, usable bare-handed
+        GameStart.Tap("ShortCutRegistWindow/m_SlotGrid/Slot3");
+        var button = ShortCutManager.m_inst.shortcutControllers[3];
+        GameStart.Until(() => button.kind == ShortcutKind.Skill && button.skillItemElement.japanese_name == "Bash" && !button.notUseButton, 300, "Bash on the button");
+        GameStart.Tap("SkillMenuWindow/CloseButton");
+        FieldPlayerController slime = null;
+        GameStart.Until(() => (slime = SceneManager.mobManager.FirstOrDefault(m => m.monster.monster_jname == "Slime")) != null, 300, "the slime stands");
+        Assert.True(EngineLoop.Hold("MainUI/_stick", 30, new Vector2(0, 100), () => Wait(1)));
+        // released, the button uses Bash: it hits the slime, and Bash cools down
+        Assert.True(EngineLoop.Hold("MainUI/_skill/SkillTouchButton4", 10, Vector2.zero, () => Wait(1)));
+        GameStart.Until(() => slime.stHpRate < 100, 300, "the slime hit");
+        Assert.True(button.CooltimeRemain > 0);
+    }
+
+    [Fact]
     public void LearningIsRefusedOnScreenForTooLowALevelAndTooLittleJexpWithoutAskingTheServer()
     {
         GameStart.ToField("Tomo");

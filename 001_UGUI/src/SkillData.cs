@@ -20,6 +20,12 @@ public class SkillData : DatTable<SkillElement>
 		return FindRow(skillId);
 	}
 
+	/// <summary>Whether the skill has a row for the weapon pair, or one for any weapon (weapon category 0).</summary>
+	public bool IsForWeapons(string skillId, int weaponCategory, int leftWeaponType)
+	{
+		return FindRow(skillId, weaponCategory, leftWeaponType) != null || FindRow(skillId, 0) != null;
+	}
+
 	public SkillElement find(string skillId, int weaponCategory, int leftWeaponType)
 	{
 		return FindRow(skillId, weaponCategory, leftWeaponType) ?? FindRow(skillId);

@@ -1,7 +1,7 @@
 /*
  * Registration of a skill, skill item or emotion on a shortcut slot. Create opens it with what is
  * to be registered; one button per slot of the player's shortcuts is shown, and a tap on a slot
- * saves the shortcut there (ShortCutManager.ShortcutSave) and answers true. Back or the back key
+ * saves the shortcut there (ShortCutManager.ShortcutSave), shows it on the field's buttons and answers true. Back or the back key
  * answer false. The answer goes to the callback and the window destroys itself.
  */
 using System;
@@ -95,6 +95,7 @@ public class ShortCutRegistExec : UiPanelControl
 		if (component.transform.parent == m_SlotGrid.transform && component.name.StartsWith("Slot") && int.TryParse(component.name.Substring(4), out index) && m_Data != null)
 		{
 			ShortCutManager.m_inst.ShortcutSave(m_Data, m_Kind, index, m_Value);
+			ShortCutManager.m_inst.ShortCutButtonUpdate();
 			End(true);
 		}
 	}

@@ -13,7 +13,11 @@ public class SkillItemElement
     }
     public bool IsActiveSkill;
     public bool IsDefaultSKill;
-    public bool IsUsedSkill(byte a0, byte a1, byte a2) {  return default; }
+    /// <summary>Whether the skill can be used with the weapons in hand (its skill rows name them or any weapon).</summary>
+    public bool IsUsedSkill(byte weaponCategory, byte dualType, byte leftWeaponCategory)
+    {
+        return GlobalResources.GLOBAL_RESOURCES.skillData.IsForWeapons(charge0_normal_skill_id, weaponCategory, leftWeaponCategory);
+    }
     public string branchType;
     public string charge0_normal_skill_id;
     public int clear_quest_no;
