@@ -117,6 +117,11 @@ public class JobTests
         GameStart.Until(() => GameStart.Screen().Contains("The materials are not enough."), 300, "unlock refused");
         GameStart.Tap("OKWindow/OKButton");
         Assert.Equal(3, GameStart.Field(Character, "jobNo"));
+        // without an unlock stone its button offers one from the paid shop; closed, the unlock menu is back
+        GameStart.Tap("SecondJobChangeUnlockMenu/UnlockItemButton");
+        GameStart.Until(() => Object.FindObjectOfType<SecondJobChangeUnlockItemBuyDialog>() != null && GameStart.Screen().Contains("Unlock Stone"), 300, "the stone offered");
+        GameStart.Tap("SecondJobChangeUnlockItemBuyDialog/CloseButton");
+        GameStart.Until(() => EngineLoop.FindActive("SecondJobChangeUnlockMenu/OKButton") != null, 300, "the unlock menu back");
         CommonApi.CheatGetItem(40004, 2);
         GameStart.Until(() => ((IList)GameStart.Field(Character, "bag")).Count == 1, 100, "the tomes");
         GameStart.Tap("SecondJobChangeUnlockMenu/OKButton");
