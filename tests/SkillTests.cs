@@ -100,6 +100,10 @@ public class SkillTests
         var button = ShortCutManager.m_inst.shortcutControllers[3];
         GameStart.Until(() => button.kind == ShortcutKind.Skill && button.skillItemElement.japanese_name == "Bash" && !button.notUseButton, 300, "Bash on the button");
         GameStart.Tap("SkillMenuWindow/CloseButton");
+        // the device keeps it: the login's shortcut load sets it on the button again
+        ShortCutManager.m_inst.ResetShortcutButton();
+        GameStart.Run(ShortCutManager.m_inst, ShortCutManager.m_inst.LoadShortCut(() => { }, PlayerController.inst.fieldPlayer.playerNo));
+        GameStart.Until(() => button.kind == ShortcutKind.Skill && button.skillItemElement.japanese_name == "Bash", 300, "Bash loaded again");
         FieldPlayerController slime = null;
         GameStart.Until(() => (slime = SceneManager.mobManager.FirstOrDefault(m => m.monster.monster_jname == "Slime")) != null, 300, "the slime stands");
         Assert.True(EngineLoop.Hold("MainUI/_stick", 30, new Vector2(0, 100), () => Wait(1)));
