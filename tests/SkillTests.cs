@@ -111,6 +111,14 @@ public class SkillTests
         Assert.True(EngineLoop.Hold("MainUI/_skill/SkillTouchButton4", 10, Vector2.zero, () => Wait(1)));
         GameStart.Until(() => slime.stHpRate < 100, 300, "the slime hit");
         Assert.True(button.CooltimeRemain > 0);
+        // Bash again after each cool-down, until the slime falls (a fallen monster stands again for the next test)
+        for (int i = 0; i < 10 && !slime.IsDead; i++)
+        {
+            GameStart.Until(() => button.CooltimeRemain <= 0, 300, "Bash cooled down");
+            EngineLoop.Hold("MainUI/_skill/SkillTouchButton4", 10, Vector2.zero, () => Wait(1));
+            Wait(30);
+        }
+        Assert.True(slime.IsDead);
     }
 
     [Fact]
