@@ -73,7 +73,7 @@ public class FieldTests
 
     /// <summary>Walks by the stick a few frames at a time until the server has moved the character to field,
     /// then waits for the field's map and name.</summary>
-    static void WalkTo(Vector2 drag, int field, string name)
+    internal static void WalkTo(Vector2 drag, int field, string name)
     {
         System.Func<int> fieldNo = () => (int)GameStart.Field(GameStart.Characters[0], "fieldNo");
         for (int i = 0; i < 60 && fieldNo() != field; i++) EngineLoop.Hold("MainUI/_stick", 5, drag, () => Frames(1));

@@ -2,7 +2,7 @@
  * Entering a room's map (the map number of a room, CommonApi.PvpEnterMap, or the one the server moves a
  * room's members to when it starts): the room is read from the server and gets the controller of its mode
  * (GameSystem.inst.dungeonController), which a PvP notice kept from before then reaches. Leaving a room's map
- * ends its controller.
+ * ends its controller. A fort's field (SiegeFortsData) gets the tower attack's controller.
  */
 using System.Collections;
 using UnityEngine;
@@ -25,6 +25,11 @@ public partial class NetManager : MonoBehaviour
         }
         GameSystem.inst.dungeonController = null;
         GameSystem.inst.dungeonRoomType = DungeonControllerSuperClass.RoomType.None;
+        if (TowerAttackController.CheckSiegeField(channelFieldNo))
+        {
+            yield return TowerAttackController.Create(controller => GameSystem.inst.dungeonController = controller);
+            GameSystem.inst.dungeonRoomType = DungeonControllerSuperClass.RoomType.TowerAttack;
+        }
         if (!IsRoomMap(channelFieldNo))
         {
             yield break;

@@ -364,13 +364,13 @@ partial class GameState
     }
 
     /// <summary>
-    /// mapchange FIELD [x y z angle [CHARACTER]]: chooses the character (when given) and moves it
+    /// mapchange FIELD [x y z angle [CHARACTER]] (mapchange_rpos FIELD x y z: about a spot): chooses the character (when given) and moves it
     /// to FIELD; a command that a part of the game answers (CommandNAME) gives its result; other commands are acknowledged with zeros.
     /// </summary>
     void Command(Session session, CommandRequestPacket request, List<ResponsePacket> answers)
     {
         var args = string.IsNullOrEmpty(request.args) ? new string[0] : request.args.Split(' ');
-        if (request.command == "mapchange" && args.Length > 0)
+        if ((request.command == "mapchange" || request.command == "mapchange_rpos") && args.Length > 0)
         {
             int field = RoomMap(session, int.Parse(args[0], CultureInfo.InvariantCulture));
             if (args.Length > 5)
