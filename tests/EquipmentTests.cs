@@ -112,6 +112,16 @@ public class EquipmentTests
         Assert.Equal(500, Money);
     }
 
+    /// <summary>From the smith's evolution button to the evolution menu of the sword (the first bar of the list).</summary>
+    static void ToSwordEvolution()
+    {
+        TalkTo("Smith");
+        GameStart.Tap(Root + "UpgradeUISelectMenu/EvolutionButton");
+        GameStart.Tap(Root + "EquipEvolutionEquipSelectWindow/m_bar_manager/Bar0");
+        GameStart.Tap(Root + "EquipEvolutionItemDetailWindow/m_DecideButtonLabel");
+        GameStart.Until(() => GameStart.Screen().Contains("500G"), 300, "the recipe's cost");
+    }
+
     [Fact]
     public void SwordEvolvesByItsRecipeOnceTheStarStonesAreThere()
     {
@@ -119,19 +129,59 @@ public class EquipmentTests
         Give(20001, 1, 1000);
         Give(20004, 1);
         var sword = Bag.Single(b => b.itemNo == 20001);
-        var recipe = GlobalResources.GLOBAL_RESOURCES.clientRecipesData.FindAll(20001).Single();
-        Assert.Equal(new[] { 20001, 20004 }, recipe.createMaterialInfos.Select(m => m.item_no));
-        CreationResponsePacket answer = null;
-        long[] uids = { sword.itemUniqueNo, Bag.Single(b => b.itemNo == 20004).itemUniqueNo };
-        GameStart.Run(NetManager.inst, Wait(CommonApi.CreationStart(r => answer = r, CreatinRequest.CreationMode.EVOLUTION, recipe.recipe_no, uids, new[] { 20004 })));
-        Assert.Equal(ServerApiResult.FAILED, answer.result);
-        Assert.Equal(1000, Money);
+        // one star stone of the recipe's two: the evolution button takes no touch
+        ToSwordEvolution();
+        GameStart.Tap(Root + "EquipEvolutionMenu/EvolutionButton");
+        Assert.Null(EngineLoop.FindActive(Root + "EquipEvolutionConfirmMenu"));
+        GameStart.Tap(Root + "EquipEvolutionMenu/CloseButton");
+        GameStart.Tap(Root + "EquipEvolutionEquipSelectWindow/m_close_button_label");
         Give(20004, 1);
-        GameStart.Run(NetManager.inst, Wait(CommonApi.CreationStart(r => answer = r, CreatinRequest.CreationMode.EVOLUTION, recipe.recipe_no, uids, new[] { 20004 })));
-        Assert.Equal(ServerApiResult.RESULT_SUCCESS, answer.result);
-        Assert.Equal(20005, answer.item_no);
+
+        ToSwordEvolution();
+        GameStart.Tap(Root + "EquipEvolutionMenu/EvolutionButton");
+        GameStart.Tap(Root + "EquipEvolutionConfirmMenu/EvolutionButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Lv1 ATK -0 MATK -0 [Standard]"), 600, "the result shows the steel sword");
+        Assert.Contains("Steel Sword", GameStart.Screen());
+        GameStart.Tap(Root + "EquipEvolutionResultSuccessMenu/OKButton");
+        GameStart.Until(() => EquipEvolutionMenuManager.Inst == null, 600, "the evolution screen closes");
         Assert.Equal(500, Money);
         Assert.Equal(sword.itemUniqueNo, Bag.Single(b => b.itemNo == 20005).itemUniqueNo);
         Assert.DoesNotContain(Bag, b => b.itemNo == 20001 || b.itemNo == 20004);
+    }
+
+    /// <summary>From the smith's element button to the element of the worn sword with the fire stone chosen.</summary>
+    static void ToFireStoneChosen()
+    {
+        TalkTo("Smith");
+        GameStart.Tap(Root + "UpgradeUISelectMenu/ElementGranrButton");
+        GameStart.Until(() => GameStart.Screen().Contains("500G"), 300, "the sword's cost");
+        GameStart.Tap(Root + "ElementGranrWindow/UsedItemSelectButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Gives equipment the fire element."), 300, "the stone's description");
+        GameStart.Tap(Root + "ElementGranrItemSelectWindow/EnterButton");
+        GameStart.Tap(Root + "ElementGranrWindow/GranrButton");
+    }
+
+    [Fact]
+    public void WornSwordTakesTheFireElementFromAStone()
+    {
+        GameStart.ToField("Granra");
+        Give(20001, 1);
+        Give(20007, 1);
+        var sword = Bag.Single(b => b.itemNo == 20001);
+        Assert.Equal((int)ServerApiResult.TCP_SUCCEED, Exchange(new EquipPutOnRequestPacket(sword.itemUniqueNo, 3, false)).inResult);
+        // half the sword's cost (1000) is due and the character has no gold: refused before anything is sent
+        ToFireStoneChosen();
+        GameStart.Until(() => GameStart.Screen().Contains("Not enough money."), 300, "the refusal");
+        GameStart.Tap(Root + "OkWindow/Button");
+        GameStart.Tap(Root + "ElementGranrWindow/CloseButton");
+        Give(20007, 0, 600);
+
+        ToFireStoneChosen();
+        GameStart.Tap(Root + "ElementGranrDialogWindow/GranrButton");
+        GameStart.Until(() => GameStart.Screen().Contains("The equipment took the stone's element."), 300, "the element given");
+        GameStart.Tap(Root + "OkWindow/Button");
+        Assert.Equal(1, Bag.Single(b => b.itemUniqueNo == sword.itemUniqueNo).element);
+        Assert.DoesNotContain(Bag, b => b.itemNo == 20007);
+        Assert.Equal(100, Money);
     }
 }
