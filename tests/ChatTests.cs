@@ -82,6 +82,7 @@ public class ChatTests
             // the shortcut's press shows it on Emil, and the other player is told; the other's emotion is shown on Emil's screen
             GameStart.Until(() => PlayerController.inst.getIsEmotioning(), 100, "Emil's emotion");
             other.Receive<EmotionResponsePacket>(e => e.emotion_no == 1);
+            GameStart.Until(() => SceneManager.opcManager.Any(o => o.fieldPlayer.playerName == "Faye"), 600, "Faye shown");
             var faye = SceneManager.opcManager.First(o => o.fieldPlayer.playerName == "Faye");
             GameStart.Until(() => faye.IsSheathe(), 600, "Faye's weapon sheathed");
             other.Send(new EmotionRequest(2, false, 0));

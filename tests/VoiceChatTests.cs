@@ -14,6 +14,7 @@ public class VoiceChatTests
         {
             wren.Send(new PartyInviteAskRequest(Social.Me, "talk"));
             GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_menuIconPanel/Apply");
+            GameStart.Until(() => GameStart.Screen().Contains("Party invitations: 1"), 300, "the invitation");
             GameStart.Tap(Root + "ApplyCheckWindow/m_ScrollBarPanel/m_BarRoot/FriendApplyPlayerBar");
             GameStart.Tap(Root + "PartyPromptWithMemberWindow/Yes");
             GameStart.Tap(Root + "OkWindow/Button");
