@@ -43,6 +43,8 @@ public static class Program
         EngineLoop.RegisterSceneObject("SceneInitGameSystem", "GameSystem/MyPlayer", typeof(PlayerController), typeof(CharacterController), typeof(PlayerCamera));
         // PlayerController makes its FieldPlayer when it starts (a blank one would run a second, empty player)
         EngineLoop.LeaveEmpty("GameSystem/MyPlayer", "fieldPlayer");
+        // the event controllers are there only while their event runs (the death dialog and the minimap ask)
+        EngineLoop.LeaveEmpty("GameSystem", "battleRoyaleEventController", "asfGuildBattleEventController");
         EngineLoop.RegisterSceneObject("SceneInitGameSystem", "UIManager", typeof(UIManager));
         EngineLoop.RegisterScene("SceneTitle", typeof(TitleWindowExec));
         EngineLoop.RegisterScene("SceneCharaSelect", typeof(CharacterSelectWindowManager));

@@ -4,13 +4,10 @@ using Xunit;
 // Job 26: the character falls in the field, and the death dialog (return, or the revival item's purchase) shows.
 public class RevivalTests
 {
-    [Fact]
-    public void TheMonstersStrikeBackUntilTheCharacterFallsAndTheDeathDialogShows()
+    /// <summary>Hits the nearest monster still standing, whose strike backs take the character's HP, until it falls.</summary>
+    static void FightUntilFallen()
     {
-        GameStart.ToField("Lazarus");
-        Assert.True(EngineLoop.Hold("MainUI/_stick", 30, new Vector2(0, 100), () => EngineLoop.Frames(1)));
-        // each hit on a standing monster is answered by its strike back, until the character's HP is gone
-        for (int i = 0; i < 40 && !PlayerController.inst.IsDead; i++)
+        for (int i = 0; i < 60 && !PlayerController.inst.IsDead; i++)
         {
             // walks up to the nearest monster still standing
             var me = PlayerController.inst.transform.position;
@@ -21,6 +18,34 @@ public class RevivalTests
             EngineLoop.Frames(30);
         }
         Assert.True(PlayerController.inst.IsDead);
+    }
+
+    [Fact]
+    public void TheMonstersStrikeBackUntilTheCharacterFallsAndTheDeathDialogShows()
+    {
+        GameStart.ToField("Lazarus");
+        Assert.True(EngineLoop.Hold("MainUI/_stick", 30, new Vector2(0, 100), () => EngineLoop.Frames(1)));
+        FightUntilFallen();
         GameStart.Until(() => EngineLoop.FindActive("ReturnHomePointDialog/m_ItemBuyButton") != null, 300, "the death dialog");
+    }
+
+    [Fact]
+    public void InTheMeadowTheFallenUseTheirRevivalStoneAndAreOfferedAnotherOnceItIsGone()
+    {
+        GameStart.ToField("Orpheus");
+        NetManager.inst.SendPacket(new CommandRequestPacket("cheatItem", "20010 1", true), true);
+        GameStart.Until(() => GameStart.BagCount(20010) == 1, 300, "a revival stone in the bag");
+        // through the town's gate behind the player to the meadow (a PVE field), where the boar stands
+        for (int i = 0; i < 60 && (int)GameStart.Field(GameStart.Characters[0], "fieldNo") != 80; i++) EngineLoop.Hold("MainUI/_stick", 5, new Vector2(0, -100), () => EngineLoop.Frames(1));
+        GameStart.Until(() => GameStart.Screen().Contains("Meadow") && System.Linq.Enumerable.Any(SceneManager.mobManager), 1200, "the meadow's boar");
+        FightUntilFallen();
+        // the stone in the bag is offered, and its use brings the character back with full HP
+        GameStart.Tap("RevivalItemUseDialog/m_ItemBuyButton");
+        GameStart.Until(() => !PlayerController.inst.IsDead && PlayerController.inst.playerStatus.hp == 100, 300, "revived");
+        Assert.Equal(0, GameStart.BagCount(20010));
+        // falling again without a stone, the dialog offers the stone's purchase, which goes to the paid shop
+        FightUntilFallen();
+        GameStart.Tap("ReturnHomePointDialog/m_ItemBuyButton");
+        GameStart.Until(() => EngineLoop.FindActive("RevivalItemBuyDialog") != null && GameStart.Screen().Contains("Revival Stone"), 300, "the stone's purchase");
     }
 }

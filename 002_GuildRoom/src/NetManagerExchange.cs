@@ -437,14 +437,32 @@ public partial class NetManager : MonoBehaviour
     public void StartReturnHomePointDialog()
     {
         if (_returnHomeDialog != null) return;
-        _returnHomeDialog = ReturnHomePointDialog.CreateDialog((type) =>
+        StartCoroutine(ReturnHomePointDialogTask());
+    }
+
+    /// <summary>The death dialog: in a PVE field where one may revive, with the revival items that the bag carries
+    /// (ConstData's REVIVAL_ITEM_NO, PRIO_REVIVAL_ITEM_NO) the one that uses them (RevivalItemUseDialog), else the one
+    /// that offers their purchase.</summary>
+    IEnumerator ReturnHomePointDialogTask()
+    {
+        Action<ReturnType> onEnd = (type) =>
         {
             _returnHomeDialog = null;
             if (type == ReturnType.Return)
             {
                 GameCommandApi.RequestCommand("mapchange", homeFieldNo);
             }
-        });
+        };
+        var revivalItems = new InventoryListResponsePacket.Bag[0];
+        FieldElement field = GlobalResources.GLOBAL_RESOURCES.fieldData.find(channelFieldNo);
+        if (field != null && field.field_rule == FieldVsRule.PVE && field.is_revive)
+        {
+            ConstData consts = GlobalResources.GLOBAL_RESOURCES.constData;
+            int?[] revivalNos = { consts.GetIntValueTry(GameConstants.REVIVAL_ITEM_NO), consts.GetIntValueTry(GameConstants.PRIO_REVIVAL_ITEM_NO) };
+            yield return CommonApi.ListupBagStart((items, max) => revivalItems = Array.FindAll(items ?? revivalItems, b => Array.IndexOf(revivalNos, (int?)b.itemNo) >= 0));
+        }
+        if (_returnHomeDialog != null) yield break;
+        _returnHomeDialog = revivalItems.Length > 0 ? RevivalItemUseDialog.Create(onEnd, revivalItems, revivalItems[0]) : ReturnHomePointDialog.CreateDialog(onEnd);
     }
 
     /// <summary>起動の各段階をサーバーのログに残す（未接続なら何もしない）</summary>

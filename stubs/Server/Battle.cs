@@ -477,6 +477,28 @@ partial class GameState
         answers.Add(response);
     }
 
+    /// <summary>An item of the bag used (InventoryUse): a revival item (ConstData's REVIVAL_ITEM_NO, PRIO_REVIVAL_ITEM_NO)
+    /// brings a fallen character back with full HP and is used up; a stack not in the bag is not found. Other items
+    /// are answered as before (success, no effect here).</summary>
+    void On(Session session, InventoryUseRequestPacket request, List<ResponsePacket> answers)
+    {
+        var c = session.character;
+        var response = new InventoryUseResponsePacket();
+        long uid = request.itemUniqueNo != 0 ? request.itemUniqueNo : request.m_itemUniqueID;
+        int index = c == null ? -1 : c.bag.FindIndex(b => b.itemUniqueNo == uid);
+        var consts = Table<ConstData>();
+        if (index < 0) response.inResult = InventoryUseResponsePacket.Result.TargetNotFound;
+        else if (c.hp <= 0 && (c.bag[index].itemNo == consts.GetIntValueTry(GameConstants.REVIVAL_ITEM_NO) || c.bag[index].itemNo == consts.GetIntValueTry(GameConstants.PRIO_REVIVAL_ITEM_NO)))
+        {
+            TakeFromBag(c, uid, 1);
+            c.hp = c.maxHp;
+            answers.Add(response);
+            answers.Add(Status(session));
+            return;
+        }
+        answers.Add(response);
+    }
+
     /// <summary>Damage a living monster deals back to the character that hit it.</summary>
     public const int StrikeBackDamage = 10;
 
