@@ -319,4 +319,37 @@ public class BattleTests
         GameStart.Until(() => EngineLoop.FindActive("OfficialPvRankingWindow") != null && GameStart.Screen().Contains("Bertram's team"), 600, "the ranking");
         Assert.Contains("Ardith", GameStart.Screen());
     }
+
+    [Fact]
+    public void OfficialPvpMatchingReservesAnotherTeamsRoomAndItsBattleRunsToItsResult()
+    {
+        GameStart.ToField("Philippa");
+        using (var quillon = new OtherPlayer("Quillon"))
+        {
+            // Quillon's team waits in a room of the tournament (a short battle) for a rival
+            Assert.Equal(ServerApiResult.Success, quillon.Exchange<OffisialPvPMakeTeamResponse>(new OfficialPvPTeamEntryRequestPacket("Quillon's team", 50001)).result);
+            Assert.Equal(ServerApiResult.Success, quillon.Exchange<PvpMakeRoomResponsePacket>(new PvpMakeRoomRequest(50100, 8, 5, 600, "", "", FieldVsRule.WarAllAllPlayer, 0, PvpRoomMode.Official, 50001, 1, 99, true, 0, false, 0, -1, "", false, 0)).result);
+            for (int visit = 0; visit < 2; visit++)
+            {
+                TapNpc(54);
+                GameStart.Until(() => EngineLoop.FindActive("PagedMessageWindow/_nextButton") != null, 600, "the desk's message");
+                while (EngineLoop.FindActive("PagedMessageWindow/_nextButton") != null) GameStart.Tap("PagedMessageWindow/_nextButton");
+                if (visit == 1) break;
+                GameStart.Tap("OfficialPvMenu/EntryButton");
+                GameStart.Tap("YesNoWindow/m_YesButtonLabel");
+                GameStart.Tap("OkWindow/Button");
+                GameStart.Until(() => OfficialPvMenuManager.inst == null, 300, "the desk closed");
+            }
+            // the qualifying's matching finds no room of Philippa's and reserves Quillon's, and she enters it
+            GameStart.Tap("OfficialPvPreliminaryMenuWindow/MatchingButton");
+            GameStart.Tap("OfficialPvMatchingWindow/MatchingButton");
+            var window = Object.FindObjectOfType<OfficialPvMatchingWindow>();
+            GameStart.Until(() => GameStart.Field(window, "matchingState").ToString() == "Complete", 600, "matched");
+            GameStart.Tap("OfficialPvMatchingWindow/OkButton");
+            GameStart.Until(() => OfficialPvController.m_inst != null, 1200, "the battle's map");
+            // Quillon starts it; its five seconds end in the result
+            Assert.Equal(ServerApiResult.Success, quillon.Exchange<PvpForceStartResponsePacket>(new PvpForceStartRequest()).result);
+            GameStart.Until(() => EngineLoop.FindActive("OfficialPvResultWindow") != null, 3000, "the battle's result");
+        }
+    }
 }

@@ -118,7 +118,6 @@ public class PvpMakeRoomRequest : RequestPacket<PvpMakeRoomResponsePacket>
     public bool countMode;
     public string roomName;
     public bool arg18;
-    public int tournament_no;
     public int arg13;
     public int arg15;
     public int arg16;
@@ -219,7 +218,7 @@ public class PvpMakeRoomRequest : RequestPacket<PvpMakeRoomResponsePacket>
         this.rule = rule;
         this.rule_option = rule_option;
         this.pvpRoomMode = pvpRoomMode;
-        this.tournament_no = tournament_no;
+        this.mission_no = tournament_no;
         this.limit_lv_min = limit_lv_min;
         this.limit_lv_max = limit_lv_max;
         this.arg12 = arg12;

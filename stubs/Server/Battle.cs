@@ -276,12 +276,13 @@ partial class GameState
         info.duration_sec = room.timeLimitSec.ToString();
         info.rule = room.rule.ToString();
         info.campaign_id = room.campaignId;
-        info.team_amount = 1;
+        info.team_amount = room.mode == PvpRoomMode.Official ? room.memberNos.Count : 1;
         info.team_capacity = room.maximumJoin.ToString();
+        info.rest_time_sec = room.finished ? 0 : room.isStarted ? Math.Max(0, (float)(room.started.AddSeconds(room.timeLimitSec) - DateTime.Now).TotalSeconds) : WaitLeft(room) + room.timeLimitSec;
         return info;
     }
 
-    PvpRoomDetailInfo DetailOf(BattleRoom room)
+    PvpRoomDetailInfo DetailOf(BattleRoom room, Character asker = null)
     {
         var detail = new PvpRoomDetailInfo();
         detail.roomMode = room.mode;
@@ -305,8 +306,25 @@ partial class GameState
             all_kill_count = "0",
             rankingScore = "0",
         }).ToArray();
-        detail.teamInfoS = new PvpRoomTeamInfo[0];
+        detail.teamInfoS = room.mode == PvpRoomMode.Official ? OfficialTeamsOf(room, asker) : new PvpRoomTeamInfo[0];
         return detail;
+    }
+
+    /// <summary>An official room's teams, one a member (its tournament team, guild_no its team number): the
+    /// asker's own side is GOOD, as the client's player is, the others Team01, Team02, ... in their order.</summary>
+    PvpRoomTeamInfo[] OfficialTeamsOf(BattleRoom room, Character asker)
+    {
+        Dictionary<int, OfficialPvpTeamdata> teams;
+        officialTeams.TryGetValue(room.missionNo, out teams);
+        int others = 0;
+        return room.memberNos.Select(no =>
+        {
+            OfficialPvpTeamdata team;
+            bool entered = teams != null && teams.TryGetValue(no, out team);
+            var type = asker != null && no == asker.no ? GameConstants.TeamType.GOOD : others == 0 ? GameConstants.TeamType.Team01 : others == 1 ? GameConstants.TeamType.Team02 : (GameConstants.TeamType)(100 + others);
+            if (type != GameConstants.TeamType.GOOD) others++;
+            return new PvpRoomTeamInfo { guild_no = entered ? teams[no].team_no : 0, leader_character_no = no, team_type = type, all_kill_count = "0" };
+        }).ToArray();
     }
 
     /// <summary>Why c may not join room (null: it may): full, past its wait, outside its levels, too few DP.</summary>
@@ -391,6 +409,9 @@ partial class GameState
         answers.Add(response);
     }
 
+    /// <summary>The search of official rooms that lists the asker's own (OfficialPvMatchingWindow's first look).</summary>
+    const int OwnOfficialRooms = 3;
+
     void On(Session session, PvpListRequest request, List<ResponsePacket> answers)
     {
         var response = new PvpListRoomResponsePacket();
@@ -400,6 +421,8 @@ partial class GameState
             Tick(room);
             if (room.finished || room.mode != request.pvpRoomMode) continue;
             if (room.mode == PvpRoomMode.PVP && room.countMode != request.is_count_mode) continue;
+            // an official tournament's rooms; search 3 lists those the asker is in
+            if (room.mode == PvpRoomMode.Official && (room.missionNo != request.touNo || request.serch_organize_type == OwnOfficialRooms && !room.memberNos.Contains(session.character.no))) continue;
             list.Add(InfoOf(room));
         }
         response.infoS = list.ToArray();
@@ -415,7 +438,8 @@ partial class GameState
         else battleRooms.TryGetValue(request.room_uid, out room);
         if (room != null) Tick(room);
         var response = new PvpRoomDetailResponsePacket();
-        response.info = room != null && !room.finished ? DetailOf(room) : (PvpRoomDetailInfo?)null;
+        // an official battle's room is still read once it has ended (its result)
+        response.info = room != null && (!room.finished || room.mode == PvpRoomMode.Official) ? DetailOf(room, session.character) : (PvpRoomDetailInfo?)null;
         answers.Add(response);
     }
 
