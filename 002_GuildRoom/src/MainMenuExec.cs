@@ -126,6 +126,13 @@ public class MainMenuExec : UiPanelControl
 		((UnityEngine.GameObject)Instantiate(UnityEngine.Resources.Load("ui/OptionWindow/OptionWindowManager"))).GetComponent<OptionWindowManager>();
 	}
 
+	/// <summary>The emotions (EmotionMenuExec), registered on a shortcut; the window waits for the release check started here.</summary>
+	public void OnEmotion()
+	{
+		CommonUtilBase.StartCoroutine(EmotionMenuExec.EmotionReleaseCheckTask());
+		EmotionMenuExec.Create(res => { });
+	}
+
 	/// <summary>The voice chat settings (VoiceChatWindow): receiving, its volume and sending.</summary>
 	public void OnVoiceChat()
 	{
@@ -217,5 +224,18 @@ public class MainMenuExec : UiPanelControl
 	public void OnAchievement()
 	{
 		AchievementCategoryMenu.Create();
+	}
+
+	/// <summary>The collect book of one's own character: its categories and their registered items.</summary>
+	public void OnCollectBook()
+	{
+		CollectBookMenuManager.Open(NetManager.inst.mainPlayer.playerNo);
+	}
+
+	/// <summary>The mob book: the mobs by field, race and element, named once defeated.</summary>
+	public void OnMobBook()
+	{
+		UIManager.MainUIVisible = false;
+		new MobBook.UIFactory(new MobBook.OperationFactory(), () => UIManager.MainUIVisible = true).Start();
 	}
 }

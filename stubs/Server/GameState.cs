@@ -364,13 +364,13 @@ partial class GameState
     }
 
     /// <summary>
-    /// mapchange FIELD [x y z angle [CHARACTER]]: chooses the character (when given) and moves it
+    /// mapchange FIELD [x y z angle [CHARACTER]] (mapchange_rpos FIELD x y z: about a spot): chooses the character (when given) and moves it
     /// to FIELD; a command that a part of the game answers (CommandNAME) gives its result; other commands are acknowledged with zeros.
     /// </summary>
     void Command(Session session, CommandRequestPacket request, List<ResponsePacket> answers)
     {
         var args = string.IsNullOrEmpty(request.args) ? new string[0] : request.args.Split(' ');
-        if (request.command == "mapchange" && args.Length > 0)
+        if ((request.command == "mapchange" || request.command == "mapchange_rpos") && args.Length > 0)
         {
             int field = RoomMap(session, int.Parse(args[0], CultureInfo.InvariantCulture));
             if (args.Length > 5)
@@ -391,6 +391,8 @@ partial class GameState
                 if (spot != UnityEngine.Vector3.zero) session.position = spot;
                 else if (field != 0 && field != session.character.fieldNo) session.position = UnityEngine.Vector3.zero;
                 LeaveRoom(session.character, field);
+                // a fallen character leaves the field (the death dialog's return home) with its HP again
+                if (session.character.hp <= 0) session.character.hp = session.character.maxHp;
                 if (field != 0) session.character.fieldNo = field;
                 else if (session.character.fieldNo == 0) session.character.fieldNo = startFieldNo;
                 session.account.lastLoginCharacterNo = session.character.no;
