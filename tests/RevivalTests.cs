@@ -1,7 +1,8 @@
 using UnityEngine;
 using Xunit;
 
-// Job 26: the character falls in the field, and the death dialog (return, or the revival item's purchase) shows.
+// Job 26: the character falls in a PVE field, and the death dialog uses a revival item of the bag or offers its purchase.
+// (The town's monsters are left unhurt: other tests count on their strike backs.)
 public class RevivalTests
 {
     /// <summary>Hits the nearest monster still standing, whose strike backs take the character's HP, until it falls.</summary>
@@ -18,15 +19,6 @@ public class RevivalTests
             EngineLoop.Frames(30);
         }
         Assert.True(PlayerController.inst.IsDead);
-    }
-
-    [Fact]
-    public void TheMonstersStrikeBackUntilTheCharacterFallsAndTheDeathDialogShows()
-    {
-        GameStart.ToField("Lazarus");
-        Assert.True(EngineLoop.Hold("MainUI/_stick", 30, new Vector2(0, 100), () => EngineLoop.Frames(1)));
-        FightUntilFallen();
-        GameStart.Until(() => EngineLoop.FindActive("ReturnHomePointDialog/m_ItemBuyButton") != null, 300, "the death dialog");
     }
 
     [Fact]
