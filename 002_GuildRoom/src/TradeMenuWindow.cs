@@ -3,6 +3,11 @@
  * callback. GetApplyingTradeInfo reads the trade list from the server and hands the first trade
  * of it (null when there is none) to dst, which is how the agreed-trade window refreshes the
  * trade it shows.
+ * The menu's hub: Item picks what goes into the offer (the bag's picker), Exhibit puts it up
+ * (TradeExhibitTypeSelectWindow, then the upload: a first offer, or the answer to the offer chosen
+ * from the list); List shows the player's own offer once a partner has answered it
+ * (TradeEstablishedWindow), else the first offer open to the player (TradeReplyWindow), whose
+ * Start makes the next offer an answer to it. The list's answer names no player.
  */
 using System;
 using System.Collections;
@@ -14,8 +19,22 @@ public class TradeMenuWindow : UiPanelControl
 
 	[SerializeField]
 	GameObject m_BackButton;
+	[SerializeField]
+	GameObject m_ItemButton;
+	[SerializeField]
+	GameObject m_ExhibitButton;
+	[SerializeField]
+	GameObject m_ListButton;
+	[SerializeField]
+	UILabel m_ItemLabel;
 
 	Action<bool> m_Result;
+
+	// 出品するアイテム（バッグから選んだもの）と数
+	InventoryListResponsePacket.Bag? m_Item;
+	int m_ItemCount;
+	// 一覧から応じることにした取引（無ければ初回の出品）
+	TradeListResponse.TradeDisplayInfo? m_Target;
 
 	public static TradeMenuWindow Create(Action<bool> result)
 	{
@@ -42,6 +61,9 @@ public class TradeMenuWindow : UiPanelControl
 	{
 		base.Awake();
 		AddRedirectComponentToChild(m_BackButton);
+		AddRedirectComponentToChild(m_ItemButton);
+		AddRedirectComponentToChild(m_ExhibitButton);
+		AddRedirectComponentToChild(m_ListButton);
 	}
 
 	public override void OnChildClick(GameObject component)
@@ -49,6 +71,112 @@ public class TradeMenuWindow : UiPanelControl
 		if (component == m_BackButton)
 		{
 			OnBackKey();
+		}
+		else if (component == m_ItemButton)
+		{
+			gameObject.SetActive(false);
+			AttachItemSelectBagWindow.Create((res, item, count) =>
+			{
+				gameObject.SetActive(true);
+				if (res == GameConstants.WindowResult.OK && item.HasValue)
+				{
+					m_Item = item;
+					m_ItemCount = count;
+					ItemElement element = GlobalResources.GLOBAL_RESOURCES.itemData.find(item.Value.itemNo);
+					m_ItemLabel.text = (element != null ? element.jpName : string.Empty) + " x" + count;
+				}
+			}, m_Item);
+		}
+		else if (component == m_ExhibitButton)
+		{
+			gameObject.SetActive(false);
+			TradeExhibitTypeSelectWindow.Create((type) =>
+			{
+				if (type == TradeExhibitTypeSelectWindow.ClickEvent.Normal)
+				{
+					CommonUtilBase.StartCoroutine(Upload());
+				}
+				else
+				{
+					gameObject.SetActive(true);
+				}
+			}, 0);
+		}
+		else if (component == m_ListButton)
+		{
+			gameObject.SetActive(false);
+			CommonUtilBase.StartCoroutine(ShowList());
+		}
+	}
+
+	// 出品（応じる取引があればその返事として）
+	IEnumerator Upload()
+	{
+		MinimumItemInfo[] items = new MinimumItemInfo[0];
+		if (m_Item.HasValue)
+		{
+			MinimumItemInfo item = new MinimumItemInfo(m_Item.Value.itemNo, m_ItemCount);
+			item.item_uid = m_Item.Value.itemUniqueNo;
+			items = new MinimumItemInfo[] { item };
+		}
+		ServerApiResult result = ServerApiResult.error;
+		CommonUtilBase.CreateConnectDialog();
+		if (m_Target.HasValue)
+		{
+			yield return CommonApi.TradeResponseUploadStart((res) => { result = res; }, m_Target.Value.display_no, false, 0, items);
+		}
+		else
+		{
+			yield return CommonApi.TradeFirstUploadStart((res) => { result = res; }, 0, false, 0, items);
+		}
+		CommonUtilBase.DeleteConnectDialog();
+		if (result == ServerApiResult.success)
+		{
+			m_Item = null;
+			m_Target = null;
+			m_ItemLabel.text = string.Empty;
+			gameObject.SetActive(true);
+			yield break;
+		}
+		OkWindowExec.Create((res) =>
+		{
+			gameObject.SetActive(true);
+		}, StringTable.GetStringTable(StringTable.TableData.TRADE_RESULT_FAILED_TITLE_TEXT), StringTable.GetStringTable(StringTable.TableData.TRADE_RESULT_FAILED_SUBTITLE_TEXT));
+	}
+
+	// 自分の取引に相手が付いていれば取引成立画面、無ければ応じられる取引の先頭
+	IEnumerator ShowList()
+	{
+		TradeListResponse.TradeDisplayInfo? own = null;
+		yield return GetApplyingTradeInfo((info) => { own = info; });
+		TradeListResponse.TradeDisplayInfo[] found = null;
+		yield return CommonApi.TradeListStart((list, repeat) => { found = list; }, null,
+			own.HasValue && own.Value.exchange_display_no != 0 ? new long[] { own.Value.exchange_display_no } : null);
+		if (found == null || found.Length == 0)
+		{
+			OkWindowExec.Create((res) =>
+			{
+				gameObject.SetActive(true);
+			}, StringTable.GetStringTable(StringTable.TableData.TRADE_CONFIRM_TITLE), StringTable.GetStringTable(StringTable.TableData.TRADE_PARTNER_NOITEM));
+		}
+		else if (own.HasValue && own.Value.exchange_display_no != 0)
+		{
+			TradeEstablishedWindow.Create((res) =>
+			{
+				gameObject.SetActive(true);
+			}, own.Value, found[0], string.Empty, 0);
+		}
+		else
+		{
+			TradeListResponse.TradeDisplayInfo offer = found[0];
+			TradeReplyWindow.Create((res) =>
+			{
+				if (res == GameConstants.WindowResult.FIRST_BUTTON)
+				{
+					m_Target = offer;
+				}
+				gameObject.SetActive(true);
+			}, offer, string.Empty, 0);
 		}
 	}
 
