@@ -18,7 +18,6 @@ public class TradeTests
         GameStart.ToField("Tessa");
         using (var oskar = Social.Nearby("Oskar"))
         {
-            PlayerController.inst.playerStatus.level = 10;
             CommonApi.CheatGetItem(Ribbon, 3);
             GameStart.Until(() => GameStart.BagCount(Ribbon) == 3, 300, "ribbons in the bag");
             oskar.Send(new CommandRequestPacket("cheatItem", Potion + " 2", true));
