@@ -24,7 +24,7 @@ public class StallTests
         Assert.Equal((ServerApiResult.SUCCESS, ServerApiResult.SUCCESS), (up1, up2));
         Assert.Equal(2, (int)GameStart.Field(Bag().Single(), "itemCount"));
         // the first stall item's time runs out
-        var listing = Listings().First();
+        var listing = Listings().First(l => (int)GameStart.Field(l, "ownerNo") == Social.Me);
         listing.GetType().GetField("ends").SetValue(listing, DateTime.Now.AddHours(-1));
 
         GameStart.TapNpc("Stall Keeper");
@@ -33,7 +33,7 @@ public class StallTests
         GameStart.Tap(Root + "StStallSelectWindow/SellButton");
         GameStart.Until(() => EngineLoop.FindActive(Root + "StStallReturnItem") != null && GameStart.Screen().Contains("Gift Ribbon"), 300, "the item back");
         Assert.Equal(4, (int)GameStart.Field(Bag().Single(), "itemCount"));
-        Assert.Single(Listings());
+        Assert.Single(Listings(), l => (int)GameStart.Field(l, "ownerNo") == Social.Me);
         GameStart.Tap(Root + "StStallReturnItem/OKButton");
         GameStart.Until(() => EngineLoop.FindActive(Root + "StStallReturnItem") == null, 300, "back taken");
         // then the sell window takes the menu's place, and closing the stall closes it and brings the main UI back
@@ -42,6 +42,31 @@ public class StallTests
         StreetStallManager.inst.AllClose();
         GameStart.Until(() => UIManager.MainUIVisible, 60, "the main UI back");
         Assert.Null(EngineLoop.FindActive(Root + "StStallSellCheckItemWindow"));
+    }
+
+    [Fact]
+    public void TheSellWindowPutsAChosenItemUpAtItsPriceAndAsksForAPriceFirst()
+    {
+        GameStart.ToField("Sigrun");
+        CommonApi.CheatGetItem(Ribbon, 3);
+        GameStart.Until(() => GameStart.BagCount(Ribbon) == 3, 300, "ribbons");
+        GameStart.TapNpc("Stall Keeper");
+        GameStart.Until(() => GameStart.Screen().Contains("Buy and sell at the stalls."), 60, "the keeper's message");
+        GameStart.Tap(Root + "OkWindow/Button");
+        GameStart.Tap(Root + "StStallSelectWindow/SellButton");
+        GameStart.Tap(Root + "StStallSellCheckItemWindow/m_ItemButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Gift Ribbon"), 300, "the bag");
+        GameStart.Tap(Root + "AttachItemSelectDetailWindow/AttachButton");
+        GameStart.Tap(Root + "StStallSellCheckItemWindow/m_SellButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Choose an item and type its price."), 300, "the price asked");
+        GameStart.Tap(Root + "OkWindow/Button");
+        GameStart.Tap(Root + "StStallSellCheckItemWindow/m_PriceInput");
+        Assert.True(EngineLoop.TypeText("25"));
+        GameStart.Tap(Root + "StStallSellCheckItemWindow/m_SellButton");
+        GameStart.Until(() => GameStart.Screen().Contains("The item is up for sale."), 300, "put up");
+        Assert.Equal(0, GameStart.BagCount(Ribbon));
+        var listing = Assert.Single(Listings(), l => (int)GameStart.Field(l, "ownerNo") == Social.Me);
+        Assert.Equal((3, 25), ((int)GameStart.Field(listing, "count"), (int)GameStart.Field(listing, "unitPrice")));
     }
 
     static IEnumerator Upload(Action<ServerApiResult> dst, long uid, int amount)
