@@ -69,6 +69,42 @@ public class StallTests
         Assert.Equal((3, 25), ((int)GameStart.Field(listing, "count"), (int)GameStart.Field(listing, "unitPrice")));
     }
 
+    [Fact]
+    public void TheBuyWindowListsTheOthersItemsAndBuysOneAskingAPasswordStallsPass()
+    {
+        GameStart.ToField("Ingrid");
+        using (var torvald = Social.Nearby("Torvald"))
+        {
+            torvald.Send(new CommandRequestPacket("cheatItem", Ribbon + " 2", true));
+            GameStart.Until(() => OthersBag(torvald).Length == 1, 300, "ribbons in the other bag");
+            var up = torvald.Exchange<AuctionUploadRespons>(new AuctionUploadRequest(false, OthersBag(torvald)[0].itemUniqueNo, 2, 10, null, null, "pw", null));
+            Assert.Equal(ServerApiResult.SUCCESS, up.result);
+            CommonApi.CheatChangeMoney(100);
+
+            GameStart.TapNpc("Stall Keeper");
+            GameStart.Until(() => GameStart.Screen().Contains("Buy and sell at the stalls."), 60, "the keeper's message");
+            GameStart.Tap(Root + "OkWindow/Button");
+            GameStart.Tap(Root + "StStallSelectWindow/BuyButton");
+            GameStart.Until(() => GameStart.Screen().Contains("Gift Ribbon x2"), 300, "the stall's item");
+            // the others' items of the whole run are listed: the row of this stall's
+            var grid = EngineLoop.FindActive(Root + "StStallBuySearchSelectWindow/m_ItemGrid").transform;
+            var row = Enumerable.Range(0, grid.childCount).Select(grid.GetChild).First(t => t.GetComponent<UILabel>() is UILabel l && l.text == "Gift Ribbon x2");
+            GameStart.Tap(Root + "StStallBuySearchSelectWindow/m_ItemGrid/" + row.name);
+            GameStart.Tap(Root + "StStallPassInputWindow/m_PassInput");
+            Assert.True(EngineLoop.TypeText("pw"));
+            GameStart.Tap(Root + "StStallPassInputWindow/OKButton");
+            GameStart.Until(() => GameStart.Screen().Contains("Bought one."), 300, "bought");
+            Assert.Equal(1, GameStart.BagCount(Ribbon));
+            GameStart.Tap(Root + "OkWindow/Button");
+            GameStart.Until(() => GameStart.Screen().Contains("Gift Ribbon x1"), 300, "one left");
+        }
+    }
+
+    static InventoryListResponsePacket.Bag[] OthersBag(OtherPlayer other)
+    {
+        return Social.Read(() => ((IEnumerable)GameStart.Field(Social.Character(other.CharacterNo), "bag")).Cast<InventoryListResponsePacket.Bag>().ToArray());
+    }
+
     static IEnumerator Upload(Action<ServerApiResult> dst, long uid, int amount)
     {
         yield return CommonApi.AuctionUploadStart(dst, false, uid, amount, 10, null, null, string.Empty, null);
