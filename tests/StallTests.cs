@@ -47,7 +47,7 @@ public class StallTests
     [Fact]
     public void TheSellWindowPutsAChosenItemUpAtItsPriceAndAsksForAPriceFirst()
     {
-        GameStart.ToField("Sigrun");
+        GameStart.ToField("Solveig");
         CommonApi.CheatGetItem(Ribbon, 3);
         GameStart.Until(() => GameStart.BagCount(Ribbon) == 3, 300, "ribbons");
         GameStart.TapNpc("Stall Keeper");
