@@ -39,8 +39,7 @@ public class StallTests
         // then the sell window takes the menu's place, and closing the stall closes it and brings the main UI back
         GameStart.Until(() => EngineLoop.FindActive(Root + "StStallSellCheckItemWindow") != null, 300, "the sell window");
         Assert.Null(EngineLoop.FindActive(Root + "StStallSelectWindow"));
-        StreetStallManager.inst.AllClose();
-        GameStart.Until(() => UIManager.MainUIVisible, 60, "the main UI back");
+        Close();
         Assert.Null(EngineLoop.FindActive(Root + "StStallSellCheckItemWindow"));
     }
 
@@ -67,6 +66,7 @@ public class StallTests
         Assert.Equal(0, GameStart.BagCount(Ribbon));
         var listing = Assert.Single(Listings(), l => (int)GameStart.Field(l, "ownerNo") == Social.Me);
         Assert.Equal((3, 25), ((int)GameStart.Field(listing, "count"), (int)GameStart.Field(listing, "unitPrice")));
+        Close();
     }
 
     [Fact]
@@ -97,7 +97,15 @@ public class StallTests
             Assert.Equal(1, GameStart.BagCount(Ribbon));
             GameStart.Tap(Root + "OkWindow/Button");
             GameStart.Until(() => GameStart.Screen().Contains("Gift Ribbon x1"), 300, "one left");
+            Close();
         }
+    }
+
+    /// <summary>Closes the stall, which brings the main UI back for the tests after.</summary>
+    public static void Close()
+    {
+        StreetStallManager.inst.AllClose();
+        GameStart.Until(() => UIManager.MainUIVisible, 60, "the main UI back");
     }
 
     static InventoryListResponsePacket.Bag[] OthersBag(OtherPlayer other)

@@ -55,6 +55,7 @@ public class TradeTests
             GameStart.Tap(Root + "TradeResultWindow/OkButton");
             GameStart.Until(() => GameStart.BagCount(Potion) == 2, 300, "the potions in the bag");
             Assert.Equal(3, Bag(oskar).Single(b => b.itemNo == Ribbon).itemCount);
+            StallTests.Close();
         }
     }
 
