@@ -88,11 +88,20 @@ public class StallTests
             GameStart.Until(() => GameStart.Screen().Contains("Gift Ribbon x2"), 300, "the stall's item");
             // the others' items of the whole run are listed: the row of this stall's
             var grid = EngineLoop.FindActive(Root + "StStallBuySearchSelectWindow/m_ItemGrid").transform;
-            var row = Enumerable.Range(0, grid.childCount).Select(grid.GetChild).First(t => t.GetComponent<UILabel>() is UILabel l && l.text == "Gift Ribbon x2");
-            GameStart.Tap(Root + "StStallBuySearchSelectWindow/m_ItemGrid/" + row.name);
-            GameStart.Tap(Root + "StStallPassInputWindow/m_PassInput");
-            Assert.True(EngineLoop.TypeText("pw"));
-            GameStart.Tap(Root + "StStallPassInputWindow/OKButton");
+            string Row() => Enumerable.Range(0, grid.childCount).Select(grid.GetChild).First(t => t.GetComponent<UILabel>() is UILabel l && l.text == "Gift Ribbon x2").name;
+            // a wrong pass is refused, the right one buys
+            foreach (var pass in new[] { "no", "pw" })
+            {
+                GameStart.Tap(Root + "StStallBuySearchSelectWindow/m_ItemGrid/" + Row());
+                GameStart.Tap(Root + "StStallPassInputWindow/m_PassInput");
+                Assert.True(EngineLoop.TypeText(pass));
+                GameStart.Tap(Root + "StStallPassInputWindow/OKButton");
+                if (pass == "pw") break;
+                GameStart.Until(() => GameStart.Screen().Contains("The item was not bought."), 300, "refused");
+                Assert.Equal(0, GameStart.BagCount(Ribbon));
+                GameStart.Tap(Root + "OkWindow/Button");
+                GameStart.Until(() => EngineLoop.FindActive(Root + "OkWindow") == null && GameStart.Screen().Contains("Gift Ribbon x2"), 300, "the list again");
+            }
             GameStart.Until(() => GameStart.Screen().Contains("Bought one."), 300, "bought");
             Assert.Equal(1, GameStart.BagCount(Ribbon));
             GameStart.Tap(Root + "OkWindow/Button");
