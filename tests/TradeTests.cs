@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 // Job 30: trade. Another player puts potions up on the trade board; the game's character answers the offer with
-// ribbons from the stall's trade menu, the other player agrees and takes the ribbons, and the game's character
+// ribbons and gold from the stall's trade menu, the other player agrees and takes the ribbons, and the game's character
 // agrees too and gets the potions.
 public class TradeTests
 {
@@ -19,6 +19,7 @@ public class TradeTests
         using (var oskar = Social.Nearby("Oskar"))
         {
             CommonApi.CheatGetItem(Ribbon, 3);
+            CommonApi.CheatChangeMoney(100);
             GameStart.Until(() => GameStart.BagCount(Ribbon) == 3, 300, "ribbons in the bag");
             oskar.Send(new CommandRequestPacket("cheatItem", Potion + " 2", true));
             GameStart.Until(() => Bag(oskar).Length == 1, 300, "potions in the other bag");
@@ -37,9 +38,11 @@ public class TradeTests
             GameStart.Tap(Root + "TradeMenuWindow/m_ItemButton");
             GameStart.Until(() => GameStart.Screen().Contains("Gift Ribbon"), 300, "the bag");
             GameStart.Tap(Root + "AttachItemSelectDetailWindow/AttachButton");
+            GameStart.Tap(Root + "TradeMenuWindow/m_MoneyInput");
+            Assert.True(EngineLoop.TypeText("40"));
             GameStart.Tap(Root + "TradeMenuWindow/m_ExhibitButton");
             GameStart.Tap(Root + "TradeExhibitTypeSelectWindow/NormalButton");
-            GameStart.Until(() => GameStart.BagCount(Ribbon) == 0, 300, "the ribbons put up");
+            GameStart.Until(() => GameStart.BagCount(Ribbon) == 0 && EquipmentTests.Money == 60, 300, "the ribbons and 40 gold put up");
 
             var own = oskar.Exchange<TradeListResponse>(new TradeListRequest(0, 100, null, new long[0])).infoS.Single();
             Assert.NotEqual(0, own.exchange_display_no);
@@ -55,6 +58,7 @@ public class TradeTests
             GameStart.Tap(Root + "TradeResultWindow/OkButton");
             GameStart.Until(() => GameStart.BagCount(Potion) == 2, 300, "the potions in the bag");
             Assert.Equal(3, Bag(oskar).Single(b => b.itemNo == Ribbon).itemCount);
+            Assert.Equal(40, Social.Read(() => GameStart.Field(Social.Character(oskar.CharacterNo), "money")));
             StallTests.Close();
         }
     }

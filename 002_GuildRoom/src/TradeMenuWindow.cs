@@ -3,7 +3,8 @@
  * callback. GetApplyingTradeInfo reads the trade list from the server and hands the first trade
  * of it (null when there is none) to dst, which is how the agreed-trade window refreshes the
  * trade it shows.
- * The menu's hub: Item picks what goes into the offer (the bag's picker), Exhibit puts it up
+ * The menu's hub: Item picks what goes into the offer (the bag's picker) and the gold input the gold
+ * that goes with it, Exhibit puts it up
  * (TradeExhibitTypeSelectWindow, then the upload: a first offer, or the answer to the offer chosen
  * from the list); List shows the player's own offer once a partner has answered it
  * (TradeEstablishedWindow), else the first offer open to the player (TradeReplyWindow), whose
@@ -27,6 +28,8 @@ public class TradeMenuWindow : UiPanelControl
 	GameObject m_ListButton;
 	[SerializeField]
 	UILabel m_ItemLabel;
+	[SerializeField]
+	UIInput m_MoneyInput;
 
 	Action<bool> m_Result;
 
@@ -119,15 +122,17 @@ public class TradeMenuWindow : UiPanelControl
 			item.item_uid = m_Item.Value.itemUniqueNo;
 			items = new MinimumItemInfo[] { item };
 		}
+		int money;
+		int.TryParse(m_MoneyInput.text, out money);
 		ServerApiResult result = ServerApiResult.error;
 		CommonUtilBase.CreateConnectDialog();
 		if (m_Target.HasValue)
 		{
-			yield return CommonApi.TradeResponseUploadStart((res) => { result = res; }, m_Target.Value.display_no, false, 0, items);
+			yield return CommonApi.TradeResponseUploadStart((res) => { result = res; }, m_Target.Value.display_no, false, money, items);
 		}
 		else
 		{
-			yield return CommonApi.TradeFirstUploadStart((res) => { result = res; }, 0, false, 0, items);
+			yield return CommonApi.TradeFirstUploadStart((res) => { result = res; }, 0, false, money, items);
 		}
 		CommonUtilBase.DeleteConnectDialog();
 		if (result == ServerApiResult.success)
@@ -135,6 +140,7 @@ public class TradeMenuWindow : UiPanelControl
 			m_Item = null;
 			m_Target = null;
 			m_ItemLabel.text = string.Empty;
+			m_MoneyInput.text = string.Empty;
 			gameObject.SetActive(true);
 			yield break;
 		}
