@@ -98,9 +98,7 @@ public class ChatTests
         {
             other.Send(new MoveDetailRequestPacket(3, 0, 4, 0, 0, 0));
             FieldPlayerController hugo = null;
-            // (in the whole suite Hugo was now and then not shown after its first step: it steps again now and then)
-            int frames = 0;
-            GameStart.Until(() => { if (++frames % 200 == 0) other.Send(new MoveDetailRequestPacket(3, 0, 4, 0, 0, 0)); return (hugo = SceneManager.opcManager.FirstOrDefault(o => o.fieldPlayer.playerName == "Hugo")) != null; }, 1200, "Hugo shown");
+            GameStart.Until(() => (hugo = SceneManager.opcManager.FirstOrDefault(o => o.fieldPlayer.playerName == "Hugo")) != null, 300, "Hugo shown");
             // a line with a stamp (StampData) shows the stamp over the sayer's head; one the table lacks shows none
             other.Send(new ChatRequestPacket(" ", "Yo", (sbyte)ChatType.SAY, 99));
             GameStart.Until(() => Logged("Hugo", "Yo"), 300, "Hugo's first line");

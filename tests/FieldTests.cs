@@ -24,9 +24,7 @@ public class FieldTests
             other.Send(new MoveDetailRequestPacket(3, 0, 4, 0, 0, 0));
             other.Receive<MoveDetailResponsePacket>();
             FieldPlayerController gale = null;
-            // (in the whole suite Gale was now and then not shown after its first step: it steps again now and then)
-            int frames = 0;
-            GameStart.Until(() => { if (++frames % 200 == 0) other.Send(new MoveDetailRequestPacket(3, 0, 4, 0, 0, 0)); return (gale = SceneManager.opcManager.FirstOrDefault(o => o.fieldPlayer.playerName == "Gale")) != null; }, 1200, "Gale shown");
+            GameStart.Until(() => (gale = SceneManager.opcManager.FirstOrDefault(o => o.fieldPlayer.playerName == "Gale")) != null, 300, "Gale shown");
             other.Send(new MoveDetailRequestPacket(6, 0, 8, 0, 0, 0));
             GameStart.Until(() => gale.transform.position == new Vector3(6, 0, 8), 300, "Gale walked");
 

@@ -644,15 +644,21 @@ partial class GameState
         response.inFieldNumber = field;
         response.inFieldGeometryNumber = GeometryOf(field);
         response.mob_idS = new int[0];
-        if (session.seatNo == 0) session.seatNo = nextSeatNo++;
+        if (session.seatNo == 0) session.seatNo = FreeSeatNo();
         response.inSeatNumber = session.seatNo;
         response.inPos = session.position;
         return response;
     }
 
     /// <summary>Seats of the players: above the monster seats of every field (the field's capacity) and at most
-    /// 1000, the range the client reads as other players.</summary>
-    int nextSeatNo = 901;
+    /// 1000, the range the client reads as other players: the lowest that no connection holds (a closed one's
+    /// seat is free again; counting on, the seats of a long run passed 1000 and its players were not shown).</summary>
+    SeatNo FreeSeatNo()
+    {
+        int seat = 901;
+        while (System.Linq.Enumerable.Any(sessions, s => s.seatNo == seat)) seat++;
+        return seat;
+    }
 
     /// <summary>The other connections whose characters stand, seen, in the field and channel of session's.</summary>
     List<Session> Neighbours(Session session)
