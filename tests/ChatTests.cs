@@ -126,4 +126,24 @@ public class ChatTests
         GameStart.Tap("_menuIconPanel/EmotionShortCutOff");
         GameStart.Until(() => PlayerController.inst.GetShortcutButton(0).emotionElement?.emotion_name == "Wave", 100, "the emotion mode's shortcut");
     }
+
+    [Fact]
+    public void AFixedMessageTypedIsMaskedKeptAndReadBackAfterARestart()
+    {
+        GameStart.ToField("Fenna");
+        GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_mainMenu/OnFixedChatSetting");
+        // a bar's message is typed over; the NG word list masks its word, and the window keeps it when it closes
+        GameStart.Tap("m_BarRoot/OptionChatSettingInputBar(Clone)");
+        GameStart.Tap("m_BarRoot/OptionChatSettingInputBar(Clone)/input");
+        Assert.True(EngineLoop.TypeText("Go badword"));
+        GameStart.Tap("OptionChatSettingInputWindow/CloseButton");
+        var kept = GameSystem.inst.fixedChatMessageList.datas.Select(d => d.message).ToArray();
+        Assert.Equal(15, kept.Length);
+        Assert.Single(kept, m => m == "Go *******");
+        PlayerPrefs.Save();
+        GameStart.Boot(GameStart.Folder);
+        var read = new FixedChatMessageList();
+        read.LoadAllSettings();
+        Assert.Equal(kept, read.datas.Select(d => d.message));
+    }
 }

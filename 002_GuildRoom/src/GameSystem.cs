@@ -120,6 +120,7 @@ public class GameSystem : GameSystemBase
 
     IEnumerator LoadQuestsTask()
     {
+        fixedChatMessageList.LoadAllSettings();
         yield return questManager.LoadTask();
         m_QuestLoading = false;
         if (currentSceneInitState == sceneInitState.Initializing_1st)

@@ -238,4 +238,11 @@ public class MainMenuExec : UiPanelControl
 		UIManager.MainUIVisible = false;
 		new MobBook.UIFactory(new MobBook.OperationFactory(), () => UIManager.MainUIVisible = true).Start();
 	}
+
+	/// <summary>The fixed chat messages (three sets of bars: a message and a stamp each), kept when it closes.</summary>
+	public void OnFixedChatSetting()
+	{
+		UIManager.MainUIVisible = false;
+		OptionChatSettingInputWindow.Create(() => UIManager.MainUIVisible = true);
+	}
 }
