@@ -34,14 +34,7 @@ partial class GameState
         if (items.Length == 0 && request.pay_money <= 0) return;
         if (items.Any(i => i.item_amount <= 0 || !c.bag.Any(b => b.itemUniqueNo == i.item_uid && b.itemNo == i.item_no && b.itemCount >= i.item_amount))) return;
         if (request.pay_money < 0 || c.money < request.pay_money) { response.result = ServerApiResult.not_enough_money; return; }
-        foreach (var i in items)
-        {
-            int stack = c.bag.FindIndex(b => b.itemUniqueNo == i.item_uid);
-            var bag = c.bag[stack];
-            bag.itemCount -= i.item_amount;
-            if (bag.itemCount == 0) c.bag.RemoveAt(stack);
-            else c.bag[stack] = bag;
-        }
+        foreach (var i in items) TakeFromBag(c, i.item_uid, i.item_amount);
         c.money -= request.pay_money;
         var offer = new TradeOffer { no = nextTradeNo++, ownerNo = c.no, limitPlayerNo = request.limit_player_no, money = request.pay_money, items = items, isAnswer = target != null };
         if (target != null) { offer.pairNo = target.no; target.pairNo = offer.no; }
