@@ -55,4 +55,41 @@ public class ItemTests
         GameStart.Until(() => GameStart.BagCount(20004) == 0, 300, "the stone used");
         Assert.Equal(3, EquipmentTests.Bag.Single(b => b.itemUniqueNo == sword.itemUniqueNo).upgrade_count);
     }
+
+    [Fact]
+    public void ThreeOfFivePotionsAreUsedAtOnceFromTheMainMenu()
+    {
+        GameStart.ToField("Quaffer");
+        EquipmentTests.Give(10001, 5);
+        GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_mainMenu/OnItemUse");
+        GameStart.Until(() => GameStart.Screen().Contains("How many will you use?") && GameStart.Screen().Contains("Potion"), 300, "the use window");
+        GameStart.Tap(Root + "ItemMultiUseWindow/m_CountInput/m_DownArrow");
+        GameStart.Tap(Root + "ItemMultiUseWindow/m_CountInput/m_DownArrow");
+        GameStart.Tap(Root + "ItemMultiUseWindow/UseButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Use 「Potion × 3」?"), 300, "the confirmation");
+        GameStart.Tap(Root + "YesNoWindow/m_YesButtonLabel");
+        GameStart.Until(() => GameStart.BagCount(10001) == 2, 300, "two potions left");
+        GameStart.Until(() => EngineLoop.FindActive(Root + "ItemMultiUseWindow") == null && UIManager.MainUIVisible, 300, "back in the field");
+    }
+
+    [Fact]
+    public void TheGenderPotionChangesTheGenderOnceAndIsUsedUp()
+    {
+        GameStart.ToField("Swapper");
+        EquipmentTests.Give(20030, 1);
+        int sex = (int)GameStart.Field(GameStart.Characters[0], "sexNo");
+        GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_mainMenu/OnItemUse");
+        GameStart.Tap(Root + "ItemMultiUseWindow/UseButton");
+        GameStart.Tap(Root + "YesNoWindow/m_YesButtonLabel");
+        GameStart.Until(() => GameStart.Screen().Contains("Use Gender Potion to change your gender?"), 300, "the gender change's question");
+        GameStart.Tap(Root + "YesNoWindow/m_YesButtonLabel");
+        GameStart.Until(() => GameStart.Screen().Contains("Your gender was changed."), 300, "the change");
+        GameStart.Tap(Root + "OkWindow/Button");
+        GameStart.Until(() => PlayerController.inst.GetAvatar.sex_no == 1 - sex && UIManager.MainUIVisible, 300, "the avatar changed");
+        Assert.Equal(1 - sex, (int)GameStart.Field(GameStart.Characters[0], "sexNo"));
+        Assert.Equal(0, GameStart.BagCount(20030));
+        // without the potion the server refuses the change
+        var refused = EquipmentTests.Exchange(new ChrGenderChangeRequestPacket(1));
+        Assert.Equal(ServerApiResult.FAILED, refused.result);
+    }
 }

@@ -158,6 +158,54 @@ public class MainMenuExec : UiPanelControl
 		IndividualItemDestroyBagWindow.Create(res => { });
 	}
 
+	/// <summary>Item use (job 20): the bag's first item of use (kind 1), several at once (ItemMultiUseWindow), each one sent
+	/// by the item use request as the shortcuts send it; an item of the gender change (its subkind) runs that change
+	/// (ChangeGenderController) instead. With no such item nothing opens.</summary>
+	public void OnItemUse()
+	{
+		CommonUtilBase.StartCoroutine(ItemUse());
+	}
+
+	static System.Collections.IEnumerator ItemUse()
+	{
+		InventoryListResponsePacket list = null;
+		yield return CommonApi.GetInventoryItemListStart(res => list = res);
+		foreach (var bag in list != null ? list.inBag : new InventoryListResponsePacket.Bag[0])
+		{
+			var item = GlobalResources.GLOBAL_RESOURCES.itemData.find(bag.itemNo);
+			if (item != null && item.itemKind == (int)ItemElementBase.NewItemKind.consume)
+			{
+				UIManager.MainUIVisible = false;
+				ItemMultiUseWindow.Create(res => UIManager.MainUIVisible = true, UseItems, bag);
+				yield break;
+			}
+		}
+	}
+
+	static System.Collections.IEnumerator UseItems(InventoryListResponsePacket.Bag bag, int count)
+	{
+		var item = GlobalResources.GLOBAL_RESOURCES.itemData.find(bag.itemNo);
+		if (item.itemsubKind == ITEM_ITEMSUBKIND.GENDER_CHANGE)
+		{
+			bool closed = false;
+			ChangeGender.ChangeGenderController.Create(changed => closed = true, item, bag.itemUniqueNo);
+			while (!closed)
+			{
+				yield return null;
+			}
+			yield break;
+		}
+		for (int i = 0; i < count; i++)
+		{
+			InventoryUseResponsePacket response = null;
+			yield return NetManager.inst.ExchangePacket<InventoryUseResponsePacket>(res => response = res, new InventoryUseRequestPacket(bag.itemUniqueNo));
+			if (response == null || response.inResult != InventoryUseResponsePacket.Result.OK)
+			{
+				yield break;
+			}
+		}
+	}
+
 	/// <summary>The recycle point menu (job 20).</summary>
 	public void OnRecyclePoint()
 	{

@@ -509,7 +509,7 @@ public static class StringTable
 		public static readonly TableData COM_NO = new TableData(302);
 		public static readonly TableData COM_OK = new TableData(303);
 		public static readonly TableData COM_ONOKBUTTON = new TableData(304);
-		public static readonly TableData CONFIRM_IRRACIONAL_BTN = new TableData(305);
+		public static readonly TableData CONFIRM_IRRACIONAL_BTN = new TableData(2734);
 		public static readonly TableData CONFIRM_KOUKA_BTN = new TableData(306);
 		public static readonly TableData CONFIRM_NOTEAT_MESSAGE_1 = new TableData(307);
 		public static readonly TableData CONFIRM_NOTEAT_MESSAGE_2 = new TableData(308);

@@ -502,8 +502,8 @@ partial class GameState
     }
 
     /// <summary>An item of the bag used (InventoryUse): a revival item (ConstData's REVIVAL_ITEM_NO, PRIO_REVIVAL_ITEM_NO)
-    /// brings a fallen character back with full HP and is used up; a stack not in the bag is not found. Other items
-    /// are answered as before (success, no effect here).</summary>
+    /// brings a fallen character back with full HP and is used up; a stack not in the bag is not found. Another item
+    /// of use (kind 1) is used up one a request (its effect is not kept here); any other item is answered as before.</summary>
     void On(Session session, InventoryUseRequestPacket request, List<ResponsePacket> answers)
     {
         var c = session.character;
@@ -520,6 +520,7 @@ partial class GameState
             answers.Add(Status(session));
             return;
         }
+        else if (ItemOf(c.bag[index].itemNo)?.itemKind == (int)ItemElementBase.NewItemKind.consume) TakeFromBag(c, uid, 1);
         answers.Add(response);
     }
 

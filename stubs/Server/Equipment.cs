@@ -3,7 +3,7 @@
 // count, experience, attack or defence), which the item info request reports; an item is put on in the slot of
 // its kind and taken off; an upgrade spends materials and money for experience that raises the upgrade count
 // through the level table; a type enhance gives it a monster type for items and gold; an evolution (ClientRecipesData)
-// turns it into the recipe's product for materials and gold.
+// turns it into the recipe's product for materials and gold; an item of the gender change changes the character's gender.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -269,6 +269,35 @@ partial class GameState
         bag.element = stone.generalValue1;
         c.bag[BagIndex(c, request.weapon_uid)] = bag;
         response.result = ServerApiResult.SUCCEEDED;
+    }
+
+    /// <summary>The gender change: an item of its subkind in the bag is used up, and the character takes the other
+    /// gender with that gender's first hair style and face (Hairtypes, Facetypes); without the item it fails.</summary>
+    void On(Session session, ChrGenderChangeRequestPacket request, List<ResponsePacket> answers)
+    {
+        var c = session.character;
+        var response = new ChrGenderChangeResponse { result = ServerApiResult.FAILED };
+        answers.Add(response);
+        int index = c == null ? -1 : BagIndex(c, request.selectItemUID);
+        if (index < 0 || ItemOf(c.bag[index].itemNo)?.itemsubKind != ITEM_ITEMSUBKIND.GENDER_CHANGE) return;
+        TakeFromBag(c, request.selectItemUID, 1);
+        c.sexNo = 1 - c.sexNo;
+        c.hairType = FirstPartOfSex("Hairtypes", c.sexNo, c.hairType);
+        c.faceNo = FirstPartOfSex("Facetypes", c.sexNo, c.faceNo);
+        response.gender = c.sexNo;
+        response.hair_type = c.hairType;
+        response.face_type = c.faceNo;
+        response.result = ServerApiResult.Success;
+    }
+
+    /// <summary>The id of a sex's first part in a parts table (xml/dat/NAME.txt), or the id kept when it has none.</summary>
+    static int FirstPartOfSex(string table, int sex, int kept)
+    {
+        var parts = new CharactorPartsData(table);
+        string path = Path.Combine(DataFolder, table + ".txt");
+        if (File.Exists(path)) parts.Load(File.ReadAllText(path));
+        var first = parts.Find(p => p.sex == sex);
+        return first != null ? first.id : kept;
     }
 
     /// <summary>Takes count from the stack uid; an emptied stack leaves the bag.</summary>
