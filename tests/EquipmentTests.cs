@@ -184,4 +184,21 @@ public class EquipmentTests
         Assert.DoesNotContain(Bag, b => b.itemNo == 20007);
         Assert.Equal(100, Money);
     }
+
+    [Fact]
+    public void TheMenderAsksToRepairWithTheDPPotionOrOffersToSellOne()
+    {
+        GameStart.ToField("Mendel");
+        // without the repair item (the settings' ACShopItemIdDungeonPoint) the mender offers its purchase
+        TalkTo("Mender");
+        GameStart.Until(() => EngineLoop.FindActive(Root + "DungeonRepairItemBuyDialog") != null, 300, "the repair item's purchase");
+        Assert.Null(EngineLoop.FindActive(Root + "YesNoWindow"));
+        GameStart.Tap(Root + "DungeonRepairItemBuyDialog/CloseButton");
+        GameStart.Until(() => UIManager.MainUIVisible, 300, "back in the field");
+        Give(50010, 1);
+        TalkTo("Mender");
+        GameStart.Until(() => GameStart.Screen().Contains("Repair the dungeon with this item?\n\nDP Potion"), 300, "the repair's question");
+        GameStart.Tap(Root + "YesNoWindow/m_YesButtonLabel");
+        GameStart.Until(() => EngineLoop.FindActive(Root + "DungeonRepairMenu") == null && UIManager.MainUIVisible, 300, "the menu closed");
+    }
 }

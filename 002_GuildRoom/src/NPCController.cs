@@ -246,6 +246,9 @@ public class NPCController : FieldPlayerController
             case NPC_TYPE.OFFICIAL_PV:
                 yield return UntilGone(OfficialPvMenuManager.Create(element.npcNo, element.shopNoS).gameObject);
                 break;
+            case NPC_TYPE.DUNGEON_REPAIR:
+                yield return UntilGone(DungeonRepairMenu.Create((repair, itemNo) => { }).gameObject);
+                break;
             default:
                 yield break;
         }

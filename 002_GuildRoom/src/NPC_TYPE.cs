@@ -52,4 +52,6 @@ public static class NPC_TYPE
     public const int DEFENSE = 43;
     /// <summary>The tournament desk of official PvP (OfficialPvMenuManager) for the tournaments of its shops.</summary>
     public const int OFFICIAL_PV = 44;
+    /// <summary>The dungeon repairer: the repair of the evolution dungeons with the repair item (DungeonRepairMenu).</summary>
+    public const int DUNGEON_REPAIR = 45;
 }
