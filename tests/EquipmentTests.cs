@@ -201,4 +201,31 @@ public class EquipmentTests
         GameStart.Tap(Root + "YesNoWindow/m_YesButtonLabel");
         GameStart.Until(() => EngineLoop.FindActive(Root + "DungeonRepairMenu") == null && UIManager.MainUIVisible, 300, "the menu closed");
     }
+
+    [Fact]
+    public void TheEnhancerStrengthensTheWornSwordWithAnElementCrystal()
+    {
+        GameStart.ToField("Enzo");
+        Give(20001, 1);
+        Give(20008, 1);
+        var sword = Bag.Single(b => b.itemNo == 20001);
+        Assert.Equal((int)ServerApiResult.TCP_SUCCEED, Exchange(new EquipPutOnRequestPacket(sword.itemUniqueNo, 3, false)).inResult);
+        TalkTo("Enhancer");
+        GameStart.Until(() => GameStart.Screen().Contains("Choose the equipment to strengthen.") && GameStart.Screen().Contains("Iron Sword"), 300, "the worn sword listed");
+        GameStart.Tap(Root + "ElementUpgradeWindow/UpgradeButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Strengthen Iron Sword with Element Crystal?"), 300, "the question");
+        GameStart.Tap(Root + "YesNoWindow/m_YesButtonLabel");
+        GameStart.Until(() => GameStart.Screen().Contains("The equipment was strengthened."), 300, "the upgrade");
+        GameStart.Tap(Root + "OkWindow/Button");
+        GameStart.Until(() => UIManager.MainUIVisible, 300, "back in the field");
+        var upgraded = Bag.Single(b => b.itemUniqueNo == sword.itemUniqueNo);
+        Assert.Equal(sword.max_atk + 5, upgraded.max_atk);
+        Assert.Equal(sword.max_magatk + 5, upgraded.max_magatk);
+        Assert.DoesNotContain(Bag, b => b.itemNo == 20008);
+        // the crystal used up, the server finds no material, and the enhancer offers nothing
+        Assert.Equal(ServerApiResult.SERVER_API_RESULT_VALUE_INVENTORY_OR_EQUIP_NOT_FOUND, Exchange(new WeaponElementStrRequest(sword.itemUniqueNo, 20008)).result);
+        TalkTo("Enhancer");
+        GameStart.Until(() => UIManager.MainUIVisible, 300, "nothing offered");
+        Assert.Null(EngineLoop.FindActive(Root + "ElementUpgradeWindow"));
+    }
 }

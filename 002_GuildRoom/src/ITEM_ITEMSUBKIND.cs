@@ -4,4 +4,6 @@ public static class ITEM_ITEMSUBKIND
     public const int DEFENSE_RECOVER = 50;
     /// <summary>Items whose use changes the character's gender (ChangeGenderController).</summary>
     public const int GENDER_CHANGE = 51;
+    /// <summary>Materials of the element upgrade (ElementUpgradeWindow); generalValue1 is what they add.</summary>
+    public const int ELEMENT_UPGRADE = 52;
 }

@@ -246,6 +246,9 @@ public class NPCController : FieldPlayerController
             case NPC_TYPE.OFFICIAL_PV:
                 yield return UntilGone(OfficialPvMenuManager.Create(element.npcNo, element.shopNoS).gameObject);
                 break;
+            case NPC_TYPE.ELEMENT_UPGRADE:
+                yield return ElementUpgrade();
+                break;
             case NPC_TYPE.DUNGEON_REPAIR:
                 yield return UntilGone(DungeonRepairMenu.Create((repair, itemNo) => { }).gameObject);
                 break;
@@ -286,6 +289,40 @@ public class NPCController : FieldPlayerController
             yield return new WaitUntil(() => ended);
             Destroy(stamina.gameObject);
         }
+    }
+
+    /// <summary>The element upgrade: the bag's first upgrade material (ITEM_ITEMSUBKIND.ELEMENT_UPGRADE) on one of the
+    /// worn weapons and armour (ElementUpgradeWindow, with their values); with no material there is nothing to offer.</summary>
+    static IEnumerator ElementUpgrade()
+    {
+        InventoryListResponsePacket list = null;
+        yield return CommonApi.GetInventoryItemListStart(res => list = res);
+        EquipListResponsePacket equips = null;
+        yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>(res => equips = res, new EquipListRequestPacket());
+        var items = GlobalResources.GLOBAL_RESOURCES.itemData;
+        int material = list == null ? -1 : System.Array.FindIndex(list.inBag, b => items.find(b.itemNo)?.itemsubKind == ITEM_ITEMSUBKIND.ELEMENT_UPGRADE);
+        if (material < 0 || equips == null) yield break;
+        var targets = new List<InventoryListResponsePacket.Bag>();
+        var weapons = new List<CommonUtilBase.WeaponUniqueInfos>();
+        var cloths = new List<CommonUtilBase.ClothUniqueInfos>();
+        foreach (var bag in list.inBag)
+        {
+            var item = items.find(bag.itemNo);
+            if (item == null || System.Array.IndexOf(equips.inEquipItemList, bag.itemUniqueNo) < 0) continue;
+            if (item.itemKind == (int)ItemElementBase.NewItemKind.Weapon)
+            {
+                targets.Add(bag);
+                yield return CommonUtil.GetWeaponUniqueInfo(bag, weapons.Add);
+            }
+            else if (item.itemKind == (int)ItemElementBase.NewItemKind.Armor)
+            {
+                targets.Add(bag);
+                yield return CommonUtil.GetClothUniqueInfo(bag, cloths.Add);
+            }
+        }
+        bool closed = false;
+        ElementUpgradeWindow.Create(res => closed = true, list.inBag[material], targets.ToArray(), weapons.ToArray(), cloths.ToArray(), equips);
+        yield return new WaitUntil(() => closed);
     }
 
     /// <summary>Waits until the window that the NPC opened is closed.</summary>

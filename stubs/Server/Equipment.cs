@@ -3,7 +3,7 @@
 // count, experience, attack or defence), which the item info request reports; an item is put on in the slot of
 // its kind and taken off; an upgrade spends materials and money for experience that raises the upgrade count
 // through the level table; a type enhance gives it a monster type for items and gold; an evolution (ClientRecipesData)
-// turns it into the recipe's product for materials and gold; an item of the gender change changes the character's gender.
+// turns it into the recipe's product for materials and gold; an element upgrade material strengthens it; an item of the gender change changes the character's gender.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -267,6 +267,35 @@ partial class GameState
         TakeFromBag(c, c.bag[stoneIndex].itemUniqueNo, 1);
         var bag = c.bag[BagIndex(c, request.weapon_uid)];
         bag.element = stone.generalValue1;
+        c.bag[BagIndex(c, request.weapon_uid)] = bag;
+        response.result = ServerApiResult.SUCCEEDED;
+    }
+
+    /// <summary>The element upgrade: a material of its subkind strengthens a piece of equipment by the material's
+    /// generalValue1 (a weapon's attack and magic attack, armour's defence and magic defence) and is used up; a missing
+    /// piece or material is not found.</summary>
+    void On(Session session, WeaponElementStrRequest request, List<ResponsePacket> answers)
+    {
+        var c = session.character;
+        var response = new WeaponElementStrResponse { result = ServerApiResult.SERVER_API_RESULT_VALUE_INVENTORY_OR_EQUIP_NOT_FOUND };
+        answers.Add(response);
+        int index = c != null ? BagIndex(c, request.weapon_uid) : -1;
+        var item = index >= 0 ? ItemOf(c.bag[index].itemNo) : null;
+        var material = ItemOf(request.insitem_no);
+        int materialIndex = c != null ? c.bag.FindIndex(b => b.itemNo == request.insitem_no) : -1;
+        if (!IsEquipment(item) || material == null || material.itemsubKind != ITEM_ITEMSUBKIND.ELEMENT_UPGRADE || materialIndex < 0) return;
+        TakeFromBag(c, c.bag[materialIndex].itemUniqueNo, 1);
+        var bag = c.bag[BagIndex(c, request.weapon_uid)];
+        if (item.itemKind == ItemElementBase.ItemKind.WEAPON)
+        {
+            bag.max_atk += material.generalValue1;
+            bag.max_magatk += material.generalValue1;
+        }
+        else
+        {
+            bag.def += material.generalValue1;
+            bag.magdef += material.generalValue1;
+        }
         c.bag[BagIndex(c, request.weapon_uid)] = bag;
         response.result = ServerApiResult.SUCCEEDED;
     }
