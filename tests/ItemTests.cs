@@ -70,6 +70,8 @@ public class ItemTests
         GameStart.Tap(Root + "YesNoWindow/m_YesButtonLabel");
         GameStart.Until(() => GameStart.BagCount(10001) == 2, 300, "two potions left");
         GameStart.Until(() => EngineLoop.FindActive(Root + "ItemMultiUseWindow") == null && UIManager.MainUIVisible, 300, "back in the field");
+        // a stack not in the bag is not found
+        Assert.Equal(InventoryUseResponsePacket.Result.TargetNotFound, EquipmentTests.Exchange(new InventoryUseRequestPacket(12345)).inResult);
     }
 
     [Fact]
