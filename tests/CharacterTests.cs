@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 3: character creation through the game's own window against the server stand-in, the rules it rests on,
+// Job 3: character creation and the gender change through the game's own window against the server stand-in, the rules it rests on,
 // the character list that selection reads, and the jobs' basic looks.
 public class CharacterTests
 {
@@ -104,5 +104,27 @@ public class CharacterTests
     static long[] Worn(AvatarDisplay look)
     {
         return new long[] { look.head_id_org, look.tops_id_org, look.bottoms_id_org, look.rightweapon_id_org, look.leftweapon_id_org };
+    }
+
+    /// <summary>The gender change, as the Gender Potion's use from the main menu runs it (job 20's item use).</summary>
+    [Fact]
+    public void TheGenderPotionChangesTheGenderOnceAndIsUsedUp()
+    {
+        GameStart.ToField("Swapper");
+        EquipmentTests.Give(20030, 1);
+        int sex = (int)GameStart.Field(GameStart.Characters[0], "sexNo");
+        GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_mainMenu/OnItemUse");
+        GameStart.Tap("UI Root (2D)/ItemMultiUseWindow/UseButton");
+        GameStart.Tap("UI Root (2D)/YesNoWindow/m_YesButtonLabel");
+        GameStart.Until(() => GameStart.Screen().Contains("Use Gender Potion to change your gender?"), 300, "the gender change's question");
+        GameStart.Tap("UI Root (2D)/YesNoWindow/m_YesButtonLabel");
+        GameStart.Until(() => GameStart.Screen().Contains("Your gender was changed."), 300, "the change");
+        GameStart.Tap("UI Root (2D)/OkWindow/Button");
+        GameStart.Until(() => PlayerController.inst.GetAvatar.sex_no == 1 - sex && UIManager.MainUIVisible, 300, "the avatar changed");
+        Assert.Equal(1 - sex, (int)GameStart.Field(GameStart.Characters[0], "sexNo"));
+        Assert.Equal(0, GameStart.BagCount(20030));
+        // without the potion the server refuses the change
+        var refused = EquipmentTests.Exchange(new ChrGenderChangeRequestPacket(1));
+        Assert.Equal(ServerApiResult.FAILED, refused.result);
     }
 }

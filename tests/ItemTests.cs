@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 20: items, from the main menu's item destroy bag and the item finder of the equipment upgrade, through
+// Job 20: items, from the main menu's item use and item destroy bag and the item finder of the equipment upgrade, through
 // the game's windows against the server stand-in.
 public class ItemTests
 {
@@ -72,26 +72,5 @@ public class ItemTests
         GameStart.Until(() => EngineLoop.FindActive(Root + "ItemMultiUseWindow") == null && UIManager.MainUIVisible, 300, "back in the field");
         // a stack not in the bag is not found
         Assert.Equal(InventoryUseResponsePacket.Result.TargetNotFound, EquipmentTests.Exchange(new InventoryUseRequestPacket(12345)).inResult);
-    }
-
-    [Fact]
-    public void TheGenderPotionChangesTheGenderOnceAndIsUsedUp()
-    {
-        GameStart.ToField("Swapper");
-        EquipmentTests.Give(20030, 1);
-        int sex = (int)GameStart.Field(GameStart.Characters[0], "sexNo");
-        GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_mainMenu/OnItemUse");
-        GameStart.Tap(Root + "ItemMultiUseWindow/UseButton");
-        GameStart.Tap(Root + "YesNoWindow/m_YesButtonLabel");
-        GameStart.Until(() => GameStart.Screen().Contains("Use Gender Potion to change your gender?"), 300, "the gender change's question");
-        GameStart.Tap(Root + "YesNoWindow/m_YesButtonLabel");
-        GameStart.Until(() => GameStart.Screen().Contains("Your gender was changed."), 300, "the change");
-        GameStart.Tap(Root + "OkWindow/Button");
-        GameStart.Until(() => PlayerController.inst.GetAvatar.sex_no == 1 - sex && UIManager.MainUIVisible, 300, "the avatar changed");
-        Assert.Equal(1 - sex, (int)GameStart.Field(GameStart.Characters[0], "sexNo"));
-        Assert.Equal(0, GameStart.BagCount(20030));
-        // without the potion the server refuses the change
-        var refused = EquipmentTests.Exchange(new ChrGenderChangeRequestPacket(1));
-        Assert.Equal(ServerApiResult.FAILED, refused.result);
     }
 }
