@@ -73,4 +73,64 @@ public class ItemTests
         // a stack not in the bag is not found
         Assert.Equal(InventoryUseResponsePacket.Result.TargetNotFound, EquipmentTests.Exchange(new InventoryUseRequestPacket(12345)).inResult);
     }
+
+    /// <summary>The Recycler's event categories, once read (the recipes of its shop, then the avatar recycling), and the
+    /// recycling's first page.</summary>
+    static void ToRecyclingPage()
+    {
+        EquipmentTests.TalkTo("Recycler");
+        GameStart.Until(() => CreateWindowManager.m_inst != null && CreateWindowManager.m_inst.LoadEndFlag
+            && Object.FindObjectsOfType<CreateItemBar>().Length == 2, 300, "the categories");
+        GameStart.Tap(Root + "CreateCategoryWindow/Grid/CreateItemBar#2");
+        GameStart.Tap(Root + "CreateCategoryWindow/EnterButton");
+    }
+
+    [Fact]
+    public void TwoOfThreePartyHatsAreRecycledIntoATicketAtTheRecycler()
+    {
+        GameStart.ToField("Recyla");
+        for (int i = 0; i < 3; i++) EquipmentTests.Give(20040, 1);
+        ToRecyclingPage();
+        GameStart.Tap("AvatarRecycleTopWindow/m_SelectButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Choose 2 avatar items to recycle."), 300, "the avatar items");
+        const string Bars = "AvatarRecycleSelectWindow/m_AvatarScrollBarPanel/m_BarRoot/AvatarRecycleItemBar#1";
+        GameStart.Tap(Bars);
+        // one of the two chosen: the recycling is refused
+        GameStart.Tap("AvatarRecycleSelectWindow/ExchangeButton");
+        Assert.Null(EngineLoop.FindActive(Root + "AvatarRecycleEnterWindow"));
+        GameStart.Tap(Bars);
+        GameStart.Tap("AvatarRecycleSelectWindow/ExchangeButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Recycle these avatar items? They will be gone."), 300, "the confirmation");
+        GameStart.Tap("AvatarRecycleEnterWindow/OKButton");
+        GameStart.Until(() => GameStart.Screen().Contains("The avatar items were recycled.") && GameStart.Screen().Contains("Recycle Ticket x1"), 300, "the ticket");
+        Assert.Equal(1, GameStart.BagCount(20040));
+        Assert.Equal(1, GameStart.BagCount(20041));
+        GameStart.Tap(Root + "CreateSuccessWindow/m_OkButton");
+        // the list is read again: one hat is left, too few for another recycling, which the server refuses too
+        GameStart.Until(() => EngineLoop.FindActive(Root + "AvatarRecycleSelectWindow") != null, 300, "the list again");
+        var hat = EquipmentTests.Bag.Single(b => b.itemNo == 20040);
+        Assert.Equal(ServerApiResult.FAILED, EquipmentTests.Exchange(new CreatinRequest(CreatinRequest.CreationMode.RECYCLE, 20041, new[] { hat.itemUniqueNo, hat.itemUniqueNo }, new MinimumItemInfo[0], false, new int[0])).result);
+    }
+
+    [Fact]
+    public void ThreeOfFourRecycleCoinsBuyThreeTicketsOnTheRecyclingPage()
+    {
+        GameStart.ToField("Coiny");
+        EquipmentTests.Give(20042, 4);
+        ToRecyclingPage();
+        GameStart.Tap("AvatarRecycleTopWindow/m_CoinButton");
+        // the count runs from 1 to the 4 coins held
+        GameStart.Tap("AvatarRecycleCoinWindow/m_CountInput/m_UpArrow");
+        GameStart.Tap("AvatarRecycleCoinWindow/m_CountInput/m_UpArrow");
+        GameStart.Tap("AvatarRecycleCoinWindow/OKButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Spend 3 Recycle Coins?"), 300, "the question");
+        GameStart.Tap(Root + "YesNoWindow/m_YesButtonLabel");
+        GameStart.Until(() => GameStart.Screen().Contains("The coins were turned into tickets."), 300, "the tickets");
+        Assert.Equal(1, GameStart.BagCount(20042));
+        Assert.Equal(3, GameStart.BagCount(20041));
+        // more coins than the bag holds are refused
+        var coin = EquipmentTests.Bag.Single(b => b.itemNo == 20042);
+        var two = new MinimumItemInfo { item_no = 20042, item_uid = coin.itemUniqueNo, item_amount = 2 };
+        Assert.Equal(ServerApiResult.FAILED, EquipmentTests.Exchange(new CreatinRequest(CreatinRequest.CreationMode.RECYCLE, 20041, new long[0], new[] { two }, false, new int[0])).result);
+    }
 }

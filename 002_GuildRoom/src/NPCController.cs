@@ -246,6 +246,10 @@ public class NPCController : FieldPlayerController
             case NPC_TYPE.OFFICIAL_PV:
                 yield return UntilGone(OfficialPvMenuManager.Create(element.npcNo, element.shopNoS).gameObject);
                 break;
+            case NPC_TYPE.EQUIP_CREATE_EVENT:
+                CreateWindowManager.CreateWindowManagerCreate(element.shopNoS.Length > 0 ? element.shopNoS[0] : 0, 1);
+                while (!UIManager.MainUIVisible) yield return null;
+                break;
             case NPC_TYPE.ELEMENT_UPGRADE:
                 yield return ElementUpgrade();
                 break;

@@ -24,6 +24,9 @@ public static class NPC_TYPE
     public const int EQUIP_CREATE = 11;
     /// <summary>Keeps crystals and element weapons in their cases.</summary>
     public const int CASE_SELECT = 12;
+    /// <summary>Makes equipment in the renewal event: CreateWindowManager's event 1 adds the weapon custom and the
+    /// avatar recycling (AvatarRecycleTopWindow) to the categories of the NPC's shop.</summary>
+    public const int EQUIP_CREATE_EVENT = 14;
     /// <summary>Upgrades the worn equipment's element with the bag's upgrade material (ElementUpgradeWindow).</summary>
     public const int ELEMENT_UPGRADE = 13;
     /// <summary>The guild NPC: its menu (GuildNpcMenu: create or break up a guild, points, style, room).</summary>

@@ -3,7 +3,7 @@
 // count, experience, attack or defence), which the item info request reports; an item is put on in the slot of
 // its kind and taken off; an upgrade spends materials and money for experience that raises the upgrade count
 // through the level table; a type enhance gives it a monster type for items and gold; an evolution (ClientRecipesData)
-// turns it into the recipe's product for materials and gold; an element upgrade material strengthens it; an item of the gender change changes the character's gender.
+// turns it into the recipe's product for materials and gold; an element upgrade material strengthens it; avatar items are recycled into the recycle gain item; an item of the gender change changes the character's gender.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -217,6 +217,11 @@ partial class GameState
     void On(Session session, CreatinRequest request, List<ResponsePacket> answers)
     {
         var c = session.character;
+        if (request.mode == CreatinRequest.CreationMode.RECYCLE)
+        {
+            answers.Add(Recycle(c, request));
+            return;
+        }
         var recipe = Table<ClientRecipesData>().find(request.gain_item_no);
         var response = new CreationResponsePacket { result = ServerApiResult.FAILED, recipe_no = request.gain_item_no };
         answers.Add(response);
@@ -269,6 +274,44 @@ partial class GameState
         bag.element = stone.generalValue1;
         c.bag[BagIndex(c, request.weapon_uid)] = bag;
         response.result = ServerApiResult.SUCCEEDED;
+    }
+
+    /// <summary>The avatar recycling (CreatinRequest, mode RECYCLE): RECYCLE_NEED_AVATAR_COUNT avatar items of the bag
+    /// (avatar weapons and clothing, not worn) become one of RECYCLE_GAIN_ITEM_NO (the constant table's); too few, another
+    /// gain or an item that is no avatar item fails and nothing is taken. By coins (costItems), each coin of
+    /// AVATARRECYCLE_USE_ITEMNO gives one; coins that the bag's stacks do not hold fail.</summary>
+    CreationResponsePacket Recycle(Character c, CreatinRequest request)
+    {
+        var response = new CreationResponsePacket { result = ServerApiResult.FAILED };
+        var uids = (request.arrayCostitemUid ?? new long[0]).Distinct().ToArray();
+        var coins = request.costItems ?? new MinimumItemInfo[0];
+        int gain = ConstNumber(GameConstants.RECYCLE_GAIN_ITEM_NO, 0);
+        if (c == null || gain == 0 || request.gain_item_no != gain) return response;
+        if (coins.Length > 0)
+        {
+            int coin = ConstNumber(GameConstants.AVATARRECYCLE_USE_ITEMNO, 0);
+            if (coins.Any(m => m.item_no != coin || m.item_amount <= 0 || BagIndex(c, m.item_uid) < 0 || c.bag[BagIndex(c, m.item_uid)].itemNo != coin
+                || c.bag[BagIndex(c, m.item_uid)].itemCount < m.item_amount)) return response;
+            foreach (var m in coins) TakeFromBag(c, m.item_uid, m.item_amount);
+            AddItem(c, gain, coins.Sum(m => m.item_amount));
+            response.result = ServerApiResult.OK;
+            response.item_no = gain;
+            response.amount = coins.Sum(m => m.item_amount);
+            return response;
+        }
+        if (uids.Length < ConstNumber(GameConstants.RECYCLE_NEED_AVATAR_COUNT, 1)) return response;
+        foreach (var uid in uids)
+        {
+            var item = BagIndex(c, uid) >= 0 ? ItemOf(c.bag[BagIndex(c, uid)].itemNo) : null;
+            if (item == null || item.itemKind != (int)CommonItemKind.AVATAR && item.itemKind != (int)CommonItemKind.COORDINATE
+                || c.equipUids.Contains(uid) || c.avatarUids.Contains(uid)) return response;
+        }
+        foreach (var uid in uids) TakeFromBag(c, uid, 1);
+        AddItem(c, gain, 1);
+        response.result = ServerApiResult.OK;
+        response.item_no = gain;
+        response.amount = 1;
+        return response;
     }
 
     /// <summary>The element upgrade: a material of its subkind strengthens a piece of equipment by the material's
