@@ -222,6 +222,23 @@ public class BattleTests
         }
     }
     [Fact]
+    public void RescueBoardOpensFromTheMenuAndGivesTheMainUIBackOnClose()
+    {
+        GameStart.ToField("Rosalind");
+        GameStart.Tap(MainUI + "_mainMenu/OnRescueBoard");
+        GameStart.Until(() => GameStart.Screen().Contains("Rescue board"), 300, "the rescue board");
+        Assert.False(UIManager.MainUIVisible);
+        Assert.Contains("Asked by", GameStart.Screen());
+        // no room of a quest that the character has taken asks for help: the page's bars stay hidden
+        System.Func<int> shown = () => Object.FindObjectsOfType<RescueBoard.UI.RescueInfoBar>().Count(b => b.gameObject.activeInHierarchy && b.transform.parent.name == "m_BarRoot");
+        Assert.Equal(0, shown());
+        GameStart.Tap("RescueBoardWindow(Clone)/UpdateButton");
+        Assert.Equal(0, shown());
+        GameStart.Tap("RescueBoardWindow(Clone)/CloseButton");
+        GameStart.Until(() => UIManager.MainUIVisible, 100, "the main UI back");
+        Assert.Null(EngineLoop.FindActive("RescueBoardWindow(Clone)"));
+    }
+    [Fact]
     public void DungeonPointsAreRestoredOnlyWithARepairItemOfTheBag()
     {
         using (var player = new OtherPlayer("Lou"))

@@ -245,4 +245,12 @@ public class MainMenuExec : UiPanelControl
 		UIManager.MainUIVisible = false;
 		OptionChatSettingInputWindow.Create(() => UIManager.MainUIVisible = true);
 	}
+
+	/// <summary>The rescue board: the rooms of quests one has taken or cleared that ask for help (the main UI hides
+	/// while it is open, as its main screen button does).</summary>
+	public void OnRescueBoard()
+	{
+		UIManager.MainUIVisible = false;
+		RescueBoard.Ctrl.RescueBoardController.Create(() => UIManager.MainUIVisible = true);
+	}
 }
