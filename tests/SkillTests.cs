@@ -122,6 +122,51 @@ public class SkillTests
     }
 
     [Fact]
+    public void ASealedSkillsButtonStaysSealedUntilItsTimeIsUpOrTheSealEnds()
+    {
+        GameStart.ToField("Yarrow");
+        GameStart.Tap(Menu + "OnSkill");
+        GameStart.Until(() => Bars() == "Bash1,Guard1,Skill Boost1", 300, "the novice's skills listed");
+        Choose("Bash");
+        GameStart.Tap("SkillDetailWindow/LevelUpButton");
+        GameStart.Tap(Yes);
+        GameStart.Tap(Yes);
+        GameStart.Tap("ShortCutRegistWindow/m_SlotGrid/Slot3");
+        GameStart.Tap("SkillMenuWindow/CloseButton");
+        var button = ShortCutManager.m_inst.shortcutControllers[3];
+        GameStart.Until(() => button.kind == ShortcutKind.Skill && !button.notUseButton, 300, "Bash on the button");
+
+        // the server seals Bash for 3 seconds: its button takes no use, and is free again once the time is up
+        Seal(3f);
+        GameStart.Until(() => button.sealedSkill, 100, "Bash sealed");
+        EngineLoop.Hold("MainUI/_skill/SkillTouchButton4", 10, Vector2.zero, () => Wait(1));
+        Assert.True(button.CooltimeRemain <= 0);
+        Wait(60);
+        Assert.True(button.sealedSkill);
+        GameStart.Until(() => !button.sealedSkill, 100, "the seal's time up");
+        // a condition without the seal ends a long one at once
+        Seal(60f);
+        GameStart.Until(() => button.sealedSkill, 100, "Bash sealed again");
+        Seal(0f);
+        GameStart.Until(() => !button.sealedSkill, 30, "the seal ended");
+        EngineLoop.Hold("MainUI/_skill/SkillTouchButton4", 10, Vector2.zero, () => Wait(1));
+        GameStart.Until(() => button.CooltimeRemain > 0, 100, "Bash used");
+    }
+
+    /// <summary>The server's condition notice to the character's session: Bash sealed for the seconds (none for 0).</summary>
+    static void Seal(float seconds)
+    {
+        var session = ((IEnumerable)GameStart.Field(GameStart.State, "sessions")).Cast<object>()
+            .Single(s => GameStart.Field(s, "character") != null && (string)GameStart.Field(GameStart.Field(s, "character"), "name") == "Yarrow");
+        var packet = new CharConditionPacket { seatNo = (SeatNo)GameStart.Field(session, "seatNo") };
+        packet.info.is_sealed_skill = seconds > 0f;
+        packet.info.longest_restrict_skill_rest_time = seconds;
+        packet.info.restrictSkill = new CompactDictionary<int, float>();
+        if (seconds > 0f) packet.info.restrictSkill[40001] = seconds;
+        session.GetType().GetMethod("Push").Invoke(session, new object[] { packet });
+    }
+
+    [Fact]
     public void LearningIsRefusedOnScreenForTooLowALevelAndTooLittleJexpWithoutAskingTheServer()
     {
         GameStart.ToField("Tomo");
