@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 29: the events (the login bonus so far)
+// Job 29: the events (the login bonus, pickup events, unit campaigns)
 // and the rules they rest on.
 public class EventsTests
 {
@@ -117,5 +117,54 @@ public class EventsTests
         Assert.True(PickupEventListExec.Instance.IsCraetedIcon());
         GameStart.Tap("UI Root (2D)/PickupEventListWindow/CloseButton");
         Assert.True(UIManager.MainUIVisible);
+    }
+
+    const string Campaigns = "UI Root (2D)/UnitCampaignWindow/";
+
+    /// <summary>The main menu's unit campaigns list UnitCampaignData's campaigns; a bar shows its campaign.</summary>
+    [Fact]
+    public void UnitCampaignsAreListedAndTheChosenOneShown()
+    {
+        GameStart.ToField("Unita");
+        GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_mainMenu/OnUnitCampaign");
+        Assert.False(UIManager.MainUIVisible);
+        Assert.Null(EngineLoop.FindActive(Campaigns + "_applyButton"));
+        GameStart.Tap(Campaigns + "_barRoot/UnitCampaignBar(Clone)#2");
+        Assert.Contains("Guild Gold Boost", GameStart.Screen());
+        Assert.Contains("One member applies it for the guild", GameStart.Screen());
+        Assert.NotNull(EngineLoop.FindActive(Campaigns + "_applyButton"));
+        GameStart.Tap(Campaigns + "_closeButton");
+        Assert.Null(Object.FindObjectOfType<UnitCampaignWindow>());
+        Assert.True(UIManager.MainUIVisible);
+    }
+
+    /// <summary>A campaign that another player applied can't be applied (its button is off and says so); one's own
+    /// stays on; with no campaigns one blank bar is left and the detail is cleared.</summary>
+    [Fact]
+    public void UnitCampaignAppliedByAnotherPlayerTurnsItsApplyButtonOff()
+    {
+        GameStart.ToField("Kampa");
+        GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_mainMenu/OnUnitCampaign");
+        var window = Object.FindObjectOfType<UnitCampaignWindow>();
+        var element = GlobalResources.GLOBAL_RESOURCES.unitCampaignData.elements[0];
+        int me = NetManager.inst.mainPlayer.playerNo;
+        var others = new UnitCampaignControl.UnitCampaignBarData { element = element, isApplied = true, appliedPlayerNo = me + 1 };
+        var mine = new UnitCampaignControl.UnitCampaignBarData { element = element, isApplied = true, appliedPlayerNo = me };
+        window.SetElements(new[] { others, mine });
+        var collider = (BoxCollider)GameStart.Field(window, "_applyButtonCollider");
+        var label = (UILabel)GameStart.Field(window, "_applyButtonLabel");
+        window.SetDetailElement(others);
+        Assert.False(collider.enabled);
+        Assert.Equal("Applied", label.text);
+        window.SetDetailElement(mine);
+        Assert.True(collider.enabled);
+        Assert.Equal("Apply", label.text);
+
+        window.SetElements(new UnitCampaignControl.UnitCampaignBarData[0]);
+        var bars = window.GetComponentsInChildren<UnitCampaignBar>();
+        Assert.Single(bars);
+        Assert.Null(bars[0].data);
+        Assert.Equal(string.Empty, ((UILabel)GameStart.Field(window, "_detailLabel")).text);
+        Assert.Null(EngineLoop.FindActive(Campaigns + "_applyButton"));
     }
 }

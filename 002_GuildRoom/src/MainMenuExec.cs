@@ -245,4 +245,23 @@ public class MainMenuExec : UiPanelControl
 		UIManager.MainUIVisible = false;
 		OptionChatSettingInputWindow.Create(() => UIManager.MainUIVisible = true);
 	}
+
+	/// <summary>The unit campaigns (UnitCampaignData): a bar shows its campaign. Apply and the URL button send nothing:
+	/// the first commit holds no request for them.</summary>
+	public void OnUnitCampaign()
+	{
+		UIManager.MainUIVisible = false;
+		var window = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/UnitCampaign/UnitCampaignWindow").GetComponent<UnitCampaignWindow>();
+		window.onClickBar = window.SetDetailElement;
+		window.onClickApply = () => { };
+		window.onClickUrl = () => { };
+		window.onClickClose = () =>
+		{
+			Destroy(window.gameObject);
+			UIManager.MainUIVisible = true;
+		};
+		var campaigns = GlobalResources.GLOBAL_RESOURCES.unitCampaignData.elements;
+		window.SetElements(System.Array.ConvertAll(campaigns, e => new UnitCampaignControl.UnitCampaignBarData { element = e }));
+		window.SetFocus();
+	}
 }
