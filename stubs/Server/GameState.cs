@@ -487,10 +487,7 @@ partial class GameState
         }
         else
         {
-            var stack = c.bag[index];
-            stack.itemCount -= request.m_NowCount;
-            if (stack.itemCount == 0) c.bag.RemoveAt(index);
-            else c.bag[index] = stack;
+            TakeFrom(c.bag, index, request.m_NowCount);
             response.inResult = InventoryDumpResponsePacket.Result.SUCCESS;
         }
         return response;

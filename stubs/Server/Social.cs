@@ -64,11 +64,8 @@ partial class GameState
         int itemNo = 0;
         if (request.item_count > 0)
         {
-            var bag = c.bag[stack];
-            itemNo = bag.itemNo;
-            bag.itemCount -= request.item_count;
-            if (bag.itemCount == 0) c.bag.RemoveAt(stack);
-            else c.bag[stack] = bag;
+            itemNo = c.bag[stack].itemNo;
+            TakeFrom(c.bag, stack, request.item_count);
         }
         var mail = new Mail
         {
@@ -523,9 +520,7 @@ partial class GameState
         int stack = c.bag.FindIndex(b => b.itemUniqueNo == request.item_uid);
         if (stack < 0 || request.amount <= 0 || c.bag[stack].itemCount < request.amount) return;
         var bag = c.bag[stack];
-        bag.itemCount -= request.amount;
-        if (bag.itemCount == 0) c.bag.RemoveAt(stack);
-        else c.bag[stack] = bag;
+        TakeFrom(c.bag, stack, request.amount);
         listings.Add(new Listing
         {
             no = (AuctionDisplayNo)nextListingNo++, ownerNo = c.no, itemNo = bag.itemNo, firstCount = request.amount, count = request.amount,
