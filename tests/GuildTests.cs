@@ -248,6 +248,27 @@ public class GuildTests
 
     /// <summary>Taps a button of a guardian window (the path's window, of the class of its name), which takes no
     /// click while it reloads from the server, once it takes one.</summary>
+    [Fact]
+    public void GuildPointsAreGotAtTheGuildTreasurer()
+    {
+        GameStart.ToField("Thora");
+        GameStart.Run(NetManager.inst, Made("Wolves"));
+        CommonApi.CheatGetItem(30001, 3);
+        GameStart.TapNpc("GuildTreasurer");
+        GameStart.Tap("UI Root (2D)/OkWindow/Button");
+        GameStart.Until(() => GameStart.Screen().Contains("60GP"), 300, "the coins' points");
+        GameStart.Tap("UI Root (2D)/GuildPointGetDetailWindow/DownButton");
+        GameStart.Until(() => GameStart.Screen().Contains("40GP"), 100, "one less");
+        GameStart.Tap("UI Root (2D)/GuildPointGetDetailWindow/SupplyButton");
+        GameStart.Tap("UI Root (2D)/YesNoWindow/m_YesButtonLabel");
+        GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/OkWindow") != null, 300, "handed in");
+        GameStart.Tap("UI Root (2D)/OkWindow/Button");
+        GameStart.Until(() => GameStart.Screen().Contains("20GP"), 300, "the coin left");
+        Assert.Equal(1, GameStart.BagCount(30001));
+        GameStart.Tap("UI Root (2D)/GuildPointGetBagWindow/CloseButton");
+        GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildPointGetBagWindow") == null && UIManager.MainUIVisible, 100, "closed");
+    }
+
     static void TapWhenOn(string path)
     {
         var type = typeof(GuildGuardianWindow).Assembly.GetType(path.Split('/')[1]);

@@ -204,6 +204,9 @@ public class NPCController : FieldPlayerController
             case NPC_TYPE.GUILD_DEDICATED_MAP:
                 yield return UntilGone(GuildDedicatedMapMenu.Create(element.shopNoS[0]).gameObject);
                 break;
+            case NPC_TYPE.GUILD_POINT:
+                yield return UntilGone(GuildPointGetBag.Create(res => { }).gameObject);
+                break;
             case NPC_TYPE.HAIR_SALON:
                 yield return UntilGone(HairSalonDialog.Create().gameObject);
                 break;

@@ -32,6 +32,8 @@ public static class NPC_TYPE
     public const int GUILD_DEDICATED_MAP = 22;
     /// <summary>The keeper of the guild garage (GuildGarageManager: deposit and drawer).</summary>
     public const int GUILD_GARAGE = 23;
+    /// <summary>Takes the bag's or the garage's items for guild points (GuildPointGetBag and its detail).</summary>
+    public const int GUILD_POINT = 24;
     /// <summary>The job NPC (JobNPCJampManager leads novices to it): the job change and the job menu.</summary>
     public const int JOB = 8;
     /// <summary>The stall keeper: the street stall's menu (StStallSelectWindow).</summary>
