@@ -4,6 +4,8 @@ using Xunit;
 // Job 27: the siege of a fort (tower attack), entered through the meadow's gate to the fort.
 public class SiegeTests
 {
+    const string Menu = "UGUI(Clone)/_canvas/MainUI/MainUI/_mainMenu/";
+
     [Fact]
     public void FortsSiegeCountsDownItsTimeIsLeftByItsExitAndEndsBackAtTheReception()
     {
@@ -26,5 +28,49 @@ public class SiegeTests
         GameStart.Until(() => GameStart.Screen().Contains("The siege of Northern Fort is over."), 3000, "siege over");
         GameStart.Until(() => TowerAttackController.m_inst == null && GameStart.Screen().Contains("Meadow"), 1200, "back at the reception");
         Assert.Equal(80, NetManager.inst.channelFieldNo);
+    }
+
+    [Fact]
+    public void AllianceTakesAnApplyingGuildAndIsLeft()
+    {
+        GameStart.ToField("Ulla");
+        var made = ServerApiResult.FAILED;
+        GameStart.Run(NetManager.inst, Await(() => CommonApi.MakeGuildStart(r => made = r, "Bears", 0)));
+        // the client holds the requests that make an alliance and apply to it, but no screen sends them
+        GameStart.Run(NetManager.inst, Await(() => CommonApi.SiegeMakeAlliance(r => made = r)));
+        Assert.Equal(ServerApiResult.SUCCESS, made);
+        var alliance = default(AllianceData);
+        GameStart.Run(NetManager.inst, Await(() => CommonApi.SiegeGetAllianceInfo(r => alliance = r)));
+        using (var other = new OtherPlayer("Vigdis"))
+        {
+            Assert.Equal(ServerApiResult.SUCCESS, other.Exchange<GuildCreateRespons>(new GuildCreateRequest("Stags", 0)).result);
+            Assert.Equal(ServerApiResult.NOT_FOUND, other.Exchange<SiegeSendAppResponse>(new SiegeSendAppRequest(alliance.alli_no + 1)).result);
+            Assert.Equal(ServerApiResult.SUCCESS, other.Exchange<SiegeSendAppResponse>(new SiegeSendAppRequest(alliance.alli_no)).result);
+            GameStart.Tap(Menu + "OnSiegeAllianceApply");
+            GameStart.Until(() => GameStart.Screen().Contains("Stags"), 300, "the applying guild and its members");
+            GameStart.Tap("UI Root (2D)/SiegeAllianceGuildApplyWindow/EnterButton");
+            GameStart.Tap("UI Root (2D)/YesNoWindow/m_YesButtonLabel");
+            GameStart.Until(() => GameStart.Screen().Contains("The guild Stags joined the alliance."), 300, "accepted");
+            GameStart.Tap("UI Root (2D)/OkWindow/Button");
+            Assert.Equal(2, other.Exchange<SiegeGetAllianceInfoResponse>(new SiegeGetAllianceInfoRequest(0)).info.alliance_cnt);
+        }
+        GameStart.Tap(Menu + "OnSiegeAllianceInfo");
+        GameStart.Until(() => GameStart.Screen().Contains("Bears") && GameStart.Screen().Contains("Ulla"), 300, "the guild's members");
+        GameStart.Tap("UI Root (2D)/SiegeAllianceGuildInfoWindow/AllianceReleaseButton");
+        GameStart.Tap("UI Root (2D)/YesNoWindow/m_YesButtonLabel");
+        GameStart.Until(() => GameStart.Screen().Contains("The guild left the alliance."), 300, "left");
+        GameStart.Tap("UI Root (2D)/OkWindow/Button");
+        // out of the alliance, leaving again is refused
+        GameStart.Tap(Menu + "OnSiegeAllianceInfo");
+        GameStart.Tap("UI Root (2D)/SiegeAllianceGuildInfoWindow/AllianceReleaseButton");
+        GameStart.Tap("UI Root (2D)/YesNoWindow/m_YesButtonLabel");
+        GameStart.Until(() => GameStart.Screen().Contains("The guild Bears is in no alliance."), 300, "in none");
+        GameStart.Tap("UI Root (2D)/OkWindow/Button");
+        GameStart.Until(() => UIManager.MainUIVisible, 100, "main UI back");
+    }
+
+    static System.Collections.IEnumerator Await(System.Func<Coroutine> request)
+    {
+        yield return request();
     }
 }

@@ -54,9 +54,10 @@ public class CommonApiBase : MonoBehaviour
         return CreateUi(FindRoot(rootPath), prefab, false);
     }
 
+    /// <summary>Clones a prefab under parent, beside earlier clones of it: its callers make a list's rows.</summary>
     public static GameObject CreateUi(GameObject parent, GameObject prefab)
     {
-        return CreateUi(parent, prefab, false);
+        return CreateUi(parent, prefab, true);
     }
 
     public static GameObject CreateUi(GameObject parent, GameObject prefab, bool multipleOk)

@@ -245,4 +245,25 @@ public class MainMenuExec : UiPanelControl
 		UIManager.MainUIVisible = false;
 		OptionChatSettingInputWindow.Create(() => UIManager.MainUIVisible = true);
 	}
+
+	/// <summary>The guilds that apply to the siege alliance that one's guild made: each accepted or refused.</summary>
+	public void OnSiegeAllianceApply()
+	{
+		UIManager.MainUIVisible = false;
+		SiegeAllianceGuildApplyWindow.Create(res => UIManager.MainUIVisible = true);
+	}
+
+	/// <summary>One's guild in its siege alliance: its members, and taking it out of the alliance.</summary>
+	public void OnSiegeAllianceInfo()
+	{
+		UIManager.inst.StartCoroutine(SiegeAllianceInfo());
+	}
+
+	static System.Collections.IEnumerator SiegeAllianceInfo()
+	{
+		var alliance = default(AllianceData);
+		yield return CommonApi.SiegeGetAllianceInfo(info => alliance = info);
+		UIManager.MainUIVisible = false;
+		SiegeAllianceGuildInfoWindow.Create(res => UIManager.MainUIVisible = true, alliance.guild_no, alliance.alli_no);
+	}
 }

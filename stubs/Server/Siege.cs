@@ -2,8 +2,9 @@
 // fort's siege starts when a character standing in one of its fields asks for the forts (the client's tower
 // attack does so as it enters) and none runs, and lasts SiegeSeconds; when it ends, the characters in the fort's
 // fields are told (notify_siege_finish: fort, holding alliance, holding guild) and the fort stays with its
-// holder (no alliance holds a fort at first). A guild belongs to no alliance: its alliance info names the guild
-// and alliance 0.
+// holder (no alliance holds a fort at first). A guild's leader makes an alliance (the guild its first member);
+// another guild's leader applies to it, and the maker's leader accepts (the guild joins) or refuses; a leader takes
+// a guild out again. A guild in no alliance has alliance 0 in its alliance info.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -68,13 +69,135 @@ partial class GameState
         }, null, SiegeSeconds * 1000, Timeout.Infinite);
     }
 
+    public class Alliance
+    {
+        public int no;
+        /// <summary>The guilds of the alliance, its maker first.</summary>
+        public List<int> guildNos = new List<int>();
+        public List<int> applicantNos = new List<int>();
+    }
+
+    readonly Dictionary<int, Alliance> alliances = new Dictionary<int, Alliance>();
+
+    Alliance AllianceOf(int guildNo)
+    {
+        return alliances.Values.FirstOrDefault(a => a.guildNos.Contains(guildNo));
+    }
+
+    /// <summary>The guild that character leads, or null.</summary>
+    Guild LedGuild(Character c)
+    {
+        var guild = GuildOf(c);
+        return guild != null && guild.leaderNo == c.no ? guild : null;
+    }
+
+    AllianceData DataOf(Guild guild, Alliance alliance)
+    {
+        return new AllianceData
+        {
+            guild_no = guild.no,
+            guild_name = guild.name,
+            alli_no = alliance == null ? 0 : alliance.no,
+            alliance_cnt = alliance == null ? 0 : alliance.guildNos.Count,
+        };
+    }
+
     void On(Session session, SiegeGetAllianceInfoRequest request, List<ResponsePacket> answers)
     {
         var response = new SiegeGetAllianceInfoResponse();
-        Guild guild;
-        if (session.character != null && guilds.TryGetValue(session.character.guildNo, out guild))
+        var guild = GuildOf(session.character);
+        if (guild != null)
         {
-            response.info = new AllianceData { guild_no = guild.no, guild_name = guild.name };
+            response.info = DataOf(guild, AllianceOf(guild.no));
+        }
+        answers.Add(response);
+    }
+
+    void On(Session session, SiegeMakeAllianceRequest request, List<ResponsePacket> answers)
+    {
+        var guild = LedGuild(session.character);
+        var response = new SiegeMakeAllianceResponse { result = ServerApiResult.FAILED };
+        if (guild != null && AllianceOf(guild.no) == null)
+        {
+            int no = alliances.Count == 0 ? 1 : alliances.Keys.Max() + 1;
+            alliances.Add(no, new Alliance { no = no, guildNos = { guild.no } });
+            response.result = ServerApiResult.SUCCESS;
+        }
+        answers.Add(response);
+    }
+
+    void On(Session session, SiegeSendAppRequest request, List<ResponsePacket> answers)
+    {
+        var guild = LedGuild(session.character);
+        Alliance alliance;
+        var response = new SiegeSendAppResponse { result = ServerApiResult.FAILED };
+        if (!alliances.TryGetValue(request.alliance_no, out alliance)) response.result = ServerApiResult.NOT_FOUND;
+        else if (guild != null && AllianceOf(guild.no) == null && !alliance.applicantNos.Contains(guild.no))
+        {
+            alliance.applicantNos.Add(guild.no);
+            response.result = ServerApiResult.SUCCESS;
+        }
+        answers.Add(response);
+    }
+
+    /// <summary>The guilds that apply to the alliance that the asker's guild made.</summary>
+    void On(Session session, SiegeGetAppListRequest request, List<ResponsePacket> answers)
+    {
+        var guild = LedGuild(session.character);
+        var alliance = guild == null ? null : AllianceOf(guild.no);
+        var response = new SiegeGetAppListResponse { infoS = new AllianceData[0] };
+        if (alliance != null && alliance.guildNos[0] == guild.no)
+        {
+            response.infoS = alliance.applicantNos.Where(guilds.ContainsKey).Select(no => DataOf(guilds[no], null)).ToArray();
+        }
+        answers.Add(response);
+    }
+
+    /// <summary>The maker's answer to a guild's application: 1 lets it join, another answer refuses it.</summary>
+    void On(Session session, SiegeAnsAppResRequest request, List<ResponsePacket> answers)
+    {
+        var guild = LedGuild(session.character);
+        var alliance = guild == null ? null : AllianceOf(guild.no);
+        var response = new SiegeAnsAppResResponse { result = ServerApiResult.FAILED };
+        if (alliance != null && alliance.guildNos[0] == guild.no)
+        {
+            response.result = ServerApiResult.NOT_FOUND;
+            if (alliance.applicantNos.Remove(request.to_guild_no) && guilds.ContainsKey(request.to_guild_no))
+            {
+                if (request.ans == 1 && AllianceOf(request.to_guild_no) == null) alliance.guildNos.Add(request.to_guild_no);
+                response.result = ServerApiResult.SUCCESS;
+            }
+        }
+        answers.Add(response);
+    }
+
+    void On(Session session, SiegeGetAllianceGuildRequest request, List<ResponsePacket> answers)
+    {
+        Alliance alliance;
+        var response = new SiegeGetAllianceGuildResponse { infoS = new AllianceData[0] };
+        if (alliances.TryGetValue(request.alli_no, out alliance))
+        {
+            response.infoS = alliance.guildNos.Where(guilds.ContainsKey).Select(no => DataOf(guilds[no], alliance)).ToArray();
+        }
+        answers.Add(response);
+    }
+
+    /// <summary>A guild's leader, or the alliance maker's, takes the guild out of the alliance; the alliance ends
+    /// with its maker.</summary>
+    void On(Session session, SiegeAllianceReleaseRequest request, List<ResponsePacket> answers)
+    {
+        var guild = LedGuild(session.character);
+        Alliance alliance;
+        var response = new SiegeAllianceReleaseResponse { result = ServerApiResult.FAILED };
+        if (!alliances.TryGetValue(request.alli_no, out alliance) || !alliance.guildNos.Contains(request.guild_no))
+        {
+            response.result = ServerApiResult.NOT_FOUND;
+        }
+        else if (guild != null && (guild.no == request.guild_no || guild.no == alliance.guildNos[0]))
+        {
+            if (request.guild_no == alliance.guildNos[0]) alliances.Remove(alliance.no);
+            else alliance.guildNos.Remove(request.guild_no);
+            response.result = ServerApiResult.SUCCESS;
         }
         answers.Add(response);
     }
