@@ -252,10 +252,16 @@ public class GuildTests
     public void GuildPointsAreGotAtTheGuildTreasurer()
     {
         GameStart.ToField("Thora");
-        GameStart.Run(NetManager.inst, Made("Wolves"));
         CommonApi.CheatGetItem(30001, 3);
         GameStart.TapNpc("GuildTreasurer");
         GameStart.Tap("UI Root (2D)/OkWindow/Button");
+        // in no guild, the items are refused
+        GameStart.Tap("UI Root (2D)/GuildPointGetDetailWindow/SupplyButton");
+        GameStart.Tap("UI Root (2D)/YesNoWindow/m_YesButtonLabel");
+        GameStart.Until(() => GameStart.Screen().Contains("The items could not be handed in."), 300, "refused");
+        GameStart.Tap("UI Root (2D)/OkWindow/Button");
+        Assert.Equal(3, GameStart.BagCount(30001));
+        GameStart.Run(NetManager.inst, Made("Otters"));
         GameStart.Until(() => GameStart.Screen().Contains("60GP"), 300, "the coins' points");
         GameStart.Tap("UI Root (2D)/GuildPointGetDetailWindow/DownButton");
         GameStart.Until(() => GameStart.Screen().Contains("40GP"), 100, "one less");

@@ -35,7 +35,7 @@ public class SiegeTests
     {
         GameStart.ToField("Ulla");
         var made = ServerApiResult.FAILED;
-        GameStart.Run(NetManager.inst, Await(() => CommonApi.MakeGuildStart(r => made = r, "Bears", 0)));
+        GameStart.Run(NetManager.inst, Await(() => CommonApi.MakeGuildStart(r => made = r, "Herons", 0)));
         // the client holds the requests that make an alliance and apply to it, but no screen sends them
         GameStart.Run(NetManager.inst, Await(() => CommonApi.SiegeMakeAlliance(r => made = r)));
         Assert.Equal(ServerApiResult.SUCCESS, made);
@@ -43,19 +43,19 @@ public class SiegeTests
         GameStart.Run(NetManager.inst, Await(() => CommonApi.SiegeGetAllianceInfo(r => alliance = r)));
         using (var other = new OtherPlayer("Vigdis"))
         {
-            Assert.Equal(ServerApiResult.SUCCESS, other.Exchange<GuildCreateRespons>(new GuildCreateRequest("Stags", 0)).result);
+            Assert.Equal(ServerApiResult.SUCCESS, other.Exchange<GuildCreateRespons>(new GuildCreateRequest("Falcons", 0)).result);
             Assert.Equal(ServerApiResult.NOT_FOUND, other.Exchange<SiegeSendAppResponse>(new SiegeSendAppRequest(alliance.alli_no + 1)).result);
             Assert.Equal(ServerApiResult.SUCCESS, other.Exchange<SiegeSendAppResponse>(new SiegeSendAppRequest(alliance.alli_no)).result);
             GameStart.Tap(Menu + "OnSiegeAllianceApply");
-            GameStart.Until(() => GameStart.Screen().Contains("Stags"), 300, "the applying guild and its members");
+            GameStart.Until(() => GameStart.Screen().Contains("Falcons"), 300, "the applying guild and its members");
             GameStart.Tap("UI Root (2D)/SiegeAllianceGuildApplyWindow/EnterButton");
             GameStart.Tap("UI Root (2D)/YesNoWindow/m_YesButtonLabel");
-            GameStart.Until(() => GameStart.Screen().Contains("The guild Stags joined the alliance."), 300, "accepted");
+            GameStart.Until(() => GameStart.Screen().Contains("The guild Falcons joined the alliance."), 300, "accepted");
             GameStart.Tap("UI Root (2D)/OkWindow/Button");
             Assert.Equal(2, other.Exchange<SiegeGetAllianceInfoResponse>(new SiegeGetAllianceInfoRequest(0)).info.alliance_cnt);
         }
         GameStart.Tap(Menu + "OnSiegeAllianceInfo");
-        GameStart.Until(() => GameStart.Screen().Contains("Bears") && GameStart.Screen().Contains("Ulla"), 300, "the guild's members");
+        GameStart.Until(() => GameStart.Screen().Contains("Herons") && GameStart.Screen().Contains("Ulla"), 300, "the guild's members");
         GameStart.Tap("UI Root (2D)/SiegeAllianceGuildInfoWindow/AllianceReleaseButton");
         GameStart.Tap("UI Root (2D)/YesNoWindow/m_YesButtonLabel");
         GameStart.Until(() => GameStart.Screen().Contains("The guild left the alliance."), 300, "left");
@@ -64,7 +64,7 @@ public class SiegeTests
         GameStart.Tap(Menu + "OnSiegeAllianceInfo");
         GameStart.Tap("UI Root (2D)/SiegeAllianceGuildInfoWindow/AllianceReleaseButton");
         GameStart.Tap("UI Root (2D)/YesNoWindow/m_YesButtonLabel");
-        GameStart.Until(() => GameStart.Screen().Contains("The guild Bears is in no alliance."), 300, "in none");
+        GameStart.Until(() => GameStart.Screen().Contains("The guild Herons is in no alliance."), 300, "in none");
         GameStart.Tap("UI Root (2D)/OkWindow/Button");
         GameStart.Until(() => UIManager.MainUIVisible, 100, "main UI back");
     }

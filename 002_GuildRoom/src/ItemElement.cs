@@ -34,7 +34,8 @@ public class ItemElement : ItemElementBase
     public bool IsElementFixEquip() { return fix_element_no != 0; }
     public bool IsRareDrop;
     public int ItemSubKindId;
-    public string JpNameWithColor;
+    /// <summary>The item's name as a bar shows it (the item table gives it no colour of its own).</summary>
+    public string JpNameWithColor { get { return jpName; } }
     public float cooltime;
     public int cost;
     public string def;
