@@ -31,7 +31,7 @@ public class SiegeTests
     }
 
     [Fact]
-    public void AllianceTakesAnApplyingGuildAndIsLeft()
+    public void AllianceTakesOneApplyingGuildRefusesAnotherAndIsLeft()
     {
         GameStart.ToField("Ulla");
         var made = ServerApiResult.FAILED;
@@ -42,10 +42,13 @@ public class SiegeTests
         var alliance = default(AllianceData);
         GameStart.Run(NetManager.inst, Await(() => CommonApi.SiegeGetAllianceInfo(r => alliance = r)));
         using (var other = new OtherPlayer("Vigdis"))
+        using (var third = new OtherPlayer("Odile"))
         {
             Assert.Equal(ServerApiResult.SUCCESS, other.Exchange<GuildCreateRespons>(new GuildCreateRequest("Falcons", 0)).result);
             Assert.Equal(ServerApiResult.NOT_FOUND, other.Exchange<SiegeSendAppResponse>(new SiegeSendAppRequest(alliance.alli_no + 1)).result);
             Assert.Equal(ServerApiResult.SUCCESS, other.Exchange<SiegeSendAppResponse>(new SiegeSendAppRequest(alliance.alli_no)).result);
+            Assert.Equal(ServerApiResult.SUCCESS, third.Exchange<GuildCreateRespons>(new GuildCreateRequest("Cranes", 0)).result);
+            Assert.Equal(ServerApiResult.SUCCESS, third.Exchange<SiegeSendAppResponse>(new SiegeSendAppRequest(alliance.alli_no)).result);
             GameStart.Tap(Menu + "OnSiegeAllianceApply");
             GameStart.Until(() => GameStart.Screen().Contains("Falcons"), 300, "the applying guild and its members");
             GameStart.Tap("UI Root (2D)/SiegeAllianceGuildApplyWindow/EnterButton");
@@ -53,6 +56,15 @@ public class SiegeTests
             GameStart.Until(() => GameStart.Screen().Contains("The guild Falcons joined the alliance."), 300, "accepted");
             GameStart.Tap("UI Root (2D)/OkWindow/Button");
             Assert.Equal(2, other.Exchange<SiegeGetAllianceInfoResponse>(new SiegeGetAllianceInfoRequest(0)).info.alliance_cnt);
+            // the other applicant is refused: its guild stays out and may apply again
+            GameStart.Tap(Menu + "OnSiegeAllianceApply");
+            GameStart.Until(() => GameStart.Screen().Contains("Cranes") && !GameStart.Screen().Contains("Falcons"), 300, "the other applicant");
+            GameStart.Tap("UI Root (2D)/SiegeAllianceGuildApplyWindow/EnterButton");
+            GameStart.Tap("UI Root (2D)/YesNoWindow/m_NoButtonLabel");
+            GameStart.Until(() => GameStart.Screen().Contains("The application of the guild Cranes is refused."), 300, "refused");
+            GameStart.Tap("UI Root (2D)/OkWindow/Button");
+            Assert.Equal(0, third.Exchange<SiegeGetAllianceInfoResponse>(new SiegeGetAllianceInfoRequest(0)).info.alli_no);
+            Assert.Equal(ServerApiResult.SUCCESS, third.Exchange<SiegeSendAppResponse>(new SiegeSendAppRequest(alliance.alli_no)).result);
         }
         GameStart.Tap(Menu + "OnSiegeAllianceInfo");
         GameStart.Until(() => GameStart.Screen().Contains("Herons") && GameStart.Screen().Contains("Ulla"), 300, "the guild's members");
