@@ -293,4 +293,52 @@ public class MainMenuExec : UiPanelControl
 		UIManager.MainUIVisible = false;
 		OptionChatSettingInputWindow.Create(() => UIManager.MainUIVisible = true);
 	}
+
+	/// <summary>The unit campaigns (UnitCampaignData): a bar shows its campaign. Apply and the URL button send nothing:
+	/// the first commit holds no request for them.</summary>
+	public void OnUnitCampaign()
+	{
+		UIManager.MainUIVisible = false;
+		var window = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/UnitCampaign/UnitCampaignWindow").GetComponent<UnitCampaignWindow>();
+		window.onClickBar = window.SetDetailElement;
+		window.onClickApply = () => { };
+		window.onClickUrl = () => { };
+		window.onClickClose = () =>
+		{
+			Destroy(window.gameObject);
+			UIManager.MainUIVisible = true;
+		};
+		var campaigns = GlobalResources.GLOBAL_RESOURCES.unitCampaignData.elements;
+		window.SetElements(System.Array.ConvertAll(campaigns, e => new UnitCampaignControl.UnitCampaignBarData { element = e }));
+		window.SetFocus();
+	}
+
+	/// <summary>The rescue board: the rooms of quests one has taken or cleared that ask for help (the main UI hides
+	/// while it is open, as its main screen button does).</summary>
+	public void OnRescueBoard()
+	{
+		UIManager.MainUIVisible = false;
+		RescueBoard.Ctrl.RescueBoardController.Create(() => UIManager.MainUIVisible = true);
+	}
+
+	/// <summary>The guilds that apply to the siege alliance that one's guild made: each accepted or refused.</summary>
+	public void OnSiegeAllianceApply()
+	{
+		UIManager.MainUIVisible = false;
+		SiegeAllianceGuildApplyWindow.Create(res => UIManager.MainUIVisible = true);
+	}
+
+	/// <summary>One's guild in its siege alliance: its members, and taking it out of the alliance.</summary>
+	public void OnSiegeAllianceInfo()
+	{
+		UIManager.inst.StartCoroutine(SiegeAllianceInfo());
+	}
+
+	static System.Collections.IEnumerator SiegeAllianceInfo()
+	{
+		var alliance = default(AllianceData);
+		yield return CommonApi.SiegeGetAllianceInfo(info => alliance = info);
+		UIManager.MainUIVisible = false;
+		SiegeAllianceGuildInfoWindow.Create(res => UIManager.MainUIVisible = true, alliance.guild_no, alliance.alli_no);
+	}
 }
