@@ -33,7 +33,7 @@ public class SiegeTests
     [Fact]
     public void AllianceTakesOneApplyingGuildRefusesAnotherAndIsLeft()
     {
-        GameStart.ToField("Ulla");
+        GameStart.ToField("Ylvi");
         var made = ServerApiResult.FAILED;
         GameStart.Run(NetManager.inst, Await(() => CommonApi.MakeGuildStart(r => made = r, "Herons", 0)));
         // the client holds the requests that make an alliance and apply to it, but no screen sends them
@@ -67,7 +67,7 @@ public class SiegeTests
             Assert.Equal(ServerApiResult.SUCCESS, third.Exchange<SiegeSendAppResponse>(new SiegeSendAppRequest(alliance.alli_no)).result);
         }
         GameStart.Tap(Menu + "OnSiegeAllianceInfo");
-        GameStart.Until(() => GameStart.Screen().Contains("Herons") && GameStart.Screen().Contains("Ulla"), 300, "the guild's members");
+        GameStart.Until(() => GameStart.Screen().Contains("Herons") && GameStart.Screen().Contains("Ylvi"), 300, "the guild's members");
         GameStart.Tap("UI Root (2D)/SiegeAllianceGuildInfoWindow/AllianceReleaseButton");
         GameStart.Tap("UI Root (2D)/YesNoWindow/m_YesButtonLabel");
         GameStart.Until(() => GameStart.Screen().Contains("The guild left the alliance."), 300, "left");
