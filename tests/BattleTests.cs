@@ -213,6 +213,31 @@ public class BattleTests
         }
     }
 
+    [Fact]
+    public void TechBattleRoomIsMadeForABattleOfTheLevelAndPlayed()
+    {
+        GameStart.ToField("Tobin");
+        TapNpc(52);
+        GameStart.Tap("TechBattleRoomSelectMenu/CreateButton");
+        Assert.Contains("50001 Lv1", GameStart.Screen());
+        // the level 5 battle is not offered to a level 1 character: the next battle is the same one
+        GameStart.Tap("TechBattleRoomCreateMenu/m_NextButton");
+        Assert.Contains("50001 Lv1", GameStart.Screen());
+        GameStart.Tap("TechBattleRoomCreateMenu/m_CreateButton");
+        GameStart.Until(() => TechBattleRoomController.instance != null && FieldName == "Arena", 1200, "in the tech battle's room");
+        var room = Rooms.Cast<object>().Single(r => ((IList)GameStart.Field(r, "memberNos")).Contains(PlayerController.inst.fieldPlayer.playerNo));
+        Assert.Equal(50001, GameStart.Field(room, "missionNo"));
+        Assert.Null(TechBattleManager.Inst);
+        // the owner starts it: its time counts
+        GameStart.Until(() => EngineLoop.FindActive(MainUI + "_pvpPanelRoot/GameStartButton") != null, 100, "start button");
+        GameStart.Tap(MainUI + "_pvpPanelRoot/GameStartButton");
+        GameStart.Tap("YesNoWindow/m_YesButtonLabel");
+        GameStart.Until(() => TechBattleRoomController.instance.GetState() == PvController.PvState.Playing, 300, "playing");
+        GameStart.Tap(MainUI + "_exitButton");
+        GameStart.Tap("YesNoWindow/m_YesButtonLabel");
+        GameStart.Until(() => FieldName == "Starting Town" && TechBattleRoomController.instance == null, 1200, "back in town");
+    }
+
     static string[] ListedTechRooms
     {
         get

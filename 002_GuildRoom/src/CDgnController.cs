@@ -49,14 +49,16 @@ public class CDgnController : DungeonControllerSuperClass
         m_inst = this;
     }
 
-    /// <summary>Builds the room's controller (defense: a defense room's, which plays as a challenge dungeon's).</summary>
-    public static IEnumerator Create(PvpRoomDetailInfo roomDetailInfo, bool defense = false)
+    /// <summary>Builds the room's controller (a defense's or a tech battle's room plays as a challenge dungeon's).</summary>
+    public static IEnumerator Create(PvpRoomDetailInfo roomDetailInfo)
     {
         if (m_inst != null)
         {
             yield break;
         }
-        CDgnController controller = defense ? new GameObject("DefenseController").AddComponent<DefenseController>() : new GameObject("CDgnController").AddComponent<CDgnController>();
+        CDgnController controller = roomDetailInfo.roomMode == PvpRoomMode.Defense ? new GameObject("DefenseController").AddComponent<DefenseController>()
+            : roomDetailInfo.roomMode == PvpRoomMode.Technical ? new GameObject("TechBattleRoomController").AddComponent<TechBattleRoomController>()
+            : new GameObject("CDgnController").AddComponent<CDgnController>();
         controller.myRoomDetailInfo = roomDetailInfo;
         controller.participantList.AddRange(System.Array.ConvertAll(roomDetailInfo.playerInfoS, p => p.character_no));
         if (roomDetailInfo.waitTime_sec > 0)

@@ -43,6 +43,8 @@ public partial class NetManager : MonoBehaviour
         switch (room.roomMode)
         {
             case PvpRoomMode.TEST_PVP_MISSION:
+            case PvpRoomMode.Defense:
+            case PvpRoomMode.Technical:
                 yield return CDgnController.Create(room);
                 break;
             case PvpRoomMode.PVP:
@@ -50,9 +52,6 @@ public partial class NetManager : MonoBehaviour
                 break;
             case PvpRoomMode.Official:
                 yield return OfficialPvController.Create(room);
-                break;
-            case PvpRoomMode.Defense:
-                yield return CDgnController.Create(room, true);
                 break;
             case PvpRoomMode.USER_RAID:
                 yield return UserRaidMapController.Create(room);

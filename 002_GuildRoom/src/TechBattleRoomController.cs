@@ -1,10 +1,10 @@
 /*
- * The tech battle room on the group room state machine: the monsters killed (by all and by the
+ * The tech battle room, played as a challenge dungeon's (CDgnController): the monsters killed (by all and by the
  * player) and left, and the rewards the server announces. instance is the room being played.
  */
 using System.Collections.Generic;
 
-public class TechBattleRoomController : DungeonControllerSuperClass
+public class TechBattleRoomController : CDgnController
 {
     public static TechBattleRoomController instance;
 

@@ -4,7 +4,10 @@ using System.Linq;
 
 public class TechnicalBattleElement
 {
+    public int mission_no;
     public int course;
+    /// <summary>The field whose map the battle's room plays on.</summary>
+    public int field_no;
     public int lv_limit;
     public enum Course
     {
