@@ -186,7 +186,7 @@ public class BattleTests
         }
     }
     [Fact]
-    public void TechBattleListsTheRoomsOfThePlayersLevelAndShowsOne()
+    public void TechBattleListsTheRoomsOfThePlayersLevelAndJoinsOne()
     {
         GameStart.ToField("Ivy");
         using (var jon = new OtherPlayer("Jon"))
@@ -210,6 +210,18 @@ public class BattleTests
             // back from the detail closes the tech battle screen
             GameStart.Tap("TechBattleRoomDetailMenu/m_BackButton");
             GameStart.Until(() => TechBattleManager.Inst == null && Object.FindObjectOfType<TechBattleRoomSelectMenu>() == null, 300, "closed");
+            // joined from its detail: Ivy enters Jon's room
+            TapNpc(52);
+            GameStart.Until(() => ListedTechRooms.Length > 0, 1200, "the tech battle rooms again");
+            GameStart.Tap("TechBattleRoomSelectMenu/m_BarPanel/m_BarRoot/TechBattleRoomBar");
+            GameStart.Tap("TechBattleRoomDetailMenu/m_JoinButton");
+            GameStart.Until(() => TechBattleRoomController.instance != null && FieldName == "Arena", 1200, "in Jon's room");
+            Assert.Null(TechBattleManager.Inst);
+            var room = Rooms.Cast<object>().Single(r => (string)GameStart.Field(r, "comment") == "Run 50001");
+            Assert.Equal(2, ((IList)GameStart.Field(room, "memberNos")).Count);
+            GameStart.Tap(MainUI + "_exitButton");
+            GameStart.Tap("YesNoWindow/m_YesButtonLabel");
+            GameStart.Until(() => FieldName == "Starting Town", 1200, "back in town");
         }
     }
 
