@@ -52,7 +52,7 @@ public class FriendTests
             hakon.Send(new FrinedAskRequest(Social.Me, "hello"));
             GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_menuIconPanel/Apply");
             GameStart.Tap(Root + "ApplyCheckWindow/FriendApplyButton");
-            GameStart.Until(() => GameStart.Screen().Contains("Friend requests: 1"), 300, "one request");
+            Social.UntilApplications("Friend requests: 1");
             GameStart.Tap(Root + "ApplyCheckWindow/m_ScrollBarPanel/m_BarRoot/FriendApplyPlayerBar");
             GameStart.Until(() => GameStart.Screen().Contains("Hakon asks to be friends.") && GameStart.Screen().Contains("hello"), 300, "the request");
             GameStart.Tap(Root + "FriendPromptWindow/Yes");
@@ -143,6 +143,13 @@ static class Social
         var other = new OtherPlayer(name);
         other.Send(new MoveDetailRequestPacket(1, 0, 1, 0, 0, 0));
         return other;
+    }
+
+    /// <summary>Runs frames until the apply window says text and holds its applicants' profiles, which it asks
+    /// behind the connecting dialog (that takes no taps).</summary>
+    public static void UntilApplications(string text)
+    {
+        GameStart.Until(() => GameStart.Screen().Contains(text) && ConnectingDialogBase.Inst == null, 300, text);
     }
 
     /// <summary>Presses a button of the main menu.</summary>

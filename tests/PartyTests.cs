@@ -56,7 +56,7 @@ public class PartyTests
         {
             sindri.Send(new PartyInviteAskRequest(Social.Me, "join us"));
             GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_menuIconPanel/Apply");
-            GameStart.Until(() => GameStart.Screen().Contains("Party invitations: 1"), 300, "the invitation");
+            Social.UntilApplications("Party invitations: 1");
             GameStart.Tap(Root + "ApplyCheckWindow/m_ScrollBarPanel/m_BarRoot/FriendApplyPlayerBar");
             GameStart.Until(() => GameStart.Screen().Contains("Sindri invites you to a party.") && GameStart.Screen().Contains("join us"), 300, "prompt");
             GameStart.Tap(Root + "PartyPromptWithMemberWindow/Yes");

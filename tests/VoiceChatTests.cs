@@ -14,7 +14,7 @@ public class VoiceChatTests
         {
             wren.Send(new PartyInviteAskRequest(Social.Me, "talk"));
             GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_menuIconPanel/Apply");
-            GameStart.Until(() => GameStart.Screen().Contains("Party invitations: 1"), 300, "the invitation");
+            Social.UntilApplications("Party invitations: 1");
             // (the bar is tapped once it shows the applicant's profile)
             GameStart.Until(() => GameStart.Screen().Contains("Wrenna"), 300, "Wrenna's application");
             GameStart.Tap(Root + "ApplyCheckWindow/m_ScrollBarPanel/m_BarRoot/FriendApplyPlayerBar");
