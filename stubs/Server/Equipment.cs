@@ -365,10 +365,7 @@ partial class GameState
     /// <summary>The id of a sex's first part in a parts table (xml/dat/NAME.txt), or the id kept when it has none.</summary>
     static int FirstPartOfSex(string table, int sex, int kept)
     {
-        var parts = new CharactorPartsData(table);
-        string path = Path.Combine(DataFolder, table + ".txt");
-        if (File.Exists(path)) parts.Load(File.ReadAllText(path));
-        var first = parts.Find(p => p.sex == sex);
+        var first = Loaded(new CharactorPartsData(table)).Find(p => p.sex == sex);
         return first != null ? first.id : kept;
     }
 

@@ -739,13 +739,19 @@ partial class GameState
             DatTableBase table;
             if (!tables.TryGetValue(typeof(T), out table))
             {
-                table = new T();
-                string path = Path.Combine(DataFolder, table.FileName + ".txt");
-                if (File.Exists(path)) table.Load(File.ReadAllText(path));
+                table = Loaded(new T());
                 tables.Add(typeof(T), table);
             }
             return (T)table;
         }
+    }
+
+    /// <summary>The table with its rows read from the shipped data (xml/dat/FileName.txt), where that file is.</summary>
+    static T Loaded<T>(T table) where T : DatTableBase
+    {
+        string path = Path.Combine(DataFolder, table.FileName + ".txt");
+        if (File.Exists(path)) table.Load(File.ReadAllText(path));
+        return table;
     }
 
     static readonly Dictionary<Type, DatTableBase> tables = new Dictionary<Type, DatTableBase>();
