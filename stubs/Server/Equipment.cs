@@ -328,7 +328,8 @@ partial class GameState
         int materialIndex = c != null ? c.bag.FindIndex(b => b.itemNo == request.insitem_no) : -1;
         if (!IsEquipment(item) || material == null || material.itemsubKind != ITEM_ITEMSUBKIND.ELEMENT_UPGRADE || materialIndex < 0) return;
         TakeFromBag(c, c.bag[materialIndex].itemUniqueNo, 1);
-        var bag = c.bag[BagIndex(c, request.weapon_uid)];
+        index = BagIndex(c, request.weapon_uid);
+        var bag = c.bag[index];
         if (item.itemKind == ItemElementBase.ItemKind.WEAPON)
         {
             bag.max_atk += material.generalValue1;
@@ -339,7 +340,7 @@ partial class GameState
             bag.def += material.generalValue1;
             bag.magdef += material.generalValue1;
         }
-        c.bag[BagIndex(c, request.weapon_uid)] = bag;
+        c.bag[index] = bag;
         response.result = ServerApiResult.SUCCEEDED;
     }
 
