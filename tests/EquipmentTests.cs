@@ -228,4 +228,110 @@ public class EquipmentTests
         GameStart.Until(() => UIManager.MainUIVisible, 300, "nothing offered");
         Assert.Null(EngineLoop.FindActive(Root + "ElementUpgradeWindow"));
     }
+
+    const string EquipScreen = Root + "EquipSetPartsController/";
+
+    /// <summary>From the main menu's equipment screen: taps the n-th bar of the bag's weapons and clothing and its
+    /// change (put on, or take off when worn), and answers yes.</summary>
+    static void ChangeFromTheMenu(int n)
+    {
+        TapWhenShown(EquipScreen + "m_SelectWindow/m_BarRoot/ItemBarBase#" + n);
+        GameStart.Tap(EquipScreen + "m_ChangeWindow/OKButton");
+        GameStart.Tap(Root + "YesNoWindow/m_YesButtonLabel");
+    }
+
+    /// <summary>Closes the change's result, waits for the list again with the n-th bar marked worn or not.</summary>
+    static void ListedAs(int n, bool worn)
+    {
+        TapWhenShown(Root + "OKWindow/OKButton");
+        GameStart.Until(() => EngineLoop.FindActive(EquipScreen + "m_SelectWindow/m_BarRoot/ItemBarBase#" + n) is GameObject bar
+            && bar.GetComponent<ItemBarBase>().Emark.enabled == worn, 300, "bar " + n + " listed again");
+    }
+
+    static long Worn(ItemElement.ClothingPosition slot) { return ((long[])GameStart.Field(GameStart.Characters[0], "equipUids"))[(int)slot]; }
+
+    [Fact]
+    public void SwordPutOnFromTheMenuIsTheSmithsToUpgrade()
+    {
+        GameStart.ToField("Egon");
+        Give(20001, 1);
+        Give(20002, 1);
+        Give(20060, 1);
+        var sword = Bag.Single(b => b.itemNo == 20001);
+        var helm = Bag.Single(b => b.itemNo == 20002);
+        GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_mainMenu/OnEquip");
+        ChangeFromTheMenu(1);
+        GameStart.Until(() => GameStart.Screen().Contains("The equipment was put on."), 300, "the sword put on");
+        ListedAs(1, true);
+        Assert.Equal(sword.itemUniqueNo, Worn(ItemElement.ClothingPosition.WEAPON));
+        // the helm put on, then taken off
+        ChangeFromTheMenu(2);
+        ListedAs(2, true);
+        Assert.Equal(helm.itemUniqueNo, Worn(ItemElement.ClothingPosition.HEAD));
+        ChangeFromTheMenu(2);
+        GameStart.Until(() => GameStart.Screen().Contains("The equipment was taken off."), 300, "the helm taken off");
+        ListedAs(2, false);
+        Assert.Equal(0, Worn(ItemElement.ClothingPosition.HEAD));
+        // the knight sword is for level 30: refused with the reason
+        ChangeFromTheMenu(3);
+        GameStart.Until(() => GameStart.Screen().Contains("Your level is too low for it."), 300, "the level reason");
+        GameStart.Tap(Root + "EquipFailureWindow/OKButton");
+        Assert.Equal(sword.itemUniqueNo, Worn(ItemElement.ClothingPosition.WEAPON));
+        GameStart.Tap(EquipScreen + "m_SelectWindow/CloseButton");
+        GameStart.Until(() => UIManager.MainUIVisible, 300, "back in the field");
+
+        TalkTo("Smith");
+        GameStart.Tap(Root + "UpgradeUISelectMenu/UpgradeButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Iron Sword"), 300, "the smith lists the worn sword");
+    }
+
+    /// <summary>The smith's arousal of the worn weapon (the menu's first bar).</summary>
+    static void ArouseWornWeapon()
+    {
+        TalkTo("Smith");
+        GameStart.Tap(Root + "UpgradeUISelectMenu/ArousalButton");
+        GameStart.Tap(Root + "EquipArousalSelectMenu/m_ScrollBarPanel/m_BarRoot/ItemBarBase_0");
+        GameStart.Tap(Root + "EquipArousalSelectMenu/ArousalButton");
+    }
+
+    [Fact]
+    public void RuneSwordAtItsUpgradeMaximumIsArousedWithSixStones()
+    {
+        GameStart.ToField("Elke");
+        Give(20061, 1, 100);
+        Give(20003, 1);
+        Give(20062, 7);
+        var sword = Bag.Single(b => b.itemNo == 20061);
+        GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_mainMenu/OnEquip");
+        ChangeFromTheMenu(1);
+        ListedAs(1, true);
+        GameStart.Tap(EquipScreen + "m_SelectWindow/CloseButton");
+        // below its upgrade maximum (2): refused, nothing sent
+        ArouseWornWeapon();
+        GameStart.Until(() => GameStart.Screen().Contains("cannot be aroused before it is upgraded"), 300, "the refusal");
+        GameStart.Tap(Root + "OkWindow/Button");
+        Assert.Null(EngineLoop.FindActive(Root + "YesNoWindow"));
+        Assert.Equal(7, GameStart.BagCount(20062));
+        GameStart.Tap(Root + "EquipArousalSelectMenu/CloseButton");
+        GameStart.Tap(Root + "UpgradeUISelectMenu/CloseButton");
+
+        Exchange(new ItemBuildup2Request(sword.itemUniqueNo, new[] { Bag.Single(b => b.itemNo == 20003).itemUniqueNo }, new[] { 1 }));
+        ArouseWornWeapon();
+        GameStart.Tap(Root + "YesNoWindow/m_YesButtonLabel");
+        GameStart.Until(() => GameStart.Screen().Contains("+1"), 300, "the sword aroused");
+        GameStart.Tap(Root + "OkWindow/Button");
+        Assert.Equal((byte?)1, Bag.Single(b => b.itemUniqueNo == sword.itemUniqueNo).arousal_count);
+        Assert.Equal(1, GameStart.BagCount(20062));
+    }
+
+    [Fact]
+    public void TheEnhancerOffersNothingWhenNothingIsWorn()
+    {
+        GameStart.ToField("Edda");
+        Give(20008, 1);
+        TalkTo("Enhancer");
+        GameStart.Until(() => UIManager.MainUIVisible, 300, "nothing offered");
+        Assert.Null(EngineLoop.FindActive(Root + "ElementUpgradeWindow"));
+        Assert.Equal(1, GameStart.BagCount(20008));
+    }
 }

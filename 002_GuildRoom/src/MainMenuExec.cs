@@ -218,6 +218,14 @@ public class MainMenuExec : UiPanelControl
 		CaseSelectMenu.CreateMainMenu(null);
 	}
 
+	/// <summary>The equipment (job 19): the bag's weapons and clothing, each put on, or taken off when worn
+	/// (EquipSetPartsController); the main UI comes back once it is closed.</summary>
+	public void OnEquip()
+	{
+		UIManager.MainUIVisible = false;
+		UIManager.inst.StartCoroutine(ShowMainUIWhenGone(EquipSetPartsController.Create().gameObject));
+	}
+
 	/// <summary>The pet windows (job 21); they hide the main UI, which comes back once they are closed.</summary>
 	public void OnPet()
 	{

@@ -299,7 +299,7 @@ public class NPCController : FieldPlayerController
     }
 
     /// <summary>The element upgrade: the bag's first upgrade material (ITEM_ITEMSUBKIND.ELEMENT_UPGRADE) on one of the
-    /// worn weapons and armour (ElementUpgradeWindow, with their values); with no material there is nothing to offer.</summary>
+    /// worn weapons and armour (ElementUpgradeWindow, with their values); with no material, or nothing worn, there is nothing to offer.</summary>
     static IEnumerator ElementUpgrade()
     {
         InventoryListResponsePacket list = null;
@@ -327,6 +327,7 @@ public class NPCController : FieldPlayerController
                 yield return CommonUtil.GetClothUniqueInfo(bag, cloths.Add);
             }
         }
+        if (targets.Count == 0) yield break;
         bool closed = false;
         ElementUpgradeWindow.Create(res => closed = true, list.inBag[material], targets.ToArray(), weapons.ToArray(), cloths.ToArray(), equips);
         yield return new WaitUntil(() => closed);

@@ -101,6 +101,7 @@ partial class GameState
         }
         c.equipUids[slot] = request.itemUid;
         response.inResult = (int)ServerApiResult.TCP_SUCCEED;
+        ReloadEquip(session, answers);
     }
 
     /// <summary>Takes off a worn piece (16: done, 0: it is not worn).</summary>
@@ -113,6 +114,63 @@ partial class GameState
         if (slot < 0) return;
         c.equipUids[slot] = 0;
         response.inResult = (int)ServerApiResult.TCP_SUCCEED;
+        ReloadEquip(session, answers);
+    }
+
+    /// <summary>What the character now wears, to it and to the others in its field (EquipReloadResponse), whose
+    /// avatar of the character changes.</summary>
+    void ReloadEquip(Session session, List<ResponsePacket> answers)
+    {
+        var c = session.character;
+        Func<ItemElement.ClothingPosition, int> worn = slot => BagIndex(c, c.equipUids[(int)slot]) is int i && i >= 0 ? c.bag[i].itemNo : 0;
+        var reload = new EquipReloadResponse
+        {
+            seatId = session.seatNo, Weapon1ItemNo = worn(ItemElement.ClothingPosition.WEAPON), Weapon2ItemNo = worn(ItemElement.ClothingPosition.LHAND),
+            CapsItemNo = worn(ItemElement.ClothingPosition.HEAD), TopsItemNo = worn(ItemElement.ClothingPosition.BODY), BottomsItemNo = worn(ItemElement.ClothingPosition.BOOTS),
+        };
+        answers.Add(reload);
+        foreach (var other in Neighbours(session)) other.Push(reload);
+    }
+
+    /// <summary>The arousal stone level of equipment of equipLv: the lowest of the constant STONE_LEVEL_LIST that reaches
+    /// it, else the highest.</summary>
+    static int StoneLevel(int equipLv)
+    {
+        var levels = (Table<ConstData>().Find("STONE_LEVEL_LIST")?.value ?? new string[0]).Select(v => int.TryParse(v, out int l) ? l : 0).ToList();
+        return levels.Where(l => l >= equipLv).DefaultIfEmpty(levels.DefaultIfEmpty(0).Max()).Min();
+    }
+
+    /// <summary>
+    /// Arousal (BuildArosalRequest): a piece of equipment at its upgrade maximum, aroused fewer than AROUSAL_MAX_COUNT
+    /// times, takes 6 and one more an arousal done of the arousal stones stone_itemS (bag stacks of items whose equipLv
+    /// is its stone level), and its arousal count rises; stones short or not such stones: FAILED, nothing taken.
+    /// </summary>
+    void On(Session session, BuildArosalRequest request, List<ResponsePacket> answers)
+    {
+        var c = session.character;
+        var response = new BuildArosalResponse { result = ServerApiResult.FAILED };
+        answers.Add(response);
+        int target = c != null ? BagIndex(c, request.tgt_item_uid) : -1;
+        var item = target >= 0 ? ItemOf(c.bag[target].itemNo) : null;
+        var stones = request.stone_itemS ?? new AmountStackInfo[0];
+        if (!IsEquipment(item)) return;
+        int count = c.bag[target].arousal_count ?? 0, level = StoneLevel(item.equipLv);
+        if (count >= ConstNumber("AROUSAL_MAX_COUNT", 0) || c.bag[target].upgrade_count < item.upgMaxLv || stones.Sum(s => s.amount) < 6 + count
+            || stones.Any(s => s.amount <= 0 || BagIndex(c, s.item_uid) is int i && (i < 0 || c.bag[i].itemCount < s.amount
+                || IsEquipment(ItemOf(c.bag[i].itemNo)) || ItemOf(c.bag[i].itemNo)?.equipLv != level))) return;
+        int left = 6 + count;
+        foreach (var stone in stones)
+        {
+            int taken = Math.Min(left, stone.amount);
+            TakeFromBag(c, stone.item_uid, taken);
+            left -= taken;
+        }
+        target = BagIndex(c, request.tgt_item_uid);
+        var bag = c.bag[target];
+        bag.arousal_count = (byte)(count + 1);
+        c.bag[target] = bag;
+        response.result = ServerApiResult.SUCCESS;
+        response.sucess = true;
     }
 
     /// <summary>
