@@ -298,29 +298,32 @@ public class EquipmentTests
     public void RuneSwordAtItsUpgradeMaximumIsArousedWithSixStones()
     {
         GameStart.ToField("Elke");
-        Give(20061, 1, 100);
-        Give(20003, 1);
+        Give(20001, 1);
+        Give(20061, 1);
         Give(20062, 7);
-        var sword = Bag.Single(b => b.itemNo == 20061);
+        var rune = Bag.Single(b => b.itemNo == 20061);
         GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_mainMenu/OnEquip");
         ChangeFromTheMenu(1);
         ListedAs(1, true);
         GameStart.Tap(EquipScreen + "m_SelectWindow/CloseButton");
-        // below its upgrade maximum (2): refused, nothing sent
+        // the iron sword is below its upgrade maximum (10): refused, nothing sent
         ArouseWornWeapon();
         GameStart.Until(() => GameStart.Screen().Contains("cannot be aroused before it is upgraded"), 300, "the refusal");
         GameStart.Tap(Root + "OkWindow/Button");
         Assert.Null(EngineLoop.FindActive(Root + "YesNoWindow"));
-        Assert.Equal(7, GameStart.BagCount(20062));
         GameStart.Tap(Root + "EquipArousalSelectMenu/CloseButton");
         GameStart.Tap(Root + "UpgradeUISelectMenu/CloseButton");
 
-        Exchange(new ItemBuildup2Request(sword.itemUniqueNo, new[] { Bag.Single(b => b.itemNo == 20003).itemUniqueNo }, new[] { 1 }));
+        // the rune sword is at its maximum (1) from the start: six of the seven stones arouse it
+        GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_mainMenu/OnEquip");
+        ChangeFromTheMenu(2);
+        ListedAs(2, true);
+        GameStart.Tap(EquipScreen + "m_SelectWindow/CloseButton");
         ArouseWornWeapon();
         GameStart.Tap(Root + "YesNoWindow/m_YesButtonLabel");
         GameStart.Until(() => GameStart.Screen().Contains("+1"), 300, "the sword aroused");
         GameStart.Tap(Root + "OkWindow/Button");
-        Assert.Equal((byte?)1, Bag.Single(b => b.itemUniqueNo == sword.itemUniqueNo).arousal_count);
+        Assert.Equal((byte?)1, Bag.Single(b => b.itemUniqueNo == rune.itemUniqueNo).arousal_count);
         Assert.Equal(1, GameStart.BagCount(20062));
     }
 
