@@ -60,7 +60,6 @@ public class EquipSetPartsController : UiPanelControl
         m_CloseButton = m_SelectWindow.transform.Find("CloseButton").gameObject;
         AddRedirectComponentToChild(m_CloseButton);
         m_Change = m_ChangeWindow.GetComponent<EquipChangeConformWindow>();
-        m_Change.Ctrl = this;
         SwitchEquipSelect();
         StartCoroutine(PartReInitialize(EquipListResponsePacket.EquipParts.WEAPON));
     }
