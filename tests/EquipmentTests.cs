@@ -228,4 +228,34 @@ public class EquipmentTests
         GameStart.Until(() => UIManager.MainUIVisible, 300, "nothing offered");
         Assert.Null(EngineLoop.FindActive(Root + "ElementUpgradeWindow"));
     }
+
+    [Fact]
+    public void TheCrafterMakesTwoIronSwordsFromOneRecipeAndRefusesAThirdWithAStoneShort()
+    {
+        GameStart.ToField("Cato");
+        Give(20003, 5, 1000);
+        TalkTo("Crafter");
+        GameStart.Until(() => CreateWindowManager.m_inst != null && CreateWindowManager.m_inst.LoadEndFlag && GameStart.Screen().Contains("Weapons"), 300, "the categories");
+        GameStart.Tap(Root + "CreateCategoryWindow/EnterButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Upgrade Stone 5/2"), 300, "the recipe's materials");
+        GameStart.Tap(Root + "CreateItemSelectWindow/m_EnterButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Iron Sword was made."), 300, "the first sword");
+        // one more: the same recipe again
+        GameStart.Tap(Root + "CreateSuccessWindow/m_OneMoreButton");
+        GameStart.Until(() => GameStart.BagCount(20001) == 2 && EngineLoop.FindActive(Root + "CreateSuccessWindow") != null, 300, "the second sword");
+        Assert.Equal(800, Money);
+        // closed, the categories are read again; one stone is short of the recipe: said, nothing sent
+        GameStart.Tap(Root + "CreateSuccessWindow/m_OkButton");
+        GameStart.Until(() => CreateWindowManager.m_inst.LoadEndFlag && EngineLoop.FindActive(Root + "CreateCategoryWindow") != null, 300, "the categories again");
+        GameStart.Tap(Root + "CreateCategoryWindow/EnterButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Upgrade Stone 1/2"), 300, "one stone left");
+        GameStart.Tap(Root + "CreateItemSelectWindow/m_EnterButton");
+        GameStart.Until(() => GameStart.Screen().Contains("The materials or the gold are short."), 300, "the refusal");
+        // the server refuses it too and takes nothing
+        var stone = Bag.Single(b => b.itemNo == 20003);
+        Assert.Equal(ServerApiResult.FAILED, Exchange(new CreatinRequest(CreatinRequest.CreationMode.NPC, 20201, new[] { stone.itemUniqueNo }, new MinimumItemInfo[0], false, new int[0])).result);
+        Assert.Equal(1, GameStart.BagCount(20003));
+        Assert.Equal(2, GameStart.BagCount(20001));
+        Assert.Equal(800, Money);
+    }
 }

@@ -133,4 +133,41 @@ public class ItemTests
         var two = new MinimumItemInfo { item_no = 20042, item_uid = coin.itemUniqueNo, item_amount = 2 };
         Assert.Equal(ServerApiResult.FAILED, EquipmentTests.Exchange(new CreatinRequest(CreatinRequest.CreationMode.RECYCLE, 20041, new long[0], new[] { two }, false, new int[0])).result);
     }
+
+    /// <summary>What the open list's bars say (rows share one name, which Screen reads once).</summary>
+    static string Bars()
+    {
+        return string.Join("\n", Object.FindObjectsOfType<ItemBarBase>().Select(bar => bar.NameLabel.text + " " + bar.ParamLabel.text));
+    }
+
+    [Fact]
+    public void ASwordAndStonesBecomePointsThatTradeForAPotionButNotForAStarStone()
+    {
+        GameStart.ToField("Cora");
+        EquipmentTests.Give(20001, 1);
+        EquipmentTests.Give(Stone, 3);
+        GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_mainMenu/OnRecyclePoint");
+        GameStart.Tap(Root + "RecyclePointTopMenu/ConvertButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Points: 0") && Bars().Contains("Upgrade Stone"), 300, "the bag's items");
+        const string Items = Root + "RecyclePointConvertMenu/m_ItemList/m_BarRoot/ItemBarBase";
+        GameStart.Tap(Items + "#1");
+        GameStart.Tap(Items + "#2");
+        GameStart.Tap(Root + "RecyclePointConvertMenu/m_ExecButton");
+        // the sword's sell price 100 and the stones' 10 each
+        GameStart.Until(() => GameStart.Screen().Contains("Points: 130"), 300, "the points");
+        Assert.Equal(0, GameStart.BagCount(20001) + GameStart.BagCount(Stone));
+        GameStart.Tap(Root + "RecyclePointConvertMenu/m_BackButton");
+        GameStart.Tap(Root + "RecyclePointTopMenu/TradeButton");
+        GameStart.Until(() => Bars().Contains("Star Stone 150 points") && GameStart.Screen().Contains("Points: 130"), 300, "the trades");
+        const string Trades = Root + "RecyclePointTradeMenu/m_ItemList/m_BarRoot/ItemBarBase";
+        // the star stone costs more than the points: refused, the points kept
+        GameStart.Tap(Trades + "#2");
+        GameStart.Tap(Root + "RecyclePointTradeMenu/m_ExecButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Not enough points."), 300, "the refusal");
+        GameStart.Tap(Root + "OkWindow/Button");
+        Assert.Equal(0, GameStart.BagCount(20004));
+        GameStart.Tap(Trades + "#1");
+        GameStart.Tap(Root + "RecyclePointTradeMenu/m_ExecButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Points: 110") && GameStart.BagCount(10001) == 1, 300, "the potion");
+    }
 }

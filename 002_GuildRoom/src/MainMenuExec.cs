@@ -209,7 +209,7 @@ public class MainMenuExec : UiPanelControl
 	/// <summary>The recycle point menu (job 20).</summary>
 	public void OnRecyclePoint()
 	{
-		RecyclePoint.RecyclePointTopMenu.Create();
+		RecyclePoint.RecyclePointTopMenu.Create().GetComponent<RecyclePoint.RecyclePointTopMenu>();
 	}
 
 	/// <summary>The crystal and element cases, opened from the menu (job 19).</summary>

@@ -222,6 +222,11 @@ partial class GameState
             answers.Add(Recycle(c, request));
             return;
         }
+        if (request.mode == CreatinRequest.CreationMode.NPC)
+        {
+            answers.Add(Make(c, request));
+            return;
+        }
         var recipe = Table<ClientRecipesData>().find(request.gain_item_no);
         var response = new CreationResponsePacket { result = ServerApiResult.FAILED, recipe_no = request.gain_item_no };
         answers.Add(response);
