@@ -169,5 +169,10 @@ public class ItemTests
         GameStart.Tap(Trades + "#1");
         GameStart.Tap(Root + "RecyclePointTradeMenu/m_ExecButton");
         GameStart.Until(() => GameStart.Screen().Contains("Points: 110") && GameStart.BagCount(10001) == 1, 300, "the potion");
+        // more than the stack holds is not converted, and the points stay
+        var potion = EquipmentTests.Bag.Single(b => b.itemNo == 10001);
+        var over = EquipmentTests.Exchange(new Recycle.RecycleExchageItemForPointRequestPacket(new[] { new Recycle.ExchangeItemInfo { item_uid = potion.itemUniqueNo, item_amount = 2 } }));
+        Assert.Equal(ServerApiResult.FAILED, over.result);
+        Assert.Equal(110, over.point);
     }
 }
