@@ -5,8 +5,8 @@
  * the buy side, the filter switches, the guild style bonus of the merchant, and the texts of the
  * screen (m_TextDict: the screen's numbered labels, "SHOP_LABEL_<n>" in the string table, and the
  * TEXT keys, "SHOP_<TEXT>"). Create opens a merchant's shop: the buy/sell choice, then the
- * categories of the items that its shops sell (ShopItemData) and their lineup, or the sell window;
- * closing the choice ends the screen. SetGuildPointGet / SetGuildPointBulkGet open the sell window
+ * categories of the items that its shops sell (ShopItemData) and their lineup, where a tapped item is
+ * bought (BuyItemStart), or the sell window; closing the choice ends the screen. SetGuildPointGet / SetGuildPointBulkGet open the sell window
  * in the mode that turns items into guild points instead of money.
  */
 using System;
@@ -86,6 +86,7 @@ public class ShopWindowManager : MonoBehaviour
     const string SELL_WINDOW_PATH = "ui/ShopWindow/ShopSellSelectWindow";
     const string SELECT_WINDOW_PATH = "ui/ShopWindow/ShopBuySellSelectWindow";
     const string CATEGORY_WINDOW_PATH = "ui/ShopWindow/ShopCategorySelectWindow";
+    const string COUNT_WINDOW_PATH = "ui/ShopWindow/ShopSellItemCountWindow";
     const int LABEL_COUNT = 100;
 
     /// <summary>The shops (ShopItemData's shopNo) whose items the merchant sells.</summary>
@@ -245,7 +246,7 @@ public class ShopWindowManager : MonoBehaviour
         Destroy(category.gameObject);
     }
 
-    /// <summary>Shows the items of the chosen category and their prices in the lineup until it is closed.</summary>
+    /// <summary>Shows the items of the chosen category and their prices in the lineup until it is closed; a tapped item is bought.</summary>
     IEnumerator LineupTask(List<int> itemNos)
     {
         PaidShop.GachaDetailInfo lineup = new PaidShop.GachaDetailInfo();
@@ -264,11 +265,63 @@ public class ShopWindowManager : MonoBehaviour
         ShopLineup.ShopLineupWindow window = ShopLineup.ShopLineupWindow.Create(() => closed = true);
         window.SetGachaInfo(lineup);
         yield return window.OpenTask();
+        int chosen = 0;
+        foreach (ShopLineup.ShopLineupItemBar bar in window.GetComponentsInChildren<ShopLineup.ShopLineupItemBar>())
+        {
+            Action<ShopLineup.ShopLineupItemBar> select = bar.TapFunc;
+            bar.TapFunc = tapped => { select(tapped); chosen = tapped.ProductID; };
+        }
         while (!closed)
         {
+            if (chosen != 0)
+            {
+                yield return BuyTask(chosen);
+                chosen = 0;
+            }
             yield return null;
         }
         Destroy(window.gameObject);
+    }
+
+    /// <summary>Asks how many of the item to buy (up to what the money pays for; one of an item that does not
+    /// stack, asked yes or no), buys them and says a refusal.</summary>
+    IEnumerator BuyTask(int itemNo)
+    {
+        ItemElement element = GlobalResources.GLOBAL_RESOURCES.itemData.find(itemNo);
+        yield return LoadItemsTask();
+        int count = 0;
+        if (element.maxStack > 1)
+        {
+            ShopSellItemCountWindow window = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, COUNT_WINDOW_PATH).GetComponent<ShopSellItemCountWindow>();
+            window.SetManager(this);
+            window.Boot(itemNo, 0, (int)Math.Min(element.maxStack, Math.Max(1, MyMoney / Math.Max(1, element.cost))), 0, 1, null);
+            while (!window.IsEnd)
+            {
+                yield return null;
+            }
+            count = window.SelectKind == ShopSellItemCountWindow.eSelect.Ok ? window.ItemCount : 0;
+            Destroy(window.gameObject);
+        }
+        else
+        {
+            bool? yes = null;
+            YesNoExec.Create(answer => yes = answer, element.jpName, CommonUtil.GetTextOfMoneyAmount(element.cost, false) + "G");
+            while (yes == null)
+            {
+                yield return null;
+            }
+            count = yes.Value ? 1 : 0;
+        }
+        ServerApiResult result = ServerApiResult.SUCCESS;
+        if (count > 0)
+        {
+            yield return CommonApi.BuyItemStart(answer => result = answer, itemNo, count);
+        }
+        if (result != ServerApiResult.SUCCESS)
+        {
+            OkWindowExec.Create(ok => { }, StringTable.GetStringTable(StringTable.TableData.BUY_ERROR),
+                StringTable.GetStringTable(result == ServerApiResult.not_enough_money ? (StringTable.TableData)3450 : StringTable.TableData.BUY_ERROR_SHOW));
+        }
     }
 
     /// <summary>Reads the bag and garage items with their weapon / clothing details, what is worn, and the money.</summary>
