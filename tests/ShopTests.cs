@@ -120,6 +120,48 @@ public class ShopTests
         }
     }
 
+    const string LineupBar = "UGUI(Clone)/_preNGUICanvas/SHOP_LINEUP/ShopLineupWindow/itemBarParent/protoItemBar(Clone)#";
+
+    static void ToLineup(string npc)
+    {
+        GameStart.TapNpc(npc);
+        GameStart.Tap(Root + "OkWindow/Button");
+        GameStart.Tap(Root + "ShopBuySellSelectWindow/ButtonBuy");
+        GameStart.Tap(Root + "ShopCategorySelectWindow/OKButton");
+    }
+
+    [Fact]
+    public void LineupsTappedItemIsBoughtInTheCountChosenAndStacksInTheBag()
+    {
+        GameStart.ToField("Shona");
+        CommonApi.CheatGetItem(Potion, 2);
+        CommonApi.CheatChangeMoney(300);
+        GameStart.Until(() => Bag().Count == 1, 100, "potions given");
+        ToLineup("Merchant");
+        // the count window offers what the money pays for (6 potions); 3 are bought
+        GameStart.Tap(LineupBar + "1");
+        string count = Root + "ShopSellItemCountWindow/m_ItemCountLabel/m_ItemCountLabel";
+        GameStart.Until(() => EngineLoop.FindActive(count)?.GetComponent<UILabel>().text == "6", 300, "the count window");
+        for (int i = 0; i < 3; i++) GameStart.Tap(Root + "ShopSellItemCountWindow/DownButton");
+        GameStart.Tap(Root + "ShopSellItemCountWindow/OKButton");
+        GameStart.Until(() => GameStart.BagCount(Potion) == 5, 300, "bought");
+        Assert.Equal(150, (int)GameStart.Field(GameStart.Characters[0], "money"));
+        Assert.Equal(1, Bag().Count);
+    }
+
+    [Fact]
+    public void BuyTheGoldDoesNotCoverIsRefusedOnTheScreen()
+    {
+        GameStart.ToField("Shira");
+        ToLineup("Armorer");
+        // an item that does not stack is asked yes or no
+        GameStart.Tap(LineupBar + "1");
+        GameStart.Tap(Root + "YesNoWindow/m_YesButtonLabel");
+        GameStart.Until(() => GameStart.Screen().Contains("Not enough money."), 300, "the refusal");
+        Assert.Empty(Bag());
+        Assert.Equal(0, (int)GameStart.Field(GameStart.Characters[0], "money"));
+    }
+
     const string Shop = "UI Root (2D)/PaidShopWindow";
 
     [Fact]
