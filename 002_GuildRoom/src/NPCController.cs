@@ -259,6 +259,9 @@ public class NPCController : FieldPlayerController
             case NPC_TYPE.DUNGEON_REPAIR:
                 yield return UntilGone(DungeonRepairMenu.Create((repair, itemNo) => { }).gameObject);
                 break;
+            case NPC_TYPE.QUEST:
+                yield return UntilGone(QuestOrderCategoryMenu.Create(element.shopNoS).gameObject);
+                break;
             default:
                 yield break;
         }

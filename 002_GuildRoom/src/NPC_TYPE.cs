@@ -41,6 +41,8 @@ public static class NPC_TYPE
     public const int GUILD_POINT = 24;
     /// <summary>The job NPC (JobNPCJampManager leads novices to it): the job change and the job menu.</summary>
     public const int JOB = 8;
+    /// <summary>The quest counter: takes and reports the quests of its genres (shopNoS) (QuestOrderCategoryMenu).</summary>
+    public const int QUEST = 9;
     /// <summary>The stall keeper: the street stall's menu (StStallSelectWindow).</summary>
     public const int STREET_STALL = 80;
     /// <summary>The hairdresser: the hair salon (hairSalonDialog), its styles and colours on the character.</summary>

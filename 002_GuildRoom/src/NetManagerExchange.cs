@@ -359,6 +359,7 @@ public partial class NetManager : MonoBehaviour
         yield return SettingRoom();
         SettingTutorialMovieIcon();
         MenuIconExec.CheckCreateRoomEditIcon();
+        MenuIconExec.CheckCreateQuestAcceptIcon(SceneManager.currentField);
         DestroyLoadingWindow();
         UIManager.MainUIVisible = true;
         SceneManager.inst.ReserveMapNamePlateShow(SceneManager.currentField.field_jname, 0f);

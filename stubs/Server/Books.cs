@@ -64,6 +64,7 @@ partial class GameState
     void Defeated(Character c, int monsterNo)
     {
         BookOf(c).defeatedMobs.Add(monsterNo);
+        QuestDefeated(c, monsterNo);
     }
 
     void On(Session session, MobBookListGetRequest request, List<ResponsePacket> answers)

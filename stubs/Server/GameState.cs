@@ -439,6 +439,7 @@ partial class GameState
             var stack = c.bag[index];
             stack.itemCount += amount;
             c.bag[index] = stack;
+            TellQuestItems(c);
             return;
         }
         var bag = new InventoryListResponsePacket.Bag();
@@ -449,6 +450,7 @@ partial class GameState
         bag.enable_syvodex = SyvoDexEnabled(itemNo);
         bag.enable_mail_attach = true;
         c.bag.Add(NewItemValues(bag));
+        TellQuestItems(c);
     }
 
     InventoryListResponsePacket InventoryList(Character c)
