@@ -126,13 +126,8 @@ public class QuestDetailMenu : UiPanelControl
 			{
 				continue;
 			}
-			int held = 0;
-			foreach (InventoryListResponsePacket.Bag item in m_Bag ?? new InventoryListResponsePacket.Bag[0])
-			{
-				held += item.itemNo == t.id ? item.itemCount : 0;
-			}
 			ItemElement element = GlobalResources.GLOBAL_RESOURCES.itemData.find(t.id);
-			text.Append(element != null ? element.jpName : t.id.ToString()).Append(' ').Append(held).Append('/').Append(t.num).Append('\n');
+			text.Append(element != null ? element.jpName : t.id.ToString()).Append(' ').Append(QuestUtil.HeldCount(t.id, m_Bag, m_Equip)).Append('/').Append(t.num).Append('\n');
 		}
 		if (m_Accept != null)
 		{

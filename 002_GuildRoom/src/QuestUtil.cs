@@ -49,7 +49,8 @@ public class QuestUtil : QuestUtilBase
         return CommonUtil.CheckEquip(equip, uid);
     }
 
-    static int HeldCount(int itemNo, InventoryListResponsePacket.Bag[] bag, EquipListResponsePacket equip)
+    /// <summary>How many of itemNo the bag holds, unequipped.</summary>
+    public static int HeldCount(int itemNo, InventoryListResponsePacket.Bag[] bag, EquipListResponsePacket equip)
     {
         int count = 0;
         if (bag != null)
