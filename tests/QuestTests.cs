@@ -51,7 +51,7 @@ public class QuestTests
     }
 
     [Fact]
-    public void AReportBeforeTheTargetsAreMetAndATakePastTheLimitAreRefused()
+    public void AReportBeforeTheTargetsAreMetAndATakePastTheLimitAreRefusedAndAQuestIsStopped()
     {
         GameStart.ToField("Quade");
         ToCounter();
@@ -78,5 +78,12 @@ public class QuestTests
             limit.value[0] = max;
         }
         Assert.Equal(new[] { 1002 }, Taken.Keys.Cast<int>());
+        // the quest icon's window stops it
+        GameStart.Tap("QuestOrderCategoryMenu/CloseButton");
+        GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_menuIconPanel/QuestAccept");
+        GameStart.Until(() => GameStart.Screen().Contains("Potion Delivery  0%"), 300, "the taken quest");
+        GameStart.Tap("AcceptQuestListWindow/AcceptQuestBar1002");
+        GameStart.Tap("AcceptQuestListWindow/StopButton");
+        GameStart.Until(() => Taken.Count == 0 && EngineLoop.FindActive("AcceptQuestListWindow/AcceptQuestBar1002") == null, 300, "stopped");
     }
 }
