@@ -18,5 +18,5 @@ public class StampListResponsePacket : ResponsePacket
 {
     public override PacketType packetType { get { return PacketType.STAMP_LIST; } }
     public ServerApiResult result;
-    public int stampNoS;
+    public int[] stampNoS;
 }

@@ -6,7 +6,10 @@
  * button prefab), and the mini map to the field's managers (each added character gets its
  * icon). It also keeps an exit button (label and action) while a dungeon needs one, the event icons of its two grids, the mini map (which reads
  * each new field map), the channel and the field name, and the guide focus that the tutorial puts
- * on a menu button.
+ * on a menu button. Its chat area holds one fixed chat bar per fixed message (GameSystem's
+ * fixedChatMessageList, set again when the list is edited); a bar's tap says its message with the
+ * message's stamp through the FixedChatManager, whose Update runs each frame and greys the bars
+ * while a remark must wait.
  */
 using System;
 using System.Collections.Generic;
@@ -20,6 +23,7 @@ namespace UGUI
     {
         public const string ResourcePath = "UGUI/MainUI/MainUI";
         public const string SkillButtonResourcePath = "UGUI/MainUI/SkillTouchButton";
+        public const string FixedChatBarResourcePath = "UGUI/MainUI/FixedChatBar";
 
         /// <summary>チュートリアルでガイドを出すボタン</summary>
         public enum FocusIndex
@@ -53,6 +57,8 @@ namespace UGUI
         [SerializeField] SkillTouchButton[] _skillButtons = new SkillTouchButton[0];
 
         readonly List<GameObject> _eventIcons = new List<GameObject>();
+        readonly FixedChatManager _fixedChatManager = new FixedChatManager();
+        readonly List<FixedChatBar> _fixedChatBars = new List<FixedChatBar>();
         Action _guideCallBack;
         byte _mainMenuMask = byte.MaxValue;
         int _shopMenuMask = -1;
@@ -179,6 +185,55 @@ namespace UGUI
                 SceneManager.opcManager.onAdd.AddListener(_miniMap.OnAddOPC);
                 SceneManager.npcManager.onAdd.AddListener(_miniMap.OnAddNPC);
             }
+            // the chat area's fixed chat bars, set again when the messages are edited, greyed while a remark waits
+            FixedChatMessageList messages = GameSystem.inst.fixedChatMessageList;
+            if (messages.datas == null)
+            {
+                messages.LoadAllSettings();
+            }
+            SetFixedChatBars(messages.datas);
+            messages.onEdited.AddListener(SetFixedChatBars);
+            _fixedChatManager.onRemarkChanged.AddListener(SetFixedChatBarsEnable);
+        }
+
+        void Update()
+        {
+            _fixedChatManager.Update();
+        }
+
+        void SetFixedChatBars(FixedMessagePair[] messages)
+        {
+            GameObject prefab = Resources.Load<GameObject>(FixedChatBarResourcePath);
+            while (_fixedChatBars.Count < messages.Length)
+            {
+                GameObject obj = (GameObject)Instantiate(prefab);
+                obj.name = "FixedChatBar" + (_fixedChatBars.Count + 1);
+                obj.transform.SetParent(_chat.transform, false);
+                FixedChatBar bar = obj.GetComponent<FixedChatBar>();
+                int index = _fixedChatBars.Count;
+                bar.onClick.AddListener(b => _fixedChatManager.Remark(b.FixedString, GameSystem.inst.fixedChatMessageList.datas[index].stampId));
+                _fixedChatBars.Add(bar);
+            }
+            for (int i = 0; i < messages.Length; ++i)
+            {
+                _fixedChatBars[i].SetInfo(i + 1, messages[i].message);
+            }
+            SetFixedChatBarsEnable(_fixedChatManager.remarkEnable);
+        }
+
+        void SetFixedChatBarsEnable(bool enable)
+        {
+            foreach (FixedChatBar bar in _fixedChatBars)
+            {
+                if (enable)
+                {
+                    bar.SetWhiteColor();
+                }
+                else
+                {
+                    bar.SetGreyColor();
+                }
+            }
         }
 
         public void UnregistEvent()
@@ -194,6 +249,8 @@ namespace UGUI
                 SceneManager.opcManager.onAdd.RemoveListener(_miniMap.OnAddOPC);
                 SceneManager.npcManager.onAdd.RemoveListener(_miniMap.OnAddNPC);
             }
+            GameSystem.inst.fixedChatMessageList.onEdited.RemoveListener(SetFixedChatBars);
+            _fixedChatManager.onRemarkChanged.RemoveListener(SetFixedChatBarsEnable);
         }
 
         public void UpdateSetting(MainUISetting setting)
