@@ -1,11 +1,13 @@
 /*
  * The stall (player trade) screen: its texts (by TEXT_KEY), the player's money, the premium
- * ticket the player holds for listing (GameConstants.PREMIUM_TICKET_ITEM_NO, counted in the bag), and switching
+ * ticket the player holds for listing (the item that ConstData's PREMIUM_TICKET_ITEM_NO names, counted in the bag, with the
+ * unique number of each ticket), and switching
  * between its windows: the stall menu, the buy search and the sell item check. AllClose ends the
  * screen.
  */
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 public class StreetStallManager : MonoBehaviour
@@ -34,6 +36,8 @@ public class StreetStallManager : MonoBehaviour
     /// <summary>The premium ticket item the player holds, if any, and how many.</summary>
     public int? PremiumTicketItemNo;
     public int PremiumTicketCount;
+    /// <summary>The bag's unique number of each ticket held (a stack's number once for each ticket in it).</summary>
+    public List<long> PremiumTicketUids = new List<long>();
 
     GameObject m_Window;
 
@@ -69,16 +73,22 @@ public class StreetStallManager : MonoBehaviour
         {
             PremiumTicketItemNo = null;
             PremiumTicketCount = 0;
+            PremiumTicketUids.Clear();
             if (bag == null)
             {
                 return;
             }
+            int? ticketNo = GlobalResources.GLOBAL_RESOURCES.constData.GetIntValueTry(GameConstants.PREMIUM_TICKET_ITEM_NO);
             foreach (InventoryListResponsePacket.Bag item in bag)
             {
-                if (item.itemNo.ToString() == GameConstants.PREMIUM_TICKET_ITEM_NO.ToString())
+                if (item.itemNo == ticketNo)
                 {
                     PremiumTicketItemNo = item.itemNo;
                     PremiumTicketCount += item.itemCount;
+                    for (int i = 0; i < item.itemCount; i++)
+                    {
+                        PremiumTicketUids.Add(item.itemUniqueNo);
+                    }
                 }
             }
         });

@@ -6,12 +6,15 @@
  * The menu's hub: Item picks what goes into the offer (the bag's picker) and the gold input the gold
  * that goes with it, Exhibit puts it up
  * (TradeExhibitTypeSelectWindow, then the upload: a first offer, or the answer to the offer chosen
- * from the list); List shows the player's own offer once a partner has answered it
+ * from the list; a premium offer adds an item that trades only so, chosen with the bag's premium
+ * picker, and pays a premium ticket for it); List shows the player's own offer once a partner has answered it
  * (TradeEstablishedWindow), else the first offer open to the player (TradeReplyWindow), whose
- * Start makes the next offer an answer to it. The list's answer names no player.
+ * Start makes the next offer an answer to it; both name the offer's owner.
  */
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public class TradeMenuWindow : UiPanelControl
@@ -97,7 +100,11 @@ public class TradeMenuWindow : UiPanelControl
 			{
 				if (type == TradeExhibitTypeSelectWindow.ClickEvent.Normal)
 				{
-					CommonUtilBase.StartCoroutine(Upload());
+					CommonUtilBase.StartCoroutine(Upload(null, 0, 0));
+				}
+				else if (type == TradeExhibitTypeSelectWindow.ClickEvent.Premium)
+				{
+					SelectPremiumItem();
 				}
 				else
 				{
@@ -112,27 +119,60 @@ public class TradeMenuWindow : UiPanelControl
 		}
 	}
 
-	// 出品（応じる取引があればその返事として）
-	IEnumerator Upload()
+	// プレミアム出品: プレミアムの品を選び、使うチケットの数が分かってから出品する
+	void SelectPremiumItem()
 	{
-		MinimumItemInfo[] items = new MinimumItemInfo[0];
+		InventoryListResponsePacket.Bag? premium = null;
+		int premiumCount = 0;
+		AttachItemSelectBagWindow.Create((res, item, count) =>
+		{
+			premium = item;
+			premiumCount = count;
+			if (res != GameConstants.WindowResult.OK)
+			{
+				gameObject.SetActive(true);
+			}
+		}, (use) =>
+		{
+			if (premium.HasValue)
+			{
+				CommonUtilBase.StartCoroutine(Upload(premium, premiumCount, use));
+			}
+			else
+			{
+				gameObject.SetActive(true);
+			}
+		}, null, m_Item.HasValue ? new InventoryListResponsePacket.Bag[] { m_Item.Value } : null, true);
+	}
+
+	// 出品（応じる取引があればその返事として）。プレミアムの品にはチケットを tickets 枚使う
+	IEnumerator Upload(InventoryListResponsePacket.Bag? premium, int premiumCount, int tickets)
+	{
+		List<MinimumItemInfo> items = new List<MinimumItemInfo>();
 		if (m_Item.HasValue)
 		{
 			MinimumItemInfo item = new MinimumItemInfo(m_Item.Value.itemNo, m_ItemCount);
 			item.item_uid = m_Item.Value.itemUniqueNo;
-			items = new MinimumItemInfo[] { item };
+			items.Add(item);
 		}
+		if (premium.HasValue)
+		{
+			MinimumItemInfo item = new MinimumItemInfo(premium.Value.itemNo, premiumCount);
+			item.item_uid = premium.Value.itemUniqueNo;
+			items.Add(item);
+		}
+		long[] premiumUids = StreetStallManager.inst.PremiumTicketUids.Take(tickets).ToArray();
 		int money;
 		int.TryParse(m_MoneyInput.text, out money);
 		ServerApiResult result = ServerApiResult.error;
 		CommonUtilBase.CreateConnectDialog();
 		if (m_Target.HasValue)
 		{
-			yield return CommonApi.TradeResponseUploadStart((res) => { result = res; }, m_Target.Value.display_no, false, money, items);
+			yield return CommonApi.TradeResponseUploadStart((res) => { result = res; }, m_Target.Value.display_no, false, money, items.ToArray(), premiumUids);
 		}
 		else
 		{
-			yield return CommonApi.TradeFirstUploadStart((res) => { result = res; }, 0, false, money, items);
+			yield return CommonApi.TradeFirstUploadStart((res) => { result = res; }, 0, false, money, items.ToArray(), premiumUids);
 		}
 		CommonUtilBase.DeleteConnectDialog();
 		if (result == ServerApiResult.success)
@@ -141,6 +181,7 @@ public class TradeMenuWindow : UiPanelControl
 			m_Target = null;
 			m_ItemLabel.text = string.Empty;
 			m_MoneyInput.text = string.Empty;
+			yield return StreetStallManager.inst.UpdateHaveMoney();
 			gameObject.SetActive(true);
 			yield break;
 		}
@@ -170,7 +211,7 @@ public class TradeMenuWindow : UiPanelControl
 			TradeEstablishedWindow.Create((res) =>
 			{
 				gameObject.SetActive(true);
-			}, own.Value, found[0], string.Empty, 0);
+			}, own.Value, found[0], found[0].owner_name, found[0].owner_player_no);
 		}
 		else
 		{
@@ -182,7 +223,7 @@ public class TradeMenuWindow : UiPanelControl
 					m_Target = offer;
 				}
 				gameObject.SetActive(true);
-			}, offer, string.Empty, 0);
+			}, offer, offer.owner_name, offer.owner_player_no);
 		}
 	}
 

@@ -92,6 +92,8 @@ public class TradeListResponse : ResponsePacket
         public MinimumItemInfo[] itemS;
         public int money;
         public bool[] used_premium_flgS;
+        public int owner_player_no;
+        public string owner_name;
     }
 }
 

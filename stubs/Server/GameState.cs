@@ -448,6 +448,7 @@ partial class GameState
         bag.index = c.bag.Count;
         bag.enable_syvodex = SyvoDexEnabled(itemNo);
         bag.enable_mail_attach = true;
+        bag.tradeState = Item(itemNo) is ItemElement item && item.isTradeMaster && item.isTrade == 1 ? 2 : 0;
         c.bag.Add(NewItemValues(bag));
     }
 
