@@ -144,4 +144,29 @@ public class ChatTests
         read.LoadAllSettings();
         Assert.Equal(kept, read.datas.Select(d => d.message));
     }
+
+    [Fact]
+    public void AFixedChatBarSaysItsMessageWithItsStampAndTheNextWaitsFiveSeconds()
+    {
+        GameStart.ToField("Finja");
+        using (var other = new OtherPlayer("Fiete"))
+        {
+            other.Send(new MoveDetailRequestPacket(3, 0, 4, 0, 0, 0));
+            other.Receive<MoveDetailResponsePacket>();
+            // the chat area's second bar says the second default message with its stamp
+            GameStart.Tap("MainUI/_chat/FixedChatBar2");
+            var heard = other.Receive<ChatResponsePacket>();
+            Assert.Equal(("Finja", "Thank you!", 2), (heard.inName, heard.inMessage, heard.stampNo));
+            // within five seconds the bars are grey and another says nothing; after them it is said
+            System.Func<Color> colour = () => EngineLoop.FindActive("MainUI/_chat/FixedChatBar1").GetComponentsInChildren<UnityEngine.UI.Text>().Single(t => t.text == "Hello!").color;
+            Assert.Equal(Color.gray, colour());
+            GameStart.Tap("MainUI/_chat/FixedChatBar1");
+            EngineLoop.Frames(30);
+            Assert.Single(GameSystem.inst.chatDatas.allLogDatas, l => l.name == "Finja");
+            GameStart.Until(() => colour().Equals(Color.white), 200, "the bars white again");
+            GameStart.Tap("MainUI/_chat/FixedChatBar1");
+            var again = other.Receive<ChatResponsePacket>();
+            Assert.Equal(("Hello!", 1), (again.inMessage, again.stampNo));
+        }
+    }
 }

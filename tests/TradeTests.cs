@@ -10,7 +10,7 @@ using Xunit;
 public class TradeTests
 {
     const string Root = "UI Root (2D)/";
-    const int Ribbon = 90001, Potion = 3001;
+    const int Ribbon = 90001, Potion = 3001, GoldRibbon = 90002, Ticket = 90010;
 
     [Fact]
     public void AnOfferOnTheTradeBoardIsAnsweredAgreedAndExchangedBetweenTwoPlayers()
@@ -61,6 +61,69 @@ public class TradeTests
             Assert.Equal(40, Social.Read(() => GameStart.Field(Social.Character(oskar.CharacterNo), "money")));
             StallTests.Close();
         }
+    }
+
+    [Fact]
+    public void AnOfferNamesItsOwnerAndAPremiumAnswerPaysATicketThatGoesToThePartner()
+    {
+        GameStart.ToField("Tilda");
+        using (var tomke = Social.Nearby("Tomke"))
+        {
+            CommonApi.CheatGetItem(GoldRibbon, 1);
+            tomke.Send(new CommandRequestPacket("cheatItem", Potion + " 2", true));
+            GameStart.Until(() => GameStart.BagCount(GoldRibbon) == 1 && Bag(tomke).Length == 1, 300, "the gold ribbon and the potions");
+            var offer = new MinimumItemInfo(Potion, 2) { item_uid = Bag(tomke).Single().itemUniqueNo };
+            Assert.Equal(ServerApiResult.SUCCESS, tomke.Exchange<TradeUploadResponse>(new TradeUploadRequest(0, 0, false, 0, new[] { offer }, null)).result);
+
+            // Tomke's offer names him; a premium answer without a ticket is refused and keeps the gold ribbon
+            GameStart.TapNpc("Stall Keeper");
+            GameStart.Tap(Root + "OkWindow/Button");
+            GameStart.Tap(Root + "StStallSelectWindow/TradeButton");
+            OpenOffer();
+            Assert.Contains("An offer from Tomke", GameStart.Screen());
+            Assert.Contains("Player No. " + tomke.CharacterNo, GameStart.Screen());
+            AnswerWithPremium();
+            GameStart.Until(() => GameStart.Screen().Contains("Not traded"), 300, "the refusal");
+            Assert.Equal(1, GameStart.BagCount(GoldRibbon));
+            GameStart.Tap(Root + "OkWindow/Button");
+
+            // with a ticket (read again as the stall menu shows) it goes up and takes the ticket
+            CommonApi.CheatGetItem(Ticket, 1);
+            GameStart.Until(() => GameStart.BagCount(Ticket) == 1, 300, "the ticket");
+            GameStart.Tap(Root + "TradeMenuWindow/m_BackButton");
+            GameStart.Tap(Root + "StStallSelectWindow/TradeButton");
+            OpenOffer();
+            AnswerWithPremium();
+            GameStart.Until(() => GameStart.BagCount(GoldRibbon) == 0 && GameStart.BagCount(Ticket) == 0, 300, "the premium answer up");
+
+            // Tomke agrees and gets the gold ribbon with its ticket
+            var own = tomke.Exchange<TradeListResponse>(new TradeListRequest(0, 100, null, new long[0])).infoS.Single();
+            var answer = tomke.Exchange<TradeListResponse>(new TradeListRequest(0, 100, null, new[] { own.exchange_display_no })).infoS.Single();
+            Assert.Equal(("Tilda", Social.Me), (answer.owner_name, answer.owner_player_no));
+            Assert.Equal(new[] { true }, answer.used_premium_flgS);
+            Assert.Equal(ServerApiResult.SUCCESS, tomke.Exchange<TradeExchangeResponse>(new TradeExchangeRequest(own.display_no, own.exchange_display_no)).result);
+            Assert.Equal(ServerApiResult.SUCCESS, tomke.Exchange<TradeDownloadResponse>(new TradeDownloadRequest(own.display_no, own.exchange_display_no, false)).result);
+            Assert.Equal(new[] { (GoldRibbon, 1), (Ticket, 1) }, Bag(tomke).Select(b => (b.itemNo, b.itemCount)).OrderBy(b => b));
+            StallTests.Close();
+        }
+    }
+
+    /// <summary>From the trade menu: the first offer open to the player.</summary>
+    static void OpenOffer()
+    {
+        GameStart.Tap(Root + "TradeMenuWindow/m_ListButton");
+        GameStart.Until(() => EngineLoop.FindActive(Root + "TradeReplyWindow") != null && GameStart.Screen().Contains("Potion"), 300, "the offer");
+    }
+
+    /// <summary>The open offer answered with a premium offer of the bag's premium item.</summary>
+    static void AnswerWithPremium()
+    {
+        GameStart.Tap(Root + "TradeReplyWindow/StartButton");
+        GameStart.Tap(Root + "YesNoWindow/m_YesButtonLabel");
+        GameStart.Tap(Root + "TradeMenuWindow/m_ExhibitButton");
+        GameStart.Tap(Root + "TradeExhibitTypeSelectWindow/PremiumButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Gold Ribbon"), 300, "the premium item");
+        GameStart.Tap(Root + "AttachItemSelectDetailWindow/AttachButton");
     }
 
     static InventoryListResponsePacket.Bag[] Bag(OtherPlayer other)
