@@ -33,7 +33,7 @@ public class StreetStallManager : MonoBehaviour
 
     public CompactDictionary<int, string> m_TextDict;
     public long HaveMoney;
-    /// <summary>The premium ticket item the player holds, if any, and how many.</summary>
+    /// <summary>The premium ticket's item number (ConstData), and how many of it the player holds.</summary>
     public int? PremiumTicketItemNo;
     public int PremiumTicketCount;
     /// <summary>The bag's unique number of each ticket held (a stack's number once for each ticket in it).</summary>
@@ -71,19 +71,17 @@ public class StreetStallManager : MonoBehaviour
         yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>(res => HaveMoney = res.inHaveMoney, new ChrStatRequestPacket());
         yield return CommonApi.ListupBagStart((bag, max) =>
         {
-            PremiumTicketItemNo = null;
+            PremiumTicketItemNo = GlobalResources.GLOBAL_RESOURCES.constData.GetIntValueTry(GameConstants.PREMIUM_TICKET_ITEM_NO);
             PremiumTicketCount = 0;
             PremiumTicketUids.Clear();
             if (bag == null)
             {
                 return;
             }
-            int? ticketNo = GlobalResources.GLOBAL_RESOURCES.constData.GetIntValueTry(GameConstants.PREMIUM_TICKET_ITEM_NO);
             foreach (InventoryListResponsePacket.Bag item in bag)
             {
-                if (item.itemNo == ticketNo)
+                if (item.itemNo == PremiumTicketItemNo)
                 {
-                    PremiumTicketItemNo = item.itemNo;
                     PremiumTicketCount += item.itemCount;
                     for (int i = 0; i < item.itemCount; i++)
                     {
