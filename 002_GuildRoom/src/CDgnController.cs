@@ -49,7 +49,7 @@ public class CDgnController : DungeonControllerSuperClass
         m_inst = this;
     }
 
-    /// <summary>Builds the room's controller (a defense's or a tech battle's room plays as a challenge dungeon's).</summary>
+    /// <summary>Builds the room's controller (a defense's, a tech battle's or an evolution dungeon's room plays as a challenge dungeon's).</summary>
     public static IEnumerator Create(PvpRoomDetailInfo roomDetailInfo)
     {
         if (m_inst != null)
@@ -58,6 +58,7 @@ public class CDgnController : DungeonControllerSuperClass
         }
         CDgnController controller = roomDetailInfo.roomMode == PvpRoomMode.Defense ? new GameObject("DefenseController").AddComponent<DefenseController>()
             : roomDetailInfo.roomMode == PvpRoomMode.Technical ? new GameObject("TechBattleRoomController").AddComponent<TechBattleRoomController>()
+            : roomDetailInfo.roomMode == PvpRoomMode.EvolutionDungeon ? new GameObject("EvolutionDungeonController").AddComponent<EvolutionDungeonController>()
             : new GameObject("CDgnController").AddComponent<CDgnController>();
         controller.myRoomDetailInfo = roomDetailInfo;
         controller.participantList.AddRange(System.Array.ConvertAll(roomDetailInfo.playerInfoS, p => p.character_no));

@@ -1,8 +1,10 @@
 /*
- * The evolution dungeon room on the group room state machine. isAuthorFirstEnter is set when the
- * player who made the room enters it first.
+ * The evolution dungeon room, played as a challenge dungeon's (CDgnController). Its play shows the
+ * reward box icon (RewardBoxIcon), which shakes at each item found and lists them when tapped; the
+ * icon goes with the room. isAuthorFirstEnter is set when the player who made the room enters it
+ * first.
  */
-public class EvolutionDungeonController : DungeonControllerSuperClass
+public class EvolutionDungeonController : CDgnController
 {
     public static EvolutionDungeonController m_inst;
     public static bool isAuthorFirstEnter;
@@ -36,5 +38,17 @@ public class EvolutionDungeonController : DungeonControllerSuperClass
     {
         base.Awake();
         m_inst = this;
+    }
+
+    protected override void PlayingStateExec()
+    {
+        base.PlayingStateExec();
+        RewardBoxIcon.IconCreate();
+    }
+
+    public override void Delete()
+    {
+        RewardBoxIcon.IconDelete();
+        base.Delete();
     }
 }

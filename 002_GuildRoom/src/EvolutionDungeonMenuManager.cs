@@ -1,14 +1,18 @@
 /*
  * The evolution dungeon screen of a dungeon NPC (npcElement): dungeon points and their restore
- * time, the bag (key items, repair items), and its windows — the main menu, the window shown
- * when a try lacks points, and the DP repair item windows. Instance is the open screen.
+ * time, the bag (key items, repair items), and its windows. Its main step fetches the bag and the
+ * try state and offers, one bar each, the evolution dungeons (evoDungeonData) and the open rooms;
+ * a dungeon's bar opens its detail (EvolutionDungeonDetailMenu), a room's its recruit menu
+ * (EvolutionDungeonRecruitMenu). ChangeMainWindow shows the main step again, AllClose ends the
+ * screen. Besides, the window shown when a try lacks points and the DP repair item windows.
+ * Instance is the open screen.
  */
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class EvolutionDungeonMenuManager : MonoBehaviour
+public class EvolutionDungeonMenuManager : UiPanelControl
 {
     public static EvolutionDungeonMenuManager Instance;
 
@@ -16,14 +20,31 @@ public class EvolutionDungeonMenuManager : MonoBehaviour
     readonly DungeonMenuManagerCore m_Core = new DungeonMenuManagerCore();
     GameObject m_FailPreWindow;
 
+    [SerializeField]
+    ScrollBarPanel m_ScrollBarPanel;
+    [SerializeField]
+    UILabel m_TryNumLabel;
+
+    /// <summary>The open rooms listed, after the dungeons' bars (named Dungeon&lt;id&gt;, Room&lt;uid&gt;).</summary>
+    PvpRoomInfo[] m_Rooms = new PvpRoomInfo[0];
+    List<EvolutionDungeonItemBar> m_Bars = new List<EvolutionDungeonItemBar>();
+    /// <summary>The detail or recruit menu opened from the main step.</summary>
+    GameObject m_SubWindow;
+
     public List<InventoryListResponsePacket.Bag> BagItemList
     {
         get { return m_Core.bagItems; }
     }
 
-    void Awake()
+    protected override void Awake()
     {
+        base.Awake();
         Instance = this;
+    }
+
+    void Start()
+    {
+        StartCoroutine(MainStep());
     }
 
     void OnDestroy()
@@ -32,6 +53,63 @@ public class EvolutionDungeonMenuManager : MonoBehaviour
         {
             Instance = null;
         }
+    }
+
+    IEnumerator MainStep()
+    {
+        CommonUtilBase.CreateConnectDialog();
+        yield return UpdateBagItem();
+        yield return GetNowTryState();
+        yield return CommonApi.EvolutionDungeonListRoomStart((uid, rooms) => m_Rooms = rooms ?? new PvpRoomInfo[0], 0);
+        CommonUtilBase.DeleteConnectDialog();
+        string dp = string.Empty, time = string.Empty;
+        TimeUpdate(ref time, ref dp);
+        m_TryNumLabel.text = dp;
+        EvolutionDungeonElement[] dungeons = GlobalResources.GLOBAL_RESOURCES.evoDungeonData.elements;
+        m_ScrollBarPanel.AllBarDestroy();
+        m_Bars = m_ScrollBarPanel.CreateAndSetBar<EvolutionDungeonItemBar>((bar, i) =>
+        {
+            if (i < dungeons.Length)
+            {
+                bar.name = "Dungeon" + dungeons[i].dungeon_id;
+                bar.NameLabel.text = dungeons[i].dungeon_name;
+                return;
+            }
+            PvpRoomInfo room = m_Rooms[i - dungeons.Length];
+            EvolutionDungeonElement element = GlobalResources.GLOBAL_RESOURCES.evoDungeonData.find(room.mission_no);
+            bar.name = "Room" + room.room_uid;
+            bar.NameLabel.text = (element != null ? element.dungeon_name : string.Empty) + " " + room.current_join + "/" + room.maximum_join;
+        }, null, dungeons.Length + m_Rooms.Length, "ui/EvolutionDungeonMenu/EvolutionDungeonItemBar", this);
+    }
+
+    public override void OnChildClick(GameObject component)
+    {
+        int index = m_Bars.FindIndex(bar => bar != null && bar.gameObject == component);
+        EvolutionDungeonElement[] dungeons = GlobalResources.GLOBAL_RESOURCES.evoDungeonData.elements;
+        if (index >= 0 && index < dungeons.Length)
+        {
+            OpenSubWindow("EvolutionDungeonDetailMenu").GetComponent<EvolutionDungeonDetailMenu>().Init(dungeons[index]);
+        }
+        else if (index >= 0)
+        {
+            OpenSubWindow("EvolutionDungeonRecruitMenu").GetComponent<EvolutionDungeonRecruitMenu>().Init(m_Rooms[index - dungeons.Length]);
+        }
+        else if (component.name == "CloseButton")
+        {
+            AllClose();
+        }
+    }
+
+    public override void OnBackKey()
+    {
+        AllClose();
+    }
+
+    GameObject OpenSubWindow(string name)
+    {
+        gameObject.SetActive(false);
+        m_SubWindow = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/EvolutionDungeonMenu/" + name);
+        return m_SubWindow;
     }
 
     public IEnumerator UpdateBagItem()
@@ -59,14 +137,16 @@ public class EvolutionDungeonMenuManager : MonoBehaviour
         m_Core.TimeUpdate(ref numText, ref timeText);
     }
 
-    /// <summary>Shows the main window again (back: coming back from a sub window).</summary>
+    /// <summary>Shows the main step again (back: coming back from its detail or recruit menu).</summary>
     public void ChangeMainWindow(bool back)
     {
         m_Core.DeleteRepairWindow();
-        if (m_FailPreWindow != null)
+        if (m_SubWindow != null)
         {
-            m_FailPreWindow.SetActive(true);
+            Destroy(m_SubWindow);
         }
+        gameObject.SetActive(true);
+        StartCoroutine(MainStep());
     }
 
     /// <summary>A try lacks points: offers to restore them with the chosen item (bar), over preWindow.</summary>
@@ -95,6 +175,7 @@ public class EvolutionDungeonMenuManager : MonoBehaviour
         m_Core.OpenFailWindow("EvolutionDungeonTryFailMenu", item, true, m_FailPreWindow);
     }
 
+    /// <summary>Ends the screen and gives the field back (as DungeonSelectMenu's close does).</summary>
     public void AllClose()
     {
         m_Core.DeleteRepairWindow();
@@ -102,6 +183,11 @@ public class EvolutionDungeonMenuManager : MonoBehaviour
         {
             Destroy(m_FailPreWindow);
         }
+        if (m_SubWindow != null)
+        {
+            Destroy(m_SubWindow);
+        }
+        SceneManager.invalidGamePlay = false;
         UIManager.MainUIVisible = true;
         Destroy(gameObject);
     }

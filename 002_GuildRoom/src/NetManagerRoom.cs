@@ -45,6 +45,7 @@ public partial class NetManager : MonoBehaviour
             case PvpRoomMode.TEST_PVP_MISSION:
             case PvpRoomMode.Defense:
             case PvpRoomMode.Technical:
+            case PvpRoomMode.EvolutionDungeon:
                 yield return CDgnController.Create(room);
                 break;
             case PvpRoomMode.PVP:

@@ -206,6 +206,7 @@ partial class GameState
         if (!battleRooms.TryGetValue(c.fieldNo - RoomMapNoBase, out room)) return;
         room.memberNos.Remove(c.no);
         if (room.memberNos.Count == 0) room.finished = true;
+        GiveFoundItems(c);
     }
 
     /// <summary>Brings a room up to now: its wait ends (it starts), then its time limit (it ends).</summary>
@@ -335,13 +336,15 @@ partial class GameState
         if (room.memberNos.Count >= room.maximumJoin) return "full";
         if (c.level < room.limitLvMin || (room.limitLvMax > 0 && c.level > room.limitLvMax)) return "level";
         if (DungeonPointOf(c) < DungeonPointCost(room)) return "dungeon points";
+        if (LacksKeyItem(c, room)) return "key item";
         if (room.mode == PvpRoomMode.Defense && DefenseStatusOf(c).stamina <= 0) return "stamina";
         return null;
     }
 
-    /// <summary>Dungeon points a room's entry costs (a challenge dungeon's use_dp).</summary>
+    /// <summary>Dungeon points a room's entry costs (a challenge or evolution dungeon's use_dp).</summary>
     static int DungeonPointCost(BattleRoom room)
     {
+        if (EvolutionDungeonOf(room) != null) return EvolutionDungeonOf(room).use_dp;
         if (room.mode != PvpRoomMode.TEST_PVP_MISSION) return 0;
         var dungeon = Table<ChallengeDungeonData>().Find(room.missionNo);
         return dungeon != null ? dungeon.use_dp : 0;
@@ -356,6 +359,7 @@ partial class GameState
         }
         room.memberNos.Add(c.no);
         dungeonPoints[c.no] = DungeonPointOf(c) - DungeonPointCost(room);
+        TakeKeyItem(c, room);
         // a defense takes one stamina
         if (room.mode == PvpRoomMode.Defense) defenseStamina[c.no] = DefenseStatusOf(c).stamina - 1;
     }

@@ -67,7 +67,7 @@ partial class GameState
         foreach (var row in Table<FieldMonsterRows>().elements)
         {
             var monster = Table<MonsterData>().find(row.monster_no);
-            if (row.field_no != c.fieldNo || monster == null) continue;
+            if (row.field_no != GeometryOf(c.fieldNo) || monster == null) continue;
             list.Add(new Mob { seat = list.Count + 1, monster = monster, hp = monster.status_mhp, position = new UnityEngine.Vector3(row.pos_x, 0f, row.pos_z) });
         }
         mobs.Add(key, list);
@@ -127,6 +127,7 @@ partial class GameState
         int damage = HitDamageBase + HitDamagePerLevel * session.character.level;
         mob.hp = Math.Max(0, mob.hp - damage);
         if (mob.hp == 0) Defeated(session.character, mob.monster.monster_no);
+        if (mob.hp == 0) DropInEvolutionDungeon(session, mob, answers);
         var hit = new HitSkillResponsePacket();
         hit.inDamage = damage;
         hit.inHitHpPercent = HpRate(mob);

@@ -1,0 +1,68 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Job 26: the evolution dungeons, from the dungeon NPC of the starting town.
+public class EvolutionDungeonTests
+{
+    const string MainUI = "UGUI(Clone)/_canvas/MainUI/MainUI/";
+    const int KeyItem = 50121;
+    const int Pearl = 50122;
+
+    static void Frames(int n)
+    {
+        for (int i = 0; i < n; i++) { EngineLoop.Frame(); System.Threading.Thread.Sleep(3); }
+    }
+
+    static string FieldName
+    {
+        get
+        {
+            var text = EngineLoop.FindActive(MainUI + "_fieldText/_fieldText");
+            return text != null ? text.GetComponent<UnityEngine.UI.Text>().text : null;
+        }
+    }
+
+    /// <summary>From the dungeon NPC to a dungeon's detail, through the evolution dungeons' main step.</summary>
+    static void OpenDungeon(int dungeonId)
+    {
+        GameStart.TapNpc("DungeonGuide");
+        GameStart.Tap("DungeonSelectMenu/EvoDungeonButton");
+        GameStart.Tap("Dungeon" + dungeonId);
+    }
+
+    [Fact]
+    public void EvolutionDungeonIsEnteredPlayedAndLeftWithItsFind()
+    {
+        GameStart.ToField("Evander");
+        OpenDungeon(50101);
+        GameStart.Tap("EvolutionDungeonDetailMenu/OKButton");
+        GameStart.Tap("OKWindow/OKButton");
+        GameStart.Until(() => EvolutionDungeonController.m_inst != null && FieldName == "Sunken Shrine", 1200, "in the dungeon");
+        Assert.Null(EvolutionDungeonMenuManager.Instance);
+        GameStart.Tap(MainUI + "_pvpPanelRoot/GameStartButton");
+        GameStart.Tap("YesNoWindow/m_YesButtonLabel");
+        GameStart.Until(() => RewardBoxIcon.inst != null, 300, "the play and its reward box");
+
+        FieldPlayerController crab = null;
+        GameStart.Until(() => (crab = SceneManager.mobManager.FirstOrDefault(m => m.monster.monster_jname == "Shrine Crab")) != null, 300, "the crab stands");
+        for (int i = 0; i < 40 && crab.stHpRate > 0; i++)
+        {
+            EngineLoop.Hold("MainUI/_skill/SkillTouchButton1", 10, Vector2.zero, () => Frames(1));
+            Frames(30);
+        }
+        GameStart.Until(() => crab.IsDead, 600, "the crab fallen");
+        // its fall is found: told, and the box icon shakes
+        GameStart.Until(() => GameStart.Screen().Contains("An item is found"), 300, "the find told");
+        GameStart.Tap("RewardBoxIcon(Clone)");
+        GameStart.Until(() => GameStart.Screen().Contains("Shrine Pearl x 1"), 300, "the find listed");
+        Assert.Equal(0, GameStart.BagCount(Pearl));
+        GameStart.Tap("TemporaryItemWindow/CloseButton");
+
+        GameStart.Tap(MainUI + "_exitButton");
+        GameStart.Tap("YesNoWindow/m_YesButtonLabel");
+        GameStart.Until(() => FieldName == "Starting Town" && EvolutionDungeonController.m_inst == null && RewardBoxIcon.inst == null, 1200, "back in town");
+        Assert.Equal(1, GameStart.BagCount(Pearl));
+        Assert.False(SceneManager.invalidGamePlay);
+    }
+}
