@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -21,6 +22,12 @@ public class EvolutionDungeonTests
             var text = EngineLoop.FindActive(MainUI + "_fieldText/_fieldText");
             return text != null ? text.GetComponent<UnityEngine.UI.Text>().text : null;
         }
+    }
+
+    /// <summary>The dungeon points the server keeps for the player's character.</summary>
+    static int DungeonPoints
+    {
+        get { return (int)((IDictionary)GameStart.Field(GameStart.State, "dungeonPoints"))[PlayerController.inst.fieldPlayer.playerNo]; }
     }
 
     /// <summary>From the dungeon NPC to a dungeon's detail, through the evolution dungeons' main step.</summary>
@@ -63,6 +70,33 @@ public class EvolutionDungeonTests
         GameStart.Tap("YesNoWindow/m_YesButtonLabel");
         GameStart.Until(() => FieldName == "Starting Town" && EvolutionDungeonController.m_inst == null && RewardBoxIcon.inst == null, 1200, "back in town");
         Assert.Equal(1, GameStart.BagCount(Pearl));
+        Assert.Equal(80, DungeonPoints);
         Assert.False(SceneManager.invalidGamePlay);
+    }
+
+    [Fact]
+    public void TheVaultRefusesACharacterWithoutItsKeyAndTakesTheKeyOnEntry()
+    {
+        GameStart.ToField("Evita");
+        OpenDungeon(50102);
+        GameStart.Tap("EvolutionDungeonDetailMenu/OKButton");
+        Frames(60);
+        // the detail's own check: no key, no room; the detail stays
+        Assert.Empty(((IDictionary)GameStart.Field(GameStart.State, "battleRooms")).Values.Cast<object>().Where(r => (int)GameStart.Field(r, "missionNo") == 50102));
+        Assert.NotNull(EngineLoop.FindActive("EvolutionDungeonDetailMenu"));
+        // back to the main step, whose close gives the field back
+        GameStart.Tap("EvolutionDungeonDetailMenu/CancelButton");
+        GameStart.Tap("EvolutionDungeonMenuManager(Clone)/CloseButton");
+        GameStart.Until(() => EvolutionDungeonMenuManager.Instance == null, 60, "closed");
+        Assert.False(SceneManager.invalidGamePlay);
+        Assert.True(UIManager.MainUIVisible);
+
+        CommonApi.CheatGetItem(KeyItem, 1);
+        OpenDungeon(50102);
+        GameStart.Tap("EvolutionDungeonDetailMenu/OKButton");
+        GameStart.Tap("OKWindow/OKButton");
+        GameStart.Until(() => EvolutionDungeonController.m_inst != null && FieldName == "Crystal Vault", 1200, "in the vault");
+        Assert.Equal(0, GameStart.BagCount(KeyItem));
+        Assert.Equal(60, DungeonPoints);
     }
 }
