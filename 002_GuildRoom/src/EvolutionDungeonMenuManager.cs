@@ -63,7 +63,7 @@ public class EvolutionDungeonMenuManager : UiPanelControl
         yield return CommonApi.EvolutionDungeonListRoomStart((uid, rooms) => m_Rooms = rooms ?? new PvpRoomInfo[0], 0);
         CommonUtilBase.DeleteConnectDialog();
         string dp = string.Empty, time = string.Empty;
-        TimeUpdate(ref time, ref dp);
+        TimeUpdate(ref dp, ref time);
         m_TryNumLabel.text = dp;
         EvolutionDungeonElement[] dungeons = GlobalResources.GLOBAL_RESOURCES.evoDungeonData.elements;
         m_ScrollBarPanel.AllBarDestroy();
@@ -132,7 +132,8 @@ public class EvolutionDungeonMenuManager : UiPanelControl
         return m_Core.CheckHaveKeyItem(dst, element != null ? element.key_item_no : 0, showMessage);
     }
 
-    public void TimeUpdate(ref string timeText, ref string numText)
+    /// <summary>The points (numText: "DP 80/100") and the time to their next restore (timeText), as the callers show them.</summary>
+    public void TimeUpdate(ref string numText, ref string timeText)
     {
         m_Core.TimeUpdate(ref numText, ref timeText);
     }
