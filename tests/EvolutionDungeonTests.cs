@@ -10,11 +10,6 @@ public class EvolutionDungeonTests
     const int KeyItem = 50121;
     const int Pearl = 50122;
 
-    static void Frames(int n)
-    {
-        for (int i = 0; i < n; i++) { EngineLoop.Frame(); System.Threading.Thread.Sleep(3); }
-    }
-
     static string FieldName
     {
         get
@@ -55,8 +50,8 @@ public class EvolutionDungeonTests
         GameStart.Until(() => (crab = SceneManager.mobManager.FirstOrDefault(m => m.monster.monster_jname == "Shrine Crab")) != null, 300, "the crab stands");
         for (int i = 0; i < 40 && crab.stHpRate > 0; i++)
         {
-            EngineLoop.Hold("MainUI/_skill/SkillTouchButton1", 10, Vector2.zero, () => Frames(1));
-            Frames(30);
+            EngineLoop.Hold("MainUI/_skill/SkillTouchButton1", 10, Vector2.zero, () => EngineLoop.Frames(1));
+            EngineLoop.Frames(30);
         }
         GameStart.Until(() => crab.IsDead, 600, "the crab fallen");
         // its fall is found: told, and the box icon shakes
@@ -80,7 +75,7 @@ public class EvolutionDungeonTests
         GameStart.ToField("Evita");
         OpenDungeon(50102);
         GameStart.Tap("EvolutionDungeonDetailMenu/OKButton");
-        Frames(60);
+        EngineLoop.Frames(60);
         // the detail's own check: no key, no room; the detail stays
         Assert.Empty(((IDictionary)GameStart.Field(GameStart.State, "battleRooms")).Values.Cast<object>().Where(r => (int)GameStart.Field(r, "missionNo") == 50102));
         Assert.NotNull(EngineLoop.FindActive("EvolutionDungeonDetailMenu"));
