@@ -9,6 +9,7 @@ public class EvolutionDungeonTests
     const string MainUI = "UGUI(Clone)/_canvas/MainUI/MainUI/";
     const int KeyItem = 50121;
     const int Pearl = 50122;
+    const int DpPotion = 50010;
 
     static string FieldName
     {
@@ -70,7 +71,7 @@ public class EvolutionDungeonTests
     }
 
     [Fact]
-    public void TheVaultRefusesACharacterWithoutItsKeyAndTakesTheKeyOnEntry()
+    public void TheVaultRefusesACharacterWithoutItsKeyAndRestoresTooFewPointsBeforeEntry()
     {
         GameStart.ToField("Evita");
         OpenDungeon(50102);
@@ -86,8 +87,19 @@ public class EvolutionDungeonTests
         Assert.False(SceneManager.invalidGamePlay);
         Assert.True(UIManager.MainUIVisible);
 
+        // with the key, but 10 points for the vault's 40: they are restored with a DP potion first
+        ((IDictionary)GameStart.Field(GameStart.State, "dungeonPoints"))[PlayerController.inst.fieldPlayer.playerNo] = 10;
         CommonApi.CheatGetItem(KeyItem, 1);
+        CommonApi.CheatGetItem(DpPotion, 1);
         OpenDungeon(50102);
+        GameStart.Tap("EvolutionDungeonDetailMenu/OKButton");
+        GameStart.Tap("EvolutionDungeonTryFailMenu/DungeonItemBar");
+        GameStart.Tap("EvolutionDungeonItemSelectMenu/OKButton");
+        GameStart.Tap("EvolutionDungeonTryFailMenu/OKButton");
+        GameStart.Tap("OkWindow/Button");
+        GameStart.Until(() => EngineLoop.FindActive("EvolutionDungeonDetailMenu") != null, 300, "the detail again");
+        Assert.Equal(100, DungeonPoints);
+        Assert.Equal(0, GameStart.BagCount(DpPotion));
         GameStart.Tap("EvolutionDungeonDetailMenu/OKButton");
         GameStart.Tap("OKWindow/OKButton");
         GameStart.Until(() => EvolutionDungeonController.m_inst != null && FieldName == "Crystal Vault", 1200, "in the vault");

@@ -18,7 +18,6 @@ public class EvolutionDungeonMenuManager : UiPanelControl
 
     public NPCElement npcElement;
     readonly DungeonMenuManagerCore m_Core = new DungeonMenuManagerCore();
-    GameObject m_FailPreWindow;
 
     [SerializeField]
     ScrollBarPanel m_ScrollBarPanel;
@@ -28,8 +27,10 @@ public class EvolutionDungeonMenuManager : UiPanelControl
     /// <summary>The open rooms listed, after the dungeons' bars (named Dungeon&lt;id&gt;, Room&lt;uid&gt;).</summary>
     PvpRoomInfo[] m_Rooms = new PvpRoomInfo[0];
     List<EvolutionDungeonItemBar> m_Bars = new List<EvolutionDungeonItemBar>();
-    /// <summary>The detail or recruit menu opened from the main step.</summary>
+    /// <summary>The detail or recruit menu opened from the main step (hidden while the points are restored).</summary>
     GameObject m_SubWindow;
+    /// <summary>The choice of a repair item (EvolutionDungeonItemSelectMenu), open from the restore window.</summary>
+    GameObject m_ItemSelect;
 
     public List<InventoryListResponsePacket.Bag> BagItemList
     {
@@ -150,40 +151,45 @@ public class EvolutionDungeonMenuManager : UiPanelControl
         StartCoroutine(MainStep());
     }
 
-    /// <summary>A try lacks points: offers to restore them with the chosen item (bar), over preWindow.</summary>
+    /// <summary>A try lacks points: offers to restore them with the chosen item (bar), over the detail or recruit
+    /// menu (or over the item choice, preWindow, which it replaces).</summary>
     public void ChangeTryFailWindow(EvolutionDungeonItemBar bar, GameObject preWindow, bool isMessage)
     {
-        m_FailPreWindow = preWindow;
-        if (preWindow != null)
+        Destroy(m_ItemSelect);
+        if (m_SubWindow != null)
         {
-            preWindow.SetActive(false);
+            m_SubWindow.SetActive(false);
         }
-        m_Core.OpenFailWindow("EvolutionDungeonTryFailMenu", bar != null ? bar.Item : default(InventoryListResponsePacket.Bag), isMessage, preWindow);
+        // the item choice destroys its bars before it hands the chosen one here: its item is still read
+        m_Core.OpenFailWindow("EvolutionDungeonTryFailMenu", !ReferenceEquals(bar, null) ? bar.Item : default(InventoryListResponsePacket.Bag), isMessage, m_SubWindow);
     }
 
+    /// <summary>Back from the restore of the points (or after it) to the detail or recruit menu.</summary>
     public void ReturnFailWindow()
     {
-        m_Core.OpenFailWindow("EvolutionDungeonTryFailMenu", default(InventoryListResponsePacket.Bag), true, m_FailPreWindow);
+        m_Core.DeleteRepairWindow();
+        if (m_SubWindow != null)
+        {
+            m_SubWindow.SetActive(true);
+        }
     }
 
     public void ChangeRepairItemSelect(bool isFailInDp)
     {
-        m_Core.OpenItemSelect();
+        m_Core.DeleteRepairWindow();
+        m_ItemSelect = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/EvolutionDungeonMenu/EvolutionDungeonItemSelectMenu");
+        m_ItemSelect.GetComponent<EvolutionDungeonItemSelectMenu>().Init(isFailInDp);
     }
 
     public void ChangeDPRepairUseWindow(InventoryListResponsePacket.Bag item)
     {
-        m_Core.OpenFailWindow("EvolutionDungeonTryFailMenu", item, true, m_FailPreWindow);
+        m_Core.OpenFailWindow("EvolutionDungeonTryFailMenu", item, true, m_SubWindow);
     }
 
     /// <summary>Ends the screen and gives the field back (as DungeonSelectMenu's close does).</summary>
     public void AllClose()
     {
         m_Core.DeleteRepairWindow();
-        if (m_FailPreWindow != null)
-        {
-            Destroy(m_FailPreWindow);
-        }
         if (m_SubWindow != null)
         {
             Destroy(m_SubWindow);
