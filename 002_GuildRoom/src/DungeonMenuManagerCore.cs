@@ -87,12 +87,12 @@ public class DungeonMenuManagerCore
     }
 
     /// <summary>Opens the window that restores points with item (or the item choice when item is empty): the prefab
-    /// prefabName of the window class of that name.</summary>
+    /// prefabName of the window class of that name, where there is one.</summary>
     public void OpenFailWindow(string prefabName, InventoryListResponsePacket.Bag item, bool isFailInDp, GameObject preWindow)
     {
         DeleteRepairWindow();
         m_RepairWindow = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/DungeonMenu/" + prefabName);
-        FailInDungeonPointWindow window = m_RepairWindow != null ? m_RepairWindow.GetComponent(Type.GetType(prefabName)) as FailInDungeonPointWindow : null;
+        FailInDungeonPointWindow window = m_RepairWindow != null ? m_RepairWindow.GetComponent(Type.GetType(prefabName) ?? typeof(FailInDungeonPointWindow)) as FailInDungeonPointWindow : null;
         if (window != null)
         {
             window.PreWindow = preWindow;

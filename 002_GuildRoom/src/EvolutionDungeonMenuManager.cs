@@ -4,8 +4,9 @@
  * try state and offers, one bar each, the evolution dungeons (evoDungeonData) and the open rooms;
  * a dungeon's bar opens its detail (EvolutionDungeonDetailMenu), a room's its recruit menu
  * (EvolutionDungeonRecruitMenu). ChangeMainWindow shows the main step again, AllClose ends the
- * screen. Besides, the window shown when a try lacks points and the DP repair item windows.
- * Instance is the open screen.
+ * screen. When a try lacks points, the restore window (EvolutionDungeonTryFailMenu) and the choice
+ * of a repair item (EvolutionDungeonItemSelectMenu) open over the detail or recruit menu. Instance
+ * is the open screen.
  */
 using System;
 using System.Collections;
