@@ -4,7 +4,7 @@
 // by a mapchange (a dungeon's members at once, a PvP room's when its wait ends: the server then moves them).
 // A room waits for its members until its wait time ends or its owner starts it (PvpForceStartRequest), plays
 // for its time limit and ends; the members in its map hear each step (PvpNotifyResponsePacket). Rooms are
-// looked at when a request about them comes (no timer runs). Entering a challenge dungeon costs its dungeon
+// looked at when a request about them comes (no timer runs). Entering a challenge or evolution dungeon (Evolution.cs) costs its dungeon
 // points (DP), which every character has DP_MAX of at first; the dungeons and their floors are read from the
 // client's data tables.
 using System;

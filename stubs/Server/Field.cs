@@ -1,4 +1,4 @@
-// Stand-in for the game's server: the monsters and portals of the fields. Each field (and channel) has the monsters that
+// Stand-in for the game's server: the monsters and portals of the fields. Each field (and channel; a room's map: its field's) has the monsters that
 // the client's FieldMonsterData places there (at the row's pos_x, pos_z), with the HP of their MonsterData row.
 // A character that steps into a field is told where the living ones stand (then asks who sits in each seat:
 // MobInfo); its skill's hits (HitAttack) take HP off a monster, and everyone in the field hears the new HP
