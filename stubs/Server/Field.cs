@@ -1,4 +1,4 @@
-// Stand-in for the game's server: the monsters and portals of the fields. Each field (and channel) has the monsters that
+// Stand-in for the game's server: the monsters and portals of the fields. Each field (and channel; a room's map: its field's) has the monsters that
 // the client's FieldMonsterData places there (at the row's pos_x, pos_z), with the HP of their MonsterData row.
 // A character that steps into a field is told where the living ones stand (then asks who sits in each seat:
 // MobInfo); its skill's hits (HitAttack) take HP off a monster, and everyone in the field hears the new HP
@@ -67,7 +67,7 @@ partial class GameState
         foreach (var row in Table<FieldMonsterRows>().elements)
         {
             var monster = Table<MonsterData>().find(row.monster_no);
-            if (row.field_no != c.fieldNo || monster == null) continue;
+            if (row.field_no != GeometryOf(c.fieldNo) || monster == null) continue;
             list.Add(new Mob { seat = list.Count + 1, monster = monster, hp = monster.status_mhp, position = new UnityEngine.Vector3(row.pos_x, 0f, row.pos_z) });
         }
         mobs.Add(key, list);
@@ -127,6 +127,7 @@ partial class GameState
         int damage = HitDamageBase + HitDamagePerLevel * session.character.level;
         mob.hp = Math.Max(0, mob.hp - damage);
         if (mob.hp == 0) Defeated(session.character, mob.monster.monster_no);
+        if (mob.hp == 0) DropInEvolutionDungeon(session, mob, answers);
         var hit = new HitSkillResponsePacket();
         hit.inDamage = damage;
         hit.inHitHpPercent = HpRate(mob);
