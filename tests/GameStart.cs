@@ -270,7 +270,7 @@ static class GameStart
     /// <summary>What the labels of the open objects say.</summary>
     public static string Screen()
     {
-        var texts = EngineLoop.ListOpen().Select(EngineLoop.FindActive).Where(g => g != null)
+        var texts = EngineLoop.OpenObjects()
             .SelectMany(g => g.GetComponents<Component>())
             .Select(c => c.GetType().GetProperty("text", typeof(string))?.GetValue(c) as string);
         return string.Join("\n", texts.Where(t => !string.IsNullOrEmpty(t)));

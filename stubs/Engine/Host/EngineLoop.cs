@@ -970,6 +970,15 @@ namespace UnityEngine
             Input.Press(KeyCode.Mouse0);
         }
 
+        /// <summary>The objects that ListOpen lists, as FindActive finds each path (the first of its objects), in one pass.</summary>
+        public static List<GameObject> OpenObjects()
+        {
+            var first = new Dictionary<string, GameObject>();
+            foreach (var g in SceneObjects())
+                if (g.activeInHierarchy) first.TryAdd(PathOf(g), g);
+            return ListOpen().Where(first.ContainsKey).Select(p => first[p]).ToList();
+        }
+
         /// <summary>Paths of all active objects, in tree order (parents before children).</summary>
         public static List<string> ListOpen()
         {
