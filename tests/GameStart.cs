@@ -221,8 +221,17 @@ static class GameStart
     }
 
     /// <summary>Boots with a new account, makes a character named name at character creation, logs it in from
-    /// selection through the channel choice and waits for the field's main UI, as the README's start does.</summary>
+    /// selection through the channel choice, leaves the tutorial and waits for the field's main UI, as the README's start does.</summary>
     public static void ToField(string name)
+    {
+        LogIn(name);
+        LeaveTutorial();
+        Until(() => UIManager.inst != null && UIManager.inst.mainUI != null && MainUIShowsField(), 3000, "field");
+    }
+
+    /// <summary>Boots with a new account, makes a character named name at character creation and logs it in from
+    /// selection through the channel choice.</summary>
+    public static void LogIn(string name)
     {
         ToCreation();
         var creation = UnityEngine.Object.FindObjectOfType<CharacterCreateWindowManager>();
@@ -234,13 +243,11 @@ static class GameStart
             && Screen().Contains(name), 1200, "character selection lists " + name);
         Tap("UI Root (2D)/CharacterSelectWindow/m_LoginButton");
         Tap("UI Root (2D)/ChannelSelectWindow/OKButton");
-        LeaveTutorial();
-        Until(() => UIManager.inst != null && UIManager.inst.mainUI != null && MainUIShowsField(), 3000, "field");
     }
 
     /// <summary>A new character's first login enters the tutorial's map: past its first message, the character walks
     /// back into the map's gate and stops the tutorial there, which takes it to the starting town.</summary>
-    public static void LeaveTutorial()
+    static void LeaveTutorial()
     {
         Tap("PagedMessageWindow/_nextButton", 3000);
         Until(() => UIManager.MainUIVisible, 100, "the tutorial's controls");
