@@ -56,7 +56,8 @@ public class TutorialTests
         GameStart.Tap("DirectionSkipPanel/_skipButton", 3000);
         GameStart.Tap("PaidShopWebViewWindow/_closeButton");
         GameStart.Tap("SceneTitle/GameStartButton");
-        GameStart.Tap("UI Root (2D)/CharacterSelectWindow/m_LoginButton", 1200);
+        GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/CharacterSelectWindow/m_LoginButton") != null && GameStart.Screen().Contains("Tuva"), 1200, "Tuva to log in");
+        GameStart.Tap("UI Root (2D)/CharacterSelectWindow/m_LoginButton");
         GameStart.Tap("UI Root (2D)/ChannelSelectWindow/OKButton");
         GameStart.Until(() => NetManager.inst.isCompleteTutorial && GameStart.Screen().Contains("Starting Town"), 3000, "home");
         Assert.Null(TutorialManager.inst);
