@@ -399,7 +399,6 @@ partial class GameState
             }
             var change = new MobfieldChangeResponsePacket();
             Set(change, "mapNo", session.character != null ? session.character.fieldNo : field);
-            change.isCompleteTutorial = session.character != null && RecordsOf(session.character).tutorialCleared;
             answers.Add(change);
             return;
         }
