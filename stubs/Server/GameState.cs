@@ -643,7 +643,8 @@ partial class GameState
         int field = session.character != null ? session.character.fieldNo : 0;
         response.inFieldNumber = field;
         response.inFieldGeometryNumber = GeometryOf(field);
-        response.mob_idS = new int[0];
+        // a room's map (its number not the field's) names the monsters of its field, whose models the client loads with the map
+        response.mob_idS = session.character == null ? new int[0] : MobsOf(session.character).ConvertAll(m => m.monster.monster_no).ToArray();
         if (session.seatNo == 0) session.seatNo = FreeSeatNo();
         response.inSeatNumber = session.seatNo;
         response.inPos = session.position;
