@@ -106,7 +106,7 @@ public class BattleTests
             GameStart.Tap("ChallengeDungeonRecruitMenu/JoinButton");
             // 10 points are too few for the cave's 30: the points are to be restored first, here with a DP potion
             GameStart.Until(() => EngineLoop.FindActive("DPRepairItemMenu") != null, 300, "DP repair");
-            Assert.Null(CDgnController.m_inst);
+            Assert.True(CDgnController.m_inst == null);
             GameStart.Tap("DPRepairItemMenu/EvoDungeonItemBar");
             GameStart.Tap("DPRepairItemSelectMenu/OKButton");
             GameStart.Tap("DPRepairItemMenu/OKButton");
