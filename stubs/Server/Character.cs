@@ -161,13 +161,13 @@ partial class GameState
             // a makeup stone (the constant's item) pays for the whole change instead of the money and items
             int stone = ConstInt(GameConstants.HAIR_SALON_MAKEUP_STONE_NO, 0);
             if (!c.bag.Any(b => b.itemNo == stone)) return;
-            TakeItems(c, stone, 1);
+            TakeItem(c, stone, 1);
         }
         else
         {
             if (c.money < price || changes.Any(e => e.ItemNo != 0 && c.bag.Where(b => b.itemNo == e.ItemNo).Sum(b => b.itemCount) < e.ItemCount)) return;
             c.money -= price;
-            foreach (var e in changes) if (e.ItemNo != 0) TakeItems(c, e.ItemNo, e.ItemCount);
+            foreach (var e in changes) if (e.ItemNo != 0) TakeItem(c, e.ItemNo, e.ItemCount);
         }
         if (request.hairType != 0) c.hairType = request.hairType;
         if (request.hairColor != 0) c.hairColorNo = request.hairColor;

@@ -6,7 +6,6 @@
 // turns it into the recipe's product for materials and gold; an element upgrade material strengthens it; avatar items are recycled into the recycle gain item; an item of the gender change changes the character's gender.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 
 partial class GameState
@@ -249,16 +248,7 @@ partial class GameState
             return;
         }
         c.money -= item.cost / 2;
-        foreach (var cost in costs)
-        {
-            for (int left = cost.num; left > 0;)
-            {
-                var stack = c.bag.Find(b => b.itemNo == cost.id);
-                int taken = Math.Min(left, stack.itemCount);
-                TakeFromBag(c, stack.itemUniqueNo, taken);
-                left -= taken;
-            }
-        }
+        foreach (var cost in costs) TakeItem(c, cost.id, cost.num);
         target = BagIndex(c, request.targetItemUniqueID);
         var bag = c.bag[target];
         bag.monster_type = row.type;
@@ -301,16 +291,7 @@ partial class GameState
             return;
         }
         c.money -= recipe.create_cost;
-        foreach (var m in materials)
-        {
-            for (int left = m.need_count; left > 0;)
-            {
-                var stack = stacks.Skip(1).First(b => b.itemNo == m.item_no && BagIndex(c, b.itemUniqueNo) >= 0);
-                int taken = Math.Min(left, c.bag[BagIndex(c, stack.itemUniqueNo)].itemCount);
-                TakeFromBag(c, stack.itemUniqueNo, taken);
-                left -= taken;
-            }
-        }
+        foreach (var m in materials) TakeFromStacks(c, stacks.Skip(1).Select(b => b.itemUniqueNo), m.item_no, m.need_count);
         int target = BagIndex(c, uids[0]);
         var evolved = new InventoryListResponsePacket.Bag { itemNo = recipe.createProductInfos[0].item_no, itemCount = 1, itemUniqueNo = uids[0], index = c.bag[target].index, enable_mail_attach = true };
         c.bag[target] = NewItemValues(evolved);
@@ -367,7 +348,7 @@ partial class GameState
         {
             var item = BagIndex(c, uid) >= 0 ? ItemOf(c.bag[BagIndex(c, uid)].itemNo) : null;
             if (item == null || item.itemKind != (int)CommonItemKind.AVATAR && item.itemKind != (int)CommonItemKind.COORDINATE
-                || c.equipUids.Contains(uid) || c.avatarUids.Contains(uid)) return response;
+                || IsWorn(c, uid)) return response;
         }
         foreach (var uid in uids) TakeFromBag(c, uid, 1);
         AddItem(c, gain, 1);
@@ -437,10 +418,19 @@ partial class GameState
     static void TakeFromBag(Character c, long uid, int count)
     {
         int index = BagIndex(c, uid);
-        if (index < 0) return;
-        var stack = c.bag[index];
-        stack.itemCount -= count;
-        if (stack.itemCount <= 0) c.bag.RemoveAt(index);
-        else c.bag[index] = stack;
+        if (index >= 0) TakeFrom(c.bag, index, count);
+    }
+
+    /// <summary>Takes count of itemNo from the named stacks, one after another.</summary>
+    static void TakeFromStacks(Character c, IEnumerable<long> uids, int itemNo, int count)
+    {
+        foreach (long uid in uids)
+        {
+            int index = BagIndex(c, uid);
+            if (count <= 0 || index < 0 || c.bag[index].itemNo != itemNo) continue;
+            int taken = Math.Min(count, c.bag[index].itemCount);
+            TakeFrom(c.bag, index, taken);
+            count -= taken;
+        }
     }
 }

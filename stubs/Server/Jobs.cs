@@ -168,7 +168,7 @@ partial class GameState
                     cost = new Dictionary<int, int> { { int.Parse(stones.value[0], CultureInfo.InvariantCulture), 1 } };
                 }
                 if (cost.Any(kv => c.bag.Where(b => b.itemNo == kv.Key).Sum(b => b.itemCount) < kv.Value)) return;
-                foreach (var kv in cost) TakeItems(c, kv.Key, kv.Value);
+                foreach (var kv in cost) TakeItem(c, kv.Key, kv.Value);
                 g.jobs.Add(new StoredJob { jobNo = job.id });
                 resultS[0] = Code(job.jobRank >= 3 ? ServerApiResult.SUCCESS : ServerApiResult.LOCK_SUCCESS);
                 break;
@@ -177,21 +177,6 @@ partial class GameState
                 // 0 (QuestCheckResult.completed) when every quest asked for is cleared
                 resultS[0] = args.All(a => g.clearedQuests.Contains(int.Parse(a, CultureInfo.InvariantCulture))) ? "0" : "1";
                 break;
-        }
-    }
-
-    /// <summary>Takes count of itemNo from c's bag, stack after stack.</summary>
-    static void TakeItems(Character c, int itemNo, int count)
-    {
-        for (int i = c.bag.Count - 1; i >= 0 && count > 0; i--)
-        {
-            if (c.bag[i].itemNo != itemNo) continue;
-            var stack = c.bag[i];
-            int taken = Math.Min(count, stack.itemCount);
-            stack.itemCount -= taken;
-            count -= taken;
-            if (stack.itemCount == 0) c.bag.RemoveAt(i);
-            else c.bag[i] = stack;
         }
     }
 
@@ -226,7 +211,7 @@ partial class GameState
         int itemNo = ConstInt(GameConstants.REINCARNATION_COST_ITEM_NO, 0), items = cost.cost_item_num + Math.Max((short)0, request.reinItemCount);
         if (c.money < cost.cost_money || c.bag.Where(b => b.itemNo == itemNo).Sum(b => b.itemCount) < items) return;
         c.money -= cost.cost_money;
-        TakeItems(c, itemNo, items);
+        TakeItem(c, itemNo, items);
         c.level = 1;
         g.reincarnations++;
         response.result = ServerApiResult.SUCCESS;

@@ -34,16 +34,7 @@ partial class GameState
             return response;
         }
         c.money -= recipe.create_cost;
-        foreach (var m in materials)
-        {
-            int left = m.need_count;
-            foreach (var stack in stacks.Where(b => b.itemNo == m.item_no && left > 0))
-            {
-                int taken = Math.Min(left, c.bag[BagIndex(c, stack.itemUniqueNo)].itemCount);
-                TakeFromBag(c, stack.itemUniqueNo, taken);
-                left -= taken;
-            }
-        }
+        foreach (var m in materials) TakeFromStacks(c, stacks.Select(b => b.itemUniqueNo), m.item_no, m.need_count);
         foreach (var product in recipe.createProductInfos) AddItem(c, product.item_no, Math.Max(1, product.max_num));
         response.result = ServerApiResult.SUCCESS;
         response.item_no = recipe.createProductInfos[0].item_no;
