@@ -153,10 +153,8 @@ public class BattleTests
             Assert.Equal(50100, GameStart.Field(gusRoom, "fieldNo"));
             string gusBar = Lobby + "/m_BarRoot/Room" + GameStart.Field(gusRoom, "uid");
             GameStart.Until(() => EngineLoop.FindActive(gusBar) != null, 300, "Gus's room listed");
-            // Gus's own room: he is in it already, and then cancels his reservation
+            // Gus's own room: he is in it already, and its button cancels his reservation (and starts no count)
             GameStart.Tap(gusBar);
-            GameStart.Tap("PvRoomDetailWindow/m_JoinButton");
-            EngineLoop.Frames(30);
             GameStart.Tap("PvRoomDetailWindow/m_JoinButton");
             GameStart.Until(() => ((IList)GameStart.Field(gusRoom, "memberNos")).Count == 0, 300, "reservation cancelled");
 

@@ -49,9 +49,15 @@ public partial class NetManager : MonoBehaviour
                 yield return CDgnController.Create(room);
                 break;
             case PvpRoomMode.PVP:
+                // the battle moves the player in: the lobby closes, its field and controls are the player's again
+                if (PvRoomWindowManager.inst != null)
+                {
+                    PvRoomWindowManager.inst.Close();
+                }
                 yield return PvController.Create(room);
                 break;
             case PvpRoomMode.Official:
+                OfficialPvMenuManager.Delete();
                 yield return OfficialPvController.Create(room);
                 break;
             case PvpRoomMode.USER_RAID:

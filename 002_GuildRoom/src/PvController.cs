@@ -146,6 +146,14 @@ public class PvController : DungeonControllerSuperClass
         }
     }
 
+    /// <summary>Leaving the room removes what it put on the main UI (its exit button and member count).</summary>
+    public override void Delete()
+    {
+        UIManager.DestroyExitButton();
+        MemberCountUIDelete();
+        base.Delete();
+    }
+
     public bool IsGameFighting()
     {
         return state == PvState.Playing;

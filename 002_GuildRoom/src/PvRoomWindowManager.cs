@@ -411,6 +411,18 @@ public class PvRoomWindowManager : MonoBehaviour
 		this.m_NowWindow = this.m_CreateWindow.gameObject;
 	}
 
+	/// <summary>
+	/// Asks for the password of a room that has one; a right one opens the room's detail for joining.
+	/// </summary>
+	public void OpenPassInputWindow(PvpRoomInfo room)
+	{
+		this.m_RoomInfo = room;
+		this.m_NowWindow.SetActive(false);
+		this.m_PassInputWindow.gameObject.SetActive(true);
+		this.m_PassInputWindow.Init(room);
+		this.m_NowWindow = this.m_PassInputWindow.gameObject;
+	}
+
 	public void OpenCountResultWindow()
 	{
 		this.m_NowWindow.SetActive(false);

@@ -12,7 +12,11 @@ public struct PvpRoomInfo
     public string map_no;
     public int maximum_join;
     public int mission_no;
+    /// <summary>The room's password (empty for none), which the lobby compares with the one typed.</summary>
+    public string password;
     public float rest_time_sec;
+    /// <summary>The name typed at the room's creation.</summary>
+    public string room_name;
     public long room_uid;
     public string rule;
     public int team_amount;

@@ -138,7 +138,7 @@ partial class GameState
 
     /// <summary>Official PvP teams by tournament number, then by their leader's character number (one a character).</summary>
     readonly Dictionary<int, Dictionary<int, OfficialPvpTeamdata>> officialTeams = new Dictionary<int, Dictionary<int, OfficialPvpTeamdata>>();
-    int nextOfficialTeamNo = 1;
+    int nextOfficialTeamNo = OfficialTeamNoBase + 1;
 
     /// <summary>A character enters a tournament of its level as a team of its own.</summary>
     void On(Session session, OfficialPvPTeamEntryRequestPacket request, List<ResponsePacket> answers)
@@ -273,6 +273,8 @@ partial class GameState
         info.current_join = room.memberNos.Count;
         info.maximum_join = room.maximumJoin;
         info.has_password = room.password.Length > 0;
+        info.password = room.password;
+        info.room_name = room.name;
         info.waitTime_sec = WaitLeft(room);
         info.duration_sec = room.timeLimitSec.ToString();
         info.rule = room.rule.ToString();
@@ -308,6 +310,7 @@ partial class GameState
             rankingScore = "0",
         }).ToArray();
         detail.teamInfoS = room.mode == PvpRoomMode.Official ? OfficialTeamsOf(room, asker) : new PvpRoomTeamInfo[0];
+        CountsOf(room, ref detail);
         return detail;
     }
 

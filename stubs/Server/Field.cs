@@ -121,7 +121,7 @@ partial class GameState
     /// <summary>The character's hit on a monster of its field: the HP falls, and the field hears it.</summary>
     void On(Session session, HitAttackRequestPacket request, List<ResponsePacket> answers)
     {
-        if (session.character == null) return;
+        if (session.character == null || HitRival(session, request, answers)) return;
         var mob = MobsOf(session.character).Find(m => m.seat == request.seatId);
         if (mob == null || mob.hp <= 0) return;
         int damage = HitDamageBase + HitDamagePerLevel * session.character.level;

@@ -215,7 +215,7 @@ partial class GameState
             else if (request is ChrInfoRequestPacket)
             {
                 var seat = ((ChrInfoRequestPacket)request).seatId;
-                var info = (ResponsePacket)ChrInfo(seat) ?? MobInfo(session, seat);
+                var info = (ResponsePacket)ChrInfo(seat, session) ?? MobInfo(session, seat);
                 if (info != null) answers.Add(info);
             }
             else if (request is PingRequestPacket)
@@ -712,7 +712,7 @@ partial class GameState
     }
 
     /// <summary>Who sits in a seat (null when nobody does: the client stops waiting by itself).</summary>
-    ChrInfoResponsePacket ChrInfo(SeatNo seat)
+    ChrInfoResponsePacket ChrInfo(SeatNo seat, Session asker = null)
     {
         foreach (var other in sessions)
         {
@@ -725,7 +725,7 @@ partial class GameState
             info.inProfession = c.jobNo;
             info.level = c.level;
             info.hp_rate_100 = 100;
-            info.teamType = GameConstants.TeamType.GOOD;
+            info.teamType = TeamSeenBy(asker, c);
             info.move_speed_rate = 1f;
             info.guild_no = c.guildNo;
             Guild guild;

@@ -141,6 +141,7 @@ partial class GameState
                 }
             }
         }
+        else OfficialTeamAsGuild(no, info, members);
         response.info = (GuildInfo)info;
         response.member_infoS = members.ToArray();
         answers.Add(response);

@@ -1,0 +1,84 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Job 27: a PvP room's battle, from the arena master's lobby to the arena, its fight and the way back.
+public class PvpTests
+{
+    const string MainUI = "UGUI(Clone)/_canvas/MainUI/MainUI/";
+
+    static string FieldName
+    {
+        get
+        {
+            var text = EngineLoop.FindActive(MainUI + "_fieldText/_fieldText");
+            return text != null ? text.GetComponent<UnityEngine.UI.Text>().text : null;
+        }
+    }
+
+    static void TypeInto(string input, string text)
+    {
+        GameStart.Tap(input);
+        Assert.True(EngineLoop.TypeText(text));
+    }
+
+    [Fact]
+    public void ARoomWithAPasswordIsJoinedFoughtToTheRivalsFallAndLeftForTheTown()
+    {
+        GameStart.ToField("Sabin");
+        using (var selma = new OtherPlayer("Selma"))
+        {
+            // Selma's room "Oak" has a password; the lobby lists it by its name
+            Assert.Equal(ServerApiResult.Success, selma.Exchange<PvpMakeRoomResponsePacket>(new PvpMakeRoomRequest(50100, 2, 20, 600, "", "oak7", FieldVsRule.PVP, 0, PvpRoomMode.PVP, 1, 1, 100,
+                true, PvRuleElement.TeamType.eALL, false, 0, 0, "Oak", false, 0)).result);
+            long room = selma.Exchange<PvpListRoomResponsePacket>(new PvpListRequest(false, 0, PvpRoomMode.PVP)).reserve_map_uid;
+            GameStart.TapNpc("ArenaMaster");
+            string bar = "PvRoomSearchWindow/m_BarRoot/Room" + room;
+            GameStart.Until(() => EngineLoop.FindActive(bar) != null, 600, "Selma's room listed");
+            Assert.Contains("Oak 1/2", GameStart.Screen());
+
+            // a wrong password is refused; the right one opens the room, which Sabin joins
+            GameStart.Tap(bar);
+            TypeInto("PvRoomPassInputWindow/m_PasswordInput", "oak");
+            GameStart.Tap("PvRoomPassInputWindow/m_OkButton");
+            GameStart.Until(() => GameStart.Screen().Contains("The password is wrong."), 300, "refused");
+            GameStart.Tap("OkWindow/Button");
+            Assert.Null(PvStartTimer.inst);
+            TypeInto("PvRoomPassInputWindow/m_PasswordInput", "oak7");
+            GameStart.Tap("PvRoomPassInputWindow/m_OkButton");
+            GameStart.Tap("PvRoomDetailWindow/m_JoinButton");
+            GameStart.Until(() => PvStartTimer.inst != null, 300, "count to the start");
+
+            // the owner starts it: the server moves both into the arena, and the lobby closes
+            Assert.Equal(ServerApiResult.Success, selma.Exchange<PvpForceStartResponsePacket>(new PvpForceStartRequest()).result);
+            selma.Receive<MobfieldChangeResponsePacket>();
+            selma.Exchange<MobfieldInResponse>(new MobfieldInRequest());
+            GameStart.Until(() => PvController.m_inst != null && FieldName == "Arena", 1200, "in the arena");
+            Assert.Null(PvRoomWindowManager.inst);
+            // Selma steps up to him: each sees the other
+            var at = PlayerController.inst.transform.position;
+            selma.Send(new MoveDetailRequestPacket(at.x, at.y, at.z, 0, 0, 0));
+            selma.Receive<MoveDetailResponsePacket>();
+            FieldPlayerController rival = null;
+            GameStart.Until(() => (rival = OPCManager.inst.FirstOrDefault(o => o.fieldPlayer.playerNo == selma.CharacterNo)) != null, 600, "Selma seen");
+            Assert.NotEqual(GameConstants.TeamType.GOOD, rival.fieldPlayer.teamType);
+
+            // Sabin hits her until she falls: her HP falls on both screens, and the fall is counted
+            GameStart.Tap(rival.name);
+            for (int i = 0; i < 20 && rival.stHpRate > 0; i++)
+            {
+                EngineLoop.Hold("MainUI/_skill/SkillTouchButton1", 10, Vector2.zero, () => EngineLoop.Frame());
+                EngineLoop.Frames(30);
+            }
+            Assert.Equal(0, rival.stHpRate);
+            Assert.Equal(0, selma.Receive<HitSkillResponsePacket>(h => h.inHitHpPercent == 0).inHitHpPercent);
+            var players = selma.Exchange<PvpRoomDetailResponsePacket>(new PvpRoomDetailRequest(room)).info.Value.playerInfoS;
+            Assert.Equal("1", players.Single(p => p.name == "Sabin").all_kill_count);
+
+            // the time limit ends it, and Sabin is back in the town with the main UI as before
+            GameStart.Until(() => { selma.Send(new PvpRoomDetailRequest(room)); return !PvController.m_inst.IsGameFighting(); }, 3000, "battle over");
+            GameStart.Until(() => PvController.m_inst == null && FieldName == "Starting Town", 1200, "back in town");
+            Assert.False(UIManager.inst.mainUI.exitButtonExist);
+        }
+    }
+}
