@@ -99,6 +99,27 @@ partial class GameState
         detail.winTeamIndex = best > 0 && winners.Length == 1 ? Array.IndexOf(detail.teamInfoS, winners[0]) : 0;
     }
 
+    /// <summary>The members of the asker's room, each on its side as the asker sees it, with its kills (its score).</summary>
+    void On(Session session, PvpRoomPlayerDetailRequest request, List<ResponsePacket> answers)
+    {
+        var room = RoomOf(session.character);
+        var response = new PvpRoomPlayerDetailResponsePacket { infoS = new PvpRoomPalyerInfo[0] };
+        if (room != null)
+        {
+            response.infoS = room.memberNos.Select(no => FindCharacter(no)).Where(c => c != null).Select(c => new PvpRoomPalyerInfo
+            {
+                character_no = c.no,
+                name = c.name,
+                base_lv = c.level,
+                team_type = TeamSeenBy(session, c),
+                score = CountOf(roomKills, room, c.no),
+                all_kill_count = CountOf(roomKills, room, c.no).ToString(),
+                rankingScore = "0",
+            }).ToArray();
+        }
+        answers.Add(response);
+    }
+
     /// <summary>A team's members (no team number: the asker's own team): its leader, the one member here.</summary>
     void On(Session session, OPvPTeamMemberRequest request, List<ResponsePacket> answers)
     {
