@@ -5,16 +5,7 @@ using Xunit;
 // Job 27: an official PvP battle of the tournament desk's qualifying, from the matching to its result and the way back.
 public class OfficialPvTests
 {
-    const string MainUI = "UGUI(Clone)/_canvas/MainUI/MainUI/";
-
-    static string FieldName
-    {
-        get
-        {
-            var text = EngineLoop.FindActive(MainUI + "_fieldText/_fieldText");
-            return text != null ? text.GetComponent<UnityEngine.UI.Text>().text : null;
-        }
-    }
+    static string FieldName { get { return PvpTests.FieldName; } }
 
     [Fact]
     public void TheBattleEndsInTheTeamsResultAndItsExitReturnsToTheReception()

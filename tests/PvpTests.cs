@@ -7,7 +7,8 @@ public class PvpTests
 {
     const string MainUI = "UGUI(Clone)/_canvas/MainUI/MainUI/";
 
-    static string FieldName
+    /// <summary>The field's name on the main UI.</summary>
+    internal static string FieldName
     {
         get
         {
