@@ -77,6 +77,8 @@ public class RoomTests
         GameStart.Until(() => EngineLoop.FindActive(Edit + "/Furnitures/Oak Table") != null, 300, "the table in the room");
         PlayerController.inst.transform.position += new Vector3(-2, 0, 1);
         GameStart.Tap(Edit + "/Furnitures/Oak Table");
+        // the edit panel marks the piece (EffectData's MARKER_W)
+        GameStart.Until(() => GameStart.Field(Object.FindObjectOfType<FurnitureControl.FurnitureEditWindow>(), "m_target_effect") != null, 100, "the marker");
         GameStart.Tap(Edit + "/FurnitureControl/FurnitureEditWindow/m_move_button_label");
         GameStart.Until(() => GameStart.Screen().Contains("The Oak Table is moved here"), 300, "moved");
         GameStart.Tap(Ok);
@@ -85,6 +87,14 @@ public class RoomTests
         PublishLayout();
         GameStart.Until(() => UIManager.MainUIVisible && EngineLoop.FindActive(Edit) == null, 100, "the editing ended");
         Assert.True((bool)GameStart.Field(MyRoomOf(NetManager.inst.mainPlayer.playerNo), "published"));
+        LeaveByTheGate();
+    }
+
+    /// <summary>From where the player enters a room, its gate ahead (its FieldPortalData row) leads back to the town.</summary>
+    static void LeaveByTheGate()
+    {
+        PlayerController.inst.transform.position = Vector3.zero;
+        FieldTests.WalkTo(new Vector2(0, 100), 1, "Starting Town");
     }
 
     /// <summary>Job 15: a character without a room visits the model room from the room keeper's window.</summary>
@@ -254,6 +264,9 @@ public class RoomTests
         GameStart.Until(() => GameStart.Screen().Contains("The Oak Table was sold"), 300, "sold");
         Assert.Empty((IList)GameStart.Field(room, "garage"));
         Assert.Equal(10, (int)GameStart.Field(Server("FindCharacter", NetManager.inst.mainPlayer.playerNo), "money"));
+        GameStart.Tap(Ok);
+        GameStart.Tap(Housing + "/m_close_button_label");
+        LeaveByTheGate();
     }
 
     /// <summary>The points of the guild of the character (job 10 gets them by handing in items).</summary>
@@ -366,6 +379,7 @@ public class RoomTests
         Assert.Contains(bag.Cast<InventoryListResponsePacket.Bag>(), b => b.itemNo == 70101 && b.itemCount == 1);
         GameStart.Tap(Farm + "/m_close_button_label");
         GameStart.Until(() => UIManager.MainUIVisible && EngineLoop.FindActive("UI Root (2D)/UIClient") == null, 100, "the farm closed");
+        LeaveByTheGate();
     }
 
     /// <summary>Asks the house to make a table: an empty frame, the category, the materials, yes.</summary>
