@@ -56,6 +56,7 @@ public class GuildTests
         GameStart.Tap("UI Root (2D)/GuildInfoWindow/StatusButton");
         GameStart.Tap("UI Root (2D)/GuildStatusWindow/LvUpInfoButton");
         GameStart.Tap("UI Root (2D)/GuildLevelUpInfoWindow/LvUpButton");
+        GameStart.Until(() => GameStart.Screen().Contains("The guild rose to Lv2."), 300, "the level-up text (its own number, not the notice mail's)");
         GameStart.Tap("UI Root (2D)/GuildLevelUpWindow/OKButton");
         GameStart.Tap("UI Root (2D)/GuildStatusWindow/StyleButton");
         GameStart.Tap("UI Root (2D)/GuildStyleListDetailWindow/CloseButton");
