@@ -24,7 +24,7 @@ public class GuildStyleBar : MonoBehaviour
 		m_EventReceiver = event_receiver;
 		m_CallWhenSelected = call_when_selected;
 		StyleElement = element;
-		m_NameLabel.text = element != null ? element.style_description : string.Empty;
+		m_NameLabel.text = GuildUtil.CreateGuildStyleDescription(element, null);
 		SelectExec(false);
 	}
 
@@ -34,6 +34,7 @@ public class GuildStyleBar : MonoBehaviour
 		InfoUpdate(event_receiver, call_when_selected, element);
 		EnableInfo = enable_info;
 		StatusInfo = status_info;
+		m_NameLabel.text = GuildUtil.CreateGuildStyleDescription(element, status_info);
 		m_NameLabel.color = enable_info.HasValue ? Color.white : Color.gray;
 	}
 
