@@ -65,6 +65,8 @@ public class GuildTests
         GameStart.TapNpc("GuildMaster");
         GameStart.Tap("UI Root (2D)/GuildNpcMenu/StyleSelectButton");
         GameStart.Tap("UI Root (2D)/OkWindow/Button");
+        GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildStyleMenuWindow/m_styleBarGrid/GuildStyleBar") != null, 300, "the style bars");
+        Assert.DoesNotContain("{0}%", GameStart.Screen());
         GameStart.Tap("UI Root (2D)/GuildStyleMenuWindow/m_styleBarGrid/GuildStyleBar");
         GameStart.Until(() => GameStart.Screen().Contains("Merchant style: members sell items for 5% more."), 300, "styles");
         GameStart.Tap("UI Root (2D)/GuildStyleMenuWindow/CloseButton");
@@ -126,11 +128,15 @@ public class GuildTests
         GameStart.Run(NetManager.inst, Made("Hawks"));
         GameStart.Tap(Menu + "OnGuildBoard");
         GameStart.Tap("UI Root (2D)/GuildBoardMenu/RecruitButton");
+        // the maximum level typed reaches the recruit request
+        GameStart.Tap("UI Root (2D)/GuildAsyncRecruitWindow/LimitMaxLvInput");
+        Assert.True(EngineLoop.TypeText("60"));
         GameStart.Tap("UI Root (2D)/GuildAsyncRecruitWindow/EnterButton");
         GameStart.Tap("UI Root (2D)/OkWindow/Button");
         using (var member = new OtherPlayer("Jack"))
         {
             var guild = member.Exchange<GuildRecruitListRespons>(new GuildRecruitListRequestOrder(0, false)).infoS.Single(g => g.name == "Hawks");
+            Assert.Equal((1, 60), (guild.min_lv, guild.max_lv));
             Assert.Equal(ServerApiResult.SUCCESS, member.Exchange<GuildApplicationSetRespons>(new GuildApplicationSetRequest(null, true, guild.guild_no, null)).result);
             GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_menuIconPanel/Apply");
             GameStart.Tap("UI Root (2D)/ApplyCheckWindow/GuildApplyButton");

@@ -30,7 +30,7 @@ public class MailTests
             GameStart.Tap(Root + "MailMakeWindow/AttachItem");
             GameStart.Until(() => GameStart.Screen().Contains("Gift Ribbon"), 300, "the bag");
             GameStart.Tap(Root + "AttachItemSelectDetailWindow/AttachButton");
-            GameStart.Tap(Root + "MailMakeWindow/m_SubjectInput");
+            GameStart.Tap(Root + "MailMakeWindow/SubjectInput");
             Assert.True(EngineLoop.TypeText("Ribbons"));
             Assert.Contains("Gift Ribbonx3", GameStart.Screen());
             GameStart.Tap(Root + "MailMakeWindow/TransmissionButton");
@@ -72,6 +72,9 @@ public class MailTests
         Social.OpenMenu("OnMail");
         GameStart.Tap(Root + "MailMenuWindow/MakeButton");
         GameStart.Until(() => GameStart.Screen().Contains("Items can be attached from level 10."), 300, "attachment locked");
+        GameStart.Tap(Root + "MailMakeWindow/AttachItem");
+        EngineLoop.Frames(30);
+        Assert.Null(EngineLoop.FindActive(Root + "AttachItemSelectBagWindow"));
         GameStart.Tap(Root + "MailMakeWindow/TransmissionButton");
         GameStart.Until(() => GameStart.Screen().Contains("Choose who the mail goes to."), 300, "no address");
         Assert.Null(EngineLoop.FindActive(Root + "YesNoWindow"));
