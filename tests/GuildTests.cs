@@ -222,6 +222,7 @@ public class GuildTests
         GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildGuardianDeliverWindow/m_BarScrollPanel/m_BarRoot/Bar#2") != null, 300, "facility's items");
         TapWhenOn("UI Root (2D)/GuildGuardianDeliverWindow/m_BarScrollPanel/m_BarRoot/Bar/m_CountInput/m_UpArrow#2");
         TapWhenOn("UI Root (2D)/GuildGuardianDeliverWindow/m_BarScrollPanel/m_BarRoot/Bar/m_CountInput/m_UpArrow#2");
+        GameStart.Until(() => GameStart.Screen().Contains("To go: 60Exp"), 100, "the exp still to go");
         TapWhenOn("UI Root (2D)/GuildGuardianDeliverWindow/OKButton");
         GameStart.Until(() => GameStart.Screen().Contains("Items handed in for Training Yard."), 100, "handed in");
         GameStart.Tap("UI Root (2D)/OkWindow/Button");
