@@ -56,6 +56,7 @@ public class GuildTests
         GameStart.Tap("UI Root (2D)/GuildInfoWindow/StatusButton");
         GameStart.Tap("UI Root (2D)/GuildStatusWindow/LvUpInfoButton");
         GameStart.Tap("UI Root (2D)/GuildLevelUpInfoWindow/LvUpButton");
+        GameStart.Until(() => GameStart.Screen().Contains("The guild rose to Lv2."), 300, "the level-up text (its own number, not the notice mail's)");
         GameStart.Tap("UI Root (2D)/GuildLevelUpWindow/OKButton");
         GameStart.Tap("UI Root (2D)/GuildStatusWindow/StyleButton");
         GameStart.Tap("UI Root (2D)/GuildStyleListDetailWindow/CloseButton");
@@ -64,6 +65,8 @@ public class GuildTests
         GameStart.TapNpc("GuildMaster");
         GameStart.Tap("UI Root (2D)/GuildNpcMenu/StyleSelectButton");
         GameStart.Tap("UI Root (2D)/OkWindow/Button");
+        GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildStyleMenuWindow/m_styleBarGrid/GuildStyleBar") != null, 300, "the style bars");
+        Assert.DoesNotContain("{0}%", GameStart.Screen());
         GameStart.Tap("UI Root (2D)/GuildStyleMenuWindow/m_styleBarGrid/GuildStyleBar");
         GameStart.Until(() => GameStart.Screen().Contains("Merchant style: members sell items for 5% more."), 300, "styles");
         GameStart.Tap("UI Root (2D)/GuildStyleMenuWindow/CloseButton");
@@ -125,11 +128,15 @@ public class GuildTests
         GameStart.Run(NetManager.inst, Made("Hawks"));
         GameStart.Tap(Menu + "OnGuildBoard");
         GameStart.Tap("UI Root (2D)/GuildBoardMenu/RecruitButton");
+        // the maximum level typed reaches the recruit request
+        GameStart.Tap("UI Root (2D)/GuildAsyncRecruitWindow/LimitMaxLvInput");
+        Assert.True(EngineLoop.TypeText("60"));
         GameStart.Tap("UI Root (2D)/GuildAsyncRecruitWindow/EnterButton");
         GameStart.Tap("UI Root (2D)/OkWindow/Button");
         using (var member = new OtherPlayer("Jack"))
         {
             var guild = member.Exchange<GuildRecruitListRespons>(new GuildRecruitListRequestOrder(0, false)).infoS.Single(g => g.name == "Hawks");
+            Assert.Equal((1, 60), (guild.min_lv, guild.max_lv));
             Assert.Equal(ServerApiResult.SUCCESS, member.Exchange<GuildApplicationSetRespons>(new GuildApplicationSetRequest(null, true, guild.guild_no, null)).result);
             GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_menuIconPanel/Apply");
             GameStart.Tap("UI Root (2D)/ApplyCheckWindow/GuildApplyButton");
@@ -215,6 +222,7 @@ public class GuildTests
         GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildGuardianDeliverWindow/m_BarScrollPanel/m_BarRoot/Bar#2") != null, 300, "facility's items");
         TapWhenOn("UI Root (2D)/GuildGuardianDeliverWindow/m_BarScrollPanel/m_BarRoot/Bar/m_CountInput/m_UpArrow#2");
         TapWhenOn("UI Root (2D)/GuildGuardianDeliverWindow/m_BarScrollPanel/m_BarRoot/Bar/m_CountInput/m_UpArrow#2");
+        GameStart.Until(() => GameStart.Screen().Contains("To go: 60Exp"), 100, "the exp still to go");
         TapWhenOn("UI Root (2D)/GuildGuardianDeliverWindow/OKButton");
         GameStart.Until(() => GameStart.Screen().Contains("Items handed in for Training Yard."), 100, "handed in");
         GameStart.Tap("UI Root (2D)/OkWindow/Button");
