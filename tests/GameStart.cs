@@ -204,6 +204,12 @@ static class GameStart
     {
         ToTerms();
         Run(NetManager.inst, Made(name));
+        // a character that has played: its tutorial is complete, so its login goes to its field
+        Locked(() =>
+        {
+            var records = State.GetType().GetMethod("RecordsOf", All).Invoke(State, new[] { Characters[0] });
+            records.GetType().GetField("tutorialCleared").SetValue(records, true);
+        });
         Tap("YesNoCancelDialog/_yesButton");
         Tap("DirectionSkipPanel/_skipButton");
         Until(() => EngineLoop.ActiveScene == "SceneCharaMaking", 600, "character creation");
@@ -215,8 +221,17 @@ static class GameStart
     }
 
     /// <summary>Boots with a new account, makes a character named name at character creation, logs it in from
-    /// selection through the channel choice and waits for the field's main UI, as the README's start does.</summary>
+    /// selection through the channel choice, leaves the tutorial and waits for the field's main UI, as the README's start does.</summary>
     public static void ToField(string name)
+    {
+        LogIn(name);
+        LeaveTutorial();
+        Until(() => UIManager.inst != null && UIManager.inst.mainUI != null && MainUIShowsField(), 3000, "field");
+    }
+
+    /// <summary>Boots with a new account, makes a character named name at character creation and logs it in from
+    /// selection through the channel choice.</summary>
+    public static void LogIn(string name)
     {
         ToCreation();
         var creation = UnityEngine.Object.FindObjectOfType<CharacterCreateWindowManager>();
@@ -228,7 +243,16 @@ static class GameStart
             && Screen().Contains(name), 1200, "character selection lists " + name);
         Tap("UI Root (2D)/CharacterSelectWindow/m_LoginButton");
         Tap("UI Root (2D)/ChannelSelectWindow/OKButton");
-        Until(() => UIManager.inst != null && UIManager.inst.mainUI != null && MainUIShowsField(), 3000, "field");
+    }
+
+    /// <summary>A new character's first login enters the tutorial's map: past its first message, the character walks
+    /// back into the map's gate and stops the tutorial there, which takes it to the starting town.</summary>
+    static void LeaveTutorial()
+    {
+        Tap("PagedMessageWindow/_nextButton", 3000);
+        Until(() => UIManager.MainUIVisible, 100, "the tutorial's controls");
+        for (int i = 0; i < 30 && EngineLoop.FindActive("UI Root (2D)/YesNoWindow") == null; i++) EngineLoop.Hold("MainUI/_stick", 5, new Vector2(0, -100), () => EngineLoop.Frame());
+        Tap("UI Root (2D)/YesNoWindow/m_YesButtonLabel");
     }
 
     static bool MainUIShowsField()

@@ -8,6 +8,8 @@ using UnityEngine;
 public class MobfieldChangeResponsePacket : ResponsePacket
 {
     public override PacketType packetType { get { return PacketType.PACKET_TYPE_MOBFIELDCHANGE; } }
+    /// <summary>Whether the character's tutorial is complete (the login reads it).</summary>
+    public bool isCompleteTutorial;
 }
 
 public class MobfieldDeadReturnRequest : RequestPacket<MobfieldDeadReturnResponse>

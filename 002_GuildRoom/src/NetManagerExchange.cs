@@ -259,6 +259,12 @@ public partial class NetManager : MonoBehaviour
             yield break;
         }
 
+        // the login's answer says whether the character's tutorial is complete: without it, its first login enters the tutorial's map
+        if (!(isCompleteTutorial = fieldChangePacket.isCompleteTutorial) && mapNo == 0)
+        {
+            yield return StartLoginInternal(playerInfo, isLogin, requestChannel, tutorialMapNo, isAvaUpdate, isCheckAppVersion, retryCount);
+            yield break;
+        }
         isLogined = true;
         reloginState = ReloginState.Off;
         yield return ChangeFieldTask(fieldChangePacket);
@@ -363,6 +369,9 @@ public partial class NetManager : MonoBehaviour
         DestroyLoadingWindow();
         UIManager.MainUIVisible = true;
         SceneManager.inst.ReserveMapNamePlateShow(SceneManager.currentField.field_jname, 0f);
+        // the tutorial's map makes the tutorial, which goes with the map; a field that TutorialFlowManager names makes that
+        if (fieldIn.inFieldNumber == tutorialMapNo) new GameObject("TutorialManager", typeof(TutorialManager)).transform.parent = m_FieldMap.transform;
+        if (TutorialFlowManager.IsGeneratable(fieldIn.inFieldNumber)) TutorialFlowManager.Create();
     }
 
     public Coroutine ChannelChange(int requestChannel)

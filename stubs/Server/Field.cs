@@ -60,7 +60,8 @@ partial class GameState
     /// <summary>The monsters of the field and channel the character stands in (made from the data the first time).</summary>
     List<Mob> MobsOf(Character c)
     {
-        string key = c.fieldNo + "/" + c.channelNo;
+        // the tutorial's map is each character's own
+        string key = c.fieldNo + "/" + (c.fieldNo == NetManager.tutorialMapNo ? "c" + c.no : c.channelNo.ToString());
         List<Mob> list;
         if (mobs.TryGetValue(key, out list)) return list;
         list = new List<Mob>();

@@ -399,6 +399,7 @@ partial class GameState
             }
             var change = new MobfieldChangeResponsePacket();
             Set(change, "mapNo", session.character != null ? session.character.fieldNo : field);
+            change.isCompleteTutorial = session.character != null && RecordsOf(session.character).tutorialCleared;
             answers.Add(change);
             return;
         }

@@ -1,6 +1,6 @@
 /*
  * Message box of NPC talk and guidance that shows a long text page by page (kLinesPerPage lines a
- * page) with the speaker's name. A tap (or submit, or the back key) turns to the next page; after
+ * page; "<next>" in the text starts a new page) with the speaker's name. A tap (or submit, or the back key) turns to the next page; after
  * the last one the window closes and calls the close action. Taps are ignored for the first
  * delay seconds after it opens.
  */
@@ -52,10 +52,13 @@ namespace UGUI
         {
             _nameText.text = name ?? string.Empty;
             _pages.Clear();
-            string[] lines = UIUtil.GetModifiedMessage(message ?? string.Empty).Split('\n');
-            for (int i = 0; i < lines.Length; i += kLinesPerPage)
+            foreach (string part in UIUtil.GetModifiedMessage(message ?? string.Empty).Split(new[] { "<next>" }, StringSplitOptions.None))
             {
-                _pages.Add(string.Join("\n", lines, i, Math.Min(kLinesPerPage, lines.Length - i)));
+                string[] lines = part.Split('\n');
+                for (int i = 0; i < lines.Length; i += kLinesPerPage)
+                {
+                    _pages.Add(string.Join("\n", lines, i, Math.Min(kLinesPerPage, lines.Length - i)));
+                }
             }
             _pageIndex = 0;
             _messageText.text = _pages[0];
