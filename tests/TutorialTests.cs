@@ -14,12 +14,13 @@ public class TutorialTests
         return (bool)GameStart.Field(records, "tutorialCleared");
     }
 
-    /// <summary>Walks up to the tutorial's monster and hits it until the exit's question shows or the character falls.</summary>
+    /// <summary>Walks up to the tutorial's monster and hits it until the battle ends: the monster falls (the exit's question
+    /// shows) or the character does (it returns to the map's center at once).</summary>
     static void Fight()
     {
         GameStart.Until(() => SceneManager.mobManager.Any(), 300, "the tutorial's monster");
         EngineLoop.Hold("MainUI/_stick", 20, new Vector2(0, 100), () => EngineLoop.Frame());
-        for (int i = 0; i < 15 && EngineLoop.FindActive("UI Root (2D)/YesNoWindow") == null && !PlayerController.inst.IsDead; i++)
+        for (int i = 0; i < 15 && TutorialManager.inst && TutorialManager.inst.m_Progress == TutorialManager.TutorialProgress.BATTLE; i++)
         {
             EngineLoop.Hold("MainUI/_skill/SkillTouchButton1", 10, Vector2.zero, () => EngineLoop.Frame());
             EngineLoop.Frames(30);
@@ -75,8 +76,7 @@ public class TutorialTests
         var me = GameStart.Characters[0];
         GameStart.Locked(() => me.GetType().GetField("hp").SetValue(me, 10));
         Fight();
-        Assert.True(PlayerController.inst.IsDead);
-        // back at the map's center, standing again, the retry is offered: the easy monster takes its place
+        // the fall: back at the map's center, standing again, the retry is offered: the easy monster takes its place
         GameStart.Tap("UI Root (2D)/TutorialBattleRetryWindow/EasyTryButton", 1200);
         Assert.False(PlayerController.inst.IsDead);
         GameStart.Until(() => SceneManager.mobManager.Any(m => m.fieldPlayer.playerName == "Training Slime"), 300, "the easy monster");

@@ -46,6 +46,8 @@ class Session
     {
         this.client = client;
         this.state = state;
+        // each answer goes out as it is written, as the client's own socket sends (no wait for the last one's acknowledgement)
+        client.NoDelay = true;
         stream = client.GetStream();
     }
 
