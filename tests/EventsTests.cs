@@ -106,6 +106,7 @@ public class EventsTests
         var chara = GameStart.Characters.Cast<object>().Single();
         var records = state.GetType().GetMethod("RecordsOf", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(state, new[] { chara });
         ((System.Collections.Generic.Dictionary<int, bool>)records.GetType().GetField("cleared").GetValue(records))[1015] = true;
+        records.GetType().GetField("tutorialCleared").SetValue(records, true); // its login goes to its field, past the tutorial
         GameStart.Tap("UGUI(Clone)/_preNGUICanvas/WebView/PaidShopWebViewWindow/_closeButton");
         GameStart.Tap("SceneTitle/GameStartButton");
         GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/CharacterSelectWindow/m_LoginButton") != null && GameStart.Screen().Contains("Pikka"), 1200, "Pikka to log in");

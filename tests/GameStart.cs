@@ -204,12 +204,6 @@ static class GameStart
     {
         ToTerms();
         Run(NetManager.inst, Made(name));
-        // a character that has played: its tutorial is complete, so its login goes to its field
-        Locked(() =>
-        {
-            var records = State.GetType().GetMethod("RecordsOf", All).Invoke(State, new[] { Characters[0] });
-            records.GetType().GetField("tutorialCleared").SetValue(records, true);
-        });
         Tap("YesNoCancelDialog/_yesButton");
         Tap("DirectionSkipPanel/_skipButton");
         Until(() => EngineLoop.ActiveScene == "SceneCharaMaking", 600, "character creation");
