@@ -15,7 +15,7 @@ public class TutorialTests
     }
 
     /// <summary>Walks up to the tutorial's monster and hits it until the battle ends: the monster falls (the exit's question
-    /// shows) or the character does (it returns to the map's center at once).</summary>
+    /// shows) or the character does (it enters the map again at once).</summary>
     static void Fight()
     {
         GameStart.Until(() => SceneManager.mobManager.Any(), 300, "the tutorial's monster");
@@ -76,7 +76,7 @@ public class TutorialTests
         var me = GameStart.Characters[0];
         GameStart.Locked(() => me.GetType().GetField("hp").SetValue(me, 10));
         Fight();
-        // the fall: back at the map's center, standing again, the retry is offered: the easy monster takes its place
+        // the fall: in the map again, standing, the retry is offered: the easy monster takes its place
         GameStart.Tap("UI Root (2D)/TutorialBattleRetryWindow/EasyTryButton", 1200);
         Assert.False(PlayerController.inst.IsDead);
         GameStart.Until(() => SceneManager.mobManager.Any(m => m.fieldPlayer.playerName == "Training Slime"), 300, "the easy monster");

@@ -71,7 +71,7 @@ public class TutorialManager : MonoBehaviour
             SaveProgress();
             yield return CommonApi.CallTutorialSpecialPopMobStart(result => { }, TUTORIAL_NORMAL_MONSTER, TUTORIAL_MONSTER_LEVEL, new Vector3(0f, 0f, TUTORIAL_MONSTER_DISTANCE));
         }
-        // the battle ends with the monster's fall (the exit) or the player's (NetManager), who returns to the map's center for the retry
+        // the battle ends with the monster's fall (the exit) or the player's (NetManager), who enters the map again for the retry
         yield return new WaitWhile(() => m_Progress == TutorialProgress.BATTLE);
         if (m_Progress == TutorialProgress.TUTORIAL_END) yield return Step<TutorialExitTransfer>();
         else GameCommandApi.RequestCommand("mapchange", NetManager.tutorialMapNo);
