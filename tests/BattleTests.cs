@@ -368,8 +368,11 @@ public class BattleTests
         }
         // entered, the desk shows the qualifying rounds, whose ranking lists both teams
         GameStart.Tap("OfficialPvPreliminaryMenuWindow/RankingButton");
-        GameStart.Until(() => EngineLoop.FindActive("OfficialPvRankingWindow") != null && GameStart.Screen().Contains("Bertram's team"), 600, "the ranking");
-        Assert.Contains("Ardith", GameStart.Screen());
+        // (read from its bars: a listing shows same-named bars by the first one's labels)
+        System.Func<string[]> ranked = () => Object.FindObjectOfType<OfficialPvRankingWindow>() is OfficialPvRankingWindow w
+            ? ((System.Collections.Generic.List<GvgRankingBar>)GameStart.Field(w, "m_BarList")).Where(b => b.gameObject.activeSelf).Select(b => b.RankInfo.name).ToArray() : new string[0];
+        GameStart.Until(() => ranked().Contains("Bertram's team"), 600, "the ranking");
+        Assert.Contains("Ardith", ranked());
     }
 
     [Fact]

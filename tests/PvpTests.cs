@@ -24,7 +24,7 @@ public class PvpTests
     }
 
     [Fact]
-    public void ARoomWithAPasswordIsJoinedFoughtToTheRivalsFallAndLeftForTheTown()
+    public void ARoomWithAPasswordIsJoinedFoughtToTheRivalsFallAndLeftByItsExitButton()
     {
         GameStart.ToField("Sabin");
         using (var selma = new OtherPlayer("Selma"))
@@ -44,7 +44,7 @@ public class PvpTests
             GameStart.Tap("PvRoomPassInputWindow/m_OkButton");
             GameStart.Until(() => GameStart.Screen().Contains("The password is wrong."), 300, "refused");
             GameStart.Tap("OkWindow/Button");
-            Assert.Null(PvStartTimer.inst);
+            Assert.True(PvStartTimer.inst == null, "no count");
             TypeInto("PvRoomPassInputWindow/m_PasswordInput", "oak7");
             GameStart.Tap("PvRoomPassInputWindow/m_OkButton");
             GameStart.Tap("PvRoomDetailWindow/m_JoinButton");
@@ -76,9 +76,13 @@ public class PvpTests
             var players = selma.Exchange<PvpRoomDetailResponsePacket>(new PvpRoomDetailRequest(room)).info.Value.playerInfoS;
             Assert.Equal("1", players.Single(p => p.name == "Sabin").all_kill_count);
 
-            // the time limit ends it, and Sabin is back in the town with the main UI as before
-            GameStart.Until(() => { selma.Send(new PvpRoomDetailRequest(room)); return !PvController.m_inst.IsGameFighting(); }, 3000, "battle over");
+            // Sabin gives up by the exit button: asked, he is back in the town with the main UI as before the battle
+            GameStart.Tap(MainUI + "_exitButton");
+            GameStart.Until(() => GameStart.Screen().Contains("Leave here and go back?"), 300, "asked");
+            GameStart.Tap("YesNoWindow/m_YesButtonLabel");
             GameStart.Until(() => PvController.m_inst == null && FieldName == "Starting Town", 1200, "back in town");
+            EngineLoop.Frames(2);
+            Assert.Equal(0, ((GameObject)GameStart.Field(UIManager.inst.mainUI, "_pvpPanelRoot")).transform.childCount);
             Assert.False(UIManager.inst.mainUI.exitButtonExist);
         }
     }
