@@ -56,6 +56,7 @@ public class PvpTests
             selma.Exchange<MobfieldInResponse>(new MobfieldInRequest());
             GameStart.Until(() => PvController.m_inst != null && FieldName == "Arena", 1200, "in the arena");
             Assert.Null(PvRoomWindowManager.inst);
+            GameStart.Until(() => GameStart.Screen().Contains("2/2"), 300, "the member count");
             // Selma steps up to him: each sees the other
             var at = PlayerController.inst.transform.position;
             selma.Send(new MoveDetailRequestPacket(at.x, at.y, at.z, 0, 0, 0));
