@@ -93,7 +93,14 @@ public static class Program
                 break;
             case "list":
                 Console.WriteLine("scene: " + EngineLoop.ActiveScene);
-                foreach (var path in EngineLoop.ListOpen()) Console.WriteLine("  " + path + TextOf(path));
+                // rows that share a path are told apart as PATH#N, so each shows its own label
+                var rows = new System.Collections.Generic.Dictionary<string, int>();
+                foreach (var path in EngineLoop.ListOpen())
+                {
+                    rows.TryGetValue(path, out int row);
+                    rows[path] = ++row;
+                    Console.WriteLine("  " + path + TextOf(path + "#" + row));
+                }
                 break;
             default:
                 Console.WriteLine(Help);

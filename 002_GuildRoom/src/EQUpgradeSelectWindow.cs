@@ -14,8 +14,6 @@ public class EQUpgradeSelectWindow : UiPanelControl
 
 	[SerializeField]
 	ScrollBarPanel_lambda m_ItemList;
-	[SerializeField]
-	GameObject m_CloseButton;
 
 	List<InventoryListResponsePacket.Bag> m_Items = new List<InventoryListResponsePacket.Bag>();
 
@@ -29,7 +27,6 @@ public class EQUpgradeSelectWindow : UiPanelControl
 	protected override void Awake()
 	{
 		base.Awake();
-		AddRedirectComponentToChild(m_CloseButton);
 		m_ItemList.BarClickFunc = OnBarClick;
 	}
 
@@ -70,7 +67,7 @@ public class EQUpgradeSelectWindow : UiPanelControl
 
 	public override void OnChildClick(GameObject component)
 	{
-		if (component == m_CloseButton)
+		if (component.name == "CloseButton")
 		{
 			OnBackKey();
 		}

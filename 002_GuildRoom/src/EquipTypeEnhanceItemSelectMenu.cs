@@ -13,8 +13,6 @@ public class EquipTypeEnhanceItemSelectMenu : UiPanelControl
 {
 	[SerializeField]
 	UIGrid m_SlotGrid;
-	[SerializeField]
-	GameObject m_CloseButton;
 
 	Action<EquipListResponsePacket.EquipParts> m_Result;
 	readonly Dictionary<GameObject, EquipTypeEnhanceManager.EquipItemInfo> m_Slots = new Dictionary<GameObject, EquipTypeEnhanceManager.EquipItemInfo>();
@@ -24,12 +22,6 @@ public class EquipTypeEnhanceItemSelectMenu : UiPanelControl
 		EquipTypeEnhanceItemSelectMenu menu = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/EquipTypeEnhanceMenu/EquipTypeEnhanceItemSelectMenu").GetComponent<EquipTypeEnhanceItemSelectMenu>();
 		menu.m_Result = result;
 		return menu;
-	}
-
-	protected override void Awake()
-	{
-		base.Awake();
-		AddRedirectComponentToChild(m_CloseButton);
 	}
 
 	/// <summary>装備中のアイテムを並べ直す</summary>
@@ -70,7 +62,7 @@ public class EquipTypeEnhanceItemSelectMenu : UiPanelControl
 				EquipTypeEnhanceManager.inst.ChangeState(EquipTypeEnhanceManager.State.EnhanceTypeSelect);
 			}
 		}
-		else if (component == m_CloseButton)
+		else if (component.name == "CloseButton")
 		{
 			OnBackKey();
 		}

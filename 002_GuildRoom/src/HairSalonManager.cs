@@ -34,8 +34,9 @@ public class HairSalonManager : MonoBehaviour
         Instance = this;
         GameObject model = new GameObject("HairSalonModel");
         model.transform.SetParent(transform, false);
-        model.AddComponent<FieldPlayer>();
+        FieldPlayer player = model.AddComponent<FieldPlayer>();
         Model = model.AddComponent<FieldPlayerController>();
+        Model.fieldPlayer = player;
         UIManager.MainUIVisible = false;
         m_Menu = HairSalonMenu.Create();
     }

@@ -63,8 +63,8 @@ public class SoundConfig {
 	public void Save() {
 		PlayerPrefs.SetInt("OptionSoundIsMuteBGM", isMuteBgm ? 1 : 0);
 		PlayerPrefs.SetInt("OptionSoundIsMuteSE", isMuteSe ? 1 : 0);
-		PlayerPrefs.SetInt("OptionSoundBGMVol", (int)(bgmVolume * 100f));
-		PlayerPrefs.SetInt("OptionSoundSEVol", (int)(seVolume * 100f));
+		PlayerPrefs.SetInt("OptionSoundBGMVol", Mathf.RoundToInt(bgmVolume * 100f));
+		PlayerPrefs.SetInt("OptionSoundSEVol", Mathf.RoundToInt(seVolume * 100f));
 	}
 
 	public void SetDefault() {

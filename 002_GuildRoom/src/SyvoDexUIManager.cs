@@ -367,10 +367,11 @@ public class SyvoDexUIManager : MonoBehaviour
             {
                 foreach ( var item in res.retrieveItems )
                 {
-                    // Only itemNo and serialCode come from the server; itemElement and index are
+                    // itemNo, itemCount and serialCode come from the server; itemElement and index are
                     // filled in the loop below.
                     var data = new SyvoDexUIManager.SyvoDexData();
                     data.bag.itemNo = item.itemNo;
+                    data.bag.itemCount = item.itemCount;
                     data.serialCode = item.serialCode;
                     bags.Add( data );
                 }

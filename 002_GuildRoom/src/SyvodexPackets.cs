@@ -71,11 +71,12 @@ public class SyvodexItemListResponsePacket : ResponsePacket
     public ServerApiResult result;
     public RetrieveItem[] retrieveItems;
 
-    /// <summary>An item kept in the SyvoDex: its number and the serial code that retrieves it.</summary>
+    /// <summary>An item kept in the SyvoDex: its number, the serial code that retrieves it and the count kept.</summary>
     public struct RetrieveItem
     {
         public int itemNo;
         public string serialCode;
+        public int itemCount;
     }
 }
 

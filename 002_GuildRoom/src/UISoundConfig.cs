@@ -26,7 +26,7 @@ public class UISoundConfig {
 
 	public void Save() {
 		PlayerPrefs.SetInt("OptionSoundIsMuteUI", isMuteUi ? 1 : 0);
-		PlayerPrefs.SetInt("OptionSoundUIVol", (int)(uiVolume * 100f));
+		PlayerPrefs.SetInt("OptionSoundUIVol", Mathf.RoundToInt(uiVolume * 100f));
 	}
 
 	public void SetDefault() {

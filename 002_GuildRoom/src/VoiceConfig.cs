@@ -25,7 +25,7 @@ public class VoiceConfig {
 
 	public void Save() {
 		PlayerPrefs.SetInt("OptionSoundIsMuteVoice", isMuteVoice ? 1 : 0);
-		PlayerPrefs.SetInt("OptionSoundVoiceVol", (int)(voiceVolume * 100f));
+		PlayerPrefs.SetInt("OptionSoundVoiceVol", Mathf.RoundToInt(voiceVolume * 100f));
 	}
 
 	public void SetDefault() {

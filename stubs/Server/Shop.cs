@@ -318,6 +318,7 @@ partial class GameState
             var kept = new SyvodexItemListResponsePacket.RetrieveItem();
             kept.itemNo = c.bag[index].itemNo;
             kept.serialCode = "SD" + (nextSerialNo++).ToString("D8");
+            kept.itemCount = 1;
             StorageOf(c).syvodex.Add(kept);
             TakeFrom(c.bag, index, 1);
             response.result = ServerApiResult.OK;

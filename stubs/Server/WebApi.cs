@@ -77,7 +77,7 @@ class WebApi
     /// <summary>The bytes of an /assets/ path, or null where none is there.</summary>
     byte[] Asset(string path)
     {
-        string file = path.Contains("..") || assetFolder == null ? null : Path.Combine(assetFolder, path.Substring("/assets/".Length));
+        string file = path.Contains("..") || assetFolder == null || !path.StartsWith("/assets/") ? null : Path.Combine(assetFolder, path.Substring("/assets/".Length));
         if (file == null) return null;
         if (file.EndsWith(".zip.md5")) return Asset(path.Substring(0, path.Length - 4)) is byte[] zip ? Encoding.ASCII.GetBytes(Convert.ToHexString(MD5.HashData(zip)).ToLowerInvariant()) : null;
         if (file.EndsWith(".zip") && Directory.Exists(file.Substring(0, file.Length - 4)))
