@@ -131,6 +131,7 @@ public static class Program
         if (go == null) return "";
         foreach (var c in go.GetComponents<Component>())
         {
+            if (c is Behaviour b && !b.enabled) continue; // a label switched off shows nothing
             var text = c.GetType().GetProperty("text", typeof(string));
             string value = text == null ? null : text.GetValue(c) as string;
             if (!string.IsNullOrEmpty(value)) return "  \"" + value.Replace("\n", " ") + "\"";

@@ -96,6 +96,8 @@ partial class GameState
         state.gifted = true;
         NewPet(session.character, request.pet_no);
         response.result = ServerApiResult.SUCCESS;
+        // the first pet had clears its achievement, by which the pet menu offers the gift no more
+        CheckAchievements(session);
     }
 
     /// <summary>Locks a pet, or takes it along (the one taken before goes back to the box; the others in the field are told) or back.</summary>

@@ -1,8 +1,8 @@
 // Stand-in for the game's server: a character's records and the debug commands.
 // Achievements are the rows of the client's achievement table; the server's own columns say what clears one (a
-// condition and its target: login days, friends, level, the tutorial's end) and what it gives (an item, money).
+// condition and its target: login days, friends, level, the tutorial's end, pets had) and what it gives (an item, money).
 // An achievement is cleared when its condition is met at a check (the login bonus, the achievement lists, the
-// tutorial's end), which tells the character (AchieveNotify); its reward is taken once, alone or with all others.
+// tutorial's end, the pet gift), which tells the character (AchieveNotify); its reward is taken once, alone or with all others.
 // The inspection ranking lists every character by the inspection its records keep (nothing in the stand-in raises
 // it from 0): a character's rank is one more than the characters above it, so equals share a rank.
 // The debug commands that the client's debug panels send as chat ("/item 100001 3").
@@ -60,6 +60,7 @@ partial class GameState
             case "friends": return c.friendNos.Count;
             case "level": return c.level;
             case "tutorial": return RecordsOf(c).tutorialCleared ? 1 : 0;
+            case "pets": return PetsOf(c).collected.Count;
             default: return 0;
         }
     }
