@@ -81,6 +81,18 @@ public class DownloadTests
         });
     }
 
+    [Fact]
+    public void APathThatIsNoAssetIsAnswered404AndTheWebApiKeepsAnswering()
+    {
+        var web = GameStart.Web;
+        string root = "http://127.0.0.1:" + (GameStart.Port + 1);
+        using (var http = new System.Net.Http.HttpClient())
+        {
+            Assert.Equal(System.Net.HttpStatusCode.NotFound, http.GetAsync(root + "/help/5").Result.StatusCode);
+            Assert.True(http.GetAsync(root + "/ignition/reviewinformation").Result.IsSuccessStatusCode);
+        }
+    }
+
     static bool UpdateRequired(string md5Url, string cachedPath)
     {
         bool required = false;

@@ -81,6 +81,9 @@ public class EquipmentTests
         Assert.Equal(50, upgraded.exp);
         Assert.DoesNotContain(Bag, b => b.itemNo == 20003);
         Assert.Equal(4500, Money);
+        // its close button closes the list, as the other windows' do
+        GameStart.Tap(Root + "EQUpgradeSelectWindow/CloseButton");
+        GameStart.Until(() => EngineLoop.FindActive(Root + "EQUpgradeSelectWindow") == null, 100, "the list closed");
     }
 
     [Fact]
@@ -110,6 +113,8 @@ public class EquipmentTests
         GameStart.Until(() => Bag.Single(b => b.itemUniqueNo == sword.itemUniqueNo).monster_type == 1, 300, "the sword's type");
         Assert.DoesNotContain(Bag, b => b.itemNo == 20003);
         Assert.Equal(500, Money);
+        GameStart.Tap(Root + "EquipTypeEnhanceItemSelectMenu/CloseButton");
+        GameStart.Until(() => EngineLoop.FindActive(Root + "EquipTypeEnhanceItemSelectMenu") == null, 100, "the slots closed");
     }
 
     /// <summary>From the smith's evolution button to the evolution menu of the sword (the first bar of the list).</summary>

@@ -134,6 +134,24 @@ public class ItemTests
         Assert.Equal(ServerApiResult.FAILED, EquipmentTests.Exchange(new CreatinRequest(CreatinRequest.CreationMode.RECYCLE, 20041, new long[0], new[] { two }, false, new int[0])).result);
     }
 
+    [Fact]
+    public void RecyclingByCoinsThatTheBagNoLongerHoldsIsRefusedAsCoinsShort()
+    {
+        GameStart.ToField("Osric");
+        EquipmentTests.Give(20042, 1);
+        ToRecyclingPage();
+        GameStart.Tap("AvatarRecycleTopWindow/m_CoinButton");
+        GameStart.Until(() => EngineLoop.FindActive(Root + "AvatarRecycleCoinWindow") != null, 300, "the coin window");
+        // the coin leaves the bag meanwhile: the server refuses, and the window says why
+        GameStart.Locked(() => ((System.Collections.Generic.List<InventoryListResponsePacket.Bag>)GameStart.Field(GameStart.Characters[0], "bag")).RemoveAll(b => b.itemNo == 20042));
+        GameStart.Tap("AvatarRecycleCoinWindow/OKButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Spend 1 Recycle Coins?"), 300, "the question");
+        GameStart.Tap(Root + "YesNoWindow/m_YesButtonLabel");
+        GameStart.Until(() => GameStart.Screen().Contains("The Recycle Coins are short."), 300, "the refusal");
+        Assert.Contains("Notice", GameStart.Screen());
+        Assert.Equal(0, GameStart.BagCount(20041));
+    }
+
     /// <summary>What the open list's bars say (rows share one name, which Screen reads once).</summary>
     static string Bars()
     {

@@ -36,7 +36,11 @@ public class LooksTests
         CommonApi.CheatChangeMoney(1000);
         Visit(true);
         GameStart.Tap("HairSalonMenu/m_ScrollBarPanel/m_BarRoot/HairSalonBar#2");
-        Assert.Equal(3, HairSalonManager.Instance.Model.GetAvatar.hair_id_org);
+        var model = HairSalonManager.Instance.Model;
+        Assert.Equal(3, model.GetAvatar.hair_id_org);
+        // the preview is a character as the field makes one, whose Start and Update run
+        Assert.Same(model.GetComponent<FieldPlayer>(), model.fieldPlayer);
+        Assert.NotNull(model.charCtrl);
         Assert.Equal(1, PlayerController.inst.GetAvatar.hair_id_org);
         Assert.Equal("300G", Label("HairSalonMenu/m_SumMoneyValLabel/m_SumMoneyValLabel"));
         // the hair colour category: a second colour is added to the price

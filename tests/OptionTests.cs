@@ -70,6 +70,25 @@ public class OptionTests
     }
 
     [Fact]
+    public void VolumesSetOnTheSlidersAreKeptAndReadBackAsSet()
+    {
+        GameStart.ToField("Ottilie");
+        GameStart.Tap(Menu + "OnOption");
+        GameStart.Tap("OptionSelectWindow/SoundButton");
+        var window = Object.FindObjectOfType<OptionSoundSettingWindow>();
+        ((UISlider)GameStart.Field(window, "m_bgmSlider")).sliderValue = 0.3f;
+        ((UISlider)GameStart.Field(window, "m_voiceSlider")).sliderValue = 0.8f;
+        GameStart.Tap("OptionSelectWindow/OKButton");
+        GameStart.Until(() => EngineLoop.FindActive("OptionSelectWindow") == null, 300, "the options closed");
+        Assert.Equal((30, 80), (PlayerPrefs.GetInt("OptionSoundBGMVol"), PlayerPrefs.GetInt("OptionSoundVoiceVol")));
+        // read back as after a restart: 30 and 80 again
+        GameSystem.inst.soundConfig.SetDefault();
+        GameSystem.inst.soundConfig.Load();
+        GameSystem.inst.voiceConfig.Load();
+        Assert.Equal((30, 80), (Mathf.RoundToInt(GameSystem.inst.soundConfig.bgmVolume * 100), Mathf.RoundToInt(GameSystem.inst.voiceConfig.voiceVolume * 100)));
+    }
+
+    [Fact]
     public void APadButtonPressedTakesTheBindingAndIsKept()
     {
         GameStart.ToField("Padma");

@@ -86,6 +86,12 @@ public class PetTests
         EngineLoop.Frames(60);
         Assert.True(Vector3.Distance(pet.transform.position, player.position) < before, "the pet follows");
         GameStart.Tap(Root + "PetBoxWindow/BackButton");
+        // opened again, the menu offers no gift: the pet had cleared its achievement; the pup is the one with you
+        TapInManageWindow("CloseButton");
+        GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_mainMenu/OnPet");
+        GameStart.Until(() => Object.FindObjectOfType<PetManageWindow>() is PetManageWindow w && (bool)GameStart.Field(w, "isInitialize"), 300, "the manage window again");
+        Assert.Null(Object.FindObjectOfType<PetGiftWindow>());
+        Assert.Equal(Pup, ((PetData?)GameStart.Field(Object.FindObjectOfType<PetManageWindow>(), "m_TakePetData")).Value.pet_no);
 
         // five of the six foods: 300 experience carries the pup through the level table (100, 150) to its top level 3
         TapInManageWindow("FoodButton");
@@ -124,13 +130,9 @@ public class PetTests
         for (int i = 0; i < 3; i++) GivePet(Kitten);
         TapInManageWindow("CloseButton");
         GameStart.Until(() => UIManager.MainUIVisible, 100, "the main UI back");
+        // the first gift is taken once: a second claim is refused
+        Assert.Equal(ServerApiResult.FAILED, EquipmentTests.Exchange(new PetDrawSpecialEventRequest(Pup)).result);
         GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_mainMenu/OnPet");
-        // the first gift is offered until it is taken once; a second claim is refused
-        GameStart.Tap(Root + "OkWindow/Button");
-        GameStart.Tap(Root + "PetGiftWindow/m_StatusWindow/EnterButton");
-        GameStart.Tap(Root + "PetStatusWindow/OkButton");
-        GameStart.Until(() => GameStart.Screen().Contains("The gift could not be received."), 300, "second gift refused");
-        GameStart.Tap(Root + "OkWindow/Button");
         GameStart.Until(() => GameStart.Screen().Contains("Pet box (4)"), 300, "pet manage window");
 
         // two kittens (120 experience each, one gold a point) into the pup: 240 carries it to level 2 with 140

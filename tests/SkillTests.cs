@@ -86,6 +86,25 @@ public class SkillTests
     }
 
     [Fact]
+    public void StoppingABoostThatTheServerHasEndedIsRefusedWithItsMessage()
+    {
+        GameStart.ToField("Orrin");
+        GameStart.Tap(Menu + "OnSkill");
+        GameStart.Until(() => Bars() == "Bash1,Guard1,Skill Boost1", 300, "the novice's skills listed");
+        Choose("Skill Boost");
+        GameStart.Tap("SkillDetailWindow/SkillBoostButton");
+        GameStart.Tap("SkillBoostConfirmUseMenu/m_UseButton");
+        GameStart.Tap(Ok);
+        GameStart.Until(() => PlayerController.inst.skillBoostState == SKILLBOOST_STATE.BOOST, 300, "boosting");
+        GameStart.Tap("SkillDetailWindow/SkillBoostButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Stop the skill boost?"), 100, "asked to stop");
+        // the boost ends on the server meanwhile: the stop is refused (ERROR_SKILLBOOST_RELEASE)
+        GameStart.Locked(() => Growth.GetType().GetField("boostSeconds").SetValue(Growth, 0));
+        GameStart.Tap(Yes);
+        GameStart.Until(() => GameStart.Screen().Contains("The skill boost could not be stopped."), 300, "the refusal");
+    }
+
+    [Fact]
     public void ASkillSetOnAShortcutIsUsedOnAMobFromItsFieldButton()
     {
         GameStart.ToField("Quince");

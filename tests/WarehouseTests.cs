@@ -103,6 +103,7 @@ public class WarehouseTests
         GameStart.Tap(Root + "SyvoDexDepositWindow/CloseButton");
         GameStart.Tap(Root + "SyvoDexSelectWindow/RetrieveButton");
         GameStart.Until(() => GameStart.Screen().Contains("Potion"), 300, "kept item listed");
+        Assert.Equal(1, Object.FindObjectsOfType<SyvoDexInfoBar>().Single(b => b.gameObject.activeInHierarchy && b.Element != null).Bag.itemCount);
         GameStart.Tap(Root + "SyvoDexRetrieveWindow/RetrieveButton");
         GameStart.Until(() => GameStart.Screen().Contains("The item is back in your bag."), 300, "retrieved");
         Assert.Equal(5, GameStart.BagCount(Potion));

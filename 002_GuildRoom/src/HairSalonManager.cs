@@ -34,7 +34,9 @@ public class HairSalonManager : MonoBehaviour
         Instance = this;
         GameObject model = new GameObject("HairSalonModel");
         model.transform.SetParent(transform, false);
+        // a character as the field makes one: its FieldPlayer and its CharacterController (a switched-off collider)
         FieldPlayer player = model.AddComponent<FieldPlayer>();
+        model.AddComponent<CharacterController>().enabled = false;
         Model = model.AddComponent<FieldPlayerController>();
         Model.fieldPlayer = player;
         UIManager.MainUIVisible = false;
