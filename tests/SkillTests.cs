@@ -64,11 +64,7 @@ public class SkillTests
         Assert.Equal(5, GameStart.Field(Growth, "jobExp"));
 
         // the boost costs the last 5 JEXP and puts Bash's boost buff on the character
-        Choose("Skill Boost");
-        GameStart.Tap("SkillDetailWindow/SkillBoostButton");
-        GameStart.Tap("SkillBoostConfirmUseMenu/m_UseButton");
-        GameStart.Tap(Ok);
-        GameStart.Until(() => PlayerController.inst.skillBoostState == SKILLBOOST_STATE.BOOST, 300, "boosting");
+        Boost();
         Assert.Equal(0, GameStart.Field(Growth, "jobExp"));
         Assert.Equal(new[] { 40010 }, ((IEnumerable)GameStart.Field(Growth, "buffs")).Cast<object>().Select(b => (int)GameStart.Field(b, "id")));
 
@@ -85,17 +81,23 @@ public class SkillTests
         Assert.Null(Object.FindObjectOfType<SkillWindowManager>());
     }
 
+    /// <summary>Skill Boost's detail boosts the skills.</summary>
+    static void Boost()
+    {
+        Choose("Skill Boost");
+        GameStart.Tap("SkillDetailWindow/SkillBoostButton");
+        GameStart.Tap("SkillBoostConfirmUseMenu/m_UseButton");
+        GameStart.Tap(Ok);
+        GameStart.Until(() => PlayerController.inst.skillBoostState == SKILLBOOST_STATE.BOOST, 300, "boosting");
+    }
+
     [Fact]
     public void StoppingABoostThatTheServerHasEndedIsRefusedWithItsMessage()
     {
         GameStart.ToField("Orrin");
         GameStart.Tap(Menu + "OnSkill");
         GameStart.Until(() => Bars() == "Bash1,Guard1,Skill Boost1", 300, "the novice's skills listed");
-        Choose("Skill Boost");
-        GameStart.Tap("SkillDetailWindow/SkillBoostButton");
-        GameStart.Tap("SkillBoostConfirmUseMenu/m_UseButton");
-        GameStart.Tap(Ok);
-        GameStart.Until(() => PlayerController.inst.skillBoostState == SKILLBOOST_STATE.BOOST, 300, "boosting");
+        Boost();
         GameStart.Tap("SkillDetailWindow/SkillBoostButton");
         GameStart.Until(() => GameStart.Screen().Contains("Stop the skill boost?"), 100, "asked to stop");
         // the boost ends on the server meanwhile: the stop is refused (ERROR_SKILLBOOST_RELEASE)
