@@ -93,7 +93,14 @@ public static class Program
                 break;
             case "list":
                 Console.WriteLine("scene: " + EngineLoop.ActiveScene);
-                foreach (var path in EngineLoop.ListOpen()) Console.WriteLine("  " + path + TextOf(path));
+                // rows that share a path are told apart as PATH#N, so each shows its own label
+                var rows = new System.Collections.Generic.Dictionary<string, int>();
+                foreach (var path in EngineLoop.ListOpen())
+                {
+                    rows.TryGetValue(path, out int row);
+                    rows[path] = ++row;
+                    Console.WriteLine("  " + path + TextOf(path + "#" + row));
+                }
                 break;
             default:
                 Console.WriteLine(Help);
@@ -124,6 +131,7 @@ public static class Program
         if (go == null) return "";
         foreach (var c in go.GetComponents<Component>())
         {
+            if (c is Behaviour b && !b.enabled) continue; // a label switched off shows nothing
             var text = c.GetType().GetProperty("text", typeof(string));
             string value = text == null ? null : text.GetValue(c) as string;
             if (!string.IsNullOrEmpty(value)) return "  \"" + value.Replace("\n", " ") + "\"";
