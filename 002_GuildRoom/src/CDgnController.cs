@@ -3,7 +3,8 @@
  * the room being played. Create builds it for the room the player entered: while the room still
  * recruits it waits (the count of the wait, the owner's start button), then it plays for the room's
  * time limit (its count). The server's notices start it (GAME_START) and end it (PVE_CLEAR,
- * PVE_FAIL); at the end it counts down a moment and returns the player to the field it came from.
+ * PVE_FAIL); at the end it counts down a moment and returns the player to the field it came from, or, from a
+ * cleared challenge floor, leads on to the next floor.
  * The exit button gives up at any time.
  */
 using System.Collections;
@@ -17,6 +18,9 @@ public class CDgnController : DungeonControllerSuperClass
 
     /// <summary>Seconds from the end of the dungeon to the return.</summary>
     const float EXIT_WAIT_TIME = 10f;
+
+    /// <summary>The room's monsters were all defeated (PVE_CLEAR).</summary>
+    bool cleared;
 
     public override RoomType roomType
     {
@@ -120,6 +124,7 @@ public class CDgnController : DungeonControllerSuperClass
         }
         else if (type == PvpNotifyType.PVE_CLEAR || type == PvpNotifyType.PVE_FAIL)
         {
+            cleared = type == PvpNotifyType.PVE_CLEAR;
             state = PvState.End;
         }
     }
@@ -145,6 +150,20 @@ public class CDgnController : DungeonControllerSuperClass
             state = PvState.Non;
             ExitStart();
         }
+    }
+
+    /// <summary>A cleared challenge floor leads on to the dungeon's next floor (after the last, its reward floor), which
+    /// the room's map shows once entered again; any other end returns to the field the room was entered from.</summary>
+    protected override void ExitExec()
+    {
+        ChallengeDungeonFloorElement[] floors = GlobalResources.GLOBAL_RESOURCES.challeDungeonFloorData.Find(myRoomDetailInfo.any_master_id);
+        int floor = System.Array.FindIndex(floors, f => f.field_no == SceneManager.currentField.field_no);
+        if (cleared && roomType == RoomType.Challenge && floor >= 0 && floor + 1 < floors.Length)
+        {
+            GameCommandApi.RequestCommand("mapchange", NetManager.inst.channelFieldNo);
+            return;
+        }
+        base.ExitExec();
     }
 
     protected override IEnumerator StartButtonExec(System.Action<bool> res)

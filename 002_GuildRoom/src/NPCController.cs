@@ -262,6 +262,9 @@ public class NPCController : FieldPlayerController
             case NPC_TYPE.QUEST:
                 yield return UntilGone(QuestOrderCategoryMenu.Create(element.shopNoS).gameObject);
                 break;
+            case NPC_TYPE.CHALLENGE_REWARD_BOX:
+                yield return ChallengeDungeonRewardManager.inst.CreateRewardWindow(generalValue);
+                break;
             default:
                 yield break;
         }

@@ -63,4 +63,6 @@ public static class NPC_TYPE
     public const int OFFICIAL_PV = 44;
     /// <summary>The dungeon repairer: the repair of the evolution dungeons with the repair item (DungeonRepairMenu).</summary>
     public const int DUNGEON_REPAIR = 45;
+    /// <summary>A challenge dungeon's reward box in its reward room (ChallengeDungeonRewardManager): its floor is the NPC's GeneralValue.</summary>
+    public const int CHALLENGE_REWARD_BOX = 46;
 }

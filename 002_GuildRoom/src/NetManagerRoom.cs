@@ -2,7 +2,8 @@
  * Entering a room's map (the map number of a room, CommonApi.PvpEnterMap, or the one the server moves a
  * room's members to when it starts): the room is read from the server and gets the controller of its mode
  * (GameSystem.inst.dungeonController), which a PvP notice kept from before then reaches. Leaving a room's map
- * ends its controller. A fort's field (SiegeFortsData) gets the tower attack's controller.
+ * ends its controller; a challenge dungeon's room on its reward floor (999) gets the floor's reward boxes
+ * (ChallengeDungeonRewardManager) instead. A fort's field (SiegeFortsData) gets the tower attack's controller.
  */
 using System.Collections;
 using UnityEngine;
@@ -24,6 +25,10 @@ public partial class NetManager : MonoBehaviour
             GameSystem.inst.dungeonController.Delete();
         }
         GameSystem.inst.dungeonController = null;
+        if (ChallengeDungeonRewardManager.inst)
+        {
+            Destroy(ChallengeDungeonRewardManager.inst.gameObject);
+        }
         GameSystem.inst.dungeonRoomType = DungeonControllerSuperClass.RoomType.None;
         if (TowerAttackController.CheckSiegeField(channelFieldNo))
         {
@@ -42,6 +47,9 @@ public partial class NetManager : MonoBehaviour
         PvpRoomDetailInfo room = SceneManager.roomDetailInfo.Value;
         switch (room.roomMode)
         {
+            case PvpRoomMode.TEST_PVP_MISSION when GlobalResources.GLOBAL_RESOURCES.challeDungeonFloorData.Find(room.any_master_id, 999)?.field_no == SceneManager.currentField.field_no:
+                ChallengeDungeonRewardManager.Create(room.any_master_id);
+                break;
             case PvpRoomMode.TEST_PVP_MISSION:
             case PvpRoomMode.Defense:
             case PvpRoomMode.Technical:

@@ -126,7 +126,8 @@ public enum ServerApiResult
     SERVER_MAINTENANCE = 196,
     NOT_GARAGE = 197,
     FAIL = 198,
-    DATA_MULTIPLE_OPERATION = 199,
+    /// <summary>A reward box's item taken: the single take reads it under this name, the take of all as RESULT_ERR_ACCEPT.</summary>
+    DATA_MULTIPLE_OPERATION = RESULT_ERR_ACCEPT,
     CHALLENGE_DUNGEON_ITEM_HISTORY_NOT_FOUND = 200,
     CHALLENGE_DUNGEON_ALREADY_TAKEN_ITEM = 201,
     WAREHOUSE_FULL = 202,

@@ -45,6 +45,8 @@ partial class GameState
         public DateTime started;
         public bool isStarted;
         public bool finished;
+        /// <summary>Its monsters defeated (Challenge.cs): its time limit no longer fails it.</summary>
+        public bool cleared;
         /// <summary>Character numbers of the members (the owner first).</summary>
         public List<int> memberNos = new List<int>();
     }
@@ -214,7 +216,7 @@ partial class GameState
     {
         var now = DateTime.Now;
         if (!room.isStarted && !room.finished && now >= room.created.AddSeconds(room.waitTimeSec)) StartRoom(room);
-        if (room.isStarted && !room.finished && now >= room.started.AddSeconds(room.timeLimitSec)) EndRoom(room);
+        if (room.isStarted && !room.finished && !room.cleared && now >= room.started.AddSeconds(room.timeLimitSec)) EndRoom(room);
     }
 
     void StartRoom(BattleRoom room)
@@ -237,6 +239,9 @@ partial class GameState
             else
             {
                 session.Push(new PvpNotifyResponsePacket { type = PvpNotifyType.GAME_START });
+                var monsters = new List<ResponsePacket>();
+                TellMobs(session, monsters);
+                monsters.ForEach(session.Push);
             }
         }
     }

@@ -67,7 +67,7 @@ partial class GameState
         foreach (var row in Table<FieldMonsterRows>().elements)
         {
             var monster = Table<MonsterData>().find(row.monster_no);
-            if (row.field_no != GeometryOf(c.fieldNo) || monster == null) continue;
+            if (row.field_no != GeometryOf(c.fieldNo) || monster == null || !HoldsMonsters(c)) continue;
             list.Add(new Mob { seat = list.Count + 1, monster = monster, hp = monster.status_mhp, position = new UnityEngine.Vector3(row.pos_x, 0f, row.pos_z) });
         }
         mobs.Add(key, list);
@@ -86,6 +86,7 @@ partial class GameState
     /// client keeps a monster only while it hears of it (FieldPlayerController.aliveTime).</summary>
     void TellMobs(Session session, List<ResponsePacket> answers)
     {
+        if (MonstersWait(session.character)) return;
         foreach (var mob in MobsOf(session.character))
         {
             if (mob.hp <= 0) continue;
@@ -137,6 +138,7 @@ partial class GameState
         answers.Add(hit);
         foreach (var other in Neighbours(session)) other.Push(hit);
         StrikeBack(session, mob, answers);
+        if (mob.hp == 0) ClearRoomIfDone(session, answers);
     }
 
     /// <summary>The character used a skill: the others in its field see it use it.</summary>
