@@ -88,6 +88,13 @@ public class ChallengeDungeonTests
         GameStart.Run(PlayerController.inst, Wait(CommonApi.ChallengeItemGainStart(res => again = res, 1, false, new CatalogItemInfo { item_no = Potion, item_amount = 2 }, 2)));
         Assert.Equal(ServerApiResult.CHALLENGE_DUNGEON_ALREADY_TAKEN_ITEM, again);
         Assert.Equal(3, GameStart.BagCount(Potion));
+
+        // the portal leads back to the town
+        GameStart.Tap("ChallengeDungeonRewardAllAcceptWindow/OkButton");
+        GameStart.Tap("ChallengeDungeonRewardBagWindow/CloseButton");
+        GameStart.Until(() => UIManager.MainUIVisible, 300, "the reward room again");
+        EngineLoop.Hold("MainUI/_stick", 60, new Vector2(100, 0), () => EngineLoop.Frames(1));
+        GameStart.Until(() => FieldName == "Starting Town" && ChallengeDungeonRewardManager.inst == null, 1200, "back in town");
     }
 
     static System.Collections.IEnumerator Wait(Coroutine request)
