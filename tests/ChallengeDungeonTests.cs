@@ -74,7 +74,9 @@ public class ChallengeDungeonTests
         GameStart.TapNpc("Reward Box 1F");
         GameStart.Tap("ChallengeDungeonRewardWindow/JudgeButton");
         GameStart.Tap("ChallengeDungeonJudgeWindow/m_JudgeButton");
-        GameStart.Until(() => GameStart.Screen().Contains("Potion x 2") && !GameStart.Screen().Contains("???"), 300, "the box appraised");
+        // a bar an item, with its name and amount
+        GameStart.Until(() => Object.FindObjectsOfType<ChallengeDungeonRewardItemBar>().Select(b => b.GetComponentInChildren<UILabel>(true).text).OrderBy(t => t)
+            .SequenceEqual(new[] { "Ether x 1", "Potion x 2" }), 300, "the box appraised");
         Assert.Equal(0, GameStart.BagCount(Lens));
         GameStart.Tap("ChallengeDungeonRewardWindow/OpenButton");
         GameStart.Tap("ChallengeDungeonRewardOpenWindow/OpenButton");
