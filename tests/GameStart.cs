@@ -268,7 +268,9 @@ static class GameStart
     /// <summary>How many of an item the bag of this device's first character holds, as the server keeps it.</summary>
     public static int BagCount(int itemNo)
     {
-        return ((IList)Field(Characters[0], "bag")).Cast<object>().Where(b => (int)Field(b, "itemNo") == itemNo).Sum(b => (int)Field(b, "itemCount"));
+        int count = 0;
+        Locked(() => count = ((IList)Field(Characters[0], "bag")).Cast<object>().Where(b => (int)Field(b, "itemNo") == itemNo).Sum(b => (int)Field(b, "itemCount")));
+        return count;
     }
 
     /// <summary>Runs a coroutine of the game on one of its objects until it ends.</summary>
