@@ -268,6 +268,12 @@ partial class GameState
         return Math.Max(0, (int)Math.Ceiling((room.created.AddSeconds(room.waitTimeSec) - DateTime.Now).TotalSeconds));
     }
 
+    /// <summary>The seconds of play left in a started room (the count that its controllers set again at each room info).</summary>
+    static float PlayLeft(BattleRoom room)
+    {
+        return Math.Max(0, (float)(room.started.AddSeconds(room.timeLimitSec) - DateTime.Now).TotalSeconds);
+    }
+
     PvpRoomInfo InfoOf(BattleRoom room)
     {
         var info = new PvpRoomInfo();
@@ -286,7 +292,7 @@ partial class GameState
         info.campaign_id = room.campaignId;
         info.team_amount = room.mode == PvpRoomMode.Official ? room.memberNos.Count : 1;
         info.team_capacity = room.maximumJoin.ToString();
-        info.rest_time_sec = room.finished ? 0 : room.isStarted ? Math.Max(0, (float)(room.started.AddSeconds(room.timeLimitSec) - DateTime.Now).TotalSeconds) : WaitLeft(room) + room.timeLimitSec;
+        info.rest_time_sec = room.finished ? 0 : room.isStarted ? PlayLeft(room) : WaitLeft(room) + room.timeLimitSec;
         return info;
     }
 
@@ -301,7 +307,7 @@ partial class GameState
         detail.limit_reincarnation_count_min = room.limitReinMin;
         detail.limit_reincarnation_count_max = room.limitReinMax;
         detail.waitTime_sec = WaitLeft(room);
-        detail.duration_sec = room.timeLimitSec;
+        detail.duration_sec = room.isStarted ? PlayLeft(room) : room.timeLimitSec;
         detail.finished = room.finished;
         detail.any_master_id = room.missionNo;
         // a PvP room's members are two teams in turn; a dungeon's are one party
