@@ -552,11 +552,17 @@ partial class GameState
         var c = session.character;
         if (mob.hp <= 0 || c.hp <= 0) return;
         c.hp = Math.Max(0, c.hp - StrikeBackDamage);
+        TellHit(session, StrikeBackDamage, c, session.seatNo, mob.seat, answers);
+    }
+
+    /// <summary>Tells a hit on a character (its damage and the HP left) to the hitter's session and its neighbours.</summary>
+    void TellHit(Session session, int damage, Character struck, SeatNo struckSeat, SeatNo ownerSeat, List<ResponsePacket> answers)
+    {
         var hit = new HitSkillResponsePacket();
-        hit.inDamage = StrikeBackDamage;
-        hit.inHitHpPercent = c.hp * 100 / Math.Max(1, c.maxHp);
-        hit.inHitSeatNumber = session.seatNo;
-        hit.res_owner_seat_no = mob.seat;
+        hit.inDamage = damage;
+        hit.inHitHpPercent = struck.hp * 100 / Math.Max(1, struck.maxHp);
+        hit.inHitSeatNumber = struckSeat;
+        hit.res_owner_seat_no = ownerSeat;
         hit.viewDamage = true;
         answers.Add(hit);
         foreach (var other in Neighbours(session)) other.Push(hit);

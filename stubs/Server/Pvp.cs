@@ -68,14 +68,7 @@ partial class GameState
             Count(roomKills, room, session.character.no);
             Count(roomDeaths, room, rival.no);
         }
-        var hit = new HitSkillResponsePacket();
-        hit.inDamage = damage;
-        hit.inHitHpPercent = rival.hp * 100 / Math.Max(1, rival.maxHp);
-        hit.inHitSeatNumber = target.seatNo;
-        hit.res_owner_seat_no = session.seatNo;
-        hit.viewDamage = true;
-        answers.Add(hit);
-        foreach (var other in Neighbours(session)) other.Push(hit);
+        TellHit(session, damage, rival, target.seatNo, session.seatNo, answers);
         return true;
     }
 
