@@ -85,6 +85,7 @@ public class PvpTests
             EngineLoop.Frames(2);
             Assert.Equal(0, ((GameObject)GameStart.Field(UIManager.inst.mainUI, "_pvpPanelRoot")).transform.childCount);
             Assert.False(UIManager.inst.mainUI.exitButtonExist);
+            Assert.DoesNotContain("Give up", GameStart.Screen());
         }
     }
 }
