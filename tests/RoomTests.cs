@@ -292,6 +292,35 @@ public class RoomTests
         GameStart.Until(() => GameStart.Screen().Contains("Guild Room"), 600, "in the guild room");
     }
 
+    /// <summary>Job 12 after a relogin: a member of a guild whose room is open hears it at login, so the guild NPC's room
+    /// button goes to the room instead of the room's create page.</summary>
+    [Fact]
+    public void AMemberLoggingInWhileTheGuildRoomIsOpenIsOfferedTheRoom()
+    {
+        GameStart.ToTitle("Zora");
+        using (var master = new OtherPlayer("Zeno"))
+        {
+            master.Exchange<GuildCreateRespons>(new GuildCreateRequest("Openers", 0));
+            master.Exchange<CommandResponsePacket>(new CommandRequestPacket("GuildRoomOpen", "", false));
+            // Zora joins the master's guild (job 10 keeps how) and has left the tutorial
+            var guildNo = (int)GameStart.Field(Server("FindCharacter", master.CharacterNo), "guildNo");
+            var zora = GameStart.Characters[0];
+            zora.GetType().GetField("guildNo").SetValue(zora, guildNo);
+            ((System.Collections.Generic.List<int>)GameStart.Field(((IDictionary)GameStart.Field(GameStart.State, "guilds"))[guildNo], "memberNos")).Add((int)GameStart.Field(zora, "no"));
+            var records = Server("RecordsOf", zora);
+            records.GetType().GetField("tutorialCleared").SetValue(records, true);
+        }
+        GameStart.Tap("UGUI(Clone)/_preNGUICanvas/WebView/PaidShopWebViewWindow/_closeButton");
+        GameStart.Tap("SceneTitle/GameStartButton");
+        GameStart.Tap("UI Root (2D)/CharacterSelectWindow/m_LoginButton", 1200);
+        GameStart.Tap("UI Root (2D)/ChannelSelectWindow/OKButton");
+        GameStart.Until(() => UIManager.inst != null && UIManager.inst.mainUI != null && UIManager.MainUIVisible, 3000, "field");
+        GuildManager.m_inst.GuildNpcMenuCreate();
+        GameStart.Tap("UI Root (2D)/GuildNpcMenu/GuildRoomButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Go to the room of Openers?"), 300, "the room offered");
+        Assert.Null(EngineLoop.FindActive("UI Root (2D)/GuildRoomCreateWindow"));
+    }
+
     const string Farm = "UI Root (2D)/UIClient/MainWindow";
 
     /// <summary>In the guild room, the master rents the guild farm in the rental frame, then (when asked) opens a new

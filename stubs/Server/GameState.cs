@@ -372,6 +372,8 @@ partial class GameState
         var args = string.IsNullOrEmpty(request.args) ? new string[0] : request.args.Split(' ');
         if ((request.command == "mapchange" || request.command == "mapchange_rpos") && args.Length > 0)
         {
+            // the first character this connection chooses logs in: it hears the notices its guild's state gives
+            bool login = session.character == null;
             int field = RoomMap(session, int.Parse(args[0], CultureInfo.InvariantCulture));
             if (args.Length > 5)
             {
@@ -401,6 +403,7 @@ partial class GameState
             Set(change, "mapNo", session.character != null ? session.character.fieldNo : field);
             change.isCompleteTutorial = session.character != null && RecordsOf(session.character).tutorialCleared;
             answers.Add(change);
+            if (login) RoomCommand(session, "GuildRoomOpenCheck", args);
             return;
         }
         if (request.isDebug && session.character != null && request.command == "cheatItem" && args.Length >= 2)

@@ -197,8 +197,8 @@ partial class GameState
         return c != null && guilds.TryGetValue(c.guildNo, out guild) && guild.leaderNo == c.no;
     }
 
-    /// <summary>The guild room commands: the master opens the room, whose members hear it; asking tells whether it is
-    /// open; a finished furniture is taken from its frame to the garage.</summary>
+    /// <summary>The guild room commands: the master opens the room, whose members hear it; asking (and a member's login)
+    /// tells whether it is open; a finished furniture is taken from its frame to the garage.</summary>
     void RoomCommand(Session session, string command, string[] args)
     {
         var c = session.character;
