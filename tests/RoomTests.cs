@@ -165,6 +165,7 @@ public class RoomTests
             GameStart.Tap("UI Root (2D)/FriendMenuWindow/m_ScrollBarPanel/m_BarRoot/FriendBar");
             GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/FriendProfileWindow") != null && GameStart.Screen().Contains("Olaf"), 300, "Olaf's profile");
             GameStart.Tap("UI Root (2D)/FriendProfileWindow/MyRoomButton");
+            GameStart.Until(() => GameStart.Screen().Contains("Go to this friend's room?"), 300, "asked");
             GameStart.Tap("UI Root (2D)/YesNoWindow/m_YesButtonLabel");
             GameStart.Until(() => GameStart.Screen().Contains("My Room") && NetManager.inst.channelFieldNo == 71, 600, "in Olaf's room");
             Assert.Equal(friend.CharacterNo, MyRoomEdit.MyRoomEditManager.GetInstance().owner);
