@@ -49,18 +49,24 @@ public class EquipmentTests
         GameStart.Tap(Root + "OkWindow/Button");
     }
 
+    /// <summary>Puts on the bag's Iron Sword and opens the smith's upgrade of it, up to its materials.</summary>
+    static InventoryListResponsePacket.Bag WornSwordsMaterials()
+    {
+        var sword = Bag.Single(b => b.itemNo == 20001);
+        Assert.Equal((int)ServerApiResult.TCP_SUCCEED, Exchange(new EquipPutOnRequestPacket(sword.itemUniqueNo, 3, false)).inResult);
+        TalkTo("Smith");
+        GameStart.Tap(Root + "UpgradeUISelectMenu/UpgradeButton");
+        TapWhenShown(Root + "EQUpgradeSelectWindow/m_ItemList/m_BarRoot/ItemBarBase");
+        return sword;
+    }
+
     [Fact]
     public void WornSwordIsUpgradedWithStonesAtTheSmith()
     {
         GameStart.ToField("Smith");
         Give(20001, 1, 5000);
         Give(20003, 5);
-        var sword = Bag.Single(b => b.itemNo == 20001);
-        Assert.Equal((int)ServerApiResult.TCP_SUCCEED, Exchange(new EquipPutOnRequestPacket(sword.itemUniqueNo, 3, false)).inResult);
-
-        TalkTo("Smith");
-        GameStart.Tap(Root + "UpgradeUISelectMenu/UpgradeButton");
-        TapWhenShown(Root + "EQUpgradeSelectWindow/m_ItemList/m_BarRoot/ItemBarBase");
+        var sword = WornSwordsMaterials();
         var choice = Object.FindObjectOfType<EQUpgradeItemSelectWindow>();
         var ok = (BoxCollider)GameStart.Field(choice, "m_OKButtonColider");
         // nothing chosen yet: the decision is refused (its button takes no touch)
@@ -84,6 +90,26 @@ public class EquipmentTests
         // its close button closes the list, as the other windows' do
         GameStart.Tap(Root + "EQUpgradeSelectWindow/CloseButton");
         GameStart.Until(() => EngineLoop.FindActive(Root + "EQUpgradeSelectWindow") == null, 100, "the list closed");
+    }
+
+    [Fact]
+    public void UpgradeMaterialsShowAWeaponsAndAClothsUniqueValuesAndTheStonesCount()
+    {
+        GameStart.ToField("Xandra");
+        Give(20001, 1);
+        Give(20060, 1);
+        Give(20002, 1);
+        Give(20003, 5);
+        WornSwordsMaterials();
+        var shown = new System.Func<EQUpgradeItemBar[]>(() => Object.FindObjectsOfType<EQUpgradeItemBar>().Where(b => b.Item.itemNo != 0).ToArray());
+        GameStart.Until(() => shown().Length == 3, 300, "the three materials");
+        // name, stats and count of each bar: the weapon and the cloth read from the window's unique values
+        var bars = shown().ToDictionary(
+            b => ((UILabel)GameStart.Field(b, "m_NameLabel")).text,
+            b => ((UILabel)GameStart.Field(b, "m_ParamLabel")).text + "|" + ((UILabel)GameStart.Field(b, "m_CountLabel")).text);
+        Assert.Equal("+1 ATK 0-0 MATK 0-0|", bars["Knight Sword+1"]);
+        Assert.Equal("+1 DEF 0 MDEF 0|", bars["Iron Helm+1"]);
+        Assert.Equal("|5", bars["Upgrade Stone"]);
     }
 
     [Fact]
