@@ -506,8 +506,7 @@ partial class GameState
         int index = from.FindIndex(b => b.itemUniqueNo == uid);
         if (index < 0 || amount <= 0 || amount > from[index].itemCount) return false;
         var stack = from[index];
-        stack.itemCount -= amount;
-        if (stack.itemCount == 0) from.RemoveAt(index); else from[index] = stack;
+        TakeFrom(from, index, amount);
         if (to == null) return true;
         int there = to.FindIndex(b => b.itemNo == stack.itemNo);
         if (there >= 0)
@@ -517,7 +516,7 @@ partial class GameState
             to[there] = joined;
             return true;
         }
-        if (stack.itemCount > 0) stack.itemUniqueNo = nextItemUniqueNo++;
+        if (stack.itemCount > amount) stack.itemUniqueNo = nextItemUniqueNo++;
         stack.itemCount = amount;
         stack.index = to.Count;
         to.Add(stack);
