@@ -527,7 +527,7 @@ partial class GameState
         var c = session.character;
         var response = new InventoryUseResponsePacket();
         long uid = request.itemUniqueNo != 0 ? request.itemUniqueNo : request.m_itemUniqueID;
-        int index = c == null ? -1 : c.bag.FindIndex(b => b.itemUniqueNo == uid);
+        int index = c == null ? -1 : BagIndex(c, uid);
         var consts = Table<ConstData>();
         if (index < 0) response.inResult = InventoryUseResponsePacket.Result.TargetNotFound;
         else if (c.hp <= 0 && (c.bag[index].itemNo == consts.GetIntValueTry(GameConstants.REVIVAL_ITEM_NO) || c.bag[index].itemNo == consts.GetIntValueTry(GameConstants.PRIO_REVIVAL_ITEM_NO)))

@@ -480,7 +480,7 @@ partial class GameState
     InventoryDumpResponsePacket InventoryDump(Character c, InventoryDumpRequestPacket request)
     {
         var response = new InventoryDumpResponsePacket();
-        int index = c.bag.FindIndex(b => b.itemUniqueNo == request.itemUniqueNo);
+        int index = BagIndex(c, request.itemUniqueNo);
         if (index < 0)
         {
             response.inResult = InventoryDumpResponsePacket.Result.NOT_FOUND;

@@ -117,7 +117,7 @@ partial class GameState
     /// <summary>Sells amount of a bag stack for its sell price; false when the stack has less.</summary>
     bool Sell(Character c, long itemUid, int amount)
     {
-        int index = c.bag.FindIndex(b => b.itemUniqueNo == itemUid);
+        int index = BagIndex(c, itemUid);
         if (index < 0 || amount <= 0 || amount > c.bag[index].itemCount) return false;
         var item = Item(c.bag[index].itemNo);
         c.money += (item != null ? item.sellPrice : 0) * amount;
@@ -216,7 +216,7 @@ partial class GameState
 
     ServerApiResult ToGarage(Character c, List<Bag> garage, long itemUid, int amount)
     {
-        int index = c.bag.FindIndex(b => b.itemUniqueNo == itemUid);
+        int index = BagIndex(c, itemUid);
         if (index < 0) return ServerApiResult.NOT_EXSIST;
         var stack = c.bag[index];
         var item = Item(stack.itemNo);
@@ -311,7 +311,7 @@ partial class GameState
     {
         var response = new SyvodexDepositResponsePacket();
         var c = session.character;
-        int index = c != null ? c.bag.FindIndex(b => b.itemUniqueNo == request.itemUniqueNo) : -1;
+        int index = c != null ? BagIndex(c, request.itemUniqueNo) : -1;
         if (index < 0 || StorageOf(c).syvodex.Count >= SyvoDexCapacity) response.result = ServerApiResult.KEY_COUNT_FULL;
         else
         {

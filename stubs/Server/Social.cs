@@ -50,7 +50,7 @@ partial class GameState
         var response = new MailPostResponse();
         answers.Add(response);
         var target = FindCharacter(request.tgt_no);
-        int stack = c.bag.FindIndex(b => b.itemUniqueNo == request.item_uid);
+        int stack = BagIndex(c, request.item_uid);
         if (target == null || target == c)
         {
             response.result = ServerApiResult.NOT_FOUND;
@@ -517,7 +517,7 @@ partial class GameState
         var c = session.character;
         var response = new AuctionUploadRespons { result = ServerApiResult.not_enough_item };
         answers.Add(response);
-        int stack = c.bag.FindIndex(b => b.itemUniqueNo == request.item_uid);
+        int stack = BagIndex(c, request.item_uid);
         if (stack < 0 || request.amount <= 0 || c.bag[stack].itemCount < request.amount) return;
         var bag = c.bag[stack];
         TakeFrom(c.bag, stack, request.amount);
