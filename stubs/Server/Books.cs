@@ -20,8 +20,7 @@ partial class GameState
     /// <summary>The book of c, with what its bag now holds registered.</summary>
     CollectBook BookOf(Character c)
     {
-        CollectBook book;
-        if (!collectBooks.TryGetValue(c.no, out book)) collectBooks.Add(c.no, book = new CollectBook());
+        var book = StateOf(collectBooks, c);
         var entries = new HashSet<int>(Table<CollectBookItemData>().elements.Select(e => e.item_no));
         foreach (var item in c.bag)
             if (entries.Contains(item.itemNo)) book.registered.Add(item.itemNo);

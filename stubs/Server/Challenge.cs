@@ -49,9 +49,7 @@ partial class GameState
 
     List<RewardBox> BoxesOf(Character c)
     {
-        List<RewardBox> boxes;
-        if (!rewardBoxes.TryGetValue(c.no, out boxes)) rewardBoxes.Add(c.no, boxes = new List<RewardBox>());
-        return boxes;
+        return StateOf(rewardBoxes, c);
     }
 
     static bool ClearedByMonsters(BattleRoom room)

@@ -43,11 +43,17 @@ partial class GameState
 
     readonly Dictionary<int, Growth> growths = new Dictionary<int, Growth>();
 
+    /// <summary>What c keeps in one of the server's tables of the characters' states, made at its first use.</summary>
+    static T StateOf<T>(Dictionary<int, T> states, Character c) where T : new()
+    {
+        T state;
+        if (!states.TryGetValue(c.no, out state)) states.Add(c.no, state = new T());
+        return state;
+    }
+
     Growth GrowthOf(Character c)
     {
-        Growth g;
-        if (!growths.TryGetValue(c.no, out g)) growths.Add(c.no, g = new Growth());
-        return g;
+        return StateOf(growths, c);
     }
 
     /// <summary>The base stats and points of c in a status answer.</summary>

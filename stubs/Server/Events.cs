@@ -33,9 +33,7 @@ partial class GameState
 
     LoginDays LoginOf(Character c)
     {
-        LoginDays d;
-        if (!logins.TryGetValue(c.no, out d)) logins.Add(c.no, d = new LoginDays());
-        return d;
+        return StateOf(logins, c);
     }
 
     /// <summary>The next welcome-back message of this login (one at most); a failure ends the client's asking.</summary>

@@ -21,9 +21,7 @@ partial class GameState
 
     PetState PetsOf(Character c)
     {
-        PetState state;
-        if (!petStates.TryGetValue(c.no, out state)) petStates.Add(c.no, state = new PetState());
-        return state;
+        return StateOf(petStates, c);
     }
 
     static PetsElement PetOf(int petNo)

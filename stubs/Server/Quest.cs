@@ -31,9 +31,7 @@ partial class GameState
 
     Dictionary<int, int[]> TakenQuests(Character c)
     {
-        Dictionary<int, int[]> taken;
-        if (!takenQuests.TryGetValue(c.no, out taken)) takenQuests.Add(c.no, taken = new Dictionary<int, int[]>());
-        return taken;
+        return StateOf(takenQuests, c);
     }
 
     static QuestTargetInfo[] MobTargets(QuestElement q) { return new[] { q.targetMob1, q.targetMob2, q.targetMob3 }; }

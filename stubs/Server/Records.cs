@@ -46,9 +46,7 @@ partial class GameState
 
     Records RecordsOf(Character c)
     {
-        Records r;
-        if (!records.TryGetValue(c.no, out r)) records.Add(c.no, r = new Records());
-        return r;
+        return StateOf(records, c);
     }
 
     /// <summary>Where c stands in the condition of an achievement.</summary>

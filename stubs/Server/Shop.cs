@@ -37,9 +37,7 @@ partial class GameState
 
     Storage StorageOf(Character c)
     {
-        Storage storage;
-        if (!storages.TryGetValue(c.no, out storage)) storages.Add(c.no, storage = new Storage());
-        return storage;
+        return StateOf(storages, c);
     }
 
     static ItemElement Item(int itemNo) { return Table<ItemData>().find(itemNo); }
