@@ -54,11 +54,17 @@ partial class GameState
         return c.bag.FindIndex(b => b.itemUniqueNo == uid);
     }
 
+    /// <summary>The item of the bag stack uid, and the stack's index (null and -1: no character, or no such stack).</summary>
+    static ItemElement ItemAt(Character c, long uid, out int index)
+    {
+        index = c != null ? BagIndex(c, uid) : -1;
+        return index >= 0 ? ItemOf(c.bag[index].itemNo) : null;
+    }
+
     /// <summary>The values of one piece of equipment; the unknown answer for anything else.</summary>
     void On(Session session, ItemInfoRequestPacket request, List<ResponsePacket> answers)
     {
-        int index = session.character != null ? BagIndex(session.character, request.m_itemUniqueID) : -1;
-        var item = index >= 0 ? ItemOf(session.character.bag[index].itemNo) : null;
+        var item = ItemAt(session.character, request.m_itemUniqueID, out int index);
         if (item == null || !IsEquipment(item))
         {
             answers.Add(new ItemInfoUnkownResponsePacket { inUniqueNo = request.m_itemUniqueID });
@@ -90,8 +96,7 @@ partial class GameState
         var c = session.character;
         var response = new EquipPutOnResponsePacket();
         answers.Add(response);
-        int index = c != null ? BagIndex(c, request.itemUid) : -1;
-        var item = index >= 0 ? ItemOf(c.bag[index].itemNo) : null;
+        var item = ItemAt(c, request.itemUid, out int index);
         int slot = item != null ? EquipSlot(item, request.targetEquipSite) : -1;
         if (slot < 0 || c.level < item.equipLv || item.gender != 0 && item.gender - 1 != c.sexNo) return;
         for (int i = 0; i < c.equipUids.Length; i++)
@@ -149,8 +154,7 @@ partial class GameState
         var c = session.character;
         var response = new BuildArosalResponse { result = ServerApiResult.FAILED };
         answers.Add(response);
-        int target = c != null ? BagIndex(c, request.tgt_item_uid) : -1;
-        var item = target >= 0 ? ItemOf(c.bag[target].itemNo) : null;
+        var item = ItemAt(c, request.tgt_item_uid, out int target);
         var stones = request.stone_itemS ?? new AmountStackInfo[0];
         if (!IsEquipment(item)) return;
         int count = c.bag[target].arousal_count ?? 0, level = StoneLevel(item.equipLv);
@@ -183,8 +187,7 @@ partial class GameState
         var c = session.character;
         var response = new ItemBuildup2Respons { result = ServerApiResult.FAILED, success_code = ItemBuildup2Respons.SUCCESS_CODE.NONE };
         answers.Add(response);
-        int target = c != null ? BagIndex(c, request.item_uid) : -1;
-        var targetItem = target >= 0 ? ItemOf(c.bag[target].itemNo) : null;
+        var targetItem = ItemAt(c, request.item_uid, out int target);
         var uids = request.cost_item_uidS ?? new long[0];
         var amounts = request.cost_amountS ?? new int[0];
         if (!IsEquipment(targetItem) || uids.Length == 0 || uids.Length != amounts.Length) return;
@@ -233,8 +236,7 @@ partial class GameState
         var c = session.character;
         var response = new ItemTypeEnhancesResponse { result = ServerApiResult.FAILED };
         answers.Add(response);
-        int target = c != null ? BagIndex(c, request.targetItemUniqueID) : -1;
-        var item = target >= 0 ? ItemOf(c.bag[target].itemNo) : null;
+        var item = ItemAt(c, request.targetItemUniqueID, out int target);
         var row = Array.Find(Table<ItemTypeEnhanceData>().elements, e => e.id == request.enhanceTypeID);
         if (!IsEquipment(item) || c.bag[target].monster_type != 0 || row == null) return;
         var costs = Array.FindAll(new[] { row.cost_item1, row.cost_item2, row.cost_item3 }, cost => cost != null && cost.num > 0);
@@ -307,8 +309,7 @@ partial class GameState
         var c = session.character;
         var response = new WeaponElementAddResponse { result = ServerApiResult.FAILED };
         answers.Add(response);
-        int index = c != null ? BagIndex(c, request.weapon_uid) : -1;
-        var item = index >= 0 ? ItemOf(c.bag[index].itemNo) : null;
+        var item = ItemAt(c, request.weapon_uid, out int index);
         var stone = ItemOf(request.insitem_no);
         int stoneIndex = c != null ? c.bag.FindIndex(b => b.itemNo == request.insitem_no) : -1;
         if (item == null || !IsEquipment(item) || stone == null || stone.itemsubKind != (int)ItemElementBase.WeaponUniqueItemKind.GRANR_ITEM || stoneIndex < 0 || c.money < item.cost / 2) return;
@@ -346,7 +347,7 @@ partial class GameState
         if (uids.Length < ConstNumber(GameConstants.RECYCLE_NEED_AVATAR_COUNT, 1)) return response;
         foreach (var uid in uids)
         {
-            var item = BagIndex(c, uid) >= 0 ? ItemOf(c.bag[BagIndex(c, uid)].itemNo) : null;
+            var item = ItemAt(c, uid, out _);
             if (item == null || item.itemKind != (int)CommonItemKind.AVATAR && item.itemKind != (int)CommonItemKind.COORDINATE
                 || IsWorn(c, uid)) return response;
         }
@@ -366,8 +367,7 @@ partial class GameState
         var c = session.character;
         var response = new WeaponElementStrResponse { result = ServerApiResult.SERVER_API_RESULT_VALUE_INVENTORY_OR_EQUIP_NOT_FOUND };
         answers.Add(response);
-        int index = c != null ? BagIndex(c, request.weapon_uid) : -1;
-        var item = index >= 0 ? ItemOf(c.bag[index].itemNo) : null;
+        var item = ItemAt(c, request.weapon_uid, out int index);
         var material = ItemOf(request.insitem_no);
         int materialIndex = c != null ? c.bag.FindIndex(b => b.itemNo == request.insitem_no) : -1;
         if (!IsEquipment(item) || material == null || material.itemsubKind != ITEM_ITEMSUBKIND.ELEMENT_UPGRADE || materialIndex < 0) return;
@@ -395,8 +395,7 @@ partial class GameState
         var c = session.character;
         var response = new ChrGenderChangeResponse { result = ServerApiResult.FAILED };
         answers.Add(response);
-        int index = c == null ? -1 : BagIndex(c, request.selectItemUID);
-        if (index < 0 || ItemOf(c.bag[index].itemNo)?.itemsubKind != ITEM_ITEMSUBKIND.GENDER_CHANGE) return;
+        if (ItemAt(c, request.selectItemUID, out _)?.itemsubKind != ITEM_ITEMSUBKIND.GENDER_CHANGE) return;
         TakeFromBag(c, request.selectItemUID, 1);
         c.sexNo = 1 - c.sexNo;
         c.hairType = FirstPartOfSex("Hairtypes", c.sexNo, c.hairType);
