@@ -61,6 +61,15 @@ partial class GameState
         return index >= 0 ? ItemOf(c.bag[index].itemNo) : null;
     }
 
+    /// <summary>The item itemNo when it is of the subkind subKind and the bag holds it, and the index of its first stack
+    /// (null and -1: not such an item, or none in the bag).</summary>
+    static ItemElement MaterialAt(Character c, int itemNo, int subKind, out int index)
+    {
+        var material = ItemOf(itemNo);
+        index = c != null && material != null && material.itemsubKind == subKind ? c.bag.FindIndex(b => b.itemNo == itemNo) : -1;
+        return index >= 0 ? material : null;
+    }
+
     /// <summary>The values of one piece of equipment; the unknown answer for anything else.</summary>
     void On(Session session, ItemInfoRequestPacket request, List<ResponsePacket> answers)
     {
@@ -310,11 +319,10 @@ partial class GameState
         var response = new WeaponElementAddResponse { result = ServerApiResult.FAILED };
         answers.Add(response);
         var item = ItemAt(c, request.weapon_uid, out int index);
-        var stone = ItemOf(request.insitem_no);
-        int stoneIndex = c != null ? c.bag.FindIndex(b => b.itemNo == request.insitem_no) : -1;
-        if (item == null || !IsEquipment(item) || stone == null || stone.itemsubKind != (int)ItemElementBase.WeaponUniqueItemKind.GRANR_ITEM || stoneIndex < 0 || c.money < item.cost / 2) return;
+        var stone = MaterialAt(c, request.insitem_no, (int)ItemElementBase.WeaponUniqueItemKind.GRANR_ITEM, out int stoneIndex);
+        if (!IsEquipment(item) || stone == null || c.money < item.cost / 2) return;
         c.money -= item.cost / 2;
-        TakeFromBag(c, c.bag[stoneIndex].itemUniqueNo, 1);
+        TakeFrom(c.bag, stoneIndex, 1);
         var bag = c.bag[BagIndex(c, request.weapon_uid)];
         bag.element = stone.generalValue1;
         c.bag[BagIndex(c, request.weapon_uid)] = bag;
@@ -368,10 +376,9 @@ partial class GameState
         var response = new WeaponElementStrResponse { result = ServerApiResult.SERVER_API_RESULT_VALUE_INVENTORY_OR_EQUIP_NOT_FOUND };
         answers.Add(response);
         var item = ItemAt(c, request.weapon_uid, out int index);
-        var material = ItemOf(request.insitem_no);
-        int materialIndex = c != null ? c.bag.FindIndex(b => b.itemNo == request.insitem_no) : -1;
-        if (!IsEquipment(item) || material == null || material.itemsubKind != ITEM_ITEMSUBKIND.ELEMENT_UPGRADE || materialIndex < 0) return;
-        TakeFromBag(c, c.bag[materialIndex].itemUniqueNo, 1);
+        var material = MaterialAt(c, request.insitem_no, ITEM_ITEMSUBKIND.ELEMENT_UPGRADE, out int materialIndex);
+        if (!IsEquipment(item) || material == null) return;
+        TakeFrom(c.bag, materialIndex, 1);
         index = BagIndex(c, request.weapon_uid);
         var bag = c.bag[index];
         if (item.itemKind == ItemElementBase.ItemKind.WEAPON)
