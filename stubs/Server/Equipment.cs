@@ -214,12 +214,11 @@ partial class GameState
             gained += exp * amounts[i];
             price += material.upgExp * amounts[i];
         }
-        if (c.money < price)
+        if (!PayMoney(c, price))
         {
             response.result = ServerApiResult.ERR_MONEY_NOT_ENOUGH;
             return;
         }
-        c.money -= price;
         for (int i = 0; i < uids.Length; i++) TakeFromBag(c, uids[i], amounts[i]);
         target = BagIndex(c, request.item_uid);
         var bag = c.bag[target];
@@ -253,12 +252,11 @@ partial class GameState
         {
             if (c.bag.FindAll(b => b.itemNo == cost.id).Sum(b => b.itemCount) < cost.num) return;
         }
-        if (c.money < item.cost / 2)
+        if (!PayMoney(c, item.cost / 2))
         {
             response.result = ServerApiResult.ERR_MONEY_NOT_ENOUGH;
             return;
         }
-        c.money -= item.cost / 2;
         foreach (var cost in costs) TakeItem(c, cost.id, cost.num);
         target = BagIndex(c, request.targetItemUniqueID);
         var bag = c.bag[target];
@@ -296,12 +294,11 @@ partial class GameState
         if (stacks.Count == 0 || stacks[0].itemNo != recipe.createMaterialInfos[0].item_no) return;
         var materials = recipe.createMaterialInfos.Skip(1).Where(m => m.item_no != 0).ToList();
         if (materials.Any(m => stacks.Skip(1).Where(b => b.itemNo == m.item_no).Sum(b => b.itemCount) < m.need_count)) return;
-        if (c.money < recipe.create_cost)
+        if (!PayMoney(c, recipe.create_cost))
         {
             response.result = ServerApiResult.ERR_MONEY_NOT_ENOUGH;
             return;
         }
-        c.money -= recipe.create_cost;
         foreach (var m in materials) TakeFromStacks(c, stacks.Skip(1).Select(b => b.itemUniqueNo), m.item_no, m.need_count);
         int target = BagIndex(c, uids[0]);
         var evolved = new InventoryListResponsePacket.Bag { itemNo = recipe.createProductInfos[0].item_no, itemCount = 1, itemUniqueNo = uids[0], index = c.bag[target].index, enable_mail_attach = true };

@@ -28,12 +28,11 @@ partial class GameState
             .Select(uid => c.bag[BagIndex(c, uid)]).ToList();
         var materials = recipe.createMaterialInfos.Where(m => m.item_no != 0).ToList();
         if (materials.Any(m => stacks.Where(b => b.itemNo == m.item_no).Sum(b => b.itemCount) < m.need_count)) return response;
-        if (c.money < recipe.create_cost)
+        if (!PayMoney(c, recipe.create_cost))
         {
             response.result = ServerApiResult.ERR_MONEY_NOT_ENOUGH;
             return response;
         }
-        c.money -= recipe.create_cost;
         foreach (var m in materials) TakeFromStacks(c, stacks.Select(b => b.itemUniqueNo), m.item_no, m.need_count);
         foreach (var product in recipe.createProductInfos) AddItem(c, product.item_no, Math.Max(1, product.max_num));
         response.result = ServerApiResult.SUCCESS;

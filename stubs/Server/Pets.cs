@@ -182,12 +182,11 @@ partial class GameState
             response.result = ServerApiResult.SUCCESS;
             return;
         }
-        if (c.money < exp)
+        if (!PayMoney(c, exp))
         {
             response.result = ServerApiResult.not_enough_money;
             return;
         }
-        c.money -= exp;
         pets[index] = mixed;
         pets.RemoveAll(p => Array.IndexOf(uids, p.pet_uid) >= 0);
         response.result = ServerApiResult.SUCCESS;
@@ -209,12 +208,11 @@ partial class GameState
         if (next == null || pets[index].st_lv < element.max_lv) return;
         int cost;
         int.TryParse(element.evo_cost, out cost);
-        if (c.money < cost)
+        if (!PayMoney(c, cost))
         {
             response.result = ServerApiResult.SHORTAGE;
             return;
         }
-        c.money -= cost;
         var pet = pets[index];
         pet.pet_no = next.pet_no;
         pet.st_lv = 1;

@@ -84,6 +84,14 @@ partial class GameState
         }
     }
 
+    /// <summary>Takes cost gold from c when it has that much; false (nothing taken) when it has less.</summary>
+    static bool PayMoney(Character c, int cost)
+    {
+        if (c.money < cost) return false;
+        c.money -= cost;
+        return true;
+    }
+
     /// <summary>Whether amount of an item fits in the bag: onto its stack within the item's stack limit, or in a free frame.</summary>
     bool FitsInBag(Character c, int itemNo, int amount)
     {
