@@ -54,11 +54,26 @@ partial class GameState
         return c.bag.FindIndex(b => b.itemUniqueNo == uid);
     }
 
+    /// <summary>The item of the bag stack uid, and the stack's index (null and -1: no character, or no such stack).</summary>
+    static ItemElement ItemAt(Character c, long uid, out int index)
+    {
+        index = c != null ? BagIndex(c, uid) : -1;
+        return index >= 0 ? ItemOf(c.bag[index].itemNo) : null;
+    }
+
+    /// <summary>The item itemNo when it is of the subkind subKind and the bag holds it, and the index of its first stack
+    /// (null and -1: not such an item, or none in the bag).</summary>
+    static ItemElement MaterialAt(Character c, int itemNo, int subKind, out int index)
+    {
+        var material = ItemOf(itemNo);
+        index = c != null && material != null && material.itemsubKind == subKind ? c.bag.FindIndex(b => b.itemNo == itemNo) : -1;
+        return index >= 0 ? material : null;
+    }
+
     /// <summary>The values of one piece of equipment; the unknown answer for anything else.</summary>
     void On(Session session, ItemInfoRequestPacket request, List<ResponsePacket> answers)
     {
-        int index = session.character != null ? BagIndex(session.character, request.m_itemUniqueID) : -1;
-        var item = index >= 0 ? ItemOf(session.character.bag[index].itemNo) : null;
+        var item = ItemAt(session.character, request.m_itemUniqueID, out int index);
         if (item == null || !IsEquipment(item))
         {
             answers.Add(new ItemInfoUnkownResponsePacket { inUniqueNo = request.m_itemUniqueID });
@@ -90,8 +105,7 @@ partial class GameState
         var c = session.character;
         var response = new EquipPutOnResponsePacket();
         answers.Add(response);
-        int index = c != null ? BagIndex(c, request.itemUid) : -1;
-        var item = index >= 0 ? ItemOf(c.bag[index].itemNo) : null;
+        var item = ItemAt(c, request.itemUid, out int index);
         int slot = item != null ? EquipSlot(item, request.targetEquipSite) : -1;
         if (slot < 0 || c.level < item.equipLv || item.gender != 0 && item.gender - 1 != c.sexNo) return;
         for (int i = 0; i < c.equipUids.Length; i++)
@@ -149,8 +163,7 @@ partial class GameState
         var c = session.character;
         var response = new BuildArosalResponse { result = ServerApiResult.FAILED };
         answers.Add(response);
-        int target = c != null ? BagIndex(c, request.tgt_item_uid) : -1;
-        var item = target >= 0 ? ItemOf(c.bag[target].itemNo) : null;
+        var item = ItemAt(c, request.tgt_item_uid, out int target);
         var stones = request.stone_itemS ?? new AmountStackInfo[0];
         if (!IsEquipment(item)) return;
         int count = c.bag[target].arousal_count ?? 0, level = StoneLevel(item.equipLv);
@@ -183,8 +196,7 @@ partial class GameState
         var c = session.character;
         var response = new ItemBuildup2Respons { result = ServerApiResult.FAILED, success_code = ItemBuildup2Respons.SUCCESS_CODE.NONE };
         answers.Add(response);
-        int target = c != null ? BagIndex(c, request.item_uid) : -1;
-        var targetItem = target >= 0 ? ItemOf(c.bag[target].itemNo) : null;
+        var targetItem = ItemAt(c, request.item_uid, out int target);
         var uids = request.cost_item_uidS ?? new long[0];
         var amounts = request.cost_amountS ?? new int[0];
         if (!IsEquipment(targetItem) || uids.Length == 0 || uids.Length != amounts.Length) return;
@@ -202,12 +214,11 @@ partial class GameState
             gained += exp * amounts[i];
             price += material.upgExp * amounts[i];
         }
-        if (c.money < price)
+        if (!PayMoney(c, price))
         {
             response.result = ServerApiResult.ERR_MONEY_NOT_ENOUGH;
             return;
         }
-        c.money -= price;
         for (int i = 0; i < uids.Length; i++) TakeFromBag(c, uids[i], amounts[i]);
         target = BagIndex(c, request.item_uid);
         var bag = c.bag[target];
@@ -233,8 +244,7 @@ partial class GameState
         var c = session.character;
         var response = new ItemTypeEnhancesResponse { result = ServerApiResult.FAILED };
         answers.Add(response);
-        int target = c != null ? BagIndex(c, request.targetItemUniqueID) : -1;
-        var item = target >= 0 ? ItemOf(c.bag[target].itemNo) : null;
+        var item = ItemAt(c, request.targetItemUniqueID, out int target);
         var row = Array.Find(Table<ItemTypeEnhanceData>().elements, e => e.id == request.enhanceTypeID);
         if (!IsEquipment(item) || c.bag[target].monster_type != 0 || row == null) return;
         var costs = Array.FindAll(new[] { row.cost_item1, row.cost_item2, row.cost_item3 }, cost => cost != null && cost.num > 0);
@@ -242,12 +252,11 @@ partial class GameState
         {
             if (c.bag.FindAll(b => b.itemNo == cost.id).Sum(b => b.itemCount) < cost.num) return;
         }
-        if (c.money < item.cost / 2)
+        if (!PayMoney(c, item.cost / 2))
         {
             response.result = ServerApiResult.ERR_MONEY_NOT_ENOUGH;
             return;
         }
-        c.money -= item.cost / 2;
         foreach (var cost in costs) TakeItem(c, cost.id, cost.num);
         target = BagIndex(c, request.targetItemUniqueID);
         var bag = c.bag[target];
@@ -285,12 +294,11 @@ partial class GameState
         if (stacks.Count == 0 || stacks[0].itemNo != recipe.createMaterialInfos[0].item_no) return;
         var materials = recipe.createMaterialInfos.Skip(1).Where(m => m.item_no != 0).ToList();
         if (materials.Any(m => stacks.Skip(1).Where(b => b.itemNo == m.item_no).Sum(b => b.itemCount) < m.need_count)) return;
-        if (c.money < recipe.create_cost)
+        if (!PayMoney(c, recipe.create_cost))
         {
             response.result = ServerApiResult.ERR_MONEY_NOT_ENOUGH;
             return;
         }
-        c.money -= recipe.create_cost;
         foreach (var m in materials) TakeFromStacks(c, stacks.Skip(1).Select(b => b.itemUniqueNo), m.item_no, m.need_count);
         int target = BagIndex(c, uids[0]);
         var evolved = new InventoryListResponsePacket.Bag { itemNo = recipe.createProductInfos[0].item_no, itemCount = 1, itemUniqueNo = uids[0], index = c.bag[target].index, enable_mail_attach = true };
@@ -307,13 +315,11 @@ partial class GameState
         var c = session.character;
         var response = new WeaponElementAddResponse { result = ServerApiResult.FAILED };
         answers.Add(response);
-        int index = c != null ? BagIndex(c, request.weapon_uid) : -1;
-        var item = index >= 0 ? ItemOf(c.bag[index].itemNo) : null;
-        var stone = ItemOf(request.insitem_no);
-        int stoneIndex = c != null ? c.bag.FindIndex(b => b.itemNo == request.insitem_no) : -1;
-        if (item == null || !IsEquipment(item) || stone == null || stone.itemsubKind != (int)ItemElementBase.WeaponUniqueItemKind.GRANR_ITEM || stoneIndex < 0 || c.money < item.cost / 2) return;
+        var item = ItemAt(c, request.weapon_uid, out int index);
+        var stone = MaterialAt(c, request.insitem_no, (int)ItemElementBase.WeaponUniqueItemKind.GRANR_ITEM, out int stoneIndex);
+        if (!IsEquipment(item) || stone == null || c.money < item.cost / 2) return;
         c.money -= item.cost / 2;
-        TakeFromBag(c, c.bag[stoneIndex].itemUniqueNo, 1);
+        TakeFrom(c.bag, stoneIndex, 1);
         var bag = c.bag[BagIndex(c, request.weapon_uid)];
         bag.element = stone.generalValue1;
         c.bag[BagIndex(c, request.weapon_uid)] = bag;
@@ -346,7 +352,7 @@ partial class GameState
         if (uids.Length < ConstNumber(GameConstants.RECYCLE_NEED_AVATAR_COUNT, 1)) return response;
         foreach (var uid in uids)
         {
-            var item = BagIndex(c, uid) >= 0 ? ItemOf(c.bag[BagIndex(c, uid)].itemNo) : null;
+            var item = ItemAt(c, uid, out _);
             if (item == null || item.itemKind != (int)CommonItemKind.AVATAR && item.itemKind != (int)CommonItemKind.COORDINATE
                 || IsWorn(c, uid)) return response;
         }
@@ -366,12 +372,10 @@ partial class GameState
         var c = session.character;
         var response = new WeaponElementStrResponse { result = ServerApiResult.SERVER_API_RESULT_VALUE_INVENTORY_OR_EQUIP_NOT_FOUND };
         answers.Add(response);
-        int index = c != null ? BagIndex(c, request.weapon_uid) : -1;
-        var item = index >= 0 ? ItemOf(c.bag[index].itemNo) : null;
-        var material = ItemOf(request.insitem_no);
-        int materialIndex = c != null ? c.bag.FindIndex(b => b.itemNo == request.insitem_no) : -1;
-        if (!IsEquipment(item) || material == null || material.itemsubKind != ITEM_ITEMSUBKIND.ELEMENT_UPGRADE || materialIndex < 0) return;
-        TakeFromBag(c, c.bag[materialIndex].itemUniqueNo, 1);
+        var item = ItemAt(c, request.weapon_uid, out int index);
+        var material = MaterialAt(c, request.insitem_no, ITEM_ITEMSUBKIND.ELEMENT_UPGRADE, out int materialIndex);
+        if (!IsEquipment(item) || material == null) return;
+        TakeFrom(c.bag, materialIndex, 1);
         index = BagIndex(c, request.weapon_uid);
         var bag = c.bag[index];
         if (item.itemKind == ItemElementBase.ItemKind.WEAPON)
@@ -395,8 +399,7 @@ partial class GameState
         var c = session.character;
         var response = new ChrGenderChangeResponse { result = ServerApiResult.FAILED };
         answers.Add(response);
-        int index = c == null ? -1 : BagIndex(c, request.selectItemUID);
-        if (index < 0 || ItemOf(c.bag[index].itemNo)?.itemsubKind != ITEM_ITEMSUBKIND.GENDER_CHANGE) return;
+        if (ItemAt(c, request.selectItemUID, out _)?.itemsubKind != ITEM_ITEMSUBKIND.GENDER_CHANGE) return;
         TakeFromBag(c, request.selectItemUID, 1);
         c.sexNo = 1 - c.sexNo;
         c.hairType = FirstPartOfSex("Hairtypes", c.sexNo, c.hairType);

@@ -37,9 +37,7 @@ partial class GameState
 
     Storage StorageOf(Character c)
     {
-        Storage storage;
-        if (!storages.TryGetValue(c.no, out storage)) storages.Add(c.no, storage = new Storage());
-        return storage;
+        return StateOf(storages, c);
     }
 
     static ItemElement Item(int itemNo) { return Table<ItemData>().find(itemNo); }
@@ -86,6 +84,14 @@ partial class GameState
         }
     }
 
+    /// <summary>Takes cost gold from c when it has that much; false (nothing taken) when it has less.</summary>
+    static bool PayMoney(Character c, int cost)
+    {
+        if (c.money < cost) return false;
+        c.money -= cost;
+        return true;
+    }
+
     /// <summary>Whether amount of an item fits in the bag: onto its stack within the item's stack limit, or in a free frame.</summary>
     bool FitsInBag(Character c, int itemNo, int amount)
     {
@@ -117,7 +123,7 @@ partial class GameState
     /// <summary>Sells amount of a bag stack for its sell price; false when the stack has less.</summary>
     bool Sell(Character c, long itemUid, int amount)
     {
-        int index = c.bag.FindIndex(b => b.itemUniqueNo == itemUid);
+        int index = BagIndex(c, itemUid);
         if (index < 0 || amount <= 0 || amount > c.bag[index].itemCount) return false;
         var item = Item(c.bag[index].itemNo);
         c.money += (item != null ? item.sellPrice : 0) * amount;
@@ -216,7 +222,7 @@ partial class GameState
 
     ServerApiResult ToGarage(Character c, List<Bag> garage, long itemUid, int amount)
     {
-        int index = c.bag.FindIndex(b => b.itemUniqueNo == itemUid);
+        int index = BagIndex(c, itemUid);
         if (index < 0) return ServerApiResult.NOT_EXSIST;
         var stack = c.bag[index];
         var item = Item(stack.itemNo);
@@ -311,7 +317,7 @@ partial class GameState
     {
         var response = new SyvodexDepositResponsePacket();
         var c = session.character;
-        int index = c != null ? c.bag.FindIndex(b => b.itemUniqueNo == request.itemUniqueNo) : -1;
+        int index = c != null ? BagIndex(c, request.itemUniqueNo) : -1;
         if (index < 0 || StorageOf(c).syvodex.Count >= SyvoDexCapacity) response.result = ServerApiResult.KEY_COUNT_FULL;
         else
         {
