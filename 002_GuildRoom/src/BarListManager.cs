@@ -200,4 +200,16 @@ public class BarListManager : MonoBehaviour
 	{
 		return m_bar_list.ConvertAll(bar => bar.gameObject).ToArray();
 	}
+
+	/// <summary>表示中のバーと buttons（この順）のカーソルキー用フォーカスを window に作り直す（古い old_focus は破棄）</summary>
+	public UIFocusableComponent CreateFocus(UIFocusableComponent old_focus, GameObject window, params GameObject[] buttons)
+	{
+		List<GameObject> objects = new List<GameObject>(GetFocusObjects());
+		objects.AddRange(buttons);
+		if (old_focus != null)
+		{
+			Destroy(old_focus.gameObject);
+		}
+		return UIFocusableComponent.CreateAndSetFocus(objects.ToArray(), UIFocusableComponent.OperationMode.CURSOR_KEY, window);
+	}
 }

@@ -3,7 +3,6 @@
  * its BarMetaData; back runs the back command. Hide keeps the window for a later return.
  */
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace MobBook
@@ -50,10 +49,7 @@ namespace MobBook
 
 		private void UpdateFocusObjects()
 		{
-			List<GameObject> objects = new List<GameObject>( m_bar_list.GetFocusObjects() );
-			objects.Add( m_back_button );
-			if( m_focus != null ){ Destroy( m_focus.gameObject ); }
-			m_focus = UIFocusableComponent.CreateAndSetFocus( objects.ToArray(), UIFocusableComponent.OperationMode.CURSOR_KEY, this.gameObject );
+			m_focus = m_bar_list.CreateFocus( m_focus, this.gameObject, m_back_button );
 		}
 
 		public override void OnChildClick( GameObject component )

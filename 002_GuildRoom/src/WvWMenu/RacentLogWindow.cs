@@ -3,7 +3,6 @@
  * back key acts as close.
  */
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace WvWMenu
@@ -40,10 +39,7 @@ namespace WvWMenu
 
 		private void UpdateFocusObjects()
 		{
-			List<GameObject> objects = new List<GameObject>( m_bar_list.GetFocusObjects() );
-			objects.Add( m_close_button );
-			if( m_focus != null ){ Destroy( m_focus.gameObject ); }
-			m_focus = UIFocusableComponent.CreateAndSetFocus( objects.ToArray(), UIFocusableComponent.OperationMode.CURSOR_KEY, this.gameObject );
+			m_focus = m_bar_list.CreateFocus( m_focus, this.gameObject, m_close_button );
 		}
 
 		public override void OnChildClick( GameObject component )

@@ -5,7 +5,6 @@
  * other buttons run the actions that UIClient sets; the back key acts as close.
  */
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace WvWMenu
@@ -93,13 +92,7 @@ namespace WvWMenu
 
 		private void UpdateFocusObjects()
 		{
-			List<GameObject> objects = new List<GameObject>( m_bar_list.GetFocusObjects() );
-			objects.Add( m_tab_button_label.transform.parent.gameObject );
-			objects.Add( m_force_status_button );
-			objects.Add( m_occupation_button );
-			objects.Add( m_close_button );
-			if( m_focus != null ){ Destroy( m_focus.gameObject ); }
-			m_focus = UIFocusableComponent.CreateAndSetFocus( objects.ToArray(), UIFocusableComponent.OperationMode.CURSOR_KEY, this.gameObject );
+			m_focus = m_bar_list.CreateFocus( m_focus, this.gameObject, m_tab_button_label.transform.parent.gameObject, m_force_status_button, m_occupation_button, m_close_button );
 		}
 
 		public override void OnChildClick( GameObject component )
