@@ -39,15 +39,7 @@ public class OfficialPvScheduleWindow : UiPanelControl
 	protected override void Awake()
 	{
 		base.Awake();
-		AddRedirectComponentToChild(m_BackButton);
-	}
-
-	public override void OnChildClick(GameObject component)
-	{
-		if (component == m_BackButton)
-		{
-			OnBackKey();
-		}
+		SetBackButton(m_BackButton);
 	}
 
 	public override void OnBackKey()

@@ -96,9 +96,22 @@ public class UiPanelControl : MonoBehaviour
 		m_in_back_event = false;
 	}
 
+	GameObject m_back_button;
+
+	/// <summary>back_button の入力をこの窓へ回し、その押下をバックキーと同じにする（既定の OnChildClick）</summary>
+	protected void SetBackButton(GameObject back_button)
+	{
+		m_back_button = back_button;
+		AddRedirectComponentToChild(back_button);
+	}
+
 	/// <summary>子供クリック処理</summary>
 	public virtual void OnChildClick(GameObject component)
 	{
+		if (component != null && component == m_back_button)
+		{
+			OnBackKey();
+		}
 	}
 
 	/// <summary>子供の決定（サブミット）処理</summary>
