@@ -42,23 +42,16 @@ public class ChallengeDungeonCreateMenu : UiPanelControl
 	{
 		base.Awake();
 		AddRedirectComponentToChild(m_CreateButton);
-		AddRedirectComponentToChild(m_BackButton);
+		SetBackButton(m_BackButton);
 	}
 
 	public override void OnChildClick(GameObject component)
 	{
-		if (m_IsTask)
-		{
-			return;
-		}
-		if (component == m_CreateButton)
+		if (!m_IsTask && component == m_CreateButton)
 		{
 			StartCoroutine(CreateTask());
 		}
-		else if (component == m_BackButton)
-		{
-			OnBackKey();
-		}
+		base.OnChildClick(component);
 	}
 
 	public override void OnBackKey()

@@ -69,7 +69,7 @@ public class TechBattleRoomCreateMenu : UiPanelControl
 		base.Awake();
 		AddRedirectComponentToChild(m_CreateButton);
 		AddRedirectComponentToChild(m_NextButton);
-		AddRedirectComponentToChild(m_BackButton);
+		SetBackButton(m_BackButton);
 	}
 
 	void ShowBattle()
@@ -92,10 +92,7 @@ public class TechBattleRoomCreateMenu : UiPanelControl
 			m_Index = (m_Index + 1) % m_Battles.Count;
 			ShowBattle();
 		}
-		else if (component == m_BackButton)
-		{
-			OnBackKey();
-		}
+		base.OnChildClick(component);
 	}
 
 	public override void OnBackKey()

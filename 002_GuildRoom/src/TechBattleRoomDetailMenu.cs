@@ -40,23 +40,16 @@ public class TechBattleRoomDetailMenu : UiPanelControl
 	{
 		base.Awake();
 		AddRedirectComponentToChild(m_JoinButton);
-		AddRedirectComponentToChild(m_BackButton);
+		SetBackButton(m_BackButton);
 	}
 
 	public override void OnChildClick(GameObject component)
 	{
-		if (m_IsTask)
-		{
-			return;
-		}
-		if (component == m_JoinButton)
+		if (!m_IsTask && component == m_JoinButton)
 		{
 			StartCoroutine(JoinTask());
 		}
-		else if (component == m_BackButton)
-		{
-			OnBackKey();
-		}
+		base.OnChildClick(component);
 	}
 
 	public override void OnBackKey()
