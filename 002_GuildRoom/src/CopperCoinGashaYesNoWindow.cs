@@ -37,21 +37,8 @@ public class CopperCoinGashaYesNoWindow : UiPanelControl
 		}
 		Vector3 pos = window.transform.localPosition;
 		window.transform.localPosition = new Vector3(pos.x, pos.y, z);
-		window.AddRedirectComponentToChild(window.m_YesButtonLabel.transform.parent.gameObject);
-		window.AddRedirectComponentToChild(window.m_NoButtonLabel.transform.parent.gameObject);
+		window.SetYesNoButtons(window.m_YesButtonLabel, window.m_NoButtonLabel, window.Answer);
 		return window;
-	}
-
-	public override void OnChildClick(GameObject component)
-	{
-		if (component == m_YesButtonLabel.transform.parent.gameObject)
-		{
-			Answer(true);
-		}
-		else if (component == m_NoButtonLabel.transform.parent.gameObject)
-		{
-			Answer(false);
-		}
 	}
 
 	public override void OnBackKey()

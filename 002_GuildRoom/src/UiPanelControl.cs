@@ -97,6 +97,9 @@ public class UiPanelControl : MonoBehaviour
 	}
 
 	GameObject m_back_button;
+	GameObject m_yes_button;
+	GameObject m_no_button;
+	Action<bool> m_yes_no_answer;
 
 	/// <summary>back_button の入力をこの窓へ回し、その押下をバックキーと同じにする（既定の OnChildClick）</summary>
 	protected void SetBackButton(GameObject back_button)
@@ -105,12 +108,30 @@ public class UiPanelControl : MonoBehaviour
 		AddRedirectComponentToChild(back_button);
 	}
 
+	/// <summary>はい／いいえのボタン（各ラベルの親）の入力をこの窓へ回し、その押下で answer(true / false) を呼ぶ（既定の OnChildClick）</summary>
+	protected void SetYesNoButtons(UILabel yes_label, UILabel no_label, Action<bool> answer)
+	{
+		m_yes_button = yes_label.transform.parent.gameObject;
+		m_no_button = no_label.transform.parent.gameObject;
+		m_yes_no_answer = answer;
+		AddRedirectComponentToChild(m_yes_button);
+		AddRedirectComponentToChild(m_no_button);
+	}
+
 	/// <summary>子供クリック処理</summary>
 	public virtual void OnChildClick(GameObject component)
 	{
-		if (component != null && component == m_back_button)
+		if (component == null)
+		{
+			return;
+		}
+		if (component == m_back_button)
 		{
 			OnBackKey();
+		}
+		else if (component == m_yes_button || component == m_no_button)
+		{
+			m_yes_no_answer(component == m_yes_button);
 		}
 	}
 

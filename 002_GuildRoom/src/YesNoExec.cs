@@ -54,8 +54,7 @@ public class YesNoExec : OverlayUiPanelControl
 	protected override void Awake()
 	{
 		base.Awake();
-		m_YesButtonLabel.transform.parent.gameObject.AddComponent<UiComponentControl>().panelControll = this;
-		m_NoButtonLabel.transform.parent.gameObject.AddComponent<UiComponentControl>().panelControll = this;
+		SetYesNoButtons(m_YesButtonLabel, m_NoButtonLabel, Answer);
 		m_HelpBookButton.AddComponent<UiComponentControl>().panelControll = this;
 		m_HelpBookButton.SetActive(false);
 		m_YesButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.KOZENI_YES);
@@ -104,12 +103,7 @@ public class YesNoExec : OverlayUiPanelControl
 	/// <summary>ヘルプブック設定（有効な項目がある時だけボタンを出す）</summary>
 	public void SetHelpBookElement(UiWindowNameEnum name)
 	{
-		ContentInviteElement? element = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(name);
-		m_HelpBookElement = null;
-		if (element != null && element.Value.isEnable)
-		{
-			m_HelpBookElement = GlobalResources.GLOBAL_RESOURCES.helpBookData.find(element.Value.help_book_id);
-		}
+		m_HelpBookElement = GlobalResources.GLOBAL_RESOURCES.contentInviteData.FindHelpBook(name);
 		m_HelpBookButton.SetActive(m_HelpBookElement != null);
 	}
 
@@ -121,14 +115,7 @@ public class YesNoExec : OverlayUiPanelControl
 			gameObject.SetActive(false);
 			HelpContentExec.Create(res => { if (this != null) { gameObject.SetActive(true); } }, m_HelpBookElement);
 		}
-		else if (component == m_YesButtonLabel.transform.parent.gameObject)
-		{
-			Answer(true);
-		}
-		else if (component == m_NoButtonLabel.transform.parent.gameObject)
-		{
-			Answer(false);
-		}
+		base.OnChildClick(component);
 	}
 
 	public override void OnBackKey()

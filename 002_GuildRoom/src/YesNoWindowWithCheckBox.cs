@@ -31,8 +31,7 @@ public class YesNoWindowWithCheckBox : UiPanelControl
 	{
 		YesNoWindowWithCheckBox window = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, kResourcePath).GetComponent<YesNoWindowWithCheckBox>();
 		window.m_Result = res;
-		window.AddRedirectComponentToChild(window.m_YesButtonLabel.transform.parent.gameObject);
-		window.AddRedirectComponentToChild(window.m_NoButtonLabel.transform.parent.gameObject);
+		window.SetYesNoButtons(window.m_YesButtonLabel, window.m_NoButtonLabel, window.Answer);
 		return window;
 	}
 
@@ -53,18 +52,6 @@ public class YesNoWindowWithCheckBox : UiPanelControl
 	public void SetModal()
 	{
 		m_Collider.size = new Vector3(GameSystemBase.UIRootWidth, GameSystemBase.UIRootHeight, 0f);
-	}
-
-	public override void OnChildClick(GameObject component)
-	{
-		if (component == m_YesButtonLabel.transform.parent.gameObject)
-		{
-			Answer(true);
-		}
-		else if (component == m_NoButtonLabel.transform.parent.gameObject)
-		{
-			Answer(false);
-		}
 	}
 
 	public override void OnBackKey()

@@ -54,8 +54,7 @@ public class YesNoWindowWithFrame : UiPanelControl
 	protected override void Awake()
 	{
 		base.Awake();
-		AddRedirectComponentToChild(m_YesButtonLabel.transform.parent.gameObject);
-		AddRedirectComponentToChild(m_NoButtonLabel.transform.parent.gameObject);
+		SetYesNoButtons(m_YesButtonLabel, m_NoButtonLabel, Answer);
 		m_InfoRoot.SetActive(false);
 		UIFocusableComponent.CreateAndSetFocus(
 			new GameObject[] { m_NoButtonLabel.transform.parent.gameObject, m_YesButtonLabel.transform.parent.gameObject },
@@ -86,18 +85,6 @@ public class YesNoWindowWithFrame : UiPanelControl
 	public void SetUserRaidInfoLayout()
 	{
 		m_InfoRoot.SetActive(true);
-	}
-
-	public override void OnChildClick(GameObject component)
-	{
-		if (component == m_YesButtonLabel.transform.parent.gameObject)
-		{
-			Answer(true);
-		}
-		else if (component == m_NoButtonLabel.transform.parent.gameObject)
-		{
-			Answer(false);
-		}
 	}
 
 	public override void OnBackKey()
