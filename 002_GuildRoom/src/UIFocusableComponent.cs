@@ -290,6 +290,19 @@ public class UIFocusableComponent : MonoBehaviour
 		elem.Set(dir, target);
 	}
 
+	/// <summary>objs の各要素から dir の方向へ targets の先頭へカーソルを渡す（targets が空なら何もしない）</summary>
+	public void UpdateItemLinkElem(List<GameObject> objs, PadInputDir dir, List<GameObject> targets)
+	{
+		if (targets.Count == 0)
+		{
+			return;
+		}
+		foreach (GameObject obj in objs)
+		{
+			UpdateItemLinkElem(obj, dir, targets[0]);
+		}
+	}
+
 	/// <summary>キャンセルキーでカーソルを移すボタン（そこで再度キャンセルでクリック）</summary>
 	public void SetCancelButtonChange(GameObject button)
 	{

@@ -86,14 +86,6 @@ public class WarehouseDepositWindow : UiPanelControl
 	/// <summary>右端から倉庫側の一覧へカーソルを渡す</summary>
 	public void AddLinkEle(UIFocusableComponent focus, WarehouseDrawerWindow drawer)
 	{
-		List<GameObject> others = drawer.GetFocusObjList();
-		if (others.Count == 0)
-		{
-			return;
-		}
-		foreach (ItemBarBase bar in m_Bars)
-		{
-			focus.UpdateItemLinkElem(bar.gameObject, UIFocusableComponent.PadInputDir.RIGHT, others[0]);
-		}
+		focus.UpdateItemLinkElem(GetFocusObjList(), UIFocusableComponent.PadInputDir.RIGHT, drawer.GetFocusObjList());
 	}
 }

@@ -75,14 +75,6 @@ public class WarehouseDrawerWindow : UiPanelControl
 	/// <summary>左端からバッグ側の一覧へカーソルを渡す</summary>
 	public void AddLinkEle(UIFocusableComponent focus, WarehouseDepositWindow deposit)
 	{
-		List<GameObject> others = deposit.GetFocusObjList();
-		if (others.Count == 0)
-		{
-			return;
-		}
-		foreach (ItemBarBase bar in m_Bars)
-		{
-			focus.UpdateItemLinkElem(bar.gameObject, UIFocusableComponent.PadInputDir.LEFT, others[0]);
-		}
+		focus.UpdateItemLinkElem(GetFocusObjList(), UIFocusableComponent.PadInputDir.LEFT, deposit.GetFocusObjList());
 	}
 }
