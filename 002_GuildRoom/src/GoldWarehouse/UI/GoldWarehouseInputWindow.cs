@@ -68,7 +68,7 @@ namespace GoldWarehouse.UI {
 		protected override void Awake() {
 			base.Awake();
 			this.AddRedirectComponentToChild(this.enterButton);
-			this.AddRedirectComponentToChild(this.cancelButton);
+			this.SetBackButton(this.cancelButton);
 		}
 
 		private void Update() {
@@ -84,9 +84,8 @@ namespace GoldWarehouse.UI {
 		public override void OnChildClick(GameObject component) {
 			if (component == this.enterButton) {
 				this.OnEnterButtonClick();
-			} else if (component == this.cancelButton) {
-				this.OnCancelButtonClick();
 			}
+			base.OnChildClick(component);
 		}
 
 		public override void OnBackKey() {

@@ -41,13 +41,7 @@ namespace GoldWarehouse.UI {
 
 		protected override void Awake() {
 			base.Awake();
-			this.AddRedirectComponentToChild(this.okButton);
-		}
-
-		public override void OnChildClick(GameObject component) {
-			if (component == this.okButton) {
-				this.OnOkButtonClick();
-			}
+			this.SetBackButton(this.okButton);
 		}
 
 		public override void OnBackKey() {
