@@ -61,7 +61,7 @@ public class PetChooseMenu : UiPanelControl
 	{
 		base.Awake();
 		AddRedirectComponentToChild(m_DecideButton);
-		AddRedirectComponentToChild(m_BackButton);
+		SetBackButton(m_BackButton);
 	}
 
 	public override void OnChildClick(GameObject component)
@@ -95,10 +95,7 @@ public class PetChooseMenu : UiPanelControl
 				}
 			}, chosen);
 		}
-		else if (component == m_BackButton)
-		{
-			OnBackKey();
-		}
+		base.OnChildClick(component);
 	}
 
 	public override void OnBackKey()

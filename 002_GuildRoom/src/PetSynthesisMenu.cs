@@ -50,7 +50,7 @@ public class PetSynthesisMenu : UiPanelControl
 	{
 		base.Awake();
 		AddRedirectComponentToChild(m_DecideButton);
-		AddRedirectComponentToChild(m_BackButton);
+		SetBackButton(m_BackButton);
 	}
 
 	public override void OnChildClick(GameObject component)
@@ -73,10 +73,7 @@ public class PetSynthesisMenu : UiPanelControl
 		{
 			StartCoroutine(DecideTask());
 		}
-		else if (component == m_BackButton)
-		{
-			OnBackKey();
-		}
+		base.OnChildClick(component);
 	}
 
 	IEnumerator DecideTask()
