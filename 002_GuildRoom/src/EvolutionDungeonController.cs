@@ -14,26 +14,6 @@ public class EvolutionDungeonController : CDgnController
         get { return RoomType.Evolution; }
     }
 
-    protected override bool isMemberDisp
-    {
-        get { return true; }
-    }
-
-    public override bool enableNameColorChange
-    {
-        get { return false; }
-    }
-
-    public override bool isWatching
-    {
-        get { return false; }
-    }
-
-    public override byte returnEntranceNo
-    {
-        get { return 1; }
-    }
-
     protected override void Awake()
     {
         base.Awake();

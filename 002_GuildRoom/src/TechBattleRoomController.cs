@@ -13,26 +13,6 @@ public class TechBattleRoomController : CDgnController
         get { return RoomType.TechBattle; }
     }
 
-    protected override bool isMemberDisp
-    {
-        get { return true; }
-    }
-
-    public override bool enableNameColorChange
-    {
-        get { return false; }
-    }
-
-    public override bool isWatching
-    {
-        get { return false; }
-    }
-
-    public override byte returnEntranceNo
-    {
-        get { return 1; }
-    }
-
     public int MobKillCount;
     public int MobMyKillCount;
     public int MobRemainCount;
