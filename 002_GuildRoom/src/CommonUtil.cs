@@ -409,6 +409,22 @@ public class CommonUtil : CommonUtilBase
         window.call_back = callBack;
     }
 
+    /// <summary>Hides window while the bag's picker is open; an item chosen goes to chosen and its name and count to label.</summary>
+    public static void ChooseBagItem(GameObject window, UILabel label, InventoryListResponsePacket.Bag? current, Action<InventoryListResponsePacket.Bag?, int> chosen)
+    {
+        window.SetActive(false);
+        AttachItemSelectBagWindow.Create((res, item, count) =>
+        {
+            window.SetActive(true);
+            if (res == GameConstants.WindowResult.OK && item.HasValue)
+            {
+                chosen(item, count);
+                ItemElement element = GlobalResources.GLOBAL_RESOURCES.itemData.find(item.Value.itemNo);
+                label.text = (element != null ? element.jpName : string.Empty) + " x" + count;
+            }
+        }, current);
+    }
+
     // ---------------------------------------------------------------- start-up and title
 
     static IEnumerator ReadStreamingText(string fileName, Action<string, string> dst)

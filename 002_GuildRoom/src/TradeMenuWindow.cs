@@ -80,18 +80,7 @@ public class TradeMenuWindow : UiPanelControl
 		}
 		else if (component == m_ItemButton)
 		{
-			gameObject.SetActive(false);
-			AttachItemSelectBagWindow.Create((res, item, count) =>
-			{
-				gameObject.SetActive(true);
-				if (res == GameConstants.WindowResult.OK && item.HasValue)
-				{
-					m_Item = item;
-					m_ItemCount = count;
-					ItemElement element = GlobalResources.GLOBAL_RESOURCES.itemData.find(item.Value.itemNo);
-					m_ItemLabel.text = (element != null ? element.jpName : string.Empty) + " x" + count;
-				}
-			}, m_Item);
+			CommonUtil.ChooseBagItem(gameObject, m_ItemLabel, m_Item, (item, count) => { m_Item = item; m_ItemCount = count; });
 		}
 		else if (component == m_ExhibitButton)
 		{
