@@ -189,17 +189,23 @@ public class CommonUtil : CommonUtilBase
         WeaponUniqueInfos info = new WeaponUniqueInfos();
         info.uid = packet.inUniqueNo;
         info.wepPacket = packet;
-        info.name = element != null ? element.jpName : string.Empty;
-        if (packet.inUpgradeCount > 0)
-        {
-            info.name += "+" + packet.inUpgradeCount;
-        }
+        (info.name, info.elementType, info.ElementIconPath, info.unlimitLvCharaName) = SharedUniqueInfo(item, element, packet.inUpgradeCount, packet.element_no, withCharaName);
         info.nameWithType = type != null ? info.name + " " + type.name : info.name;
         info.param = GetWeaponParamText(packet, element, type);
-        info.elementType = GetElemntType(packet.element_no);
-        info.ElementIconPath = ElementIconPathOf(packet.element_no);
-        info.unlimitLvCharaName = withCharaName ? GetUnlockEquipLvItemCharaName(item) : string.Empty;
         dst(info);
+    }
+
+    /// <summary>What a weapon's and a clothing's unique info share: the name ("+n" when upgraded), the element and its
+    /// icon, and the character the equipment level is released for (when withCharaName).</summary>
+    static (string name, ElementType elementType, string elementIconPath, string unlimitLvCharaName) SharedUniqueInfo(
+        InventoryListResponsePacket.Bag item, ItemElement element, int upgradeCount, int elementNo, bool withCharaName)
+    {
+        string name = element != null ? element.jpName : string.Empty;
+        if (upgradeCount > 0)
+        {
+            name += "+" + upgradeCount;
+        }
+        return (name, GetElemntType(elementNo), ElementIconPathOf(elementNo), withCharaName ? GetUnlockEquipLvItemCharaName(item) : string.Empty);
     }
 
     /// <summary>Reads the weapon's item info from the server, then builds its unique info.</summary>
@@ -237,15 +243,8 @@ public class CommonUtil : CommonUtilBase
         ClothUniqueInfos info = new ClothUniqueInfos();
         info.uid = packet.inUniqueNo;
         info.clothPacket = packet;
-        info.name = element != null ? element.jpName : string.Empty;
-        if (packet.inUpgradeCount > 0)
-        {
-            info.name += "+" + packet.inUpgradeCount;
-        }
+        (info.name, info.elementType, info.ElementIconPath, info.unlimitLvCharaName) = SharedUniqueInfo(item, element, packet.inUpgradeCount, packet.element_no, withCharaName);
         info.param = GetClothParamText(packet, element);
-        info.elementType = GetElemntType(packet.element_no);
-        info.ElementIconPath = ElementIconPathOf(packet.element_no);
-        info.unlimitLvCharaName = withCharaName ? GetUnlockEquipLvItemCharaName(item) : string.Empty;
         dst(info);
     }
 
