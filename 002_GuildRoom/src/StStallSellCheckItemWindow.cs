@@ -29,7 +29,7 @@ public class StStallSellCheckItemWindow : UiPanelControl
 		base.Awake();
 		AddRedirectComponentToChild(m_ItemButton);
 		AddRedirectComponentToChild(m_SellButton);
-		AddRedirectComponentToChild(m_BackButton);
+		SetBackButton(m_BackButton);
 	}
 
 	public override void OnChildClick(GameObject component)
@@ -59,10 +59,7 @@ public class StStallSellCheckItemWindow : UiPanelControl
 				Tell(res == ServerApiResult.SUCCESS ? "STALL_SELL_DONE" : "STALL_SELL_FAILED");
 			}, false, m_Item.Value.itemUniqueNo, m_ItemCount, price, null, null, m_PassInput.text, null);
 		}
-		else if (component == m_BackButton)
-		{
-			OnBackKey();
-		}
+		base.OnChildClick(component);
 	}
 
 	// 結果などを知らせてから戻る

@@ -66,7 +66,7 @@ public class TradeMenuWindow : UiPanelControl
 	protected override void Awake()
 	{
 		base.Awake();
-		AddRedirectComponentToChild(m_BackButton);
+		SetBackButton(m_BackButton);
 		AddRedirectComponentToChild(m_ItemButton);
 		AddRedirectComponentToChild(m_ExhibitButton);
 		AddRedirectComponentToChild(m_ListButton);
@@ -74,11 +74,8 @@ public class TradeMenuWindow : UiPanelControl
 
 	public override void OnChildClick(GameObject component)
 	{
-		if (component == m_BackButton)
-		{
-			OnBackKey();
-		}
-		else if (component == m_ItemButton)
+		base.OnChildClick(component);
+		if (component == m_ItemButton)
 		{
 			CommonUtil.ChooseBagItem(gameObject, m_ItemLabel, m_Item, (item, count) => { m_Item = item; m_ItemCount = count; });
 		}
