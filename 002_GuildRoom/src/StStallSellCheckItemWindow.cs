@@ -29,25 +29,14 @@ public class StStallSellCheckItemWindow : UiPanelControl
 		base.Awake();
 		AddRedirectComponentToChild(m_ItemButton);
 		AddRedirectComponentToChild(m_SellButton);
-		AddRedirectComponentToChild(m_BackButton);
+		SetBackButton(m_BackButton);
 	}
 
 	public override void OnChildClick(GameObject component)
 	{
 		if (component == m_ItemButton)
 		{
-			gameObject.SetActive(false);
-			AttachItemSelectBagWindow.Create((res, item, count) =>
-			{
-				gameObject.SetActive(true);
-				if (res == GameConstants.WindowResult.OK && item.HasValue)
-				{
-					m_Item = item;
-					m_ItemCount = count;
-					ItemElement element = GlobalResources.GLOBAL_RESOURCES.itemData.find(item.Value.itemNo);
-					m_ItemLabel.text = (element != null ? element.jpName : string.Empty) + " x" + count;
-				}
-			}, m_Item);
+			CommonUtil.ChooseBagItem(gameObject, m_ItemLabel, m_Item, (item, count) => { m_Item = item; m_ItemCount = count; });
 		}
 		else if (component == m_SellButton)
 		{
@@ -70,10 +59,7 @@ public class StStallSellCheckItemWindow : UiPanelControl
 				Tell(res == ServerApiResult.SUCCESS ? "STALL_SELL_DONE" : "STALL_SELL_FAILED");
 			}, false, m_Item.Value.itemUniqueNo, m_ItemCount, price, null, null, m_PassInput.text, null);
 		}
-		else if (component == m_BackButton)
-		{
-			OnBackKey();
-		}
+		base.OnChildClick(component);
 	}
 
 	// 結果などを知らせてから戻る
