@@ -842,8 +842,9 @@ namespace UnityEngine
                 if (TapGui(nameOrPath) || TapWiredMethod(nameOrPath)) return true;
                 // a button that a blank placeholder prefab lacks, matched by its name in the window's code:
                 // made as Transform.Find makes it on a placeholder, let the window wire it for a frame, then tapped
+                // (not a row "PATH#N" of a list that has fewer rows)
                 int cut = nameOrPath.LastIndexOf('/');
-                var owner = cut > 0 ? FindActive(nameOrPath.Substring(0, cut)) : null;
+                var owner = cut > 0 && !System.Text.RegularExpressions.Regex.IsMatch(nameOrPath, "#[0-9]+$") ? FindActive(nameOrPath.Substring(0, cut)) : null;
                 if (owner == null || !owner.m_placeholder) return false;
                 go = owner.transform.Find(nameOrPath.Substring(cut + 1)).gameObject;
                 Frame();
