@@ -17,8 +17,6 @@ public class PvRoomPassInputWindow : UiPanelControl
 	PvpRoomInfo m_Room;
 	bool m_IsTask;
 
-	public string Password { get; private set; }
-
 	protected override void Awake()
 	{
 		base.Awake();
@@ -28,7 +26,6 @@ public class PvRoomPassInputWindow : UiPanelControl
 	public void Init(PvpRoomInfo room)
 	{
 		m_Room = room;
-		Password = null;
 		m_PasswordInput.text = string.Empty;
 	}
 
@@ -36,8 +33,7 @@ public class PvRoomPassInputWindow : UiPanelControl
 	{
 		if (component == m_OkButton && !m_IsTask && PvRoomWindowManager.inst != null)
 		{
-			Password = m_PasswordInput.text;
-			if (Password == m_Room.password)
+			if (m_PasswordInput.text == m_Room.password)
 			{
 				PvRoomWindowManager.inst.OpenDetailWindow(PvRoomDetailWindow.Mode.Join, m_Room.room_uid);
 			}
@@ -63,7 +59,6 @@ public class PvRoomPassInputWindow : UiPanelControl
 
 	public override void OnBackKey()
 	{
-		Password = null;
 		if (!m_IsTask && PvRoomWindowManager.inst != null)
 		{
 			PvRoomWindowManager.inst.OpenSearchWindow();
