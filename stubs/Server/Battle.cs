@@ -129,7 +129,7 @@ partial class GameState
         var c = session.character;
         int itemNo = int.Parse(args[0]), amount = int.Parse(args[1]);
         bool repairs = Table<ConstData>().FindList(GameConstants.DUNGEON_POINT_REPAIR_ITEM).Any(e => e.value.Length > 0 && e.value[0] == itemNo.ToString());
-        if (c == null || !repairs || amount <= 0 || c.bag.Where(b => b.itemNo == itemNo).Sum(b => b.itemCount) < amount)
+        if (c == null || !repairs || amount <= 0 || CountOf(c, itemNo) < amount)
         {
             return new[] { ((int)ServerApiResult.Fail).ToString() };
         }

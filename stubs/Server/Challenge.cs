@@ -166,9 +166,8 @@ partial class GameState
         int open = BoxesAt(c, 0).Count(b => b.opened), fee = open <= 0 || dungeon == null ? 0 : dungeon.open_fee;
         for (int i = 1; i < open; i++) fee = (int)Math.Floor(fee * dungeon.open_fee_scale);
         var response = new ChallengeItemPayResponse { result = ServerApiResult.Fail };
-        if (box != null && !box.opened && c.money >= fee)
+        if (box != null && !box.opened && PayMoney(c, fee))
         {
-            c.money -= fee;
             box.opened = true;
             response.result = ServerApiResult.Success;
         }

@@ -171,8 +171,7 @@ partial class GameState
         }
         else
         {
-            if (c.money < price || changes.Any(e => e.ItemNo != 0 && c.bag.Where(b => b.itemNo == e.ItemNo).Sum(b => b.itemCount) < e.ItemCount)) return;
-            c.money -= price;
+            if (changes.Any(e => e.ItemNo != 0 && CountOf(c, e.ItemNo) < e.ItemCount) || !PayMoney(c, price)) return;
             foreach (var e in changes) if (e.ItemNo != 0) TakeItem(c, e.ItemNo, e.ItemCount);
         }
         if (request.hairType != 0) c.hairType = request.hairType;

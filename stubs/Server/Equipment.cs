@@ -250,7 +250,7 @@ partial class GameState
         var costs = Array.FindAll(new[] { row.cost_item1, row.cost_item2, row.cost_item3 }, cost => cost != null && cost.num > 0);
         foreach (var cost in costs)
         {
-            if (c.bag.FindAll(b => b.itemNo == cost.id).Sum(b => b.itemCount) < cost.num) return;
+            if (CountOf(c, cost.id) < cost.num) return;
         }
         if (!PayMoney(c, item.cost / 2))
         {
@@ -317,8 +317,7 @@ partial class GameState
         answers.Add(response);
         var item = ItemAt(c, request.weapon_uid, out int index);
         var stone = MaterialAt(c, request.insitem_no, (int)ItemElementBase.WeaponUniqueItemKind.GRANR_ITEM, out int stoneIndex);
-        if (!IsEquipment(item) || stone == null || c.money < item.cost / 2) return;
-        c.money -= item.cost / 2;
+        if (!IsEquipment(item) || stone == null || !PayMoney(c, item.cost / 2)) return;
         TakeFrom(c.bag, stoneIndex, 1);
         var bag = c.bag[BagIndex(c, request.weapon_uid)];
         bag.element = stone.generalValue1;

@@ -167,7 +167,7 @@ partial class GameState
                     if (!feature.IsStoneUnlockOk || stones == null) return;
                     cost = new Dictionary<int, int> { { int.Parse(stones.value[0], CultureInfo.InvariantCulture), 1 } };
                 }
-                if (cost.Any(kv => c.bag.Where(b => b.itemNo == kv.Key).Sum(b => b.itemCount) < kv.Value)) return;
+                if (cost.Any(kv => CountOf(c, kv.Key) < kv.Value)) return;
                 foreach (var kv in cost) TakeItem(c, kv.Key, kv.Value);
                 g.jobs.Add(new StoredJob { jobNo = job.id });
                 resultS[0] = Code(job.jobRank >= 3 ? ServerApiResult.SUCCESS : ServerApiResult.LOCK_SUCCESS);
@@ -209,8 +209,7 @@ partial class GameState
         var cost = Table<ReincarnationLevelCostData>().find(Math.Max(c.level, rule.lower_limit_lv));
         if (cost == null) return;
         int itemNo = ConstInt(GameConstants.REINCARNATION_COST_ITEM_NO, 0), items = cost.cost_item_num + Math.Max((short)0, request.reinItemCount);
-        if (c.money < cost.cost_money || c.bag.Where(b => b.itemNo == itemNo).Sum(b => b.itemCount) < items) return;
-        c.money -= cost.cost_money;
+        if (CountOf(c, itemNo) < items || !PayMoney(c, cost.cost_money)) return;
         TakeItem(c, itemNo, items);
         c.level = 1;
         g.reincarnations++;
