@@ -47,6 +47,11 @@ public class ChatTests
         {
             Social.BeFriends(friend);
             Social.OpenMenu("OnWhisper");
+            // the window's title, captions and buttons read their texts from the shipped table
+            var window = Object.FindObjectOfType<WisperChatExec>();
+            Assert.Equal(new[] { "Friend chat", "Name", "Job", "Last login", "Whisper:", "Whisper", "Close" },
+                new[] { "TitleLabel", "PlayerNameTextLabel", "PlayerJobTextLabel", "PlayerLoginTextLabel", "SpeechTextLabel", "SpeechLabel", "CloseLabel" }
+                    .Select(f => ((UILabel)GameStart.Field(window, f)).text));
             GameStart.Tap("UI Root (2D)/WisperChatWindow/MessageInput");
             Assert.True(EngineLoop.TypeText("Psst"));
             GameStart.Tap("UI Root (2D)/WisperChatWindow/m_Grid/WisperFriendBar");
