@@ -288,6 +288,7 @@ public class EquipmentTests
         Give(20001, 1);
         Give(20002, 1);
         Give(20060, 1);
+        Give(10007, 1);
         var sword = Bag.Single(b => b.itemNo == 20001);
         var helm = Bag.Single(b => b.itemNo == 20002);
         GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_mainMenu/OnEquip");
@@ -303,6 +304,11 @@ public class EquipmentTests
         GameStart.Until(() => GameStart.Screen().Contains("The equipment was taken off."), 300, "the helm taken off");
         ListedAs(2, false);
         Assert.Equal(0, Worn(ItemElement.ClothingPosition.HEAD));
+        // the ring, an accessory, put on and taken off the same way
+        ChangeFromTheMenu(4);
+        ListedAs(4, true);
+        ChangeFromTheMenu(4);
+        ListedAs(4, false);
         // the knight sword is for level 30: refused with the reason
         ChangeFromTheMenu(3);
         GameStart.Until(() => GameStart.Screen().Contains("Your level is too low for it."), 300, "the level reason");

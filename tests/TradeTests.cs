@@ -108,6 +108,56 @@ public class TradeTests
         }
     }
 
+    [Fact]
+    public void TheOwnerReachesTheAnsweredOfferPastAnOpenOneAndTakesARefusedOneBack()
+    {
+        GameStart.ToField("Kiri");
+        using (var tovo = Social.Nearby("Tovo"))
+        {
+            CommonApi.CheatGetItem(Ribbon, 4);
+            CommonApi.CheatChangeMoney(100);
+            tovo.Send(new CommandRequestPacket("cheatItem", Potion + " 2", true));
+            GameStart.Until(() => GameStart.BagCount(Ribbon) == 4 && Bag(tovo).Length == 1, 300, "the ribbons and the potions");
+            long ribbons = EquipmentTests.Bag.Single(b => b.itemNo == Ribbon).itemUniqueNo;
+            foreach (var (count, gold) in new[] { (1, 10), (3, 40) })
+                Assert.Equal(ServerApiResult.SUCCESS, EquipmentTests.Exchange(new TradeUploadRequest(0, 0, false, gold, new[] { new MinimumItemInfo(Ribbon, count) { item_uid = ribbons } }, null)).result);
+            // Tovo answers the second offer with his potions and agrees; the first stays open
+            var offers = tovo.Exchange<TradeListResponse>(new TradeListRequest(0, 100, null, null)).infoS;
+            var potions = new MinimumItemInfo(Potion, 2) { item_uid = Bag(tovo).Single().itemUniqueNo };
+            Assert.Equal(ServerApiResult.SUCCESS, tovo.Exchange<TradeUploadResponse>(new TradeUploadRequest(offers[1].display_no, 0, false, 0, new[] { potions }, null)).result);
+            var answer = tovo.Exchange<TradeListResponse>(new TradeListRequest(0, 100, null, new long[0])).infoS.Single();
+            Assert.Equal(ServerApiResult.SUCCESS, tovo.Exchange<TradeExchangeResponse>(new TradeExchangeRequest(answer.display_no, answer.exchange_display_no)).result);
+
+            GameStart.TapNpc("Stall Keeper");
+            GameStart.Tap(Root + "OkWindow/Button");
+            GameStart.Tap(Root + "StStallSelectWindow/TradeButton");
+            // an offer of more gold than is left is refused as such
+            GameStart.Tap(Root + "TradeMenuWindow/m_MoneyInput");
+            Assert.True(EngineLoop.TypeText("999"));
+            GameStart.Tap(Root + "TradeMenuWindow/m_ExhibitButton");
+            GameStart.Tap(Root + "TradeExhibitTypeSelectWindow/NormalButton");
+            GameStart.Until(() => GameStart.Screen().Contains("Not enough money."), 300, "the money refusal");
+            GameStart.Tap(Root + "OkWindow/Button");
+            GameStart.Tap(Root + "TradeMenuWindow/m_ListButton");
+            GameStart.Until(() => EngineLoop.FindActive(Root + "TradeEstablishedWindow") != null && GameStart.Screen().Contains("Potion"), 300, "the answered offer");
+            GameStart.Tap(Root + "TradeEstablishedWindow/EnterButton");
+            GameStart.Tap(Root + "YesNoWindow/m_YesButtonLabel");
+            GameStart.Until(() => EngineLoop.FindActive(Root + "TradeResultWindow") != null && GameStart.Screen().Contains("Potion x 2"), 300, "the potions traded");
+            GameStart.Tap(Root + "TradeResultWindow/OkButton");
+
+            // Tovo refuses the first offer: it goes back to Kiri's list, and Stop takes its ribbon and gold back
+            Assert.Equal(ServerApiResult.SUCCESS, tovo.Exchange<TradeExchangeResponse>(new TradeExchangeRequest(offers[0].display_no, offers[0].display_no)).result);
+            GameStart.Tap(Root + "TradeMenuWindow/m_ListButton");
+            GameStart.Until(() => EngineLoop.FindActive(Root + "TradeEstablishedWindow") != null, 300, "the refused offer");
+            GameStart.Tap(Root + "TradeEstablishedWindow/InterruptionButton");
+            GameStart.Tap(Root + "YesNoWindow/m_YesButtonLabel");
+            GameStart.Until(() => GameStart.Screen().Contains("Stop trade") && GameStart.Screen().Contains("Gift Ribbon x 1"), 300, "the offer taken back");
+            GameStart.Tap(Root + "TradeResultWindow/OkButton");
+            GameStart.Until(() => GameStart.BagCount(Potion) == 2 && GameStart.BagCount(Ribbon) == 1 && EquipmentTests.Money == 60, 300, "the potions, the ribbon and the gold");
+            StallTests.Close();
+        }
+    }
+
     /// <summary>From the trade menu: the first offer open to the player.</summary>
     static void OpenOffer()
     {

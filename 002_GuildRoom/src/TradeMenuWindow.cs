@@ -1,8 +1,8 @@
 /*
  * The trade menu of the stall: back or the back key close it and answer false through the
- * callback. GetApplyingTradeInfo reads the trade list from the server and hands the first trade
- * of it (null when there is none) to dst, which is how the agreed-trade window refreshes the
- * trade it shows.
+ * callback. GetApplyingTradeInfo reads the player's own trades from the server and hands the first
+ * one with a partner (a refused one is its own partner), else the first (null when there is none), to dst,
+ * which is how the agreed-trade window refreshes the trade it shows.
  * The menu's hub: Item picks what goes into the offer (the bag's picker) and the gold input the gold
  * that goes with it, Exhibit puts it up
  * (TradeExhibitTypeSelectWindow, then the upload: a first offer, or the answer to the offer chosen
@@ -49,7 +49,7 @@ public class TradeMenuWindow : UiPanelControl
 		return window;
 	}
 
-	/// <summary>取引一覧の先頭（無ければ null）</summary>
+	/// <summary>自分の取引のうち相手の付いたものの先頭、無ければ先頭（無ければ null）</summary>
 	public static IEnumerator GetApplyingTradeInfo(Action<TradeListResponse.TradeDisplayInfo?> dst)
 	{
 		TradeListResponse.TradeDisplayInfo? info = null;
@@ -57,7 +57,7 @@ public class TradeMenuWindow : UiPanelControl
 		{
 			if (list != null && list.Length > 0)
 			{
-				info = list[0];
+				info = list.OrderBy(i => i.exchange_display_no == 0).First();
 			}
 		}, null, new long[0]);
 		dst(info);
@@ -174,7 +174,8 @@ public class TradeMenuWindow : UiPanelControl
 		OkWindowExec.Create((res) =>
 		{
 			gameObject.SetActive(true);
-		}, StringTable.GetStringTable(StringTable.TableData.TRADE_RESULT_FAILED_TITLE_TEXT), StringTable.GetStringTable(StringTable.TableData.TRADE_RESULT_FAILED_SUBTITLE_TEXT));
+		}, StringTable.GetStringTable(StringTable.TableData.TRADE_RESULT_FAILED_TITLE_TEXT), StringTable.GetStringTable(result == ServerApiResult.not_enough_money
+			? StringTable.TableData.TEXT_FAIL_MONEY_LOW : StringTable.TableData.TRADE_RESULT_FAILED_SUBTITLE_TEXT));
 	}
 
 	// 自分の取引に相手が付いていれば取引成立画面、無ければ応じられる取引の先頭

@@ -101,7 +101,7 @@ public class VoiceChatConfig {
 
 	public void Save() {
         PlayerPrefs.SetInt("OptionSoundIsMuteVoiceChat", isMuteVoiceChat ? 1 : 0);
-        PlayerPrefs.SetInt("OptionSoundVoiceChatVol", (int)(voiceChatVolume * 100f));
+        PlayerPrefs.SetInt("OptionSoundVoiceChatVol", Mathf.RoundToInt(voiceChatVolume * 100f));
         PlayerPrefs.SetInt("OptionSoundSendVoiceChat", isSendVoiceChat ? 1 : 0);
         PlayerPrefs.SetInt("OptionSoundShownSendVoiceChatWarning", isShownSendWarning ? 1 : 0);
         PlayerPrefs.SetInt("OptionSoundShownSilentModeVoiceChatWarning", isShownSilentModeWarning ? 1 : 0);

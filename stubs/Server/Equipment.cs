@@ -95,6 +95,7 @@ partial class GameState
             case ItemElement.ClothingSubKind.HEAD: return (int)ItemElement.ClothingPosition.HEAD;
             case ItemElement.ClothingSubKind.BODY: return (int)ItemElement.ClothingPosition.BODY;
             case ItemElement.ClothingSubKind.BOOTS: return (int)ItemElement.ClothingPosition.BOOTS;
+            case ItemElement.ClothingSubKind.ACCESSORY: return 5; // the first accessory's slot (EquipSetDebug's acc1)
             default: return -1;
         }
     }

@@ -1,10 +1,11 @@
 // Stand-in for the game's server: the trade board (job 30). An offer takes items from the bag (and gold) as it goes
 // up: a first offer, open to all (or to limit_player_no), or the answer to another's offer (target_display_no), which
 // is then paired with it. The list names the asker's own offers when the client sends no numbers (an empty array),
-// the offers open to it (first offers of others, not yet answered nor refused by it) when it sends none (null), and
+// the offers open to it (first offers of others, not yet answered nor refused) when it sends none (null), and
 // the offers of the numbers it names otherwise; an offer's exchange_display_no is the offer paired with it. The
-// exchange agrees a pair (the same number twice refuses an offer); the download gives the asker the partner's side
-// of an agreed pair, or else takes its own offer back, and the offer ends (an ended offer is still found by its number).
+// exchange agrees a pair; the same number twice refuses an offer, which is paired with itself and so goes back to its
+// owner's list; the download gives the asker the partner's side of an agreed pair, or else takes its own offer back
+// (a refused one too), and the offer ends (an ended offer is still found by its number).
 // Each listed offer names its owner. An item that trades only in a premium offer (tradeState 2: ItemData's isTrade 1 on
 // an isTradeMaster item, GameState.AddItem) goes up with one premium ticket (ConstData's PREMIUM_TICKET_ITEM_NO) from
 // the bag for each such item, by the tickets' unique numbers (pay_premium_uidS), and is flagged used_premium_flgS; an
@@ -23,7 +24,6 @@ partial class GameState
         public bool isAnswer, agreed, ended;
         public MinimumItemInfo[] items;
         public bool[] premium;
-        public readonly List<int> refusedBy = new List<int>();
     }
 
     readonly List<TradeOffer> tradeOffers = new List<TradeOffer>();
@@ -57,7 +57,7 @@ partial class GameState
     {
         int me = session.character.no;
         var nos = request.option_display_noS;
-        var found = nos == null ? tradeOffers.Where(o => !o.ended && o.ownerNo != me && !o.isAnswer && o.pairNo == 0 && !o.refusedBy.Contains(me) && (o.limitPlayerNo == 0 || o.limitPlayerNo == me))
+        var found = nos == null ? tradeOffers.Where(o => !o.ended && o.ownerNo != me && !o.isAnswer && o.pairNo == 0 && (o.limitPlayerNo == 0 || o.limitPlayerNo == me))
             : nos.Length == 0 ? tradeOffers.Where(o => !o.ended && o.ownerNo == me)
             : tradeOffers.Where(o => nos.Contains(o.no));
         answers.Add(new TradeListResponse
@@ -79,7 +79,7 @@ partial class GameState
         if (offer == null) return;
         if (request.arg1 == request.display_no)
         {
-            if (offer.ownerNo != me) offer.refusedBy.Add(me);
+            if (offer.ownerNo != me && offer.pairNo == 0 && !offer.ended) offer.pairNo = offer.no;
             response.result = ServerApiResult.SUCCESS;
             return;
         }
