@@ -70,22 +70,22 @@ public class OptionTests
     }
 
     [Fact]
-    public void VolumesSetOnTheSlidersAreKeptAndReadBackAsSet()
+    public void VolumesDraggedOnTheSlidersAreKeptAndReadBackAsSet()
     {
         GameStart.ToField("Ottilie");
         GameStart.Tap(Menu + "OnOption");
         GameStart.Tap("OptionSelectWindow/SoundButton");
-        var window = Object.FindObjectOfType<OptionSoundSettingWindow>();
-        ((UISlider)GameStart.Field(window, "m_bgmSlider")).sliderValue = 0.3f;
-        ((UISlider)GameStart.Field(window, "m_voiceSlider")).sliderValue = 0.8f;
+        // dragged as a finger would: the music from 30 to 80, the voice from 50 to 40
+        Assert.True(EngineLoop.Hold("OptionSoundSettingWindow/m_bgmSlider", 5, new Vector2(100, 0), () => EngineLoop.Frames(1)));
+        Assert.True(EngineLoop.Hold("OptionSoundSettingWindow/m_voiceSlider", 5, new Vector2(-20, 0), () => EngineLoop.Frames(1)));
         GameStart.Tap("OptionSelectWindow/OKButton");
         GameStart.Until(() => EngineLoop.FindActive("OptionSelectWindow") == null, 300, "the options closed");
-        Assert.Equal((30, 80), (PlayerPrefs.GetInt("OptionSoundBGMVol"), PlayerPrefs.GetInt("OptionSoundVoiceVol")));
-        // read back as after a restart: 30 and 80 again
+        Assert.Equal((80, 40), (PlayerPrefs.GetInt("OptionSoundBGMVol"), PlayerPrefs.GetInt("OptionSoundVoiceVol")));
+        // read back as after a restart: 80 and 40 again
         GameSystem.inst.soundConfig.SetDefault();
         GameSystem.inst.soundConfig.Load();
         GameSystem.inst.voiceConfig.Load();
-        Assert.Equal((30, 80), (Mathf.RoundToInt(GameSystem.inst.soundConfig.bgmVolume * 100), Mathf.RoundToInt(GameSystem.inst.voiceConfig.voiceVolume * 100)));
+        Assert.Equal((80, 40), (Mathf.RoundToInt(GameSystem.inst.soundConfig.bgmVolume * 100), Mathf.RoundToInt(GameSystem.inst.voiceConfig.voiceVolume * 100)));
     }
 
     [Fact]

@@ -27,8 +27,11 @@ public class VoiceChatTests
             Social.OpenMenu("OnVoiceChat");
             GameStart.Tap(Root + "VoiceChatWindow/ReceiveOnOffButton");
             Assert.False(PhotonVoiceNetwork.InRoom);
+            // the volume dragged from 80 to 60 is kept as 60
+            Assert.True(UnityEngine.EngineLoop.Hold(Root + "VoiceChatWindow/m_voiceChatSlider", 5, new UnityEngine.Vector2(-40, 0), () => UnityEngine.EngineLoop.Frames(1)));
             GameStart.Tap(Root + "VoiceChatWindow/OkButton");
             Assert.Equal(1, UnityEngine.PlayerPrefs.GetInt("OptionSoundIsMuteVoiceChat"));
+            Assert.Equal(60, UnityEngine.PlayerPrefs.GetInt("OptionSoundVoiceChatVol"));
         }
     }
 }

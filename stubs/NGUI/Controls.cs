@@ -93,6 +93,15 @@ public class UISlider : MonoBehaviour
 				eventReceiver.SendMessage(functionName, after, SendMessageOptions.DontRequireReceiver);
 		}
 	}
+
+	// A finger dragged across it (the host's drag, as the UI kit's OnDrag message) moves the value by the distance
+	// over the slider's length, as on the thumb; a blank layout's slider is Length pixels long.
+	const float Length = 200f;
+
+	void OnDrag(Vector2 delta)
+	{
+		if (enabled) sliderValue = rawValue + delta.x / Length;
+	}
 }
 
 // Tints the widget on its object; the game uses it to drop a pressed tint.

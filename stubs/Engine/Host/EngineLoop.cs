@@ -873,20 +873,25 @@ namespace UnityEngine
         }
 
         /// <summary>Host: a finger put down on the active object nameOrPath, held there for frames frames (each run by
-        /// frame) while moved drag pixels from where it went down (IDragHandler each frame), then lifted without a click.</summary>
+        /// frame) while moved drag pixels from where it went down (IDragHandler each frame), then lifted without a click;
+        /// the UI kit's messages too (OnPress(true), OnDrag(drag) as the finger moves, OnPress(false)), as a tap sends them.</summary>
         public static bool Hold(string nameOrPath, int frames, Vector2 drag, Action frame)
         {
             var go = FindActive(nameOrPath);
             if (go == null) return false;
             var data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, pointerPress = go, rawPointerPress = go, position = Input.mousePosition, pressPosition = Input.mousePosition };
             ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(go, data, (h, d) => h.OnPointerDown((PointerEventData)d));
+            bool ngui = !(go.Find(typeof(Collider)) is Collider col) || col.enabled;
+            if (ngui) SendMessage(go, "OnPress", true, true, SendMessageOptions.DontRequireReceiver);
             for (int i = 0; i < frames; i++)
             {
                 data.position = data.pressPosition + drag;
                 if (drag != Vector2.zero) ExecuteEvents.ExecuteHierarchy<IDragHandler>(go, data, (h, d) => h.OnDrag((PointerEventData)d));
+                if (ngui && i == 0 && drag != Vector2.zero) SendMessage(go, "OnDrag", drag, true, SendMessageOptions.DontRequireReceiver);
                 frame();
             }
             ExecuteEvents.ExecuteHierarchy<IPointerUpHandler>(go, data, (h, d) => h.OnPointerUp((PointerEventData)d));
+            if (ngui) SendMessage(go, "OnPress", false, true, SendMessageOptions.DontRequireReceiver);
             return true;
         }
 
