@@ -68,7 +68,7 @@ public class BattleTests
         GameStart.Tap("ChallengeDungeonCreateMenu/m_CreateButton");
         GameStart.Until(() => CDgnController.m_inst != null && FieldName == "Ember Hall", 1200, "in the dungeon");
         Assert.Equal(40, DungeonPoints);
-        Assert.True(NetManager.IsRoomMap(NetManager.inst.channelFieldNo));
+        Assert.True(NetManager.IsRoomMap(NetManager.inst.channelMapNo));
         // the room waits for more members: its count and the owner's start button
         Assert.Equal(PvController.PvState.Waiting, CDgnController.m_inst.GetState());
         GameStart.Until(() => EngineLoop.FindActive(MainUI + "_pvpPanelRoot/GameStartButton") != null, 100, "start button");
@@ -77,7 +77,9 @@ public class BattleTests
         GameStart.Tap(MainUI + "_exitButton");
         GameStart.Tap("YesNoWindow/m_YesButtonLabel");
         GameStart.Until(() => FieldName == "Starting Town" && CDgnController.m_inst == null, 1200, "back in town");
-        Assert.False(NetManager.IsRoomMap(NetManager.inst.channelFieldNo));
+        Assert.False(NetManager.IsRoomMap(NetManager.inst.channelMapNo));
+        // the room's exit button went with it (its controller, left running, made it again)
+        Assert.False(UIManager.existExitButton);
 
         // 40 points left: only the cave (30) is offered now, the hall (60) is not
         OpenDungeonsToTry();
@@ -179,6 +181,8 @@ public class BattleTests
             // the wait ends: the server moves both into the arena, where they fight until the time limit
             GameStart.Until(() => { other.Send(new PvpRoomDetailRequest(room)); return PvController.m_inst != null && FieldName == "Arena"; }, 3000, "in the arena");
             Assert.True(PvController.m_inst.IsGameFighting());
+            // the field that the client holds is the room's (its fall dialog reads its rule), not the room's map number
+            Assert.Equal(50100, NetManager.inst.channelFieldNo);
             GameStart.Until(() => { other.Send(new PvpRoomDetailRequest(room)); return !PvController.m_inst.IsGameFighting(); }, 3000, "battle over");
             GameStart.Until(() => PvController.m_inst == null && FieldName == "Starting Town", 1200, "back in town");
         }
@@ -317,7 +321,7 @@ public class BattleTests
             // without stamina the defense is refused: the lobby again
             GameStart.Tap("DefenseTopWindow/_barRoot/DefenseRoomBar");
             GameStart.Until(() => EngineLoop.FindActive("DefenseTopWindow") != null && GameStart.Screen().Contains("0 left"), 600, "the lobby after the refusal");
-            Assert.False(NetManager.IsRoomMap(NetManager.inst.channelFieldNo));
+            Assert.False(NetManager.IsRoomMap(NetManager.inst.channelMapNo));
 
             // the ticket fills the stamina up, and the lobby shows it
             GameStart.Tap("DefenseTopWindow/_ticketButton");

@@ -50,7 +50,7 @@ public class ChallengeDungeonTests
 
         // the cleared floor was the last: its room leads on to the reward floor, with the floor's box
         GameStart.Until(() => ChallengeDungeonRewardManager.inst != null && FieldName == "Reward Room", 1200, "in the reward room");
-        Assert.True(NetManager.IsRoomMap(NetManager.inst.channelFieldNo));
+        Assert.True(NetManager.IsRoomMap(NetManager.inst.channelMapNo));
         GameStart.TapNpc("Reward Box 1F");
         GameStart.Until(() => GameStart.Screen().Contains("???"), 300, "the box not appraised");
         // without the lens the judge window offers no appraisal (ChallengeDungeonJudgeWindow's has_item), and the

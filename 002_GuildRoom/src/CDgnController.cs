@@ -160,7 +160,7 @@ public class CDgnController : DungeonControllerSuperClass
         int floor = System.Array.FindIndex(floors, f => f.field_no == SceneManager.currentField.field_no);
         if (cleared && roomType == RoomType.Challenge && floor >= 0 && floor + 1 < floors.Length)
         {
-            GameCommandApi.RequestCommand("mapchange", NetManager.inst.channelFieldNo);
+            GameCommandApi.RequestCommand("mapchange", NetManager.inst.channelMapNo);
             return;
         }
         base.ExitExec();

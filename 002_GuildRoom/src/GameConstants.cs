@@ -295,7 +295,6 @@ public static class GameConstants
         Positive,
         RELOAD,
         RESULT_OK,
-        RESULT_YES,
         RETRY,
         RETURN,
         RIGHT_BUTTON,
@@ -313,7 +312,9 @@ public static class GameConstants
         Unknown,
         UserChanged,
         YES,
-        Yes
+        Yes,
+        /// <summary>The reward box's take (ChallengeDungeonRewardAcceptWindow) reports False, which its box reads under this name.</summary>
+        RESULT_YES = False
     }
     /// <summary>Host of the game's web API, from the settings file.</summary>
     public static string WebAPIHttpHost { get { return AvabelSetting.Instance.WebAPIHttpHost; } }

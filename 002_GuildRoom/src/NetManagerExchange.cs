@@ -291,8 +291,9 @@ public partial class NetManager : MonoBehaviour
         yield return ExchangePacket<MobfieldInResponse>(res => fieldIn = res, new MobfieldInRequest());
         if (fieldIn != null && fieldIn.inFieldNumber != 0)
         {
-            channelFieldNo = fieldIn.inFieldNumber;
-            if (playerCtrl != null && !IsRoomMap(fieldIn.inFieldNumber))
+            channelMapNo = fieldIn.inFieldNumber;
+            channelFieldNo = IsRoomMap(channelMapNo) ? fieldIn.inFieldGeometryNumber : channelMapNo;
+            if (playerCtrl != null && !IsRoomMap(channelMapNo))
             {
                 LastEnteredFieldNo = fieldIn.inFieldNumber;
             }
@@ -318,6 +319,7 @@ public partial class NetManager : MonoBehaviour
         }
         // the selection's backdrop map (CharacterSelectWindowManager.LoadBackMap) goes with it
         Destroy(GameObject.Find("CharaSelectMap(Clone)"));
+        LeaveRoomMap();
         UIManager.inst.AllUIDelete();
         if (SceneManager.currentField != null)
         {

@@ -18,7 +18,13 @@ public partial class NetManager : MonoBehaviour
         return fieldNo > RoomMapNoBase;
     }
 
-    IEnumerator SettingRoom()
+    /// <summary>The map number of the field entered last: a room's map (RoomMapNoBase + room), where channelFieldNo is the
+    /// room's field, else the field's own number.</summary>
+    public int channelMapNo { get; private set; }
+
+    /// <summary>The room left ends with its field, before the main UI's reset: its controller, left running, made its exit
+    /// button and counts again after the reset.</summary>
+    void LeaveRoomMap()
     {
         if (GameSystem.inst.dungeonController)
         {
@@ -30,12 +36,16 @@ public partial class NetManager : MonoBehaviour
             Destroy(ChallengeDungeonRewardManager.inst.gameObject);
         }
         GameSystem.inst.dungeonRoomType = DungeonControllerSuperClass.RoomType.None;
+    }
+
+    IEnumerator SettingRoom()
+    {
         if (TowerAttackController.CheckSiegeField(channelFieldNo))
         {
             yield return TowerAttackController.Create(controller => GameSystem.inst.dungeonController = controller);
             GameSystem.inst.dungeonRoomType = DungeonControllerSuperClass.RoomType.TowerAttack;
         }
-        if (!IsRoomMap(channelFieldNo))
+        if (!IsRoomMap(channelMapNo))
         {
             yield break;
         }

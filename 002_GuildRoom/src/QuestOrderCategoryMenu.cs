@@ -110,7 +110,7 @@ public class QuestOrderCategoryMenu : UiPanelControl
 	{
 		if (instance != null)
 		{
-			instance.StartCoroutine(instance.AcceptOrderCount());
+			CommonUtilBase.StartCoroutine(instance.AcceptOrderCount());
 		}
 	}
 
