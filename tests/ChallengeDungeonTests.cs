@@ -81,6 +81,17 @@ public class ChallengeDungeonTests
         GameStart.Tap("ChallengeDungeonRewardWindow/OpenButton");
         GameStart.Tap("ChallengeDungeonRewardOpenWindow/OpenButton");
         GameStart.Tap("OkWindow/Button");
+        var logged = new System.Collections.Generic.List<string>();
+        Application.LogCallback log = (text, trace, type) => { if (type == LogType.Exception || text.StartsWith("Coroutine")) logged.Add(text); };
+        Application.logMessageReceived += log;
+        // the ether taken alone: its result, then the box and the bag read again
+        GameStart.Until(() => GameStart.Field(Object.FindObjectOfType<ChallengeDungeonRewardBoxWindow>(), "m_BoxItems") != null, 300, "the box's items");
+        var items = (CatalogItemInfo[])GameStart.Field(Object.FindObjectOfType<ChallengeDungeonRewardBoxWindow>(), "m_BoxItems");
+        GameStart.Tap("ChallengeDungeonRewardBoxItemBar#" + (System.Array.FindIndex(items, i => i.item_no == Ether) + 1));
+        GameStart.Tap("ChallengeDungeonRewardAcceptWindow/AcceptButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Ether x1 was put in the bag."), 300, "the take's result");
+        GameStart.Tap("OkWindow/Button");
+        GameStart.Until(() => GameStart.BagCount(Ether) == 1 && Object.FindObjectsOfType<ChallengeDungeonRewardBoxItemBar>().Count(b => b.gameObject.activeInHierarchy) == 1, 300, "the box read again");
         GameStart.Tap("ChallengeDungeonRewardBoxWindow/AcceptButton");
         GameStart.Until(() => GameStart.Screen().Contains("Taken into the bag"), 300, "the items taken");
         Assert.Equal(3, GameStart.BagCount(Potion));
@@ -93,6 +104,14 @@ public class ChallengeDungeonTests
 
         // the portal leads back to the town
         GameStart.Tap("ChallengeDungeonRewardAllAcceptWindow/OkButton");
+        GameStart.Tap("ChallengeDungeonRewardBagWindow/CloseButton");
+        GameStart.Until(() => UIManager.MainUIVisible, 300, "the reward room again");
+        // the emptied box opens again (its "no item" bar holds no item), and nothing above logged an error
+        GameStart.TapNpc("Reward Box 1F");
+        GameStart.Until(() => EngineLoop.FindActive("ChallengeDungeonRewardBoxWindow") != null, 300, "the empty box");
+        EngineLoop.Frames(30);
+        Application.logMessageReceived -= log;
+        Assert.Empty(logged);
         GameStart.Tap("ChallengeDungeonRewardBagWindow/CloseButton");
         GameStart.Until(() => UIManager.MainUIVisible, 300, "the reward room again");
         EngineLoop.Hold("MainUI/_stick", 60, new Vector2(100, 0), () => EngineLoop.Frames(1));

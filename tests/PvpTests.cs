@@ -88,4 +88,38 @@ public class PvpTests
             Assert.DoesNotContain("Give up", GameStart.Screen());
         }
     }
+    [Fact]
+    public void AFallInARoomBattleOpensTheDialogOfTheArenasRule()
+    {
+        GameStart.ToField("Falko");
+        using (var fenja = new OtherPlayer("Fenja"))
+        {
+            Assert.Equal(ServerApiResult.Success, fenja.Exchange<PvpMakeRoomResponsePacket>(new PvpMakeRoomRequest(50100, 2, 300, 600, "", "", FieldVsRule.PVP, 0, PvpRoomMode.PVP, 1, 1, 100,
+                true, PvRuleElement.TeamType.eALL, false, 0, 0, "Elm", false, 0)).result);
+            long room = fenja.Exchange<PvpListRoomResponsePacket>(new PvpListRequest(false, 0, PvpRoomMode.PVP)).reserve_map_uid;
+            GameStart.Run(PlayerController.inst, Reserve(room));
+            Assert.Equal(ServerApiResult.Success, fenja.Exchange<PvpForceStartResponsePacket>(new PvpForceStartRequest()).result);
+            fenja.Receive<MobfieldChangeResponsePacket>();
+            fenja.Exchange<MobfieldInResponse>(new MobfieldInRequest());
+            GameStart.Until(() => PvController.m_inst != null && FieldName == "Arena", 1200, "in the arena");
+
+            // Fenja hits him until he falls: the dialog reads the arena's field (its PVP rule keeps both buttons)
+            for (int i = 0; i < 20 && (int)GameStart.Field(GameStart.Characters[0], "hp") > 0; i++)
+            {
+                fenja.Send(new HitAttackRequestPacket(1, 0, NetManager.inst.mainPlayer.SeatId, 1, Vector3.zero, Vector3.zero, 0));
+                EngineLoop.Frames(30);
+            }
+            ReturnHomePointDialog dialog = null;
+            GameStart.Until(() => (dialog = Object.FindObjectOfType<ReturnHomePointDialog>()) != null, 300, "the fall dialog");
+            Assert.Equal(50100, ((FieldElement)GameStart.Field(dialog, "m_FieldEle")).field_no);
+            // its return leaves the battle, and the main UI works again
+            GameStart.Tap("ReturnHomePointDialog/m_ReturnButton");
+            GameStart.Until(() => Object.FindObjectOfType<ReturnHomePointDialog>() == null && !PlayerController.inst.IsDead && UIManager.MainUIVisible, 1200, "up again");
+        }
+    }
+
+    static System.Collections.IEnumerator Reserve(long room)
+    {
+        yield return CommonApi.PvpReserveStart((ServerApiResult res) => { }, room);
+    }
 }
