@@ -112,9 +112,10 @@ public class PvpTests
             ReturnHomePointDialog dialog = null;
             GameStart.Until(() => (dialog = Object.FindObjectOfType<ReturnHomePointDialog>()) != null, 300, "the fall dialog");
             Assert.Equal(50100, ((FieldElement)GameStart.Field(dialog, "m_FieldEle")).field_no);
-            // its return leaves the battle, and the main UI works again
+            // its return (no home field set: the field it stands in) puts him up again in the battle, with the main UI
             GameStart.Tap("ReturnHomePointDialog/m_ReturnButton");
-            GameStart.Until(() => Object.FindObjectOfType<ReturnHomePointDialog>() == null && !PlayerController.inst.IsDead && UIManager.MainUIVisible, 1200, "up again");
+            GameStart.Until(() => Object.FindObjectOfType<ReturnHomePointDialog>() == null && !PlayerController.inst.IsDead && UIManager.MainUIVisible
+                && PvController.m_inst != null && UIManager.existExitButton, 1200, "up again in the battle");
         }
     }
 

@@ -392,7 +392,8 @@ partial class GameState
                 var spot = args.Length > 3 ? new UnityEngine.Vector3(float.Parse(args[1], CultureInfo.InvariantCulture), float.Parse(args[2], CultureInfo.InvariantCulture), float.Parse(args[3], CultureInfo.InvariantCulture)) : UnityEngine.Vector3.zero;
                 if (spot != UnityEngine.Vector3.zero) session.position = spot;
                 else if (field != 0 && field != session.character.fieldNo) session.position = UnityEngine.Vector3.zero;
-                LeaveRoom(session.character, field);
+                // a change that names no field (0) keeps the character where it stands, in its room too
+                LeaveRoom(session.character, field != 0 ? field : session.character.fieldNo);
                 // a fallen character leaves the field (the death dialog's return home) with its HP again
                 if (session.character.hp <= 0) session.character.hp = session.character.maxHp;
                 if (field != 0) session.character.fieldNo = field;
