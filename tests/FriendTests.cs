@@ -34,6 +34,10 @@ public class FriendTests
             GameStart.Until(() => GameStart.Screen().Contains("Friends:  1/"), 300, "one friend listed");
             GameStart.Tap(Root + "FriendMenuWindow/m_ScrollBarPanel/m_BarRoot/FriendBar");
             GameStart.Until(() => EngineLoop.FindActive(Root + "FriendProfileWindow") != null && GameStart.Screen().Contains("Gunnar"), 300, "Gunnar's profile");
+            // Gunnar has no room: the room button is switched off and its tap asks nothing
+            GameStart.Until(() => GameStart.Screen().Contains("No room"), 300, "no room");
+            GameStart.Tap(Root + "FriendProfileWindow/MyRoomButton");
+            Assert.DoesNotContain("Go to this friend's room?", GameStart.Screen());
             GameStart.Tap(Root + "FriendProfileWindow/RemoveButton");
             GameStart.Tap(Root + "YesNoWindow/m_YesButtonLabel");
             GameStart.Until(() => GameStart.Screen().Contains("Gunnar is no longer your friend."), 300, "removed");

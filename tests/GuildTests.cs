@@ -85,7 +85,13 @@ public class GuildTests
             GameStart.Tap(Menu + "OnGuildBoard");
             GameStart.Tap("UI Root (2D)/GuildBoardMenu/SearchButton");
             GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildListWindow/m_Grid/GuildBar") != null, 300, "guild list");
+            // the bar's tap opens the detail and hides the list, and reaches no other handler of the hidden list
+            var errors = new System.Collections.Generic.List<string>();
+            Application.LogCallback log = (message, stack, type) => { if (type == LogType.Error) errors.Add(message); };
+            Application.logMessageReceived += log;
             GameStart.Tap("UI Root (2D)/GuildListWindow/m_Grid/GuildBar");
+            Application.logMessageReceived -= log;
+            Assert.DoesNotContain(errors, e => e.Contains("GuildListWindow"));
             GameStart.Tap("UI Root (2D)/GuildDetailWindow/ApplyButton");
             GameStart.Tap("UI Root (2D)/YesNoWindow/m_YesButtonLabel");
             GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/OkWindow") != null, 100, "applied");

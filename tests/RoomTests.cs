@@ -63,6 +63,7 @@ public class RoomTests
         GameStart.Until(() => EngineLoop.FindActive(List + "/m_bar_list/Bar1") != null, 300, "the furniture");
         Assert.Contains("Oak Table", GameStart.Screen());
         Assert.Contains("Lamp", GameStart.Screen());
+        Assert.Null(Object.FindObjectOfType<GuildRoomEdit.UIClient>());
 
         // The table is placed where the owner stands, once (the second time the layout stays), and moved.
         for (int i = 0; i < 2; i++)
@@ -381,6 +382,24 @@ public class RoomTests
         GameStart.Until(() => UIManager.MainUIVisible && EngineLoop.FindActive("UI Root (2D)/UIClient") == null, 100, "the mine closed");
     }
 
+    /// <summary>Job 14: the dig's accept window sends the ore to the item warehouse with its box button, not to the bag.</summary>
+    [Fact]
+    public void GuildMineOreSentToTheBoxGoesToTheWarehouse()
+    {
+        ToGuildRoom("Ysolde", "Delvers");
+        ToGuildFarm(false);
+        GameStart.TapNpc("MineKeeper");
+        GameStart.Tap(Ok);
+        GameStart.Tap("UI Root (2D)/UIClient/HarvestItemSelectWindow/m_Grid/ChallengeDungeonRewardBoxItemBar");
+        GameStart.Tap("UI Root (2D)/UIClient/HarvestItemSelectAcceptWindow/WarehouseButton");
+        GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/UIClient/HarvestItemSelectAcceptWindow") == null, 300, "sent");
+        var c = Server("FindCharacter", NetManager.inst.mainPlayer.playerNo);
+        Assert.DoesNotContain(((System.Collections.IList)GameStart.Field(c, "bag")).Cast<InventoryListResponsePacket.Bag>(), b => b.itemNo == 70211);
+        var storage = Server("StorageOf", c);
+        var kept = (System.Collections.IList)storage.GetType().GetMethod("Garage").Invoke(storage, new object[] { InventoryType.GUILD_GARAGE });
+        Assert.Contains(kept.Cast<InventoryListResponsePacket.Bag>(), b => b.itemNo == 70211 && b.itemCount == 2);
+    }
+
     /// <summary>Jobs 12 and 13: the master rents the guild farm in the rental frame and opens a new section; in the
     /// farm a seed of the bag is planted in an empty plot, and once grown its harvest goes into the bag.</summary>
     [Fact]
@@ -398,6 +417,9 @@ public class RoomTests
         GameStart.Tap(Ok);
         GameStart.Until(() => GameStart.Screen().Contains("Moss x3"), 300, "grown");
         GameStart.Tap(Farm + "/m_harvest_window/m_harvest_button_label");
+        // the bag beside the harvest: a seed's bar reads no armour values
+        GameStart.Until(() => GameStart.Screen().Contains("Moss Seed"), 300, "the bag");
+        Assert.DoesNotContain("DEF", GameStart.Screen());
         GameStart.Tap("UI Root (2D)/UIClient/HarvestItemSelectWindow/AcceptButton");
         GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/UIClient/HarvestResultWindow") != null, 300, "the result");
         Assert.Contains("Moss x3", GameStart.Screen());

@@ -278,6 +278,9 @@ namespace UnityEngine
                     if (live != null && live.gameObject != go && ft.Assembly == typeof(EngineLoop).Assembly) live = null;
                     live = live ?? (IsSingleton(ft) ? (Component)FindObjects(ft, true).FirstOrDefault() : null);
                     if (live != null) { f.SetValue(c, live); continue; }
+                    // a class that stands on a prefab of its own (kResourcePath, a screen's client) is no part of
+                    // another object: with none live the field stays empty until the code sets it
+                    if (ft.GetField("kResourcePath") != null) continue;
                     f.SetValue(c, BlankPart(ft, f.Name, go));
                 }
                 else if ((cur == null || ft.IsValueType) && IsSerializableValue(ft))
