@@ -239,6 +239,7 @@ public class EquipmentTests
         GameStart.ToField("Enzo");
         Give(20001, 1);
         Give(20008, 1);
+        GameStart.Until(() => GameStart.BagCount(20001) > 0 && GameStart.BagCount(20008) > 0, 300, "the sword and the crystal given");
         var sword = Bag.Single(b => b.itemNo == 20001);
         Assert.Equal((int)ServerApiResult.TCP_SUCCEED, Exchange(new EquipPutOnRequestPacket(sword.itemUniqueNo, 3, false)).inResult);
         TalkTo("Enhancer");
