@@ -72,6 +72,8 @@ public class ChallengeDungeonTests
         CommonApi.CheatGetItem(Lens, 1);
         GameStart.Until(() => GameStart.BagCount(Lens) == 1, 300, "the lens");
         GameStart.TapNpc("Reward Box 1F");
+        // the window finds the lens in the bag it asks for as it opens; the judge button is tapped after that
+        GameStart.Until(() => Object.FindObjectOfType<ChallengeDungeonRewardWindow>() is ChallengeDungeonRewardWindow w && (bool)GameStart.Field(w, "m_IsJudgeItemPossession"), 300, "the lens found");
         GameStart.Tap("ChallengeDungeonRewardWindow/JudgeButton");
         GameStart.Tap("ChallengeDungeonJudgeWindow/m_JudgeButton");
         // a bar an item, with its name and amount
