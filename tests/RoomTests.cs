@@ -56,6 +56,7 @@ public class RoomTests
         GameStart.Until(() => Object.FindObjectOfType<UGUI.RoomEditIcon>() != null, 100, "the edit icon");
         CommonApi.CheatGetItem(70001, 1);
         CommonApi.CheatGetItem(70002, 1);
+        GameStart.Until(() => GameStart.BagCount(70001) == 1 && GameStart.BagCount(70002) == 1, 300, "the furniture given");
 
         // Editing the room: the furniture in the bag is listed; publishing the layout ends the editing.
         GameStart.Tap("_roomIconGrid/RoomEditIcon/_button");
