@@ -204,6 +204,7 @@ public class GuildTests
         GameStart.ToField("Kira");
         GameStart.Run(NetManager.inst, Made("Owls"));
         CommonApi.CheatGetItem(30001, 2);
+        GameStart.Until(() => GameStart.BagCount(30001) == 2, 300, "the items given");
         GameStart.TapNpc("GuardianKeeper");
         TapWhenOn("UI Root (2D)/GuildGuardianWindow/EmployButton");
         GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildGuardianEmployWindow/m_BarScrollPanel/m_BarRoot/Bar") != null, 300, "guardians listed");
