@@ -101,6 +101,7 @@ public class BattleTests
             var points = (IDictionary)GameStart.Field(GameStart.State, "dungeonPoints");
             points[PlayerController.inst.fieldPlayer.playerNo] = 10;
             CommonApi.CheatGetItem(DpPotion, 1);
+            GameStart.Until(() => GameStart.BagCount(DpPotion) == 1, 300, "the potion given");
             TapNpc(50);
             GameStart.Tap("DungeonSelectMenu/ChallengeDungeonButton");
             GameStart.Until(() => Object.FindObjectsOfType<ChallengeDungeonMenuBar>().Any(b => b.gameObject.activeInHierarchy && b.RoomInfo.room_uid == room), 300, "Finn's room listed");
@@ -311,6 +312,7 @@ public class BattleTests
             var stamina = (IDictionary)GameStart.Field(GameStart.State, "defenseStamina");
             stamina[PlayerController.inst.fieldPlayer.playerNo] = 0;
             CommonApi.CheatGetItem(DefenseTicket, 1);
+            GameStart.Until(() => GameStart.BagCount(DefenseTicket) == 1, 300, "the ticket given");
             TapNpc(53);
             // the list shows the rooms with a password first; the check box turns to the open ones
             GameStart.Until(() => GameStart.Screen().Contains(StringTable.GetStringTable(StringTable.TableData.ITEM_NONE)), 600, "no room with a password");
