@@ -32,6 +32,7 @@ public class FriendTests
 
             Social.OpenMenu("OnFriend");
             GameStart.Until(() => GameStart.Screen().Contains("Friends:  1/"), 300, "one friend listed");
+            GameStart.Until(() => GameStart.Screen().Contains("\nch1\n"), 300, "Gunnar online in channel 1");
             GameStart.Tap(Root + "FriendMenuWindow/m_ScrollBarPanel/m_BarRoot/FriendBar");
             GameStart.Until(() => EngineLoop.FindActive(Root + "FriendProfileWindow") != null && GameStart.Screen().Contains("Gunnar"), 300, "Gunnar's profile");
             // Gunnar has no room: the room button is switched off and its tap asks nothing

@@ -81,6 +81,30 @@ public class MailTests
     }
 
     [Fact]
+    public void ReplyToAFriendsMailIsRefusedUntilTheFriendIsChosenAndThenReachesIt()
+    {
+        GameStart.ToField("Wendla");
+        using (var yrsa = Social.Nearby("Yrsa"))
+        {
+            Social.BeFriends(yrsa);
+            yrsa.Exchange<MailPostResponse>(new MailPostRequest(MailGroup.PLAYER, Social.Me, "Hi", "meet me", 0, 0));
+            Social.OpenMenu("OnMail");
+            GameStart.Until(() => GameStart.Screen().Contains("From: Yrsa"), 300, "listed");
+            GameStart.Tap(Root + "MailMenuWindow/m_ScrollBarPanel/m_BarRoot/MailListBar0");
+            GameStart.Tap(Root + "FriendMailWindow/ReplyButton");
+            GameStart.Tap(Root + "MailMakeWindow2/m_SendButton");
+            GameStart.Until(() => GameStart.Screen().Contains("Choose who the mail goes to."), 300, "no friend chosen");
+            GameStart.Tap(Root + "OkWindow/Button");
+            GameStart.Tap(Root + "MailMakeWindow2/m_AddressLabel/m_AddressLabel");
+            GameStart.Tap(Root + "MailAddressSelectWindow/m_ScrollBarPanel/m_BarRoot/FriendAddressBar");
+            GameStart.Tap(Root + "MailMakeWindow2/m_SendButton");
+            GameStart.Until(() => GameStart.Screen().Contains("The mail was sent."), 300, "sent");
+            yrsa.Receive<CommandPacket>(c => c.command == "notify_mail_recieve");
+            Assert.Equal(("Hi", "Wendla"), yrsa.Exchange<FriendMailResponsePacket>(new FriendMailRequestPacket(0, 10)).MailInfos.Select(m => (m.title, m.player_name)).Single());
+        }
+    }
+
+    [Fact]
     public void TheServersGreetingIsAmongTheNoticesAndReadingItMarksItRead()
     {
         GameStart.ToField("Nelka");

@@ -59,6 +59,7 @@ public class PartyTests
             Social.UntilApplications("Party invitations: 1");
             GameStart.Tap(Root + "ApplyCheckWindow/m_ScrollBarPanel/m_BarRoot/FriendApplyPlayerBar");
             GameStart.Until(() => GameStart.Screen().Contains("Sindri invites you to a party.") && GameStart.Screen().Contains("join us"), 300, "prompt");
+            GameStart.Until(() => GameStart.Screen().Contains("Members 0/4"), 300, "no party yet, of the data's size (ConstData's PartyMaxMember)");
             GameStart.Tap(Root + "PartyPromptWithMemberWindow/Yes");
             Assert.True(sindri.Receive<PartyInviteAskRespons>().userResult);
             GameStart.Until(() => GameStart.Screen().Contains("You joined the party."), 300, "joined");

@@ -87,7 +87,7 @@ public static class GameConstants
     public static string NOVICE_CHANGE_JOB_MAX_LV = "NOVICE_CHANGE_JOB_MAX_LV";
     public static string NOVICE_CHANGE_JOB_MIN_LV = "NOVICE_CHANGE_JOB_MIN_LV";
     public static string PARTY_MAX_INSPECTION = "PARTY_MAX_INSPECTION";
-    public static string PARTY_MAX_MEMBER_CONST_NAME = "PARTY_MAX_MEMBER_CONST_NAME";
+    public static string PARTY_MAX_MEMBER_CONST_NAME = "PartyMaxMember";
     public static string PET_FIRST_GAIN_ACHIEVE_NO = "PET_FIRST_GAIN_ACHIEVE_NO";
     public static string PREMIUM_TICKET_ITEM_NO = "PREMIUM_TICKET_ITEM_NO";
     public static string PRIO_REVIVAL_ITEM_NO = "PRIO_REVIVAL_ITEM_NO";

@@ -2,8 +2,9 @@
  * The window that writes a mail to the guild or to a friend (a queued or failed mail sent again,
  * a reply to a guild mail). The caller fills the address choice (address_pull_down_selection: the
  * guild's or a friend's entry), the subject and the text, and, for a mail that failed before,
- * is_failed and its number. Send posts it: to the guild as a guild mail, else to the friend
- * chosen (send_player_no); a guild mail goes to every member through MailGuildTransmissionManager. A failed post keeps the text as a failed mail; a mail that had failed
+ * is_failed and its number. For a friend's entry a tap on the address chooses the friend
+ * (MailAddressSelectWindow, as MailMakeWindow does). Send posts it: to the guild as a guild mail,
+ * else to the friend chosen (send_player_no), refused while none is; a guild mail goes to every member through MailGuildTransmissionManager. A failed post keeps the text as a failed mail; a mail that had failed
  * and now went out is taken off that list. The result is Close after a post, Back when closed
  * without sending; call_back gets it and the window is destroyed.
  */
@@ -47,6 +48,7 @@ public class MailMakeWindow2 : UiPanelControl
 		base.Awake();
 		AddRedirectComponentToChild(m_SendButton);
 		AddRedirectComponentToChild(m_CloseButton);
+		AddRedirectComponentToChild(m_AddressLabel.gameObject);
 	}
 
 	/// <summary>宛先の選択（ギルドかフレンドの項目）</summary>
@@ -87,6 +89,24 @@ public class MailMakeWindow2 : UiPanelControl
 		{
 			End(MailMenuWindow.Result.Back);
 		}
+		else if (component == m_AddressLabel.gameObject && !IsGuildAddress)
+		{
+			AddressSelectExec();
+		}
+	}
+
+	void AddressSelectExec()
+	{
+		MailAddressSelectWindow.Create((res, info) =>
+		{
+			gameObject.SetActive(true);
+			if (res && info.HasValue)
+			{
+				send_player_no = info.Value.inCharaNo;
+				address_pull_down_selection = info.Value.inCharaName;
+			}
+		}, send_player_no);
+		gameObject.SetActive(false);
 	}
 
 	public override void OnBackKey()
@@ -99,6 +119,11 @@ public class MailMakeWindow2 : UiPanelControl
 
 	IEnumerator SendTask()
 	{
+		if (!IsGuildAddress && send_player_no == 0)
+		{
+			OkWindowExec.Create(null, StringTable.GetStringTable(StringTable.TableData.MailWindow_011), StringTable.GetStringTable(StringTable.TableData.MailWindow_016));
+			yield break;
+		}
 		m_IsSending = true;
 		string subject = subject_input_text;
 		if (string.IsNullOrEmpty(subject))

@@ -602,6 +602,7 @@ partial class GameState
             Set(info, "inJobNo", friend.jobNo);
             Set(info, "inLevel", (int)friend.level);
             Set(info, "inLogined", SessionOf(friend.no) != null);
+            Set(info, "login_channel", friend.channelNo);
             infos.Add((FriendInfo)info);
         }
         response.infoS = infos.ToArray();
