@@ -34,6 +34,7 @@ public class CharacterSelectTests
     {
         GameStart.ToCreation();
         Create(first);
+        Assert.Contains("Select a character", GameStart.Screen());
         GameStart.Tap("CharacterSelectWindow/m_ScrollBarPanel/m_BarRoot/CharacterSelectBar1");
         GameStart.Until(() => EngineLoop.ActiveScene == "SceneCharaMaking", 300, "creation again");
         Create(second);

@@ -30,6 +30,7 @@ public class GuildTests
         GameStart.Tap("UI Root (2D)/GuildMemberInfoWindow/OkButton");
         GameStart.Tap("UI Root (2D)/GuildInfoWindow/StatusButton");
         GameStart.Tap("UI Root (2D)/GuildStatusWindow/LvUpInfoButton");
+        GameStart.Until(() => GameStart.Screen().Contains("The guild can take 5 more members."), 300, "what the next level brings");
         GameStart.Tap("UI Root (2D)/GuildLevelUpInfoWindow/CloseButton");
         GameStart.Tap("UI Root (2D)/GuildStatusWindow/BackButton");
         GameStart.Tap("UI Root (2D)/GuildInfoWindow/NoticeButton");
@@ -57,6 +58,7 @@ public class GuildTests
         GameStart.Tap("UI Root (2D)/GuildStatusWindow/LvUpInfoButton");
         GameStart.Tap("UI Root (2D)/GuildLevelUpInfoWindow/LvUpButton");
         GameStart.Until(() => GameStart.Screen().Contains("The guild rose to Lv2."), 300, "the level-up text (its own number, not the notice mail's)");
+        Assert.Contains("The guild can take more members.", GameStart.Screen());
         GameStart.Tap("UI Root (2D)/GuildLevelUpWindow/OKButton");
         GameStart.Tap("UI Root (2D)/GuildStatusWindow/StyleButton");
         GameStart.Tap("UI Root (2D)/GuildStyleListDetailWindow/CloseButton");

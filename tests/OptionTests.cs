@@ -21,6 +21,7 @@ public class OptionTests
         {
             GameStart.Tap("OptionSelectWindow/" + name + "Button");
             Assert.NotNull(EngineLoop.FindActive("Option" + name + "SettingWindow"));
+            if (name == "Chat") Assert.All(new[] { "Chat settings", "Transparency", "Size type" }, t => Assert.Contains(t, GameStart.Screen()));
         }
         GameStart.Tap("OptionSelectWindow/SoundButton");
         Assert.Null(EngineLoop.FindActive("OptionGraphicSettingWindow"));

@@ -68,6 +68,8 @@ public class StartTests
         GameStart.Boot();
         GameStart.Tap("UI Root (2D)/OkWindow/Button");
         GameStart.Until(() => EngineLoop.FindActive("InheritingMainWindow") != null, 600, "account screen");
+        // its message and both buttons
+        Assert.All(new[] { "carry over the data of another device", "Start", "Carry over" }, t => Assert.Contains(t, GameStart.Screen()));
         Assert.Null(GameStart.Account);
         GameStart.Tap("InheritingMainWindow/OnCloseButton");
         GameStart.Until(() => GameStart.Account != null, 3000, "sign-in");
