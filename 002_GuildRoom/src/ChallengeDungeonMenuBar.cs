@@ -97,7 +97,7 @@ public class ChallengeDungeonMenuBar : MonoBehaviour
 	{
 		BarInfoReset();
 		Category = category;
-		m_NameLabel.text = category.ToString();
+		m_NameLabel.text = ChallengeDungeonMenuManager.inst.GetCategoryDispMessage(category);
 		m_CampaignMark.SetActive(is_campaign);
 	}
 
@@ -125,6 +125,6 @@ public class ChallengeDungeonMenuBar : MonoBehaviour
 
 	public void SetCategoryTag(ChallengeDungeonElement.Category category)
 	{
-		m_TagLabel.text = category.ToString();
+		m_TagLabel.text = ChallengeDungeonMenuManager.inst.GetCategoryDispMessage(category);
 	}
 }
