@@ -12,9 +12,11 @@ public class EquipmentTests
     /// <summary>Gives the character items and money as the debug menu does (the server's debug commands).</summary>
     internal static void Give(int itemNo, int count, int money = 0)
     {
-        NetManager.inst.SendPacket(new CommandRequestPacket("cheatItem", itemNo + " " + count, true), true);
+        int held = GameStart.BagCount(itemNo);
         if (money > 0) NetManager.inst.SendPacket(new CommandRequestPacket("cheatMoney", money.ToString(), true), true);
-        EngineLoop.Frames(5);
+        NetManager.inst.SendPacket(new CommandRequestPacket("cheatItem", itemNo + " " + count, true), true);
+        // the server takes the commands in order, some frames later (the items after the gold)
+        GameStart.Until(() => count > 0 ? GameStart.BagCount(itemNo) >= held + count : Money >= money, 300, "items given");
     }
 
     /// <summary>The server's bag of the character.</summary>
@@ -69,8 +71,12 @@ public class EquipmentTests
         var sword = WornSwordsMaterials();
         var choice = Object.FindObjectOfType<EQUpgradeItemSelectWindow>();
         var ok = (BoxCollider)GameStart.Field(choice, "m_OKButtonColider");
-        // nothing chosen yet: the decision is refused (its button takes no touch)
+        // nothing chosen yet: the decide button, the one tapped, is switched off and takes no touch
         Assert.False(ok.enabled);
+        GameStart.Tap(Root + "EQUpgradeItemSelectWindow/OKButton");
+        Assert.Same(ok.gameObject, EngineLoop.Selected);
+        EngineLoop.Frames(30);
+        Assert.Null(EngineLoop.FindActive(Root + "EQUpgradeCheckWindow"));
         TapWhenShown(Root + "EQUpgradeItemSelectWindow/m_BagBarScrollPanel/m_BarRoot/EQUpgradeItemBar");
         GameStart.Tap(Root + "EQUpgradeCountWindow/OKButton");
         Assert.True(ok.enabled);
@@ -108,7 +114,7 @@ public class EquipmentTests
             b => ((UILabel)GameStart.Field(b, "m_NameLabel")).text,
             b => ((UILabel)GameStart.Field(b, "m_ParamLabel")).text + "|" + ((UILabel)GameStart.Field(b, "m_CountLabel")).text);
         Assert.Equal("+1 ATK 0-0 MATK 0-0|", bars["Knight Sword+1"]);
-        Assert.Equal("+1 DEF 0 MDEF 0|", bars["Iron Helm+1"]);
+        Assert.Equal("+1 DEF 5 MDEF 0|", bars["Iron Helm+1"]);
         Assert.Equal("|5", bars["Upgrade Stone"]);
     }
 
@@ -171,7 +177,7 @@ public class EquipmentTests
         ToSwordEvolution();
         GameStart.Tap(Root + "EquipEvolutionMenu/EvolutionButton");
         GameStart.Tap(Root + "EquipEvolutionConfirmMenu/EvolutionButton");
-        GameStart.Until(() => GameStart.Screen().Contains("Lv1 ATK -0 MATK -0 [Standard]"), 600, "the result shows the steel sword");
+        GameStart.Until(() => GameStart.Screen().Contains("Lv1 ATK 0-0 MATK 0-0 [Standard]"), 600, "the result shows the steel sword");
         Assert.Contains("Steel Sword", GameStart.Screen());
         GameStart.Tap(Root + "EquipEvolutionResultSuccessMenu/OKButton");
         GameStart.Until(() => EquipEvolutionMenuManager.Inst == null, 600, "the evolution screen closes");
@@ -211,6 +217,8 @@ public class EquipmentTests
         GameStart.Tap(Root + "ElementGranrDialogWindow/GranrButton");
         GameStart.Until(() => GameStart.Screen().Contains("The equipment took the stone's element."), 300, "the element given");
         GameStart.Tap(Root + "OkWindow/Button");
+        // the dialog's result closes the element window (and the smith's menu) rather than showing it stale
+        GameStart.Until(() => EngineLoop.FindActive(Root + "ElementGranrWindow") == null, 100, "the element window closed");
         Assert.Equal(1, Bag.Single(b => b.itemUniqueNo == sword.itemUniqueNo).element);
         Assert.DoesNotContain(Bag, b => b.itemNo == 20007);
         Assert.Equal(100, Money);

@@ -95,6 +95,12 @@ public class PetTests
 
         // five of the six foods: 300 experience carries the pup through the level table (100, 150) to its top level 3
         TapInManageWindow("FoodButton");
+        // no food chosen yet: the decide button, the one tapped, is switched off and opens no confirmation
+        GameStart.Until(() => EngineLoop.FindActive(Root + "PetFoodChooseMenu/m_LeftBarPabel/m_BarRoot/PetFoodBar") != null, 300, "the bag's food");
+        GameStart.Tap(Root + "PetFoodChooseMenu/OKButton");
+        Assert.False(EngineLoop.Selected.GetComponent<BoxCollider>().enabled);
+        EngineLoop.Frames(30);
+        Assert.Null(Object.FindObjectOfType<PetFoodUseConfirmMenu>());
         TapWhenShown(Root + "PetFoodChooseMenu/m_LeftBarPabel/m_BarRoot/PetFoodBar");
         for (int i = 0; i < 4; i++) GameStart.Tap(Root + "ItemDetailPreviewWindow/m_CountInput/m_UpArrow");
         GameStart.Tap(Root + "ItemDetailPreviewWindow/m_OKButton");

@@ -9,7 +9,7 @@ using Xunit;
 public class ShopTests
 {
     const string Root = "UI Root (2D)/";
-    const int Potion = 10001, Ether = 10002;
+    const int Potion = 10001, Ether = 10002, CopperCoin = 10005;
 
     static IList Bag() { return (IList)GameStart.Field(GameStart.Characters[0], "bag"); }
 
@@ -24,8 +24,9 @@ public class ShopTests
         GameStart.ToField("Sam");
         CommonApi.CheatGetItem(Potion, 5);
         CommonApi.CheatGetItem(Ether, 3);
+        CommonApi.CheatGetItem(CopperCoin, 3);
         CommonApi.CheatChangeMoney(1000);
-        GameStart.Until(() => Bag().Count == 2, 100, "items given");
+        GameStart.Until(() => Bag().Count == 3, 100, "items given");
         GameStart.TapNpc("Merchant");
         GameStart.Tap(Root + "OkWindow/Button");
         Assert.Contains("Item shop", GameStart.Screen());
@@ -39,6 +40,11 @@ public class ShopTests
 
         // selling: a tap queues the whole stack, the confirmation sells it
         GameStart.Tap(Root + "ShopBuySellSelectWindow/ButtonSell");
+        // nothing chosen: the OK button, the one tapped, is switched off and opens no confirmation
+        GameStart.Tap(Root + "ShopSellSelectWindow/OKButton");
+        Assert.False(EngineLoop.Selected.GetComponent<BoxCollider>().enabled);
+        EngineLoop.Frames(30);
+        Assert.Null(EngineLoop.FindActive(Root + "ShopSellConfirmWindow/m_OkButton"));
         GameStart.Tap(Root + "ShopSellSelectWindow/m_BagBar/m_BarRoot/BagItemBar:0");
         GameStart.Tap(Root + "ShopSellSelectWindow/OKButton");
         Assert.Contains("Potion x5", GameStart.Screen());
@@ -53,6 +59,8 @@ public class ShopTests
         GameStart.Tap(Root + "ShopBuySellSelectWindow/m_CntCheck");
         GameStart.Tap(Root + "ShopBuySellSelectWindow/ButtonSell");
         GameStart.Tap(Root + "ShopSellSelectWindow/m_BagBar/m_BarRoot/BagItemBar:0");
+        // the copper coin (a collected item) in the bag is not asked for as equipment: the count window names the item
+        GameStart.Until(() => EngineLoop.FindActive(Root + "ShopSellItemCountWindow/m_DispItemBar/m_NameLabel/m_NameLabel")?.GetComponent<UILabel>().text == "Ether", 300, "the count window's item");
         GameStart.Tap(Root + "ShopSellItemCountWindow/DownButton");
         GameStart.Tap(Root + "ShopSellItemCountWindow/OKButton");
         GameStart.Tap(Root + "ShopSellSelectWindow/OKButton");

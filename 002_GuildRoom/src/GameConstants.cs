@@ -248,7 +248,6 @@ public static class GameConstants
         Back,
         BackSelected,
         Button1,
-        CACEL,
         CANCEL,
         CHANGE,
         CLOSE,
@@ -265,7 +264,6 @@ public static class GameConstants
         DOALIFE_RETURN_CHOICE_WINDOW,
         DOALIFE_RETURN_TITLE,
         Decide,
-        DecideButton,
         END,
         EnterSelected,
         Error,
@@ -282,7 +280,6 @@ public static class GameConstants
         NO,
         NONE,
         N_CLOSE,
-        Negative,
         No,
         Non,
         None,
@@ -292,7 +289,6 @@ public static class GameConstants
         OUT_NORMAL,
         OUT_OK,
         Other,
-        Positive,
         RELOAD,
         RESULT_OK,
         RETRY,
@@ -312,9 +308,17 @@ public static class GameConstants
         Unknown,
         UserChanged,
         YES,
-        Yes,
         /// <summary>The reward box's take (ChallengeDungeonRewardAcceptWindow) reports False, which its box reads under this name.</summary>
-        RESULT_YES = False
+        RESULT_YES = False,
+        /// <summary>Reported where the reader reads OK: the element dialog's giving (ElementGranrWindow), the pet
+        /// gift's close (PetWindowManager), the food menu's feeding (PetManageWindow).</summary>
+        Yes = OK,
+        DecideButton = OK,
+        Positive = OK,
+        /// <summary>The feeding confirmation's cancel, which the food menu reads as Negative.</summary>
+        Negative = Cancel,
+        /// <summary>The pet sale confirmation's cancel, which the pet box reads as Cancel.</summary>
+        CACEL = Cancel
     }
     /// <summary>Host of the game's web API, from the settings file.</summary>
     public static string WebAPIHttpHost { get { return AvabelSetting.Instance.WebAPIHttpHost; } }

@@ -38,7 +38,7 @@ public class ItemElement : ItemElementBase
     public string JpNameWithColor { get { return jpName; } }
     public float cooltime;
     public int cost;
-    public string def;
+    public int def;
     public bool dualEquip;
     public int equipLv;
     public bool fixing_owner_flg;
@@ -96,9 +96,9 @@ public class ItemElement : ItemElementBase
     public int maxStack;
     public int max_atk;
     public int max_magatk;
-    public string minATK;
-    public string minMATK;
-    public string min_atk;
+    public int minATK;
+    public int minMATK;
+    public int min_atk;
     public int min_magatk;
     public int modelGroupID;
     public int paymentValue;

@@ -26,14 +26,16 @@ public class ItemElementBase
     {
         ITEM_SUB_KIND_SHIELD
     }
+    /// <summary>The item table's kinds (itemKind: 1 use, 2 weapon, 3 clothing, 4 collected, 6 and 7 avatar) under the names
+    /// that windows compare (the sell count window's equipment, the stall's consumables and built equipment).</summary>
     public static class ItemKind
     {
-        public const int Bukiso = 0;
+        public const int Bukiso = 2;
         public const int CLOTHING = 3;
         public const int EQUIPED_ARMOR = 2;
         public const int EQUIPED_WEAPON = 3;
-        public const int EQUIP_ARMOR = 4;
-        public const int EQUIP_WEAPON = 5;
+        public const int EQUIP_ARMOR = 3;
+        public const int EQUIP_WEAPON = 2;
         public const int FOR_BATTLE_ITEM = 6;
         public const int GROWTHITEM = 7;
         public const int ITEM = 8;
@@ -42,8 +44,8 @@ public class ItemElementBase
         public const int KIND_MATERIAL = 11;
         public const int KIND_OTHER = 12;
         public const int KIND_WEAPON_TOOL = 13;
-        public const int Kakushu_Bukiso = 14;
-        public const int Shoumouhin = 15;
+        public const int Kakushu_Bukiso = 3;
+        public const int Shoumouhin = 1;
         public const int WEAPON = 2;
     }
     public enum ItemSubKind

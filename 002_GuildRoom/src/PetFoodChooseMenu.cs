@@ -487,7 +487,7 @@ public class PetFoodChooseMenu : UiPanelControl
     /// </summary>
     private void ClickOKButton()
     {
-        // Hidden, not destroyed, so a failure or cancel can show it again with the selection intact.
+        // Hidden, not destroyed, so a Negative result can show it again with the selection intact.
         gameObject.SetActive(false);
 
         // Declared before assignment so the result lambda can destroy the menu it belongs to.
@@ -495,15 +495,15 @@ public class PetFoodChooseMenu : UiPanelControl
         menu = PetFoodUseConfirmMenu.Create(
             res =>
             {
-                // A feed done (Yes) and Evolve both close the confirmation menu and pass the result on
-                // (a feed as OK, which reloads the owner), leaving this window hidden for the
-                // callback's owner to handle; a failure or cancel shows this window again.
-                if (res == GameConstants.WindowResult.Yes)
+                // Positive and Evolve both close the confirmation menu and pass the result on,
+                // leaving this window hidden for the callback's owner to handle. Other results do
+                // nothing here.
+                if (res == GameConstants.WindowResult.Positive)
                 {
                     Destroy(menu.gameObject);
-                    callBack.Invoke(GameConstants.WindowResult.OK);
+                    callBack.Invoke(GameConstants.WindowResult.Positive);
                 }
-                else if (res == GameConstants.WindowResult.DecideButton || res == GameConstants.WindowResult.Cancel)
+                else if (res == GameConstants.WindowResult.Negative)
                 {
                     Destroy(menu.gameObject);
                     this.gameObject.SetActive(true);

@@ -42,9 +42,11 @@ partial class GameState
         bag.upgrade_count = 1;
         bag.uneven_reduce = 1;
         bag.slot_item_no = new int[0];
+        bag.min_atk = item.min_atk;
         bag.max_atk = item.max_atk;
         bag.max_magatk = item.max_magatk;
         bag.min_magatk = item.min_magatk;
+        bag.def = item.def;
         bag.magdef = item.magdef;
         return bag;
     }
