@@ -104,9 +104,9 @@ public class ChallengeDungeonTests
         Assert.Equal(ServerApiResult.CHALLENGE_DUNGEON_ALREADY_TAKEN_ITEM, again);
         Assert.Equal(3, GameStart.BagCount(Potion));
 
-        // the portal leads back to the town
+        // the take of all succeeded: its OK closes the bag and the box (RESULT_OK)
         GameStart.Tap("ChallengeDungeonRewardAllAcceptWindow/OkButton");
-        GameStart.Tap("ChallengeDungeonRewardBagWindow/CloseButton");
+        Assert.Null(EngineLoop.FindActive("ChallengeDungeonRewardBagWindow"));
         GameStart.Until(() => UIManager.MainUIVisible, 300, "the reward room again");
         // the emptied box opens again (its "no item" bar holds no item), and nothing above logged an error
         GameStart.TapNpc("Reward Box 1F");
@@ -116,6 +116,7 @@ public class ChallengeDungeonTests
         Assert.Empty(logged);
         GameStart.Tap("ChallengeDungeonRewardBagWindow/CloseButton");
         GameStart.Until(() => UIManager.MainUIVisible, 300, "the reward room again");
+        // the portal leads back to the town
         EngineLoop.Hold("MainUI/_stick", 60, new Vector2(100, 0), () => EngineLoop.Frames(1));
         GameStart.Until(() => FieldName == "Starting Town" && ChallengeDungeonRewardManager.inst == null, 1200, "back in town");
     }

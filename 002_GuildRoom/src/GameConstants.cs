@@ -275,7 +275,6 @@ public static class GameConstants
         INIT,
         JUMP,
         MAX,
-        NEXT,
         NG,
         NO,
         NONE,
@@ -287,10 +286,8 @@ public static class GameConstants
         OK_END,
         OUT_CANCEL,
         OUT_NORMAL,
-        OUT_OK,
         Other,
         RELOAD,
-        RESULT_OK,
         RETRY,
         RETURN,
         RIGHT_BUTTON,
@@ -318,7 +315,14 @@ public static class GameConstants
         /// <summary>The feeding confirmation's cancel, which the food menu reads as Negative.</summary>
         Negative = Cancel,
         /// <summary>The pet sale confirmation's cancel, which the pet box reads as Cancel.</summary>
-        CACEL = Cancel
+        CACEL = Cancel,
+        /// <summary>The reward box's take of all (ChallengeDungeonRewardAllAcceptWindow) reports True on success, which
+        /// its box reads under this name.</summary>
+        RESULT_OK = True,
+        /// <summary>The evolution count window (EvolutionItemCountWindow) reports NEXT after its result, which the
+        /// evolution bag reads as OUT_OK and the challenge reward bag as OK.</summary>
+        NEXT = OK,
+        OUT_OK = OK
     }
     /// <summary>Host of the game's web API, from the settings file.</summary>
     public static string WebAPIHttpHost { get { return AvabelSetting.Instance.WebAPIHttpHost; } }
