@@ -60,6 +60,11 @@ public class FriendTests
             Social.UntilApplications("Friend requests: 1");
             GameStart.Tap(Root + "ApplyCheckWindow/m_ScrollBarPanel/m_BarRoot/FriendApplyPlayerBar");
             GameStart.Until(() => GameStart.Screen().Contains("Hakon asks to be friends.") && GameStart.Screen().Contains("hello"), 300, "the request");
+            // held for later: the request stays in the list
+            GameStart.Tap(Root + "FriendPromptWindow/Reserve");
+            Social.UntilApplications("Friend requests: 1");
+            GameStart.Tap(Root + "ApplyCheckWindow/m_ScrollBarPanel/m_BarRoot/FriendApplyPlayerBar");
+            GameStart.Until(() => GameStart.Screen().Contains("Hakon asks to be friends."), 300, "the request again");
             GameStart.Tap(Root + "FriendPromptWindow/Yes");
             var outcome = hakon.Receive<FriendAskRespons>();
             Assert.True(outcome.userResult);

@@ -276,7 +276,6 @@ public static class GameConstants
         JUMP,
         MAX,
         NG,
-        NO,
         NONE,
         N_CLOSE,
         No,
@@ -322,7 +321,10 @@ public static class GameConstants
         /// <summary>The evolution count window (EvolutionItemCountWindow) reports NEXT after its result, which the
         /// evolution bag reads as OUT_OK and the challenge reward bag as OK.</summary>
         NEXT = OK,
-        OUT_OK = OK
+        OUT_OK = OK,
+        /// <summary>The friend prompt (FriendPromptExec) reports Reserve when the request is held, which the request
+        /// list (ApplyCheckExec) reads as NO: it keeps the request.</summary>
+        NO = Reserve
     }
     /// <summary>Host of the game's web API, from the settings file.</summary>
     public static string WebAPIHttpHost { get { return AvabelSetting.Instance.WebAPIHttpHost; } }
