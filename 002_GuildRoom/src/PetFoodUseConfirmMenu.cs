@@ -268,9 +268,8 @@ public class PetFoodUseConfirmMenu : UiPanelControl {
 			PetData afterData = StatusWindowManager.Inst.TakingPetData.Value;
 
 			this.gameObject.SetActive(false);
-			// The result window reports Yes when closed, while the failure path reports
-			// DecideButton. This lets the caller tell a finished feed from a return to the
-			// buttons.
+			// The result window reports Yes when closed; the failure path reports DecideButton,
+			// the same result (WindowResult.OK), so the caller reloads the pet either way.
 			PetSynthesisResultWindow.Create(_ => {
 				this.CallBack(GameConstants.WindowResult.Yes);
 			}, befolreData, afterData, false);
