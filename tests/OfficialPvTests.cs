@@ -18,9 +18,7 @@ public class OfficialPvTests
             Assert.Equal(ServerApiResult.Success, saskia.Exchange<PvpMakeRoomResponsePacket>(new PvpMakeRoomRequest(50100, 8, 15, 600, "", "", FieldVsRule.WarAllAllPlayer, 0, PvpRoomMode.Official, 50001, 1, 99, true, 0, false, 0, -1, "", false, 0)).result);
             for (int visit = 0; visit < 2; visit++)
             {
-                GameStart.TapNpc("TournamentDesk");
-                GameStart.Until(() => EngineLoop.FindActive("PagedMessageWindow/_nextButton") != null, 600, "the desk's message");
-                while (EngineLoop.FindActive("PagedMessageWindow/_nextButton") != null) GameStart.Tap("PagedMessageWindow/_nextButton");
+                VisitTheDesk();
                 if (visit == 1) break;
                 GameStart.Until(() => GameStart.Screen().Contains("Rules"), 600, "the menu's texts");
                 GameStart.Tap("OfficialPvMenu/EntryButton");
@@ -28,10 +26,12 @@ public class OfficialPvTests
                 GameStart.Tap("OkWindow/Button");
                 GameStart.Until(() => OfficialPvMenuManager.inst == null, 300, "the desk closed");
             }
-            // the ranking's first team lists its member
+            GameStart.Until(() => GameStart.Screen().Contains("5 matches left"), 600, "the matches left");
+            // the ranking's first team lists its member, with the member's job
             GameStart.Tap("OfficialPvPreliminaryMenuWindow/RankingButton");
             GameStart.Until(() => Object.FindObjectOfType<OfficialPvRankingTeamInfoWindow>() is OfficialPvRankingTeamInfoWindow info
                 && GameStart.Field(info, "m_MemberInfos") is OfficialPvPteamMemberData[] members && members.Length == 1, 600, "the team's member");
+            GameStart.Until(() => GameStart.Screen().Contains("Nov"), 300, "the member's job");
             GameStart.Tap("OfficialPvRankingWindow/CloseButton");
 
             // Silas is matched with Saskia's room and enters it; she starts it and comes in
@@ -45,6 +45,8 @@ public class OfficialPvTests
             Assert.Equal(ServerApiResult.Success, saskia.Exchange<PvpForceStartResponsePacket>(new PvpForceStartRequest()).result);
             saskia.Receive<MobfieldChangeResponsePacket>();
             saskia.Exchange<MobfieldInResponse>(new MobfieldInRequest());
+            // the room's start starts his battle: the count panel counts its play time, with his rank and score
+            GameStart.Until(() => System.Text.RegularExpressions.Regex.IsMatch(GameStart.Screen(), "00:1[0-5]") && GameStart.Screen().Contains("0BP"), 600, "the battle's count");
             var at = PlayerController.inst.transform.position;
             saskia.Send(new MoveDetailRequestPacket(at.x, at.y, at.z, 0, 0, 0));
             saskia.Receive<MoveDetailResponsePacket>();
@@ -75,6 +77,16 @@ public class OfficialPvTests
             GameStart.Tap("OfficialPvResultWindow/ExitButton");
             GameStart.Until(() => OfficialPvController.m_inst == null && FieldName == "Starting Town", 1200, "back at the reception");
             Assert.Null(EngineLoop.FindActive("OfficialPvResultWindow"));
+            // his team kept the battle points of its win, and one match of the day is played
+            VisitTheDesk();
+            GameStart.Until(() => GameStart.Screen().Contains("1BP") && GameStart.Screen().Contains("4 matches left"), 600, "the points kept");
         }
+    }
+
+    static void VisitTheDesk()
+    {
+        GameStart.TapNpc("TournamentDesk");
+        GameStart.Until(() => EngineLoop.FindActive("PagedMessageWindow/_nextButton") != null, 600, "the desk's message");
+        while (EngineLoop.FindActive("PagedMessageWindow/_nextButton") != null) GameStart.Tap("PagedMessageWindow/_nextButton");
     }
 }

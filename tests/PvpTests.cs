@@ -30,9 +30,7 @@ public class PvpTests
         using (var selma = new OtherPlayer("Selma"))
         {
             // Selma's room "Oak" has a password; the lobby lists it by its name
-            Assert.Equal(ServerApiResult.Success, selma.Exchange<PvpMakeRoomResponsePacket>(new PvpMakeRoomRequest(50100, 2, 20, 600, "", "oak7", FieldVsRule.PVP, 0, PvpRoomMode.PVP, 1, 1, 100,
-                true, PvRuleElement.TeamType.eALL, false, 0, 0, "Oak", false, 0)).result);
-            long room = selma.Exchange<PvpListRoomResponsePacket>(new PvpListRequest(false, 0, PvpRoomMode.PVP)).reserve_map_uid;
+            long room = MakeRoom(selma, 20, "oak7", "Oak");
             GameStart.TapNpc("ArenaMaster");
             string bar = "PvRoomSearchWindow/m_BarRoot/Room" + room;
             GameStart.Until(() => EngineLoop.FindActive(bar) != null, 600, "Selma's room listed");
@@ -94,9 +92,7 @@ public class PvpTests
         GameStart.ToField("Falko");
         using (var fenja = new OtherPlayer("Fenja"))
         {
-            Assert.Equal(ServerApiResult.Success, fenja.Exchange<PvpMakeRoomResponsePacket>(new PvpMakeRoomRequest(50100, 2, 300, 600, "", "", FieldVsRule.PVP, 0, PvpRoomMode.PVP, 1, 1, 100,
-                true, PvRuleElement.TeamType.eALL, false, 0, 0, "Elm", false, 0)).result);
-            long room = fenja.Exchange<PvpListRoomResponsePacket>(new PvpListRequest(false, 0, PvpRoomMode.PVP)).reserve_map_uid;
+            long room = MakeRoom(fenja, 300, "", "Elm");
             GameStart.Run(PlayerController.inst, Reserve(room));
             Assert.Equal(ServerApiResult.Success, fenja.Exchange<PvpForceStartResponsePacket>(new PvpForceStartRequest()).result);
             fenja.Receive<MobfieldChangeResponsePacket>();
@@ -117,6 +113,34 @@ public class PvpTests
             GameStart.Until(() => Object.FindObjectOfType<ReturnHomePointDialog>() == null && !PlayerController.inst.IsDead && UIManager.MainUIVisible
                 && PvController.m_inst != null && UIManager.existExitButton, 1200, "up again in the battle");
         }
+    }
+
+    [Fact]
+    public void JoiningARoomThatHasStartedIsRefusedAndTheListShownAgain()
+    {
+        GameStart.ToField("Tamo");
+        using (var tjark = new OtherPlayer("Tjark"))
+        {
+            long room = MakeRoom(tjark, 300, "", "Ash");
+            Assert.Equal(ServerApiResult.Success, tjark.Exchange<PvpForceStartResponsePacket>(new PvpForceStartRequest()).result);
+            GameStart.TapNpc("ArenaMaster");
+            string bar = "PvRoomSearchWindow/m_BarRoot/Room" + room;
+            GameStart.Until(() => EngineLoop.FindActive(bar) != null, 600, "the started room listed");
+            GameStart.Tap(bar);
+            GameStart.Tap("PvRoomDetailWindow/m_JoinButton");
+            GameStart.Until(() => GameStart.Screen().Contains("You could not join the room."), 300, "refused");
+            GameStart.Tap("OkWindow/Button");
+            GameStart.Until(() => EngineLoop.FindActive("PvRoomSearchWindow/m_CreateButton") != null, 300, "the list again");
+            Assert.True(PvStartTimer.inst == null, "no count");
+        }
+    }
+
+    /// <summary>The owner's PvP room of two in the Arena (its battle's seconds, password and name); its number.</summary>
+    static long MakeRoom(OtherPlayer owner, int seconds, string password, string name)
+    {
+        Assert.Equal(ServerApiResult.Success, owner.Exchange<PvpMakeRoomResponsePacket>(new PvpMakeRoomRequest(50100, 2, seconds, 600, "", password, FieldVsRule.PVP, 0, PvpRoomMode.PVP, 1, 1, 100,
+            true, PvRuleElement.TeamType.eALL, false, 0, 0, name, false, 0)).result);
+        return owner.Exchange<PvpListRoomResponsePacket>(new PvpListRequest(false, 0, PvpRoomMode.PVP)).reserve_map_uid;
     }
 
     static System.Collections.IEnumerator Reserve(long room)

@@ -81,6 +81,17 @@ public class SiegeTests
         GameStart.Until(() => UIManager.MainUIVisible, 100, "main UI back");
     }
 
+    [Fact]
+    public void AllianceInfoOfACharacterWithNoGuildSaysSo()
+    {
+        GameStart.ToField("Runhild");
+        GameStart.Tap(Menu + "OnSiegeAllianceInfo");
+        GameStart.Until(() => GameStart.Screen().Contains("You belong to no guild."), 300, "told");
+        Assert.Null(Object.FindObjectOfType<SiegeAllianceGuildInfoWindow>());
+        GameStart.Tap("UI Root (2D)/OkWindow/Button");
+        GameStart.Until(() => UIManager.MainUIVisible, 100, "main UI back");
+    }
+
     static System.Collections.IEnumerator Await(System.Func<Coroutine> request)
     {
         yield return request();

@@ -336,7 +336,7 @@ public class MainMenuExec : UiPanelControl
 		SiegeAllianceGuildApplyWindow.Create(res => UIManager.MainUIVisible = true);
 	}
 
-	/// <summary>One's guild in its siege alliance: its members, and taking it out of the alliance.</summary>
+	/// <summary>One's guild in its siege alliance: its members, and taking it out of the alliance (with no guild: says so).</summary>
 	public void OnSiegeAllianceInfo()
 	{
 		UIManager.inst.StartCoroutine(SiegeAllianceInfo());
@@ -347,6 +347,12 @@ public class MainMenuExec : UiPanelControl
 		var alliance = default(AllianceData);
 		yield return CommonApi.SiegeGetAllianceInfo(info => alliance = info);
 		UIManager.MainUIVisible = false;
+		if (alliance.guild_no == 0)
+		{
+			// a character with no guild has no guild in an alliance to show
+			OkWindowExec.Create(res => UIManager.MainUIVisible = true, StringTable.GetStringTable(StringTable.TableData.GST_GUILD_DISMISSED_LINE1), StringTable.GetStringTable(StringTable.TableData.GST_GUILD_DISMISSED_LINE2));
+			yield break;
+		}
 		SiegeAllianceGuildInfoWindow.Create(res => UIManager.MainUIVisible = true, alliance.guild_no, alliance.alli_no);
 	}
 }

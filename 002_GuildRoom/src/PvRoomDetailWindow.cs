@@ -1,7 +1,7 @@
 /*
  * The PvP room lobby's room detail: Init reads the room (its rule, players and limits) from the
  * server. In Join mode the join button reserves a place in the room and the count to its start
- * begins (PvStartTimer); once in (Remove mode, also
+ * begins (PvStartTimer), a refusal is said and the list shown again; once in (Remove mode, also
  * when the lobby opens on the room the player already waits in) the same button cancels the
  * reservation (and its count) and goes back to the list. Back or the back key return to the list.
  */
@@ -107,7 +107,18 @@ public class PvRoomDetailWindow : UiPanelControl
 		{
 			PvRoomWindowManager.inst.TimeManagerCreate(m_WaitTimeSec, m_RoomUid);
 			yield return Init(Mode.Remove, m_RoomUid);
+			yield break;
 		}
+		// refused (the room has started, is full or is not for the player): said so, then the list again
+		m_IsTask = true;
+		PvRoomWindowManager manager = PvRoomWindowManager.inst;
+		OkWindowExec okw = OkWindowExec.Create(res => { }, manager.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.DETD_FILED_IN_TITILE], manager.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.DETD_FAIL_IN]);
+		while (okw)
+		{
+			yield return null;
+		}
+		m_IsTask = false;
+		manager.OpenSearchWindow();
 	}
 
 	IEnumerator CancelTask()

@@ -168,14 +168,17 @@ partial class GameState
         answers.Add(response);
     }
 
-    /// <summary>A tournament's ranking: its teams by their score (without a tournament: none here).</summary>
+    /// <summary>A tournament's ranking: its teams by their battle points, of the qualifying or of the finals (without a
+    /// tournament: none here).</summary>
     void On(Session session, PvpTotalRankingRequest request, List<ResponsePacket> answers)
     {
         Dictionary<int, OfficialPvpTeamdata> teams;
-        var ranking = officialTeams.TryGetValue(request.touNo, out teams) ? teams.Values.OrderByDescending(t => t.final_score).ThenBy(t => t.team_no) : Enumerable.Empty<OfficialPvpTeamdata>();
+        bool finals = request.corse == PvpTotalRankingCorse.OfficialPvpFinal || request.corse == PvpTotalRankingCorse.OfficialOgvgFinal;
+        Func<OfficialPvpTeamdata, int> points = t => finals ? t.final_score : int.Parse(t.score);
+        var ranking = officialTeams.TryGetValue(request.touNo, out teams) ? teams.Values.OrderByDescending(points).ThenBy(t => t.team_no) : Enumerable.Empty<OfficialPvpTeamdata>();
         answers.Add(new PvpTotalRankingResponsePacket
         {
-            infoS = ranking.Select(t => new PvpTotalRanking { character_no = t.team_no, name = t.team_name, level = FindCharacter(t.leader_no).level, pvp_point = t.final_score, job_no = new object[0], rankingRank = new object[0] }).ToArray(),
+            infoS = ranking.Select(t => new PvpTotalRanking { character_no = t.team_no, name = t.team_name, level = FindCharacter(t.leader_no).level, pvp_point = points(t), job_no = new object[0], rankingRank = new object[0] }).ToArray(),
         });
     }
 
@@ -236,6 +239,7 @@ partial class GameState
                 Set(change, "mapNo", session.character.fieldNo);
                 session.Push(change);
             }
+            else if (room.mode == PvpRoomMode.Official) StartOfficialMatch(room, session);
             else
             {
                 session.Push(new PvpNotifyResponsePacket { type = PvpNotifyType.GAME_START });
@@ -250,6 +254,7 @@ partial class GameState
     void EndRoom(BattleRoom room)
     {
         room.finished = true;
+        if (room.mode == PvpRoomMode.Official) KeepWinnersPoints(room);
         bool dungeon = room.mode != PvpRoomMode.PVP && room.mode != PvpRoomMode.Official;
         foreach (int no in room.memberNos)
         {

@@ -3,7 +3,9 @@
 // team: the asker's own side GOOD, as the client's player is), a hit on a rival (HitAttackRequest on a player's seat)
 // takes its HP as a hit on a monster does, and at none it falls: the hitter's kill and the fallen one's death are
 // counted for the room's result (its members' and teams' counts and scores). An official team is read by its members
-// (OPvPTeamMemberRequest) and, by its team number, as a guild (the result window names a team so).
+// (OPvPTeamMemberRequest, with its job) and, by its team number, as a guild (the result window names a team so). An
+// official room's start is a match of its members (a few a day; OPvPGetAffTable and OGvGGetAffTable tell the matches
+// left), and its end keeps the winning team's battle points.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -87,9 +89,16 @@ partial class GameState
             team.all_kill_count = team.score.ToString();
             team.all_dead_count = members.Sum(no => CountOf(roomDeaths, room, no));
         }
-        int best = detail.teamInfoS.Length == 0 ? 0 : detail.teamInfoS.Max(t => t.score);
-        var winners = detail.teamInfoS.Where(t => t.score == best).ToArray();
-        detail.winTeamIndex = best > 0 && winners.Length == 1 ? Array.IndexOf(detail.teamInfoS, winners[0]) : 0;
+        var winner = WinnerOf(detail.teamInfoS);
+        detail.winTeamIndex = winner != null ? Array.IndexOf(detail.teamInfoS, winner) : 0;
+    }
+
+    /// <summary>The one team with the most kills, more than none; null on a draw.</summary>
+    static PvpRoomTeamInfo WinnerOf(PvpRoomTeamInfo[] teams)
+    {
+        int best = teams.Length == 0 ? 0 : teams.Max(t => t.score);
+        var winners = teams.Where(t => t.score == best).ToArray();
+        return best > 0 && winners.Length == 1 ? winners[0] : null;
     }
 
     /// <summary>The members of the asker's room, each on its side as the asker sees it, with its kills (its score).</summary>
@@ -122,9 +131,53 @@ partial class GameState
         {
             response.infoS = teams.Values.Where(t => request.teamNo > 0 ? t.team_no == request.teamNo : t.leader_no == session.character.no)
                 .Select(t => FindCharacter(t.leader_no)).Where(c => c != null)
-                .Select(c => new OfficialPvPteamMemberData { charName = c.name, char_no = c.no, level = c.level }).ToArray();
+                .Select(c => new OfficialPvPteamMemberData { charName = c.name, char_no = c.no, level = c.level, featureNo = c.jobNo }).ToArray();
         }
         answers.Add(response);
+    }
+
+    /// <summary>Official matches a character may play a day (the data holds no number; the stand-in's own).</summary>
+    public const int OfficialMatchesADay = 5;
+
+    /// <summary>The days of the official matches each character has played, by character number.</summary>
+    readonly Dictionary<int, List<DateTime>> officialMatches = new Dictionary<int, List<DateTime>>();
+
+    /// <summary>An official room starts: a match for each member, who hear the room's Remove notice, on which the
+    /// official controller reads the room and starts its battle.</summary>
+    void StartOfficialMatch(BattleRoom room, Session member)
+    {
+        List<DateTime> days;
+        if (!officialMatches.TryGetValue(member.character.no, out days)) officialMatches[member.character.no] = days = new List<DateTime>();
+        days.Add(DateTime.Today);
+        member.Push(new PvpNotifyResponsePacket { type = PvpNotifyType.Remove });
+    }
+
+    int OfficialMatchesLeft(Character c)
+    {
+        List<DateTime> days;
+        return OfficialMatchesADay - (c != null && officialMatches.TryGetValue(c.no, out days) ? days.Count(d => d == DateTime.Today) : 0);
+    }
+
+    /// <summary>The matches left today, of a personal tournament and of a guild one.</summary>
+    void On(Session session, OPvPGetAffTableRequest request, List<ResponsePacket> answers)
+    {
+        answers.Add(new OPvPGetAffTableResponse { info = new OPvPGetAffTableData { possTimes = OfficialMatchesLeft(session.character) } });
+    }
+
+    void On(Session session, OGvGGetAffTableRequest request, List<ResponsePacket> answers)
+    {
+        answers.Add(new OGvGGetAffTableResponse { info = new OGvGGetAffTableData { possTimes = OfficialMatchesLeft(session.character) } });
+    }
+
+    /// <summary>An official battle ends: its winning team keeps the battle points it scored (its team's score).</summary>
+    void KeepWinnersPoints(BattleRoom room)
+    {
+        Dictionary<int, OfficialPvpTeamdata> teams;
+        var winner = WinnerOf(DetailOf(room).teamInfoS);
+        if (winner == null || !officialTeams.TryGetValue(room.missionNo, out teams) || !teams.ContainsKey(winner.leader_character_no)) return;
+        var team = teams[winner.leader_character_no];
+        team.score = (int.Parse(team.score) + winner.score).ToString();
+        teams[winner.leader_character_no] = team;
     }
 
     /// <summary>An official team read as a guild (by its team number): its name, leader and members; false when no
