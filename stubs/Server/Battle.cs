@@ -226,6 +226,7 @@ partial class GameState
     {
         room.isStarted = true;
         room.started = DateTime.Now;
+        if (room.mode == PvpRoomMode.Official) CountOfficialMatch(room);
         foreach (int no in room.memberNos)
         {
             var session = SessionOf(no);
@@ -239,10 +240,10 @@ partial class GameState
                 Set(change, "mapNo", session.character.fieldNo);
                 session.Push(change);
             }
-            else if (room.mode == PvpRoomMode.Official) StartOfficialMatch(room, session);
             else
             {
-                session.Push(new PvpNotifyResponsePacket { type = PvpNotifyType.GAME_START });
+                // an official battle starts on the room's Remove notice (OfficialPvController reads the room then)
+                session.Push(new PvpNotifyResponsePacket { type = room.mode == PvpRoomMode.Official ? PvpNotifyType.Remove : PvpNotifyType.GAME_START });
                 var monsters = new List<ResponsePacket>();
                 TellMobs(session, monsters);
                 monsters.ForEach(session.Push);

@@ -142,14 +142,15 @@ partial class GameState
     /// <summary>The days of the official matches each character has played, by character number.</summary>
     readonly Dictionary<int, List<DateTime>> officialMatches = new Dictionary<int, List<DateTime>>();
 
-    /// <summary>An official room starts: a match for each member, who hear the room's Remove notice, on which the
-    /// official controller reads the room and starts its battle.</summary>
-    void StartOfficialMatch(BattleRoom room, Session member)
+    /// <summary>An official room starts: a match of the day for each member.</summary>
+    void CountOfficialMatch(BattleRoom room)
     {
-        List<DateTime> days;
-        if (!officialMatches.TryGetValue(member.character.no, out days)) officialMatches[member.character.no] = days = new List<DateTime>();
-        days.Add(DateTime.Today);
-        member.Push(new PvpNotifyResponsePacket { type = PvpNotifyType.Remove });
+        foreach (int no in room.memberNos)
+        {
+            List<DateTime> days;
+            if (!officialMatches.TryGetValue(no, out days)) officialMatches[no] = days = new List<DateTime>();
+            days.Add(DateTime.Today);
+        }
     }
 
     int OfficialMatchesLeft(Character c)
