@@ -168,10 +168,11 @@ public class BattleTests
             Assert.Contains("1/1", GameStart.Screen());
             GameStart.Tap(Lobby + "/m_BarRoot/Room" + full);
             GameStart.Tap("PvRoomDetailWindow/m_JoinButton");
-            EngineLoop.Frames(60);
+            GameStart.Until(() => GameStart.Screen().Contains("You could not join the room."), 300, "refused");
             Assert.True(PvStartTimer.inst == null, "no count to a room he is not in");
             long room = MakePvpRoom(other, 2, 3, 5);
-            GameStart.Tap("PvRoomDetailWindow/m_BackButton");
+            GameStart.Tap("OkWindow/Button");
+            GameStart.Until(() => EngineLoop.FindActive(Lobby + "/m_BarRoot/Room" + room) != null, 300, "the list again");
             GameStart.Tap(Lobby + "/m_BarRoot/Room" + room);
             GameStart.Tap("PvRoomDetailWindow/m_JoinButton");
             GameStart.Until(() => PvStartTimer.inst != null, 300, "count to the start");
