@@ -86,18 +86,21 @@ public class ChallengeDungeonTests
         var logged = new System.Collections.Generic.List<string>();
         Application.LogCallback log = (text, trace, type) => { if (type == LogType.Exception || text.StartsWith("Coroutine")) logged.Add(text); };
         Application.logMessageReceived += log;
-        // the ether taken alone: its result, then the box and the bag read again
+        // the ether taken alone, sent to the box (the item warehouse): its result, then the box read again
         GameStart.Until(() => GameStart.Field(Object.FindObjectOfType<ChallengeDungeonRewardBoxWindow>(), "m_BoxItems") != null, 300, "the box's items");
         var items = (CatalogItemInfo[])GameStart.Field(Object.FindObjectOfType<ChallengeDungeonRewardBoxWindow>(), "m_BoxItems");
         GameStart.Tap("ChallengeDungeonRewardBoxItemBar#" + (System.Array.FindIndex(items, i => i.item_no == Ether) + 1));
-        GameStart.Tap("ChallengeDungeonRewardAcceptWindow/AcceptButton");
+        GameStart.Tap("ChallengeDungeonRewardAcceptWindow/WarehouseButton");
         GameStart.Until(() => GameStart.Screen().Contains("Ether x1 was put in the bag."), 300, "the take's result");
         GameStart.Tap("OkWindow/Button");
-        GameStart.Until(() => GameStart.BagCount(Ether) == 1 && Object.FindObjectsOfType<ChallengeDungeonRewardBoxItemBar>().Count(b => b.gameObject.activeInHierarchy) == 1, 300, "the box read again");
+        GameStart.Until(() => Object.FindObjectsOfType<ChallengeDungeonRewardBoxItemBar>().Count(b => b.gameObject.activeInHierarchy) == 1, 300, "the box read again");
+        var storage = GameStart.State.GetType().GetMethod("StorageOf", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(GameStart.State, new[] { GameStart.Characters[0] });
+        var warehouse = (System.Collections.IList)storage.GetType().GetMethod("Garage").Invoke(storage, new object[] { InventoryType.GUILD_GARAGE });
+        Assert.Contains(warehouse.Cast<InventoryListResponsePacket.Bag>(), b => b.itemNo == Ether && b.itemCount == 1);
         GameStart.Tap("ChallengeDungeonRewardBoxWindow/AcceptButton");
         GameStart.Until(() => GameStart.Screen().Contains("Taken into the bag"), 300, "the items taken");
         Assert.Equal(3, GameStart.BagCount(Potion));
-        Assert.Equal(1, GameStart.BagCount(Ether));
+        Assert.Equal(0, GameStart.BagCount(Ether));
         // taken once: the box is empty, and another take is refused
         var again = ServerApiResult.NONE;
         GameStart.Run(PlayerController.inst, Wait(CommonApi.ChallengeItemGainStart(res => again = res, 1, false, new CatalogItemInfo { item_no = Potion, item_amount = 2 }, 2)));

@@ -157,12 +157,18 @@ public class GuildTests
             Assert.True(EngineLoop.TypeText("Raid tonight"));
             GameStart.Tap("UI Root (2D)/GuildWindow/m_send_button_label");
             GameStart.Tap("UI Root (2D)/ConfirmationWindow/m_transmission_button_label");
-            GameStart.Until(() => GameStart.Screen().Contains("Sent"), 300, "notice sent");
+            GameStart.Until(() => GameStart.Screen().Contains("The notice was sent."), 300, "notice sent");
             GameStart.Tap("UI Root (2D)/OKWindow2/m_ok_button_label");
             GameStart.Tap(Menu + "OnGuild");
             GameStart.Tap("UI Root (2D)/GuildInfoWindow/MemberButton");
             GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildMemberInfoWindow/Grid/GuildMemberBar#2") != null, 300, "both members");
+            // the bar's tap opens the profile and hides the list, and reaches no other handler of the hidden list
+            var errors = new System.Collections.Generic.List<string>();
+            Application.LogCallback log = (message, stack, type) => { if (type == LogType.Error) errors.Add(message); };
+            Application.logMessageReceived += log;
             GameStart.Tap("UI Root (2D)/GuildMemberInfoWindow/Grid/GuildMemberBar#2");
+            Application.logMessageReceived -= log;
+            Assert.DoesNotContain(errors, e => e.Contains("GuildMemberInfoWindow"));
             GameStart.Tap("UI Root (2D)/GuildProfileWindow/m_ExpelButton");
             GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildProfileWindow") == null, 300, "expelled");
             GameStart.Tap("UI Root (2D)/GuildInfoWindow/CloseButton");

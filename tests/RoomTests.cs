@@ -383,7 +383,8 @@ public class RoomTests
         GameStart.Until(() => UIManager.MainUIVisible && EngineLoop.FindActive("UI Root (2D)/UIClient") == null, 100, "the mine closed");
     }
 
-    /// <summary>Job 14: the dig's accept window sends the ore to the item warehouse with its box button, not to the bag.</summary>
+    /// <summary>Job 14: the dig's accept window sends the ore to the item warehouse with its box button, not to the bag, and
+    /// the harvest list offers it no more; its close asks and tells with its messages.</summary>
     [Fact]
     public void GuildMineOreSentToTheBoxGoesToTheWarehouse()
     {
@@ -399,6 +400,13 @@ public class RoomTests
         var storage = Server("StorageOf", c);
         var kept = (System.Collections.IList)storage.GetType().GetMethod("Garage").Invoke(storage, new object[] { InventoryType.GUILD_GARAGE });
         Assert.Contains(kept.Cast<InventoryListResponsePacket.Bag>(), b => b.itemNo == 70211 && b.itemCount == 2);
+        var harvest = (GuildRoomField.IHarvestManager)GameStart.Field(Object.FindObjectOfType<GuildRoomField.HarvestItemSelectWindow>(), "m_harvest_manager");
+        Assert.All(harvest.accept_items, i => Assert.Equal(0, i.item_amount));
+        GameStart.Tap("UI Root (2D)/UIClient/HarvestItemSelectBagWindow/CloseButton");
+        GameStart.Until(() => GameStart.Screen().Contains("What is left of the harvest is thrown away."), 300, "the question");
+        GameStart.Tap(Yes);
+        GameStart.Until(() => EngineLoop.FindActive(Yes) == null && GameStart.Screen().Contains("What is left of the harvest is thrown away."), 300, "the farm's message");
+        GameStart.Tap(Ok);
     }
 
     /// <summary>Jobs 12 and 13: the master rents the guild farm in the rental frame and opens a new section; in the

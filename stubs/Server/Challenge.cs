@@ -183,13 +183,13 @@ partial class GameState
         var response = new ChallengeItemGainResponse { result = ServerApiResult.RESULT_ERR_ACCEPT };
         if (index < 0 || !box.opened) response.result = ServerApiResult.CHALLENGE_DUNGEON_ITEM_HISTORY_NOT_FOUND;
         else if (box.items[index].item_amount < request.amount || request.amount <= 0) response.result = ServerApiResult.CHALLENGE_DUNGEON_ALREADY_TAKEN_ITEM;
+        else if (request.to_garage && !ToWarehouse(c, request.request_item.item_no, request.amount)) response.result = ServerApiResult.WAREHOUSE_FULL;
         else
         {
             var item = box.items[index];
             item.item_amount -= request.amount;
             box.items[index] = item;
-            if (request.to_garage) StorageOf(c).Garage(InventoryType.Garage).Add(new InventoryListResponsePacket.Bag { itemNo = item.item_no, itemCount = request.amount, itemUniqueNo = nextItemUniqueNo++ });
-            else AddItem(c, item.item_no, request.amount);
+            if (!request.to_garage) AddItem(c, item.item_no, request.amount);
         }
         answers.Add(response);
     }

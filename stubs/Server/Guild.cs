@@ -507,19 +507,7 @@ partial class GameState
         if (index < 0 || amount <= 0 || amount > from[index].itemCount) return false;
         var stack = from[index];
         TakeFrom(from, index, amount);
-        if (to == null) return true;
-        int there = to.FindIndex(b => b.itemNo == stack.itemNo);
-        if (there >= 0)
-        {
-            var joined = to[there];
-            joined.itemCount += amount;
-            to[there] = joined;
-            return true;
-        }
-        if (stack.itemCount > amount) stack.itemUniqueNo = nextItemUniqueNo++;
-        stack.itemCount = amount;
-        stack.index = to.Count;
-        to.Add(stack);
+        if (to != null) JoinStack(to, stack, amount, int.MaxValue, int.MaxValue);
         return true;
     }
 

@@ -542,14 +542,10 @@ partial class GameState
                 && request.gain_count <= plot.items[request.harvest_index][1])
             {
                 var p = plot.items[request.harvest_index];
-                var garage = request.is_bag ? null : StorageOf(c).Garage(InventoryType.GUILD_GARAGE);
-                int kept = garage == null ? -1 : garage.FindIndex(g => g.itemNo == p[0] && g.itemCount + request.gain_count <= MaxStack(p[0]));
-                if (garage != null ? kept < 0 && garage.Count >= GarageCapacity : c.bag.Count >= BagCapacity && c.bag.FindIndex(b => b.itemNo == p[0]) < 0) result = ServerApiResult.error_exceeding_upper_limit;
+                if (request.is_bag ? c.bag.Count >= BagCapacity && c.bag.FindIndex(b => b.itemNo == p[0]) < 0 : !ToWarehouse(c, p[0], request.gain_count)) result = ServerApiResult.error_exceeding_upper_limit;
                 else
                 {
-                    if (kept >= 0) { var into = garage[kept]; into.itemCount += request.gain_count; garage[kept] = into; }
-                    else if (garage != null) garage.Add(new InventoryListResponsePacket.Bag { itemNo = p[0], itemCount = request.gain_count, itemUniqueNo = nextItemUniqueNo++, index = garage.Count });
-                    else AddItem(c, p[0], request.gain_count);
+                    if (request.is_bag) AddItem(c, p[0], request.gain_count);
                     p[1] -= request.gain_count;
                     result = ServerApiResult.SUCCESS;
                 }

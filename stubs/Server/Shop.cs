@@ -25,6 +25,8 @@ partial class GameState
 
         public List<Bag> Garage(InventoryType type)
         {
+            // the temporary bag that EvolutionRewardWindow lists (EVOLUTION_BAG) is the Evolution_Item its count window moves from
+            if (type == InventoryType.Evolution_Item) type = InventoryType.EVOLUTION_BAG;
             List<Bag> garage;
             if (!garages.TryGetValue(type, out garage)) garages.Add(type, garage = new List<Bag>());
             return garage;
@@ -209,43 +211,57 @@ partial class GameState
         answers.Add(response);
     }
 
-    /// <summary>A positive amount moves from the garage to the bag, a negative one from the bag to the garage.</summary>
+    /// <summary>A positive amount moves from the garage to the bag (with to_type Garage: to the item warehouse, the list that
+    /// CommonApi asks for), a negative one from the bag to the garage.</summary>
     void On(Session session, GarageMovetoBagRequest request, List<ResponsePacket> answers)
     {
         var response = new GarageMovetoBagRespons();
         var c = session.character;
         if (c == null) response.result = ServerApiResult.FAILED;
-        else if (request.amount < 0) response.result = ToGarage(c, StorageOf(c).Garage(request.type), request.item_uid, -request.amount);
+        else if (request.amount < 0) response.result = ToGarage(c.bag, StorageOf(c).Garage(request.type), request.item_uid, -request.amount);
+        else if (request.to_type == InventoryType.Garage) response.result = ToGarage(StorageOf(c).Garage(request.type), StorageOf(c).Garage(InventoryType.GUILD_GARAGE), request.item_uid, request.amount);
         else response.result = FromGarage(c, StorageOf(c).Garage(request.type), request.item_uid, request.amount);
         answers.Add(response);
     }
 
-    ServerApiResult ToGarage(Character c, List<Bag> garage, long itemUid, int amount)
+    ServerApiResult ToGarage(List<Bag> from, List<Bag> garage, long itemUid, int amount)
     {
-        int index = BagIndex(c, itemUid);
+        int index = from.FindIndex(b => b.itemUniqueNo == itemUid);
         if (index < 0) return ServerApiResult.NOT_EXSIST;
-        var stack = c.bag[index];
+        var stack = from[index];
         var item = Item(stack.itemNo);
         if (item != null && item.isDeposit == 0) return ServerApiResult.NOT_EXSIST;
         if (amount <= 0 || amount > stack.itemCount) return ServerApiResult.STACK_IS_ZERO;
-        int kept = garage.FindIndex(g => g.itemNo == stack.itemNo && g.itemCount + amount <= MaxStack(stack.itemNo));
-        if (kept < 0 && garage.Count >= GarageCapacity) return ServerApiResult.GARAGE_OVER;
+        if (!JoinStack(garage, stack, amount, MaxStack(stack.itemNo), GarageCapacity)) return ServerApiResult.GARAGE_OVER;
+        TakeFrom(from, index, amount);
+        return ServerApiResult.OK;
+    }
+
+    /// <summary>Puts amount of stack's item into list: onto a stack of the item with room for it below limit, else, while
+    /// the list holds fewer than capacity stacks, as a stack of its own (a new unique number unless the whole stack
+    /// moves); false when it has no room.</summary>
+    bool JoinStack(List<Bag> list, Bag stack, int amount, int limit, int capacity)
+    {
+        int kept = list.FindIndex(g => g.itemNo == stack.itemNo && g.itemCount + amount <= limit);
+        if (kept < 0 && list.Count >= capacity) return false;
         if (kept >= 0)
         {
-            var into = garage[kept];
+            var into = list[kept];
             into.itemCount += amount;
-            garage[kept] = into;
+            list[kept] = into;
+            return true;
         }
-        else
-        {
-            var moved = stack;
-            moved.itemCount = amount;
-            moved.itemUniqueNo = amount == stack.itemCount ? stack.itemUniqueNo : nextItemUniqueNo++;
-            moved.index = garage.Count;
-            garage.Add(moved);
-        }
-        TakeFrom(c.bag, index, amount);
-        return ServerApiResult.OK;
+        if (stack.itemCount != amount) stack.itemUniqueNo = nextItemUniqueNo++;
+        stack.itemCount = amount;
+        stack.index = list.Count;
+        list.Add(stack);
+        return true;
+    }
+
+    /// <summary>Puts amount of a new itemNo into c's item warehouse; false when it is full.</summary>
+    bool ToWarehouse(Character c, int itemNo, int amount)
+    {
+        return JoinStack(StorageOf(c).Garage(InventoryType.GUILD_GARAGE), new Bag { itemNo = itemNo }, amount, MaxStack(itemNo), GarageCapacity);
     }
 
     ServerApiResult FromGarage(Character c, List<Bag> garage, long itemUid, int amount)

@@ -152,11 +152,12 @@ namespace GuildRoomField
 		IEnumerator AcceptTask( Action<ServerApiResult> dst, CatalogItemInfo item, int amount, bool to_garage )
 		{
 			ServerApiResult result = ServerApiResult.ERROR;
+			int index = Array.IndexOf( accept_items, item );
 			yield return CommonApi.GuildRoomFarmPlantHarvestGain( res => result = res, m_status_manager.facility_id, m_status_manager.kind, frame_index,
-				Array.IndexOf( accept_items, item ), true, !to_garage, amount );
+				index, true, !to_garage, amount );
 			if( result == ServerApiResult.SUCCESS )
 			{
-				item.item_amount -= amount;
+				accept_items[ index ].item_amount -= amount;
 			}
 			dst( result );
 		}
@@ -177,7 +178,7 @@ namespace GuildRoomField
 				ServerApiResult result = ServerApiResult.ERROR;
 				yield return CommonApi.GuildRoomFarmPlantHarvestGain( res => result = res, m_status_manager.facility_id, m_status_manager.kind, frame_index, i, true, true, item.item_amount );
 				( result == ServerApiResult.SUCCESS ? success : failure ).Add( new CatalogItemInfo { item_no = item.item_no, item_amount = item.item_amount } );
-				if( result == ServerApiResult.SUCCESS ){ item.item_amount = 0; }
+				if( result == ServerApiResult.SUCCESS ){ accept_items[ i ].item_amount = 0; }
 			}
 			dst( success.ToArray(), failure.ToArray() );
 		}
