@@ -127,6 +127,12 @@ public class GuildTests
         }
     }
 
+    /// <summary>The recruit window has read the guild and its recruit (its levels) before its buttons are tapped.</summary>
+    static void RecruitWindowRead()
+    {
+        GameStart.Until(() => UnityEngine.Object.FindObjectOfType<GuildAsyncRecruitExec>() is GuildAsyncRecruitExec w && (short)GameStart.Field(w, "maxLv") > 0, 300, "the recruit window read");
+    }
+
     [Fact]
     public void LeaderRecruitsAcceptsRemovesAndBreaksUp()
     {
@@ -134,6 +140,7 @@ public class GuildTests
         GameStart.Run(NetManager.inst, Made("Hawks"));
         GameStart.Tap(Menu + "OnGuildBoard");
         GameStart.Tap("UI Root (2D)/GuildBoardMenu/RecruitButton");
+        RecruitWindowRead();
         // the maximum level typed reaches the recruit request
         GameStart.Tap("UI Root (2D)/GuildAsyncRecruitWindow/LimitMaxLvInput");
         Assert.True(EngineLoop.TypeText("60"));
@@ -188,6 +195,7 @@ public class GuildTests
         GameStart.Run(NetManager.inst, Made("Crows"));
         GameStart.Tap(Menu + "OnGuildBoard");
         GameStart.Tap("UI Root (2D)/GuildBoardMenu/RecruitButton");
+        RecruitWindowRead();
         GameStart.Tap("UI Root (2D)/GuildAsyncRecruitWindow/EnterButton");
         GameStart.Tap("UI Root (2D)/OkWindow/Button");
         using (var applicant = new OtherPlayer("Quinn"))
