@@ -533,12 +533,13 @@ partial class GameState
         answers.Add(response);
     }
 
-    /// <summary>Hands amount of a stack of the bag (or of the guild garage) to the guild for its points.</summary>
+    /// <summary>Hands amount of a stack of the bag (or of the item warehouse) to the guild for its points.</summary>
     ServerApiResult Pay(Character c, long uid, int amount, bool fromGarage)
     {
         var guild = GuildOf(c);
         if (guild == null) return ServerApiResult.FAILED;
-        var items = fromGarage ? guild.garage : c.bag;
+        // the garage side of the guild point window lists the item warehouse (CommonApi.ListupGarageStart: GUILD_GARAGE)
+        var items = fromGarage ? StorageOf(c).Garage(InventoryType.GUILD_GARAGE) : c.bag;
         var stack = items.Find(b => b.itemUniqueNo == uid);
         var element = Table<ItemData>().find(stack.itemNo);
         if (stack.itemUniqueNo != uid || element == null || element.paymentValue <= 0 || !MoveStack(items, null, uid, amount)) return ServerApiResult.FAILED;
