@@ -102,15 +102,14 @@ public class PvRoomDetailWindow : UiPanelControl
 		CommonUtilBase.CreateConnectDialog();
 		yield return CommonApi.PvpReserveStart((ServerApiResult res) => result = res, m_RoomUid);
 		CommonUtilBase.DeleteConnectDialog();
-		m_IsTask = false;
 		if (result == ServerApiResult.OK)
 		{
+			m_IsTask = false;
 			PvRoomWindowManager.inst.TimeManagerCreate(m_WaitTimeSec, m_RoomUid);
 			yield return Init(Mode.Remove, m_RoomUid);
 			yield break;
 		}
 		// refused (the room has started, is full or is not for the player): said so, then the list again
-		m_IsTask = true;
 		PvRoomWindowManager manager = PvRoomWindowManager.inst;
 		OkWindowExec okw = OkWindowExec.Create(res => { }, manager.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.DETD_FILED_IN_TITILE], manager.m_TextDict[(int)PvRoomWindowManager.TEXT_KEY.DETD_FAIL_IN]);
 		while (okw)

@@ -174,9 +174,9 @@ partial class GameState
     void KeepWinnersPoints(BattleRoom room)
     {
         Dictionary<int, OfficialPvpTeamdata> teams;
+        OfficialPvpTeamdata team;
         var winner = WinnerOf(DetailOf(room).teamInfoS);
-        if (winner == null || !officialTeams.TryGetValue(room.missionNo, out teams) || !teams.ContainsKey(winner.leader_character_no)) return;
-        var team = teams[winner.leader_character_no];
+        if (winner == null || !officialTeams.TryGetValue(room.missionNo, out teams) || !teams.TryGetValue(winner.leader_character_no, out team)) return;
         team.score = (int.Parse(team.score) + winner.score).ToString();
         teams[winner.leader_character_no] = team;
     }
