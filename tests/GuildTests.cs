@@ -88,12 +88,7 @@ public class GuildTests
             GameStart.Tap("UI Root (2D)/GuildBoardMenu/SearchButton");
             GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildListWindow/m_Grid/GuildBar") != null, 300, "guild list");
             // the bar's tap opens the detail and hides the list, and reaches no other handler of the hidden list
-            var errors = new System.Collections.Generic.List<string>();
-            Application.LogCallback log = (message, stack, type) => { if (type == LogType.Error) errors.Add(message); };
-            Application.logMessageReceived += log;
-            GameStart.Tap("UI Root (2D)/GuildListWindow/m_Grid/GuildBar");
-            Application.logMessageReceived -= log;
-            Assert.DoesNotContain(errors, e => e.Contains("GuildListWindow"));
+            Assert.DoesNotContain(ErrorsOfTap("UI Root (2D)/GuildListWindow/m_Grid/GuildBar"), e => e.Contains("GuildListWindow"));
             GameStart.Tap("UI Root (2D)/GuildDetailWindow/ApplyButton");
             GameStart.Tap("UI Root (2D)/YesNoWindow/m_YesButtonLabel");
             GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/OkWindow") != null, 100, "applied");
@@ -127,6 +122,17 @@ public class GuildTests
             GameStart.Tap("UI Root (2D)/GuildDedicatedMapMenu/m_BarGrid/m_BarPrefab");
             EngineLoop.Frames(60);
         }
+    }
+
+    /// <summary>Taps path; the errors logged meanwhile.</summary>
+    static System.Collections.Generic.List<string> ErrorsOfTap(string path)
+    {
+        var errors = new System.Collections.Generic.List<string>();
+        Application.LogCallback log = (message, stack, type) => { if (type == LogType.Error) errors.Add(message); };
+        Application.logMessageReceived += log;
+        GameStart.Tap(path);
+        Application.logMessageReceived -= log;
+        return errors;
     }
 
     /// <summary>The recruit window has read the guild and its recruit (its levels) before its buttons are tapped.</summary>
@@ -172,12 +178,7 @@ public class GuildTests
             GameStart.Tap("UI Root (2D)/GuildInfoWindow/MemberButton");
             GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildMemberInfoWindow/Grid/GuildMemberBar#2") != null, 300, "both members");
             // the bar's tap opens the profile and hides the list, and reaches no other handler of the hidden list
-            var errors = new System.Collections.Generic.List<string>();
-            Application.LogCallback log = (message, stack, type) => { if (type == LogType.Error) errors.Add(message); };
-            Application.logMessageReceived += log;
-            GameStart.Tap("UI Root (2D)/GuildMemberInfoWindow/Grid/GuildMemberBar#2");
-            Application.logMessageReceived -= log;
-            Assert.DoesNotContain(errors, e => e.Contains("GuildMemberInfoWindow"));
+            Assert.DoesNotContain(ErrorsOfTap("UI Root (2D)/GuildMemberInfoWindow/Grid/GuildMemberBar#2"), e => e.Contains("GuildMemberInfoWindow"));
             GameStart.Tap("UI Root (2D)/GuildProfileWindow/m_ExpelButton");
             GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildProfileWindow") == null, 300, "expelled");
             GameStart.Tap("UI Root (2D)/GuildInfoWindow/CloseButton");
