@@ -240,6 +240,7 @@ public class GuildTests
         GameStart.Tap("UI Root (2D)/OkWindow/Button");
         TapWhenOn("UI Root (2D)/GuildGuardianEmployWindow/CloseButton");
         CommonApi.CheatGetItem(30002, 3);
+        GameStart.Until(() => GameStart.BagCount(30002) == 3, 300, "the items given");
         TapWhenOn("UI Root (2D)/GuildGuardianWindow/FacilitiesButton");
         GameStart.Until(() => GameStart.Screen().Contains("Training Yard"), 300, "facilities listed");
         TapWhenOn("UI Root (2D)/GuildGuardianFacilitiesWindow/OKButton");

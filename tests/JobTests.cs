@@ -174,6 +174,7 @@ public class JobTests
         Next();
         Assert.Equal(new[] { "Wizard" }, Jobs());
         GameStart.Tap("JobChangeWindow(Clone)/m_ButtonPanel/m_OkayButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Unlock the job Wizard?"), 300, "the unlock menu loaded");
     }
 
     /// <summary>Gives the character a job it holds on the server stand-in.</summary>
