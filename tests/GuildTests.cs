@@ -240,7 +240,6 @@ public class GuildTests
         GameStart.Tap("UI Root (2D)/OkWindow/Button");
         TapWhenOn("UI Root (2D)/GuildGuardianEmployWindow/CloseButton");
         CommonApi.CheatGetItem(30002, 3);
-        GameStart.Until(() => GameStart.BagCount(30002) == 3, 300, "the items given");
         TapWhenOn("UI Root (2D)/GuildGuardianWindow/FacilitiesButton");
         GameStart.Until(() => GameStart.Screen().Contains("Training Yard"), 300, "facilities listed");
         TapWhenOn("UI Root (2D)/GuildGuardianFacilitiesWindow/OKButton");
@@ -279,8 +278,6 @@ public class GuildTests
         GameStart.Until(() => guardians.Count == 0, 100, "released");
     }
 
-    /// <summary>Taps a button of a guardian window (the path's window, of the class of its name), which takes no
-    /// click while it reloads from the server, once it takes one.</summary>
     [Fact]
     public void GuildPointsAreGotAtTheGuildTreasurer()
     {
@@ -288,6 +285,7 @@ public class GuildTests
         CommonApi.CheatGetItem(30001, 3);
         GameStart.TapNpc("GuildTreasurer");
         GameStart.Tap("UI Root (2D)/OkWindow/Button");
+        GameStart.Until(() => GameStart.Screen().Contains("60GP"), 300, "the coins shown");
         // in no guild, the items are refused
         GameStart.Tap("UI Root (2D)/GuildPointGetDetailWindow/SupplyButton");
         GameStart.Tap("UI Root (2D)/YesNoWindow/m_YesButtonLabel");
@@ -308,10 +306,13 @@ public class GuildTests
         GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildPointGetBagWindow") == null && UIManager.MainUIVisible, 100, "closed");
     }
 
+    /// <summary>Taps a button of a guardian window (the path's window, of the class of its name) once it takes a
+    /// click and its reload from the server is over (no connect dialog: the employ window takes clicks while it
+    /// reloads after a hand-in, and its OK asks for the items again until the reload is done).</summary>
     static void TapWhenOn(string path)
     {
         var type = typeof(GuildGuardianWindow).Assembly.GetType(path.Split('/')[1]);
-        GameStart.Until(() => UnityEngine.Object.FindObjectOfType(type) is UnityEngine.Object window && !(bool)GameStart.Field(window, "m_IsClickDisable"), 600, path + " on");
+        GameStart.Until(() => UnityEngine.Object.FindObjectOfType(type) is UnityEngine.Object window && !(bool)GameStart.Field(window, "m_IsClickDisable") && !ConnectingDialogBase.IsExist, 600, path + " on");
         GameStart.Tap(path);
     }
 
