@@ -32,6 +32,7 @@ public class QuestTests
         GameStart.Until(() => GameStart.Screen().Contains("0%"), 300, "taken");
         GameStart.Tap("QuestOrderCategoryMenu/CloseButton");
         // the slime falls to the attack; its fall is counted and told
+        GameStart.Until(() => SceneManager.mobManager.Any(m => m.name == "Mob1"), 300, "the slime shown");
         for (int i = 0; i < 60 && !SceneManager.questProgressManager.mobProgress.ContainsKey(1001); i++)
         {
             var way = SceneManager.mobManager.First(m => m.name == "Mob1").transform.position - PlayerController.inst.transform.position;

@@ -107,6 +107,8 @@ public class ShopTests
         GameStart.Until(() => GameStart.Screen().Contains("Received Etherx2."), 300, "received");
         Assert.Equal(2, GameStart.BagCount(Ether));
         GameStart.Tap(Root + "OkWindow/Button");
+        // the box reloads after the receipt and takes no close until it has
+        GameStart.Until(() => !UnityEngine.Object.FindObjectOfType<ShopBoxWindow>().isUpdatingInfo, 300, "the box reloaded");
         GameStart.Tap(Root + "ShopBoxWindow/CloseButton");
         GameStart.Until(() => !SceneManager.invalidGamePlay, 300, "back in the field");
     }
