@@ -43,10 +43,11 @@ public class OfficialPvTests
             GameStart.Until(() => OfficialPvController.m_inst != null && FieldName == "Arena", 1200, "the battle's map");
             Assert.True(OfficialPvMenuManager.inst == null, "the menu closed");
             Assert.Equal(ServerApiResult.Success, saskia.Exchange<PvpForceStartResponsePacket>(new PvpForceStartRequest()).result);
+            // the room's start starts his battle: the count panel counts its play time, with his rank and score
+            // (looked for at once: the frames that her moving in runs count it down)
+            GameStart.Until(() => System.Text.RegularExpressions.Regex.IsMatch(GameStart.Screen(), "00:1[0-5]") && GameStart.Screen().Contains("0BP"), 600, "the battle's count");
             saskia.Receive<MobfieldChangeResponsePacket>();
             saskia.Exchange<MobfieldInResponse>(new MobfieldInRequest());
-            // the room's start starts his battle: the count panel counts its play time, with his rank and score
-            GameStart.Until(() => System.Text.RegularExpressions.Regex.IsMatch(GameStart.Screen(), "00:1[0-5]") && GameStart.Screen().Contains("0BP"), 600, "the battle's count");
             var at = PlayerController.inst.transform.position;
             saskia.Send(new MoveDetailRequestPacket(at.x, at.y, at.z, 0, 0, 0));
             saskia.Receive<MoveDetailResponsePacket>();
