@@ -163,12 +163,17 @@ static class GameStart
     }
 
     /// <summary>Runs frames until the active object (or for "Window/Method", the window) is there and has
-    /// opened, then taps it as the host does.</summary>
+    /// opened, then taps it as the host does. The frames of the opening leave the server's threads a moment each,
+    /// as Until's do: a window that wires its buttons on the server's replies has them before the tap.</summary>
     public static void Tap(string path, int maxFrames = 600)
     {
         string owner = path.Substring(0, Math.Max(0, path.LastIndexOf('/')));
         Until(() => EngineLoop.FindActive(path) != null || EngineLoop.FindActive(owner) != null, maxFrames, path);
-        EngineLoop.Frames(15);
+        for (int i = 0; i < 15; i++)
+        {
+            EngineLoop.Frame();
+            Thread.Sleep(3);
+        }
         Assert.True(Program.Tap(path), path);
         EngineLoop.Frames(3);
     }
