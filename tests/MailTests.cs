@@ -113,7 +113,7 @@ public class MailTests
         GameStart.Until(() => GameStart.Screen().Contains("From: GM") && GameStart.Screen().Contains("Subject: Welcome"), 300, "notice listed");
         GameStart.Tap(Root + "MailMenuWindow/m_ScrollBarPanel/m_BarRoot/MailListBar0");
         GameStart.Until(() => GameStart.Screen().Contains("Welcome, Nelka."), 300, "notice read");
-        Assert.True((bool)GameStart.Field(Mails(Social.Me).Single(), "isRead"));
+        GameStart.Until(() => (bool)GameStart.Field(Mails(Social.Me).Single(), "isRead"), 100, "marked read on the server");
         GameStart.Tap(Root + "NoticeMailWindow/CloseButton");
         GameStart.Until(() => EngineLoop.FindActive(Root + "MailMenuWindow/m_ScrollBarPanel") != null, 300, "back to the list");
     }
