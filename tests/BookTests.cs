@@ -56,11 +56,6 @@ public class BookTests
         return EngineLoop.FindActive(window + "/m_bar_list").GetComponentsInChildren<UILabel>().Where(l => l.GetComponentInParent<BarBase>() != null).Select(l => l.text).ToArray();
     }
 
-    static void Frames(int n)
-    {
-        for (int i = 0; i < n; i++) { EngineLoop.Frame(); System.Threading.Thread.Sleep(3); }
-    }
-
     /// <summary>The mob book lists the book's mobs by field, race and element; a mob is named once defeated.</summary>
     [Fact]
     public void MobBookListsTheMobsByFieldRaceAndElementNamingTheDefeatedOnes()
@@ -68,11 +63,11 @@ public class BookTests
         GameStart.ToField("Wakaba");
         FieldPlayerController slime = null;
         GameStart.Until(() => (slime = SceneManager.mobManager.FirstOrDefault(m => m.monster.monster_jname == "Slime")) != null, 300, "the slime stands");
-        Assert.True(EngineLoop.Hold("MainUI/_stick", 30, new Vector2(0, 100), () => Frames(1)));
+        Assert.True(EngineLoop.Hold("MainUI/_stick", 30, new Vector2(0, 100), () => GameStart.Frames(1)));
         for (int i = 0; i < 40 && slime.stHpRate > 0; i++)
         {
-            EngineLoop.Hold("MainUI/_skill/SkillTouchButton1", 10, Vector2.zero, () => Frames(1));
-            Frames(30);
+            EngineLoop.Hold("MainUI/_skill/SkillTouchButton1", 10, Vector2.zero, () => GameStart.Frames(1));
+            GameStart.Frames(30);
         }
         GameStart.Until(() => slime.IsDead, 600, "the slime fallen");
 

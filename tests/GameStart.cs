@@ -169,13 +169,19 @@ static class GameStart
     {
         string owner = path.Substring(0, Math.Max(0, path.LastIndexOf('/')));
         Until(() => EngineLoop.FindActive(path) != null || EngineLoop.FindActive(owner) != null, maxFrames, path);
-        for (int i = 0; i < 15; i++)
+        Frames(15);
+        Assert.True(Program.Tap(path), path);
+        EngineLoop.Frames(3);
+    }
+
+    /// <summary>Runs n frames, each leaving the server's threads a moment, as Until's frames do.</summary>
+    public static void Frames(int n)
+    {
+        for (int i = 0; i < n; i++)
         {
             EngineLoop.Frame();
             Thread.Sleep(3);
         }
-        Assert.True(Program.Tap(path), path);
-        EngineLoop.Frames(3);
     }
 
     /// <summary>Runs frames until the field's NPC of that name is shown, then taps it as the host does.</summary>
