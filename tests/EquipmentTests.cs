@@ -186,14 +186,20 @@ public class EquipmentTests
         Assert.DoesNotContain(Bag, b => b.itemNo == 20001 || b.itemNo == 20004);
     }
 
-    /// <summary>From the smith's element button to the element of the worn sword with the fire stone chosen.</summary>
-    static void ToFireStoneChosen()
+    /// <summary>From the smith's element button to the stone list of the worn sword's element, the fire stone shown.</summary>
+    static void ToStoneList()
     {
         TalkTo("Smith");
         GameStart.Tap(Root + "UpgradeUISelectMenu/ElementGranrButton");
         GameStart.Until(() => GameStart.Screen().Contains("500G"), 300, "the sword's cost");
         GameStart.Tap(Root + "ElementGranrWindow/UsedItemSelectButton");
         GameStart.Until(() => GameStart.Screen().Contains("Gives equipment the fire element."), 300, "the stone's description");
+    }
+
+    /// <summary>From the smith's element button to the element of the worn sword with the fire stone chosen.</summary>
+    static void ToFireStoneChosen()
+    {
+        ToStoneList();
         GameStart.Tap(Root + "ElementGranrItemSelectWindow/EnterButton");
         GameStart.Tap(Root + "ElementGranrWindow/GranrButton");
     }
@@ -222,6 +228,16 @@ public class EquipmentTests
         Assert.Equal(1, Bag.Single(b => b.itemUniqueNo == sword.itemUniqueNo).element);
         Assert.DoesNotContain(Bag, b => b.itemNo == 20007);
         Assert.Equal(100, Money);
+
+        // the last stone given, the list shows it at 0: its enter and the change button are switched off and take no tap
+        ToStoneList();
+        GameStart.Tap(Root + "ElementGranrItemSelectWindow/EnterButton");
+        Assert.NotNull(EngineLoop.FindActive(Root + "ElementGranrItemSelectWindow"));
+        GameStart.Tap(Root + "ElementGranrItemSelectWindow/CloseButton");
+        GameStart.Tap(Root + "ElementGranrWindow/GranrButton");
+        GameStart.Frames(30);
+        Assert.Null(EngineLoop.FindActive(Root + "ElementGranrDialogWindow"));
+        Assert.Null(EngineLoop.FindActive(Root + "OkWindow"));
     }
 
     [Fact]

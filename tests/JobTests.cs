@@ -111,11 +111,11 @@ public class JobTests
         GameStart.Tap("OKWindowWithFrame/OKButton");
         Finished();
         Assert.Equal(30, GameStart.Field(growth, "jobExp"));
-        // then the wizard wants its materials: without them the unlock is refused, with them the mage becomes one
+        // then the wizard wants its materials: without them OK is switched off and takes no tap, with them the mage becomes one
         ToWizardUnlock();
         GameStart.Tap("SecondJobChangeUnlockMenu/OKButton");
-        GameStart.Until(() => GameStart.Screen().Contains("The materials are not enough."), 300, "unlock refused");
-        GameStart.Tap("OKWindow/OKButton");
+        GameStart.Frames(60);
+        Assert.DoesNotContain("The materials are not enough.", GameStart.Screen());
         Assert.Equal(3, GameStart.Field(Character, "jobNo"));
         // without an unlock stone its button offers one from the paid shop; closed, the unlock menu is back
         GameStart.Tap("SecondJobChangeUnlockMenu/UnlockItemButton");
@@ -124,6 +124,11 @@ public class JobTests
         GameStart.Until(() => EngineLoop.FindActive("SecondJobChangeUnlockMenu/OKButton") != null, 300, "the unlock menu back");
         CommonApi.CheatGetItem(40004, 2);
         GameStart.Until(() => ((IList)GameStart.Field(Character, "bag")).Count == 1, 100, "the tomes");
+        // the menu counts the materials as it opens: back to the job list and into it again
+        GameStart.Tap("SecondJobChangeUnlockMenu/CancelButton");
+        Assert.Equal(new[] { "Wizard" }, Jobs());
+        GameStart.Tap("JobChangeWindow(Clone)/m_ButtonPanel/m_OkayButton");
+        GameStart.Until(() => GameStart.Screen().Contains("Unlock the job Wizard?"), 300, "the unlock menu loaded");
         GameStart.Tap("SecondJobChangeUnlockMenu/OKButton");
         GameStart.Until(() => GameStart.Screen().Contains("Wizard is unlocked."), 300, "unlocked");
         GameStart.Tap("OKWindow/OKButton");
