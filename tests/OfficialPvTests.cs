@@ -27,6 +27,13 @@ public class OfficialPvTests
                 GameStart.Until(() => OfficialPvMenuManager.inst == null, 300, "the desk closed");
             }
             GameStart.Until(() => GameStart.Screen().Contains("5 matches left"), 600, "the matches left");
+            // a tournament of characters: the menu destroys its team details' button, and the team's details add its points
+            Assert.DoesNotContain("Team details", GameStart.Screen());
+            Assert.False(Program.Tap("OfficialPvPreliminaryMenuWindow/TeamDetailButton"));
+            var menu = Object.FindObjectOfType<OfficialPvPreliminaryMenuWindow>();
+            var details = OfficialPvTeamInfoWindow.Create(null, (OfficialPvpTeamdata)GameStart.Field(menu, "myTeamData"), (OfficialPvElement)GameStart.Field(menu, "PvInSessionEle"));
+            Assert.Equal("0BP", ((UILabel)GameStart.Field(details, "m_ScoreLabel")).text);
+            Object.Destroy(details.gameObject);
             // the ranking's first team lists its member, with the member's job
             GameStart.Tap("OfficialPvPreliminaryMenuWindow/RankingButton");
             GameStart.Until(() => Object.FindObjectOfType<OfficialPvRankingTeamInfoWindow>() is OfficialPvRankingTeamInfoWindow info

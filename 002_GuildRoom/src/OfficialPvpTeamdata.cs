@@ -8,7 +8,7 @@ public struct OfficialPvpTeamdata
     public string leader_name;
     public int leader_no;
     public int member_num;
-    public string score;
+    public int score;
     public string team_name;
     public int team_no;
 }

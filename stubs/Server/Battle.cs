@@ -152,7 +152,7 @@ partial class GameState
         if (!officialTeams.TryGetValue(request.tounNo, out teams)) officialTeams[request.tounNo] = teams = new Dictionary<int, OfficialPvpTeamdata>();
         if (tournament == null || teams.ContainsKey(c.no)) response.result = ServerApiResult.Fail;
         else if (tournament.IsLimitSetting() && (c.level < tournament.limit_level_lower || c.level > tournament.limit_level_upper)) response.result = ServerApiResult.Invalid_LevelLimit_Out;
-        else teams[c.no] = new OfficialPvpTeamdata { team_no = nextOfficialTeamNo++, team_name = request.name, leader_name = c.name, leader_no = c.no, member_num = 1, score = "0" };
+        else teams[c.no] = new OfficialPvpTeamdata { team_no = nextOfficialTeamNo++, team_name = request.name, leader_name = c.name, leader_no = c.no, member_num = 1 };
         answers.Add(response);
     }
 
@@ -174,7 +174,7 @@ partial class GameState
     {
         Dictionary<int, OfficialPvpTeamdata> teams;
         bool finals = request.corse == PvpTotalRankingCorse.OfficialPvpFinal || request.corse == PvpTotalRankingCorse.OfficialOgvgFinal;
-        Func<OfficialPvpTeamdata, int> points = t => finals ? t.final_score : int.Parse(t.score);
+        Func<OfficialPvpTeamdata, int> points = t => finals ? t.final_score : t.score;
         var ranking = officialTeams.TryGetValue(request.touNo, out teams) ? teams.Values.OrderByDescending(points).ThenBy(t => t.team_no) : Enumerable.Empty<OfficialPvpTeamdata>();
         answers.Add(new PvpTotalRankingResponsePacket
         {

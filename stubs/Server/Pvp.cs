@@ -177,7 +177,7 @@ partial class GameState
         OfficialPvpTeamdata team;
         var winner = WinnerOf(DetailOf(room).teamInfoS);
         if (winner == null || !officialTeams.TryGetValue(room.missionNo, out teams) || !teams.TryGetValue(winner.leader_character_no, out team)) return;
-        team.score = (int.Parse(team.score) + winner.score).ToString();
+        team.score += winner.score;
         teams[winner.leader_character_no] = team;
     }
 

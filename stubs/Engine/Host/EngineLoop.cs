@@ -849,7 +849,10 @@ namespace UnityEngine
                 int cut = nameOrPath.LastIndexOf('/');
                 var owner = cut > 0 && !System.Text.RegularExpressions.Regex.IsMatch(nameOrPath, "#[0-9]+$") ? FindActive(nameOrPath.Substring(0, cut)) : null;
                 if (owner == null || !owner.m_placeholder) return false;
-                go = owner.transform.Find(nameOrPath.Substring(cut + 1)).gameObject;
+                // not one that the window's layout holds and the code destroyed
+                string leaf = nameOrPath.Substring(cut + 1);
+                if (owner.m_wires != null && owner.m_wires.Values.Any(v => v == leaf || v.StartsWith(leaf + "/")) && owner.transform.m_children.All(c => c.name != leaf)) return false;
+                go = owner.transform.Find(leaf).gameObject;
                 Frame();
             }
             Select(go);
