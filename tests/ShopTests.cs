@@ -63,6 +63,9 @@ public class ShopTests
         GameStart.Until(() => EngineLoop.FindActive(Root + "ShopSellItemCountWindow/m_DispItemBar/m_NameLabel/m_NameLabel")?.GetComponent<UILabel>().text == "Ether", 300, "the count window's item");
         GameStart.Tap(Root + "ShopSellItemCountWindow/DownButton");
         GameStart.Tap(Root + "ShopSellItemCountWindow/OKButton");
+        // the window shows its parts again, and the kind filter's list stays closed until its button is tapped
+        GameStart.Until(() => EngineLoop.FindActive(Root + "ShopSellSelectWindow/m_PullDownButton/m_ButtonLabel") != null, 300, "the sell window again");
+        Assert.Null(EngineLoop.FindActive(Root + "ShopSellSelectWindow/m_PullDownButton/m_ListRoot"));
         GameStart.Tap(Root + "ShopSellSelectWindow/OKButton");
         Assert.Contains("Ether x2", GameStart.Screen());
         GameStart.Tap(Root + "ShopSellConfirmWindow/m_OkButton");

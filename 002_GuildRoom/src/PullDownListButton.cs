@@ -3,7 +3,8 @@
  * on the button opens or closes the list, a click on a label closes it, shows that label on the
  * button and calls the callback with it (choosing the label already shown calls it only with
  * PermitSameSelect). SelectBar picks a label from code. While the list is open its labels are
- * among the focus objects.
+ * among the focus objects. A window that shows all its children again (SetChildActiveRecursively)
+ * leaves a closed list closed.
  */
 using System;
 using System.Collections.Generic;
@@ -20,6 +21,7 @@ public class PullDownListButton : UiPanelControl
 
 	readonly List<GameObject> m_Bars = new List<GameObject>();
 	Action<string> m_SelectFunc;
+	bool m_IsOpen = false;
 
 	/// <summary>表示中と同じ項目を選んでも通知する</summary>
 	public bool PermitSameSelect = false;
@@ -34,6 +36,22 @@ public class PullDownListButton : UiPanelControl
 		base.Awake();
 		ButtonObj.AddComponent<UiComponentControl>().panelControll = this;
 		m_ListRoot.gameObject.SetActive(false);
+	}
+
+	protected override void LateUpdate()
+	{
+		// 窓が子をまとめて表示し直しても、一覧は開閉の状態に従う
+		if (m_ListRoot.gameObject.activeSelf != m_IsOpen)
+		{
+			m_ListRoot.gameObject.SetActive(m_IsOpen);
+		}
+		base.LateUpdate();
+	}
+
+	void SetOpen(bool open)
+	{
+		m_IsOpen = open;
+		m_ListRoot.gameObject.SetActive(open);
 	}
 
 	public void Init(List<string> labels, Action<string> select_func)
@@ -65,7 +83,7 @@ public class PullDownListButton : UiPanelControl
 	/// <summary>項目を選ぶ</summary>
 	public void SelectBar(string label)
 	{
-		m_ListRoot.gameObject.SetActive(false);
+		SetOpen(false);
 		bool same = m_ButtonLabel.text == label;
 		m_ButtonLabel.text = label;
 		if ((!same || PermitSameSelect) && m_SelectFunc != null)
@@ -87,7 +105,7 @@ public class PullDownListButton : UiPanelControl
 	{
 		if (component == ButtonObj)
 		{
-			m_ListRoot.gameObject.SetActive(!m_ListRoot.gameObject.activeSelf);
+			SetOpen(!m_IsOpen);
 		}
 		else if (m_Bars.Contains(component))
 		{
@@ -97,14 +115,14 @@ public class PullDownListButton : UiPanelControl
 
 	public override void OnBackKey()
 	{
-		m_ListRoot.gameObject.SetActive(false);
+		SetOpen(false);
 	}
 
 	/// <summary>フォーカス対象：ボタンと開いている時は項目</summary>
 	public List<GameObject> GetFocusObjList()
 	{
 		List<GameObject> list = new List<GameObject> { ButtonObj };
-		if (m_ListRoot.gameObject.activeSelf)
+		if (m_IsOpen)
 		{
 			list.AddRange(m_Bars);
 		}
