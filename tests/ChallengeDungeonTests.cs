@@ -40,6 +40,9 @@ public class ChallengeDungeonTests
         GameStart.TapNpc("DungeonGuide");
         GameStart.Tap("DungeonSelectMenu/ChallengeDungeonButton");
         GameStart.Until(() => EngineLoop.FindActive("ChallengeDungeonMainMenuWindow/m_Grid/ChallengeDungeonMenuBar") != null, 300, "recruiting list");
+        // the category tabs read their table texts: ALL, then the kinds WILD and ADVENT
+        Assert.Equal(new[] { "All", "Wild", "Advent" }, EngineLoop.FindActive("ChallengeDungeonMainMenuWindow/m_categoryGrid")
+            .GetComponentsInChildren<CategoryBar>().Take(3).Select(b => b.CategoryName));
         GameStart.Tap("ChallengeDungeonMainMenuWindow/CreateButton");
         GameStart.Tap("ChallengeDungeonMainMenuWindow/m_Grid/ChallengeDungeonMenuBar");
         GameStart.Until(() => GameStart.Screen().Contains("Mossy Cave"), 300, "the dungeons");

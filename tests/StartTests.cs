@@ -143,6 +143,12 @@ public class StartTests
         Assert.True(made);
     }
 
+    static string[] TermButtons()
+    {
+        return new[] { "m_YesButtonLabel", "m_NoButtonLabel" }
+            .Select(l => EngineLoop.FindActive("TermWindow/" + l + "/" + l).GetComponent<UnityEngine.UI.Text>().text).ToArray();
+    }
+
     [Fact]
     public void DisagreeingOrReadingTheTermsComesBackToTheChoiceAndRecordsNothing()
     {
@@ -152,6 +158,13 @@ public class StartTests
         Assert.Contains("cannot be played without agreeing", GameStart.Screen());
         GameStart.Tap("OkDialog/_button");
         GameStart.Tap("YesNoCancelDialog/_noButton");
+        // each page's buttons say what they do: on page 1 yes closes and no goes on, on page 2 yes goes back
+        GameStart.Until(() => EngineLoop.FindActive("TermWindow/m_NoButton") != null, 100, "terms viewer");
+        Assert.Equal(new[] { "Close", "Next" }, TermButtons());
+        GameStart.Tap("TermWindow/m_NoButton");
+        Assert.Equal(new[] { "Previous", "OK" }, TermButtons());
+        GameStart.Tap("TermWindow/m_YesButton");
+        Assert.Equal(new[] { "OK", "Next" }, TermButtons());
         GameStart.Tap("TermWindow/m_NoButton");
         Assert.NotNull(EngineLoop.FindActive("TermWindow"));
         GameStart.Tap("TermWindow/m_NoButton");
