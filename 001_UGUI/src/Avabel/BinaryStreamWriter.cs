@@ -163,7 +163,7 @@ namespace Avabel
         }
         public virtual void Write(bool[] val)
         {
-            Write(stream, val);
+            Write((bool buf) => new byte[] { ((buf) ? ((byte)1) : ((byte)0)) }, val, TypeSize.BYTE_SIZE, val.Length);
             return;
         }
 
@@ -191,7 +191,7 @@ namespace Avabel
         }
         public virtual void Write(byte[] val)
         {
-            Write(stream, val);
+            Write((byte buf) => new byte[] { buf }, val, TypeSize.BYTE_SIZE, val.Length);
             return;
         }
 
@@ -218,7 +218,7 @@ namespace Avabel
         }
         public virtual void Write(sbyte[] val)
         {
-            Write(stream, val);
+            Write((sbyte buf) => new byte[] { unchecked((byte)buf) }, val, TypeSize.BYTE_SIZE, val.Length);
             return;
         }
 
@@ -232,7 +232,7 @@ namespace Avabel
         }
         public virtual void Write(char val)
         {
-            Write(stream, val);
+            Write(BitConverter.GetBytes, val, TypeSize.CHAR_SIZE);
             return;
         }
 
@@ -243,7 +243,7 @@ namespace Avabel
         }
         public virtual void Write(char[] val)
         {
-            Write(stream, val);
+            Write(BitConverter.GetBytes, val, TypeSize.CHAR_SIZE, val.Length);
             return;
         }
 
@@ -254,7 +254,7 @@ namespace Avabel
         }
         public virtual void Write(short val)
         {
-            Write(stream, val);
+            Write(BitConverter.GetBytes, val, TypeSize.SHORT_SIZE);
             return;
         }
 
@@ -265,7 +265,7 @@ namespace Avabel
         }
         public virtual void Write(short[] val)
         {
-            Write(stream, val);
+            Write(BitConverter.GetBytes, val, TypeSize.SHORT_SIZE, val.Length);
             return;
         }
 
@@ -276,7 +276,7 @@ namespace Avabel
         }
         public virtual void Write(ushort val)
         {
-            Write(stream, val);
+            Write(BitConverter.GetBytes, val, TypeSize.SHORT_SIZE);
             return;
         }
 
@@ -287,7 +287,7 @@ namespace Avabel
         }
         public virtual void Write(ushort[] val)
         {
-            Write(stream, val);
+            Write(BitConverter.GetBytes, val, TypeSize.SHORT_SIZE, val.Length);
             return;
         }
 
@@ -298,7 +298,7 @@ namespace Avabel
         }
         public virtual void Write(int val)
         {
-            Write(stream, val);
+            Write(BitConverter.GetBytes, val, TypeSize.INT_SIZE);
             return;
         }
 
@@ -309,7 +309,7 @@ namespace Avabel
         }
         public virtual void Write(int[] val)
         {
-            Write(stream, val);
+            Write(BitConverter.GetBytes, val, TypeSize.INT_SIZE, val.Length);
             return;
         }
 
@@ -320,7 +320,7 @@ namespace Avabel
         }
         public virtual void Write(uint val)
         {
-            Write(stream, val);
+            Write(BitConverter.GetBytes, val, TypeSize.INT_SIZE);
             return;
         }
 
@@ -331,7 +331,7 @@ namespace Avabel
         }
         public virtual void Write(uint[] val)
         {
-            Write(stream, val);
+            Write(BitConverter.GetBytes, val, TypeSize.INT_SIZE, val.Length);
             return;
         }
 
@@ -342,7 +342,7 @@ namespace Avabel
         }
         public virtual void Write(long val)
         {
-            Write(stream, val);
+            Write(BitConverter.GetBytes, val, TypeSize.LONG_SIZE);
             return;
         }
 
@@ -353,7 +353,7 @@ namespace Avabel
         }
         public virtual void Write(long[] val)
         {
-            Write(stream, val);
+            Write(BitConverter.GetBytes, val, TypeSize.LONG_SIZE, val.Length);
             return;
         }
 
@@ -364,7 +364,7 @@ namespace Avabel
         }
         public virtual void Write(ulong val)
         {
-            Write(stream, val);
+            Write(BitConverter.GetBytes, val, TypeSize.LONG_SIZE);
             return;
         }
 
@@ -375,7 +375,7 @@ namespace Avabel
         }
         public virtual void Write(ulong[] val)
         {
-            Write(stream, val);
+            Write(BitConverter.GetBytes, val, TypeSize.LONG_SIZE, val.Length);
             return;
         }
 
@@ -386,7 +386,7 @@ namespace Avabel
         }
         public virtual void Write(float val)
         {
-            Write(stream, val);
+            Write(BitConverter.GetBytes, val, TypeSize.FLOAT_SIZE);
             return;
         }
 
@@ -397,7 +397,7 @@ namespace Avabel
         }
         public virtual void Write(float[] val)
         {
-            Write(stream, val);
+            Write(BitConverter.GetBytes, val, TypeSize.FLOAT_SIZE, val.Length);
             return;
         }
 
@@ -408,7 +408,7 @@ namespace Avabel
         }
         public virtual void Write(double val)
         {
-            Write(stream, val);
+            Write(BitConverter.GetBytes, val, TypeSize.DOUBLE_SIZE);
             return;
         }
 
@@ -419,7 +419,7 @@ namespace Avabel
         }
         public virtual void Write(double[] val)
         {
-            Write(stream, val);
+            Write(BitConverter.GetBytes, val, TypeSize.DOUBLE_SIZE, val.Length);
             return;
         }
 
@@ -430,7 +430,7 @@ namespace Avabel
         }
         public virtual void Write(string val, bool isLongLen = false)
         {
-            Write(stream, val, encoding, isLongLen);
+            Write(stream, val, encoding, isLongLen, isChangeByteOrder);
             return;
         }
 
@@ -438,13 +438,13 @@ namespace Avabel
         /// 
         /// </summary>
         /// <param name="isLongLen">true:長さ出力 short</param>
-        public static void Write(Stream stream, string val, Encoding encoding, bool isLongLen = false)
+        public static void Write(Stream stream, string val, Encoding encoding, bool isLongLen = false, bool isChangeByteOrder = true)
         {
             byte[] base_bytes = encoding.GetBytes(val);
             int len = base_bytes.Length;
             if (isLongLen)
             {
-                Write(stream, (short)len);
+                Write(BitConverter.GetBytes, stream, (short)len, TypeSize.SHORT_SIZE, isChangeByteOrder);
             }
             else
             {
@@ -458,7 +458,9 @@ namespace Avabel
         }
         public virtual void Write(UnityEngine.Vector3 val)
         {
-            Write(stream, val);
+            Write(val.x);
+            Write(val.y);
+            Write(val.z);
             return;
         }
 
@@ -631,7 +633,7 @@ namespace Avabel
             while (pos > 0)
             {
                 int len = (pos > int.MaxValue) ? int.MaxValue : (int)pos;
-                int read_len = stream.Read(ret_bytes, offset: 0, count: len);
+                int read_len = stream.Read(ret_bytes, offset: (int)(ret_bytes.LongLength - pos), count: len);
                 if (read_len <= 0)
                 {
                     break;
@@ -670,7 +672,7 @@ namespace Avabel
 
         public static void Write<T>(Func<T, byte[]> converter, Stream stream, T[] value, int size, int count, bool isChangeByteOrder = true)
         {
-            Write(stream, (short)count);
+            Write(BitConverter.GetBytes, stream, (short)count, TypeSize.SHORT_SIZE, isChangeByteOrder);
             byte[] buffer = new byte[size];
             for (int i = 0; i < count; ++i)
             {
