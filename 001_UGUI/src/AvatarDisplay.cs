@@ -271,7 +271,10 @@ public class AvatarDisplay : ICloneable
 				{
 					ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(rightweapon_id_org);
 					if(ItemData.IsTwoHanded(itemElement) != false)
+					{
 						leftweapon_id_org = 0;
+						SetEquipItemFromId(EquipSite.LeftHand);
+					}
 				}
 				break;
 			case EquipSite.LeftHand:
