@@ -187,21 +187,21 @@ public class AvatarDisplayUtil
 		case "_ctb":
 			site = (int)PartSite.Mask1;
 			wep = m_WepSymS[0];
-			job = m_JobSymS[0];
+			job = names[2];
 			sex = names[0];
 			val = int.Parse(names[3]);
 			break;
 		case "_ct":
 			site = (int)PartSite.Mask2;
 			wep = m_WepSymS[0];
-			job = m_JobSymS[0];
+			job = names[2];
 			sex = names[0];
 			val = int.Parse(names[3]);
 			break;
 		case "_tb":
 			site = (int)PartSite.Mask3;
 			wep = m_WepSymS[0];
-			job = m_JobSymS[0];
+			job = names[2];
 			sex = names[0];
 			val = int.Parse(names[3]);
 			break;
