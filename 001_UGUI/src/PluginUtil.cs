@@ -237,7 +237,7 @@ public class PluginUtil {
   /// <returns></returns>
   public static long GetHeapAvailableSize() {
     long avsize = 2000000000L;
-#if !UNITY_WEBPLAYER
+#if UNITY_ANDROID && !UNITY_EDITOR
     using (var _jc = new AndroidJavaClass("com.garnorex.avabel.UnityAndroidUtil")) {
       avsize = _jc.CallStatic<long>("GetLinuxHeapAvailableSize");
     }
