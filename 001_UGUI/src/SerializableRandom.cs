@@ -150,6 +150,7 @@ public class SerializableRandom : IXmlSerializable {
     for (int i = 0; i < arr.Length; i++) {
       SeedArray[i] = int.Parse(arr[i]);
     }
+    reader.Skip();
   }
 
   public void WriteXml(XmlWriter writer) {
