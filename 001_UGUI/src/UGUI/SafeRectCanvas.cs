@@ -27,7 +27,7 @@ namespace UGUI
             float canvasSizeAspect = UIUtil.minCanvasSize.x / UIUtil.minCanvasSize.y;
 
             //セーフエリアをぼやかして良い感じにする(笑)
-            int screenAspect = ScreenResolution.DeviceScreenWidth / ScreenResolution.DeviceScreenHeight;
+            float screenAspect = (float)ScreenResolution.DeviceScreenWidth / ScreenResolution.DeviceScreenHeight;
             float scale = 1.0f / ((canvasSizeAspect > screenAspect) ? max.x - min.x : max.y - min.y);
 
             this.GetComponent<CanvasScaler>().referenceResolution = UIUtil.minCanvasSize * scale;
