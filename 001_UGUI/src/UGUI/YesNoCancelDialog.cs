@@ -52,7 +52,7 @@ namespace UGUI
 
             this.cancelButton.onClick.AddListener(this.OnClickCancel);
 
-            this.backgroundButton.onClick.AddListener(this.OnClickCancel);
+            this.backgroundButton.onClick.AddListener(this.OnClickDefault);
         }
 
         protected virtual void Start()
@@ -93,11 +93,21 @@ namespace UGUI
             this.Close();
         }
 
+        private void OnClickDefault()
+        {
+            switch (this.defaultResult)
+            {
+                case Result.Yes: this.OnClickYes(); break;
+                case Result.No: this.OnClickNo(); break;
+                default: this.OnClickCancel(); break;
+            }
+        }
+
         public override bool OnBackKey()
         {
             if (this.CanvasGroup().blocksRaycasts)
             {
-                this.OnClickCancel();
+                this.OnClickDefault();
             }
             return true;
         }
