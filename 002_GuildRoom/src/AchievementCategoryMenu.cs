@@ -225,9 +225,9 @@ public class AchievementCategoryMenu : UiPanelControl
 		        m_ScrollBarPanel.AddBar(bar.gameObject);
 		        m_BarList.Add(bar);
 
-		        if (this.name == m_SelectCategoryName)
+		        if (i == m_SelectCategoryName)
 		        {
-			        bar.BackColorCheck(this.name);
+			        bar.BackColorCheck(m_SelectCategoryName);
 		        }
 			}
 			else
@@ -245,9 +245,9 @@ public class AchievementCategoryMenu : UiPanelControl
 			m_ScrollBarPanel.AddBar(bar.gameObject);
 			m_BarList.Add(bar);
 
-			if (this.name == m_SelectCategoryName)
+			if (rewardlist[i] == m_SelectCategoryName)
 			{
-				bar.BackColorCheck(this.name);
+				bar.BackColorCheck(m_SelectCategoryName);
 			}
 		}
 		
