@@ -459,11 +459,23 @@ public class AchievementManager : MonoBehaviour
 		UIManager.MainUIVisible = false;
 
 		AchievementElement ele = GlobalResources.GLOBAL_RESOURCES.achievementData.find(achieveNo);
+		if (ele == null)
+		{
+			UIManager.MainUIVisible = true;
+			yield break;
+		}
 
 		// Reloads the lists so the completed achievement is present before it is looked up.
 		yield return ListUpdate();
 
-		AchievementInfo info = GetAchievementInfoList(ele.categoryName).Find(delegate(AchievementInfo obj) {
+		List<AchievementInfo> infoList = GetAchievementInfoList(ele.categoryName);
+		if (infoList == null)
+		{
+			UIManager.MainUIVisible = true;
+			yield break;
+		}
+
+		AchievementInfo info = infoList.Find(delegate(AchievementInfo obj) {
 			return obj.element.achive_no == ele.achive_no;
 		});
 
