@@ -191,7 +191,7 @@ public class AchievementResult : UiPanelControl
 	}
 	
 	/// <summary>
-	/// List overload: it sorts the given list into m_SelectList, computes the pages from the given
+	/// List overload: it sorts the given list into m_SelectList, computes the pages from the sorted
 	/// list's count, shows page one and re-enables the filter button.
 	/// </summary>
 	private void InfoUpdate(List<AchievementManager.AchievementInfo> list)
@@ -201,7 +201,7 @@ public class AchievementResult : UiPanelControl
 
 		m_SelectList = AchieveListSort(m_SelectList);
 
-		m_BarPageCtrl.CalcMaxPage(list.Count, MAX_BAR_COUNT);
+		m_BarPageCtrl.CalcMaxPage(m_SelectList.Count, MAX_BAR_COUNT);
 		m_BarPageCtrl.NowPage = 1;
 		UpdateBar(m_BarPageCtrl.NowPage);
 		// カテゴリ変更ボタンを有効かする
