@@ -51,6 +51,9 @@ public class ApplyCheckExec : UiPanelControl
     //プロフィールのディクショナリ
     private CompactDictionary<int, GetCharacterProfileRespons.CharacterProfileInfo> m_ProfDict;
 
+    //プロフィール受信待ちのハンドラ
+    private List<PacketRecieveHandler> m_ProfHandlers = new List<PacketRecieveHandler>();
+
     List<GuildApplicationListRespons.GuildApplicationInfo> m_ApplyInfoArray = new List<GuildApplicationListRespons.GuildApplicationInfo>();
 
 
@@ -165,7 +168,7 @@ public class ApplyCheckExec : UiPanelControl
         {
             m_PartyButtonBack.color = SELECT_COLOR;
             m_FriendButtonBack.color = Color.white;
-            if (permissionFlag) {                
+            if (permissionFlag || FriendManager.m_inst.isGuildMasterTrustApply()) {                
                 m_GuildButtonBack.color = Color.white;
                 m_GuildApplyLabel.color = Color.white;
             }
@@ -174,7 +177,7 @@ public class ApplyCheckExec : UiPanelControl
         {
             m_PartyButtonBack.color = Color.white;
             m_FriendButtonBack.color = SELECT_COLOR;
-            if (permissionFlag)
+            if (permissionFlag || FriendManager.m_inst.isGuildMasterTrustApply())
             {
                 m_GuildButtonBack.color = Color.white;
                 m_GuildApplyLabel.color = Color.white;
@@ -449,6 +452,7 @@ public class ApplyCheckExec : UiPanelControl
             }
         };
         NetManager.inst.packetRecieveEvent += handler;
+        m_ProfHandlers.Add(handler);
 
         while (profileRespons == null)
         {
@@ -456,6 +460,7 @@ public class ApplyCheckExec : UiPanelControl
         }
 
         NetManager.inst.packetRecieveEvent -= handler;
+        m_ProfHandlers.Remove(handler);
 
         prof(profileRespons);
     }
@@ -670,6 +675,15 @@ public class ApplyCheckExec : UiPanelControl
         DestroyImmediate(this.gameObject);
     }
 
+    private void OnDisable()
+    {
+        foreach (var h in m_ProfHandlers)
+        {
+            NetManager.inst.packetRecieveEvent -= h;
+        }
+        m_ProfHandlers.Clear();
+    }
+
     private void OnDestroy()
     {
         m_Instance = null;
@@ -745,7 +759,7 @@ public class ApplyCheckExec : UiPanelControl
         for (int i = 0; i < m_BarList.Count; i++)
         {
             GameObject rightObj = (i > 0) ? m_BarList[i - 1].gameObject : m_BarPageCtrl.RightArrowObject;
-            GameObject leftObj = (i < m_BarList.Count - 1) ? m_BarList[i].gameObject : m_BarPageCtrl.LeftArrowObject;
+            GameObject leftObj = (i < m_BarList.Count - 1) ? m_BarList[i + 1].gameObject : m_BarPageCtrl.LeftArrowObject;
 
             m_ApplyFocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(m_BarList[i].gameObject, rightObj, leftObj, null, null));
         }
