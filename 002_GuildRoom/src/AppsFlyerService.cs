@@ -69,7 +69,7 @@ public class AppsFlyerService : MonoBehaviour
         // as text like the other values.
         var eventValues = new Dictionary<string, string>
         {
-            { AFInAppEvents.REVENUE, price.ToString() },
+            { AFInAppEvents.REVENUE, price.ToString(System.Globalization.CultureInfo.InvariantCulture) },
             { AFInAppEvents.CONTENT_TYPE, contentType },
             { AFInAppEvents.CONTENT_ID, contentId },
             { AFInAppEvents.CURRENCY, currency }
