@@ -786,14 +786,16 @@ public class AssetBundleManager : MonoBehaviour
                         yield return null;
                     };
 
-                    if (resourceWWW != null && resourceWWW.error == null)
+                    if (resourceWWW != null && resourceWWW.isDone && resourceWWW.error == null)
                     {
+                        WWW srcWWW = resourceWWW;
                         if (AvabelSetting.Instance.MyCacheSystem)
                         {
                             uint myCRC = CRC32.Calc(resourceWWW.bytes);
                             if (crc != 0 && crc != myCRC)
                             {
-                                yield return loadCacheOrDownload((_www) => { }, assetPath, ver, crc);
+                                srcWWW = null;
+                                yield return loadCacheOrDownload((_www) => { srcWWW = _www; }, assetPath, ver, crc);
                             }
                             else
                             {
@@ -804,26 +806,41 @@ public class AssetBundleManager : MonoBehaviour
                         AssetBundle bundle = null;
 
                         // 暗号キーの設定
-                        if (AvabelSetting.Instance.isEncryption)
+                        if (srcWWW != null && AvabelSetting.Instance.isEncryption)
                         {
-                            bundle = AssetBundle.LoadFromMemory(CommonUtilBase.DecryptAssetBundle(resourceWWW.bytes));
+                            bundle = AssetBundle.LoadFromMemory(CommonUtilBase.DecryptAssetBundle(srcWWW.bytes));
+                        }
+                        else if (srcWWW != null)
+                        {
+                            bundle = srcWWW.assetBundle;
+                        }
+
+                        if (bundle != null)
+                        {
+                            UnityEngine.Object asset = null;
+                            yield return bundle.GetMainAssetAsync(path, (UnityEngine.Object res) => { asset = res; });
+                            MemoryCacheAdd(path, unloadTiming, bundle);
+                            dst(resourceWWW.error, asset);
                         }
                         else
                         {
-                            bundle = resourceWWW.assetBundle;
+                            dst("NotAssetBundleError", null);
                         }
-
-                        UnityEngine.Object asset = null;
-                        yield return bundle.GetMainAssetAsync(path, (UnityEngine.Object res) => { asset = res; });
-                        MemoryCacheAdd(path, unloadTiming, bundle);
-                        dst(resourceWWW.error, asset);
+                        if (srcWWW != null && srcWWW != resourceWWW)
+                        {
+                            srcWWW.Dispose();
+                        }
                     }
                     else
                     {
-                        string errorMessage = resourceWWW != null ? resourceWWW.error : null;
+                        string errorMessage = resourceWWW != null ? (resourceWWW.error ?? "TimeoutWWW") : null;
                         dst(errorMessage, null);
                     }
                 }
+            }
+            else
+            {
+                dst("CachingNotReady", null);
             }
         }
         curWWWS.Remove(path);
@@ -1282,6 +1299,7 @@ public class AssetBundleManager : MonoBehaviour
                             {
                                 break;
                             }
+                            yield return null;
                         }
                         string error_text = www.error;
 
