@@ -121,6 +121,7 @@ public class AttachItemBar : MonoBehaviour
 	/// </summary>
 	public void SetOffMode()
 	{
+		m_IsOffMode = true;
 		m_ItemTexture.spriteName = "skill";
 		SetLabel (StringTable.GetStringTable (StringTable.TableData.ITEM_NONE), string.Empty);
 
@@ -145,6 +146,7 @@ public class AttachItemBar : MonoBehaviour
 
 		} else {
 
+			m_IsOffMode = false;
 			// アイテム情報取得
 			m_Element = GlobalResources.GLOBAL_RESOURCES.itemData.find (in_Bag.itemNo);
 			if(m_ItemNumLabel != null){
