@@ -113,6 +113,9 @@ public class AttachItemSelectDetailWindow : UiPanelControl
 				m_AttachItemBag.AttachSelect(m_Bag, m_CountInput.NowCnt);
 				m_isTask = false;
 				break;
+			default:
+				m_isTask = false;
+				break;
 		}
 		yield break;
 	}
