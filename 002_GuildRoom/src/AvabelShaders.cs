@@ -247,7 +247,7 @@ public class AvabelShaders
 
         //使うプロパティーのIDを用意しておく
         mainColorId = Shader.PropertyToID("_Color");
-        tintColorId = Shader.PropertyToID("Tint Color");
+        tintColorId = Shader.PropertyToID("_TintColor");
         damageEffectColorId = Shader.PropertyToID("_DamageEffectColor");
         lightDirectionId = Shader.PropertyToID("_LightDirection");
 
