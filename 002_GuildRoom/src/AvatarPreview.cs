@@ -481,6 +481,13 @@ public class AvatarPreview : UiPanelControl
                 if (m_EmotionEndTime < System.DateTime.Now)
                 {
                     emotionEle = GlobalResources.GLOBAL_RESOURCES.emotionData.findShop(m_EmotionId, true);
+                    if (emotionEle == null)
+                    {
+                        m_EmotionMode = EmotionState.NoneState;
+                        //前回のエフェクトリセット
+                        m_previewObj.EmotionEffectInit();
+                        break;
+                    }
                     // The state advances before the motion lookup, so a failed lookup below can
                     // still change it to None.
                     m_EmotionMode = EmotionState.PlayState;
