@@ -514,7 +514,7 @@ public class AvatarRecycleSelectWindow : UiPanelControl
         // もし未作成なら作る
         if (m_NotSelectedBar == null)
         {
-            m_NotSelectedBar = CommonApiBase.CreateUi(m_AvatarBarList.BarRoot.name, barPath, true).GetComponent<ItemInfoBar>();
+            m_NotSelectedBar = CommonApiBase.CreateUi(m_SelectBarList.BarRoot.name, barPath, true).GetComponent<ItemInfoBar>();
             m_NotSelectedBar.gameObject.name = "NonSelectBar";
             m_SelectBarList.AddBar(m_NotSelectedBar);
         }
