@@ -551,8 +551,8 @@ public class AvatarUtil : AvatarUtilBase
 
 					Transform boneTr = all_bones [boneIndex];
 
-					for (int j = 0; j < child.childCount; j++) {
-						Transform subChild = child.GetChild (j);
+					while (child.childCount > 0) {
+						Transform subChild = child.GetChild (0);
 						subChild.SetParent(boneTr, false);
 					}
 
