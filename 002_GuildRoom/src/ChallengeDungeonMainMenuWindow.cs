@@ -1216,9 +1216,9 @@ public class ChallengeDungeonMainMenuWindow : UiPanelControl
     {
         // The category value comes back from the int stored in CreateCategoryBar.
         m_selectCategory = (ChallengeDungeonElement.Category)(bar.CategoryNo);
-        // Counts from the try dictionary with a fallback of 0 for missing keys, so a category with
-        // no eligible dungeon gives one empty page instead of a lookup failure.
-        int count = this.m_tryDungeonInfoDic.ContainsKey(m_selectCategory) ? m_tryDungeonInfoDic[m_selectCategory].Count : 0;
+        // Counts from the recruit dictionary, which holds every category value, so the page count
+        // matches the recruiting rooms shown in this view.
+        int count = m_RecruitInfoDic[m_selectCategory].Count;
         ChangeShowList(count);
 
         m_categoryButtonLabel.text = bar.CategoryName;
