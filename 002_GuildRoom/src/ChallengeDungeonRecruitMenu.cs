@@ -347,6 +347,7 @@ public class ChallengeDungeonRecruitMenu : UiPanelControl
 			bar.SetCategoryTag(ChallengeDungeonElement.Category.WILD);
 
 			m_ScrollBarPanel.AddBar(bar.gameObject, null);
+			m_BarList.Add(bar);
 		}
 		//スクロールバーパネル初期化
 		m_ScrollBarPanel.ScrollReset(false);
@@ -563,6 +564,7 @@ public class ChallengeDungeonRecruitMenu : UiPanelControl
 
 			//DPが足りないからウィンドウを作るよ
 			yield return ChallengeDungeonMenuManager.inst.CreateRepairWindow(gameObject, true);
+			m_isBackKey = true;
 		}
 	}
 
