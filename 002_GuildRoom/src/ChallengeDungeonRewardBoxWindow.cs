@@ -140,6 +140,7 @@ public class ChallengeDungeonRewardBoxWindow : UiPanelControl
 			m_IsNotItem = false;
 			m_AcceptButtonObj.GetComponent<Collider>().enabled = true;
 			m_AcceptButtonBack.color = Color.white;
+			m_AcceptButtonLabel.color = Color.white;
 		}
 
 		m_Grid.Reposition();
