@@ -50,7 +50,7 @@ namespace ChangeGender
 			UnityEngine.Object.Destroy(yesNo);
 			if (!doChange)
 			{
-				OnClose(obj: false);
+				Close(doneChange: false);
 			}
 			else
 			{
