@@ -147,9 +147,6 @@ public class CharacterCreateWindowManager : MonoBehaviour
     //-------------------------------------------------
     private IEnumerator Start()
     {
-        //  ログ送信
-        yield return NetManager.inst.FirstLoginLog(Avabel.Context.Config.LaunchState.TitleDisp);
-
         //起動ログ送信
         Coroutine kpi_co = CommonUtilBase.StartCoroutine(CommonApi.KpiCallTask(KpiEventRequest.KpiType.GAMESTART));
 
