@@ -195,7 +195,7 @@ public partial class CommonApi : CommonUtil
     /// <param name="entrance_no"></param>
     public static void MapChange(int map_no, int entrance_no = 0)
     {
-        FieldEntranceElement entrance_element = GlobalResources.GLOBAL_RESOURCES.fieldEntranceData.find(map_no, (byte)0);
+        FieldEntranceElement entrance_element = GlobalResources.GLOBAL_RESOURCES.fieldEntranceData.find(map_no, (byte)entrance_no);
         if (null != entrance_element)
         {
             GameCommandApi.RequestCommand("mapchange", new object[] { map_no, entrance_element.position_x, entrance_element.position_y, entrance_element.position_z });
