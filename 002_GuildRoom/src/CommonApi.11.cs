@@ -675,10 +675,10 @@ public partial class CommonApi : CommonUtil
 
             // PvP fields go through MapchangeRandomPos to the PvP reception field with
             // PV_RETURN_CENTER_POS; other fields go back by entrance.
-            if( field.field_rule == FieldVsRule.PvP ) {
+            if( field != null && field.field_rule == FieldVsRule.PvP ) {
                 MapchangeRandomPos(FieldSpecialInfo.SystemFieldPvpReception.fieldId, PvController.PV_RETURN_CENTER_POS );
             } else {
-                byte entrance = field.field_rule == FieldVsRule.PvP ? GameConstants.GetPvPEntranceNo() : GameConstants.GetDungeonEntranceNo();
+                byte entrance = field != null && field.field_rule == FieldVsRule.PvP ? GameConstants.GetPvPEntranceNo() : GameConstants.GetDungeonEntranceNo();
                 // Entrance data is looked up by the last entered field and the entrance number; on
                 // a match the map change carries that entrance's position and angle.
                 var en = GlobalResources.GLOBAL_RESOURCES.fieldEntranceData.find( NetManager.inst.LastEnteredFieldNo, entrance );
