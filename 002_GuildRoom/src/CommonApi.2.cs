@@ -511,7 +511,7 @@ public partial class CommonApi : CommonUtil
 			while(getIdx<maxPage) {
 				while(getIdx < maxPage) {
 					splitList.Add(new List<InventoryListResponsePacket.Bag>());
-					coroList.Add(ListupGarageTask(getIdx, splitList[getIdx-1]));
+					coroList.Add(ListupGarageTask(getIdx, splitList[getIdx-1], version));
 					++getIdx;
 					if (getIdx == dvisionIdx) {
 						break;
@@ -528,7 +528,7 @@ public partial class CommonApi : CommonUtil
 		} else {
 			for(int idx=1; idx<maxPage; ++idx) {
 				splitList.Add(new List<InventoryListResponsePacket.Bag>());
-				coroList.Add(ListupGarageTask(idx, splitList[idx-1]));
+				coroList.Add(ListupGarageTask(idx, splitList[idx-1], version));
 				++getCount;
 			}
 			for(int coroIdx = 0; coroIdx < coroList.Count; ++coroIdx) {
@@ -543,11 +543,11 @@ public partial class CommonApi : CommonUtil
 		dst(response);
 	}
 
-	private static Coroutine ListupGarageTask(int idx, List<InventoryListResponsePacket.Bag> itemList) {
+	private static Coroutine ListupGarageTask(int idx, List<InventoryListResponsePacket.Bag> itemList, short version) {
 		return NetManager.inst.ExchangePacketWithTrap<GarageListByPageResponsePacket> (
 			(GarageListByPageResponsePacket obj) => {
 				itemList.AddRange(obj.dataS);
-			}, new GarageListByPageRequest(InventoryType.GUILD_GARAGE, idx, 3), 
+			}, new GarageListByPageRequest(InventoryType.GUILD_GARAGE, idx, version), 
 			(GarageListByPageResponsePacket check) => check.splitIdx == idx
 		);
 	}
