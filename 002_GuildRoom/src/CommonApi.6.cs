@@ -219,7 +219,7 @@ public partial class CommonApi : CommonUtil {
 			// Reset to null at the start of every pass so a detail from an earlier pass is never
 			// reused.
 			PvpRoomDetailInfo? foundRoomDetil = null;
-			CommonApi.PvpGetRoomDetailStart( roomdetil => foundRoomDetil = roomdetil, room_uid );
+			yield return CommonApi.PvpGetRoomDetailStart( roomdetil => foundRoomDetil = roomdetil, room_uid );
 			if( !foundRoomDetil.HasValue ) {
 				dst(false);
 				yield break;
