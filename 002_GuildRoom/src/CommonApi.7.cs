@@ -218,9 +218,15 @@ public partial class CommonApi : CommonUtil
 				}
 			}
 		}
-		// Paths supplied by the caller are appended as given, without the duplicate check used for
-		// field object paths.
-		res_pathS.AddRange(add_resource_paths);
+		// Paths supplied by the caller are appended with the same duplicate check used for field
+		// object paths.
+		foreach (string add_path in add_resource_paths)
+		{
+			if (!res_pathS.Contains(add_path))
+			{
+				res_pathS.Add(add_path);
+			}
+		}
 		bool exist_uncached = false;
 		// The test checks the cache for every resource path and for each effect's quality-specific
 		// path. exist_uncached becomes true if any one is missing, and both loops run to the end
