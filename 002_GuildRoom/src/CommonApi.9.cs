@@ -902,7 +902,7 @@ public partial class CommonApi : CommonUtil
 					for (int j = _sh_objs.Length - 1; j >= 0; j--) {
 						_sh_objs[j] = new Material(render_obj.materials[j]);
 						// レンダーテクスチャ出力用シェーダを取得
-						var _pre_shader = avatargen.shaders.GetPrevModelShader(render_obj.sharedMaterial.shader.name);
+						var _pre_shader = avatargen.shaders.GetPrevModelShader(_sh_objs[j].shader.name);
 						if (_pre_shader != null) {
 							// 各Materialに対しシェーダを上書き
 							_sh_objs[j].shader = _pre_shader;
