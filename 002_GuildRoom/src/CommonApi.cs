@@ -118,10 +118,11 @@ public partial class CommonApi : CommonUtil
         bool yes = false;
         yield return YesNoDialogStart((bool obj) => { yes = obj; }, "パーティメンバー応募確認", string.Format("{0}\n\n募集人数：{1}\n制限LV：{2}～{3}", info.comment, info.amount, info.minLv, info.maxLv));
         if (!yes) yield break;
+        string input_pass = string.Empty;
         if (info.password != string.Empty)
         {
             bool pass_ok = false;
-            yield return InputTextStart((string obj) => { pass_ok = (obj == info.password); }, "パスワードを入力してください", string.Empty);
+            yield return InputTextStart((string obj) => { input_pass = obj; pass_ok = (obj == info.password); }, "パスワードを入力してください", string.Empty);
             if (!pass_ok)
             {
                 yield return MessageBoxStart("パスワードが違います");
@@ -129,7 +130,7 @@ public partial class CommonApi : CommonUtil
             }
         }
         int err_code = 0;
-        yield return netMane.ExchangePacket<PartyTakeupResponse>((obj) => { err_code = obj.result; }, new PartyTakeupRequest(info.seatNo, info.password));
+        yield return netMane.ExchangePacket<PartyTakeupResponse>((obj) => { err_code = obj.result; }, new PartyTakeupRequest(info.seatNo, input_pass));
         PartyManager partyMane = FindUnityComponent<PartyManager>();
         partyMane.notifyPartyInfoUpdate();
 
