@@ -54,6 +54,8 @@ public class CreateCategoryWindow : UiPanelControl
     /// disabled.
     /// </summary>
     private readonly Color32 OFF_BUTTON_COLOR = new Color32(0x79, 0x79, 0x79, 255);
+    private Color enterLabelColor;
+    private Color enterBackColor;
 
     /// <summary>
     /// Each bar's index is its position in this list, so the list is sorted in CategoryAdd before
@@ -160,6 +162,8 @@ public class CreateCategoryWindow : UiPanelControl
     protected override void Awake()
     {
         base.Awake();
+        enterLabelColor = EnterLabel.color;
+        enterBackColor = EnterButtonBack.color;
         TitleLabel.text = StringTable.GetStringTable(StringTable.TableData.DUMMY_NUMBER_2248);
         RecipeTitleLabel.text = StringTable.GetStringTable(StringTable.TableData.DUMMY_NUMBER_2249);
         EnterLabel.text = StringTable.GetStringTable(StringTable.TableData.DUMMY_NUMBER_2250);
@@ -454,6 +458,10 @@ public class CreateCategoryWindow : UiPanelControl
             this.selectCategoryIndex = index;
             this.SelectRecycle2Bar();
         }
+        else if (index < 0)
+        {
+            this.selectCategoryName = string.Empty;
+        }
         else
         {
             this.selectCategoryIndex = index;
@@ -463,6 +471,18 @@ public class CreateCategoryWindow : UiPanelControl
 
         // 背景色
         foreach (var bar in barList) { bar.BackColorCheck(index); }
+        this.SetEnterEnable(index >= 0);
+    }
+
+    private void SetEnterEnable(bool enable)
+    {
+        if (enable)
+        {
+            CommonUtilBase.SetActiveRecursively(RecipeListWindow, true);
+        }
+        EnterButton.GetComponent<Collider>().enabled = enable;
+        EnterLabel.color = enable ? enterLabelColor : (Color)OFF_BUTTON_COLOR;
+        EnterButtonBack.color = enable ? enterBackColor : (Color)OFF_BUTTON_COLOR;
     }
 
     /// <summary>
