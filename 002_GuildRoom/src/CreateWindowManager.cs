@@ -290,16 +290,20 @@ public class CreateWindowManager : MonoBehaviour {
         while (BagItems == null || WarehouseItems == null) yield return null;
 
         //アイテム名を修正
-        foreach (InventoryListResponsePacket.Bag bag in BagItems) {
-            ItemElement item = GlobalResources.GLOBAL_RESOURCES.itemData.find(bag.itemNo);
+        for (int i = 0; i < BagItems.Length; ++i) {
+            ItemElement item = GlobalResources.GLOBAL_RESOURCES.itemData.find(BagItems[i].itemNo);
+            BagItems[i].itemElement = item;
+            InventoryListResponsePacket.Bag bag = BagItems[i];
             if (item.itemKind == (int)ItemElementBase.NewItemKind.WEAPON) {
                 GetWeaponUniqueInfo(bag);
             } else if (item.itemKind == (int)ItemElementBase.NewItemKind.CLOTH) {
                 GetArmorUniqueInfo(bag);
             }
         }
-        foreach (InventoryListResponsePacket.Bag bag in WarehouseItems) {
-            ItemElement item = GlobalResources.GLOBAL_RESOURCES.itemData.find(bag.itemNo);
+        for (int i = 0; i < WarehouseItems.Length; ++i) {
+            ItemElement item = GlobalResources.GLOBAL_RESOURCES.itemData.find(WarehouseItems[i].itemNo);
+            WarehouseItems[i].itemElement = item;
+            InventoryListResponsePacket.Bag bag = WarehouseItems[i];
             if (item.itemKind == (int)ItemElementBase.NewItemKind.WEAPON) {
                 GetWeaponUniqueInfo(bag);
             } else if (item.itemKind == (int)ItemElementBase.NewItemKind.CLOTH) {
