@@ -91,6 +91,7 @@ public class DPRepairItemMenu : UiPanelControl {
 	protected override void Awake()
 	{
 		base.Awake();
+		m_IsBackKey = true;
 		m_DPCtrl = new DPControler();
 		// Sends a fresh bag through the same path as a real selection to set up the slot's initial
 		// state.
@@ -299,6 +300,7 @@ public class DPRepairItemMenu : UiPanelControl {
 		}
 
 		if (!itemUse) {
+			m_IsBackKey = true;
 			yield break;
 		}
 
