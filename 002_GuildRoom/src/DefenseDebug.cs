@@ -527,12 +527,8 @@ public class DefenseDebug : MonoBehaviour
 				message = message + dataS[i].ToString() + "\n";
 				if ((i + 1) % 10 == 0)
 				{
-					message = string.Empty;
-				}
-				if (i < 1)
-				{
-					isPrinted = true;
 					Chat.AddMessage("<SYSTEM>", message + " ...", ChatType.ANNOUNCE, 0);
+					message = string.Empty;
 				}
 			}
 			if (message != string.Empty && !isPrinted)
@@ -579,12 +575,8 @@ public class DefenseDebug : MonoBehaviour
 				message += text;
 				if ((i + 1) % 10 == 0)
 				{
-					message = string.Empty;
-				}
-				if (i < 1)
-				{
-					isPrinted = true;
 					Chat.AddMessage("<SYSTEM>", message + " ...", ChatType.ANNOUNCE, 0);
+					message = string.Empty;
 				}
 			}
 			if (message != string.Empty && !isPrinted)
