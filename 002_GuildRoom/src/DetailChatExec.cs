@@ -415,10 +415,10 @@ public class DetailChatExec : UiPanelControl
     {
         GameObject firstBarObj = null;
         GameObject lastBarObj = null;
-        if (null != m_barList && 0 < m_barList.Count)
+        if (null != barFocusList && 0 < bar_list_count)
         {
-            firstBarObj = m_barList[0].gameObject;
-            lastBarObj = m_barList[m_barList.Count - 1].gameObject;
+            firstBarObj = barFocusList[0];
+            lastBarObj = barFocusList[bar_list_count - 1];
         }
 
         m_FocusCom.ResetItemLinkElem();
