@@ -76,6 +76,10 @@ public class DungeonRepairMenu : MonoBehaviour
                         // Both Cancel and Error end with false.
                         WindowClose(false, itemNo);
                     }
+                    else
+                    {
+                        WindowClose(false, itemNo);
+                    }
                 });
             }
             else
