@@ -377,15 +377,15 @@ public class EQUpgradeCheckWindow : UiPanelControl
 		if (items.Length > 0)
 		{
             CommonUtil.CreateValuableItemConfirmationWindow((result)=> {
-                // Only an explicit YES continues; any other result goes back to the item select
-                // window.
+                // Only an explicit YES continues; any other result goes back to the screen the
+                // upgrade came from.
                 if (result == ValuableItemConfirmationResult.YES)
                 {
                     StartCoroutine(BuildupItem2Start(settingItemID, settingItemCnt));
                 }
                 else
                 {
-                    EQUpgradeWindowManager.inst.ChangeItemSelectWindow(false);
+                    BackWindow();
                 }
             },
             StringTable.GetStringTable(StringTable.ItemFinder.POPUP_TITLE),
