@@ -852,8 +852,8 @@ public class EQUpgradeItemSelectWindow : UiPanelControl
 		if(m_NotSelectedBar == null)
 		{
 			m_NotSelectedBar = CommonApiBase.CreateUi(
-				m_BagBarScrollPanel.BarRoot.gameObject,
-				m_BagBarScrollPanel.BarRoot.name,
+				m_MatBarScrollPanel.BarRoot.gameObject,
+				m_MatBarScrollPanel.BarRoot.name,
 				"ui/EquipUpgrade/EQUpgradeItemBar",
 				true
 			).GetComponent<EQUpgradeItemBar>();
