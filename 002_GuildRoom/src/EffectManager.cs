@@ -262,7 +262,7 @@ public class EffectManager : MonoBehaviour
 			dst( prefab ); return;
 		}
 
-		if( effectPrehabTable.Contains(path) )
+		if( effectPrehabTable.Contains(path) && effectPrehabTable[path] != null )
 		{
 			prefab = (Object)effectPrehabTable[path];
 			effectPrehabTable.Remove(path);
@@ -275,11 +275,18 @@ public class EffectManager : MonoBehaviour
 		AssetBundleManager.LoadResourceStart( (arg1, arg2)=>{
 
 				prefab = arg2;
+				bool isLoading = false;
 
 				// 以下の感じだと排他が効かていない。
 				if( effectPrehabTable.Contains(path) )
 				{
 					// ロード完了待ち中に誰かが登録した
+					var registeredPrefab = (UnityEngine.Object)effectPrehabTable[path];
+					if( registeredPrefab != null ){
+						UnityEngine.Object.Destroy( registeredPrefab );
+					}else{
+						isLoading = true;
+					}
 					effectPrehabTable.Remove( path );
 				}else{
 
@@ -293,7 +300,10 @@ public class EffectManager : MonoBehaviour
 					}
 				}
 				// 管理対象に登録する
-				effectPrehabTable.Add( path, prefab );
+				effectPrehabTable.Add( path, null );
+				if( !isLoading ){
+					LoadEffectPrehabStart( path, false );
+				}
 
 				dst(prefab);
 				return;
@@ -760,7 +770,7 @@ public class EffectManager : MonoBehaviour
 			
 			yield return _PrepareSystemEffectObject( dst, eff );
 		}else{
-			yield return PrepareSystemEffectObject( dst, shadowResPath );
+			yield return PrepareSystemEffectObject( dst, shadowResPath + SceneManager.inst.LowEffectSuffix );
 		}
 	}
 
