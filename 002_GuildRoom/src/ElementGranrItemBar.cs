@@ -117,12 +117,14 @@ public class ElementGranrItemBar : MonoBehaviour
 		}
 
 		ItemEffectLabel.text = eff;
+		ItemEffectLabel.enabled = true;
 
 		CommonParts.SetInfoEx (in_item.Value);
 
 		var path = CommonUtil.GetElementIconName (type);
 		if (path != string.Empty) {
 			ElementIcon.spriteName = path;
+			ElementIcon.enabled = true;
 		} else {
 			ElementIcon.enabled = false;
 		}
