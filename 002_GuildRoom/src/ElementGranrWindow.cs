@@ -259,7 +259,7 @@ public class ElementGranrWindow : UiPanelControl
 			yield return null;
 		}
 
-		if (m_EquipItems.Length > 0)
+		if (m_EquipItems != null && m_EquipItems.Length > 0)
 		{
 			foreach (var item_data in m_EquipItems)
 			{
