@@ -261,9 +261,9 @@ public class EmotionMenuExec : UiPanelControl
 		//バーの作成・更新
 		UpdateBar(true);
 
-		// Always true after Awake, because the pool holds ten bars even when no emote passed the
-		// filter.
-		if (m_BarList.Count > 0)
+		// Selects only when at least one emote passed the filter, so the first bar holds an
+		// element.
+		if (m_BarList.Count > 0 && m_EmotionEleArray.Length > 0)
 		{
 			// Selects the first bar without moving focus to the shortcut button. Focus is set on
 			// the bar itself on the next line.
