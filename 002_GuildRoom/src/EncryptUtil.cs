@@ -30,12 +30,14 @@ public static class EncryptUtil
         {
             data = encryptor.TransformFinalBlock(bytes, 0, bytes.Length);
         }
+        aes.Clear();
         return new MemoryStream(data);
     }
 
     public static MemoryStream Encrypt(MemoryStream stream)
     {
         byte[] bytes = new byte[stream.Length];
+        stream.Position = 0;
         stream.Read(bytes, 0, bytes.Length);
         return Encrypt(bytes);
     }
@@ -69,6 +71,7 @@ public static class EncryptUtil
                 data = null;
             }
         }
+        aes.Clear();
 
         if (data == null)
         {
