@@ -859,7 +859,7 @@ public class EquipChangeConformWindow : UiPanelControl
 		(ItemDescription.ItemDescInfo arg1) =>
 		{
 			stringBuilder.Remove(0, stringBuilder.Length);
-			m_ItemDescPanel.DescText = stringBuilder.Append(GetElapsedTimeString()).AppendFormat(arg1.desc).ToString();
+			m_ItemDescPanel.DescText = stringBuilder.Append(GetElapsedTimeString()).Append(arg1.desc).ToString();
 			stringBuilder.Remove(0, stringBuilder.Length);
 			m_ItemDescInfo = arg1;
 			m_attDeltaTime = 0;
@@ -918,7 +918,7 @@ public class EquipChangeConformWindow : UiPanelControl
 	{
 		// Chains the unlimit button, OK and Cancel together through their two non-null neighbours,
 		// and links the outer ends of the chain to the given left and right objects.
-		var elem = new UIFocusableItemLinkElem(m_OKButton, null, null, m_CancelButton, m_LvUnLimitLabel.transform.parent.gameObject);
+		var elem = new UIFocusableItemLinkElem(m_OKButton, null, null, m_LvUnLimitLabel.transform.parent.gameObject, m_CancelButton);
 		focus.AddItemLinkElem(elem);
 
 		elem = new UIFocusableItemLinkElem(m_CancelButton, null, null, m_OKButton, right);
