@@ -21,6 +21,7 @@ public class EquipEvolutionAuxiliaryItemBar : BarBase
 		get { return base.MetaData; }
 		set
 		{
+			base.MetaData = value;
 			m_meta_data = (BarMetaData)value;
 
 			// Item id 0 shows a fixed string-table name and leaves the count label unchanged.
