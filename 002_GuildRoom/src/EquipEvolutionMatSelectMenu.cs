@@ -264,8 +264,9 @@ public class EquipEvolutionMatSelectMenu : UiPanelControl
 		                     m_DispItemList.Count, 
 		                     "ui/Common/ItemBarBase", this );
 			
-		    // Preselects the first bar so OK always has an item even when the player does not
-		    // click.
+		    // Preselects the first bar, when there is one, so OK has an item even when the player
+		    // does not click.
+		    if ( m_BarList.Count == 0 ) return;
 		    m_BarList[0].ChangeSelectColor();
 		    
 		    m_NowSelectBar = m_BarList[0];
@@ -350,10 +351,10 @@ public class EquipEvolutionMatSelectMenu : UiPanelControl
 		{
 			ItemBarBase bar = selBar.GetComponent<ItemBarBase>();
 					
-			bar.ChangeSelectColor();
-			// The previous bar is reset after the new one is highlighted, so exactly one bar stays
+			// The previous bar is reset before the new one is highlighted, so exactly one bar stays
 			// highlighted.
 			m_NowSelectBar.ChangeNormalColor();
+			bar.ChangeSelectColor();
 					
 			m_NowSelectBar = bar;
 			SetItemInfo();
