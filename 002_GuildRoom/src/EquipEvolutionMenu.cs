@@ -872,6 +872,7 @@ public class EquipEvolutionMenu : UiPanelControl
 						// Name-matched bags are recorded here before the arousal and monster_type
 						// check, so the list can hold bags that the count leaves out.
 						list.Add(mAllItem);
+						break;
 					}
 				}
 				if (!flag)
