@@ -323,6 +323,9 @@ public class EventCameraComponent : MonoBehaviour
 			component.depth = this.uiCameraBeforeDepth;
 		}
 		this.isEventing = false;
+		this.isShaking = false;
+		this.shakeVerticalVal = 0f;
+		this.shakeHorizontalVal = 0f;
 		if (this.isEventEndedDestroy)
 		{
 			Object.DestroyImmediate(base.gameObject);
