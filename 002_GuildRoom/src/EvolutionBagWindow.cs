@@ -387,7 +387,7 @@ public class EvolutionBagWindow : UiPanelControl
                     m_ItemInfoList[(int)ItemBagUIManager.ItemCategory.DECOLATION].Add(m_ItemInfoList[0][i]);
                     break;
                 case GameConstants.EquipCategory.UNDIES:
-                    m_ItemInfoList[(int)ItemBagUIManager.ItemCategory.HEALTH].Add(m_ItemInfoList[0][i]);
+                    m_ItemInfoList[(int)ItemBagUIManager.ItemCategory.DECOLATION].Add(m_ItemInfoList[0][i]);
                     break;
                 // Items of any other kind stay only in list 0.
                 default:                                        //ゴミ
@@ -456,6 +456,9 @@ public class EvolutionBagWindow : UiPanelControl
             barItem.SetOffMode();
             m_BarList.Add(barItem);
             m_BarGrid.Reposition();
+            List<GameObject> emptyFocus = GetFocusObjList();
+            emptyFocus.AddRange(m_EvolutionReward.GetFocusObjList());
+            m_FocusCom.SetParts(emptyFocus, false);
             return;
         }
 
