@@ -264,6 +264,7 @@ public class EvolutionDungeonDetailMenu : UiPanelControl {
                             }
                             else
                             {
+                                m_isBackKey = true;
                                 gameObject.SetActive(true);
                             }
                         }, AvabelSetting.Instance.GetDataOnPlatform().ACShopItemIdDungeonPoint, IndividualWebItemBuyDialog.ProductSituationCodeType.dp_repair,
