@@ -380,6 +380,7 @@ public class EvolutionDungeonRecruitMenu : UiPanelControl {
                 else
                 {
                   gameObject.SetActive(true);
+                  m_isBackKey = true;
                 }
 
               }, AvabelSetting.Instance.GetDataOnPlatform().ACShopItemIdDungeonPoint, IndividualWebItemBuyDialog.ProductSituationCodeType.dp_repair, StringTable.GetStringTable(StringTable.TableData.Name_dungeonpoint));
