@@ -74,7 +74,6 @@ public class EvolutionRewardItemBar : MonoBehaviour {
             this.ItemNameLabel.text = (element.jpName);
         }
 
-        this.ItemNameLabel.text = element.jpName;
         this.ItemNumLabel.text = bagData.Value.itemCount.ToString();
         this.ItemEffectLabel.text = ItemBagUIManager.ItemEffectGet(element);
     }
