@@ -386,7 +386,7 @@ public class EvolutionRewardItemCountWindow : UiPanelControl
 			{
 				CommonUtilBase.SetActiveRecursively(this.m_DownButton, false);
 			}
-			if (!this.m_UpButton.activeInHierarchy)
+			if (!this.m_UpButton.activeInHierarchy && this.m_NowCount < m_Bag.itemCount)
 			{
 				CommonUtilBase.SetActiveRecursively(this.m_UpButton, true);
 			}
