@@ -180,13 +180,15 @@ public class EvolutionRewardWindow : UiPanelControl
             m_AllAcceptButtonBack.color = OFF_BUTTON_COLOR;
             m_AllAcceptButtonLabel.color = OFF_BUTTON_COLOR;
 
-            // Leaving here skips CreateExec and UpdateFocusList.
+            // Leaving here skips CreateExec.
+            UpdateFocusList();
             yield break;
         }
         // The button is re-enabled on every non-empty refresh, because an earlier empty refresh
         // may have turned it off and greyed it.
         m_AllAcceptButtonObj.GetComponent<Collider>().enabled = true;
         m_AllAcceptButtonBack.color = Color.white;
+        m_AllAcceptButtonLabel.color = Color.white;
 
         //ポップアップバーの生成
         CreateExec();
@@ -368,6 +370,7 @@ public class EvolutionRewardWindow : UiPanelControl
         CreateExec();
         //ページ表示ラベルの更新
         PageLabelUpdate();
+        UpdateFocusList();
     }
 
     /** 子要素をクリックされた時の処理 */
