@@ -125,9 +125,9 @@ public abstract class FailInDungeonPointWindow : UiPanelControl
         if (itemStrList[i].value[0] != null)
         {
           itemEle = itemData.find(int.Parse(itemStrList[i].value[0]));
-          // A comma goes before every name except the first entry's. For items A and B the result
+          // A comma goes before every name except the first shown one. For items A and B the result
           // is [FF0000]A,B[FFFFFF].
-          if (i != 0)
+          if (itemNameValue.Length > "[FF0000]".Length)
           {
             itemNameValue.Append(",");
           }
