@@ -2830,7 +2830,7 @@ public class FieldPlayerController : MonoBehaviour
         {
             // A new action needs no action in progress, except an emote that has reached its break
             // point.
-            var canDoNewAction = !isAnyAction() && (!isEmotioning || isEmotionBreakUsable);
+            var canDoNewAction = !isAnyActionNotEmotion() && (!isEmotioning || isEmotionBreakUsable);
             var canJump = !isJumping && ((charCtrl.isGrounded || isGroundedNear));
             // Rolls and skills may also start during the delay after a cast.
             var isPreAction = this.skillContoroler.CheckSkillState(SkillState.DelayAfterCast);
@@ -4388,6 +4388,7 @@ public class FieldPlayerController : MonoBehaviour
 
 					_objectCollision.transform.localScale = new Vector3 (objCol.shape.x, objCol.shape.y, objCol.shape.x);
 					_objectCollision.transform.SetParent (viewModelTrans, false);
+					objectCollision = _objectCollision;
 				}
 			}
 			}
@@ -5836,9 +5837,17 @@ public class FieldPlayerController : MonoBehaviour
         SysmotionElement ele = gr.sysMotionData.findElem((byte)ava.sex_no, rightAvatarWeaponType, dualAvatarWeaponType, "close");
         AnimCrossFadeWrapper(ele);
         string playMotionName = ele != null ? ele.motion_name : null;
-        sheatheMotionLength = charAnim.GetClip(playMotionName).length;
+        AnimationClip closeClip = charAnim.GetClip(playMotionName);
+        if (closeClip != null)
+        {
+            sheatheMotionLength = closeClip.length;
+        }
 
         SheatheSettingsElement se = GlobalResources.GLOBAL_RESOURCES.sheatheSettingsData.Find(rightAvatarWeaponType, leftAvatarWeaponType, dualAvatarWeaponType);
+        if (se == null)
+        {
+            return;
+        }
         var dats = se.sheath_datas;
         sheatheRightWeaponHideTime = dats[(int)GameConstants.ST_BONE_TYPE.RightWeapon].set_start_time;
         sheatheLeftWeaponHideTime = dats[(int)GameConstants.ST_BONE_TYPE.LeftWeapon].set_start_time;
