@@ -139,7 +139,7 @@ public class FriendMailWindow : UiPanelControl
 		{
 			m_ReplyButtonLabel.text	= StringTable.GetStringTable( StringTable.TableData.WND_MAIL_REPLY );
 		}
-		m_ProtectionButtonLabel.text= StringTable.GetStringTable( StringTable.TableData.WND_MAIL_PROTECT );
+		m_ProtectionButtonLabel.text= StringTable.GetStringTable( m_MailInfo.protected_flg ? StringTable.TableData.WND_MAIL_DO_PROTECT : StringTable.TableData.WND_MAIL_PROTECT );
 		m_DeleteButtontLabel.text	= StringTable.GetStringTable( StringTable.TableData.WND_MAIL_DELETE );
 		m_CloseButtonLabel.text		= StringTable.GetStringTable( StringTable.TableData.WND_MAIL_CLOSE );
 		m_SubjectTextLabel.text		= StringTable.GetStringTable( StringTable.TableData.WND_MAIL_TITLE );
@@ -390,6 +390,7 @@ public class FriendMailWindow : UiPanelControl
 				else
 				{
 					CommonUtilBase.SetActiveRecursively( gameObject, true );
+					m_ProtectionButtonObj.SetActive( false );
 				}
 			}, m_MailInfo.messsage );
 		}
