@@ -392,7 +392,7 @@ public class FriendManager : MonoBehaviour
 		{
 			if( okWindow != null )
 			{
-				DestroyImmediate( okWindow );
+				DestroyImmediate( okWindow.gameObject );
 			}
 		}
 
