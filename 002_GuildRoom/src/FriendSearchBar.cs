@@ -29,6 +29,10 @@ public class FriendSearchBar : MonoBehaviour
 			{
 				m_JobLabel.text = GlobalResources.GLOBAL_RESOURCES.jobData.GetShortName(m_CharInfo.job_no);
 			}
+			else
+			{
+				m_JobLabel.text = "";
+			}
 		}
 	}
 
