@@ -26,6 +26,18 @@ namespace GachaDirection
         /// リソース表示用UI
         /// </summary>
         private RawImage videoRender { get; set; }
+        /// <summary>
+        /// 読み込み完了したか
+        /// </summary>
+        private bool videoReady;
+        /// <summary>
+        /// 読み込みエラーが発生したか
+        /// </summary>
+        private bool videoError;
+        /// <summary>
+        /// 読み込み用のハンドラを登録済みか
+        /// </summary>
+        private bool loadHandlersAdded;
         #endregion
 
         #region プロパティ
@@ -87,18 +99,22 @@ namespace GachaDirection
         /// </summary>
         public override IEnumerator Load(System.Action<bool> dest, string path)
         {
-            bool videoReady = false;
-            bool videoError = false;
+            videoReady = false;
+            videoError = false;
             videoPlayer.Load(ServerInfo.currentServerInfo.ResourceServerUrl + path + ".mp4");
 
-            videoPlayer.OnReady += () =>
+            if (!loadHandlersAdded)
             {
-                videoReady = true;
-            };
-            videoPlayer.OnVideoError += (error1, error2) =>
-            {
-                videoError = true;
-            };
+                loadHandlersAdded = true;
+                videoPlayer.OnReady += () =>
+                {
+                    videoReady = true;
+                };
+                videoPlayer.OnVideoError += (error1, error2) =>
+                {
+                    videoError = true;
+                };
+            }
 
 
             yield return new WaitUntil(() => videoReady || videoError);
