@@ -179,7 +179,7 @@ public class GooglePlayGameServicesUtil {
 		bool isSucceeded = (googleAchievementIncrementStatusCode == 0) && 
 							(googleAchievementIncrementAchievementId == id);
 		dst(isSucceeded);
-		GameObject.Destroy(rcver);
+		GameObject.Destroy(rcver.gameObject);
 		
 	}
 
@@ -315,6 +315,7 @@ public class GooglePlayGameServicesUtil {
         
         string achievePlayerId = null;
 		string achieves = reciever.message;
+		GameObject.Destroy(reciever.gameObject);
 		if(achieves != null) {
 			string[] googleAchieveInfoArray0 = achieves.Split('\n');
 			//先頭がプレイヤーID
