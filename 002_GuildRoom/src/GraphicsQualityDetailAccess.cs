@@ -128,7 +128,7 @@ public class GraphicsQualityDetailAccess
                 fromPrefs.image = (DETAIL_CATEGORY)PlayerPrefs.GetInt(IMAGE_KEY);
 
                 m_CustomElements = GetNormalizationElements(fromPrefs);
-                if(m_CustomElements.Equals(fromPrefs))
+                if(!m_CustomElements.Equals(fromPrefs))
                 {
                     PlayerPrefs.SetInt(PLAYER_KEY, (int)m_CustomElements.Value.player);
                     PlayerPrefs.SetInt(OPC_KEY, (int)m_CustomElements.Value.opc);
