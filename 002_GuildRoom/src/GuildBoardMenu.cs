@@ -156,6 +156,7 @@ public class GuildBoardMenu : UiPanelControl
         {
             if (res == GuildManager.Result.Close)
             {
+                UIManager.MainUIVisible = true;
                 DestroyImmediate(gameObject);
             }
             else
