@@ -401,6 +401,12 @@ public class GuildDedicatedMapMenu : UiPanelControl
 	/// </summary>
 	private void CreateBar()
 	{
+		foreach(GuildDedicatedMapMenuBar oldBar in m_BarList)
+		{
+			DestroyImmediate(oldBar.gameObject);
+		}
+		m_BarList.Clear();
+
 		foreach(MainTowerTransportElement nowElement in m_TransportList)
 		{
 			GameObject createItem = CommonApiBase.CreatePreUI(m_BarPrefab , m_BarGrid.transform);
