@@ -34,7 +34,7 @@ public class GuildGarageBar : MonoBehaviour {
 		   -m_grid.localPosition.y<transform.localPosition.y-windowSize)
 			m_collider.enabled = false;
 		else
-			m_collider.enabled = true;
+			m_collider.enabled = m_itemInfo == null || m_itemInfo.m_itemUniqueID > 0;
 
 	}
 
