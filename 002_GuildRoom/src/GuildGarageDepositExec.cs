@@ -29,8 +29,9 @@ public class GuildGarageDepositExec : MonoBehaviour
     [SerializeField] GameObject m_leftPageObj = null;
     [SerializeField] GameObject m_rightPageObj = null;
     /// <summary>
-    /// Ten lists indexed by category number: index 0 holds every item, 1 holds consumables and 6
-    /// holds collectibles. An item sits in two lists as the same ItemInfo object.
+    /// Ten lists indexed by category number: index 0 holds every item, 1 holds consumables, 2
+    /// holds weapons and clothing and 3 holds collectibles. An item sits in two lists as the same
+    /// ItemInfo object.
     /// </summary>
     List<List<ItemInfo>> m_itemList = null;
     /// <summary>
@@ -49,6 +50,7 @@ public class GuildGarageDepositExec : MonoBehaviour
     float m_barSpace = 100.0f;
     SpringPosition m_springPos = null;
     bool thumbPress = false;
+    bool m_fillStarted = false;
     PlayerController myPlayerController = null;
     /// <summary>
     /// Bars per page; also the divisor used to compute pageMax.
@@ -104,9 +106,12 @@ public class GuildGarageDepositExec : MonoBehaviour
     // Use this for initialization
     IEnumerator Start()
     {
-        // First fill when the object starts; Exec starts the same coroutine again each time the
-        // panel is reshown.
-        yield return InfoUpdate();
+        // First fill when the object starts, unless Exec has already started one; Exec starts the
+        // same coroutine again each time the panel is reshown.
+        if (!m_fillStarted)
+        {
+            yield return InfoUpdate();
+        }
     }
     // Update is called once per frame
     void Update()
@@ -129,6 +134,7 @@ public class GuildGarageDepositExec : MonoBehaviour
             else
             {
                 CommonUtilBase.SetActiveRecursively(gameObject, in_active);
+                m_fillStarted = true;
                 StartCoroutine(InfoUpdate());
             }
         }
@@ -201,6 +207,10 @@ public class GuildGarageDepositExec : MonoBehaviour
         if (pageMax == 0)
         {
             pageMax += 1;
+        }
+        if (numPage > pageMax)
+        {
+            numPage = pageMax;
         }
 
         // With no items, a single placeholder bar carrying IDs of 0 and the no-items text stands
@@ -340,8 +350,8 @@ public class GuildGarageDepositExec : MonoBehaviour
         }
     }
     /// <summary>
-    /// Every item goes into the All list and at most one kind list; kinds 2 and 3 appear only under
-    /// All.
+    /// Every item goes into the All list and at most one kind list; kinds 2 and 3 share the arms
+    /// list.
     /// </summary>
     void ListCategory(ItemInfo in_itemInfo)
     {
@@ -353,10 +363,16 @@ public class GuildGarageDepositExec : MonoBehaviour
         {
             m_itemList[1].Add(in_itemInfo);
         }
+        // 武具
+        else if (in_itemInfo.m_itemKind == 2 ||
+            in_itemInfo.m_itemKind == 3)
+        {
+            m_itemList[2].Add(in_itemInfo);
+        }
         // 収集品
         else if (in_itemInfo.m_itemKind == 4)
         {
-            m_itemList[6].Add(in_itemInfo);
+            m_itemList[3].Add(in_itemInfo);
         }
     }
     /// <summary>
