@@ -203,6 +203,10 @@ public class GuildGarageDrawerExec : MonoBehaviour
         {
             pageMax += 1;
         }
+        if (numPage > pageMax)
+        {
+            numPage = pageMax;
+        }
 
         if (in_itemInfoList.Count > 0)
         {
@@ -294,7 +298,7 @@ public class GuildGarageDrawerExec : MonoBehaviour
         }
     }
     /// <summary>
-    /// All list plus one kind list: kind 1 at index 1, kind 4 at index 6.
+    /// All list plus one kind list: kind 1 at index 1, kinds 2 and 3 at index 2, kind 4 at index 3.
     /// </summary>
     void ListCategory(ItemInfo in_itemInfo)
     {
@@ -306,10 +310,16 @@ public class GuildGarageDrawerExec : MonoBehaviour
         {
             m_itemList[1].Add(in_itemInfo);
         }
+        // 武具
+        else if (in_itemInfo.m_itemKind == 2 ||
+            in_itemInfo.m_itemKind == 3)
+        {
+            m_itemList[2].Add(in_itemInfo);
+        }
         // 収集品
         else if (in_itemInfo.m_itemKind == 4)
         {
-            m_itemList[6].Add(in_itemInfo);
+            m_itemList[3].Add(in_itemInfo);
         }
     }
     /// <summary>
