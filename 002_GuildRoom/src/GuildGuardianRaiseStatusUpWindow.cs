@@ -183,12 +183,15 @@ public class GuildGuardianRaiseStatusUpWindow : StatusUpWindowBase
 			// points times the growth rate, truncated to int. For example, base HP 1000 with 5
 			// points and an hp growth of 20 gives 1100. CRI uses the monster's status_dex as its
 			// base.
-			m_HpBar.SetValue(m_DefaultHp, (int)(monst.status_mhp + (m_DefaultHp * growth.hp)));
-			m_AtkBar.SetValue(m_DefaultAtk, (int)(monst.weapon_min_atk + (m_DefaultAtk * growth.atk)));
-			m_MatkBar.SetValue(m_DefaultMatk, (int)(monst.weapon_min_magatk + (m_DefaultMatk * growth.matk)));
-			m_DefBar.SetValue(m_DefaultDef, (int)(monst.protector_phydef + (m_DefaultDef * growth.def)));
-			m_MdefBar.SetValue(m_DefaultMdef, (int)(monst.protector_magdef + (m_DefaultMdef * growth.mdef)));
-			m_CriBar.SetValue(m_DefaultCri, (int)(monst.status_dex + (m_DefaultCri * growth.cri)));
+			if (monst != null)
+			{
+				m_HpBar.SetValue(m_DefaultHp, (int)(monst.status_mhp + (m_DefaultHp * growth.hp)));
+				m_AtkBar.SetValue(m_DefaultAtk, (int)(monst.weapon_min_atk + (m_DefaultAtk * growth.atk)));
+				m_MatkBar.SetValue(m_DefaultMatk, (int)(monst.weapon_min_magatk + (m_DefaultMatk * growth.matk)));
+				m_DefBar.SetValue(m_DefaultDef, (int)(monst.protector_phydef + (m_DefaultDef * growth.def)));
+				m_MdefBar.SetValue(m_DefaultMdef, (int)(monst.protector_magdef + (m_DefaultMdef * growth.mdef)));
+				m_CriBar.SetValue(m_DefaultCri, (int)(monst.status_dex + (m_DefaultCri * growth.cri)));
+			}
 
 			ChangeStatusPoint();
 		}
@@ -300,6 +303,7 @@ public class GuildGuardianRaiseStatusUpWindow : StatusUpWindowBase
 			yield return CommonApi.GuildGuardianStUpConfirm((ServerApiResult res, string text) =>
 			{
 				result = res;
+				proxy_status_text = text;
 			}, m_UID, m_HpBar.m_NowValue, m_AtkBar.m_NowValue, m_MatkBar.m_NowValue, m_DefBar.m_NowValue, m_MdefBar.m_NowValue, m_CriBar.m_NowValue);
 
 			if (result != ServerApiResult.RESULT_OK)
@@ -417,7 +421,7 @@ public class GuildGuardianRaiseStatusUpWindow : StatusUpWindowBase
 		// CRI, and each row's plus and minus buttons name each other in the last two slots. The OK
 		// and Close buttons link the CRI row back to the top rows, so movement wraps around.
 		m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(hpplus, closebutton, atkplus, hpminus, hpminus));
-		m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(hpminus, okbutton, atkminus, atkplus, atkplus));
+		m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(hpminus, okbutton, atkminus, hpplus, hpplus));
 		m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(atkplus, hpplus, matkplus, atkminus, atkminus));
 		m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(atkminus, okbutton, matkminus, atkplus, atkplus));
 		m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(matkplus, atkplus, defplus, matkminus, matkminus));
