@@ -41,6 +41,11 @@ public class GuildGuardianRebirthWindow : UiPanelControl {
 						 .GetComponent<GuildGuardianRebirthWindow>();
 		window.m_Result = result;
 		window.m_YesDisable = yesDisable;
+		if( yesDisable ) {
+			window.m_YesButtonCol.enabled   = false;
+			window.m_YesButtonSprite.color = new Color32( 121, 121, 121, 255 );
+			window.m_YesButtonLabel.color   = new Color32( 121, 121, 121, 255 );
+		}
 		
 		window.m_TitleLabel.text		 = title;
 		window.m_Msg1Label.text			 = msg1;
