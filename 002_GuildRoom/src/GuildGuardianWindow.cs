@@ -177,6 +177,7 @@ public class GuildGuardianWindow : UiPanelControl {
 		FacilityData[]	facilityDatas = null;
 		yield return CommonApi.GuildGuardianGetFacilityInfo( (FacilityData[] datas) => {
 			facilityDatas = datas;
+			if( datas == null ) { return; }
 			
 			foreach( FacilityData data in datas ) {
 				GuildGuardianFacilityElement	eleme = GlobalResources.GLOBAL_RESOURCES.guildGuardianFacilityData.find( data.facility_no );
