@@ -547,11 +547,18 @@ public class GuildListExec : UiPanelControl
 
         NetManager.inst.SendPacket(new GuildInfoGetRequest(in_guildNo, true, false, true), true);
 
-        PacketRecieveHandler handler = new PacketRecieveHandler(delegate (PacketType packetType, ResponsePacket packet)
+        PacketRecieveHandler handler = null;
+        handler = new PacketRecieveHandler(delegate (PacketType packetType, ResponsePacket packet)
         {
+            if (this == null)
+            {
+                NetManager.inst.packetRecieveEvent -= handler;
+                return;
+            }
             if (packet is GuildInfoGetRespons && ((GuildInfoGetRespons)packet).info.guild_no == in_guildNo)
             {
                 guildResPacket = (GuildInfoGetRespons)packet;
+                NetManager.inst.packetRecieveEvent -= handler;
             }
         });
         NetManager.inst.packetRecieveEvent += handler;
