@@ -76,6 +76,7 @@ namespace GuildPushNotifications
         {
             GuildWindow window = GuildWindow.Create();
             window.SetGuildName(m_alliance_manager.my_guild_info.name);
+            window.input_text = m_push_notifications_manager.message;
             window.send_button_action = () =>
             {
                 m_push_notifications_manager.target_ids = new int[] { m_alliance_manager.my_guild_info.id };
