@@ -26,6 +26,11 @@ namespace GuildRoom
             {
                 ConnectCounter.GetInstance().MinusCount();
 
+                if (result != ServerApiResult.SUCCESS)
+                {
+                    return;
+                }
+
                 // Copied before PvpEnterMap, so it keeps the channel field number from before the
                 // move.
                 NetManager.inst.LastEnteredFieldNo = NetManager.inst.channelFieldNo;
