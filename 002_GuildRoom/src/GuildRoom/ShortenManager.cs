@@ -216,9 +216,10 @@ namespace GuildRoom
 
                 if (in_bag)
                 {
-                    // Makes one call per unit in the found stack, each with the stack's unique
-                    // number; the first failure ends the loop and is the result reported.
-                    for (int i = 0; i < item.itemCount; i++)
+                    // Makes one call per unit in the found stack, up to the remaining shortfall,
+                    // each with the stack's unique number; the first failure ends the loop and is
+                    // the result reported.
+                    for (int i = 0; i < item.itemCount && i < m_use_amount - use_count; i++)
                     {
                         yield return CommonApi.GuildRoomHouseTimeItem((shorten_result) =>
                         {
