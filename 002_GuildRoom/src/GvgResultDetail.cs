@@ -60,6 +60,8 @@ public class GvgResultDetail : UiPanelControl
     /// </summary>
     private CompactDictionary<int, string> guildNamesDic;
 
+    private List<PacketRecieveHandler> pendingHandlers = new List<PacketRecieveHandler>();
+
     private PvController.TeamRank[] teamRanks;
     /// <summary>
     /// Stays empty when the local character is not among the room players; the own-player labels
@@ -107,6 +109,18 @@ public class GvgResultDetail : UiPanelControl
         //ラベル記述
         TitleLabel.text = StringTable.GetStringTable(StringTable.TableData.GVG_RESULT);
         ExitButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.CLOSE);
+    }
+
+    private void OnDestroy()
+    {
+        if (NetManager.inst != null)
+        {
+            foreach (PacketRecieveHandler h in pendingHandlers)
+            {
+                NetManager.inst.packetRecieveEvent -= h;
+            }
+        }
+        pendingHandlers.Clear();
     }
     IEnumerator Start()
     {
@@ -313,6 +327,7 @@ public class GvgResultDetail : UiPanelControl
                 }
             };
             NetManager.inst.packetRecieveEvent += handler;
+            pendingHandlers.Add(handler);
             while (g_res == null)
             {
                 yield return null;
@@ -320,9 +335,16 @@ public class GvgResultDetail : UiPanelControl
             // Unsubscribes once the answer has arrived, so the handler does not stay attached to
             // NetManager.
             NetManager.inst.packetRecieveEvent -= handler;
+            pendingHandlers.Remove(handler);
 
-            guildNamesDic.Add(info.guild_no, g_res.info.name);
-            bar.SetName(g_res.info.name);
+            if (!guildNamesDic.ContainsKey(info.guild_no))
+            {
+                guildNamesDic.Add(info.guild_no, g_res.info.name);
+            }
+            if (bar != null)
+            {
+                bar.SetName(g_res.info.name);
+            }
         }
 
         res(true);
