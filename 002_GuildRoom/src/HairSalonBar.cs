@@ -127,6 +127,7 @@ public class HairSalonBar : MonoBehaviour
         }
 
         nameLabel.text = nameStr;
+        nameLabel.color = isCurrent ? Color.yellow : Color.white;
         colorSprite.color = iconColor;
     }
 
