@@ -927,15 +927,18 @@ public class HairSalonMenu : UiPanelControl
 
 		if (mailInfo != null) {
 			//メールに残っているので回収
+			ServerApiResult gainRes = ServerApiResult.AC_ERROR;
 			yield return CommonApi.MailGainItemStart (
-				delegate(ServerApiResult res) {},
+				delegate(ServerApiResult res) { gainRes = res; },
 				MailGroup.BAG,
 				((MailInfo)mailInfo).mail_no,
 				1
 			);
-			CommonUtil.DeleteConnectDialog ();
-			result (true);
-			yield break;
+			if (gainRes == ServerApiResult.AC_OK) {
+				CommonUtil.DeleteConnectDialog ();
+				result (true);
+				yield break;
+			}
 		}
 
 		bool inBag = false;
