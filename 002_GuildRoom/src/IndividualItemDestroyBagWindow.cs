@@ -812,6 +812,11 @@ public class IndividualItemDestroyBagWindow : UiPanelControl
 				}
 				else
 				{
+					// すべて捨てた場合は選択を解除
+					if (bag.itemCount - selectNum <= 0)
+					{
+						m_SelectBag = null;
+					}
 					// 再更新
 					StartCoroutine(Init());
 				}
