@@ -193,6 +193,7 @@ namespace InspectionRanking
 					array[j] = inspectionBarMetaData;
 				}
 				this.m_ranking_list.meta_datas = array;
+				this.UpdateFocus();
 			}
 		}
 
