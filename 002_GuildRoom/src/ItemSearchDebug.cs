@@ -216,9 +216,9 @@ public class ItemSearchDebug : MonoBehaviour{
 		scrollPosition = GUILayout.BeginScrollView(scrollPosition, GUILayout.Width (bw*4.6f), GUILayout.Height (bh * 8));
 		
 		{
-			// Integer division plus one, e.g. 45 matches gives 45/20+1=3 pages; no matches gives 1
-			// page, and the page row is hidden.
-			int listPageIndexMax = foundElements.Count / listMaxCount + 1;
+			// Integer division of count minus one, plus one, e.g. 45 matches gives 44/20+1=3 pages
+			// and 40 gives 39/20+1=2; no matches gives 1 page, and the page row is hidden.
+			int listPageIndexMax = (foundElements.Count - 1) / listMaxCount + 1;
 
 			for (int i = 0; i < listMaxCount; i++) {
 				GUILayout.BeginHorizontal ();
