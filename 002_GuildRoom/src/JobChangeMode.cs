@@ -135,7 +135,10 @@ public class JobChangeMode : MonoBehaviour
 	void OnDestroy()
 	{
 		this.UnregistEvent();
-		Destroy(window.gameObject);
+		if (this.window)
+		{
+			Destroy(window.gameObject);
+		}
 	}
 
 	protected virtual void CreateWindow()
@@ -218,7 +221,7 @@ public class JobChangeMode : MonoBehaviour
 				}
 
 				JobElement[] jobElementLis = GlobalResources.GLOBAL_RESOURCES.jobData.FindElementsByFormer(preJobNo);
-				return Array.FindAll(jobElementLis, element => { return element.id != jobInfo.id; } );
+				return Array.FindAll(jobElementLis, element => { return element.id != currentJobNo; } );
 			case Mode.SecondPreview:
 				var newJobInfo = GlobalResources.GLOBAL_RESOURCES.jobData.FindByJobID(currentJobNo);
 				JobElement[] jobList = GlobalResources.GLOBAL_RESOURCES.jobData.FindElementsByFormer(currentJobNo);
