@@ -195,7 +195,7 @@ public class LoginBonus : UiPanelControl {
 			int dayNum; // 累計ログイン最終日までのページ遷移作用が必要な数
 			LoginBonussElement bonusFinalDay = GlobalResources.GLOBAL_RESOURCES.loginBonussData.getFinalDay();
 			if( bonusFinalDay != null ) {
-				dayNum = bonusFinalDay.day / m_Chips.Length;
+				dayNum = Mathf.CeilToInt( (float)bonusFinalDay.day / m_Chips.Length );
 				if( m_BarPageCtrl.MaxPage < dayNum ) {
 					m_BarPageCtrl.MaxPage = dayNum;
 				}
