@@ -49,7 +49,7 @@ public class LoginBonusTotalBigChip : LoginBonusTotalChip {
 					labelItemName.text = StringTable.GetStringTable(StringTable.TableData.SERARCH_72);
 				}
 			}
-			else if (bonus.gain_gacha_ticket > 0) {
+			else if (nTicket > 0) {
 				if (labelItemName != null) {
 					labelItemName.text = StringTable.GetStringTable(StringTable.TableData.SERARCH_73);
 				}
