@@ -200,6 +200,7 @@ public class MailAddressSelectWindow : UiPanelControl
 			{
 				m_BarList[i].gameObject.SetActive(true);
 				m_BarList[i]._FriendInfo = m_FriendInfoArray[m_SortIndex[friendStartNo + i]];
+				m_BarList[i].IsNotSelect = false;
 				// The friend matching m_NowSelectNo is highlighted; this check comes first, so the
 				// current selection is never greyed by the level limit.
 				if (m_FriendInfoArray[m_SortIndex[friendStartNo + i]].inCharaNo == m_NowSelectNo)
