@@ -211,8 +211,15 @@ public class MaterialPetBar : MonoBehaviour
         m_KeySprite.enabled = enable & m_PetData.lock_flg;
         m_NameLabel.enabled = enable;
         m_ExpLabel.enabled = enable;
-        // This toggles only the grid component; the star objects keep the active states that
-        // Element gave them.
+        // This toggles the grid component; when disabling, the star objects are hidden too and
+        // Element turns them on again when it redraws.
         m_RankRoot.enabled = enable;
+        if (!enable)
+        {
+            for (int i = 0; i < m_StarIconList.Count; i++)
+            {
+                m_StarIconList[i].gameObject.SetActive(false);
+            }
+        }
     }
 }
