@@ -323,7 +323,7 @@ public static class MenuIconExec
 		if( NetManager.inst == null ){ return; }
 
 		// WvWサーバーの場合は除外する
-		if( GameConstants.IsWvWServer( ServerInfo.currentServerInfo.worldNo ) ){ return; }
+		if( isWvW ){ return; }
 
 		int currentFieldNo = NetManager.inst.channelFieldNo;
 		int homeFieldNo = NetManager.inst.homeFieldNo;
