@@ -241,7 +241,7 @@ public class MessageCheckWindow : UiPanelControl {
 			obj.callWhenSelected = EVENT_METHOD_NAME;
 			obj.gameObject.GetComponent<UIButton>().enabled = false;
 			Vector3 scale = obj.BackGround.transform.localScale;
-			obj.BackGround.transform.localScale = new Vector3(180.0f, scale.y, scale.y);
+			obj.BackGround.transform.localScale = new Vector3(180.0f, scale.y, scale.z);
 			Vector3 localPos = obj.transform.localPosition;
 			obj.transform.localPosition = new Vector3(localPos.x, localPos.y, 0);
 			obj.UILableColor = Color.black;
@@ -260,6 +260,9 @@ public class MessageCheckWindow : UiPanelControl {
 	}
 
 	private void ChatTypeOpen(){
+		if(m_ChatTypeFocusCom == null){
+			return;
+		}
 		//一覧を閉じるとき
 		if(m_sayPopingFlag){
 			m_ChatTypeFocusCom.gameObject.SetActive(false);
