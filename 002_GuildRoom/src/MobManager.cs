@@ -355,9 +355,13 @@ public class MobManager : MonoBehaviour, IEnumerable<FieldPlayerController>
                 //リソース取得開始	
                 string err = null;
                 yield return AssetBundleManager.LoadResourceStart((arg1, arg2) => { err = arg1; loadObj = arg2; }, mobResPath);
-                if (loadObj != null)
+                if (err == null && loadObj != null)
                 {
                     mobResMap[msh_name] = loadObj;
+                }
+                else
+                {
+                    mobResMap.Remove(msh_name);
                 }
             }
         }
