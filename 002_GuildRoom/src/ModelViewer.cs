@@ -307,6 +307,10 @@ public class ModelViewer : UiPanelControl
 	/// </summary>
 	protected virtual void ResetModelTransform()
 	{
+		if(!m_preview_object)
+		{
+			return;
+		}
 		m_preview_object.transform.localPosition = previewModelInitialInfo.position;
 		m_preview_object.transform.eulerAngles = previewModelInitialInfo.eulerAngle;
 		m_preview_object.transform.localScale = previewModelInitialInfo.scale;
