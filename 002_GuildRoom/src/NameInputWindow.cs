@@ -118,8 +118,8 @@ public class NameInputWindow : UiPanelControl
 
     public override void OnBackKey()
     {
-        // The back key always reports false, whatever m_okResultValue is.
-        m_onPushButton.Invoke(false, m_nameInput.text);
+        // The back key reports the same flag as Cancel, the inverse of m_okResultValue.
+        m_onPushButton.Invoke(!m_okResultValue, m_nameInput.text);
         this.gameObject.SetActive(false);
     }
 
