@@ -369,7 +369,7 @@ public partial class NetManager : MonoBehaviour
 		mobMob.SetSpeedBuf(res.moveSpeed - 1f, float.MaxValue);
 		mobMob.SetAttackSpeedBuf(res.attackSpeed - 1f, float.MaxValue);
 		mobMob.SetCastSpeedBuf(res.castSpeed - 1f, float.MaxValue);
-		mobMob.stHpRate = res.hp_rate_100 ?? res.hp_rate_100.Value;
+		mobMob.stHpRate = res.hp_rate_100 ?? mobMob.stHpRate;
 		mobMob.fieldPlayer.teamType = res.teamType ?? res.teamType.Value;
 		mobMob.IgnoreRangeDisp = ignoreRange;
 		if(res.level.HasValue && 0 < res.level)
@@ -464,7 +464,7 @@ public partial class NetManager : MonoBehaviour
 		opcOpc.stBaseLevel = res.level;
 		opcOpc.jobNo = res.inProfession;
 		opcOpc.guildName = res.guild_name;
-		opcOpc.stHpRate = res.hp_rate_100 ?? res.hp_rate_100.Value;
+		opcOpc.stHpRate = res.hp_rate_100 ?? opcOpc.stHpRate;
 		opcOpc.fieldPlayer.teamType = res.teamType ?? res.teamType.Value;
 		opcOpc.EventstaffType = res.eventstaff_type;
 		opcOpc.ReincarnationCount = res.reincarnationCount;
