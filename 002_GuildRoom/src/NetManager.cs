@@ -1026,16 +1026,15 @@ public partial class NetManager : MonoBehaviour
         // counts.
         float sqrDis = Vector3.SqrMagnitude(position - playerCtrl.transform.position);
 
-        // Within 20 units (squared 400) the seat is always kept. The check at 100 units (squared
-        // 10000) also returns -1, so only distances strictly between 20 and 100 units give a
-        // ranked value.
+        // Within 20 units (squared 400) the seat is always kept. At 100 units (squared 10000) or
+        // more the squared distance is returned at once, so far seats rank as evicted first.
         if (sqrDis <= 400.0f)
         {
             return -1.0f;
         }
         if (sqrDis >= 10000.0f)
         {
-            return -1.0f;
+            return sqrDis;
         }
 
         // In a defense battle, monsters on the ATTACK team are always kept.
