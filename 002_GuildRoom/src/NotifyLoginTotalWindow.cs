@@ -85,6 +85,11 @@ public class NotifyLoginTotalWindow : UiPanelControl {
 	private bool m_backEventSkip = true;
 
 	/// <summary>
+	/// Set when the reward notice's close callback has run.
+	/// </summary>
+	private bool m_notifyWindowClosed = false;
+
+	/// <summary>
 	/// Start reads m_responsePacket, so it must be set before the first frame, as done here right
 	/// after instantiation.
 	/// </summary>
@@ -206,6 +211,7 @@ public class NotifyLoginTotalWindow : UiPanelControl {
 				// its earlier depth.
 				OkWindowLoginBonusNotify notifyWindow = LoginBonusUtil.CreateOkWindowLoginBonusNotify((bool ret) => {
 					m_backEventSkip = false;
+					m_notifyWindowClosed = true;
 					m_skipButton.transform.localPosition += new Vector3(0, 0, 610);
 				}, StringTable.GetStringTable(StringTable.TableData.LOGIN_BONUS_TOTAL_TITLE),
 				m_responsePacket.totalLoginBonusInfo.isSendMailBonus, loginMonthData, loginMonthDataNext,
@@ -288,7 +294,7 @@ public class NotifyLoginTotalWindow : UiPanelControl {
 		m_backEventSkip = true;
 		StartCoroutine(chip.OpenLoginBonusMessageWindow(() =>
 		{
-			m_backEventSkip = false;
+			m_backEventSkip = !m_notifyWindowClosed;
 		}));
 	}
 
