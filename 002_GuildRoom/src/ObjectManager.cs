@@ -2,7 +2,7 @@
  * Keeps a flat list of tagged objects from scene hierarchies and answers nearest-object queries.
  * AddObject records every descendant whose tag is in ObjTagNames. Remove and Cleanup prune the
  * list, and GetNearPosObject picks the closest recorded object with a given tag. m_ObjectList is
- * created in Awake, so adding an object or calling Reset before Awake runs would fail. ObjTagNames
+ * created in Awake, so adding an object before Awake runs would fail. ObjTagNames
  * is indexed by ObjType, so its order must match the enum, with Non acting as the count.
  */
 using System.Collections.Generic;
@@ -131,6 +131,8 @@ public class ObjectManager : MonoBehaviour
 
 	public void Reset()
 	{
+		if( m_ObjectList==null ) return;
+
 		m_ObjectList.Clear();
 	}
 
