@@ -167,6 +167,7 @@ public class OfficialPvController : DungeonControllerSuperClass
             // The count base is moved forward by the remaining wait seconds, so the play time is
             // counted after the wait ends.
             SetCountTime(myRoomDetailInfo.waitTime_sec + Time.unscaledTime, myRoomDetailInfo.duration_sec);
+            CountUICreate();
 
             if (!m_IsWatching)
             {
