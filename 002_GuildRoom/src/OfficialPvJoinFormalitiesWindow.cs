@@ -290,7 +290,10 @@ public class OfficialPvJoinFormalitiesWindow : UiPanelControl
         List<GameObject> ret = new List<GameObject>();
 
         // Buttons come first, then the member bars in fetch order.
-        ret.Add(ApplyButtonLabel.transform.parent.gameObject);
+        if (ApplyButtonLabel != null)
+        {
+            ret.Add(ApplyButtonLabel.transform.parent.gameObject);
+        }
         ret.Add(BackButtonLabel.transform.parent.gameObject);
         foreach (PlayerInfoBar bar in barList)
         {
