@@ -320,11 +320,11 @@ public class OfficialPvMatchingWindow : UiPanelControl
 
             // Takes the first room for this tournament that still has a free team slot and at
             // least LIMIT_TIME seconds left. Example: with join_team_max 2, a room with
-            // team_amount 2 passes because 2 > 1, while team_amount 3 fails because 2 > 2 is
+            // team_amount 1 passes because 2 > 1, while team_amount 2 fails because 2 > 2 is
             // false.
             for (int i = 0; i < rooms.Length; i++)
             {
-                if (rooms[i].mission_no == PvInSessionEle.tournament_no && PvInSessionRule.join_team_max > (rooms[i].team_amount - 1) && rooms[i].rest_time_sec >= LIMIT_TIME)
+                if (rooms[i].mission_no == PvInSessionEle.tournament_no && PvInSessionRule.join_team_max > rooms[i].team_amount && rooms[i].rest_time_sec >= LIMIT_TIME)
                 {
                     RoomInfo = rooms[i];
                     break;
