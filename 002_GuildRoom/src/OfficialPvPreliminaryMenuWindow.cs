@@ -253,6 +253,7 @@ public class OfficialPvPreliminaryMenuWindow : UiPanelControl
 			}), PvInSessionEle.tournament_no);
 		} else {
 			// Non-personal types never show the hint.
+			CommonUtilBase.DeleteConnectDialog();
 			TextLabel.enabled = false;
 			TextFrame.enabled = false;
 		}
@@ -442,7 +443,9 @@ public class OfficialPvPreliminaryMenuWindow : UiPanelControl
 		focusObjList.Add(WatchingButtonObj);
 		focusObjList.Add(RuleButtonLabel.transform.parent.gameObject);
 		focusObjList.Add(RankingButtonLabel.transform.parent.gameObject);
-		focusObjList.Add(TeamDetailButtonLabel.transform.parent.gameObject);
+		if (PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.PersonalPreliminary || PvInSessionEle.tournament_type == OfficialPvElement.TournamentType.PersonalPromotion) {
+			focusObjList.Add(TeamDetailButtonLabel.transform.parent.gameObject);
+		}
 		focusObjList.Add(CloseButtonLabel.transform.parent.gameObject);
 		return focusObjList;
 	}
