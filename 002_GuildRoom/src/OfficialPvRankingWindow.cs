@@ -186,7 +186,7 @@ public class OfficialPvRankingWindow : UiPanelControl
             {
                 myRankLabel.text = "-";
                 myNameLabel.text = string.Empty;
-                if (myNameLabel.text != string.Empty && !m_IsTournament)
+                if (!m_IsTournament)
                 {
                     yield return CommonApi.GetGuildPvpScoreStart((score) =>
                     {
