@@ -171,9 +171,9 @@ public class OptionChatSettingInputBar : MonoBehaviour {
 
             if(str.Length != 0)
             {
-                templateLabel.text = str;
+                templateLabel.text = shortString;
                 templateString = str;
-                input.text = shortString;
+                input.text = str;
             }
             else
             {
