@@ -238,6 +238,7 @@ public class OptionChatSettingWindow : UiPanelControl
         m_AlphaButton.GetComponent<BoxCollider>().enabled = false;
         m_log_type_button.GetComponent<BoxCollider>().enabled = false;
         m_ChatCheck_Button.GetComponent<BoxCollider>().enabled = false;
+        m_CharaSize_Button.GetComponent<BoxCollider>().enabled = false;
     }
 
     /// <summary>
@@ -248,6 +249,7 @@ public class OptionChatSettingWindow : UiPanelControl
         m_AlphaButton.GetComponent<BoxCollider>().enabled = true;
         m_log_type_button.GetComponent<BoxCollider>().enabled = true;
         m_ChatCheck_Button.GetComponent<BoxCollider>().enabled = true;
+        m_CharaSize_Button.GetComponent<BoxCollider>().enabled = true;
     }
 
     /// <summary>
@@ -259,6 +261,7 @@ public class OptionChatSettingWindow : UiPanelControl
         ret.Add(m_AlphaButton);
         ret.Add(m_log_type_button);
         ret.Add(m_ChatCheck_Button);
+        ret.Add(m_CharaSize_Button);
         return ret;
     }
 
