@@ -75,6 +75,7 @@ public class OptionNotifySettingWindow : UiPanelControl
         m_showDropButton.AddComponent<UiComponentControl>().panelControll = this;
         m_pushNotifyButton.AddComponent<UiComponentControl>().panelControll = this;
         m_InspectionDispButton.AddComponent<UiComponentControl>().panelControll = this;
+        m_closeButton.AddComponent<UiComponentControl>().panelControll = this;
 
         m_titleLabel.text = StringTable.GetStringTable(StringTable.TableData.ui_option_notify_setting_title);
         m_raidNotifyLabel.text = StringTable.GetStringTable(StringTable.TableData.ui_option_notify_setting_raid_notify_label);
