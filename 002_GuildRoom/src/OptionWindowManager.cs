@@ -629,6 +629,7 @@ public class OptionWindowManager : MonoBehaviour
                     {
                         m_GraphicCom.m_Setting.gQuality = preGQuality;
                         m_GraphicCom.m_Setting.gqCustomElements = preGQCustom;
+                        m_GraphicCom.m_Setting.effect = preEffQuality;
                     }
                 },
                 m_TextDict[(int)TEXT_KEY.G_Q_DIA_TITLE], 
