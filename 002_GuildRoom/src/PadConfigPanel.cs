@@ -206,8 +206,8 @@ public class PadConfigPanel : UiPanelControl
 					case "m02_move_right" :	setText = StringTable.GetStringTable( StringTable.TableData.Pad_Config_Common_Skip_Right );			break;
 					case "m03_move_down" :	setText = StringTable.GetStringTable( StringTable.TableData.Pad_Config_Common_Skip_Down );			break;
 					case "m04_move_left" :	setText = StringTable.GetStringTable( StringTable.TableData.Pad_Config_Common_Skip_Left );			break;
-					case "c01_zoom_in":		setText = StringTable.GetStringTable( StringTable.TableData.Pad_Config_Common_Camera_ZoomOut );		break;
-					case "c02_zoom_out" :		setText = StringTable.GetStringTable( StringTable.TableData.Pad_Config_Common_Camera_ZoomIn );		break;
+					case "c01_zoom_in":		setText = StringTable.GetStringTable( StringTable.TableData.Pad_Config_Common_Camera_ZoomIn );		break;
+					case "c02_zoom_out" :		setText = StringTable.GetStringTable( StringTable.TableData.Pad_Config_Common_Camera_ZoomOut );		break;
 					case "c03_move_up" :		setText = StringTable.GetStringTable( StringTable.TableData.Pad_Config_Common_Skip_Up );			break;
 					case "c04_move_right" :	setText = StringTable.GetStringTable( StringTable.TableData.Pad_Config_Common_Skip_Right);		break;
 					case "c05_move_down" :	setText = StringTable.GetStringTable( StringTable.TableData.Pad_Config_Common_Skip_Down );			break;
