@@ -114,7 +114,7 @@ namespace PaidShop
                     var iNextCategory = -1;
                     for (int i = 0; i < reserveQueueList.Count; i++)
                     {
-                        if (reserveQueueList[i].type != PaidShopImageInfo.ImageType.Icon)
+                        if (reserveQueueList[i].type == PaidShopImageInfo.ImageType.Icon)
                         {
                             iNextCategory = i;
                             break;
