@@ -610,6 +610,9 @@ public class PartyManager : MonoBehaviour {
 	public void SetPartyBarEnable( bool b ){
 		m_partyBarDispEnable = b;
 		foreach( var recruit in m_RecruitButtonList ){
+			if( recruit == null ){
+				continue;
+			}
 			if( isMyRecruit(recruit.PartyInfo) == false ){
 				recruit.DispEnable = b;
 			}
