@@ -88,7 +88,7 @@ public class PartyRecruitButton : MonoBehaviour
 
 		// 自分の場合は表示しない
 		if( ((m_PartyInfo.seatNo == NetManager.inst.mainPlayer.SeatId) && !PartyManager.inst.recruitFlag)
-			|| RecruitPlayer == null || (m_PartyInfo.amount <= 0 && m_PartyInfo.amount >= PartyManager.PARTY_MEMBER_MAX || !NetManager.inst.isLogin) ) {
+			|| RecruitPlayer == null || (m_PartyInfo.amount <= 0 || m_PartyInfo.amount > PartyManager.PARTY_MEMBER_MAX || !NetManager.inst.isLogin) ) {
             Destroy(this.gameObject);
 			return;
 		}
