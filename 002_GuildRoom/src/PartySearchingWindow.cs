@@ -134,6 +134,10 @@ public class PartySearchingWindow : UiPanelControl
 				{
 					// 中断
 					m_InterruptionFlag = true;
+					if (m_Result != null)
+					{
+						m_Result(SearchResult.Break, null);
+					}
 				}
 				break;
 		}
