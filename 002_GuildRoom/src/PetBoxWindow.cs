@@ -596,6 +596,10 @@ public class PetBoxWindow : UiPanelControl
 	/// </summary>
 	private IEnumerator FavoriteTask()
 	{
+		if (!m_SelectPetData.HasValue)
+		{
+			yield break;
+		}
 		m_IsClick = true;
 		string title = string.Empty;
 		string text = string.Empty;
