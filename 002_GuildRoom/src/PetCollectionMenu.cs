@@ -54,6 +54,10 @@ public class PetCollectionMenu : UiPanelControl {
 	/// clears.
 	/// </summary>
 	private bool m_IsClick;
+	/// <summary>
+	/// Bar chosen by a page change while a selection was loading; it is selected once loading ends.
+	/// </summary>
+	private PetCollectionBar m_PendingBar;
 
 	// 初期化
 	protected override void Awake() {
@@ -182,8 +186,9 @@ public class PetCollectionMenu : UiPanelControl {
 		// 一番最初に表示される図鑑の作成
 		foreach( PetCollectionBar it_bar in m_BarList ) {
 			if( it_bar.gameObject.activeSelf == true && it_bar.Element != null ) {
-				m_NowSelectBar = it_bar;
-				ClickBar( it_bar );
+				if( m_NowSelectBar == null ) { m_NowSelectBar = it_bar; }
+				if( m_IsClick == true ) { m_PendingBar = it_bar; }
+				else { ClickBar( it_bar ); }
 				break;
 			}
 		}
@@ -215,6 +220,11 @@ public class PetCollectionMenu : UiPanelControl {
 			yield return SetDesc( m_NowSelectBar.Element );
 		}
 		m_IsClick = false;
+		if( m_PendingBar != null ) {
+			var next = m_PendingBar;
+			m_PendingBar = null;
+			ClickBar( next );
+		}
 	}
 
 	private IEnumerator SetDesc( PetsElement petEle ) {
@@ -293,6 +303,12 @@ public class PetCollectionMenu : UiPanelControl {
 		gameObject.SetActive( false );
 		var exec = HelpContentExec.Create((unused) => {
 			gameObject.SetActive(true);
+			if( m_IsClick == true ) {
+				m_IsClick = false;
+				var next = m_PendingBar != null ? m_PendingBar : m_NowSelectBar;
+				m_PendingBar = null;
+				ClickBar( next );
+			}
 		}, helpBookElement);
 	}
 
