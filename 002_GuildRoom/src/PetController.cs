@@ -20,6 +20,7 @@ public class PetController : MonoBehaviour
 	private GameObject m_Model;
 	private PetsElement m_Element;
 	private bool m_IsVisible;
+	private bool m_IsLowReloaded;
 	private readonly Vector3 m_PosOffset = new Vector3(-0.4f, 1.4f, -0.3f);
 
 	public PetsElement Element
@@ -176,8 +177,13 @@ public class PetController : MonoBehaviour
 				case OptionGraphicSettingWindow.PetDisp.ALL:
 					if (SceneManager.inst != null) {
 						if (SceneManager.inst.GQAccess_Current.opc == GraphicsQualityDetailAccess.DETAIL_CATEGORY.LOW) {
-							Init(m_OwnerPlayer, m_Element);
-							return;
+							if (!m_IsLowReloaded) {
+								m_IsLowReloaded = true;
+								Init(m_OwnerPlayer, m_Element);
+								return;
+							}
+						} else {
+							m_IsLowReloaded = false;
 						}
 					}
 					break;
