@@ -633,7 +633,15 @@ public class PetFoodChooseMenu : UiPanelControl
                                 m_SelectItemList[idx] = item;
 
                                 //左側のパネルからバー削除
-                                m_LeftScrollBarList.DestroyBar(selectBar);
+                                m_CurrentItemList.Remove(selectBar.ItemInfo);
+                                if (m_LeftScrollBarList.ViewMax > m_CurrentItemList.Count)
+                                {
+                                    m_LeftScrollBarList.DestroyBar(selectBar);
+                                }
+                                else
+                                {
+                                    m_LeftScrollBarList.RemoveBarSpace();
+                                }
                             }
                             else
                             {
@@ -942,6 +950,10 @@ public class PetFoodChooseMenu : UiPanelControl
         // the player switches to its list.
         if (idx < 0) { return; }
 
+        var returnElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(selectBar.ItemInfo.itemNo);
+        if (m_NowDispKind != ItemElementBase.NewItemKind.DEFAULT
+            && returnElement.itemKind != (int)m_NowDispKind) { return; }
+
         // 現在表示しているフードリストに足す
         {
             // キャッシュにあったら個数を増やす、でなければ生成
@@ -1204,11 +1216,11 @@ public class PetFoodChooseMenu : UiPanelControl
     /// </summary>
     private void ChangeCategory(ItemElementBase.NewItemKind dispKind)
     {
-        // The placeholder is dropped first so UpdatePetPanel is not blocked. UpdateInfo then
+        // The placeholder is dropped first so UpdatePetPanel is not blocked. SwitchItemList then
         // recreates it if the new category has no items.
         m_NowDispKind = dispKind;
         DestroyNotExistBar();
-        UpdateInfo();
+        SwitchItemList();
     }
 
     /// <summary>
