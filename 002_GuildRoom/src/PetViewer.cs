@@ -426,7 +426,8 @@ public class PetViewer : UiPanelControl
 			return;
 		}
 		
-		this.m_ViewPort.fullSize = Mathf.Clamp(this.m_ViewPort.fullSize + this.GetPinchDistanceDiff(), this.m_ZoomInLimit, this.m_ZoomOutLimit);
+		float pinchDiff = this.GetPinchDistanceDiff() / Screen.height * (this.m_ZoomOutLimit - this.m_ZoomInLimit);
+		this.m_ViewPort.fullSize = Mathf.Clamp(this.m_ViewPort.fullSize + pinchDiff, this.m_ZoomInLimit, this.m_ZoomOutLimit);
 	}
 	
 	// Touch ピンチ状態の判定
@@ -472,7 +473,7 @@ public class PetViewer : UiPanelControl
 		{
 			case "ResetButton":
 			{
-				if (!this.m_Model.gameObject.activeInHierarchy)
+				if (this.m_Model == null || !this.m_Model.gameObject.activeInHierarchy)
 				{
 					return;
 				}
