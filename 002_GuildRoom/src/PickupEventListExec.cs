@@ -113,6 +113,10 @@ public class PickupEventListExec : MonoBehaviour
                     return true;
                 if(prevDate.Hour < 4)
                     return true;
+            } else {
+                // 今回の表示は 4:00 より前のため、前回時間が前日 4:00 より前なら表示
+                if(prevDate < nowDate.Date.AddDays(-1).AddHours(4))
+                    return true;
             }
         }
         return false;
