@@ -202,6 +202,11 @@ public class  PickupEventWindow : UiPanelControl
         if(img == null || wwwError != null) {
             Destroy(this.bannerButton);
             bannerButton = null;
+            // 構築済みのフォーカスリンクを作り直す
+            if(this.focusCom != null) {
+                Destroy(this.focusCom.gameObject);
+                SetFocus();
+            }
         } else {
             // スプライト生成
             this.bannarImage.spriteName = BANNER_SPRITE_NAME;
