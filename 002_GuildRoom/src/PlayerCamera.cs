@@ -644,6 +644,7 @@ public class PlayerCamera : MonoBehaviour
                 //カメラの角度を固定カメラのデフォルト状態にする
                 Vector3 rotb = UnityEngine.Camera.main.transform.localEulerAngles;
                 rotb.Set(0, UnityEngine.Camera.main.transform.localEulerAngles.y, UnityEngine.Camera.main.transform.localEulerAngles.z);
+                UnityEngine.Camera.main.transform.localEulerAngles = rotb;
         }
 
         //カメラが追いかける対象を設定する（プレイヤーなど）
@@ -777,6 +778,7 @@ public class PlayerCamera : MonoBehaviour
 
                 firstMoveTime = 0;
                 moveLength = 0;
+                NowLength = 0;
                 reverceTime = 0;
 
                 isWeaponShaking = false;
