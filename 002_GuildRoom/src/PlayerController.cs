@@ -1538,7 +1538,7 @@ public class PlayerController : FieldPlayerController
         float time = 0;
         foreach (AttackCollisionGroupInstance gIns in attackCollisionManager.atkColGroupList) {
             foreach (AttackCollisionGroupInstance.HitInfo info in gIns.hitHistry) {
-                if ((tgt == null) || ((info.hitLastTime < time) && tgt)) {
+                if ((tgt == null) || ((info.hitLastTime > time) && tgt)) {
                     time = info.hitLastTime;
                     tgt = info.player;
                 }
