@@ -6,6 +6,7 @@
  */
 using UnityEngine;
 using System.Collections;
+using System.Collections.Generic;
 
 public class PreviewStarterAssetBundle : IPreviewStarter
 {
@@ -77,6 +78,9 @@ public class PreviewStarterAssetBundle : IPreviewStarter
 		set { m_change_preview_shader = value; }
 	}
 
+	// ビューアごとの実行中のプレビュータスク
+	private static readonly Dictionary<ModelViewer, Coroutine> s_tasks = new Dictionary<ModelViewer, Coroutine>();
+
 	/// <summary>
 	/// プレビューのスタート
 	/// </summary>
@@ -84,7 +88,12 @@ public class PreviewStarterAssetBundle : IPreviewStarter
 	/// <param name="viewer">呼び出し元のプレビュー用クラス</param>
 	public void PreviewStart(System.Action<GameObject> dst, ModelViewer viewer)
 	{
-		viewer.StopCoroutine("PreviewStartTask");
+		Coroutine task;
+		if(s_tasks.TryGetValue(viewer, out task) && task != null)
+		{
+			viewer.StopCoroutine(task);
+		}
+		s_tasks.Remove(viewer);
 		// A null or empty path ends here, so no model is loaded and the viewer keeps whatever it
 		// already shows.
 		if(string.IsNullOrEmpty(m_resource_path))
@@ -92,7 +101,7 @@ public class PreviewStarterAssetBundle : IPreviewStarter
 			return;
 		}
 		// Running the coroutine on the viewer ties its lifetime to the viewer's GameObject.
-		viewer.StartCoroutine(PreviewStartTask(dst, viewer));
+		s_tasks[viewer] = viewer.StartCoroutine(PreviewStartTask(dst, viewer));
 	}
 
 	/// <summary>
@@ -157,5 +166,6 @@ public class PreviewStarterAssetBundle : IPreviewStarter
 				dst(preview_object);
 			}
 		}
+		s_tasks.Remove(viewer);
 	}
 }
