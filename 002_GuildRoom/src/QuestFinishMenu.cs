@@ -568,14 +568,14 @@ public class QuestFinishMenu : UiPanelControl
 		if (QuestOrderCategoryMenu.instance.AcceptQuestNum >= QUEST_ACCEPTMAX)
 		{
 			// 受注クエストが上限に達していたら自動受諾しない
-			StartCoroutine(OKTask());
+			CommonUtilBase.StartCoroutine(OKTask());
 			yield break;
 		}
 
 		QuestElement nextQuest = GlobalResources.GLOBAL_RESOURCES.questData.find(m_Quest.AutoAcceptQuestID);
 		if (nextQuest == null)
 		{
-			StartCoroutine(OKTask());
+			CommonUtilBase.StartCoroutine(OKTask());
 			yield break;
 		}
 
