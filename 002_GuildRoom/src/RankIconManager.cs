@@ -15,7 +15,7 @@ public class RankIconManager : MonoBehaviour
     {
         if (rank < 0) return;
 
-        UISprite[] objects = transform.GetComponentsInChildren<UISprite>();
+        UISprite[] objects = transform.GetComponentsInChildren<UISprite>(true);
 
         int StarIndex = ItemData.CalcRankIconIndex(rank);
         int num = 0;
