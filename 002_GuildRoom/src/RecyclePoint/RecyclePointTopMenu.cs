@@ -141,10 +141,12 @@ namespace RecyclePoint
                 case "ConvertButton":   // 変換ボタン
                     // Yielding keeps ClickTask running until the convert flow finishes, so one
                     // click spans the whole submenu session.
+                    this.isClickTask = true;
                     yield return CommonUtilBase.StartCoroutine(this.ClickConvertButton());
                     break;
 
                 case "TradeButton": // 交換ボタン
+                    this.isClickTask = true;
                     yield return CommonUtilBase.StartCoroutine(this.ClickTradeButton());
                     break;
 
