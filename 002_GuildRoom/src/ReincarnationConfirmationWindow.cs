@@ -94,7 +94,7 @@ public class ReincarnationConfirmationWindow : UiPanelControl {
         m_conditionTitleLabel.text = StringTable.GetStringTable(StringTable.USER_COLOR_START + 109);
         m_okButtonLabel.text = StringTable.GetStringTable(StringTable.USER_COLOR_START + 113);
         m_cancelButtonLabel.text = StringTable.GetStringTable(StringTable.CANCEL_OR_QUESTION_MARK);
-        m_shopButtonLabel.text = string.Format(StringTable.GetStringTable(StringTable.USER_COLOR_START + 126), m_costItemEle.jpName);
+        m_shopButtonLabel.text = string.Format(StringTable.GetStringTable(StringTable.USER_COLOR_START + 126), m_costItemEle != null ? m_costItemEle.jpName : string.Empty);
         // Placeholder values of 0 until CheckReincarnationCondition writes the real ones; the
         // fourth format takes an item name and a count.
         m_conditionDescLabels[0].text = string.Format(StringTable.GetStringTable(StringTable.USER_COLOR_START + 110), 0);
@@ -129,7 +129,7 @@ public class ReincarnationConfirmationWindow : UiPanelControl {
         Bag? bagCostItem = null;
         // Only the first matching stack in the bag is taken.
         yield return CommonApi.GetInventoryItemListStart(obj => {
-            var index = Array.FindIndex(obj.inBag, item => item.itemNo == m_costItemEle.itemNo);
+            var index = Array.FindIndex(obj.inBag, item => m_costItemEle != null && item.itemNo == m_costItemEle.itemNo);
             if (index >= 0) {
                 bagCostItem = obj.inBag[index];
             }
@@ -139,7 +139,7 @@ public class ReincarnationConfirmationWindow : UiPanelControl {
         Bag? garageCostItem = null;
         // Only the first matching stack in the garage list is taken.
         yield return CommonApi.ListupGarageStart((arg1, arg2) => {
-            var index = Array.FindIndex(arg1, item => item.itemNo == m_costItemEle.itemNo);
+            var index = Array.FindIndex(arg1, item => m_costItemEle != null && item.itemNo == m_costItemEle.itemNo);
             if (index >= 0) {
                 garageCostItem = arg1[index];
             }
@@ -192,6 +192,10 @@ public class ReincarnationConfirmationWindow : UiPanelControl {
         // Resets every row to its pass text, so failures from an earlier check don't stay on
         // screen.
         SetText();
+        if (m_triggerElement == null) {
+            ChangeEnableOKButton(false);
+            return;
+        }
 
         // Each result is ANDed in, and every check runs even after one fails, so every failing row
         // gets marked.
