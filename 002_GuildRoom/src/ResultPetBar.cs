@@ -97,9 +97,15 @@ public class ResultPetBar : MonoBehaviour
 			//プログレスバーの設定
 			PetLevelsElement nowLevel  = GlobalResources.GLOBAL_RESOURCES.petLevelsData.find(masterData.exp_table_no,(short)petData.st_lv);
 			PetLevelsElement nextLevel = GlobalResources.GLOBAL_RESOURCES.petLevelsData.find(masterData.exp_table_no,(short)(petData.st_lv+1));
-			int nextExp = nextLevel.total_exp - nowLevel.total_exp;
-			int per = (int)(((float)petData.st_exp / nextExp) * 100);
-			sliderExp.sliderValue = per/100.0f;
+			int per = 0;
+			if(nextLevel != null){
+				int nextExp = nextLevel.total_exp - nowLevel.total_exp;
+				per = (int)(((float)petData.st_exp / nextExp) * 100);
+				sliderExp.sliderValue = per/100.0f;
+			}
+			else{
+				sliderExp.sliderValue = 0;
+			}
 			
 			//詳細ウィンドウの設定
 			string statusStr = string.Empty;
