@@ -80,8 +80,8 @@ public class RevivalItemUseDialog : ReturnHomePointDialog
         // PvP場かどうかの判定
         m_FieldEle = GlobalResources.GLOBAL_RESOURCES.fieldData.find(NetManager.inst.channelFieldNo);
         // Tower attack, tech battle rooms, PvP fields and the two event controllers mark PvP
-        // first. Otherwise the field rule decides: a MULTI_VERSES field counts as PvP, as does any
-        // rule other than VERSES.
+        // first. Otherwise the field rule decides: a MULTI_VERSES field outside the battle arena
+        // counts as PvP, as does a VERSES field.
         if (TowerAttackController.m_inst != null ||
             TechBattleRoomController.instance != null ||
             m_FieldEle.field_type == FieldType.PVPFIELD ||
@@ -92,7 +92,7 @@ public class RevivalItemUseDialog : ReturnHomePointDialog
         }
         else if ((m_FieldEle.field_rule == FieldVsRule.MULTI_VERSES
          && m_FieldEle.field_type != FieldType.BATTLEARENA)
-        || m_FieldEle.field_rule != FieldVsRule.VERSES)
+        || m_FieldEle.field_rule == FieldVsRule.VERSES)
         {
             m_IsPvP = true;
         }
