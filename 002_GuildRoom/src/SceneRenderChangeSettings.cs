@@ -45,6 +45,10 @@ public class SceneRenderChangeSettings : MonoBehaviour
     void Start()
     {
         secondsChangeVar = new ChangeRenderSettings();
+        if (renderSetting.Count <= nowSelect)
+        {
+            return;
+        }
         secondsChangeVar.fogColor = (renderSetting[nowSelect].fogColor - RenderSettings.fogColor) / renderSetting[nowSelect].changeTime;
         secondsChangeVar.fogStartDistance = (renderSetting[nowSelect].fogStartDistance - RenderSettings.fogStartDistance) / renderSetting[nowSelect].changeTime;
         secondsChangeVar.fogEndDistance = (renderSetting[nowSelect].fogEndDistance - RenderSettings.fogEndDistance) / renderSetting[nowSelect].changeTime;
@@ -164,7 +168,16 @@ public class SceneRenderChangeSettings : MonoBehaviour
         nowSelect = cntID;
 
         // 飛んでる途中の値へ変える
-        SetRenderSetting(renderSetting[nowSelect]);
+        if (nowSelect > 0)
+        {
+            var from = renderSetting[nowSelect - 1];
+            var to = renderSetting[nowSelect];
+            var rate = 1.0f - (cntTotalTime - totalTime) / to.changeTime;
+            RenderSettings.fogColor = Color.Lerp(from.fogColor, to.fogColor, rate);
+            RenderSettings.fogStartDistance = Mathf.Lerp(from.fogStartDistance, to.fogStartDistance, rate);
+            RenderSettings.fogEndDistance = Mathf.Lerp(from.fogEndDistance, to.fogEndDistance, rate);
+            RenderSettings.ambientLight = Color.Lerp(from.ambientLight, to.ambientLight, rate);
+        }
 
         // 終了時間
         var endTime = cntTotalTime - totalTime;
