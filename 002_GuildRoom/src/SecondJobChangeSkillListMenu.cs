@@ -186,9 +186,9 @@ public class SecondJobChangeSkillListMenu : UiPanelControl
 			redistSkillNo
 		);
 		CommonUtilBase.DeleteConnectDialog();
-		// Only this result is treated as success here; every other result, including Success,
-		// shows the registration error window.
-		if( res == ServerApiResult.MasterSkillAlreadyRegisted )
+		// Only Success is treated as success here; every other result shows the registration
+		// error window.
+		if( res == ServerApiResult.Success )
 		{
 			// Shortcuts are cleared before the storage list is reloaded, because
 			// RemoveShortCutPreMasterSkill reads the old master skill from the cached list.
