@@ -443,10 +443,11 @@ public class SecondJobChangeUnlockMenu : UiPanelControl{
 		{
 			// -- 購入確認 --
 			ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(itemNo);
-			// This branch does not set m_isBackKey back to true when the player declines, so the
-			// back key stays off until a later flow re-enables it.
+			// This branch sets m_isBackKey back to true when the dialog closes, whichever answer
+			// the player gives.
 			YesNoExec.Create((bool buyResult) => {
 				gameObject.SetActive(true);
+				m_isBackKey = true;
 				if(buyResult)
 				{
 					StartCoroutine(LiberationJob(true));
@@ -481,11 +482,15 @@ public class SecondJobChangeUnlockMenu : UiPanelControl{
 		if(mailInfo != null)
 		{
 			//受取ボックスにあり
-			yield return CommonApi.MailGainItemStart((ServerApiResult res) => { return; }, MailGroup.GAIN_ITEM, mailInfo.Value.mail_no, 1);
-			//通信完了後接続中ダイアログを終了
-			CommonUtilBase.DeleteConnectDialog();
-			result(true);
-			yield break;
+			bool gained = false;
+			yield return CommonApi.MailGainItemStart((ServerApiResult res) => { gained = res == ServerApiResult.OK; }, MailGroup.GAIN_ITEM, mailInfo.Value.mail_no, 1);
+			if(gained)
+			{
+				//通信完了後接続中ダイアログを終了
+				CommonUtilBase.DeleteConnectDialog();
+				result(true);
+				yield break;
+			}
 		}
 
 		//持ち物所有チェック
