@@ -291,7 +291,7 @@ public class ShopBoxDetailWindow : UiPanelControl
 					(bool res)=>{
 					},
 					StringTable.GetStringTable((StringTable.TableData)2576),
-					StringTable.GetStringTable((StringTable.TableData)2598),
+					StringTable.GetStringTable((StringTable.TableData)1689),
 					false,
 					true
 				);
@@ -310,7 +310,7 @@ public class ShopBoxDetailWindow : UiPanelControl
 		//通信エラー
 		else if(s_res == ServerApiResult.ERR_ADVPLAYLOGINURL && m_RetryCount < 3){
 			m_RetryCount ++;
-			StartCoroutine(this.ReceiptRetryExec(5));
+			yield return StartCoroutine(this.ReceiptRetryExec(5));
 		}else{
 			m_RetryCount = 0;
 			okw = OkWindowExec.Create (
@@ -336,7 +336,7 @@ public class ShopBoxDetailWindow : UiPanelControl
 	private IEnumerator ReceiptRetryExec( int time ){
 		CommonUtilBase.CreateConnectDialog ();
 		yield return new WaitForSeconds(time);
-		StartCoroutine(this.ReceiptTask());
+		yield return StartCoroutine(this.ReceiptTask());
 	}
 
 	public override void OnChildClick( GameObject component )
