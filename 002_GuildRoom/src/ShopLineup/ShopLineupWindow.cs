@@ -321,7 +321,7 @@ namespace ShopLineup {
 
 				descText = selectGachaPrize.explain1;
                 
-                if (bar.ItemElement.isVoice) {
+                if (bar.ItemElement != null && bar.ItemElement.isVoice) {
                     dispMode = DISP_MODE.SOUND;
                     isIconVisible = true;
                 } else {
@@ -376,6 +376,9 @@ namespace ShopLineup {
 				detail.ItemDescPanel.DescText = descText.GetModifiedMessage();
 
 				if (element.isPrev || element.isPet || element.isFurniture || element.isEmotion) {
+					if (dispMode == DISP_MODE.SOUND) {
+						dispMode = DISP_MODE.DETAIL;
+					}
 					isIconVisible = true;
 				}
 				else if (element.isVoice) {
