@@ -174,6 +174,7 @@ namespace ShopPreview
                 }
                 else
                 {
+                    isDefaultAva = false;
                     avatarViewer.BaseAvatar = new AvatarDisplay(avatarPreviewPack.playerInfo[avatarPreviewPack.playerIndex]);
                     privateCanvas.PlayerNameText.text = avatarPreviewPack.playerInfo[avatarPreviewPack.playerIndex].CharaName;
                 }
@@ -699,6 +700,10 @@ namespace ShopPreview
             else
             {
                 // キャラ切り替え
+                if (selectItemBar == false)
+                {
+                    yield break;
+                }
                 avatarPreviewPack.playerIndex 
                     = (avatarPreviewPack.playerIndex + 1) % avatarPreviewPack.playerInfo.Length;
                 yield return CharacterChangeTask(avatarPreviewPack.playerIndex);
