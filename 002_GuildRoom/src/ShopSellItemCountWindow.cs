@@ -648,7 +648,11 @@ public class ShopSellItemCountWindow : UiPanelControl
                         break;
                     }
                 }
-                int num = int.Parse(_message);
+                int num;
+                if (!int.TryParse(_message, out num))
+                {
+                    num = m_CountMax;
+                }
                 if (num <= 0)
                 {
                     num = 1;
