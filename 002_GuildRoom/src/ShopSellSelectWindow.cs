@@ -703,7 +703,7 @@ public class ShopSellSelectWindow : UiPanelControl
             {
                 yield return CreateOKFrameWindow(StringTable.GetStringTable(StringTable.TableData.SHNO_SHOP_WARNING_HEADER),
                 StringTable.GetStringTable(StringTable.TableData.SHNO_SELLSELECT_GP_LIMITOVER_MESSAGE),
-                StringTable.GetStringTable(StringTable.TableData.SHNO_SELLSELECT_GP_LIMITVALUE) + string.Format("\n{0:#,0}G", MaxMoneyValue));
+                StringTable.GetStringTable(StringTable.TableData.SHNO_SELLSELECT_GP_LIMITVALUE) + string.Format("\n{0:#,0}GP", MaxMoneyValue));
             }
             else //もちもの・宝箱
             {
@@ -1843,7 +1843,7 @@ public class ShopSellSelectWindow : UiPanelControl
             }
             tmpFocus = sellItemBarList.GetBarObject(rightSelectBarIdx);
             //アイテムが削除されて何もない場合
-            if (tmpFocus == m_NonSellItemBar)
+            if (m_NonSellItemBar != null && tmpFocus == m_NonSellItemBar.gameObject)
             {
                 tmpFocus = null;
             }
