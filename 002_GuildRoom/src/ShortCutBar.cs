@@ -92,6 +92,8 @@ public class ShortCutBar : MonoBehaviour
             // Item: the same row reads x plus the held count, and the SP use is hidden.
             case ShortcutKind.Item:
                 m_skillLevelLabel.text = "x";
+                m_skillLevelLabel.enabled = true;
+                m_skillLevel.enabled = true;
                 m_skillUseSp.enabled = false;
 
                 ItemShortcutData itemShortData = data as ItemShortcutData;
