@@ -1950,7 +1950,7 @@ public class ShortCutManager : MonoBehaviour
 		{
 			for (int counter = 0; counter < shortcutControllers.Length; counter++)
 			{
-				if (myCharaShortcut.shortcutData[counter] is SkillShortcutData)
+				if (myCharaShortcut.shortcutData[ShortCutGetIndex() + counter] is SkillShortcutData)
 					shortcutControllers[counter].SetForceNotUseSkill(forceNotUseSkillTime);
 			}
 		}
@@ -2256,7 +2256,7 @@ public class ShortCutManager : MonoBehaviour
 					int maxStack = itemdata.maxStack;
 
 					//スタック限界じゃないか
-					if (inventoryitem.itemCount + ((int)productInfo.max_num) > maxStack)//(int)はCastしてるだけ 変更したこと無い
+					if (inventoryitem.itemCount + ((int)productInfo.max_num) * maxCreateCount > maxStack)//(int)はCastしてるだけ 変更したこと無い
 					{
 						res(CreateSkillResult.Stack_Over, 0, 0, null);
 						yield break;
