@@ -260,15 +260,20 @@ public class SiegeAllianceGuildApplyWindow : UiPanelControl
 		{
 			CommonUtilBase.CreateConnectDialog();
 
+			var guildNo = m_SelectAllianceData.Value.guild_no;
 			yield return CommonApi.GetGuildInfoStart((GuildInfo arg1, GuildMemberInfo[] arg2) =>
 			{
-				m_SelectGuildMemInfo = arg2;
 				// Stored under the guild number, so later clicks on this guild take the cached
 				// branch.
-				m_SelectedGuildMemInfos.Add(m_SelectAllianceData.Value.guild_no, arg2);
-			}, m_SelectAllianceData.Value.guild_no, true, false, false);
+				if (!m_SelectedGuildMemInfos.ContainsKey(guildNo))
+					m_SelectedGuildMemInfos.Add(guildNo, arg2);
+			}, guildNo, true, false, false);
 
 			CommonUtilBase.DeleteConnectDialog();
+
+			if (m_SelectAllianceData.Value.guild_no != guildNo || !m_SelectedGuildMemInfos.ContainsKey(guildNo))
+				yield break;
+			m_SelectGuildMemInfo = m_SelectedGuildMemInfos[guildNo];
 		}
 
 		// Every new selection restarts at page 1 before the pool is refilled.
