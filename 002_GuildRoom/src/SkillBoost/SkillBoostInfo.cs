@@ -213,7 +213,7 @@ namespace SkillBoost
                 return false;
             });
             dst(result);
-            return result != null;
+            return result.Count > 0;
         }
 
         //========================================================================
