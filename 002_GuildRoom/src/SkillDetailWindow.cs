@@ -267,6 +267,10 @@ public class SkillDetailWindow : UiPanelControl
         // スキル詳細文字列設定処理.
         m_SkillDetailLabel.text = DetailTextSet(isRefreshUsing, refreshMinute);
 
+        // ユニークスキルかどうかで、スキルレベル表示の制御
+        m_SkillLevelLabel.enabled = !setSkillItem.unique_flg;
+        m_SkillLvTextLabel.enabled = !setSkillItem.unique_flg;
+
         switch ((SkillItemElement.SkillTrigger)setSkillItem.trigger)
         {
             // コマンド選択物理攻撃＋アクティブスキル
@@ -386,10 +390,6 @@ public class SkillDetailWindow : UiPanelControl
 
         }
 
-        // ユニークスキルかどうかで、スキルレベル表示の制御
-        m_SkillLevelLabel.enabled = !setSkillItem.unique_flg;
-        m_SkillLvTextLabel.enabled = !setSkillItem.unique_flg;
-
         // 疾走残り時間表示ON/OFF制御
         bool isSkillBoostButtonEnable = (PlayerController.inst.skillBoostState != SKILLBOOST_STATE.NONE && (PlayerController.inst.CheckSkillBoostTargetSkill(setSkillItem.skill_item_no) || setSkillItem.trigger == (int)SkillItemElement.SkillTrigger.SKILL_BOOST));
         m_SkillBoostRemainingTimeDispRoot.SetActive(isSkillBoostButtonEnable);
@@ -452,9 +452,9 @@ public class SkillDetailWindow : UiPanelControl
 
         int minute = (int)refreshSkill.Value.charged_time.TotalMinutes;
         int totalSeconds = (int)refreshSkill.Value.charged_time.TotalSeconds;
-        if (totalSeconds > 0)
+        if (totalSeconds > minute * 60)
         {
-            minute++;       // 残り時間がある場合、1分加算.
+            minute++;       // 端数の残り時間がある場合、1分加算.
         }
 
         return minute;
