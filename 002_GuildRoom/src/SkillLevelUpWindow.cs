@@ -148,6 +148,8 @@ public class SkillLevelUpWindow : UiPanelControl
 			SkillItemElement ele = SkillWindowManager.m_inst.GetPreconditionSkill (m_SelectSkill.precondition_skill_item_no);
 			if (ele != null) 
 				limit = string.Format (StringTable.GetStringTable ((int)StringTable.IngameString.NoPreSkillText), (ele.japanese_name + "Lv" + ele.skill_level + "\n"));
+			else
+				limit = string.Format (StringTable.GetStringTable ((int)StringTable.IngameString.NoPreSkillText), string.Empty);
 		} else if (m_SelectSkill.costPoint > (int)PlayerController.inst.playerStatus.jobExperience) {
 			limit = StringTable.GetStringTable ((int)StringTable.IngameString.NoJExpText);
 		}
@@ -220,10 +222,10 @@ public class SkillLevelUpWindow : UiPanelControl
 				List<SkillItemElement> nodeSkills = SkillWindowManager.m_inst.GetSkillTreeNodeSkill(_ele.skill_item_no);
 				List<int> indexs = ShortCutManager.m_inst.myCharaShortcut.GetSkillIndexs(nodeSkills);
 
-				if(indexs.Count > 0){
+				if(indexs.Count > 0 && GlobalResources.GLOBAL_RESOURCES.skillData.find (m_SelectSkill.charge0_normal_skill_id) != null){
 					SkillElement element = GlobalResources.GLOBAL_RESOURCES.skillData.find (m_SelectSkill.charge0_normal_skill_id);
 
-					SkillInfo info = new SkillInfo (m_SelectSkill.japanese_name, m_SelectSkill.limitLv, element.consume_skill_point, m_SelectSkill.icon_texture_name);
+					SkillInfo info = new SkillInfo (m_SelectSkill.japanese_name, m_SelectSkill.skill_level, element.consume_skill_point, m_SelectSkill.icon_texture_name);
 
 					info.skillNo = element.skill_no;
 					info.skillItemNo = m_SelectSkill.skill_item_no;
