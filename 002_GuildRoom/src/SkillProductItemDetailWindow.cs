@@ -282,7 +282,7 @@ public class SkillProductItemDetailWindow : UiPanelControl
         {
             DetailButtonBack.color = SELECT_COLOR;
             DetailButtonBack.spriteName = SELECT_SPRITE;
-            PreviewButtonBack.color = Color.white;
+            PreviewButtonBack.color = PreviewButtonObj.GetComponent<Collider>().enabled ? Color.white : (Color)OFF_BUTTON_COLOR;
             PreviewButtonBack.spriteName = NON_SELECT_SPRITE;
 
             CommonUtil.SetActiveRecursively(DetailModeObj, true);
