@@ -385,7 +385,7 @@ public class SlotItemCheckExec : UiPanelControl
 			break;
 		default:
 			m_titleLabel.text = StringTable.ErrorUI1;
-			m_titleLabel.text = string.Empty;
+			m_textLabel.text = string.Empty;
 			break;
 		}
 	}
