@@ -261,7 +261,7 @@ public class StStallSelectWindow : UiPanelControl
 			
 			returnItem.GetComponent<StStallReturnItemWindow>().SetText(mane.m_TextDict[(int)StreetStallManager.TEXT_KEY.RITEM_TITLE],
 			                                                           mane.m_TextDict[(int)StreetStallManager.TEXT_KEY.RITEM_MESSAGE],
-			                                                           name, in_Item.first_item_count, item.iconPath, item, 0);
+			                                                           name, in_Item.current_item_count, item.iconPath, item, 0);
 
 			returnItem.GetComponent<StStallReturnItemWindow>().SetPremiumTicketText(in_Item.premium_flg);
 
@@ -311,7 +311,7 @@ public class StStallSelectWindow : UiPanelControl
 				returnItem.GetComponent<StStallReturnItemWindow>().SetText(mane.m_TextDict[(int)StreetStallManager.TEXT_KEY.RITEM_TITLE],
 				                                                           mane.m_TextDict[(int)StreetStallManager.TEXT_KEY.RITEM_MESSAGE] +
 				                                                           "[FF0000]" + mane.m_TextDict[(int)StreetStallManager.TEXT_KEY.RITEM_GMESSAGE] + "[FFFFFF]",
-				                                                           name, in_Item.first_item_count, item.iconPath,item, 0);
+				                                                           name, in_Item.current_item_count, item.iconPath,item, 0);
 
 				returnItem.GetComponent<StStallReturnItemWindow>().SetPremiumTicketText(in_Item.premium_flg);
 
