@@ -226,9 +226,10 @@ public class MainMenuExec : UiPanelControl
 		UIManager.inst.StartCoroutine(ShowMainUIWhenGone(EquipSetPartsController.Create().gameObject));
 	}
 
-	/// <summary>The pet windows (job 21); they hide the main UI, which comes back once they are closed.</summary>
+	/// <summary>The pet windows (job 21): the main UI is hidden, and comes back once they are closed.</summary>
 	public void OnPet()
 	{
+		UIManager.MainUIVisible = false;
 		UIManager.inst.StartCoroutine(ShowMainUIWhenGone(PetWindowManager.Create().gameObject));
 	}
 

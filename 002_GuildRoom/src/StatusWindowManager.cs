@@ -176,6 +176,9 @@ public class StatusWindowManager : MonoBehaviour {
         LoadText();
         m_MyPetList = new List<PetData>();
         m_BagItemList = new List<InventoryListResponsePacket.Bag>();
+	}
+
+	void Start() {
         StartCoroutine(Initialize());
 	}
 	
