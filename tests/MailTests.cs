@@ -170,4 +170,20 @@ public class MailTests
         var guild = ((IDictionary)GameStart.Field(GameStart.State, "guilds"))[guildNo];
         ((System.Collections.Generic.List<int>)GameStart.Field(guild, "memberNos")).Add(characterNo);
     }
+
+    [Fact]
+    public void TheDetailWindowStillAttachesAfterItsDescriptionIsTapped()
+    {
+        GameStart.ToField("Quill");
+        CanAttach();
+        CommonApi.CheatGetItem(Ribbon, 3);
+        GameStart.Until(() => GameStart.BagCount(Ribbon) == 3, 300, "ribbons in the bag");
+        Social.OpenMenu("OnMail");
+        GameStart.Tap(Root + "MailMenuWindow/MakeButton");
+        GameStart.Tap(Root + "MailMakeWindow/AttachItem");
+        GameStart.Until(() => GameStart.Screen().Contains("Gift Ribbon"), 300, "the bag");
+        GameStart.Tap(Root + "AttachItemSelectDetailWindow/m_ItemDescPanel");
+        GameStart.Tap(Root + "AttachItemSelectDetailWindow/AttachButton");
+        Assert.Contains("Gift Ribbonx3", GameStart.Screen());
+    }
 }
