@@ -414,4 +414,28 @@ public class BattleTests
             GameStart.Until(() => EngineLoop.FindActive("OfficialPvResultWindow") != null, 3000, "the battle's result");
         }
     }
+
+    [Fact]
+    public void TheBackKeyClosesTheDpRepairOpenedForTooFewPointsAndThenTheRecruitMenu()
+    {
+        GameStart.ToField("Rowan");
+        using (var owner = new OtherPlayer("Wendel"))
+        {
+            owner.Exchange<PvpMakeRoomResponsePacket>(new PvpMakeRoomRequest(0, 6, 600, 300, "0", "", FieldVsRule.DUNGEON, 0,
+                PvpRoomMode.TEST_PVP_MISSION, 50001, 1, ReincarnationUtilBase.GetMaxLevelFromReinCountMax(), 0));
+            ((IDictionary)GameStart.Field(GameStart.State, "dungeonPoints"))[PlayerController.inst.fieldPlayer.playerNo] = 10;
+            TapNpc(50);
+            GameStart.Tap("DungeonSelectMenu/ChallengeDungeonButton");
+            GameStart.Until(() => Object.FindObjectsOfType<ChallengeDungeonMenuBar>().Any(b => b.gameObject.activeInHierarchy && b.RoomInfo.room_uid != 0), 300, "Wendel's room listed");
+            GameStart.Tap(Dungeons + "/m_Grid/ChallengeDungeonMenuBar");
+            GameStart.Tap("ChallengeDungeonRecruitMenu/JoinButton");
+            GameStart.Until(() => EngineLoop.FindActive("DPRepairItemMenu") != null, 300, "DP repair");
+            EngineLoop.PressKey(KeyCode.Escape);
+            GameStart.Until(() => EngineLoop.FindActive("DPRepairItemMenu") == null, 30, "DP repair closed by the back key");
+            var menu = Object.FindObjectOfType<ChallengeDungeonRecruitMenu>();
+            GameStart.Until(() => (bool)GameStart.Field(menu, "m_isBackKey"), 300, "the back key on again");
+            EngineLoop.PressKey(KeyCode.Escape);
+            GameStart.Until(() => EngineLoop.FindActive("ChallengeDungeonRecruitMenu") == null, 30, "the room's menu closed by the back key");
+        }
+    }
 }
