@@ -193,4 +193,19 @@ public class ItemTests
         Assert.Equal(ServerApiResult.FAILED, over.result);
         Assert.Equal(110, over.point);
     }
+
+    [Fact]
+    public void AWholeWeightlessStackThrownAwayLeavesTheDetailsToTheNextItem()
+    {
+        GameStart.ToField("Tosser");
+        EquipmentTests.Give(10006, 2);
+        EquipmentTests.Give(Stone, 5);
+        GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_mainMenu/OnItemDestroy");
+        GameStart.Until(() => GameStart.Screen().Contains("A charm said to bring luck."), 300, "the charm's details");
+        GameStart.Tap(Root + "IndividualItemDestroyDetailWindow/DestroyButton");
+        GameStart.Tap(Root + "YesNoWindow/m_YesButtonLabel");
+        // weighing nothing, the charms free no room: the bag is listed again, and the details go to the stones
+        GameStart.Until(() => GameStart.BagCount(10006) == 0 && GameStart.Screen().Contains("Gives equipment upgrade experience."), 300, "the stone's details");
+        Assert.DoesNotContain("A charm said to bring luck.", GameStart.Screen());
+    }
 }
