@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Collections.Generic;
 
 namespace UGUI
 {
@@ -26,15 +27,22 @@ namespace UGUI
 		private bool m_change_preview_shader = true;
 		private float dollyInLimit;
 		private float dollyOutLimit;
+		// ビューアごとの実行中のプレビュータスク
+		private static readonly Dictionary<FurnitureViewer, Coroutine> s_tasks = new Dictionary<FurnitureViewer, Coroutine>();
 
 		public void PreviewStart(System.Action<GameObject> dst, FurnitureViewer viewer)
 		{
-			viewer.StopCoroutine("PreviewStartTask");
+			Coroutine task;
+			if (s_tasks.TryGetValue(viewer, out task) && task != null)
+			{
+				viewer.StopCoroutine(task);
+			}
+			s_tasks.Remove(viewer);
 			if (string.IsNullOrEmpty(this.m_resource_path))
 			{
 				return;
 			}
-			viewer.StartCoroutine(this.PreviewStartTask(dst, viewer));
+			s_tasks[viewer] = viewer.StartCoroutine(this.PreviewStartTask(dst, viewer));
 		}
 
 		private IEnumerator PreviewStartTask(System.Action<GameObject> dst, FurnitureViewer viewer)
@@ -86,6 +94,7 @@ namespace UGUI
 
 				dst(go);
 			}
+			s_tasks.Remove(viewer);
 
 			yield break;
 		}
