@@ -240,7 +240,11 @@ public class WarehouseCountOnlyWindow : UiPanelControl
                 }
             }
 
-            int inputNum = System.Int32.Parse(_message);
+            int inputNum;
+            if (!System.Int32.TryParse(_message, out inputNum))
+            {
+                inputNum = m_maxStack;
+            }
 
             // Zero and 1 both end up at 1 here, the lowest amount that can be chosen.
             if (inputNum <= 1)
