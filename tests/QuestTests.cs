@@ -87,4 +87,31 @@ public class QuestTests
         GameStart.Tap("AcceptQuestListWindow/StopButton");
         GameStart.Until(() => Taken.Count == 0 && EngineLoop.FindActive("AcceptQuestListWindow/AcceptQuestBar1002") == null, 300, "stopped");
     }
+
+    [Fact]
+    public void AReportWhoseFollowUpQuestIsMissingStillClosesItsWindow()
+    {
+        GameStart.ToField("Zoltan");
+        CommonApi.CheatGetItem(10001, 2);
+        GameStart.Until(() => GameStart.BagCount(10001) == 2, 300, "the potions");
+        ToCounter();
+        Take(1002);
+        GameStart.Until(() => GameStart.Screen().Contains("100%"), 300, "taken and met");
+        // a follow-up to take at once, which QuestData lacks
+        var quest = GlobalResources.GLOBAL_RESOURCES.questData.find(1002);
+        quest.AutoAcceptQuestID = 9999;
+        try
+        {
+            GameStart.Tap("QuestDetailMenu/ReportButton");
+            GameStart.Tap("YesNoWindow/m_YesButtonLabel");
+            GameStart.Until(() => GameStart.Screen().Contains("Lucky Charm x 1"), 600, "the report's reward");
+            var finish = Object.FindObjectOfType<QuestFinishMenu>();
+            GameStart.Tap("QuestFinishWindow/OKButton");
+            GameStart.Until(() => finish == null, 300, "the report's window closed");
+        }
+        finally
+        {
+            quest.AutoAcceptQuestID = 0;
+        }
+    }
 }
