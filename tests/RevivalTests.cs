@@ -40,4 +40,19 @@ public class RevivalTests
         GameStart.Tap("ReturnHomePointDialog/m_ItemBuyButton");
         GameStart.Until(() => EngineLoop.FindActive("RevivalItemBuyDialog") != null && GameStart.Screen().Contains("Revival Stone"), 300, "the stone's purchase");
     }
+
+    [Fact]
+    public void InTheMeadowReturningToTownFromTheRevivalDialogIsAskedFirst()
+    {
+        GameStart.ToField("Nadja");
+        NetManager.inst.SendPacket(new CommandRequestPacket("cheatItem", "20010 1", true), true);
+        GameStart.Until(() => GameStart.BagCount(20010) == 1, 300, "a revival stone in the bag");
+        for (int i = 0; i < 60 && (int)GameStart.Field(GameStart.Characters[0], "fieldNo") != 80; i++) EngineLoop.Hold("MainUI/_stick", 5, new Vector2(0, -100), () => EngineLoop.Frames(1));
+        GameStart.Until(() => GameStart.Screen().Contains("Meadow") && System.Linq.Enumerable.Any(SceneManager.mobManager), 1200, "the meadow's boar");
+        FightUntilFallen();
+        // the meadow is no PvP field: the return waits for a yes, as the death penalty may apply
+        GameStart.Tap("RevivalItemUseDialog/m_ReturnButton");
+        GameStart.Until(() => EngineLoop.FindActive("YesNoWindow") != null, 300, "the return asked");
+        Assert.True(PlayerController.inst.IsDead);
+    }
 }
