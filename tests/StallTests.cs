@@ -130,4 +130,30 @@ public class StallTests
     static object[] Bag() { return Social.Read(() => ((IEnumerable)GameStart.Field(Social.Character(Social.Me), "bag")).Cast<object>().ToArray()); }
 
     static object[] Listings() { return Social.Read(() => ((IEnumerable)GameStart.Field(GameStart.State, "listings")).Cast<object>().ToArray()); }
+
+    [Fact]
+    public void WhatStayedUnsoldOfAPartlySoldItemComesBackAndIsShownAsSuch()
+    {
+        GameStart.ToField("Hedda");
+        CommonApi.CheatGetItem(Ribbon, 3);
+        GameStart.Until(() => GameStart.BagCount(Ribbon) == 3, 300, "ribbons");
+        ServerApiResult up = ServerApiResult.NONE;
+        GameStart.Run(NetManager.inst, Upload(r => up = r, (long)GameStart.Field(Bag().Single(), "itemUniqueNo"), 3));
+        Assert.Equal(ServerApiResult.SUCCESS, up);
+        // two of the three are sold, then the item's time runs out
+        var listing = Listings().Single(l => (int)GameStart.Field(l, "ownerNo") == Social.Me);
+        listing.GetType().GetField("count").SetValue(listing, 1);
+        listing.GetType().GetField("ends").SetValue(listing, DateTime.Now.AddHours(-1));
+
+        GameStart.TapNpc("Stall Keeper");
+        GameStart.Until(() => GameStart.Screen().Contains("Buy and sell at the stalls."), 60, "the keeper's message");
+        GameStart.Tap(Root + "OkWindow/Button");
+        GameStart.Tap(Root + "StStallSelectWindow/SellButton");
+        GameStart.Until(() => EngineLoop.FindActive(Root + "StStallReturnItem") != null, 300, "the item back");
+        Assert.Equal(1, GameStart.BagCount(Ribbon));
+        var shown = (DispItemBarBase)GameStart.Field(UnityEngine.Object.FindObjectOfType<StStallReturnItemWindow>(), "m_DispItemBar");
+        Assert.Equal("1", shown.ItemCountLabel.text);
+        GameStart.Tap(Root + "StStallReturnItem/OKButton");
+        Close();
+    }
 }
