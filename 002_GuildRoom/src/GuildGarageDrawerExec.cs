@@ -90,6 +90,7 @@ public class GuildGarageDrawerExec : MonoBehaviour
     float m_barSpace = 100.0f;
     SpringPosition m_springPos = null;
     bool thumbPress = false;
+    bool m_fillStarted = false;
     int maxBarCount = 10;
     int pageMax = 1;
     public int numPage = 1;
@@ -124,7 +125,10 @@ public class GuildGarageDrawerExec : MonoBehaviour
     // Use this for initialization
     IEnumerator Start()
     {
-        yield return InfoUpdate();
+        if (!m_fillStarted)
+        {
+            yield return InfoUpdate();
+        }
     }
     // Update is called once per frame
     void Update()
@@ -142,6 +146,7 @@ public class GuildGarageDrawerExec : MonoBehaviour
             else
             {
                 CommonUtilBase.SetActiveRecursively(gameObject, in_active);
+                m_fillStarted = true;
                 StartCoroutine(InfoUpdate());
             }
         }
