@@ -553,6 +553,7 @@ public class TowerAttackController : DungeonControllerSuperClass
                 yield return CommonApi.GuildGuardianGetFacilityInfo((datas) =>
                 {
                     m_FacilityDatas = datas;
+                    if (datas == null) { return; }
                     foreach (var facilityData in datas)
                     {
                         var faculityEle = GlobalResources.GLOBAL_RESOURCES.guildGuardianFacilityData.find(facilityData.facility_no);
