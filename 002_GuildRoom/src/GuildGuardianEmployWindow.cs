@@ -363,6 +363,7 @@ public class GuildGuardianEmployWindow : UiPanelControl
 		yield return CommonApi.GuildGuardianGetFacilityInfo(
 		(datas) =>
 		{
+			if(datas == null) { return; }
 			foreach(var data in datas)
 			{
 				GuildGuardianFacilityElement elem = GlobalResources.GLOBAL_RESOURCES.guildGuardianFacilityData.find(data.facility_no);
