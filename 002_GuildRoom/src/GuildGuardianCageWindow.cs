@@ -287,6 +287,7 @@ public class GuildGuardianCageWindow : UiPanelControl    // ギルド守護獣�
         yield return CommonApi.GuildGuardianGetFacilityInfo((FacilityData[] datas) =>
         {
             m_FacilityDatas = datas;
+            if (datas == null) { return; }
 
             foreach (var info in datas)
             {
