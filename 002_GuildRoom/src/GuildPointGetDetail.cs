@@ -556,7 +556,7 @@ public class GuildPointGetDetail : UiPanelControl
 			{
 				CommonUtilBase.SetActiveRecursively(m_DownButton, false);
 			}
-			if (!m_UpButton.activeInHierarchy)
+			if (!m_UpButton.activeInHierarchy && m_SupplyItemNum < m_Bag.itemCount)
 			{
 				CommonUtilBase.SetActiveRecursively(m_UpButton, true);
 			}
