@@ -350,7 +350,7 @@ public class EvolutionItemCountWindow : UiPanelControl {
             if (m_DownButton.activeInHierarchy == true) {
                 CommonUtilBase.SetActiveRecursively(m_DownButton, false);
             }
-            if (m_UpButton.activeInHierarchy == false) {
+            if (m_UpButton.activeInHierarchy == false && m_NowCount < m_Bag.itemCount) {
                 CommonUtilBase.SetActiveRecursively(m_UpButton, true);
             }
         }
