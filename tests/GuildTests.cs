@@ -343,4 +343,21 @@ public class GuildTests
         yield return CommonApi.MakeGuildStart(r => result = r, name, 0);
         Assert.Equal(ServerApiResult.SUCCESS, result);
     }
+
+    [Fact]
+    public void GarageListsArmsAndCollectiblesUnderTheirOwnCategories()
+    {
+        GameStart.ToField("Garret");
+        CommonApi.CheatGetItem(30001, 3);
+        CommonApi.CheatGetItem(1001, 1);
+        const string Deposit = "UI Root (2D)/GuildGarageManager/Deposit/";
+        Func<string> shown = () => EngineLoop.FindActive(Deposit + "GuildGarageBar/m_itemNameLabel/m_itemNameLabel").GetComponent<UILabel>().text;
+        GameStart.TapNpc("GuildKeeper");
+        GameStart.Until(() => GameStart.Screen().Contains("Old Guild Coin"), 300, "bag listed");
+        GameStart.Tap(Deposit + "CategoryButton");
+        GameStart.Tap(Deposit + "CategoryButton");
+        Assert.Equal("Wooden Sword", shown());
+        GameStart.Tap(Deposit + "CategoryButton");
+        Assert.Equal("Old Guild Coin", shown());
+    }
 }
