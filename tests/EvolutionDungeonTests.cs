@@ -106,4 +106,18 @@ public class EvolutionDungeonTests
         Assert.Equal(0, GameStart.BagCount(KeyItem));
         Assert.Equal(60, DungeonPoints);
     }
+
+    [Fact]
+    public void TheDetailShownAgainAfterAPointRestoreNotBoughtTakesTheBackKey()
+    {
+        GameStart.ToField("Evadne");
+        ((IDictionary)GameStart.Field(GameStart.State, "dungeonPoints"))[PlayerController.inst.fieldPlayer.playerNo] = 10;
+        OpenDungeon(50101);
+        GameStart.Tap("EvolutionDungeonDetailMenu/OKButton");
+        GameStart.Tap("OkWindow/Button");
+        GameStart.Tap("AcShopItemBuyMenu/CloseButton");
+        GameStart.Until(() => EngineLoop.FindActive("EvolutionDungeonDetailMenu") != null, 300, "the detail again");
+        EngineLoop.PressKey(KeyCode.Escape);
+        GameStart.Until(() => EngineLoop.FindActive("EvolutionDungeonDetailMenu") == null, 60, "the back key takes it");
+    }
 }
