@@ -229,9 +229,9 @@ public class DPRepairItemMenu : UiPanelControl {
 			for (int i = 0; i < repairItemList.Count; ++i) {
 				if (repairItemList[i].value[0] != null) {
 					// Each configured entry's first value is parsed as an item number and looked
-					// up for its display name; names after the first are comma-separated.
+					// up for its display name; names after the first shown one are comma-separated.
 					item = itemData.find(int.Parse(repairItemList[i].value[0]));
-					if (i != 0) {
+					if (sb.Length > "[FF0000]".Length) {
 						sb.Append(",");
 					}
 					sb.Append(item.jpName);
