@@ -345,7 +345,7 @@ public class ChallengeDungeonRewardAcceptWindow : UiPanelControl
 			{
 				CommonUtilBase.SetActiveRecursively(m_DownButton, false);
 			}
-			if (!m_UpButton.activeInHierarchy)
+			if (!m_UpButton.activeInHierarchy && m_NowCount < m_RewardItem.item_amount)
 			{
 				CommonUtilBase.SetActiveRecursively(m_UpButton, true);
 			}
