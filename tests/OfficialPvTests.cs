@@ -50,9 +50,11 @@ public class OfficialPvTests
             GameStart.Until(() => OfficialPvController.m_inst != null && FieldName == "Arena", 1200, "the battle's map");
             Assert.True(OfficialPvMenuManager.inst == null, "the menu closed");
             Assert.Equal(ServerApiResult.Success, saskia.Exchange<PvpForceStartResponsePacket>(new PvpForceStartRequest()).result);
-            // the room's start starts his battle: the count panel counts its play time, with his rank and score
-            // (looked for at once: the frames that her moving in runs count it down)
-            GameStart.Until(() => System.Text.RegularExpressions.Regex.IsMatch(GameStart.Screen(), "00:1[0-5]") && GameStart.Screen().Contains("0BP"), 600, "the battle's count");
+            // the room's start starts his battle: the count panel counts its play time (looked for at once: the
+            // frames that her moving in runs count it down); his rank and score come with the room's next info,
+            // which the controller asks for every ten seconds
+            GameStart.Until(() => System.Text.RegularExpressions.Regex.IsMatch(GameStart.Screen(), "00:1[0-5]"), 600, "the battle's count");
+            GameStart.Until(() => GameStart.Screen().Contains("1/2") && GameStart.Screen().Contains("0BP"), 600, "his rank and score");
             saskia.Receive<MobfieldChangeResponsePacket>();
             saskia.Exchange<MobfieldInResponse>(new MobfieldInRequest());
             var at = PlayerController.inst.transform.position;
