@@ -221,10 +221,9 @@ public class SkillLevelUpWindow : UiPanelControl
 				SkillItemElement _ele = GlobalResources.GLOBAL_RESOURCES.skillItemData.GetLevelOneSkill(m_SelectSkill.skill_item_no);
 				List<SkillItemElement> nodeSkills = SkillWindowManager.m_inst.GetSkillTreeNodeSkill(_ele.skill_item_no);
 				List<int> indexs = ShortCutManager.m_inst.myCharaShortcut.GetSkillIndexs(nodeSkills);
+				SkillElement element = GlobalResources.GLOBAL_RESOURCES.skillData.find (m_SelectSkill.charge0_normal_skill_id);
 
-				if(indexs.Count > 0 && GlobalResources.GLOBAL_RESOURCES.skillData.find (m_SelectSkill.charge0_normal_skill_id) != null){
-					SkillElement element = GlobalResources.GLOBAL_RESOURCES.skillData.find (m_SelectSkill.charge0_normal_skill_id);
-
+				if(indexs.Count > 0 && element != null){
 					SkillInfo info = new SkillInfo (m_SelectSkill.japanese_name, m_SelectSkill.skill_level, element.consume_skill_point, m_SelectSkill.icon_texture_name);
 
 					info.skillNo = element.skill_no;
