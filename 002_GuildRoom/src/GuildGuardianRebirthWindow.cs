@@ -41,11 +41,6 @@ public class GuildGuardianRebirthWindow : UiPanelControl {
 						 .GetComponent<GuildGuardianRebirthWindow>();
 		window.m_Result = result;
 		window.m_YesDisable = yesDisable;
-		if( yesDisable ) {
-			window.m_YesButtonCol.enabled   = false;
-			window.m_YesButtonSprite.color = new Color32( 121, 121, 121, 255 );
-			window.m_YesButtonLabel.color   = new Color32( 121, 121, 121, 255 );
-		}
 		
 		window.m_TitleLabel.text		 = title;
 		window.m_Msg1Label.text			 = msg1;
@@ -58,11 +53,6 @@ public class GuildGuardianRebirthWindow : UiPanelControl {
 	}
 	protected override void Awake() {
 		base.Awake();
-		if( m_YesDisable ) {
-			m_YesButtonCol.enabled   = false;
-			m_YesButtonSprite.color = new Color32( 121, 121, 121, 255 );
-			m_YesButtonLabel.color   = new Color32( 121, 121, 121, 255 );
-		}
 
 		m_Col.size = new Vector3( GameSystemBase.UIRootWidth *2, GameSystemBase.UIRootHeight *2, 1.0f );
 
@@ -77,6 +67,12 @@ public class GuildGuardianRebirthWindow : UiPanelControl {
 		Destroy( gameObject );
 	}
 	private IEnumerator Start() {
+		// Start runs after Create has set m_YesDisable (Awake runs while the prefab is made, before it).
+		if( m_YesDisable ) {
+			m_YesButtonCol.enabled   = false;
+			m_YesButtonSprite.color = new Color32( 121, 121, 121, 255 );
+			m_YesButtonLabel.color   = new Color32( 121, 121, 121, 255 );
+		}
 		var focusList = new List<GameObject> {
 			m_YesButtonLabel.transform.parent.gameObject,
 			m_NoButtonLabel.transform.parent.gameObject
