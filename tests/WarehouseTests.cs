@@ -113,6 +113,26 @@ public class WarehouseTests
         BackInTheField();
     }
 
+    /// <summary>The only item of the last page deposited, the list turns back to the page that holds the rest.</summary>
+    [Fact]
+    public void SyvoDexDepositOfTheLastPagesOnlyItemShowsTheFormerPage()
+    {
+        GameStart.ToField("Ultimo");
+        CommonApi.CheatGetItem(IronSword, 11);
+        GameStart.Until(() => Bag().Count == 11, 100, "swords given");
+        GameStart.TapNpc("Agent");
+        GameStart.Tap(Root + "OkWindow/Button");
+        GameStart.Tap(Root + "SyvoDexSelectWindow/DepositButton");
+        GameStart.Tap(Root + "SyvoDexDepositWindow/m_BarPageCtrl/m_right_arrow");
+        GameStart.Tap(Root + "SyvoDexDepositWindow/m_ScrollBarPanel/m_BarRoot/ItemBar");
+        GameStart.Tap(Root + "SyvoDexDepositWindow/SendButton");
+        GameStart.Tap(Root + "YesNoWindow/m_YesButtonLabel");
+        GameStart.Until(() => GameStart.Screen().Contains("The item is in the SyvoDex."), 300, "deposited");
+        Assert.NotNull(EngineLoop.FindActive(Root + "SyvoDexDepositWindow/m_ScrollBarPanel/m_BarRoot/ItemBar"));
+    }
+
+    const int IronSword = 10003;
+
     /// <summary>The refusals the windows tell apart, from the server stand-in's state.</summary>
     [Fact]
     public void ServerRefusesWhatTheWarehousesCannotDo()

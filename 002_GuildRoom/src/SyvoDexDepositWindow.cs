@@ -423,9 +423,8 @@ public class SyvoDexDepositWindow : UiPanelControl
                 //有効バー
                 m_BarList[i].gameObject.SetActive(true);
                 ItemElement _item = GlobalResources.GLOBAL_RESOURCES.itemData.find(m_SelectList[n].itemNo);
-                // An item with no master data leaves this bar active but not refilled for this
-                // pass.
-                if (_item == null) { continue; }
+                // An item with no master data shows this bar in off mode, so it can't be selected.
+                if (_item == null) { m_BarList[i].SetOffMode(); continue; }
                 m_BarList[i].SetBag(m_SelectList[n]);
                 
                 //アイテム名表示
@@ -626,7 +625,14 @@ public class SyvoDexDepositWindow : UiPanelControl
 
         yield return manager.DepositInit(m_dispInventoryIsBag);
 
-        ChangeCategory(m_NowDispKind);
+        if (m_useNewFilterSort && m_NowDispKind == SyvoDexUIManager.ItemKind.SORT_FILTER)
+        {
+            ChangeSortFilter(m_sortFilterSettings);
+        }
+        else
+        {
+            ChangeCategory(m_NowDispKind);
+        }
 
         if (m_dispInventoryIsBag)
         {
@@ -1077,11 +1083,32 @@ public class SyvoDexDepositWindow : UiPanelControl
                 if (m_SelectBag.HasValue)
                 {
                     // After the deposit finishes, the list is reloaded for the current category
-                    // and redrawn. The page is not changed here, but UpdateBar recomputes the max
+                    // or filter settings, sorted, and redrawn with the page clamped to the max
                     // page.
                     StartCoroutine(manager.ItemDepositTask(m_SelectBag.Value, () =>
                     {
-                        m_SelectList = manager.GetItemBagInfos(m_NowDispKind);
+                        if (m_useNewFilterSort && m_NowDispKind == SyvoDexUIManager.ItemKind.SORT_FILTER)
+                        {
+                            CreateFilterList();
+                        }
+                        else
+                        {
+                            m_SelectList = manager.GetItemBagInfos(m_NowDispKind);
+                            SortFilterUtil.ExecSortItem(
+                                ref m_SelectList, m_NowSortKind
+                            );
+                        }
+                        m_BarPageCtrl.CalcMaxPage(m_SelectList.Count, MAX_BAR_COUNT);
+                        if (m_BarPageCtrl.NowPage > m_BarPageCtrl.MaxPage)
+                        {
+                            m_BarPageCtrl.NowPage = m_BarPageCtrl.MaxPage;
+                        }
+                        if (m_SelectBar != null)
+                        {
+                            m_SelectBar.ChangeColor(false);
+                        }
+                        m_SelectBar = null;
+                        m_SelectBag = null;
                         UpdateBar();
                     }));
                 }
