@@ -133,6 +133,30 @@ public class WarehouseTests
 
     const int IronSword = 10003;
 
+    /// <summary>The only kept item of the last page retrieved, the list turns back to the page that holds the rest.</summary>
+    [Fact]
+    public void SyvoDexRetrievalOfTheLastPagesOnlyItemShowsTheFormerPage()
+    {
+        GameStart.ToField("Ultima");
+        CommonApi.CheatGetItem(Potion, 11);
+        GameStart.Until(() => GameStart.BagCount(Potion) == 11, 100, "potions given");
+        long potions = (long)GameStart.Field(Bag()[0], "itemUniqueNo");
+        for (int i = 0; i < 11; i++) GameStart.Run(NetManager.inst, Keep(potions));
+        GameStart.TapNpc("Agent");
+        GameStart.Tap(Root + "OkWindow/Button");
+        GameStart.Tap(Root + "SyvoDexSelectWindow/RetrieveButton");
+        GameStart.Tap(Root + "SyvoDexRetrieveWindow/barPageCtrl/m_right_arrow");
+        GameStart.Tap(Root + "SyvoDexRetrieveWindow/scrollBarPanel/m_BarRoot/ItemBar");
+        GameStart.Tap(Root + "SyvoDexRetrieveWindow/RetrieveButton");
+        GameStart.Until(() => GameStart.Screen().Contains("The item is back in your bag."), 300, "retrieved");
+        Assert.NotNull(EngineLoop.FindActive(Root + "SyvoDexRetrieveWindow/scrollBarPanel/m_BarRoot/ItemBar"));
+    }
+
+    static IEnumerator Keep(long bagItem)
+    {
+        yield return NetManager.inst.ExchangePacket<SyvodexDepositResponsePacket>(r => Assert.Equal(ServerApiResult.OK, r.result), new SyvodexDepositRequestPacket(bagItem));
+    }
+
     /// <summary>The refusals the windows tell apart, from the server stand-in's state.</summary>
     [Fact]
     public void ServerRefusesWhatTheWarehousesCannotDo()

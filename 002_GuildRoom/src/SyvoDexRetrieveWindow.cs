@@ -648,6 +648,12 @@ public class SyvoDexRetrieveWindow : UiPanelControl
 					{
 						//情報更新だけ
 						selectList = manager.GetSyvoDexData();
+						barPageCtrl.CalcMaxPage(selectList.Count, MAX_BAR_COUNT);
+						//ページの最大値が変わってしまっている場合は、補正する
+						if (barPageCtrl.NowPage > barPageCtrl.MaxPage)
+						{
+							barPageCtrl.NowPage = barPageCtrl.MaxPage;
+						}
 						UpdateBar();
 					}));
 				}
