@@ -150,12 +150,12 @@ public class SyvoDexSelectWindow : UiPanelControl
     /// <returns>すべてのフォーカス対象</returns>
     List<GameObject> GetFocusObjList()
     {
-        // Focus moves in the order deposit, retrieve, close; the send-points button is not in this
-        // list.
+        // Focus moves in the order deposit, retrieve, send points, close.
         List<GameObject> tList = new List<GameObject>();
 
         tList.Add(depositButton);
         tList.Add(retrieveButton);
+        tList.Add(sendKpButton);
         tList.Add(closeButton);
 
 		return tList;
