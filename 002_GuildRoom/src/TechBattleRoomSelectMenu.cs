@@ -583,7 +583,7 @@ public class TechBattleRoomSelectMenu : UiPanelControl
 			case "DPRepairButton":
 				// Passes this panel to the repair window; the callback checks the repair button's
 				// state again when it finishes.
-				this.StartCoroutine(TechBattleManager.Inst.CreateDPRepairWindow(this.gameObject,false, () =>
+				TechBattleManager.Inst.StartCoroutine(TechBattleManager.Inst.CreateDPRepairWindow(this.gameObject,false, () =>
 				{
 					isRepairButton();
 				}));
