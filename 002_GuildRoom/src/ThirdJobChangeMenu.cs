@@ -193,6 +193,8 @@ public class ThirdJobChangeMenu : UiPanelControl
 			SetLockInfo(jobInfo);
 			break;
 		case ThirdJobChangeMenuBar.ThirdJobState.Master:
+			SetMasterInfo(jobInfo);
+			break;
 		case ThirdJobChangeMenuBar.ThirdJobState.Unlock:
 			SetUnlockInfo(jobInfo);
 			break;
