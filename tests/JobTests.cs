@@ -276,6 +276,29 @@ public class JobTests
         Assert.Equal(7, PlayerController.inst.playerStatus.featureNo);
     }
 
+    static string MasterSkillName()
+    {
+        return ((UILabel)GameStart.Field(Object.FindObjectOfType<ThirdJobChangeMenu>(), "m_MasterSkillNameLabel")).text;
+    }
+
+    [Fact]
+    public void MasteredThirdJobShowsItsMasterPanelAndSetsAMasterSkillFromItsList()
+    {
+        var learned = (System.Collections.Generic.HashSet<int>)GameStart.Field(MasteredKnight("Berengar"), "learned");
+        Holds(7);
+        GameStart.Locked(() => learned.Add(40015));
+        ThirdJobMenu();
+        GameStart.Tap("OKWindowWithFrame/OKButton");
+        Assert.Equal(new[] { "Paladin:Master", "Warlord:Lock" }, ThirdJobs());
+        Assert.Equal("No master skill yet", MasterSkillName());
+        GameStart.Tap("ThirdJobChangeMenu/SkillListButton");
+        GameStart.Tap("ThirdJobChangeSkillListMenu/OKButton");
+        GameStart.Until(() => GameStart.Screen().Contains("You learned Holy Aura."), 300, "the master skill set");
+        GameStart.Tap("OKWindowWithFrame/OKButton");
+        GameStart.Tap("ThirdJobChangeSkillListMenu/BackButton");
+        GameStart.Until(() => MasterSkillName() == "Holy Aura", 300, "the master skill shown");
+    }
+
     static string[] RebirthConditions()
     {
         GameStart.Until(() => EngineLoop.FindActive("ReincarnationConfirmationWindow/OKButton") != null, 300, "the rebirth conditions");

@@ -282,7 +282,7 @@ public class ThirdJobChangeSkillListMenu : UiPanelControl
         AtlasResources.inst.SetSkillSpriteAtlas(m_SkillIconSprite, ele.skillItem.icon_texture_name);
         m_SkillFrameSprite.atlas = m_SkillIconSprite.atlas;
         m_SkillFrameSprite.spriteName = "waku";
-        m_OKButton.SetActive(false);
+        m_OKButton.SetActive(GetSkillLearningMaxLevel(ele.skillItem.skill_item_no) != null);
     }
 
     /// <summary>
