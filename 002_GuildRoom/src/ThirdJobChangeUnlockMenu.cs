@@ -20,6 +20,7 @@ public class ThirdJobChangeUnlockMenu : UiPanelControl
 
     CompactDictionary<int, CompactDictionary<long, int>> m_MatItemDict;
     JobElement m_JobInfo;
+    UIFocusableComponent m_FocusCom;
 
     protected override void Awake()
     {
@@ -92,6 +93,7 @@ public class ThirdJobChangeUnlockMenu : UiPanelControl
         }
         m_JobInfo = jobInfo;        
         CheckJobChangeCondition(ele);
+        m_FocusCom.SetParts(GetFocusObjList(), true);
     }
 
     void CheckJobChangeCondition(SecondFeatureSettingElement ele)
@@ -213,7 +215,7 @@ public class ThirdJobChangeUnlockMenu : UiPanelControl
     
     void SetFocus()
     {
-        UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.UNDER_LEVEL, this.gameObject);
+        m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.UNDER_LEVEL, this.gameObject);
     }
 
     List<GameObject> GetFocusObjList()
