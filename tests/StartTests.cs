@@ -136,10 +136,30 @@ public class StartTests
         GameStart.Until(() => EngineLoop.ActiveScene == "SceneTitle", 600, "title");
     }
 
-    static IEnumerator CharacterMade()
+    [Fact]
+    public void TitleLinkIconOpensItsOwnUrlPastAnEntryWithoutAnImage()
+    {
+        GameStart.ToTerms();
+        GameStart.Run(NetManager.inst, CharacterMade("Linnea"));
+        GameStart.Tap("YesNoCancelDialog/_yesButton");
+        GameStart.Tap("DirectionSkipPanel/_skipButton");
+        GameStart.Until(() => EngineLoop.ActiveScene == "SceneCharaMaking", 600, "character creation");
+        PlayerPrefs.Save();
+        string image = System.IO.Path.Combine(GameStart.Folder, "link.png");
+        System.IO.File.WriteAllBytes(image, new byte[] { 1, 2, 3 });
+        GameStart.Boot(GameStart.Folder, xml => new System.Text.RegularExpressions.Regex("</Data>").Replace(xml,
+            "<OtherLinkIconList><LinkIconData><LinkUrl>http://links.test/no-image</LinkUrl></LinkIconData>" +
+            "<LinkIconData><LinkImg>file://" + image + "</LinkImg><LinkUrl>http://links.test/with-image</LinkUrl></LinkIconData></OtherLinkIconList></Data>", 1));
+        GameStart.Tap("UI Root (2D)/OkWindow/Button");
+        GameStart.Tap("DirectionSkipPanel/_skipButton", 3000);
+        GameStart.Tap("OtherLinkButton_0");
+        Assert.Equal("http://links.test/with-image", Application.openedUrls.Last());
+    }
+
+    static IEnumerator CharacterMade(string name = "Carol")
     {
         bool made = false;
-        yield return CommonApi.MakePlayerStart(r => made = r != null, "Carol", 1, 1, 1, 1, 1, 1);
+        yield return CommonApi.MakePlayerStart(r => made = r != null, name, 1, 1, 1, 1, 1, 1);
         Assert.True(made);
     }
 

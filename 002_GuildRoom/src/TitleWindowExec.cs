@@ -60,6 +60,8 @@ public class TitleWindowExec : UiPanelControl
 
 	private	List<GameObject> m_OtherLinkButtons = new List<GameObject>();
 
+	private List<string> m_OtherLinkUrls = new List<string>();
+
 
 	Color defColor = Color.white;
 	private float m_fadeTime = 1.5f;
@@ -177,7 +179,7 @@ public class TitleWindowExec : UiPanelControl
 			AssetBundleManager.UnloadTiming.SceneLoad,
 			AssetBundleManager.LOAD_PRIORITY.HIGH);
 
-		Camera mapCamera = mapObj.GetComponentInChildren<Camera>();
+		Camera mapCamera = mapObj != null ? mapObj.GetComponentInChildren<Camera>() : null;
 		if (mapCamera)
 		{
 			// UPなどの解像度対策
@@ -287,6 +289,7 @@ public class TitleWindowExec : UiPanelControl
 			yield break;
 		}
 		m_OtherLinkButtons.Clear();
+		m_OtherLinkUrls.Clear();
 		m_tmp_nx = GameSystemBase.UIRootWidth * 0.5f;
 		foreach (LinkIconData data in linkIconDatas)
 		{
@@ -367,6 +370,7 @@ public class TitleWindowExec : UiPanelControl
 
 		button.SetActive(true);
 		m_OtherLinkButtons.Add(button);
+		m_OtherLinkUrls.Add(url);
 	}
 
 	void Update()
@@ -770,9 +774,9 @@ public class TitleWindowExec : UiPanelControl
 				default:
 					//その他リンクアイコンボタン
 					int linkIndex = m_OtherLinkButtons.FindIndex((button) => component == button);
-					if (linkIndex >= 0 && linkIndex < AvabelSetting.Instance.GetDataOnPlatform().OtherLinkIconList.Length)
+					if (linkIndex >= 0 && linkIndex < m_OtherLinkUrls.Count)
 					{
-						string url = AvabelSetting.Instance.GetDataOnPlatform().OtherLinkIconList[linkIndex].LinkUrl;
+						string url = m_OtherLinkUrls[linkIndex];
 						CommonUtilBase.SpawnBrowser(url);
 					}
 					break;
