@@ -449,10 +449,12 @@ public class TradeEstablishedWindow : UiPanelControl
                     if (GameConstants.CheckAccountTradeBlockLang(StringTable.languageType))
                     {
                         // 取引が停止中です。
+                        partnerContent.gameObject.SetActive(false);
                         gameObject.SetActive(false);
                         OkWindowExec.Create((res) =>
                         {
                             gameObject.SetActive(true);
+                            partnerContent.gameObject.SetActive(true);
                         },
                         StringTable.GetStringTable((int)StringTable.TableData.TITLE_TRADE_IS_STOPPING),
                         StringTable.GetStringTable((int)StringTable.TableData.TEXT_TRADE_IS_STOPPING));
