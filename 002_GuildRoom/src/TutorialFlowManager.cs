@@ -202,10 +202,10 @@ public class TutorialFlowManager : MonoBehaviour
         if (constElement != null)
         {
             string[] datas = constElement.value[0].Split(',');
-            TRAINER_BENAN_AREA_POS.x = float.Parse(datas[0]);
-            TRAINER_BENAN_AREA_POS.y = float.Parse(datas[1]);
-            TRAINER_BENAN_AREA_POS.z = float.Parse(datas[2]);
-            TRAINER_BENAN_AREA_DISTANCE = float.Parse(constElement.value[1]);
+            TRAINER_BENAN_AREA_POS.x = float.Parse(datas[0], System.Globalization.CultureInfo.InvariantCulture);
+            TRAINER_BENAN_AREA_POS.y = float.Parse(datas[1], System.Globalization.CultureInfo.InvariantCulture);
+            TRAINER_BENAN_AREA_POS.z = float.Parse(datas[2], System.Globalization.CultureInfo.InvariantCulture);
+            TRAINER_BENAN_AREA_DISTANCE = float.Parse(constElement.value[1], System.Globalization.CultureInfo.InvariantCulture);
         }
         else
         {
