@@ -229,7 +229,7 @@ namespace UGUI
             //--------------------------------
             // エモーションを再生中
             //--------------------------------
-            if( isEmotioning && ModelLoadEnd )
+            if( isEmotioning && PreviewPlayer && ModelLoadEnd )
             {
                 EmotionUpdate();
             }
@@ -291,6 +291,11 @@ namespace UGUI
                     if( emotionEndTime < DateTime.Now )
                     {
                         emotionEle = GlobalResources.GLOBAL_RESOURCES.emotionData.findShop( emotionId, true );
+                        if( emotionEle == null )
+                        {
+                            m_EmotionMode = EmotionState.NoneState;
+                            break;
+                        }
                         m_EmotionMode = EmotionState.PlayState;
                         
                         PreviewPlayer.SetupEmotionEffectRandomValue();
