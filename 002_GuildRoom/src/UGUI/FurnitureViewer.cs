@@ -216,6 +216,10 @@ namespace UGUI
 
 		protected virtual void ResetModelTransform()
 		{
+			if (this.PreviewModelObj == null)
+			{
+				return;
+			}
 			this.PreviewModelObj.transform.localPosition = this.modelInitialInfo.position;
 			this.PreviewModelObj.transform.eulerAngles = this.modelInitialInfo.eulerAngle;
 			this.PreviewModelObj.transform.localScale = this.modelInitialInfo.scale;
