@@ -45,6 +45,31 @@ public class EventsTests
         }
     }
 
+    /// <summary>The login bonus's mark on the menu icons stays while its icon does, though a normal icon that still
+    /// tells of news goes.</summary>
+    [Fact]
+    public void LoginBonusMarkStaysWhileItsIconDoes()
+    {
+        GameStart.LoginBonusCampaign(true);
+        try
+        {
+            GameStart.ToField("Ottilde");
+            GameStart.Until(() => EngineLoop.FindActive(Icons + "LoginBonus") != null && EngineLoop.FindActive(Icons + "Achieve") != null, 600, "the login bonus and book icons");
+            Assert.NotNull(EngineLoop.FindActive(Icons + "_loginBonusNotify"));
+            // the achievements opened from the main menu: the book icon goes unclicked
+            GameStart.Tap("UGUI(Clone)/_canvas/MainUI/MainUI/_mainMenu/OnAchievement");
+            GameStart.Tap("UI Root (2D)/AchievementCategoryMenu/m_ScrollBarPanel/m_BarRoot/AchievementCategoryBar");
+            GameStart.Tap("UI Root (2D)/AchievementResult/BackButton");
+            GameStart.Tap("UI Root (2D)/AchievementCategoryMenu/CloseButton");
+            Assert.Null(EngineLoop.FindActive(Icons + "Achieve"));
+            Assert.NotNull(EngineLoop.FindActive(Icons + "_loginBonusNotify"));
+        }
+        finally
+        {
+            GameStart.LoginBonusCampaign(false);
+        }
+    }
+
     /// <summary>The server gives a day's bonus once, counts days in a row and in all, starts the total calendar again
     /// after its last day, and welcomes a character back once after a week away.</summary>
     [Fact]

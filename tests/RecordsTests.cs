@@ -51,6 +51,36 @@ public class RecordsTests
         }
     }
 
+    /// <summary>The Achieve icon clicked while a friend request's icon still tells of news: the panel's mark stays.</summary>
+    [Fact]
+    public void PanelMarkStaysWhileAnotherIconStillTellsOfNews()
+    {
+        GameStart.LoginBonusCampaign(true);
+        try
+        {
+            GameStart.ToField("Torvik");
+            GameStart.Until(() => EngineLoop.FindActive(Icons + "Achieve") != null && EngineLoop.FindActive(Icons + "LoginBonus") != null, 600, "the icons");
+            GameStart.Tap(Icons + "LoginBonus");
+            GameStart.Tap("UI Root (2D)/OkWindowLoginBonusNotify/Button");
+            GameStart.Tap("UI Root (2D)/NotifyLoginContinueWindow/OKButton");
+            GameStart.Tap("UI Root (2D)/OkWindowLoginBonusNotify/Button");
+            GameStart.Tap("UI Root (2D)/NotifyLoginTotalWindow/OKButton");
+            using (var sigvart = new OtherPlayer("Sigvart"))
+            {
+                sigvart.Send(new FrinedAskRequest(Social.Me, "hi"));
+                GameStart.Until(() => EngineLoop.FindActive(Icons + "Apply") != null && EngineLoop.FindActive(Icons + "LoginBonus") == null, 300, "the Apply icon");
+                var mark = EngineLoop.FindActive(Icons + "_normalNotify");
+                GameStart.Tap(Icons + "Achieve");
+                Assert.NotNull(EngineLoop.FindActive("UI Root (2D)/AchievementCategoryMenu"));
+                Assert.True(mark.activeSelf);
+            }
+        }
+        finally
+        {
+            GameStart.LoginBonusCampaign(false);
+        }
+    }
+
     /// <summary>The server clears what a character meets at its checks, tells it once, and gives each reward once.</summary>
     [Fact]
     public void ServerClearsAchievementsByTheirConditionsAndGivesEachRewardOnce()

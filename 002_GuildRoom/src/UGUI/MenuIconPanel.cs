@@ -294,7 +294,8 @@ public class MenuIconPanel : MonoBehaviour
         // 通知中だったとき
         if(icon.notifyMarkEnable ||icon.type == MenuIconDatas.IconKind.LoginBonus)
         {
-            notifyMarkType = iconList.TrueForAll(ico => !ico.notifyMarkEnable) ? InformMarkType.None : InformMarkType.Normal;
+            notifyMarkType = iconList.Exists(ico => ico.type == MenuIconDatas.IconKind.LoginBonus) ? InformMarkType.LoginBonus
+                : (iconList.TrueForAll(ico => !ico.notifyMarkEnable) ? InformMarkType.None : InformMarkType.Normal);
         }
 
         isDirty = true;
@@ -401,8 +402,8 @@ public class MenuIconPanel : MonoBehaviour
         // 通常のマークが出ているときは
         if (notifyMarkType == InformMarkType.Normal)
         {
-            // もしログインボーナスアイコンの見える物がないなら、マーク消す
-            if (iconList.TrueForAll(ico => (!ico.notifyMarkEnable || ico.type != MenuIconDatas.IconKind.LoginBonus)))
+            // もし通知中のアイコンがないなら、マーク消す
+            if (iconList.TrueForAll(ico => !ico.notifyMarkEnable))
             {
                 notifyMarkType = InformMarkType.None;
             }
