@@ -800,7 +800,7 @@ namespace UGUI
 
 			this.DispNumberSet( this.itemInfo.m_itemNum.ToString() );
 			this.isRecoveryInvalid = ShortCutManager.m_inst.IsRecoveryInvalidField && this.itemElement.ItemSubKindId == 13;
-            this.isRecoveryInvalid |= !(SceneManager.currentField != null && SceneManager.currentField.heal_item_use);
+            this.isRecoveryInvalid |= this.itemElement.ItemSubKindId == 13 && !(SceneManager.currentField != null && SceneManager.currentField.heal_item_use);
 
             SetSkillBoostEnable( false );
 			ShortCutManager.m_inst.AllItemUseFlag(false);
