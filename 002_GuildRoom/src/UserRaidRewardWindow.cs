@@ -226,7 +226,11 @@ public class UserRaidRewardWindow : UiPanelControl
 		{
 			if (itemInfos[i].id > 0)
 			{
-				weight += GlobalResources.GLOBAL_RESOURCES.itemData.find(itemInfos[i].id).weight;
+				ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(itemInfos[i].id);
+				if (itemElement != null)
+				{
+					weight += itemElement.weight;
+				}
 			}
 		}
 		return weight;
