@@ -259,7 +259,7 @@ public class WWWUtil
 		}
 		yield return new WaitWhile (() => { return wnd; });
 
-		dst (false);
+		dst (!interruption && error_text == null);
 		yield break;
 	}
 
