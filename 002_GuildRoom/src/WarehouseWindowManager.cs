@@ -260,8 +260,8 @@ public class WarehouseWindowManager : MonoBehaviour
 		m_TextDict[24] = StringTable.GetStringTable(StringTable.TableData.WAREHOUSE_DRAWERMAIN_WAREHOUSE); //"倉庫"
 		m_TextDict[15] = StringTable.GetStringTable(StringTable.TableData.WAREHOUSE_DRAWERMAIN_CATEGORY); //"カテゴリ"
 		m_TextDict[16] = StringTable.GetStringTable(StringTable.TableData.WAREHOUSE_DRAWERMAIN_ALL); //"すべて"
-		m_TextDict[18] = StringTable.GetStringTable(StringTable.TableData.WAREHOUSE_DRAWERMAIN_RESS); //"素材"
-		m_TextDict[17] = StringTable.GetStringTable(StringTable.TableData.WAREHOUSE_DRAWERMAIN_EQ); //"装備"
+		m_TextDict[17] = StringTable.GetStringTable(StringTable.TableData.WAREHOUSE_DRAWERMAIN_RESS); //"素材"
+		m_TextDict[18] = StringTable.GetStringTable(StringTable.TableData.WAREHOUSE_DRAWERMAIN_EQ); //"装備"
 		m_TextDict[21] = StringTable.GetStringTable(StringTable.TableData.WAREHOUSE_DRAWERMAIN_COLLECTION); //"収集品"
 		m_TextDict[22] = StringTable.GetStringTable(StringTable.TableData.WAREHOUSE_AV_WEAPON); //"武器(装飾品)"
 		m_TextDict[23] = StringTable.GetStringTable(StringTable.TableData.WAREHOUSE_AV_ARMOR);//"防具(装飾品)
@@ -309,8 +309,8 @@ public class WarehouseWindowManager : MonoBehaviour
 		m_TextDict[43] = StringTable.GetStringTable(StringTable.TableData.PARTY_ITEM_EQ_CAN_SEX); // equip sex
 		m_TextDict[58] = StringTable.GetStringTable(StringTable.TableData.PARTY_ITEM_MALE); // male
 		m_TextDict[59] = StringTable.GetStringTable(StringTable.TableData.PARTY_ITEM_FEMALE); // female
-		m_TextDict[61] = StringTable.GetStringTable(StringTable.TableData.PARTY_ITEM_STACK); // stack
-		m_TextDict[60] = StringTable.GetStringTable(StringTable.TableData.PARTY_ITEM_WEIGHT); // weight
+		m_TextDict[60] = StringTable.GetStringTable(StringTable.TableData.PARTY_ITEM_STACK); // stack
+		m_TextDict[61] = StringTable.GetStringTable(StringTable.TableData.PARTY_ITEM_WEIGHT); // weight
 		m_TextDict[49] = StringTable.GetStringTable(StringTable.TableData.PARTY_ITEM_HEAD); // head
 		m_TextDict[50] = StringTable.GetStringTable(StringTable.TableData.PARTY_ITEM_TOPS); // tops
 		m_TextDict[51] = StringTable.GetStringTable(StringTable.TableData.PARTY_ITEM_BOTTOMS); // botoms
@@ -459,7 +459,7 @@ public class WarehouseWindowManager : MonoBehaviour
 				break;
 
 			case ServerApiResult.OTHER:
-				okw.SetText(m_TextDict[(int)TEXT_KEY.DPCD_TITLE], m_TextDict[(int)TEXT_KEY.DRCD_STACKOVER_MSG]);
+				okw.SetText(m_TextDict[(int)TEXT_KEY.DPCD_TITLE], m_TextDict[(int)TEXT_KEY.DPCD_FAIL_MSG]);
 				break;
 
 			case ServerApiResult.NOT_EXSIST:
