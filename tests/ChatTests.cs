@@ -67,6 +67,24 @@ public class ChatTests
     }
 
     [Fact]
+    public void SortingTheWhisperListFromItsLastPageShowsAWholeFirstPage()
+    {
+        GameStart.ToField("Ulrike");
+        var friendNos = (System.Collections.Generic.List<int>)GameStart.Field(GameStart.Characters.Cast<object>().Single(), "friendNos");
+        for (int i = 1; i <= 11; i++)
+            using (var other = new OtherPlayer("Hushed" + i))
+                GameStart.Locked(() => friendNos.Add(other.CharacterNo));
+        Social.OpenMenu("OnWhisper");
+        var window = Object.FindObjectOfType<WisperChatExec>();
+        GameStart.Tap("UI Root (2D)/WisperChatWindow/RightPageButton");
+        Assert.Equal("Page 2/2", ((UILabel)GameStart.Field(window, "m_pageLabel")).text);
+        GameStart.Tap("UI Root (2D)/WisperChatWindow/m_SortPullDownButton/m_ButtonLabel");
+        GameStart.Tap("UI Root (2D)/WisperChatWindow/m_SortPullDownButton/m_ListRoot/Name");
+        Assert.Equal("Page 1/2", ((UILabel)GameStart.Field(window, "m_pageLabel")).text);
+        Assert.Equal(10, Object.FindObjectsOfType<WisperFriendBar>().Count(b => b.gameObject.activeInHierarchy));
+    }
+
+    [Fact]
     public void AnEmotionOfTheMenuIsShownToBothPlayers()
     {
         GameStart.ToField("Emil");

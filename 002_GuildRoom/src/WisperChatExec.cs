@@ -2,8 +2,8 @@
  * Runs the whisper window. On start it fetches the friend list behind a connecting dialog, orders
  * it online-first and then by latest login, and shows it ten bars per page in a draggable grid.
  * Clicking a bar calls SelectFriend here, which highlights that friend and, if a real message has
- * been typed, enables the send button. Sorting reorders the shared friendInfo array and rebinds
- * the existing bars, while paging rebuilds them. Sending goes through the injected
+ * been typed, enables the send button. Sorting reorders the shared friendInfo array and returns
+ * to page 1; sorting and paging both rebuild the bars. Sending goes through the injected
  * IChatMessageSender only when the friend is online, and the recipient is stored in the game's
  * chat data so the next window opens with that friend preselected and scrolled into view.
  */
@@ -448,6 +448,8 @@ public class WisperChatExec : UiPanelControl
 		}
 
 		friendInfo = list.ToArray();
+		LabelUpdate();
+		CreateExec();
 		UpdateBar();
 	}
 
