@@ -10,6 +10,16 @@ public class FieldTests
         for (int i = 0; i < n; i++) { EngineLoop.Frame(); System.Threading.Thread.Sleep(3); }
     }
 
+    /// <summary>The avatars made on the way to the field leave none of their parts in the hidden workspace where
+    /// they are put together.</summary>
+    [Fact]
+    public void AvatarsMadeLeaveNoPartsInTheirWorkspace()
+    {
+        GameStart.ToField("Wenzel");
+        var workspace = (GameObject)typeof(avatargen).GetField("m_workingSpace", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+        Assert.Equal(0, workspace.transform.childCount);
+    }
+
     [Fact]
     public void PlayerWalksByTheStickAndMeetsAnotherPlayer()
     {

@@ -88,7 +88,7 @@ private static System.Collections.IEnumerator AvatarGenerateTask(System.Action<G
 		long item_id = ava.tops_id_org > 0 ? ava.tops_id_org : AvatarUtilBase.GetDefaultTopsId(ava.sex_no);
 
 		var item = GlobalResources.GLOBAL_RESOURCES.itemData.find((int)item_id);
-		string path = item.GetModelPath(ava.sex_no);
+		string path = item != null ? item.GetModelPath(ava.sex_no) : null;
 
 		if (path != null)
 		{
@@ -198,7 +198,7 @@ private static System.Collections.IEnumerator AvatarGenerateTask(System.Action<G
 
 		isHairWigDisp = isHairWigDisp && (item == null ? true : item.isHairWigDisp);
 
-		string path = item.GetModelPath(ava.sex_no);
+		string path = item != null ? item.GetModelPath(ava.sex_no) : null;
 
 		if(path != null && toolType != 1 && toolType != 2){
 			yield return AssetBundleManager.LoadResourceStart(
@@ -353,7 +353,7 @@ private static System.Collections.IEnumerator AvatarGenerateTask(System.Action<G
 	// 右手.
 	if(ava.rightweapon_id_org != 0 && string.IsNullOrEmpty(error_text)){
 		var item = GlobalResources.GLOBAL_RESOURCES.itemData.find(ava.rightweapon_id_org);
-		string path = item.GetModelPath(ava.sex_no);
+		string path = item != null ? item.GetModelPath(ava.sex_no) : null;
 		if(path != null){
 			yield return AssetBundleManager.LoadResourceStart(
 				(error_text2, mPrefab) => {
@@ -567,6 +567,10 @@ public static System.Collections.IEnumerator AvatarMerge(System.Action<GameObjec
 
 		if (sourceSmr.Count == 0)
 		{
+			foreach (var etcObj in new GameObject[] { rightObj, leftObj, acc1Obj, acc2Obj, acc3Obj, acc4Obj })
+			{
+				if (etcObj) { GameObject.Destroy(etcObj); }
+			}
 			baseGO.transform.parent = null;
 			dest(baseGO, ava);
 			yield break;
@@ -587,20 +591,23 @@ public static System.Collections.IEnumerator AvatarMerge(System.Action<GameObjec
 		{
 			SkinnedMeshRenderer smr = sourceSmr[i];
 
-			int numBone = smr.sharedMesh.bindposes.Length;
-			for (int b = 0; b < numBone; ++b) {
-				var boneIndex = 0;
+			for (int s = 0; s < smr.sharedMesh.subMeshCount; s++)
+			{
+				int numBone = smr.sharedMesh.bindposes.Length;
+				for (int b = 0; b < numBone; ++b) {
+					var boneIndex = 0;
 
-				var boneName = b < smr.bones.Length ? smr.bones[b].name : "DummyBoneName";
-				boneNameDic.TryGetValue(boneName, out boneIndex);
+					var boneName = b < smr.bones.Length ? smr.bones[b].name : "DummyBoneName";
+					boneNameDic.TryGetValue(boneName, out boneIndex);
 
-				combinedBones.Add(baseGOBones[boneIndex]);
+					combinedBones.Add(baseGOBones[boneIndex]);
+				}
+
+				CombineInstance ci = new CombineInstance();
+				ci.mesh = smr.sharedMesh;
+				ci.subMeshIndex = s;
+				combineInstances.Add(ci);
 			}
-
-			CombineInstance ci = new CombineInstance();
-			ci.mesh = smr.sharedMesh;
-			ci.subMeshIndex = 0;
-			combineInstances.Add(ci);
 		}
 
 		yield return null;
