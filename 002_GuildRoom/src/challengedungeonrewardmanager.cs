@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class ChallengeDungeonRewardManager : MonoBehaviour
@@ -22,6 +23,7 @@ public class ChallengeDungeonRewardManager : MonoBehaviour
 	private NPCElement m_RewardBoxNpcEle;
 	private ChallengeDungeonFloorElement[] m_CDFloorElements;
 	private DateTime m_PrevInfoTime;
+	private bool m_IsCreatingBox;
 
 	private float m_RowSpaceY;
 	private int m_FloorFieldNo;
@@ -84,9 +86,9 @@ public class ChallengeDungeonRewardManager : MonoBehaviour
 		if (ea_sp == null) { return; }
 		var space_value = ea_sp.value[0].Split(',');
 
-		m_BoxSpace.x = float.Parse(space_value[0]);
-		m_BoxSpace.y = float.Parse(space_value[1]);
-		m_BoxSpace.z = float.Parse(space_value[2]);
+		m_BoxSpace.x = float.Parse(space_value[0], CultureInfo.InvariantCulture);
+		m_BoxSpace.y = float.Parse(space_value[1], CultureInfo.InvariantCulture);
+		m_BoxSpace.z = float.Parse(space_value[2], CultureInfo.InvariantCulture);
 	}
 
 	private void Update()
@@ -106,13 +108,16 @@ public class ChallengeDungeonRewardManager : MonoBehaviour
 				m_RewardInfos = arg1.infoS;
 			}
 		);
-		yield return CreateRewardBoxNpc();
+		yield return StartCoroutine(CreateRewardBoxNpc());
 
 		m_PrevInfoTime = DateTime.Now;
 	}
 
 	public IEnumerator CreateRewardBoxNpc()
 	{
+		while (m_IsCreatingBox) { yield return null; }
+		m_IsCreatingBox = true;
+
 		var center_pos = Vector3.zero;
 		var fs = FieldSpecials.Find(GlobalResources.GLOBAL_RESOURCES.fieldSpecialInfoList, FieldSpecialInfo.FieldSpecialType.CHALLE_DUN_REWARD_BOX, m_FloorFieldNo);
 		if (fs != null) { center_pos = fs.Value.pos; }
@@ -157,6 +162,7 @@ public class ChallengeDungeonRewardManager : MonoBehaviour
 				);
 			}
 		}
+		m_IsCreatingBox = false;
 	}
 
 	private ChallengeItemListResponse.BoxInfo? GetRewardInfo(int f_id)
@@ -238,11 +244,11 @@ public class ChallengeDungeonRewardManager : MonoBehaviour
 		var m_RowSpaceY = 0.0f;
 
 		ConstElement cons = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.CHALLE_DUN_REWARD_SPACE_X);
-		if (cons != null) { m_BoxSpaceX = float.Parse(cons.value[0]); }
+		if (cons != null) { m_BoxSpaceX = float.Parse(cons.value[0], CultureInfo.InvariantCulture); }
 		cons = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.CHALLE_DUN_REWARD_SPACE_Z);
-		if (cons != null) { m_BoxSpaceZ = float.Parse(cons.value[0]); }
+		if (cons != null) { m_BoxSpaceZ = float.Parse(cons.value[0], CultureInfo.InvariantCulture); }
 		cons = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.CHALLE_DUN_REWARD_SPACE_Y);
-		if (cons != null) { m_RowSpaceY = float.Parse(cons.value[0]); }
+		if (cons != null) { m_RowSpaceY = float.Parse(cons.value[0], CultureInfo.InvariantCulture); }
 
 		var rewardBoxNpcEle = GlobalResources.GLOBAL_RESOURCES.npcData.find(637);
 		for (var i = 0; i < row_num; i++)
