@@ -96,10 +96,7 @@ public class WarehouseCountOnlyWindow : UiPanelControl
         m_itemBar.SetItemInfo(m_item);
 
         m_upButton.SetActive(false);
-        if(bag.itemCount > 1)
-        {
-            m_downButton.SetActive(true);
-        }
+        m_downButton.SetActive(m_itemCount > 1);
 
         m_type = type;
 
@@ -250,7 +247,7 @@ public class WarehouseCountOnlyWindow : UiPanelControl
             if (inputNum <= 1)
             {
                 inputNum = 1;
-                m_upButton.SetActive(true);
+                m_upButton.SetActive(m_maxStack > 1);
                 m_downButton.SetActive(false);
             }
             else if (inputNum >= m_maxStack)
