@@ -98,7 +98,7 @@ partial class GameState
     bool FitsInBag(Character c, int itemNo, int amount)
     {
         int index = c.bag.FindIndex(b => b.itemNo == itemNo);
-        if (index >= 0) return c.bag[index].itemCount + amount <= MaxStack(itemNo);
+        if (index >= 0 && Stacks(itemNo)) return c.bag[index].itemCount + amount <= MaxStack(itemNo);
         return c.bag.Count < BagCapacity && amount <= MaxStack(itemNo);
     }
 
