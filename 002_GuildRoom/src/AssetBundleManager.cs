@@ -12,6 +12,7 @@ using UnityEngine.SceneManagement;
 #endif
 using System.Diagnostics;
 using System.Text.RegularExpressions;
+using System.Globalization;
 using Debug = UnityEngine.Debug;
 
 public class AssetBundleManager : MonoBehaviour
@@ -113,7 +114,7 @@ public class AssetBundleManager : MonoBehaviour
     {
         Regex regex = new Regex(@"\d.\d");
         Match match = regex.Match(Application.unityVersion);
-        return float.Parse(match.Value);
+        return float.Parse(match.Value, CultureInfo.InvariantCulture);
     }
 
     public enum LOAD_PRIORITY
