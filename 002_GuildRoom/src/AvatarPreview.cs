@@ -9,6 +9,7 @@
  * and it plays up to three motions in sequence. Awake must run before anything else, because it
  * records the camera defaults that every reset restores.
  */
+using System.Globalization;
 using UnityEngine;
 
 //----------------------------------------------------------------------------
@@ -330,7 +331,7 @@ public class AvatarPreview : UiPanelControl
         // throws if that text is not a number.
         if (constEle != null)
         {
-            m_emotionEndTime = float.Parse(constEle.value[0]);
+            m_emotionEndTime = float.Parse(constEle.value[0], CultureInfo.InvariantCulture);
         }
 
         // The clip range is set after the defaults are captured, so resets never change it.
