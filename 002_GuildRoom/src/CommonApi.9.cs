@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 
  
 public partial class CommonApi : CommonUtil
@@ -845,7 +846,7 @@ public partial class CommonApi : CommonUtil
         
 		if(constElement != null && !string.IsNullOrEmpty(constElement.value[0]))
 		{
-            if(!float.TryParse(constElement.value[0] , out _sale_day))    _sale_day = 70f;
+            if(!float.TryParse(constElement.value[0] , NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out _sale_day))    _sale_day = 70f;
 		}
 
         int _base_cost = rental_gp_par_day * rental_day;
