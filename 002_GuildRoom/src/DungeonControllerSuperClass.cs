@@ -10,6 +10,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using Designer;
 using UGUI;
 using UnityEngine;
@@ -259,11 +260,11 @@ public abstract class DungeonControllerSuperClass : MonoBehaviour
 				{
 					bgmInitVolumeRate = SoundManager.inst.volumeRate;
 					ConstElement fadeVolumeRate = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.BOSS_WARNING_BGM_VOLUME_CUT_RATE);
-					float TargetVolume = fadeVolumeRate != null ? float.Parse(fadeVolumeRate.value[0])
+					float TargetVolume = fadeVolumeRate != null ? float.Parse(fadeVolumeRate.value[0], CultureInfo.InvariantCulture)
 						: 0.5f;
 
 					ConstElement fadeVolumeTime = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.BOSS_WARNING_BGM_VOLUME_FADE_TIME);
-					float fadeTime = fadeVolumeTime != null ? float.Parse(fadeVolumeTime.value[0])
+					float fadeTime = fadeVolumeTime != null ? float.Parse(fadeVolumeTime.value[0], CultureInfo.InvariantCulture)
 						: 0.5f;
 
 					StartCoroutine(FadeBGMTask(false, bgmInitVolumeRate * TargetVolume, fadeTime));
