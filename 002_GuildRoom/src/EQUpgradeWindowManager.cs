@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class EQUpgradeWindowManager : MonoBehaviour
@@ -467,7 +468,7 @@ public class EQUpgradeWindowManager : MonoBehaviour
 		var astra_mag = GlobalResources.GLOBAL_RESOURCES.constData.Find("BuildupCostAstraMagnification");
 		if (astra_mag != null)
 		{
-			float.TryParse(astra_mag.value[0], out m_astra_magnification);
+			float.TryParse(astra_mag.value[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out m_astra_magnification);
 		}
 
 		m_useNewFilterSort = SortFilterUtil.IsEnableUseNewFilterSort(GameConstants.USE_NEW_SORT_FILTER_EQ_UPG_ITEM_SELECT);
