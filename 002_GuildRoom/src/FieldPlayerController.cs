@@ -14,6 +14,7 @@ using System;
 using System.Collections;
 using UnityEngine.AI;
 using System.Collections.Generic;
+using System.Globalization;
 using Avabel.AutoGuide;
 
 using UnityEngine;
@@ -1406,7 +1407,7 @@ public class FieldPlayerController : MonoBehaviour
             if (scaleAddUpperLimit == null)
             {
                 var ele = GlobalResources.GLOBAL_RESOURCES.constData.Find("AvatarScaleUpperLimit");
-                scaleAddUpperLimit = (ele == null) ? 0f : float.Parse(ele.value[0]) / 100f;
+                scaleAddUpperLimit = (ele == null) ? 0f : float.Parse(ele.value[0], CultureInfo.InvariantCulture) / 100f;
             }
             return scaleAddUpperLimit.Value;
         }
@@ -1418,7 +1419,7 @@ public class FieldPlayerController : MonoBehaviour
             if (scaleAddLowerLimit == null)
             {
                 ConstElement ele = GlobalResources.GLOBAL_RESOURCES.constData.Find("AvatarScaleLowerLimit");
-                scaleAddLowerLimit = (ele == null) ? 0f : float.Parse(ele.value[0]) / 100f;
+                scaleAddLowerLimit = (ele == null) ? 0f : float.Parse(ele.value[0], CultureInfo.InvariantCulture) / 100f;
             }
             return scaleAddLowerLimit.Value;
         }
