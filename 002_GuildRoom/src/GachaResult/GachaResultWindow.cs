@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
+using System.Globalization;
 using PaidShop;
 using UGUI;
 using UnityEngine;
@@ -559,10 +560,10 @@ namespace GachaResult
 					string[] array = text.Split('+');
 					float num = 0f;
 					float num2 = 0f;
-					if (array.Length != 0 && float.TryParse(array[0], out num))
+					if (array.Length != 0 && float.TryParse(array[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num))
 					{
 					}
-					if (array.Length > 1 && float.TryParse(array[1], out num2))
+					if (array.Length > 1 && float.TryParse(array[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num2))
 					{
 					}
 					return Mathf.FloorToInt(num + num2);
@@ -572,10 +573,10 @@ namespace GachaResult
 					string[] array2 = text.Split('-');
 					float num3 = 0f;
 					float num4 = 0f;
-					if (array2.Length != 0 && float.TryParse(array2[0], out num3))
+					if (array2.Length != 0 && float.TryParse(array2[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num3))
 					{
 					}
-					if (array2.Length > 1 && float.TryParse(array2[1], out num4))
+					if (array2.Length > 1 && float.TryParse(array2[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num4))
 					{
 					}
 					return Mathf.FloorToInt(num3 - num4);
@@ -585,10 +586,10 @@ namespace GachaResult
 					string[] array3 = text.Split('*');
 					float num5 = 0f;
 					float num6 = 0f;
-					if (array3.Length != 0 && float.TryParse(array3[0], out num5))
+					if (array3.Length != 0 && float.TryParse(array3[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num5))
 					{
 					}
-					if (array3.Length > 1 && float.TryParse(array3[1], out num6))
+					if (array3.Length > 1 && float.TryParse(array3[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num6))
 					{
 					}
 					return Mathf.FloorToInt(num5 * num6);
@@ -598,10 +599,10 @@ namespace GachaResult
 					string[] array4 = text.Split('/');
 					float num7 = 0f;
 					float num8 = 0f;
-					if (array4.Length != 0 && float.TryParse(array4[0], out num7))
+					if (array4.Length != 0 && float.TryParse(array4[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num7))
 					{
 					}
-					if (array4.Length > 1 && float.TryParse(array4[1], out num8))
+					if (array4.Length > 1 && float.TryParse(array4[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num8))
 					{
 					}
 					return Mathf.FloorToInt(num7 / num8);
