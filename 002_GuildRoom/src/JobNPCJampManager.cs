@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -201,26 +202,26 @@ public class JobNPCJampManager
 		if (fieldNo == FieldSpecialInfo.SystemFieldLoby.fieldId)
 		{
 			string[] temp = GlobalResources.GLOBAL_RESOURCES.constData.Find(JOB_NPC_JAMP_ENTRANCE_ONE).value[1].Split(',');
-			vec.x = float.Parse(temp[0]);
-			vec.y = float.Parse(temp[1]);
-			vec.z = float.Parse(temp[2]);
-			vec.w = float.Parse(temp[3]);
+			vec.x = float.Parse(temp[0], CultureInfo.InvariantCulture);
+			vec.y = float.Parse(temp[1], CultureInfo.InvariantCulture);
+			vec.z = float.Parse(temp[2], CultureInfo.InvariantCulture);
+			vec.w = float.Parse(temp[3], CultureInfo.InvariantCulture);
 		}
 		else if (fieldNo == FieldSpecialInfo.SystemFieldLobyB.fieldId)
 		{
 			string[] temp = GlobalResources.GLOBAL_RESOURCES.constData.Find(JOB_NPC_JAMP_ENTRANCE_TWO).value[1].Split(',');
-			vec.x = float.Parse(temp[0]);
-			vec.y = float.Parse(temp[1]);
-			vec.z = float.Parse(temp[2]);
-			vec.w = float.Parse(temp[3]);
+			vec.x = float.Parse(temp[0], CultureInfo.InvariantCulture);
+			vec.y = float.Parse(temp[1], CultureInfo.InvariantCulture);
+			vec.z = float.Parse(temp[2], CultureInfo.InvariantCulture);
+			vec.w = float.Parse(temp[3], CultureInfo.InvariantCulture);
 		}
 		else if (fieldNo == FieldSpecialInfo.SystemFieldLobyC.fieldId)
 		{
 			string[] temp = GlobalResources.GLOBAL_RESOURCES.constData.Find(JOB_NPC_JAMP_ENTRANCE_THREE).value[1].Split(',');
-			vec.x = float.Parse(temp[0]);
-			vec.y = float.Parse(temp[1]);
-			vec.z = float.Parse(temp[2]);
-			vec.w = float.Parse(temp[3]);
+			vec.x = float.Parse(temp[0], CultureInfo.InvariantCulture);
+			vec.y = float.Parse(temp[1], CultureInfo.InvariantCulture);
+			vec.z = float.Parse(temp[2], CultureInfo.InvariantCulture);
+			vec.w = float.Parse(temp[3], CultureInfo.InvariantCulture);
 		}
 
 		return vec;
