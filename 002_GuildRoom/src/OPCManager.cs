@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class OPCManager : MonoBehaviour, IEnumerable<FieldPlayerController>
@@ -90,7 +91,7 @@ public class OPCManager : MonoBehaviour, IEnumerable<FieldPlayerController>
         maxElm = GlobalResources.GLOBAL_RESOURCES.constData.Find("MaxPvpDistance");
         if (maxElm != null)
         {
-            MAX_PVP_DRAW_DISTANCE = float.Parse(maxElm.value[0]);
+            MAX_PVP_DRAW_DISTANCE = float.Parse(maxElm.value[0], CultureInfo.InvariantCulture);
             maxElm = null;
         }
 
