@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UGUI;
 
@@ -92,7 +93,7 @@ public class PickupEventListBanner : MonoBehaviour
             return;
 
         float sizeTemp = 0f;
-        if(float.TryParse(setSize, out sizeTemp))
+        if(float.TryParse(setSize, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out sizeTemp))
         {
             float originalScale = textLabel.transform.localScale.y;
             textLabel.transform.SetLocalScaleX(sizeTemp);
