@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UGUI;
 
@@ -166,7 +167,7 @@ public class  PickupEventWindow : UiPanelControl
             return;
         // サイズ取得
         float   size = 0f;
-        if(float.TryParse(setSize, out size)) {
+        if(float.TryParse(setSize, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out size)) {
             float   defaultSize = this.titleLabel.transform.localScale.y;
             this.titleLabel.transform.SetLocalScaleX(size);
             this.titleLabel.transform.SetLocalScaleY(size);
