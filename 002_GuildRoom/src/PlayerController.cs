@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 using UGUI;
 using UnityEngine;
 
@@ -302,7 +303,7 @@ public class PlayerController : FieldPlayerController
 
         ConstElement ele = GlobalResources.GLOBAL_RESOURCES.constData.Find("CoolTimeAdjustRate");
         if (ele != null) {
-            COOLTIME_ADJUST_RATE = float.Parse(ele.value[0]);
+            COOLTIME_ADJUST_RATE = float.Parse(ele.value[0], CultureInfo.InvariantCulture);
         }
 
         this.autoGuideController = gameObject.AddComponent<AutoGuidePlayerController>();
