@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 using UGUI;
 using UnityEngine;
 using UnityEngine.UI;
@@ -127,7 +128,7 @@ namespace ShopLineup {
 
             ConstElement constElement = GlobalResources.GLOBAL_RESOURCES.constData.Find(CONST_EMO_START_TIME);
             if (constElement != null) {
-                float.TryParse(constElement.value[0], out emotionStartTime);
+                float.TryParse(constElement.value[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out emotionStartTime);
             }
             constElement = GlobalResources.GLOBAL_RESOURCES.constData.Find(CONST_MYROOM_SIZE);
             if (constElement != null) {
@@ -1015,10 +1016,10 @@ namespace ShopLineup {
                     float x         = 0;
                     float y         = 0;
 
-                    if (temp.Length > 0 && Single.TryParse(temp[0], out x)) {
+                    if (temp.Length > 0 && Single.TryParse(temp[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out x)) {
 
                     }
-                    if (temp.Length > 1 && Single.TryParse(temp[1], out y)) {
+                    if (temp.Length > 1 && Single.TryParse(temp[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out y)) {
 
                     }
                     return Mathf.FloorToInt(x + y);
@@ -1030,10 +1031,10 @@ namespace ShopLineup {
                     float x         = 0;
                     float y         = 0;
 
-                    if (temp.Length > 0 && Single.TryParse(temp[0], out x)) {
+                    if (temp.Length > 0 && Single.TryParse(temp[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out x)) {
 
                     }
-                    if (temp.Length > 1 && Single.TryParse(temp[1], out y)) {
+                    if (temp.Length > 1 && Single.TryParse(temp[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out y)) {
 
                     }
                     return Mathf.FloorToInt(x - y);
@@ -1045,10 +1046,10 @@ namespace ShopLineup {
                     float x         = 0;
                     float y         = 0;
 
-                    if (temp.Length > 0 && Single.TryParse(temp[0], out x)) {
+                    if (temp.Length > 0 && Single.TryParse(temp[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out x)) {
 
                     }
-                    if (temp.Length > 1 && Single.TryParse(temp[1], out y)) {
+                    if (temp.Length > 1 && Single.TryParse(temp[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out y)) {
 
                     }
                     return Mathf.FloorToInt(x * y);
@@ -1060,10 +1061,10 @@ namespace ShopLineup {
                     float x         = 0;
                     float y         = 0;
 
-                    if (temp.Length > 0 && Single.TryParse(temp[0], out x)) {
+                    if (temp.Length > 0 && Single.TryParse(temp[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out x)) {
 
                     }
-                    if (temp.Length > 1 && Single.TryParse(temp[1], out y)) {
+                    if (temp.Length > 1 && Single.TryParse(temp[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out y)) {
 
                     }
                     return Mathf.FloorToInt(x / y);
