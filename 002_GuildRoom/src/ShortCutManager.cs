@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 
 using UnityEngine;
 using UnityEngine.Events;
@@ -282,25 +283,25 @@ public class ShortCutManager : MonoBehaviour
 		var element = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.ITEM_USED_COOL_TIME);
 		if (element != null)
 		{
-			m_ItemUsedCoolTime = float.Parse(element.value[0]);
+			m_ItemUsedCoolTime = float.Parse(element.value[0], CultureInfo.InvariantCulture);
 		}
 
 		element = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.PV_ITEM_USED_COOL_TIME);
 		if (element != null)
 		{
-			m_PvItemUsedCoolTime = float.Parse(element.value[0]);
+			m_PvItemUsedCoolTime = float.Parse(element.value[0], CultureInfo.InvariantCulture);
 		}
 
 		element = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.SIEGE_ITEM_USED_COOL_TIME);
 		if (element != null)
 		{
-			m_SiegeItemUsedCoolTime = float.Parse(element.value[0]);
+			m_SiegeItemUsedCoolTime = float.Parse(element.value[0], CultureInfo.InvariantCulture);
 		}
 
 		element = GlobalResources.GLOBAL_RESOURCES.constData.Find(GameConstants.SHORTCUT_EQUIP_COOL_TIME);
 		if (element != null)
 		{
-			m_ShortCutEquipCoolTime = float.Parse(element.value[0]);
+			m_ShortCutEquipCoolTime = float.Parse(element.value[0], CultureInfo.InvariantCulture);
 		}
 
 		m_NormalShortcutPageMax = CommonApi.LoadShortcutPage();		// 保存されているショートカットバー最大数を読み込む
