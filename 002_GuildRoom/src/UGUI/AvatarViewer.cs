@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using System;
+using System.Globalization;
 
 namespace UGUI
 {
@@ -204,7 +205,7 @@ namespace UGUI
             ResetModelTransform();
             LightsActive = false;
             ConstElement constEle = GlobalResources.GLOBAL_RESOURCES.constData.Find( CONST_EMO_ENDTIME );
-            if( constEle != null ) emotionLatency = float.Parse(constEle.value[0]);
+            if( constEle != null ) emotionLatency = float.Parse(constEle.value[0], CultureInfo.InvariantCulture);
 
         }
 
