@@ -2,6 +2,7 @@
 // Title : フィールドプレイヤー管理クラス(MyPlayer, NPC, OPC, MOB)
 // -------------------------------------------------------------------------
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 
@@ -50,7 +51,7 @@ public class FieldPlayerManager : MonoBehaviour
         shadow = GlobalResources.GLOBAL_RESOURCES.constData.Find("ShadowDrawDistance");
         if (shadow != null)
         {
-            SHADOW_DRAW_DISTANCE = float.Parse(shadow.value[0]);
+            SHADOW_DRAW_DISTANCE = float.Parse(shadow.value[0], CultureInfo.InvariantCulture);
         }
     }
 
