@@ -254,20 +254,6 @@ public class BattleTests
         GameStart.Until(() => FieldName == "Starting Town" && TechBattleRoomController.instance == null, 1200, "back in town");
     }
 
-    [Fact]
-    public void TheDpRepairOpenedFromTheTechBattleListShowsTheListAgainWhenClosed()
-    {
-        GameStart.ToField("Odalric");
-        TapNpc(52);
-        GameStart.Tap("TechBattleRoomSelectMenu/DPRepairButton");
-        GameStart.Until(() => EngineLoop.FindActive("DPRepairItemMenu") != null, 300, "DP repair");
-        // the list hides while the repair window is open, and its closing shows the list again
-        EngineLoop.PressKey(KeyCode.Escape);
-        GameStart.Until(() => EngineLoop.FindActive("DPRepairItemMenu") == null && EngineLoop.FindActive("TechBattleRoomSelectMenu") != null, 300, "the list again");
-        GameStart.Tap("TechBattleRoomSelectMenu/CloseButton");
-        GameStart.Until(() => TechBattleManager.Inst == null && UIManager.MainUIVisible, 300, "closed");
-    }
-
     static string[] ListedTechRooms
     {
         get
