@@ -336,6 +336,22 @@ public class SyvoDexDepositWindow : UiPanelControl
             PlayerController.inst.playerStatus.UpdateStatus(obj);
         }, new ChrStatRequestPacket());
 
+        ReloadList();
+
+        // scrollHold is true so UpdateBar puts the cursor back near m_SelectBagPegeNum instead of
+        // on the first bar.
+        UpdateBar(true);
+
+        m_CategoryButtonObj.GetComponent<Collider>().enabled = true;
+        m_isUpdateInfo = false;
+        CommonUtilBase.DeleteConnectDialog();
+    }
+    /// <summary>
+    /// Rebuilds m_SelectList through the filter settings when the sort/filter category is active,
+    /// otherwise by category and sort kind, clamps the page and clears the selection.
+    /// </summary>
+    private void ReloadList()
+    {
         if (m_useNewFilterSort && m_NowDispKind == SyvoDexUIManager.ItemKind.SORT_FILTER)
         {
             CreateFilterList();
@@ -366,14 +382,6 @@ public class SyvoDexDepositWindow : UiPanelControl
         }
         m_SelectBar = null;
         m_SelectBag = null;
-
-        // scrollHold is true so UpdateBar puts the cursor back near m_SelectBagPegeNum instead of
-        // on the first bar.
-        UpdateBar(true);
-
-        m_CategoryButtonObj.GetComponent<Collider>().enabled = true;
-        m_isUpdateInfo = false;
-        CommonUtilBase.DeleteConnectDialog();
     }
     private void CreateBar()
     {
@@ -1087,28 +1095,7 @@ public class SyvoDexDepositWindow : UiPanelControl
                     // page.
                     StartCoroutine(manager.ItemDepositTask(m_SelectBag.Value, () =>
                     {
-                        if (m_useNewFilterSort && m_NowDispKind == SyvoDexUIManager.ItemKind.SORT_FILTER)
-                        {
-                            CreateFilterList();
-                        }
-                        else
-                        {
-                            m_SelectList = manager.GetItemBagInfos(m_NowDispKind);
-                            SortFilterUtil.ExecSortItem(
-                                ref m_SelectList, m_NowSortKind
-                            );
-                        }
-                        m_BarPageCtrl.CalcMaxPage(m_SelectList.Count, MAX_BAR_COUNT);
-                        if (m_BarPageCtrl.NowPage > m_BarPageCtrl.MaxPage)
-                        {
-                            m_BarPageCtrl.NowPage = m_BarPageCtrl.MaxPage;
-                        }
-                        if (m_SelectBar != null)
-                        {
-                            m_SelectBar.ChangeColor(false);
-                        }
-                        m_SelectBar = null;
-                        m_SelectBag = null;
+                        ReloadList();
                         UpdateBar();
                     }));
                 }
