@@ -565,9 +565,10 @@ public static System.Collections.IEnumerator AvatarMerge(System.Action<GameObjec
 			}
 		}
 
+		var etcObjS = new GameObject[] { rightObj, leftObj, acc1Obj, acc2Obj, acc3Obj, acc4Obj };
 		if (sourceSmr.Count == 0)
 		{
-			foreach (var etcObj in new GameObject[] { rightObj, leftObj, acc1Obj, acc2Obj, acc3Obj, acc4Obj })
+			foreach (var etcObj in etcObjS)
 			{
 				if (etcObj) { GameObject.Destroy(etcObj); }
 			}
@@ -661,7 +662,6 @@ public static System.Collections.IEnumerator AvatarMerge(System.Action<GameObjec
 		mergeTarget.gameObject.layer = AvabelLayerMask.inst.RECEIVE_LIGHT;
 		mergeTarget.useLightProbes = true;
 
-		var etcObjS = new GameObject[] { rightObj, leftObj, acc1Obj, acc2Obj, acc3Obj, acc4Obj };
 		foreach (var etcObj in etcObjS)
 		{
 			AvatarUtil.SetAcceEffectToBone(baseGOBones, boneNameDic, etcObj, m_effectBaseObjectName);
