@@ -5,7 +5,7 @@ set -e
 cd "$(dirname "$0")"
 dotnet build -nologo -v:q -clp:ErrorsOnly host/Host.csproj
 dotnet build -nologo -v:q -clp:ErrorsOnly stubs/Server/Server.csproj
-dotnet stubs/Server/bin/Debug/net10.0/Server.dll 002_GuildRoom/resources/StreamingAssets/AvabelSetting.xml &
+dotnet stubs/Server/bin/Debug/net10.0/Server.dll game/resources/StreamingAssets/AvabelSetting.xml &
 server=$!
 trap 'kill $server 2>/dev/null' EXIT
 dotnet host/bin/Debug/net10.0/Host.dll "${1:-run}"

@@ -157,10 +157,10 @@ public static class Program
     {
         for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
         {
-            string candidate = Path.Combine(dir.FullName, "002_GuildRoom", "resources");
+            string candidate = Path.Combine(dir.FullName, "game", "resources");
             if (Directory.Exists(candidate)) return candidate;
         }
-        throw new DirectoryNotFoundException("002_GuildRoom/resources");
+        throw new DirectoryNotFoundException("game/resources");
     }
 
     /// <summary>Installs the shipped StreamingAssets into the run folder, as installing the app does. The data

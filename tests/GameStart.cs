@@ -49,7 +49,7 @@ static class GameStart
         {
             for (var dir = new DirectoryInfo(AppContext.BaseDirectory); ; dir = dir.Parent)
             {
-                string candidate = Path.Combine(dir.FullName, "002_GuildRoom", "resources");
+                string candidate = Path.Combine(dir.FullName, "game", "resources");
                 if (Directory.Exists(candidate)) return candidate;
             }
         }

@@ -776,7 +776,7 @@ partial class GameState
         {
             for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dataFolder == null && dir != null; dir = dir.Parent)
             {
-                string candidate = Path.Combine(dir.FullName, "002_GuildRoom", "resources", "StreamingAssets", "xml", "dat");
+                string candidate = Path.Combine(dir.FullName, "game", "resources", "StreamingAssets", "xml", "dat");
                 if (Directory.Exists(candidate)) dataFolder = candidate;
             }
             return dataFolder ?? string.Empty;

@@ -65,7 +65,7 @@ class WebApi
     {
         for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
         {
-            string candidate = Path.Combine(dir.FullName, "002_GuildRoom", "resources", "StreamingAssets", folder);
+            string candidate = Path.Combine(dir.FullName, "game", "resources", "StreamingAssets", folder);
             if (Directory.Exists(candidate)) return candidate;
         }
         return null;

@@ -1,5 +1,5 @@
 // Stand-in for uTools, an outside tween library for the engine's UI (the first commit holds only
-// its enums, 001_UGUI/src/uTools/Types.cs, which this does not need). A playing tween moves its
+// its enums, game/uTools/Types.cs, which this does not need). A playing tween moves its
 // value between 'from' and 'to' over 'duration' seconds of the engine's (virtual) time after
 // 'delay', in Update, and switches itself off at the end. The base class animates nothing itself
 // (a placeholder may hand one out).
