@@ -1,7 +1,7 @@
 // Stand-in for the game engine's runtime (the player loop): object registry, component lifecycle,
 // coroutines, SendMessage, Instantiate/Destroy, placeholders and scene loading.
 // The host program drives it through the public members at the bottom (Init, RegisterScene, LoadScene,
-// Frame, Frames, Tap, TypeText, PressKey, ListOpen); see /tmp/gaps/engine-api.md.
+// Frame, Frames, Tap, TypeText, PressKey, ListOpen).
 using System;
 using System.Collections;
 using System.Collections.Generic;
