@@ -152,13 +152,13 @@ public class MainMenuExec : UiPanelControl
 		}
 	}
 
-	/// <summary>The bag to throw items away from (job 20).</summary>
+	/// <summary>The bag to throw items away from.</summary>
 	public void OnItemDestroy()
 	{
 		IndividualItemDestroyBagWindow.Create(res => { });
 	}
 
-	/// <summary>Item use (job 20): the bag's first item of use (kind 1), several at once (ItemMultiUseWindow), each one sent
+	/// <summary>Item use: the bag's first item of use (kind 1), several at once (ItemMultiUseWindow), each one sent
 	/// by the item use request as the shortcuts send it; an item of the gender change (its subkind) runs that change
 	/// (ChangeGenderController) instead. With no such item nothing opens.</summary>
 	public void OnItemUse()
@@ -206,19 +206,19 @@ public class MainMenuExec : UiPanelControl
 		}
 	}
 
-	/// <summary>The recycle point menu (job 20).</summary>
+	/// <summary>The recycle point menu.</summary>
 	public void OnRecyclePoint()
 	{
 		RecyclePoint.RecyclePointTopMenu.Create().GetComponent<RecyclePoint.RecyclePointTopMenu>();
 	}
 
-	/// <summary>The crystal and element cases, opened from the menu (job 19).</summary>
+	/// <summary>The crystal and element cases, opened from the menu.</summary>
 	public void OnCase()
 	{
 		CaseSelectMenu.CreateMainMenu(null);
 	}
 
-	/// <summary>The equipment (job 19): the bag's weapons and clothing, each put on, or taken off when worn
+	/// <summary>The equipment: the bag's weapons and clothing, each put on, or taken off when worn
 	/// (EquipSetPartsController); the main UI comes back once it is closed.</summary>
 	public void OnEquip()
 	{
@@ -226,7 +226,7 @@ public class MainMenuExec : UiPanelControl
 		UIManager.inst.StartCoroutine(ShowMainUIWhenGone(EquipSetPartsController.Create().gameObject));
 	}
 
-	/// <summary>The pet windows (job 21): the main UI is hidden, and comes back once they are closed.</summary>
+	/// <summary>The pet windows: the main UI is hidden, and comes back once they are closed.</summary>
 	public void OnPet()
 	{
 		UIManager.MainUIVisible = false;
@@ -242,7 +242,7 @@ public class MainMenuExec : UiPanelControl
 		UIManager.MainUIVisible = true;
 	}
 
-	/// <summary>The pet collection: the pets one has had, and those still to find (job 21).</summary>
+	/// <summary>The pet collection: the pets one has had, and those still to find.</summary>
 	public void OnPetCollection()
 	{
 		PetCollectionMenu.Create();
