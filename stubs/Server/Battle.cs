@@ -1,4 +1,4 @@
-// Stand-in for the game's server: the battleRooms of dungeons and battles (jobs 26 and 27). A room is made
+// Stand-in for the game's server: the battleRooms of dungeons and battles. A room is made
 // (PvpMakeRoomRequest) for one mode (challenge dungeon, PvP, ...), listed by its mode, read in detail and
 // reserved or left by others. Its map is the map number RoomMapNoBase + room number, which the client enters
 // by a mapchange (a dungeon's members at once, a PvP room's when its wait ends: the server then moves them).

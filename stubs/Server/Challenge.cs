@@ -1,4 +1,4 @@
-// Stand-in for the game's server: the challenge dungeons' floors and reward boxes and the tech battles' end (job 26). A
+// Stand-in for the game's server: the challenge dungeons' floors and reward boxes and the tech battles' end. A
 // challenge or tech battle room (Battle.cs) holds its field's monsters (FieldMonsterData) once it starts; when the last
 // one falls, the room is cleared (PVE_CLEAR). A challenge room then moves on to its dungeon's next floor
 // (ChallengeDungeonFloorData, in the rows' order; after the last, the reward floor 999), whose field its map shows next,

@@ -1,4 +1,4 @@
-// Stand-in for the game's server: equipment (job 19). It reads the game's item tables (ItemData, ItemLevelData
+// Stand-in for the game's server: equipment. It reads the game's item tables (ItemData, ItemLevelData
 // of the shipped data) as the server would: equipment is kept one piece a stack with its own values (upgrade
 // count, experience, attack or defence), which the item info request reports; an item is put on in the slot of
 // its kind and taken off; an upgrade spends materials and money for experience that raises the upgrade count

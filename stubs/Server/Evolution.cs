@@ -1,4 +1,4 @@
-// Stand-in for the game's server: the evolution dungeons (job 26). A room of one (PvpRoomMode.EvolutionDungeon, Battle.cs)
+// Stand-in for the game's server: the evolution dungeons. A room of one (PvpRoomMode.EvolutionDungeon, Battle.cs)
 // is the client's EvolutionDungeonData row of its mission number: entering it costs the row's DP and takes the key item
 // that the row names, and a character without that item is refused. A monster defeated in the room's map drops the item
 // of its MonsterDropData row into the character's temporary bag (the garage of InventoryType.EVOLUTION_BAG, which the

@@ -1,4 +1,4 @@
-// Stand-in for the game's server: weapon making (job 19) and the recycle point (job 20). Making (CreatinRequest, mode
+// Stand-in for the game's server: weapon making and the recycle point. Making (CreatinRequest, mode
 // NPC) turns a ClientRecipesData row's materials, found among the bag's stacks that the request names, and its gold into
 // its products; the recycle point turns bag items into points (their sell price a piece), which it keeps for each
 // character, and trades points for the items of RecycleShopData.

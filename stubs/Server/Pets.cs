@@ -1,4 +1,4 @@
-// Stand-in for the game's server: pets (job 21). Each character keeps its pets (PetData) and the pets it ever
+// Stand-in for the game's server: pets. Each character keeps its pets (PetData) and the pets it ever
 // had (the collection); the first gift gives a pet of the gift list once, a pet is locked or taken along (one at
 // a time), fed with food items for the experience the pet food table gives, mixed with other pets for their
 // material experience (paid one gold a point), evolved at its top level into the next rank's pet, and sold. Levels follow the pet level table of the shipped data.

@@ -1,4 +1,4 @@
-// Stand-in for the game's server: the fights of PvP rooms and official PvP battles (job 27; the rooms are
+// Stand-in for the game's server: the fights of PvP rooms and official PvP battles (the rooms are
 // Battle.cs's). In the map of a battle room that plays, each other member is seen on its side of the room (ChrInfo's
 // team: the asker's own side GOOD, as the client's player is), a hit on a rival (HitAttackRequest on a player's seat)
 // takes its HP as a hit on a monster does, and at none it falls: the hitter's kill and the fallen one's death are

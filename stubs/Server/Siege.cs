@@ -1,4 +1,4 @@
-// Stand-in for the game's server: the siege of the forts (job 27). The forts are the client's SiegeFortsData; a
+// Stand-in for the game's server: the siege of the forts. The forts are the client's SiegeFortsData; a
 // fort's siege starts when a character standing in one of its fields asks for the forts (the client's tower
 // attack does so as it enters) and none runs, and lasts SiegeSeconds; when it ends, the characters in the fort's
 // fields are told (notify_siege_finish: fort, holding alliance, holding guild) and the fort stays with its

@@ -1,5 +1,5 @@
-// Stand-in for the game's server: friends, mail, party and trade (jobs 7, 8, 9, 30). The characters seen
-// nearby (the friend search) and the requests of these jobs (a character's profile is answered in Character.cs), each answered from the
+// Stand-in for the game's server: friends, mail, party and trade. The characters seen
+// nearby (the friend search) and the requests of these (a character's profile is answered in Character.cs), each answered from the
 // run's state (GameState.cs keeps the characters, their friends, mails and parties).
 // Mail: a mail to a character lands among its friend mails (FRIEND), with the item attached taken from the
 // sender's bag, and the sender keeps a copy among its sent mails (SEND_FRIEND); a guild mail goes to every

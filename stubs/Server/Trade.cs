@@ -1,4 +1,4 @@
-// Stand-in for the game's server: the trade board (job 30). An offer takes items from the bag (and gold) as it goes
+// Stand-in for the game's server: the trade board. An offer takes items from the bag (and gold) as it goes
 // up: a first offer, open to all (or to limit_player_no), or the answer to another's offer (target_display_no), which
 // is then paired with it. The list names the asker's own offers when the client sends no numbers (an empty array),
 // the offers open to it (first offers of others, not yet answered nor refused) when it sends none (null), and
