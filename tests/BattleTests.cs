@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 26 and 27: dungeons and battles, from the NPCs of the starting town that offer them.
+// Dungeons and battles, from the NPCs of the starting town that offer them.
 public class BattleTests
 {
     const string MainUI = "UGUI(Clone)/_canvas/MainUI/MainUI/";

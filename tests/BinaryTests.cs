@@ -3,7 +3,7 @@ using System.Text;
 using Avabel;
 using Xunit;
 
-// Job 37: the binary stream writer the packets are written with, and BinUtil that reads them back.
+// The binary stream writer the packets are written with, and BinUtil that reads them back.
 public class BinaryTests
 {
     [Fact]

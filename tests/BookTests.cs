@@ -3,7 +3,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// Job 28: the collect book and the mob book, opened from the main menu.
+// The collect book and the mob book, opened from the main menu.
 public class BookTests
 {
     const string Menu = "UGUI(Clone)/_canvas/MainUI/MainUI/_mainMenu/";

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 26: a challenge dungeon cleared and its reward box, and a tech battle won, from the NPCs of the starting town.
+// A challenge dungeon cleared and its reward box, and a tech battle won, from the NPCs of the starting town.
 public class ChallengeDungeonTests
 {
     const string MainUI = "UGUI(Clone)/_canvas/MainUI/MainUI/";

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 3 (the rest): at character selection a character is deleted after its count (or kept when stopped) and
+// At character selection a character is deleted after its count (or kept when stopped) and
 // renamed; a name the server refuses keeps character creation open; the main menu's character reset.
 public class CharacterSelectTests
 {

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 3: character creation and the gender change through the game's own window against the server stand-in, the rules it rests on,
+// Character creation and the gender change through the game's own window against the server stand-in, the rules it rests on,
 // the character list that selection reads, and the jobs' basic looks.
 public class CharacterTests
 {
@@ -106,7 +106,7 @@ public class CharacterTests
         return new long[] { look.head_id_org, look.tops_id_org, look.bottoms_id_org, look.rightweapon_id_org, look.leftweapon_id_org };
     }
 
-    /// <summary>The gender change, as the Gender Potion's use from the main menu runs it (job 20's item use).</summary>
+    /// <summary>The gender change, as the Gender Potion's use from the main menu runs it.</summary>
     [Fact]
     public void TheGenderPotionChangesTheGenderOnceAndIsUsedUp()
     {

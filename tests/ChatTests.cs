@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 6: chat in the field.
+// Chat in the field.
 public class ChatTests
 {
     static bool Logged(string name, string message)

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 38: the debug menu of the main menu (a development server's only), its panels drawn on the GUI pass, and the
+// The debug menu of the main menu (a development server's only), its panels drawn on the GUI pass, and the
 // debug commands their buttons send as chat, which the server stand-in applies.
 public class DebugMenuTests
 {

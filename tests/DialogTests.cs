@@ -4,7 +4,7 @@ using UGUI;
 using UnityEngine;
 using Xunit;
 
-// Job 36: the common dialogs on the canvas layers, answered by taps and the back key.
+// The common dialogs on the canvas layers, answered by taps and the back key.
 public class DialogTests
 {
     static void NewWorld()

@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Job 35 (downloads): the bundles of the revision list come from the server stand-in's web API into the engine's
+// Downloads: the bundles of the revision list come from the server stand-in's web API into the engine's
 // cache in the run folder; the revision list's own cache (CacheUtil) counts as current only while the server's md5
 // of it matches.
 public class DownloadTests

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 19: raising equipment at the smith (the NPC of type EQUIP_UPGRADE) through the game's windows against the
+// Raising equipment at the smith (the NPC of type EQUIP_UPGRADE) through the game's windows against the
 // server stand-in, and the rules of the stand-in's upgrade that the windows rest on.
 public class EquipmentTests
 {

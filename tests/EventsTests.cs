@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 29: the events (the login bonus, pickup events, unit campaigns)
+// The events (the login bonus, pickup events, unit campaigns)
 // and the rules they rest on.
 public class EventsTests
 {

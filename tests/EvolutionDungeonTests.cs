@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 26: the evolution dungeons, from the dungeon NPC of the starting town.
+// The evolution dungeons, from the dungeon NPC of the starting town.
 public class EvolutionDungeonTests
 {
     const string MainUI = "UGUI(Clone)/_canvas/MainUI/MainUI/";

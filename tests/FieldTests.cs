@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 4: the field that the start reaches.
+// The field that the start reaches.
 public class FieldTests
 {
     static void Frames(int n)

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 7: friends. The friend list opens from the main menu; a player nearby is found, asked and accepts, and
+// Friends. The friend list opens from the main menu; a player nearby is found, asked and accepts, and
 // both lists hold each other until one removes the other; a request from another player comes in through the
 // Apply menu icon; a notice goes to friends who are not logged in.
 public class FriendTests

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 17: the copper coin gacha, opened by the tap of the coin dealer in the starting town; then the server's draws.
+// The copper coin gacha, opened by the tap of the coin dealer in the starting town; then the server's draws.
 public class GachaTests
 {
     const string Root = "UI Root (2D)/";

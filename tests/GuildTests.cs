@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 10 and 11: the guild and its guardian, from the guild NPC and the main menu.
+// The guild and its guardian, from the guild NPC and the main menu.
 public class GuildTests
 {
     const string Menu = "UGUI(Clone)/_canvas/MainUI/MainUI/_mainMenu/";

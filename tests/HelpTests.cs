@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 33: the help book and the information window of the main menu, and the release states the help book keeps.
+// The help book and the information window of the main menu, and the release states the help book keeps.
 public class HelpTests
 {
     const string Menu = "UGUI(Clone)/_canvas/MainUI/MainUI/_mainMenu/";

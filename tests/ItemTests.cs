@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 20: items, from the main menu's item use and item destroy bag and the item finder of the equipment upgrade, through
+// Items, from the main menu's item use and item destroy bag and the item finder of the equipment upgrade, through
 // the game's windows against the server stand-in.
 public class ItemTests
 {

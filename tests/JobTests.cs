@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 23: the job NPC (npcType 8) — the first job change, the job menu's re-change and resets, the second job
+// The job NPC (npcType 8) — the first job change, the job menu's re-change and resets, the second job
 // change with its unlock materials or stone — and the refusals the job windows rest on.
 public class JobTests
 {

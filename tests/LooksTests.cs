@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 24: the hair salon of the hairdresser NPC: a style tried on the preview model, paid and kept by the server,
+// The hair salon of the hairdresser NPC: a style tried on the preview model, paid and kept by the server,
 // paid with a makeup stone instead, the refusal without the money and the reset of the preview.
 public class LooksTests
 {

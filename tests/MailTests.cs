@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 8: mail. From the main menu's mail list a mail is written to a friend with an item of the bag attached;
+// Mail. From the main menu's mail list a mail is written to a friend with an item of the bag attached;
 // a mail with an item that a friend sends raises the mail icon, is listed, read, its item taken into the bag and
 // the mail deleted; the server's notice is read; a guild mail goes to the other members.
 public class MailTests
@@ -146,7 +146,7 @@ public class MailTests
         }
     }
 
-    /// <summary>Level 10, from which items can be attached; the field's start loads no shortcuts yet (job 4), so the
+    /// <summary>Level 10, from which items can be attached; the field's start loads no shortcuts yet, so the
     /// game's shortcut data, which a sent item is looked up in, is made empty.</summary>
     static void CanAttach()
     {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Job 4: an NPC of the field is tapped as a finger would (the host touches the screen where the camera shows it):
+// An NPC of the field is tapped as a finger would (the host touches the screen where the camera shows it):
 // the tap reaches the player (PlayerController.TapPanel), which runs the NPC's function; its message comes first.
 public class NpcTests
 {

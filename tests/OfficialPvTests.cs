@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 27: an official PvP battle of the tournament desk's qualifying, from the matching to its result and the way back.
+// An official PvP battle of the tournament desk's qualifying, from the matching to its result and the way back.
 public class OfficialPvTests
 {
     static string FieldName { get { return PvpTests.FieldName; } }

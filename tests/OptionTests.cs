@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 31: options.
+// Options.
 public class OptionTests
 {
     const string Menu = "UGUI(Clone)/_canvas/MainUI/MainUI/_mainMenu/";

@@ -1,7 +1,7 @@
 using System.IO;
 using Xunit;
 
-// Job 5: the frames that carry the packets between the game and its server, read back as the other side does.
+// The frames that carry the packets between the game and its server, read back as the other side does.
 public class PacketTests
 {
     [Fact]

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 9: party. A friend invited from its profile joins, the party's member bars show both, and the leader
+// Party. A friend invited from its profile joins, the party's member bars show both, and the leader
 // expels it; an invitation from another player comes through the Apply icon and the invited one leaves again;
 // a recruiting party is listed and joined, the quick join needs one and no party, and a party recruited from the
 // menu is found by another's quick join.

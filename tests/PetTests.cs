@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// Job 21: pets, from the main menu's pet button through the game's pet windows against the server stand-in,
+// Pets, from the main menu's pet button through the game's pet windows against the server stand-in,
 // and the stand-in's rules that the windows rest on.
 public class PetTests
 {

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 27: a PvP room's battle, from the arena master's lobby to the arena, its fight and the way back.
+// A PvP room's battle, from the arena master's lobby to the arena, its fight and the way back.
 public class PvpTests
 {
     const string MainUI = "UGUI(Clone)/_canvas/MainUI/MainUI/";

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 26 quests: taken at the quest counter (NPC type 9), followed in the field, reported.
+// Quests: taken at the quest counter (NPC type 9), followed in the field, reported.
 public class QuestTests
 {
     /// <summary>The counter's page of quests to take, a quest's detail and its accept button.</summary>

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 28: the records — achievements (what the server reports cleared, their rewards, the Achieve menu icon), the
+// The records — achievements (what the server reports cleared, their rewards, the Achieve menu icon), the
 // collect book, the mob book and the rankings — and the rules they rest on.
 public class RecordsTests
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Job 26: the character falls in a PVE field, and the death dialog uses a revival item of the bag or offers its purchase.
+// The character falls in a PVE field, and the death dialog uses a revival item of the bag or offers its purchase.
 // (The town's monsters are left unhurt: other tests count on their strike backs.)
 public class RevivalTests
 {

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 12-15: the guild room, its field and mine, and the my room.
+// The guild room, its field and mine, and the my room.
 public class RoomTests
 {
     const string Open = "UI Root (2D)/OpenWindow";
@@ -31,7 +31,7 @@ public class RoomTests
         return ((IDictionary)GameStart.Field(GameStart.State, "myRooms"))[characterNo];
     }
 
-    /// <summary>Job 15: the room keeper sells a room to whom has the money, and its owner goes into it and places and
+    /// <summary>The room keeper sells a room to whom has the money, and its owner goes into it and places and
     /// moves the furniture of the bag there.</summary>
     [Fact]
     public void MyRoomIsBoughtWithEnoughMoneyAndTheOwnerGoesIn()
@@ -99,7 +99,7 @@ public class RoomTests
         FieldTests.WalkTo(new Vector2(0, 100), 1, "Starting Town");
     }
 
-    /// <summary>Job 15: a character without a room visits the model room from the room keeper's window.</summary>
+    /// <summary>A character without a room visits the model room from the room keeper's window.</summary>
     [Fact]
     public void ModelRoomIsVisitedFromTheRoomKeeper()
     {
@@ -134,7 +134,7 @@ public class RoomTests
         GameStart.Run(NetManager.inst, Send(new FrinedAnswerRequest(other.CharacterNo, true)));
     }
 
-    /// <summary>Job 15: the rooms of the owner's friends are listed to visit, a room whose owner is no longer a
+    /// <summary>The rooms of the owner's friends are listed to visit, a room whose owner is no longer a
     /// friend is refused, and a friend's profile goes to the friend's room.</summary>
     [Fact]
     public void FriendsRoomIsListedAndEnteredAndRefusedOnceTheyAreNoLongerFriends()
@@ -189,7 +189,7 @@ public class RoomTests
         return Server("GuildRoomOf", Server("FindCharacter", NetManager.inst.mainPlayer.playerNo));
     }
 
-    /// <summary>Job 12: the guild master opens the guild room from the guild NPC's menu and goes in; the housing
+    /// <summary>The guild master opens the guild room from the guild NPC's menu and goes in; the housing
     /// keeper makes a furniture of a category from the guild's materials (refused while they are too few), and the
     /// finished furniture goes to the garage, from which it is placed, moved and put back in the layout map, and sold
     /// (nothing to sell while the garage is empty).</summary>
@@ -272,7 +272,7 @@ public class RoomTests
         LeaveByTheGate();
     }
 
-    /// <summary>The points of the guild of the character (job 10 gets them by handing in items).</summary>
+    /// <summary>The points of the guild of the character (GuildTests gets them by handing in items).</summary>
     static void SetGuildPoints(int characterNo, long points)
     {
         var guildNo = (int)GameStart.Field(Server("FindCharacter", characterNo), "guildNo");
@@ -295,7 +295,7 @@ public class RoomTests
         GameStart.Until(() => GameStart.Screen().Contains("Guild Room"), 600, "in the guild room");
     }
 
-    /// <summary>Job 12 after a relogin: a member of a guild whose room is open hears it at login, so the guild NPC's room
+    /// <summary>After a relogin: a member of a guild whose room is open hears it at login, so the guild NPC's room
     /// button goes to the room instead of the room's create page.</summary>
     [Fact]
     public void AMemberLoggingInWhileTheGuildRoomIsOpenIsOfferedTheRoom()
@@ -305,7 +305,7 @@ public class RoomTests
         {
             master.Exchange<GuildCreateRespons>(new GuildCreateRequest("Openers", 0));
             master.Exchange<CommandResponsePacket>(new CommandRequestPacket("GuildRoomOpen", "", false));
-            // Zora joins the master's guild (job 10 keeps how) and has left the tutorial
+            // Zora joins the master's guild (GuildTests keeps how) and has left the tutorial
             var guildNo = (int)GameStart.Field(Server("FindCharacter", master.CharacterNo), "guildNo");
             var zora = GameStart.Characters[0];
             zora.GetType().GetField("guildNo").SetValue(zora, guildNo);
@@ -353,7 +353,7 @@ public class RoomTests
         GameStart.Until(() => GameStart.Screen().Contains("Guild Farm") && NetManager.inst.channelFieldNo == 72, 600, "in the farm");
     }
 
-    /// <summary>Job 14: the guild mine's dig puts stone and wood into the guild's store as far as it keeps them (the
+    /// <summary>The guild mine's dig puts stone and wood into the guild's store as far as it keeps them (the
     /// rest is lost) and its ore into the bag; the next dig is not ready yet.</summary>
     [Fact]
     public void GuildMineGivesMaterialsToTheStoreUpToItsMostAndOreToTheBag()
@@ -383,7 +383,7 @@ public class RoomTests
         GameStart.Until(() => UIManager.MainUIVisible && EngineLoop.FindActive("UI Root (2D)/UIClient") == null, 100, "the mine closed");
     }
 
-    /// <summary>Job 14: the dig's accept window sends the ore to the item warehouse with its box button, not to the bag, and
+    /// <summary>The dig's accept window sends the ore to the item warehouse with its box button, not to the bag, and
     /// the harvest list offers it no more; its close asks and tells with its messages.</summary>
     [Fact]
     public void GuildMineOreSentToTheBoxGoesToTheWarehouse()
@@ -409,7 +409,7 @@ public class RoomTests
         GameStart.Tap(Ok);
     }
 
-    /// <summary>Jobs 12 and 13: the master rents the guild farm in the rental frame and opens a new section; in the
+    /// <summary>The master rents the guild farm in the rental frame and opens a new section; in the
     /// farm a seed of the bag is planted in an empty plot, and once grown its harvest goes into the bag.</summary>
     [Fact]
     public void GuildFarmIsRentedAndItsSeedIsPlantedAndHarvestedIntoTheBag()
@@ -453,7 +453,7 @@ public class RoomTests
         GameStart.Tap(Yes);
     }
 
-    /// <summary>Job 12's rules on the server: only the master opens the guild room and its frames; a frame one member
+    /// <summary>The guild room's rules on the server: only the master opens the guild room and its frames; a frame one member
     /// holds is not used by another, and a piece one member placed is not placed by another; a guild's room is its own.</summary>
     [Fact]
     public void OnlyTheMasterOpensTheRoomAndAFrameHeldByOneMemberIsNotUsedByAnother()
@@ -464,7 +464,7 @@ public class RoomTests
         {
             Assert.Equal(ServerApiResult.SUCCESS, master.Exchange<GuildCreateRespons>(new GuildCreateRequest("Keepers", 0)).result);
             Assert.Equal(ServerApiResult.SUCCESS, stranger.Exchange<GuildCreateRespons>(new GuildCreateRequest("Others", 0)).result);
-            // the member joins the master's guild (job 10 keeps how)
+            // the member joins the master's guild (GuildTests keeps how)
             var guildNo = (int)GameStart.Field(Server("FindCharacter", master.CharacterNo), "guildNo");
             Server("FindCharacter", member.CharacterNo).GetType().GetField("guildNo").SetValue(Server("FindCharacter", member.CharacterNo), guildNo);
             var guild = ((System.Collections.IDictionary)GameStart.Field(GameStart.State, "guilds"))[guildNo];

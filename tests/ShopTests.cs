@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 16: a merchant NPC's shop (its categories and lineup, selling from the bag), the shop box, the server's sales;
+// A merchant NPC's shop (its categories and lineup, selling from the bag), the shop box, the server's sales;
 // the paid shop of the Android build, opened from the title, where the store (the billing stand-in) sells nothing.
 public class ShopTests
 {

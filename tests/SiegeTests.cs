@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Job 27: the siege of a fort (tower attack), entered through the meadow's gate to the fort.
+// The siege of a fort (tower attack), entered through the meadow's gate to the fort.
 public class SiegeTests
 {
     const string Menu = "UGUI(Clone)/_canvas/MainUI/MainUI/_mainMenu/";

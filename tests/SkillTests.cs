@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 22: the skill menu of the main menu — a skill learned (and set on a shortcut), levelled, its branch chosen, the
+// The skill menu of the main menu — a skill learned (and set on a shortcut), levelled, its branch chosen, the
 // skill boost — and the rules the skill windows rest on.
 public class SkillTests
 {

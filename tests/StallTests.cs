@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 30: stalls. The stall keeper opens the stall menu; selling first takes back what stayed unsold past its
+// Stalls. The stall keeper opens the stall menu; selling first takes back what stayed unsold past its
 // time, each item shown as it comes back to the bag.
 public class StallTests
 {

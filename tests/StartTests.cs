@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 1, 2 and 5 from the start: the logo scene, game-system init, sign-in, the terms of use and the opening,
+// From the start: the logo scene, game-system init, sign-in, the terms of use and the opening,
 // driven as the host does against the server stand-in.
 public class StartTests
 {
@@ -211,7 +211,7 @@ public class StartTests
     }
 }
 
-// Job 2: the sign-in's connection attempts when there is no id to sign in with, or no server to reach.
+// The sign-in's connection attempts when there is no id to sign in with, or no server to reach.
 public class SignInTests
 {
     class Holder : MonoBehaviour { }

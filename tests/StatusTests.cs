@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 25: the status screen, the profile and the status effects of the main menu, read from the server's answers.
+// The status screen, the profile and the status effects of the main menu, read from the server's answers.
 public class StatusTests
 {
     const string Menu = "UGUI(Clone)/_canvas/MainUI/MainUI/_mainMenu/";

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 30: trade. Another player puts potions up on the trade board; the game's character answers the offer with
+// Trade. Another player puts potions up on the trade board; the game's character answers the offer with
 // ribbons and gold from the stall's trade menu, the other player agrees and takes the ribbons, and the game's character
 // agrees too and gets the potions.
 public class TradeTests

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 34: a new character's first login enters the tutorial's map (the training grounds), whose explanations,
+// A new character's first login enters the tutorial's map (the training grounds), whose explanations,
 // battle and exit run there; a fall in its battle offers the retry.
 public class TutorialTests
 {

@@ -8,7 +8,7 @@ using Xunit;
 // The engine stand-in is one static world: tests that use it run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Job 37 (utilities) and job 22 (sealed skills): the first commit's own code that runs without the engine.
+// Utilities and sealed skills: the first commit's own code that runs without the engine.
 public class UtilityTests
 {
     [Fact]
@@ -62,7 +62,7 @@ public class UtilityTests
     }
 }
 
-// Job 37 through the engine stand-in: extensions that work on the game's objects.
+// Utilities through the engine stand-in: extensions that work on the game's objects.
 public class ExtensionTests
 {
     [Fact]

@@ -1,7 +1,7 @@
 using ExitGames.Client.Photon.Voice;
 using Xunit;
 
-// Job 32: voice chat of the party.
+// Voice chat of the party.
 public class VoiceChatTests
 {
     const string Root = "UI Root (2D)/";

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 18: the item warehouse, the gold warehouse and the SyvoDex, each opened by the tap of its NPC in the starting
+// The item warehouse, the gold warehouse and the SyvoDex, each opened by the tap of its NPC in the starting
 // town; then the refusals of the server stand-in that their windows show.
 public class WarehouseTests
 {
