@@ -4,7 +4,7 @@
  * The simple commands are the WvW fixed chats: a command is a text named "WvWFixedChat<key>"
  * (team, ChatType.WVWFIXED) or "WvWAreaFixedChat<key>" (area, ChatType.WVWFIXED_AREA) in the
  * string table, and remarking it sends its key in that chat; the server hands the line back as
- * "wvw_fixed_chat" / "wvw_fixed_chat_area" (NetManager.3). The rescue command is the fixed chat
+ * "wvw_fixed_chat" / "wvw_fixed_chat_area" (NetManager.SystemNotifyChat.cs). The rescue command is the fixed chat
  * numbered by the WVW_RESCUE_COMMAND_NO constant, sent with the field number. No server call
  * keeps a recent log, so that list is empty.
  */
