@@ -749,8 +749,8 @@ public partial class NetManager : MonoBehaviour
     private const float chrInfoReqRetryWaitTime = 10f;
     public const int instanceDungeonNo = 30000;
     /// <summary>
-    /// CalcDisplayPriority uses the literals 400 and 10000 directly; these are the squares of the
-    /// 20 and 100 unit distances given here.
+    /// sqrDisplayPriorityThreshold and sqrDisplayPriorityOverThreshold, which CalcDisplayPriority
+    /// uses, are the squares of the 20 and 100 unit distances given here.
     /// </summary>
     private const float displayPriorityThreshold = 20f;
     private const float sqrDisplayPriorityThreshold = 400f;
@@ -1000,13 +1000,13 @@ public partial class NetManager : MonoBehaviour
         if (isIgnoreRange)
         {
             // 必ず表示するように
-            return -1.0f;
+            return firstDisplayPriority;
         }
 
         // パーティーメンバーは必ず表示
         if (PartyManager.inst.IsPartyMemberBySeatId(seatId))
         {
-            return -1.0f;
+            return firstDisplayPriority;
         }
 
         // 強制通信表示を持っている時セーフ
@@ -1015,7 +1015,7 @@ public partial class NetManager : MonoBehaviour
             if (fieldPlayerCtrl.fieldPlayer.force_send_collision || fieldPlayerCtrl.EventstaffType != GameConstants.EventStaffType.NoneEventStaff 
                 || fieldPlayerCtrl.PlayerSummonerSeatNo == mainPlayer.SeatId)
             {
-                return -1;
+                return firstDisplayPriority;
             }
         }
 
@@ -1028,11 +1028,11 @@ public partial class NetManager : MonoBehaviour
 
         // Within 20 units (squared 400) the seat is always kept. At 100 units (squared 10000) or
         // more the squared distance is returned at once, so far seats rank as evicted first.
-        if (sqrDis <= 400.0f)
+        if (sqrDis <= sqrDisplayPriorityThreshold)
         {
-            return -1.0f;
+            return firstDisplayPriority;
         }
-        if (sqrDis >= 10000.0f)
+        if (sqrDis >= sqrDisplayPriorityOverThreshold)
         {
             return sqrDis;
         }
@@ -1044,7 +1044,7 @@ public partial class NetManager : MonoBehaviour
                 {
                 if (fieldPlayerCtrl.IsMob)
                 {
-                    if (fieldPlayerCtrl.fieldPlayer.teamType == GameConstants.TeamType.ATTACK) return -1.0f;
+                    if (fieldPlayerCtrl.fieldPlayer.teamType == GameConstants.TeamType.ATTACK) return firstDisplayPriority;
                 }
             }
         }
@@ -1187,7 +1187,7 @@ public partial class NetManager : MonoBehaviour
         // with the highest priority above it. Example: a newcomer at 900 with shown controllers at
         // 2500 and 6400 selects the one at 6400. A newcomer at -1 can displace any ranked
         // controller, but a farther newcomer never displaces a nearer one.
-        float prefer_pri = isForcePrefer ? -1.0f : CalcDisplayPriority(seatId, position, null, false); // -1で優先度設定
+        float prefer_pri = isForcePrefer ? firstDisplayPriority : CalcDisplayPriority(seatId, position, null, false); // -1で優先度設定
 
         if (fieldPlayerCtrls != null)
         {
@@ -1219,7 +1219,7 @@ public partial class NetManager : MonoBehaviour
     {
         removeController = null;
 
-        float prefer_pri = isForcePrefer ? -1.0f : CalcDisplayPriority(seatId, position, null, false); // -1で優先度設定
+        float prefer_pri = isForcePrefer ? firstDisplayPriority : CalcDisplayPriority(seatId, position, null, false); // -1で優先度設定
 
         foreach (var ctrl in fieldPlayerCtrls)
         {
