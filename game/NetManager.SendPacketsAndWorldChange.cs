@@ -433,7 +433,7 @@ public partial class NetManager : MonoBehaviour
                 },
                 AccountInfo.inst,
                 candidacyHosts,
-                10,
+                authTimeOutWaitTime,
                 (GameSystem)FindObjectOfType(typeof(GameSystem))));
 
 
@@ -533,7 +533,7 @@ public partial class NetManager : MonoBehaviour
                 },
                 AccountInfo.inst,
                 candidacyHosts,
-                10,
+                authTimeOutWaitTime,
                 (GameSystem)FindObjectOfType(typeof(GameSystem))));
 
 

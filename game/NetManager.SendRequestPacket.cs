@@ -79,8 +79,8 @@ public partial class NetManager : MonoBehaviour
 
         // Both times default to 15 seconds, so with defaults the deadlines run 15, 30, 45 seconds
         // and so on after each resend.
-        var limitTime = waitTime == null ? 15.0f : (float)waitTime;
-        var waitAddedTime = waitAddTime == null ? 15.0f : (float)waitAddTime;
+        var limitTime = waitTime == null ? packetExchangeWaitToDialog : (float)waitTime;
+        var waitAddedTime = waitAddTime == null ? packetExchangeAddWaitTime : (float)waitAddTime;
 
         if (requestPaket != null)
         {
