@@ -308,7 +308,7 @@ public partial class NetManager : MonoBehaviour
 		bool isSuccess = this.CheckAddMob(res.inSeatNumber, createPos, needPreferDisp, isSelfSummonMob);
 		if(!isSuccess)
 		{
-			mobInfoReqRetryWaitList.Add(new ChrInfoRetryWait(res.inSeatNumber, (Time.time + 10.0f), needPreferDisp));
+			mobInfoReqRetryWaitList.Add(new ChrInfoRetryWait(res.inSeatNumber, (Time.time + chrInfoReqRetryWaitTime), needPreferDisp));
 			if(res.hp_rate_100.HasValue && 0 < res.hp_rate_100)
 			{
 				return;
@@ -456,11 +456,11 @@ public partial class NetManager : MonoBehaviour
 		bool isSuccess = this.CheckAddOtherPlayer(res.inSeatNumber, createPos, needPrefer, res.teamType);
 		if(!isSuccess)
 		{
-			opcInfoReqRetryWaitList.Add(new ChrInfoRetryWait(res.inSeatNumber, (Time.time + 10.0f), needPrefer));
+			opcInfoReqRetryWaitList.Add(new ChrInfoRetryWait(res.inSeatNumber, (Time.time + chrInfoReqRetryWaitTime), needPrefer));
 			return;
 		}
 
-		opcOpc = opcManager.AddNewOPC(ref res.inSeatNumber, GameConstants.PlayerType.OPC, ref createPos, ref res.inPlayerNo, ref res.inCharaName, (int)res.guild_no, ref res.alli_no);
+		opcOpc = opcManager.AddNewOPC(ref res.inSeatNumber, GameConstants.PlayerType.OPC, ref createPos, ref res.inPlayerNo, ref res.inCharaName, res.guild_no, ref res.alli_no);
 		opcOpc.stBaseLevel = res.level;
 		opcOpc.jobNo = res.inProfession;
 		opcOpc.guildName = res.guild_name;
