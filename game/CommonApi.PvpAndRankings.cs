@@ -45,7 +45,7 @@ public partial class CommonApi : CommonUtil
 		// The map number is a fixed base plus the room uid cast to int, so room_uid 5 gives
 		// 2100000005; the sum is an int, so the cast uid must stay small enough for the addition
 		// to fit.
-		GameCommandApi.RequestCommand("mapchange", 2100000000 + (int)room_uid);
+		GameCommandApi.RequestCommand("mapchange", NetManager.RoomMapNoBase + (int)room_uid);
 	}
 	
 	/// <summary>
@@ -660,8 +660,7 @@ public partial class CommonApi : CommonUtil
 				int[] achivements = new int[obj.clear_achieveS.Length];
 				for (int i = 0; i < achivements.Length; i++)
 				{
-					// Each achive_no is cast to int so the callback gets an int array.
-					achivements[i] = (int)obj.clear_achieveS[i].achive_no;
+					achivements[i] = obj.clear_achieveS[i].achive_no;
 				}
 				dst(achivements);
 			},
