@@ -434,32 +434,32 @@ public partial class CommonApi : CommonUtil
 
 		for (int i=0; i<bagList.Count; ++i) {
 			if (weaponDic.ContainsKey(bagList[i].itemUniqueNo)) {
-				var temp = bagList[i];
-				temp.upgrade_count = weaponDic[temp.itemUniqueNo].inUpgradeCount;
-				temp.min_atk = weaponDic[temp.itemUniqueNo].inMinATK;
-				temp.max_atk = weaponDic[temp.itemUniqueNo].inMaxATK;
-				temp.min_magatk = weaponDic[temp.itemUniqueNo].inMinMATK;
-				temp.max_magatk = weaponDic[temp.itemUniqueNo].inMaxMATK;
-				temp.adjusted_exp = weaponDic[temp.itemUniqueNo].adjusted_exp;
-				temp.element = weaponDic[temp.itemUniqueNo].element_no;
-				temp.slot_cap = weaponDic[temp.itemUniqueNo].slot_cap;
-				temp.slot_item_no = weaponDic[temp.itemUniqueNo].slot_item_no;
-				temp.slot_cnt = weaponDic[temp.itemUniqueNo].slot_cnt;
-				temp.weapon_type = weaponDic[temp.itemUniqueNo].weapon_type;
-				temp.exp = weaponDic[temp.itemUniqueNo].Exp;
-				bagList[i] = temp;
+				var bag = bagList[i];
+				bag.upgrade_count = weaponDic[bag.itemUniqueNo].inUpgradeCount;
+				bag.min_atk = weaponDic[bag.itemUniqueNo].inMinATK;
+				bag.max_atk = weaponDic[bag.itemUniqueNo].inMaxATK;
+				bag.min_magatk = weaponDic[bag.itemUniqueNo].inMinMATK;
+				bag.max_magatk = weaponDic[bag.itemUniqueNo].inMaxMATK;
+				bag.adjusted_exp = weaponDic[bag.itemUniqueNo].adjusted_exp;
+				bag.element = weaponDic[bag.itemUniqueNo].element_no;
+				bag.slot_cap = weaponDic[bag.itemUniqueNo].slot_cap;
+				bag.slot_item_no = weaponDic[bag.itemUniqueNo].slot_item_no;
+				bag.slot_cnt = weaponDic[bag.itemUniqueNo].slot_cnt;
+				bag.weapon_type = weaponDic[bag.itemUniqueNo].weapon_type;
+				bag.exp = weaponDic[bag.itemUniqueNo].Exp;
+				bagList[i] = bag;
 			} else if (clothDic.ContainsKey(bagList[i].itemUniqueNo)) {
-				var temp = bagList[i];
-				temp.upgrade_count = clothDic[bagList[i].itemUniqueNo].inUpgradeCount;
-				temp.def = clothDic[bagList[i].itemUniqueNo].inDEF;
-				temp.magdef = clothDic[bagList[i].itemUniqueNo].inMDEF;
-				temp.adjusted_exp = clothDic[bagList[i].itemUniqueNo].adjusted_exp;
-				temp.element = clothDic[bagList[i].itemUniqueNo].element_no;
-				temp.slot_cap = clothDic[bagList[i].itemUniqueNo].slot_cap;
-				temp.slot_item_no = clothDic[bagList[i].itemUniqueNo].slot_item_no;
-				temp.slot_cnt =  clothDic[bagList[i].itemUniqueNo].slot_cnt;
-				temp.exp = clothDic[bagList[i].itemUniqueNo].Exp;
-				bagList[i] = temp;
+				var bag = bagList[i];
+				bag.upgrade_count = clothDic[bagList[i].itemUniqueNo].inUpgradeCount;
+				bag.def = clothDic[bagList[i].itemUniqueNo].inDEF;
+				bag.magdef = clothDic[bagList[i].itemUniqueNo].inMDEF;
+				bag.adjusted_exp = clothDic[bagList[i].itemUniqueNo].adjusted_exp;
+				bag.element = clothDic[bagList[i].itemUniqueNo].element_no;
+				bag.slot_cap = clothDic[bagList[i].itemUniqueNo].slot_cap;
+				bag.slot_item_no = clothDic[bagList[i].itemUniqueNo].slot_item_no;
+				bag.slot_cnt =  clothDic[bagList[i].itemUniqueNo].slot_cnt;
+				bag.exp = clothDic[bagList[i].itemUniqueNo].Exp;
+				bagList[i] = bag;
 			}
 		}
 	}

@@ -332,8 +332,8 @@ public partial class CommonApi : CommonUtil
 	/// </summary>
 	private static void LoadResource(CompactDictionary<string, UnityEngine.Object> list, string path)
 	{
-		AssetBundleManager.LoadResourceStart((arg1, arg2) => {
-			list.Add(path, arg2);
+		AssetBundleManager.LoadResourceStart((error, loaded) => {
+			list.Add(path, loaded);
 			++NetManager.inst.progress_current;
 			}, path);
 	}
@@ -654,12 +654,12 @@ public partial class CommonApi : CommonUtil
 			// comma-separated integers. For example, fields "0" and "101,2;205,1" give two
 			// entries, built from 101 and 2 and from 205 and 1. A missing or empty second field
 			// gives an empty array, and the result code is still parsed.
-			string[] arrayText = (res.Length >= 2 && (!string.IsNullOrEmpty(res[1]))) ? res[1].Split(';') : new string[0];
-			MinimumItemInfo[] itemList = new MinimumItemInfo[arrayText.Length];
+			string[] itemTexts = (res.Length >= 2 && (!string.IsNullOrEmpty(res[1]))) ? res[1].Split(';') : new string[0];
+			MinimumItemInfo[] itemList = new MinimumItemInfo[itemTexts.Length];
 			for(int i=0;i< itemList.Length; ++i)
 			{
-				string[] array = arrayText[i].Split(',');
-				itemList[i] = new MinimumItemInfo(int.Parse(array[0]), int.Parse(array[1]));
+				string[] itemFields = itemTexts[i].Split(',');
+				itemList[i] = new MinimumItemInfo(int.Parse(itemFields[0]), int.Parse(itemFields[1]));
 			}
 			dst((ServerApiResult)int.Parse(res[0]),itemList);
 		}, "GainFortRewardList", (to_garage ? 1 : 0));

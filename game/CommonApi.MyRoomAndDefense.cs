@@ -255,12 +255,12 @@ public partial class CommonApi : CommonUtil
                 if( b.locked &&  exclude_lock_item ) {
                     continue;
                 }
-                Int32 num = 0;
-                // On a miss TryGetValue sets num to 0, so the first stack of an item starts the
+                Int32 total = 0;
+                // On a miss TryGetValue sets total to 0, so the first stack of an item starts the
                 // total at its own count.
-                result.TryGetValue(b.itemNo, out num );
-                num += b.itemCount;
-                result[b.itemNo] = num;
+                result.TryGetValue(b.itemNo, out total );
+                total += b.itemCount;
+                result[b.itemNo] = total;
 			}
 		} );
 
@@ -270,10 +270,10 @@ public partial class CommonApi : CommonUtil
 				if( b.locked && exclude_lock_item ) {
 					continue;
 				}
-				Int32 num = 0;
-				result.TryGetValue(b.itemNo, out num );
-				num += b.itemCount;
-				result[b.itemNo] = num;
+				Int32 total = 0;
+				result.TryGetValue(b.itemNo, out total );
+				total += b.itemCount;
+				result[b.itemNo] = total;
 			}
 		});
 

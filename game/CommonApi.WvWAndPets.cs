@@ -312,9 +312,9 @@ public partial class CommonApi : CommonUtil
 		var ret = new MobBookListGetResponse.MobInfo[0];
 		while(next)
 		{
-			yield return MobBookListGet((arg1, arg2) =>
+			yield return MobBookListGet((pageResult, page) =>
 			{
-				result = arg1;
+				result = pageResult;
 				// On any result other than normal status the loop stops; the entries gathered so
 				// far are still handed to dst together with that result.
 				if(result != ServerApiResult.HTTP_SUCCEED_SERVER_STATUS_NORMAL)
@@ -325,14 +325,14 @@ public partial class CommonApi : CommonUtil
 				// Each page is appended by allocating a larger array and copying both parts into
 				// it. For example, pages of 300, 300 and 50 grow it from 0 to 300, then 600, then
 				// 650 entries.
-				var addedRet = new MobBookListGetResponse.MobInfo[ret.Length + arg2.mobInfoS.Length];
+				var addedRet = new MobBookListGetResponse.MobInfo[ret.Length + page.mobInfoS.Length];
 				ret.CopyTo(addedRet, 0);
-				arg2.mobInfoS.CopyTo(addedRet, ret.Length);
+				page.mobInfoS.CopyTo(addedRet, ret.Length);
 				ret = addedRet;
-				next = arg2.hasNext;
+				next = page.hasNext;
 				// The offset for the next request is taken from the server's response rather than
 				// computed locally.
-				offset = arg2.offset;
+				offset = page.offset;
 			}, offset, true, 300);
 		}
 		dst(result, ret);
