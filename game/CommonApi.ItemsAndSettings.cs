@@ -55,12 +55,12 @@ public partial class CommonApi : CommonUtil
 		return NetManager.inst.ExchangePacket<GameGachaListLineupResponse>(
 			delegate (GameGachaListLineupResponse obj) {
 				// ID配列の生成
-				int[] tmp = new int [obj.dataS.Length];
-				for (int i = 0; i < tmp.Length; i++) {
-					tmp[i] = obj.dataS[i].item_no;
+				int[] itemNos = new int [obj.dataS.Length];
+				for (int i = 0; i < itemNos.Length; i++) {
+					itemNos[i] = obj.dataS[i].item_no;
 				}
 				// コールバック
-				dst(tmp);
+				dst(itemNos);
 			},
 			new GameGachaListRequest(gacha_no)
 		);
@@ -146,8 +146,7 @@ public partial class CommonApi : CommonUtil
 
 	public static bool LoadSleepStop()
     {
-        bool ss = PlayerPrefs.GetInt("OptionControlSleepStop", (int)GameConstants.eOptionCtrlSleepStop.On) == (int)GameConstants.eOptionCtrlSleepStop.On;
-        return ss;
+        return PlayerPrefs.GetInt("OptionControlSleepStop", (int)GameConstants.eOptionCtrlSleepStop.On) == (int)GameConstants.eOptionCtrlSleepStop.On;
     }
 
     public static int LoadShortcutPage()
@@ -549,7 +548,7 @@ public partial class CommonApi : CommonUtil
 
 		// 着せ替えに反映
 		yield return PlayerController.inst.StartCoroutine(
-			AvatarUtil.SetAvatarTask((FieldPlayerController)PlayerController.inst, equip_response, bag_items)
+			AvatarUtil.SetAvatarTask(PlayerController.inst, equip_response, bag_items)
 		);
 
 		dst();
