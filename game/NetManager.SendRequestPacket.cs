@@ -157,8 +157,7 @@ public partial class NetManager : MonoBehaviour
                             if (isAddWait == false)
                             {
                                 isTraped = true;
-                                T inst = Activator.CreateInstance<T>();
-                                successDest(inst);
+                                successDest(Activator.CreateInstance<T>());
                                 cancelDest();
                             }
                             else
