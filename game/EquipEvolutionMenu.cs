@@ -174,7 +174,7 @@ public class EquipEvolutionMenu : UiPanelControl
 		m_recipe_elements = GlobalResources.GLOBAL_RESOURCES.clientRecipesData.FindAll(m_selected_item.item_info.itemNo);
 		ItemData itemData = GlobalResources.GLOBAL_RESOURCES.itemData;
 		m_item_elements.Clear();
-		List<ItemElement> list = new List<ItemElement>();
+		List<ItemElement> weaponElements = new List<ItemElement>();
 		for (int i = 0; i < m_recipe_elements.Length; i++)
 		{
 			for (int j = 1; j < m_recipe_elements[i].createMaterialInfos.Length; j++)
@@ -186,15 +186,14 @@ public class EquipEvolutionMenu : UiPanelControl
 					{
 						// Adds the entries itemData.findAll returns for this item number under the
 						// hasUpperItemsLevel filter.
-						ItemElement[] collection = itemData.findAll(itemElement.itemNo, itemData.hasUpperItemsLevel).ToArray();
-						list.AddRange(collection);
+						weaponElements.AddRange(itemData.findAll(itemElement.itemNo, itemData.hasUpperItemsLevel).ToArray());
 					}
 				}
 			}
 			// The array is a copy, so the scratch list can be cleared and reused for the next
 			// recipe.
-			m_item_elements.Add(list.ToArray());
-			list.Clear();
+			m_item_elements.Add(weaponElements.ToArray());
+			weaponElements.Clear();
 		}
 	}
 
@@ -268,11 +267,11 @@ public class EquipEvolutionMenu : UiPanelControl
 	{
 		for (int i = 0; i < PAGE_BAR_NUM; i++)
 		{
-			ItemBarBase component = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/Common/ItemBarBase", true).GetComponent<ItemBarBase>();
-			m_ScrollBarPanel.AddBar(component.gameObject, this);
-			m_ItemBarList.Add(component);
-			component.ItemCountLabel.enabled = false;
-			component.gameObject.AddComponent<ClientRecipeContainer>();
+			ItemBarBase itemBar = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/Common/ItemBarBase", true).GetComponent<ItemBarBase>();
+			m_ScrollBarPanel.AddBar(itemBar.gameObject, this);
+			m_ItemBarList.Add(itemBar);
+			itemBar.ItemCountLabel.enabled = false;
+			itemBar.gameObject.AddComponent<ClientRecipeContainer>();
 		}
 		m_NowSelectBar = m_ItemBarList[0];
 		m_ScrollBarPanel.ScrollReset(false);
@@ -298,13 +297,12 @@ public class EquipEvolutionMenu : UiPanelControl
 		{
 			return;
 		}
-		int num = m_RemainingBonusTime - Mathf.FloorToInt(m_DeltaTime);
-		if (num < 0)
+		int remainingSeconds = m_RemainingBonusTime - Mathf.FloorToInt(m_DeltaTime);
+		if (remainingSeconds < 0)
 		{
-			num = 0;
+			remainingSeconds = 0;
 		}
-		string text = new TimeSpan(0, 0, num).ToString();
-		m_EvolutionStateLabel.text = "[FF0000]" + string.Format(StringTable.GetStringTable(3008), text) + "[FFFFFF]";
+		m_EvolutionStateLabel.text = "[FF0000]" + string.Format(StringTable.GetStringTable(3008), new TimeSpan(0, 0, remainingSeconds).ToString()) + "[FFFFFF]";
 	}
 
 	/// <summary>
@@ -332,18 +330,17 @@ public class EquipEvolutionMenu : UiPanelControl
 		CommonUtilBase.CreateConnectDialog();
 		m_isBackKey = false;
 		// Rebuilds the bonus table from scratch each Init, keyed by recipe number.
-		yield return CommonApi.GetCreationBonusListStart_WaitDialog(delegate(CreationBonusInfo[] arg1)
+		yield return CommonApi.GetCreationBonusListStart_WaitDialog(delegate(CreationBonusInfo[] bonusList)
 		{
 			m_BonusDict.Clear();
-			CreationBonusInfo[] array = arg1;
-			foreach (CreationBonusInfo creationBonusInfo in array)
+			foreach (CreationBonusInfo creationBonusInfo in bonusList)
 			{
 				m_BonusDict.Add(creationBonusInfo.recipe_no, creationBonusInfo);
 			}
 		}, EquipEvolutionMenuManager.Inst.ConnectCancelAction);
-		yield return CommonApi.GetCharaStatusStart_WaitDialog(delegate(ChrStatResponsePacket obj)
+		yield return CommonApi.GetCharaStatusStart_WaitDialog(delegate(ChrStatResponsePacket charaStatus)
 		{
-			m_MyMoney = obj.inHaveMoney;
+			m_MyMoney = charaStatus.inHaveMoney;
 		}, EquipEvolutionMenuManager.Inst.ConnectCancelAction);
 		m_BarPageCtrl.NowPage = 1;
 		int recipe_count = m_recipe_elements.Length;
@@ -431,10 +428,10 @@ public class EquipEvolutionMenu : UiPanelControl
 			Vector3 tmp_pos = pos;
 			tmp_pos.x += 5000f;
 			base.gameObject.transform.localPosition = tmp_pos;
-			GameObject obj = PaidShopManager.Create(delegate
+			GameObject shopObject = PaidShopManager.Create(delegate
 			{
 			}, PaidShopCategory.ItemGacha, AvabelSetting.Instance.GetDataOnPlatform().ACShopGachaIdEquipEvolution).gameObject;
-			while (obj != null)
+			while (shopObject != null)
 			{
 				yield return null;
 			}
@@ -482,21 +479,21 @@ public class EquipEvolutionMenu : UiPanelControl
 	{
 		EvolutionRecipeInfo result = default(EvolutionRecipeInfo);
 		ClientRecipesElement recipe_element = m_NowSelectBar.GetComponent<ClientRecipeContainer>().recipe_element;
-		List<MinimumItemInfo> list = new List<MinimumItemInfo>();
-		int num = m_CountInput.NowCnt;
-		int num2 = 0;
+		List<MinimumItemInfo> bonusItems = new List<MinimumItemInfo>();
+		int chosenCount = m_CountInput.NowCnt;
+		int collectedCount = 0;
 		foreach (InventoryListResponsePacket.Bag item in m_AllItemList)
 		{
-			if (num == 0 || item.itemNo != m_LevelSaveItemNo || item.locked)
+			if (chosenCount == 0 || item.itemNo != m_LevelSaveItemNo || item.locked)
 			{
 				continue;
 			}
-			int num3 = 0;
+			int bagAmount = 0;
 			for (int i = 0; i < item.itemCount; i++)
 			{
-				num2++;
-				num3++;
-				if (num <= num2)
+				collectedCount++;
+				bagAmount++;
+				if (chosenCount <= collectedCount)
 				{
 					i = item.itemCount;
 				}
@@ -504,9 +501,9 @@ public class EquipEvolutionMenu : UiPanelControl
 			MinimumItemInfo minimumItemInfo = new MinimumItemInfo();
 			minimumItemInfo.item_no = item.itemNo;
 			minimumItemInfo.item_uid = item.itemUniqueNo;
-			minimumItemInfo.item_amount = num3;
-			list.Add(minimumItemInfo);
-			if (num <= num2)
+			minimumItemInfo.item_amount = bagAmount;
+			bonusItems.Add(minimumItemInfo);
+			if (chosenCount <= collectedCount)
 			{
 				break;
 			}
@@ -516,7 +513,7 @@ public class EquipEvolutionMenu : UiPanelControl
 		result.allItemList = m_AllItemList;
 		result.nameLabel = m_DispBar.NameLabel.text;
 		result.paramLabel = m_DispBar.ParamLabel.text;
-		result.bonusItemList = list;
+		result.bonusItemList = bonusItems;
 		result.attIconName = string.Empty;
 		ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(result.item.itemNo);
 		// itemKind 2 reads slots, type and element from the weapon info, and itemKind 3 outside
@@ -579,14 +576,14 @@ public class EquipEvolutionMenu : UiPanelControl
 	/// </summary>
 	private void ClickItemBar(GameObject component)
 	{
-		ItemBarBase component2 = component.GetComponent<ItemBarBase>();
+		ItemBarBase clickedBar = component.GetComponent<ItemBarBase>();
 		m_NowSelectBar.ChangeNormalColor();
-		m_NowSelectBar = component2;
+		m_NowSelectBar = clickedBar;
 		m_NowSelectBar.ChangeSelectColor();
-		ClientRecipeContainer component3 = component.GetComponent<ClientRecipeContainer>();
-		if (component3 != null)
+		ClientRecipeContainer recipeContainer = component.GetComponent<ClientRecipeContainer>();
+		if (recipeContainer != null)
 		{
-			UpdateRightWindow(m_selected_item, component3.recipe_element, component3.Index);
+			UpdateRightWindow(m_selected_item, recipeContainer.recipe_element, recipeContainer.Index);
 		}
 	}
 
@@ -598,12 +595,12 @@ public class EquipEvolutionMenu : UiPanelControl
 	/// </summary>
 	private void UpdateBar()
 	{
-		int num = m_BarPageCtrl.NowPageAsIdx * PAGE_BAR_NUM;
-		bool flag = true;
+		int recipeIndex = m_BarPageCtrl.NowPageAsIdx * PAGE_BAR_NUM;
+		bool isFirstBar = true;
 		bool selectItemInCase = EquipEvolutionMenuManager.Inst.selectItemInCase;
 		foreach (ItemBarBase mItemBar in m_ItemBarList)
 		{
-			if (num < m_recipe_elements.Length)
+			if (recipeIndex < m_recipe_elements.Length)
 			{
 				mItemBar.gameObject.SetActive(true);
 				mItemBar.SetItem(m_selected_item.item_info);
@@ -625,16 +622,16 @@ public class EquipEvolutionMenu : UiPanelControl
 				{
 					clientRecipeContainer = mItemBar.gameObject.AddComponent<ClientRecipeContainer>();
 				}
-				clientRecipeContainer.recipe_element = m_recipe_elements[num];
-				clientRecipeContainer.Index = num;
-				if (flag)
+				clientRecipeContainer.recipe_element = m_recipe_elements[recipeIndex];
+				clientRecipeContainer.Index = recipeIndex;
+				if (isFirstBar)
 				{
 					mItemBar.ChangeSelectColor();
 					m_NowSelectBar.ChangeNormalColor();
 					m_NowSelectBar = mItemBar;
 					m_NowSelectBar.ChangeSelectColor();
-					UpdateRightWindow(m_selected_item, m_recipe_elements[num], num);
-					flag = false;
+					UpdateRightWindow(m_selected_item, m_recipe_elements[recipeIndex], recipeIndex);
+					isFirstBar = false;
 				}
 				else
 				{
@@ -645,7 +642,7 @@ public class EquipEvolutionMenu : UiPanelControl
 			{
 				mItemBar.gameObject.SetActive(false);
 			}
-			num++;
+			recipeIndex++;
 		}
 		// With no recipes, the first bar is shown in no-item mode and both upgrade buttons are
 		// greyed and made unclickable.
@@ -684,17 +681,16 @@ public class EquipEvolutionMenu : UiPanelControl
 		{
 			m_DispBar.SetClothUniqueInfo(item.item_info, item.clothing_info);
 		}
-		EquipEvolutionDispBar dispBar = m_DispBar;
 		// Accessories show no maximum level; other items append "/" plus upgMaxLv to the name.
-		dispBar.NameLabel.text += (itemElement.isAccessory ? string.Empty : ("/" + itemElement.upgMaxLv));
+		m_DispBar.NameLabel.text += (itemElement.isAccessory ? string.Empty : ("/" + itemElement.upgMaxLv));
 		m_DispBar.ItemCountLabel.text = string.Empty;
 		if (EquipEvolutionMenuManager.Inst.selectItemInCase)
 		{
 			m_DispBar.SetItemIconPath("crysta");
 		}
-		bool flag = true;
-		string text = string.Empty;
-		string text2 = string.Empty;
+		bool canEvolve = true;
+		string materialText = string.Empty;
+		string countText = string.Empty;
 		// The inner lists are cleared as well, so that nothing is left in them once the outer list
 		// is cleared and rebuilt below.
 		for (int i = 0; i < selectedAdditionalWeaponItems.Count; i++)
@@ -702,12 +698,12 @@ public class EquipEvolutionMenu : UiPanelControl
 			selectedAdditionalWeaponItems[i].Clear();
 		}
 		selectedAdditionalWeaponItems.Clear();
-		int num = 0;
-		int num2 = 0;
+		int duplicateItemNo = 0;
+		int duplicateNeedCount = 0;
 		isWeaponMaterialDeplicate = false;
 		// Returns whether a material repeats, and reports the repeated item number and required
 		// count through the ref arguments.
-		isWeaponMaterialDeplicate = recipe_element.isMaterialDuplicate(ref num, ref num2);
+		isWeaponMaterialDeplicate = recipe_element.isMaterialDuplicate(ref duplicateItemNo, ref duplicateNeedCount);
 		for (int j = 1; j < recipe_element.createMaterialInfos.Length; j++)
 		{
 			ClientRecipesElement.CreateMaterialInfo createMaterialInfo = recipe_element.createMaterialInfos[j];
@@ -716,47 +712,47 @@ public class EquipEvolutionMenu : UiPanelControl
 			{
 				break;
 			}
-			ItemElement itemElement2 = GlobalResources.GLOBAL_RESOURCES.itemData.find(createMaterialInfo.item_no);
+			ItemElement materialElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(createMaterialInfo.item_no);
 			if (createMaterialInfo.item_level == 0)
 			{
-				text += string.Format(StringTable.GetStringTable(3021), itemElement2.jpName, createMaterialInfo.need_count);
+				materialText += string.Format(StringTable.GetStringTable(3021), materialElement.jpName, createMaterialInfo.need_count);
 			}
 			else
 			{
 				// item_level is divided by 10 for display, so a stored value of 30 shows as 3.
-				text += string.Format(StringTable.GetStringTable(3022), itemElement2.jpName, createMaterialInfo.item_level / 10, createMaterialInfo.need_count);
+				materialText += string.Format(StringTable.GetStringTable(3022), materialElement.jpName, createMaterialInfo.item_level / 10, createMaterialInfo.need_count);
 			}
 			// Each call appends one list to selectedAdditionalWeaponItems, so that list ends with
 			// one entry per row shown.
 			int itemCount = GetItemCount(createMaterialInfo, index, m_item_elements[index]);
-			text2 = text2 + $"{itemCount}\n";
+			countText = countText + $"{itemCount}\n";
 			if (itemCount < createMaterialInfo.need_count)
 			{
-				flag = false;
+				canEvolve = false;
 			}
-			if (isWeaponMaterialDeplicate && num == createMaterialInfo.item_no && itemCount < num2)
+			if (isWeaponMaterialDeplicate && duplicateItemNo == createMaterialInfo.item_no && itemCount < duplicateNeedCount)
 			{
-				flag = false;
+				canEvolve = false;
 			}
 		}
-		m_ItemMatPanel.DescText = text;
-		m_ItemMatPanel.CountLabel.text = text2;
+		m_ItemMatPanel.DescText = materialText;
+		m_ItemMatPanel.CountLabel.text = countText;
 		m_CostValLabel.text = $"{CommonUtil.GetTextOfMoneyAmount(recipe_element.create_cost, false)}G";
 		if (m_MyMoney < recipe_element.create_cost)
 		{
-			flag = false;
+			canEvolve = false;
 		}
-		if (flag)
+		if (canEvolve)
 		{
 			m_EvolutionButtonLabel.transform.parent.GetComponent<Collider>().enabled = true;
 			m_EvolutionButtonSprite.color = Color.white;
 			m_EvolutionButtonLabel.color = Color.white;
 			m_EvolutionStateLabel.text = StringTable.GetStringTable(3006);
-			bool flag2 = EquipEvolutionMenuManager.Inst.CheckSuccessItem(item.item_info.itemNo);
-			Color color = ((!flag2) ? Color.gray : Color.white);
+			bool hasSuccessItem = EquipEvolutionMenuManager.Inst.CheckSuccessItem(item.item_info.itemNo);
+			Color color = ((!hasSuccessItem) ? Color.gray : Color.white);
 			m_CompEvoLabel.color = color;
 			m_CompEvoSprite.color = color;
-			m_CompEvoLabel.transform.parent.GetComponent<Collider>().enabled = flag2;
+			m_CompEvoLabel.transform.parent.GetComponent<Collider>().enabled = hasSuccessItem;
 		}
 		else
 		{
@@ -769,20 +765,19 @@ public class EquipEvolutionMenu : UiPanelControl
 			m_CompEvoLabel.transform.parent.GetComponent<Collider>().enabled = false;
 		}
 		// The bonus text replaces the state message whether or not the upgrade is possible.
-		IsBonusTime(delegate(bool arg1, int arg2)
+		IsBonusTime(delegate(bool isBonus, int restSeconds)
 		{
-			m_IsBonusTime = arg1;
-			m_RemainingBonusTime = arg2;
+			m_IsBonusTime = isBonus;
+			m_RemainingBonusTime = restSeconds;
 		}, recipe_element.recipe_no);
 		if (m_IsBonusTime)
 		{
-			int num3 = m_RemainingBonusTime - Mathf.FloorToInt(m_DeltaTime);
-			if (num3 < 0)
+			int remainingSeconds = m_RemainingBonusTime - Mathf.FloorToInt(m_DeltaTime);
+			if (remainingSeconds < 0)
 			{
-				num3 = 0;
+				remainingSeconds = 0;
 			}
-			string text3 = new TimeSpan(0, 0, num3).ToString();
-			m_EvolutionStateLabel.text = "[FF0000]" + string.Format(StringTable.GetStringTable(3008), text3) + "[FFFFFF]";
+			m_EvolutionStateLabel.text = "[FF0000]" + string.Format(StringTable.GetStringTable(3008), new TimeSpan(0, 0, remainingSeconds).ToString()) + "[FFFFFF]";
 		}
 		m_CountInput.MinCnt = 0;
 		m_CountInput.NowCnt = 0;
@@ -806,15 +801,15 @@ public class EquipEvolutionMenu : UiPanelControl
 	/// </summary>
 	private void IsBonusTime(Action<bool, int> dst, int recipe_no)
 	{
-		bool arg = false;
-		int num = 0;
+		bool isBonus = false;
+		int restSeconds = 0;
 		if (m_BonusDict.ContainsKey(recipe_no))
 		{
-			arg = true;
+			isBonus = true;
 			CreationBonusInfo creationBonusInfo = m_BonusDict[recipe_no];
-			num = (int)creationBonusInfo.rest_time.TotalSeconds;
+			restSeconds = (int)creationBonusInfo.rest_time.TotalSeconds;
 		}
-		dst(arg, num);
+		dst(isBonus, restSeconds);
 	}
 
 	/// <summary>
@@ -844,15 +839,15 @@ public class EquipEvolutionMenu : UiPanelControl
 	/// </summary>
 	private int GetItemCount(ClientRecipesElement.CreateMaterialInfo matinfo, int index, ItemElement[] matWeapons)
 	{
-		int num = 0;
-		List<InventoryListResponsePacket.Bag> list = new List<InventoryListResponsePacket.Bag>();
+		int count = 0;
+		List<InventoryListResponsePacket.Bag> matchedBags = new List<InventoryListResponsePacket.Bag>();
 		ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(matinfo.item_no);
-		List<ItemElement> list2 = new List<ItemElement>();
+		List<ItemElement> sameNameElements = new List<ItemElement>();
 		for (int i = 0; i < matWeapons.Length; i++)
 		{
 			if (matWeapons[i].jpName == itemElement.jpName)
 			{
-				list2.Add(matWeapons[i]);
+				sameNameElements.Add(matWeapons[i]);
 			}
 		}
 		foreach (InventoryListResponsePacket.Bag mAllItem in m_AllItemList)
@@ -863,19 +858,19 @@ public class EquipEvolutionMenu : UiPanelControl
 			}
 			if (itemElement.isWeapon || itemElement.isArmor)
 			{
-				bool flag = false;
-				for (int j = 0; j < list2.Count; j++)
+				bool nameMatched = false;
+				for (int j = 0; j < sameNameElements.Count; j++)
 				{
-					if (mAllItem.itemNo == list2[j].itemNo)
+					if (mAllItem.itemNo == sameNameElements[j].itemNo)
 					{
-						flag = true;
+						nameMatched = true;
 						// Name-matched bags are recorded here before the arousal and monster_type
 						// check, so the list can hold bags that the count leaves out.
-						list.Add(mAllItem);
+						matchedBags.Add(mAllItem);
 						break;
 					}
 				}
-				if (!flag)
+				if (!nameMatched)
 				{
 					continue;
 				}
@@ -886,20 +881,20 @@ public class EquipEvolutionMenu : UiPanelControl
 			}
 			if (matinfo.item_level == 0)
 			{
-				num += mAllItem.itemCount;
+				count += mAllItem.itemCount;
 			}
 			else if (EquipEvolutionMenuManager.Inst.GetItemLevel(mAllItem.itemUniqueNo) >= matinfo.item_level)
 			{
-				num += mAllItem.itemCount;
+				count += mAllItem.itemCount;
 			}
 		}
-		if (list.Count != 0)
+		if (matchedBags.Count != 0)
 		{
-			list.Sort((InventoryListResponsePacket.Bag a, InventoryListResponsePacket.Bag b) => a.itemNo - b.itemNo);
+			matchedBags.Sort((InventoryListResponsePacket.Bag a, InventoryListResponsePacket.Bag b) => a.itemNo - b.itemNo);
 		}
 		// Appended even when empty, so that row positions stay aligned.
-		selectedAdditionalWeaponItems.Add(list);
-		return num;
+		selectedAdditionalWeaponItems.Add(matchedBags);
+		return count;
 	}
 
 	/// <summary>
@@ -911,11 +906,11 @@ public class EquipEvolutionMenu : UiPanelControl
 	private void SetFocus()
 	{
 		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.RECURSIVE, base.gameObject);
-		m_FocusCom.onSubmitKeyAction = delegate(GameObject obj)
+		m_FocusCom.onSubmitKeyAction = delegate(GameObject submitted)
 		{
-			if (obj != null)
+			if (submitted != null)
 			{
-				switch (obj.name)
+				switch (submitted.name)
 				{
 				case "ItemBarBase":
 					m_RightFocusCom.enabled = true;
