@@ -147,16 +147,16 @@ public class AttachItemSelectBagWindow : UiPanelControl
 
 	public static AttachItemSelectBagWindow Create(Action<GameConstants.WindowResult, InventoryListResponsePacket.Bag?, int> res, InventoryListResponsePacket.Bag? selectItem)
 	{
-		AttachItemSelectBagWindow component = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/MailWindow/AttachItemSelectBagWindow").GetComponent<AttachItemSelectBagWindow>();
-		component.Init(res, selectItem);
-		return component;
+		AttachItemSelectBagWindow window = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/MailWindow/AttachItemSelectBagWindow").GetComponent<AttachItemSelectBagWindow>();
+		window.Init(res, selectItem);
+		return window;
 	}
 
 	public static AttachItemSelectBagWindow Create(Action<GameConstants.WindowResult, InventoryListResponsePacket.Bag?, int> res, Action<int> use, InventoryListResponsePacket.Bag? selectItem, InventoryListResponsePacket.Bag[] selectItems, bool isPremium)
 	{
-		AttachItemSelectBagWindow component = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/MailWindow/AttachItemSelectBagWindow").GetComponent<AttachItemSelectBagWindow>();
-		component.Init(res, use, selectItem, selectItems, isPremium);
-		return component;
+		AttachItemSelectBagWindow window = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/MailWindow/AttachItemSelectBagWindow").GetComponent<AttachItemSelectBagWindow>();
+		window.Init(res, use, selectItem, selectItems, isPremium);
+		return window;
 	}
 
 	private void Init(Action<GameConstants.WindowResult, InventoryListResponsePacket.Bag?, int> res, InventoryListResponsePacket.Bag? selectItem)
@@ -264,16 +264,16 @@ public class AttachItemSelectBagWindow : UiPanelControl
 
 	private void InitCategoryPullDownButton()
 	{
-		List<string> list = new List<string>();
+		List<string> labels = new List<string>();
 		foreach (string value in m_CatNameDic.Values)
 		{
-			list.Add(value);
+			labels.Add(value);
 		}
 		if (m_PullDownButton != null)
 		{
 			// The pull-down only returns the label text, so the callback searches m_CatNameDic for
 			// a matching value and falls back to ALL when none matches.
-			m_PullDownButton.Init(list, delegate(string str)
+			m_PullDownButton.Init(labels, delegate(string str)
 			{
 				ItemKind key = ItemKind.ALL;
 				foreach (KeyValuePair<ItemKind, string> enumerable in m_CatNameDic.GetEnumerable())
@@ -302,14 +302,14 @@ public class AttachItemSelectBagWindow : UiPanelControl
 
 	private void InitSortPullDownButton()
 	{
-		List<string> list = new List<string>();
+		List<string> labels = new List<string>();
 		foreach (string key in m_SortNameDic.Keys)
 		{
-			list.Add(key);
+			labels.Add(key);
 		}
 		// Unknown labels fall back to OLDER. ChangeSortKind ignores a choice equal to the current
 		// kind.
-		m_SortPullDownButton.Init(list, delegate(string str)
+		m_SortPullDownButton.Init(labels, delegate(string str)
 		{
 			SortFilterUtil.SortKind kind = ((!m_SortNameDic.ContainsKey(str)) ? SortFilterUtil.SortKind.OLDER : m_SortNameDic[str]);
 			ChangeSortKind((!m_SortNameDic.ContainsKey(str)) ? SortFilterUtil.SortKind.OLDER : m_SortNameDic[str]);
@@ -341,17 +341,17 @@ public class AttachItemSelectBagWindow : UiPanelControl
 	{
 		AllListClear();
 		CommonUtilBase.CreateConnectDialog();
-		yield return NetManager.inst.ExchangePacket(delegate(EquipListResponsePacket obj)
+		yield return NetManager.inst.ExchangePacket(delegate(EquipListResponsePacket equipList)
 		{
-			m_EQListPacket = obj;
+			m_EQListPacket = equipList;
 		}, new EquipListRequestPacket());
 		// Starts empty so that a failed or empty response leaves zero bags. The detail window is
 		// then hidden.
 		InventoryListResponsePacket.Bag[] bags = new InventoryListResponsePacket.Bag[0];
-		yield return CommonApi.GetInventoryItemListStart(delegate(InventoryListResponsePacket obj)
+		yield return CommonApi.GetInventoryItemListStart(delegate(InventoryListResponsePacket inventory)
 		{
-			bags = obj.inBag;
-			m_FrameLabel.text = obj.inBagItemCount + "/" + obj.inBagFrameCount;
+			bags = inventory.inBag;
+			m_FrameLabel.text = inventory.inBagItemCount + "/" + inventory.inBagFrameCount;
 		});
 		if (bags.Length <= 0)
 		{
@@ -368,12 +368,12 @@ public class AttachItemSelectBagWindow : UiPanelControl
 		{
 			// Gives every bag a 1-based index and master entry, including bags with no master
 			// data, which the loop below skips.
-			int num = 1;
+			int bagIndex = 1;
 			for (int i = 0; i < bags.Length; i++)
 			{
-				bags[i].index = num;
+				bags[i].index = bagIndex;
 				bags[i].itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(bags[i].itemNo);
-				num++;
+				bagIndex++;
 			}
 		}
 		int totalHold = 0;
@@ -419,17 +419,16 @@ public class AttachItemSelectBagWindow : UiPanelControl
 			}
 			if (m_SelectItems != null)
 			{
-				bool flag = false;
-				InventoryListResponsePacket.Bag[] selectItems = m_SelectItems;
-				foreach (InventoryListResponsePacket.Bag bag in selectItems)
+				bool alreadySelected = false;
+				foreach (InventoryListResponsePacket.Bag bag in m_SelectItems)
 				{
 					if (bag.itemUniqueNo == bags[i].itemUniqueNo)
 					{
-						flag = true;
+						alreadySelected = true;
 						break;
 					}
 				}
-				if (flag)
+				if (alreadySelected)
 				{
 					continue;
 				}
@@ -506,12 +505,12 @@ public class AttachItemSelectBagWindow : UiPanelControl
 		// dragging a bar scrolls the list.
 		for (int i = 0; i < MAX_BAR_COUNT; i++)
 		{
-			AttachItemBar component = CommonApiBase.CreatePreUI(m_BarPrefab, m_ScrollBarPanel.BarRoot.transform).GetComponent<AttachItemBar>();
-			UIDragPanelContents uIDragPanelContents = component.gameObject.AddComponent<UIDragPanelContents>();
+			AttachItemBar bar = CommonApiBase.CreatePreUI(m_BarPrefab, m_ScrollBarPanel.BarRoot.transform).GetComponent<AttachItemBar>();
+			UIDragPanelContents uIDragPanelContents = bar.gameObject.AddComponent<UIDragPanelContents>();
 			uIDragPanelContents.draggablePanel = m_ScrollBarPanel.draggablePanel;
-			m_ScrollBarPanel.AddBar(component.gameObject);
-			component.gameObject.SetActive(false);
-			m_BarList.Add(component);
+			m_ScrollBarPanel.AddBar(bar.gameObject);
+			bar.gameObject.SetActive(false);
+			m_BarList.Add(bar);
 		}
 		m_ScrollBarPanel.BarRoot.Reposition();
 	}
@@ -529,15 +528,15 @@ public class AttachItemSelectBagWindow : UiPanelControl
 		}
 		// Page p starts at (p - 1) * 10. For example, page 3 shows list entries 20 to 29, and bars
 		// past the list end are hidden.
-		int num = (m_BarPageCtrl.NowPage - 1) * MAX_BAR_COUNT;
+		int pageStart = (m_BarPageCtrl.NowPage - 1) * MAX_BAR_COUNT;
 		for (int i = 0; i < MAX_BAR_COUNT; i++)
 		{
-			int num2 = num + i;
-			if (num2 < selectedList.Count)
+			int listIndex = pageStart + i;
+			if (listIndex < selectedList.Count)
 			{
 				m_BarList[i].gameObject.SetActive(true);
-				ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(selectedList[num2].itemNo);
-				m_BarList[i].SetBag(selectedList[num2]);
+				ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(selectedList[listIndex].itemNo);
+				m_BarList[i].SetBag(selectedList[listIndex]);
 				if (itemElement == null)
 				{
 					// With no master entry the bar keeps its bag but gets no label, mark or
@@ -551,36 +550,36 @@ public class AttachItemSelectBagWindow : UiPanelControl
 					// "E" in red means the item is in the equip list; otherwise "S" in blue marks
 					// a registered shortcut. Shortcuts are only looked up when the master's
 					// isShortCut is positive.
-					bool flag = Array.FindIndex(m_EQListPacket.inEquipItemList, (long id) => selectedList[num2].itemUniqueNo == id) >= 0;
-					bool flag2 = ((itemElement.isShortCut > 0) ? ShortCutManager.m_inst.myCharaShortcut.IsShortCut(selectedList[num2].itemUniqueNo) : false);
-					if (flag)
+					bool isEquipped = Array.FindIndex(m_EQListPacket.inEquipItemList, (long id) => selectedList[listIndex].itemUniqueNo == id) >= 0;
+					bool isShortcut = ((itemElement.isShortCut > 0) ? ShortCutManager.m_inst.myCharaShortcut.IsShortCut(selectedList[listIndex].itemUniqueNo) : false);
+					if (isEquipped)
 					{
-						m_BarList[i].SetEquipMark(flag, "E", new Color32(byte.MaxValue, 0, 0, byte.MaxValue), new Color32(0, 0, 0, byte.MaxValue));
+						m_BarList[i].SetEquipMark(isEquipped, "E", new Color32(byte.MaxValue, 0, 0, byte.MaxValue), new Color32(0, 0, 0, byte.MaxValue));
 					}
 					else
 					{
-						m_BarList[i].SetEquipMark(flag2, "S", new Color32(0, 200, byte.MaxValue, byte.MaxValue), new Color32(0, 0, byte.MaxValue, byte.MaxValue));
+						m_BarList[i].SetEquipMark(isShortcut, "S", new Color32(0, 200, byte.MaxValue, byte.MaxValue), new Color32(0, 0, byte.MaxValue, byte.MaxValue));
 					}
 					if (itemElement.itemKind == 2)
 					{
 						// Kind 2 reads the weapon cache and kind 3 reads the cloth cache, except
 						// subkind 4, which shows no armor details.
-						m_BarList[i].SetWeaponInfo(m_WeaponUniqueInfoList[selectedList[num2].itemUniqueNo]);
+						m_BarList[i].SetWeaponInfo(m_WeaponUniqueInfoList[selectedList[listIndex].itemUniqueNo]);
 					}
 					else if (itemElement.itemsubKind != 4)
 					{
-						m_BarList[i].SetArmorInfo(m_ClothUniqueInfoList[selectedList[num2].itemUniqueNo]);
+						m_BarList[i].SetArmorInfo(m_ClothUniqueInfoList[selectedList[listIndex].itemUniqueNo]);
 					}
 				}
 				else if (itemElement.itemKind == 6 || itemElement.itemKind == 7)
 				{
-					bool flag3 = Array.FindIndex(m_EQListPacket.avatarItemList, (long id) => selectedList[num2].itemUniqueNo == id) >= 0;
-					m_BarList[i].SetEquipMark(flag3, "E", new Color32(byte.MaxValue, 0, 0, byte.MaxValue), new Color32(0, 0, 0, byte.MaxValue));
+					bool isAvatarEquipped = Array.FindIndex(m_EQListPacket.avatarItemList, (long id) => selectedList[listIndex].itemUniqueNo == id) >= 0;
+					m_BarList[i].SetEquipMark(isAvatarEquipped, "E", new Color32(byte.MaxValue, 0, 0, byte.MaxValue), new Color32(0, 0, 0, byte.MaxValue));
 				}
 				else if (itemElement.itemKind == 1 && itemElement.isShortCut > 0)
 				{
-					bool flag4 = ShortCutManager.m_inst.myCharaShortcut.IsShortCut(selectedList[num2].itemUniqueNo);
-					m_BarList[i].SetEquipMark(flag4, "S", new Color32(0, 200, byte.MaxValue, byte.MaxValue), new Color32(0, 0, byte.MaxValue, byte.MaxValue));
+					bool isShortcut = ShortCutManager.m_inst.myCharaShortcut.IsShortCut(selectedList[listIndex].itemUniqueNo);
+					m_BarList[i].SetEquipMark(isShortcut, "S", new Color32(0, 200, byte.MaxValue, byte.MaxValue), new Color32(0, 0, byte.MaxValue, byte.MaxValue));
 				}
 				else
 				{
@@ -589,7 +588,7 @@ public class AttachItemSelectBagWindow : UiPanelControl
 				// With no selection yet, ClickBar runs for this bar, and once ClickBar stores a
 				// selection the later bars are compared with it. Otherwise only the bar whose
 				// unique number matches is clicked, and the others are un-highlighted.
-				if (!m_SelectItem.HasValue || m_SelectItem.Value.itemUniqueNo == selectedList[num2].itemUniqueNo)
+				if (!m_SelectItem.HasValue || m_SelectItem.Value.itemUniqueNo == selectedList[listIndex].itemUniqueNo)
 				{
 					ClickBar(m_BarList[i].gameObject);
 				}
@@ -601,7 +600,7 @@ public class AttachItemSelectBagWindow : UiPanelControl
 			}
 			// Reached only when the list has no entries at all. The first bar then shows its off
 			// mode and the detail window is hidden.
-			if (num2 == 0)
+			if (listIndex == 0)
 			{
 				m_BarList[i].gameObject.SetActive(true);
 				m_BarList[i].SetOffMode();
@@ -652,14 +651,14 @@ public class AttachItemSelectBagWindow : UiPanelControl
 	/// Off-mode bars are ignored. A bar whose unique number or item number is not positive, such as
 	/// the placeholder, finishes the window with no item.
 	/// </summary>
-	private void ClickBar(GameObject obj)
+	private void ClickBar(GameObject barObject)
 	{
-		AttachItemBar component = obj.GetComponent<AttachItemBar>();
-		if (component == null || component.IsOffMode)
+		AttachItemBar bar = barObject.GetComponent<AttachItemBar>();
+		if (bar == null || bar.IsOffMode)
 		{
 			return;
 		}
-		if (component.Bag.itemUniqueNo <= 0 || component.Bag.itemNo <= 0)
+		if (bar.Bag.itemUniqueNo <= 0 || bar.Bag.itemNo <= 0)
 		{
 			AttachSelect(null, 0);
 			return;
@@ -670,10 +669,10 @@ public class AttachItemSelectBagWindow : UiPanelControl
 		{
 			m_SelectBar.ChangeColor(false);
 		}
-		component.ChangeColor(true);
-		m_SelectItem = component.Bag;
-		m_SelectBar = component;
-		m_AttachDetail.SetInfo(component.Bag);
+		bar.ChangeColor(true);
+		m_SelectItem = bar.Bag;
+		m_SelectBar = bar;
+		m_AttachDetail.SetInfo(bar.Bag);
 	}
 
 	/// <summary>
@@ -709,21 +708,21 @@ public class AttachItemSelectBagWindow : UiPanelControl
 		m_Result(GameConstants.WindowResult.OK, bag, selectNum);
 		if (m_UsePreTicket != null)
 		{
-			bool flag = m_IsPremium && bag.HasValue;
-			int obj = 0;
-			if (flag && m_IsBaseItemPremium)
+			bool attachesPremium = m_IsPremium && bag.HasValue;
+			int ticketChange = 0;
+			if (attachesPremium && m_IsBaseItemPremium)
 			{
-				obj = 0;
+				ticketChange = 0;
 			}
-			else if (flag && !m_IsBaseItemPremium)
+			else if (attachesPremium && !m_IsBaseItemPremium)
 			{
-				obj = 1;
+				ticketChange = 1;
 			}
-			else if (!flag && m_IsBaseItemPremium)
+			else if (!attachesPremium && m_IsBaseItemPremium)
 			{
-				obj = -1;
+				ticketChange = -1;
 			}
-			m_UsePreTicket(obj);
+			m_UsePreTicket(ticketChange);
 		}
 		UnityEngine.Object.DestroyImmediate(m_AttachDetail.gameObject);
 		UnityEngine.Object.DestroyImmediate(base.gameObject);
@@ -767,19 +766,19 @@ public class AttachItemSelectBagWindow : UiPanelControl
 	/// </summary>
 	private void CreateFilterList()
 	{
-		List<SortFilterUtil.SortItemInfo> list = new List<SortFilterUtil.SortItemInfo>();
+		List<SortFilterUtil.SortItemInfo> sortItems = new List<SortFilterUtil.SortItemInfo>();
 		foreach (InventoryListResponsePacket.Bag item in m_ItemDic[ItemKind.ALL])
 		{
 			if (item.itemNo != 0)
 			{
-				list.Add(new SortFilterUtil.SortItemInfo(item.index, item.itemElement, item));
+				sortItems.Add(new SortFilterUtil.SortItemInfo(item.index, item.itemElement, item));
 			}
 		}
-		SortFilterUtil.ExecFilterSort(ref list, m_sortFilterSettings);
+		SortFilterUtil.ExecFilterSort(ref sortItems, m_sortFilterSettings);
 		m_SelectedList = new List<InventoryListResponsePacket.Bag>();
-		foreach (SortFilterUtil.SortItemInfo item2 in list)
+		foreach (SortFilterUtil.SortItemInfo sortItem in sortItems)
 		{
-			InventoryListResponsePacket.Bag? bag = item2.metaData as InventoryListResponsePacket.Bag?;
+			InventoryListResponsePacket.Bag? bag = sortItem.metaData as InventoryListResponsePacket.Bag?;
 			if (bag.HasValue)
 			{
 				m_SelectedList.Add(bag.Value);
