@@ -394,14 +394,14 @@ public class EQUpgradeWindowManager : MonoBehaviour
 	/// </summary>
 	public List<string> GetSortNameList()
 	{
-		List<string> list = new List<string>();
+		List<string> sortNames = new List<string>();
 
 		foreach (var kvp in sortNameDic)
 		{
-			list.Add(kvp.Value);
+			sortNames.Add(kvp.Value);
 		}
 
-		return list;
+		return sortNames;
 	}
 
 	/// <summary>
@@ -536,9 +536,9 @@ public class EQUpgradeWindowManager : MonoBehaviour
 		coroutineList.Add(
 			// お財布へ
 			NetManager.inst.ExchangePacket<ChrStatResponsePacket>(
-				(obj) =>
+				(charaStatus) =>
 				{
-					m_MyMoney = obj.inHaveMoney;
+					m_MyMoney = charaStatus.inHaveMoney;
 				}, new ChrStatRequestPacket()
 			)
 		);
@@ -546,9 +546,9 @@ public class EQUpgradeWindowManager : MonoBehaviour
 		// 装備しているアイテムの情報を一括で取ってくる
 		coroutineList.Add(
 			NetManager.inst.ExchangePacket<EquipListResponsePacket>(
-				(obj) =>
+				(equipList) =>
 				{
-					m_EquipPacket = obj;
+					m_EquipPacket = equipList;
 				},
 				new EquipListRequestPacket()
 			)
@@ -562,9 +562,9 @@ public class EQUpgradeWindowManager : MonoBehaviour
 		coroutineList.Add(
 			// 所持品一覧
 			CommonApi.ListupBagStart(
-				(arg1, arg2) =>
+				(bags, capacity) =>
 				{
-					bagList.AddRange(arg1); 
+					bagList.AddRange(bags); 
 				}
 			)
 		);
@@ -572,18 +572,18 @@ public class EQUpgradeWindowManager : MonoBehaviour
 		coroutineList.Add(
 			// 倉庫一覧
 			CommonApi.ListupGarageStart(
-				(arg1, arg2) => 
+				(bags, capacity) => 
 				{ 
-					warehouseList.AddRange(arg1); 
+					warehouseList.AddRange(bags); 
 				})
 		);
 
 		coroutineList.Add(
 			// クリスタケース一覧
 			CommonApi.ListupCrystalCaseStart(
-				(arg1, arg2) =>
+				(bags, capacity) =>
 				{
-					crystalcaseList.AddRange(arg1);
+					crystalcaseList.AddRange(bags);
 				}
 			)
 		);
@@ -591,9 +591,9 @@ public class EQUpgradeWindowManager : MonoBehaviour
 		coroutineList.Add(
 			// 属性武器ケース一覧
 			CommonApi.ListupElementCaseStart(
-				(arg1, arg2) =>
+				(bags, capacity) =>
 				{
-					elementcaseList.AddRange(arg1);
+					elementcaseList.AddRange(bags);
 				}
 			)
 		);
