@@ -169,22 +169,22 @@ public class EquipEvolutionConfirmMenu : UiPanelControl
 			m_MatDispBars[i].SetItemInfo(ele);
 			// Kind 2 goes through the weapon lookup and kind 3 through the cloth lookup. Any other
 			// kind keeps only what SetItemInfo set.
-			if ((ele as ItemElement).itemKind == 2)
+			if (ele.itemKind == 2)
 			{
-				yield return CommonUtil.GetWeaponUniqueInfo(item, arg1 => {
-					m_MatDispBars[i].NameLabel.text = arg1.name;
-					m_MatDispBars[i].ParamLabel.text = arg1.param;
-					m_MatDispBars[i].ElementIconPath = arg1.ElementIconPath;
-					m_MatDispBars[i].CommonParts.SetInfoEx(arg1);
+				yield return CommonUtil.GetWeaponUniqueInfo(item, weaponInfo => {
+					m_MatDispBars[i].NameLabel.text = weaponInfo.name;
+					m_MatDispBars[i].ParamLabel.text = weaponInfo.param;
+					m_MatDispBars[i].ElementIconPath = weaponInfo.ElementIconPath;
+					m_MatDispBars[i].CommonParts.SetInfoEx(weaponInfo);
 				});
 			}
-			else if ((ele as ItemElement).itemKind == 3)
+			else if (ele.itemKind == 3)
 			{
-				yield return CommonUtil.GetClothUniqueInfo(item, arg1 => {
-					m_MatDispBars[i].NameLabel.text = arg1.name;
-					m_MatDispBars[i].ParamLabel.text = arg1.param;
-					m_MatDispBars[i].ElementIconPath = arg1.ElementIconPath;
-					m_MatDispBars[i].CommonParts.SetInfoEx(arg1);
+				yield return CommonUtil.GetClothUniqueInfo(item, clothInfo => {
+					m_MatDispBars[i].NameLabel.text = clothInfo.name;
+					m_MatDispBars[i].ParamLabel.text = clothInfo.param;
+					m_MatDispBars[i].ElementIconPath = clothInfo.ElementIconPath;
+					m_MatDispBars[i].CommonParts.SetInfoEx(clothInfo);
 				});
 			}
 		}
@@ -324,10 +324,10 @@ public class EquipEvolutionConfirmMenu : UiPanelControl
 		CommonUtilBase.CreateConnectDialog();
 		List<long> matList = null;
 		List<int> rewriteItems = null;
-		yield return GetMatItemList((arg1, arg2) =>
+		yield return GetMatItemList((materials, rewrites) =>
 		{
-			matList = arg1;
-			rewriteItems = arg2;
+			matList = materials;
+			rewriteItems = rewrites;
 		});
 		
 		// The evolved item's unique number goes at index 0, ahead of all materials.
@@ -337,11 +337,11 @@ public class EquipEvolutionConfirmMenu : UiPanelControl
 		// An empty bonus list uses the API overload that takes no bonus items.
 		if (m_UseBonusItemList.Count == 0)
 		{
-			yield return CommonApi.CreationStart(arg1 => resPacket = arg1, CreatinRequest.CreationMode.EVOLUTION, m_ExecRecipie.recipe_no, matList.ToArray(), rewriteItems.ToArray());
+			yield return CommonApi.CreationStart(response => resPacket = response, CreatinRequest.CreationMode.EVOLUTION, m_ExecRecipie.recipe_no, matList.ToArray(), rewriteItems.ToArray());
 		}
 		else
 		{
-			yield return CommonApi.CreationStart(arg1 => resPacket = arg1, CreatinRequest.CreationMode.EVOLUTION, m_ExecRecipie.recipe_no, matList.ToArray(), m_UseBonusItemList.ToArray(), rewriteItems.ToArray());
+			yield return CommonApi.CreationStart(response => resPacket = response, CreatinRequest.CreationMode.EVOLUTION, m_ExecRecipie.recipe_no, matList.ToArray(), m_UseBonusItemList.ToArray(), rewriteItems.ToArray());
 		}
 
 		// The connect dialog is removed before any result screen or error window appears.
@@ -410,7 +410,7 @@ public class EquipEvolutionConfirmMenu : UiPanelControl
 		// This is reached after success, failure and error alike, so inventory and equipment are
 		// always reloaded after a request.
 		InventoryListResponsePacket.Bag[] bags = null;
-		yield return CommonApi.GetInventoryItemListStart(obj => bags = obj.inBag);
+		yield return CommonApi.GetInventoryItemListStart(inventory => bags = inventory.inBag);
 
 		EquipListResponsePacket equip = null;
 
