@@ -591,7 +591,7 @@ public class AssetBundleManager : MonoBehaviour
             string error_text = null;
             AssetBundle bundle = null;
 
-            yield return loadAssetBundleFromPath((string arg1, AssetBundle arg2) => { error_text = arg1; bundle = arg2; }, path, do_progress);
+            yield return loadAssetBundleFromPath((string error, AssetBundle loaded) => { error_text = error; bundle = loaded; }, path, do_progress);
 
             if (error_text == null && bundle != null)
             {
@@ -679,9 +679,9 @@ public class AssetBundleManager : MonoBehaviour
 			string error_text = null;
 			AssetBundle bundle = null;
 
-			yield return loadAssetBundleFromPath ((string arg1, AssetBundle arg2) => {
-				error_text = arg1; 
-				bundle = arg2; 
+			yield return loadAssetBundleFromPath ((string error, AssetBundle loaded) => {
+				error_text = error; 
+				bundle = loaded; 
 			}, path, do_progress);
 
 			if (error_text == null && bundle != null) {
@@ -876,7 +876,7 @@ public class AssetBundleManager : MonoBehaviour
         string error_text = null;
         AssetBundle bundle = null;
 
-        yield return loadAssetBundleFromPath((string arg1, AssetBundle arg2) => { error_text = arg1; bundle = arg2; }, path, do_progress);
+        yield return loadAssetBundleFromPath((string error, AssetBundle loaded) => { error_text = error; bundle = loaded; }, path, do_progress);
 
         if (string.IsNullOrEmpty(error_text) && bundle != null)
         {
@@ -1082,7 +1082,7 @@ public class AssetBundleManager : MonoBehaviour
         string error_text = null;
         AssetBundle bundle = null;
 
-        yield return loadAssetBundleFromPath((string arg1, AssetBundle arg2) => { error_text = arg1; bundle = arg2; }, ready_asset_path, false);
+        yield return loadAssetBundleFromPath((string error, AssetBundle loaded) => { error_text = error; bundle = loaded; }, ready_asset_path, false);
     }
 
     public void Reset()

@@ -272,9 +272,9 @@ public class EffectManager : MonoBehaviour
 			dst( prefab ); return;
 		}
 
-		AssetBundleManager.LoadResourceStart( (arg1, arg2)=>{
+		AssetBundleManager.LoadResourceStart( (error, asset)=>{
 
-				prefab = arg2;
+				prefab = asset;
 				bool isLoading = false;
 
 				// 以下の感じだと排他が効かていない。
@@ -359,10 +359,10 @@ public class EffectManager : MonoBehaviour
 	Coroutine LoadEffectPrehabStart( string path, bool isResidentScene )
 	{
 		// ロード開始
-		return AssetBundleManager.LoadResourceStart( ( arg1, arg2 )=>{
+		return AssetBundleManager.LoadResourceStart( ( error, asset )=>{
 
 				// ロードが完了したかどうか
-				if( arg2 != null ){
+				if( asset != null ){
 
 					bool isDst = false;
 					if( isResidentScene ){
@@ -382,7 +382,7 @@ public class EffectManager : MonoBehaviour
 					if( isDst ){
 						
 						// そのままではトレイルレンダラーの不具合で乱れるのでインスタンス化して待機
-						var cloneObject = UnityEngine.Object.Instantiate( arg2 ) as GameObject;
+						var cloneObject = UnityEngine.Object.Instantiate( asset ) as GameObject;
 						cloneObject.SetActive( false );
 						UnityEngine.Object.DontDestroyOnLoad( cloneObject );
 						cloneObject.transform.parent = effect_cache.transform;
@@ -403,7 +403,7 @@ public class EffectManager : MonoBehaviour
 						}
 					}
 
-					UnityEngine.Object.DestroyImmediate( arg2, true );
+					UnityEngine.Object.DestroyImmediate( asset, true );
 				}
 				return;
 			}
@@ -928,10 +928,10 @@ public class EffectManager : MonoBehaviour
 		}
 		while (retryCnt < retryCntMax) {
 			yield return AssetBundleManager.LoadResourceStart(
-				(arg1, arg2) => {
-						if (arg1 != null || arg2 == null) {
+				(error, asset) => {
+						if (error != null || asset == null) {
 							++retryCnt;
-							errStr = arg1 + " : " + loadPath;
+							errStr = error + " : " + loadPath;
 							return;
 						}else{
 							finish = true;
@@ -939,7 +939,7 @@ public class EffectManager : MonoBehaviour
 
 						// そのままではトレイルレンダラーの不具合で乱れるのでインスタンス化して待機
 
-						var cloneObject = UnityEngine.Object.Instantiate(arg2) as GameObject;
+						var cloneObject = UnityEngine.Object.Instantiate(asset) as GameObject;
 						cloneObject.SetActive(false);
 						UnityEngine.Object.DontDestroyOnLoad(cloneObject);
 						cloneObject.transform.parent = inst.effect_cache.transform;
@@ -952,7 +952,7 @@ public class EffectManager : MonoBehaviour
 							work.targetTrailRenderer = arObj;
 						}
 
-						UnityEngine.Object.DestroyImmediate(arg2, true);
+						UnityEngine.Object.DestroyImmediate(asset, true);
 					}
 				, loadPath
 				, AssetBundleManager.UnloadTiming.FewSecondsLater
@@ -1374,9 +1374,9 @@ public class EffectManager : MonoBehaviour
 			Destroy( item.Value );
 		}
 		sysEffectPrehabTable.Clear();
-		yield return LoadSystemEffectStart( obj => err_text = obj );
+		yield return LoadSystemEffectStart( error => err_text = error );
 		if(err_text == null){
-			yield return BackgroundLoadSystemEffectStart( obj => err_text = obj );
+			yield return BackgroundLoadSystemEffectStart( error => err_text = error );
 		}
 		if (err_text != null) {
 			if( GameSystemBase.EnableDebugLog ){
