@@ -329,8 +329,7 @@ public abstract class DungeonControllerSuperClass : MonoBehaviour
 		}
 		// The raw value can be negative after expiry and is passed to the effects unclamped.
 		int countTimeRaw = this.GetCountTimeRaw();
-		PvpStageEffect[] array = this.stageEffects;
-		foreach (PvpStageEffect pvpStageEffect in array)
+		foreach (PvpStageEffect pvpStageEffect in this.stageEffects)
 		{
 			pvpStageEffect.UpdatePvState(this.state, countTimeRaw);
 		}
@@ -549,9 +548,9 @@ public abstract class DungeonControllerSuperClass : MonoBehaviour
 		{
 			return;
 		}
-		int num = myRoomDetailInfo.playerInfoS.Length;
+		int memberCount = myRoomDetailInfo.playerInfoS.Length;
 		int maximum_join = myRoomDetailInfo.maximum_join;
-		this.memberLabelText = string.Format(StringTable.GetStringTable((StringTable.TableData)StringTable.UIData.UI_01122), num, maximum_join);
+		this.memberLabelText = string.Format(StringTable.GetStringTable((StringTable.TableData)StringTable.UIData.UI_01122), memberCount, maximum_join);
 	}
 
 	protected virtual void OnMemberButtonClick()
@@ -589,12 +588,12 @@ public abstract class DungeonControllerSuperClass : MonoBehaviour
 
 	protected virtual int GetCountTime()
 	{
-		int num = this.GetCountTimeRaw();
-		if (num < 0)
+		int countTime = this.GetCountTimeRaw();
+		if (countTime < 0)
 		{
-			num = 0;
+			countTime = 0;
 		}
-		return num;
+		return countTime;
 	}
 
 	/// <summary>
@@ -617,24 +616,22 @@ public abstract class DungeonControllerSuperClass : MonoBehaviour
 		{
 			return;
 		}
-		PvpRoomPalyerInfo[] playerInfoS = this.myRoomDetailInfo.playerInfoS;
-		foreach (PvpRoomPalyerInfo pvpRoomPalyerInfo in playerInfoS)
+		foreach (PvpRoomPalyerInfo pvpRoomPalyerInfo in this.myRoomDetailInfo.playerInfoS)
 		{
 			if (pvpRoomPalyerInfo.team_type == GameConstants.TeamType.Neutral)
 			{
 				continue;
 			}
-			bool flag = false;
-			PvpRoomPalyerInfo[] array = this.beforeRoomPlayerInfoS;
-			foreach (PvpRoomPalyerInfo pvpRoomPalyerInfo2 in array)
+			bool wasInRoom = false;
+			foreach (PvpRoomPalyerInfo pvpRoomPalyerInfo2 in this.beforeRoomPlayerInfoS)
 			{
 				if (pvpRoomPalyerInfo.character_no == pvpRoomPalyerInfo2.character_no)
 				{
-					flag = true;
+					wasInRoom = true;
 					break;
 				}
 			}
-			if (!flag)
+			if (!wasInRoom)
 			{
 				this.participantList.Add(pvpRoomPalyerInfo.character_no);
 				this.PlayerAccessLogCreate(pvpRoomPalyerInfo.name, true);
@@ -653,24 +650,22 @@ public abstract class DungeonControllerSuperClass : MonoBehaviour
 		{
 			return;
 		}
-		PvpRoomPalyerInfo[] array = this.beforeRoomPlayerInfoS;
-		foreach (PvpRoomPalyerInfo pvpRoomPalyerInfo in array)
+		foreach (PvpRoomPalyerInfo pvpRoomPalyerInfo in this.beforeRoomPlayerInfoS)
 		{
 			if (pvpRoomPalyerInfo.team_type == GameConstants.TeamType.Neutral)
 			{
 				continue;
 			}
-			bool flag = false;
-			PvpRoomPalyerInfo[] playerInfoS = this.myRoomDetailInfo.playerInfoS;
-			foreach (PvpRoomPalyerInfo pvpRoomPalyerInfo2 in playerInfoS)
+			bool stillInRoom = false;
+			foreach (PvpRoomPalyerInfo pvpRoomPalyerInfo2 in this.myRoomDetailInfo.playerInfoS)
 			{
 				if (pvpRoomPalyerInfo2.character_no == pvpRoomPalyerInfo.character_no)
 				{
-					flag = true;
+					stillInRoom = true;
 					break;
 				}
 			}
-			if (!flag)
+			if (!stillInRoom)
 			{
 				this.participantList.Remove(pvpRoomPalyerInfo.character_no);
 				if (0 < participantList.Count)
