@@ -93,10 +93,10 @@ public class DefenseDebug : MonoBehaviour
 	/// </summary>
 	public void OnGUI_Draw(float cx, float bw, float bm, float bh, float wy)
 	{
-		int num = 4;
-		// Centers a row of num buttons on cx; for example cx=500, bw=100, bm=10 gives a row width
+		int buttonCount = 4;
+		// Centers a row of buttonCount buttons on cx; for example cx=500, bw=100, bm=10 gives a row width
 		// of 4*100+3*10=430 and x=285.
-		float x = cx - (bw * (float)num + bm * (float)(num - 1)) / 2f;
+		float x = cx - (bw * (float)buttonCount + bm * (float)(buttonCount - 1)) / 2f;
 		// The area is six buttons wide and twelve tall, so its left edge is set by the four-button
 		// row even though the area itself is wider.
 		Rect screenRect = new Rect(x, wy, bw * 6f, bh * 12f);
@@ -253,13 +253,13 @@ public class DefenseDebug : MonoBehaviour
 			{
 				// A negative score becomes an empty argument, so "/defW " is sent with no value;
 				// otherwise the score is appended, for example "/defW 500".
-				string text = ((score < 0) ? string.Empty : score.ToString());
-				CommonApi.ChatSay(ChatType.SYSTEM, string.Format("/defW {0}", text));
+				string scoreText = ((score < 0) ? string.Empty : score.ToString());
+				CommonApi.ChatSay(ChatType.SYSTEM, string.Format("/defW {0}", scoreText));
 			}
 			if (GUILayout.Button(string.Format("防衛戦敗北\n(-1で省略)\n({0})", score), GUILayout.Width(bw), GUILayout.Height(bh)))
 			{
-				string text2 = ((score < 0) ? string.Empty : score.ToString());
-				CommonApi.ChatSay(ChatType.SYSTEM, string.Format("/defL {0}", text2));
+				string scoreText = ((score < 0) ? string.Empty : score.ToString());
+				CommonApi.ChatSay(ChatType.SYSTEM, string.Format("/defL {0}", scoreText));
 			}
 			if (GUILayout.Button($"スコア:", GUILayout.Width(bw), GUILayout.Height(bh)))
 			{
@@ -376,10 +376,10 @@ public class DefenseDebug : MonoBehaviour
 		}
 		// The callback copies both result codes into locals, so the success check after the yield
 		// sees the values from the finished request.
-		yield return CommonApi.DefenseMakeRoomStart(delegate(ServerApiResult arg1, MapApiResult arg2)
+		yield return CommonApi.DefenseMakeRoomStart(delegate(ServerApiResult apiResult, MapApiResult mapApiResult)
 		{
-			result = arg1;
-			result_as_mapapi = arg2;
+			result = apiResult;
+			result_as_mapapi = mapApiResult;
 		}, 0, ele.join_num, ele.limit_time_sec, 30, string.Empty, string.Empty, ele.id, ele.limit_lv_min, ele.limit_lv_max, ele.limit_reincarnation_min, ele.limit_reincarnation_max);
 		if (result == ServerApiResult.PROC_Sucess)
 		{
@@ -387,11 +387,11 @@ public class DefenseDebug : MonoBehaviour
 			// closed before the map is entered.
 			CommonUtilBase.CreateConnectDialog();
 			long room_uid = 0L;
-			yield return CommonApi.DefenseListRoomStart(delegate(long arg1, PvpRoomInfo[] arg2)
+			yield return CommonApi.DefenseListRoomStart(delegate(long reserve_map_uid, PvpRoomInfo[] infoS)
 			{
 				// The first callback argument is kept as the map uid to enter; if the callback
 				// never runs, room_uid stays 0 and PvpEnterMap gets 0.
-				room_uid = arg1;
+				room_uid = reserve_map_uid;
 			});
 			CommonUtilBase.DeleteConnectDialog();
 			CommonApi.PvpEnterMap(room_uid);
@@ -426,9 +426,9 @@ public class DefenseDebug : MonoBehaviour
 		if (roomUID > 0)
 		{
 			PvpRoomDetailInfo? info = null;
-			yield return CommonApi.PvpGetRoomDetailStart(delegate(PvpRoomDetailInfo? obj)
+			yield return CommonApi.PvpGetRoomDetailStart(delegate(PvpRoomDetailInfo? detail)
 			{
-				info = obj;
+				info = detail;
 			}, roomUID);
 			if (info.HasValue)
 			{
@@ -571,8 +571,8 @@ public class DefenseDebug : MonoBehaviour
 			bool isPrinted = false;
 			for (int i = 0; i < infoS.Length; i++)
 			{
-				string text = $"[chr={infoS[i].character_no} lv={infoS[i].level} job={infoS[i].job_no} name={infoS[i].name}]\n";
-				message += text;
+				string memberLine = $"[chr={infoS[i].character_no} lv={infoS[i].level} job={infoS[i].job_no} name={infoS[i].name}]\n";
+				message += memberLine;
 				if ((i + 1) % 10 == 0)
 				{
 					Chat.AddMessage("<SYSTEM>", message + " ...", ChatType.ANNOUNCE, 0);
