@@ -153,20 +153,20 @@ public class EQUpgradeDispItemBar : DispItemBarBase
 	/// </summary>
 	public override void SetWeaponUniInfo(InventoryListResponsePacket.Bag item, ItemInfoWeaponResponsePacket wepPacket)
 	{
-		CommonUtil.GetWeaponUniqueInfo(item, wepPacket, arg1 => {
-			m_NameLabel.text = arg1.name;
-			ParamLabel.text = arg1.param;
-			if (arg1.ElementIconPath != string.Empty)
+		CommonUtil.GetWeaponUniqueInfo(item, wepPacket, uniqueInfos => {
+			m_NameLabel.text = uniqueInfos.name;
+			ParamLabel.text = uniqueInfos.param;
+			if (uniqueInfos.ElementIconPath != string.Empty)
 			{
 				ElementIcon.enabled = true;
-				ElementIcon.spriteName = arg1.ElementIconPath;
+				ElementIcon.spriteName = uniqueInfos.ElementIconPath;
 			}
 			else
 			{
 				ElementIcon.enabled = false;
 			}
 
-			CommonParts.SetSlotIcon(arg1);
+			CommonParts.SetSlotIcon(uniqueInfos);
 		}, false);
 		// Kept so Exp can return the packet's experience after the row is filled.
 		exp = wepPacket.Exp;
@@ -177,20 +177,20 @@ public class EQUpgradeDispItemBar : DispItemBarBase
 	/// </summary>
 	public override void SetClothUniInfo(InventoryListResponsePacket.Bag item, ItemInfoClothingResponsePacket clothPacket)
 	{
-		CommonUtil.GetClothUniqueInfo(item, clothPacket, (arg1) => {
-			m_NameLabel.text = arg1.name;
-			ParamLabel.text = arg1.param;
-			if (arg1.ElementIconPath != string.Empty)
+		CommonUtil.GetClothUniqueInfo(item, clothPacket, (uniqueInfos) => {
+			m_NameLabel.text = uniqueInfos.name;
+			ParamLabel.text = uniqueInfos.param;
+			if (uniqueInfos.ElementIconPath != string.Empty)
 			{
 				ElementIcon.enabled = true;
-				ElementIcon.spriteName = arg1.ElementIconPath;
+				ElementIcon.spriteName = uniqueInfos.ElementIconPath;
 			}
 			else
 			{
 				ElementIcon.enabled = false;
 			}
 
-			CommonParts.SetSlotIcon(arg1);
+			CommonParts.SetSlotIcon(uniqueInfos);
 		}, false);
 		exp = clothPacket.Exp;
 	}

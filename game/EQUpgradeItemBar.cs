@@ -283,14 +283,14 @@ public class EQUpgradeItemBar : MonoBehaviour {
         m_Item = item;
         SetItemIcon();
 
-        CommonUtil.GetWeaponUniqueInfo(m_Item, weaponInfo, arg1 =>
+        CommonUtil.GetWeaponUniqueInfo(m_Item, weaponInfo, uniqueInfos =>
         {
-            m_NameLabel.text = arg1.name;
-            m_ParamLabel.text = arg1.param;
-            if (arg1.ElementIconPath != string.Empty)
+            m_NameLabel.text = uniqueInfos.name;
+            m_ParamLabel.text = uniqueInfos.param;
+            if (uniqueInfos.ElementIconPath != string.Empty)
             {
                 m_ElementIcon.enabled = true;
-                m_ElementIcon.spriteName = arg1.ElementIconPath;
+                m_ElementIcon.spriteName = uniqueInfos.ElementIconPath;
             }
             else
             {
@@ -298,7 +298,7 @@ public class EQUpgradeItemBar : MonoBehaviour {
             }
 
 
-            CommonParts.SetSlotIcon(arg1);
+            CommonParts.SetSlotIcon(uniqueInfos);
         }, true);
 
         var arizeCnt = item.arousal_count ?? 0;
@@ -349,21 +349,21 @@ public class EQUpgradeItemBar : MonoBehaviour {
         SetItemIcon();
 
         //<:ユニーク情報のUI表示>
-        CommonUtil.GetClothUniqueInfo(m_Item, clothInfo, arg1 =>
+        CommonUtil.GetClothUniqueInfo(m_Item, clothInfo, uniqueInfos =>
         {
-            m_NameLabel.text = arg1.name;
-            m_ParamLabel.text = arg1.param;
-            if (arg1.ElementIconPath != string.Empty)
+            m_NameLabel.text = uniqueInfos.name;
+            m_ParamLabel.text = uniqueInfos.param;
+            if (uniqueInfos.ElementIconPath != string.Empty)
             {
                 m_ElementIcon.enabled = true;
-                m_ElementIcon.spriteName = arg1.ElementIconPath;
+                m_ElementIcon.spriteName = uniqueInfos.ElementIconPath;
             }
             else
             { 
                 m_ElementIcon.enabled = false;
             }
 
-            CommonParts.SetSlotIcon(arg1);
+            CommonParts.SetSlotIcon(uniqueInfos);
         }, true);
         //</:ユニーク情報のUI表示>
 
