@@ -74,11 +74,10 @@ public class ChallengeDungeonRewardOpenWindow : UiPanelControl
 	/// </summary>
 	public static ChallengeDungeonRewardOpenWindow Create(Action<GameConstants.WindowResult> in_result, int in_floor_no)
 	{
-		GameObject obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/ChallengeDungeon/ChallengeDungeonRewardOpenWindow");
-		ChallengeDungeonRewardOpenWindow component = obj.GetComponent<ChallengeDungeonRewardOpenWindow>();
-		component.m_Result = in_result;
-		component.m_ToFloorNo = in_floor_no;
-		return component;
+		ChallengeDungeonRewardOpenWindow window = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/ChallengeDungeon/ChallengeDungeonRewardOpenWindow").GetComponent<ChallengeDungeonRewardOpenWindow>();
+		window.m_Result = in_result;
+		window.m_ToFloorNo = in_floor_no;
+		return window;
 	}
 
 	protected override void Awake()
@@ -99,36 +98,35 @@ public class ChallengeDungeonRewardOpenWindow : UiPanelControl
 		CommonUtilBase.CreateConnectDialog();
 		// This exchange must finish first, because the fee comparison below reads the m_HaveMoney
 		// value set in this callback.
-		yield return NetManager.inst.ExchangePacket(new Action<ChrStatResponsePacket>(delegate(ChrStatResponsePacket obj)
+		yield return NetManager.inst.ExchangePacket(new Action<ChrStatResponsePacket>(delegate(ChrStatResponsePacket charaStatus)
 		{
-			PlayerController.inst.playerStatus.UpdateStatus(obj);
-			m_HaveMoney = obj.inHaveMoney;
+			PlayerController.inst.playerStatus.UpdateStatus(charaStatus);
+			m_HaveMoney = charaStatus.inHaveMoney;
 			m_PossessionLabel.text = m_HaveMoney + "G";
 		}), new ChrStatRequestPacket());
 		yield return ChallengeDungeonRewardManager.inst.RewardInfoUpdate();
 		ChallengeItemListResponse.BoxInfo[] rewardInfos = ChallengeDungeonRewardManager.inst.RewardInfos;
 		m_CDElement = GlobalResources.GLOBAL_RESOURCES.challeDungeonData.Find(ChallengeDungeonRewardManager.inst.CDungeonNo);
 		// Counts the boxes already opened; the count picks the fee.
-		int num = 0;
-		ChallengeItemListResponse.BoxInfo[] array = rewardInfos;
-		foreach (ChallengeItemListResponse.BoxInfo boxInfo in array)
+		int openedCount = 0;
+		foreach (ChallengeItemListResponse.BoxInfo boxInfo in rewardInfos)
 		{
 			if (boxInfo.is_opened)
 			{
-				num++;
+				openedCount++;
 			}
 		}
 		// No opened box means the next open is free. Otherwise the base fee is scaled once for
 		// each box beyond the first, flooring at every step. With open_fee 100 and scale 1.5, one
 		// opened box costs 100, two cost 150 and three cost 225.
-		if (num <= 0)
+		if (openedCount <= 0)
 		{
 			m_OpenFee = 0;
 		}
 		else
 		{
 			m_OpenFee = m_CDElement.open_fee;
-			for (int num2 = 1; num2 < num; num2++)
+			for (int i = 1; i < openedCount; i++)
 			{
 				m_OpenFee = (int)Mathf.Floor((float)m_OpenFee * m_CDElement.open_fee_scale);
 			}
@@ -159,9 +157,9 @@ public class ChallengeDungeonRewardOpenWindow : UiPanelControl
 		CommonUtilBase.CreateConnectDialog();
 		// Stays Fail unless the callback reports otherwise.
 		ServerApiResult resValue = ServerApiResult.Fail;
-		yield return CommonApi.ChallengeItemPayStart(delegate(ServerApiResult arg1)
+		yield return CommonApi.ChallengeItemPayStart(delegate(ServerApiResult payResult)
 		{
-			resValue = arg1;
+			resValue = payResult;
 		}, m_ToFloorNo);
 		CommonUtilBase.DeleteConnectDialog();
 		// The window is hidden, not destroyed, so the callbacks below can still report to m_Result
@@ -180,7 +178,7 @@ public class ChallengeDungeonRewardOpenWindow : UiPanelControl
 			}
 			// Opening succeeded, so the bag window follows, and the caller is told OK only when
 			// that window closes.
-			ChallengeDungeonRewardBagWindow.Create(delegate(GameConstants.WindowResult arg1)
+			ChallengeDungeonRewardBagWindow.Create(delegate(GameConstants.WindowResult bagResult)
 			{
 				if (m_Result != null)
 				{
