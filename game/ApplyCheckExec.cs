@@ -251,7 +251,7 @@ public class ApplyCheckExec : UiPanelControl
                     m_BarList[i].Kind = m_SelectKind;
                     if(applyList.Count > 0)
                     {
-                        var temp = applyList.Find(obj => m_ApplyInfoArray[infoNo].name == obj.name);
+                        var temp = applyList.Find(applied => m_ApplyInfoArray[infoNo].name == applied.name);
                         if (temp != null)
                         {
                             m_BarList[i].IsNew = temp.newOld == FriendManager.ApplyInfo.NewOld.New;
@@ -280,15 +280,15 @@ public class ApplyCheckExec : UiPanelControl
     /// <summary>
     /// バークリック時の処理
     /// </summary>
-    /// <param name="obj"></param>
-    private void ClickBar(GameObject obj)
+    /// <param name="barObject"></param>
+    private void ClickBar(GameObject barObject)
     {
-        if (obj == null)
+        if (barObject == null)
         {
             return;
         }
 
-        FriendApplyPlayerBar bar = obj.GetComponent<FriendApplyPlayerBar>();
+        FriendApplyPlayerBar bar = barObject.GetComponent<FriendApplyPlayerBar>();
         if (bar == null)
         {
             return;
@@ -529,18 +529,18 @@ public class ApplyCheckExec : UiPanelControl
         {
             if (memberNum < MemberMaxCount)
             {
-                yield return CommonApi.AddGuildMemberStart((ServerApiResult obj) =>
+                yield return CommonApi.AddGuildMemberStart((ServerApiResult result) =>
                 {
-                    outputStr = (obj == ServerApiResult.SUCCESS)
+                    outputStr = (result == ServerApiResult.SUCCESS)
                     ? string.Format(StringTable.GetStringTable(StringTable.TableData.GUILD_JOIN_APPLY_ACCEPTED), info.name)
                     : StringTable.GetStringTable(StringTable.TableData.GUILD_JOIN_APPLY_ACCEPT_FAILED);
                 }, info.charactor_no);
             }
             else
             {
-                yield return CommonApi.RefuseGuildApplicationStart((ServerApiResult obj) =>
+                yield return CommonApi.RefuseGuildApplicationStart((ServerApiResult result) =>
                 {
-                    outputStr = (obj == ServerApiResult.SUCCESS)
+                    outputStr = (result == ServerApiResult.SUCCESS)
                     ? StringTable.GetStringTable(StringTable.TableData.GUILD_JOIN_APPLY_MEMBER_FULL)
                     : StringTable.GetStringTable(StringTable.TableData.GUILD_JOIN_APPLY_REFUSE_FAILED);
                 }, info.charactor_no);
@@ -549,9 +549,9 @@ public class ApplyCheckExec : UiPanelControl
         }
         else
         {
-            yield return CommonApi.RefuseGuildApplicationStart((ServerApiResult obj) =>
+            yield return CommonApi.RefuseGuildApplicationStart((ServerApiResult result) =>
             {
-                outputStr = (obj == ServerApiResult.SUCCESS)
+                outputStr = (result == ServerApiResult.SUCCESS)
                 ? StringTable.GetStringTable(StringTable.TableData.GUILD_JOIN_APPLY_REFUSED)
                 : StringTable.GetStringTable(StringTable.TableData.GUILD_JOIN_APPLY_REFUSE_FAILED);
             }, info.charactor_no);
@@ -608,8 +608,7 @@ public class ApplyCheckExec : UiPanelControl
     {
         for (int i = 0; i < transform.childCount; ++i)
         {
-            GameObject obj = transform.GetChild(i).gameObject;
-            CommonUtil.SetActiveRecursively(obj, in_active);
+            CommonUtil.SetActiveRecursively(transform.GetChild(i).gameObject, in_active);
         }
     }
 
@@ -697,9 +696,9 @@ public class ApplyCheckExec : UiPanelControl
     {
         m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.BUTTON_MANUAL, this.gameObject);
 
-        m_FocusCom.onSubmitKeyAction = (obj) =>
+        m_FocusCom.onSubmitKeyAction = (submitted) =>
         {
-            if (obj != null && (obj.name == "PartyApplyButton" || obj.name == "FriendApplyButton" || obj.name == "GuildApplyButton"))
+            if (submitted != null && (submitted.name == "PartyApplyButton" || submitted.name == "FriendApplyButton" || submitted.name == "GuildApplyButton"))
             {
                 m_ApplyFocusCom.enabled = true;
                 m_ApplyFocusCom.SelectReset();
