@@ -169,8 +169,8 @@ public class AvatarUtil : AvatarUtilBase
 			avatar = avatargen.GetTempAvatarModel(sex);
 		} else {
             yield return avatargen.AvatarGenerateStart(
-				(arg1, arg2) => {
-					avatar = arg1;
+				(model, display) => {
+					avatar = model;
 				},
 				ava,
 				targetPlayer.gameObject,
@@ -256,7 +256,7 @@ public class AvatarUtil : AvatarUtilBase
 			+ GameConstants.RESOURCE_PATH_SLASH + monsterElement.msh_name 
 			+ ( isLow ? SceneManager.inst.LowSuffix_Mob : string.Empty );
 		string err = null;
-		yield return AssetBundleManager.LoadResourceStart((arg1, arg2) => { err = arg1; prefab = (GameObject)arg2; }, 
+		yield return AssetBundleManager.LoadResourceStart((error, asset) => { err = error; prefab = (GameObject)asset; }, 
 			mobResPath, AssetBundleManager.UnloadTiming.SceneLoad, loadPriorityType);
 		if (!prefab)
         {
@@ -324,8 +324,8 @@ public class AvatarUtil : AvatarUtilBase
 		}
 	}
 	
-	private static void DestroyAsset( UnityEngine.Object obj ){
-		UnityEngine.Object.DestroyImmediate( obj , true );
+	private static void DestroyAsset( UnityEngine.Object asset ){
+		UnityEngine.Object.DestroyImmediate( asset , true );
 	}
 
 	/// <summary>
@@ -350,16 +350,16 @@ public class AvatarUtil : AvatarUtilBase
 	                                         int bodyColor_id, int hairColor_id) {
 		GlobalResources g_res = GlobalResources.GLOBAL_RESOURCES;
 
-		int faceIdx = g_res.charaFaceTypeList.FindIndex((CharactorPartsInfo obj)=>{return obj.id == face_id;});
+		int faceIdx = g_res.charaFaceTypeList.FindIndex((CharactorPartsInfo part)=>{return part.id == face_id;});
 		string face_resName = AvatarDisplay.PartIdToName((g_res.charaFaceTypeList[faceIdx >= 0 ? faceIdx : 0]).resourceId);
 
-		int hairIdx = g_res.charaHairTypeList.FindIndex((CharactorPartsInfo obj)=>{return obj.id == hair_id;});
+		int hairIdx = g_res.charaHairTypeList.FindIndex((CharactorPartsInfo part)=>{return part.id == hair_id;});
 		string hair_resName = AvatarDisplay.PartIdToName((g_res.charaHairTypeList[hairIdx >= 0 ? hairIdx : 0]).resourceId);
 
-		int bodyIdx = g_res.charaSkinColorList.FindIndex((CharactorColorInfo obj)=>{return obj.id == bodyColor_id;});
+		int bodyIdx = g_res.charaSkinColorList.FindIndex((CharactorColorInfo colorInfo)=>{return colorInfo.id == bodyColor_id;});
 		Color body_color = (g_res.charaSkinColorList[bodyIdx >= 0 ? bodyIdx : 0]).color;
 
-		int hairColorIdx = g_res.charaHairColorList.FindIndex((CharactorColorInfo obj)=>{return obj.id == hairColor_id;});
+		int hairColorIdx = g_res.charaHairColorList.FindIndex((CharactorColorInfo colorInfo)=>{return colorInfo.id == hairColor_id;});
 		Color hair_color = (g_res.charaHairColorList[hairColorIdx >= 0 ? hairColorIdx : 0]).color;
 
 		return SetVariousTask (targetPlayer, jobNo, sexNo, face_resName, hair_resName, body_color, hair_color);
@@ -399,7 +399,7 @@ public class AvatarUtil : AvatarUtilBase
 		AssetBundleManager.LOAD_PRIORITY loadPriorityType = targetPlayer.isOPC ? AssetBundleManager.LOAD_PRIORITY.LOW : AssetBundleManager.LOAD_PRIORITY.NORMAL;
 
 		yield return avatargen.AvatarGenerateStart(
-			(arg1, arg2) => {avatar = arg1;},
+			(model, display) => {avatar = model;},
 			ava, targetPlayer.gameObject, false, loadPriorityType);
 
 		targetPlayer.equip_weapon_category = equip_weapon_category;
