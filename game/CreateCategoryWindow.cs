@@ -219,9 +219,9 @@ public class CreateCategoryWindow : UiPanelControl
 
         // Replaced by the callback, which GetNumRecipesOpenInfo always calls once it finishes.
         var openRecipes = new int[0];
-        yield return this.GetNumRecipesOpenInfo((array) =>
+        yield return this.GetNumRecipesOpenInfo((openRecipeNos) =>
         {
-            openRecipes = array;
+            openRecipes = openRecipeNos;
         });
         // CategoryAdd must run first, because CreateBar builds its bars from categoryNames.
         this.CategoryAdd(openRecipes);
@@ -306,9 +306,8 @@ public class CreateCategoryWindow : UiPanelControl
         }
 
         // レシピ順にソートして返す
-        result.Sort((obj1, obj2) => obj1 - obj2);
-        var opens_array = result.ToArray();
-        opens(opens_array);
+        result.Sort((left, right) => left - right);
+        opens(result.ToArray());
     }
 
     /// <summary>
@@ -596,7 +595,7 @@ public class CreateCategoryWindow : UiPanelControl
         if (categoryNames.Count >= 2)
         {
             var category_names = (CreateWindowManager.m_inst.createType != CreateWindowManager.CreateType.SKILL) ? GlobalResources.GLOBAL_RESOURCES.clientRecipesData.npc_category_name_list : GlobalResources.GLOBAL_RESOURCES.clientRecipesData.skill_category_name_list;
-            categoryNames.Sort((obj1, obj2) => (category_names.FindIndex(a => a == obj1) - category_names.FindIndex(b => b == obj2)));
+            categoryNames.Sort((left, right) => (category_names.FindIndex(a => a == left) - category_names.FindIndex(b => b == right)));
         }
     }
     /// <summary>
@@ -834,11 +833,11 @@ public class CreateCategoryWindow : UiPanelControl
     {
         m_FocusCom = UIFocusableComponent.CreateAndSetFocus(this.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.DEFAULT, this.gameObject);
 
-        m_FocusCom.onSubmitKeyAction = (obj) =>
+        m_FocusCom.onSubmitKeyAction = (submitted) =>
         {
-            if (obj != null)
+            if (submitted != null)
             {
-                switch (obj.name)
+                switch (submitted.name)
                 {
                     case "CreateItemBar(Clone)":
                         m_FocusCom.SelectObject(this.EnterButton, false);
