@@ -596,9 +596,9 @@ public class ChallengeDungeonMainMenuWindow : UiPanelControl
         // 対戦募集一覧通信する
         // 参加退会人数送り分は募集人数が-1になっている前提で処理
         yield return CommonApi.ChallengeListRoomStart(
-                (arg1, arg2) =>
+                (reserve_map_uid, infoS) =>
                 {
-                    roomInfos = arg2;
+                    roomInfos = infoS;
                 }, PvpRoomSerchOrganizeType.MISSION_INTRUDE);
 
         // 募集中を取り出す
@@ -637,9 +637,9 @@ public class ChallengeDungeonMainMenuWindow : UiPanelControl
 
         // 一度パーティセレクトの方で作ったパーティの情報を取り出す
         yield return CommonApi.ChallengeListRoomStart(
-            (arg1, arg2) =>
+            (reserve_map_uid, infoS) =>
             {
-                roomInfos = arg2;
+                roomInfos = infoS;
             }, PvpRoomSerchOrganizeType.RECRUIT);
 
         // 募集中を取り出す

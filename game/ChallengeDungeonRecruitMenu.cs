@@ -259,12 +259,12 @@ public class ChallengeDungeonRecruitMenu : UiPanelControl
 		// not the request returned a value.
 		CommonUtilBase.CreateConnectDialog();
 
-		yield return CommonApi.PvpGetRoomDetailStart((arg1) =>
+		yield return CommonApi.PvpGetRoomDetailStart((detail) =>
 		{
-			if (arg1.HasValue)
+			if (detail.HasValue)
 			{
-				m_RoomDetailInfo = arg1.Value;
-				SetRoomtInfo(arg1.Value, roomInfo);
+				m_RoomDetailInfo = detail.Value;
+				SetRoomtInfo(detail.Value, roomInfo);
 			}
 
 		}, roomInfo.room_uid);
@@ -670,7 +670,7 @@ public class ChallengeDungeonRecruitMenu : UiPanelControl
 		// the yes/no window's callback sets it.
 		bool? isFlag = null;
 		string msg = StringTable.GetStringTable(StringTable.TableData.CHALLENGE_DUNGEON_SUP_INSPECTION_WARNING);
-		YesNoExec ynw = YesNoExec.Create((arg1) => isFlag = arg1, StringTable.GetStringTable(StringTable.TableData.CHALLENGE_DUNGEON_SUP_INSPECTION_WARNING_TITLE), msg);
+		YesNoExec ynw = YesNoExec.Create((isYes) => isFlag = isYes, StringTable.GetStringTable(StringTable.TableData.CHALLENGE_DUNGEON_SUP_INSPECTION_WARNING_TITLE), msg);
 
 		while (isFlag == null)
 		{

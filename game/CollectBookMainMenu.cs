@@ -177,9 +177,9 @@ public class CollectBookMainMenu : UiPanelControl
 			// Only the owner's book asks for the current permission, and the callback maps its
 			// second argument onto the local enum, so another player's book keeps OPEN from Awake.
 			yield return CommonApi.CollectBookPermissionGet(
-				(arg1, arg2) =>
+				(result, permission) =>
 				{
-					switch (arg2)
+					switch (permission)
 					{
 						case CollectBookPermissionGetResponse.AccessPermission.OPEN:
 							m_OpenSetting = CollectOpenSetting.OPEN;
@@ -474,15 +474,15 @@ public class CollectBookMainMenu : UiPanelControl
     /// <summary>
     /// バークリック処理
     /// </summary>
-    /// <param name="obj"></param>
+    /// <param name="barObject"></param>
     //--------------------------------------------------------------
-    private void ClickBar(GameObject obj)
+    private void ClickBar(GameObject barObject)
 	{
-		NameBar bar = obj.GetComponent<NameBar>();
+		NameBar bar = barObject.GetComponent<NameBar>();
 
 		// 該当個数が0なら処理させない
-		int num = m_Mane.GetRegistItemNum(bar.ExAttr1);
-		if (num == 0)
+		int registItemNum = m_Mane.GetRegistItemNum(bar.ExAttr1);
+		if (registItemNum == 0)
 		{
 			return;
 		}
@@ -616,7 +616,7 @@ public class CollectBookMainMenu : UiPanelControl
 		if (m_Mane.IsOwn == true && m_Mane.IsUsePaperMode == false)
 		{
 			yield return CommonApi.CollectBookPermissionSet(
-							(arg1) =>
+							(result) =>
 					{
 					},
 					perm);
