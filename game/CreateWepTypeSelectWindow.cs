@@ -209,8 +209,8 @@ public class CreateWepTypeSelectWindow : UiPanelControl
         ItemInfoWeaponResponsePacket effectPacket = CreateWindowManager.m_inst.GetWeaponUniqueInfo(item.itemUniqueNo);
         // The callback stores the unique info. Whether its unlimitLvCharaName is non-empty is
         // passed to SetInfo as a flag.
-        CommonUtil.GetWeaponUniqueInfo(item, effectPacket, (arg)=> {
-            weaponUniqueinfo = arg;
+        CommonUtil.GetWeaponUniqueInfo(item, effectPacket, (uniqueInfos)=> {
+            weaponUniqueinfo = uniqueInfos;
         },true);
 
         GameObject barObj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/CreateWindow/CreateMaterialBar", true);
@@ -264,13 +264,13 @@ public class CreateWepTypeSelectWindow : UiPanelControl
         ItemInfoWeaponResponsePacket wepPacket = CreateWindowManager.m_inst.GetWeaponUniqueInfo(item.itemUniqueNo);
         ItemElement ele = GlobalResources.GLOBAL_RESOURCES.itemData.find(item.itemNo);
         m_DispBar.SetItemIcon(ele);
-        CommonUtil.GetWeaponUniqueInfo(item, wepPacket, (arg1) =>
+        CommonUtil.GetWeaponUniqueInfo(item, wepPacket, (uniqueInfos) =>
         {
-            m_RightTitleLabel.text = arg1.nameWithType;
-            m_DispBar.NameLabel.text = arg1.name;
-            m_DispBar.ElementIconPath = arg1.ElementIconPath;
-            CommonUtil.WepTypeParamCalc(item, wepPacket, (arg2) => {
-                m_DispBar.ParamLabel.text = arg2;
+            m_RightTitleLabel.text = uniqueInfos.nameWithType;
+            m_DispBar.NameLabel.text = uniqueInfos.name;
+            m_DispBar.ElementIconPath = uniqueInfos.ElementIconPath;
+            CommonUtil.WepTypeParamCalc(item, wepPacket, (paramText) => {
+                m_DispBar.ParamLabel.text = paramText;
         });
             m_DispBar.CommonParts.SetInfoEx(item, wepPacket.slot_cap, wepPacket.slot_cnt, wepPacket.slot_item_no);
         },true);
@@ -300,12 +300,12 @@ public class CreateWepTypeSelectWindow : UiPanelControl
         m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(),
             UIFocusableComponent.OperationMode.NORMAL, gameObject);
         // Submitting on a bar hands focus to the detail group. Other objects are ignored here.
-        m_FocusCom.onSubmitKeyAction = obj =>
+        m_FocusCom.onSubmitKeyAction = submitted =>
         {
             //★ここのOnSubmitの処理は、コンポーネントをセットした側に持たせている為、ここに処理を実装してください。
-            if (obj != null)
+            if (submitted != null)
             {
-                switch (obj.name)
+                switch (submitted.name)
                 {
                     case "CreateMaterialBar":
                         //装備武器リストが選択された時は、武器ステータス部へフォーカスをセットする

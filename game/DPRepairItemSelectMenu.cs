@@ -138,13 +138,13 @@ public class DPRepairItemSelectMenu : UiPanelControl{
 					if (m_NowSelectBar == null) {
 						m_NowSelectBar = itemBar;
 						itemBar.Select();
-						var item0 = GlobalResources.GLOBAL_RESOURCES.itemData.find(m_NowSelectBar.Item.itemNo);
-						AtlasResources.inst.SetItemSpriteAtlas(m_IconSprite, item0.iconPath);
-						m_RightTitleLabel.text = m_ItemNameLabel.text = item0.jpName;
+						var itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(m_NowSelectBar.Item.itemNo);
+						AtlasResources.inst.SetItemSpriteAtlas(m_IconSprite, itemElement.iconPath);
+						m_RightTitleLabel.text = m_ItemNameLabel.text = itemElement.jpName;
 						// The description comes through a callback from a coroutine, so it appears
 						// after the icon and name.
-						StartCoroutine(ItemDescription.SetDescription(m_NowSelectBar.Item, 0, arg1 => {
-							m_DescLabel.text = arg1.desc;
+						StartCoroutine(ItemDescription.SetDescription(m_NowSelectBar.Item, 0, descInfo => {
+							m_DescLabel.text = descInfo.desc;
 						}));
 					}
 				}
@@ -179,17 +179,17 @@ public class DPRepairItemSelectMenu : UiPanelControl{
 		}
 	}
 
-	private void ClickRepairItemBar(GameObject obj)
+	private void ClickRepairItemBar(GameObject barObject)
 	{
 		// Deselects the previous bar first, so only one bar stays highlighted.
 		m_NowSelectBar.NonSelect();
-		m_NowSelectBar = obj.GetComponent<EvolutionDungeonItemBar>();
+		m_NowSelectBar = barObject.GetComponent<EvolutionDungeonItemBar>();
 		m_NowSelectBar.Select();
 		var item = GlobalResources.GLOBAL_RESOURCES.itemData.find(m_NowSelectBar.Item.itemNo);
 		AtlasResources.inst.SetItemSpriteAtlas(m_IconSprite, item.iconPath);
 		m_RightTitleLabel.text = m_ItemNameLabel.text = item.jpName;
-		StartCoroutine(ItemDescription.SetDescription(m_NowSelectBar.Item, 0, arg1 => {
-			m_DescLabel.text = arg1.desc;
+		StartCoroutine(ItemDescription.SetDescription(m_NowSelectBar.Item, 0, descInfo => {
+			m_DescLabel.text = descInfo.desc;
 		}));
 	}
 

@@ -117,8 +117,8 @@ public class DefenseStaminaItemSelectWindow : UiPanelControl {
 
         // The description arrives asynchronously through the coroutine, and the label is filled
         // when its callback runs.
-        StartCoroutine(ItemDescription.SetDescription(m_NowSelectBar.Item, 0, (arg1) => {
-          this.m_DescLabel.text = arg1.desc;
+        StartCoroutine(ItemDescription.SetDescription(m_NowSelectBar.Item, 0, (descInfo) => {
+          this.m_DescLabel.text = descInfo.desc;
         }));
       }
     }
@@ -149,11 +149,11 @@ public class DefenseStaminaItemSelectWindow : UiPanelControl {
     }
   }
 
-  private void ClickRepairItemBar(GameObject obj) {
+  private void ClickRepairItemBar(GameObject barObject) {
     // Unhighlights the old bar first; this needs m_NowSelectBar set, which holds once CreateBar
     // has made at least one bar.
     m_NowSelectBar.NonSelect();
-    m_NowSelectBar = obj.GetComponent<EvolutionDungeonItemBar>();
+    m_NowSelectBar = barObject.GetComponent<EvolutionDungeonItemBar>();
     m_NowSelectBar.Select();
 
     var itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(m_NowSelectBar.Item.itemNo);
@@ -164,8 +164,8 @@ public class DefenseStaminaItemSelectWindow : UiPanelControl {
     // アイテム名を変更する
     this.m_RightTitleLabel.text = (this.m_ItemNameLabel.text = itemElement.jpName);
 
-    StartCoroutine(ItemDescription.SetDescription(m_NowSelectBar.Item, 0, (arg1) => {
-      this.m_DescLabel.text = arg1.desc;
+    StartCoroutine(ItemDescription.SetDescription(m_NowSelectBar.Item, 0, (descInfo) => {
+      this.m_DescLabel.text = descInfo.desc;
     }));
   }
 

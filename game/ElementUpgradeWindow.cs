@@ -305,13 +305,13 @@ public class ElementUpgradeWindow : UiPanelControl
 	}
 
 	/// <summary>バークリック.</summary>
-	private void ClickBar (GameObject obj)
+	private void ClickBar (GameObject barObject)
 	{
-		if (obj == null) {
+		if (barObject == null) {
 			return;
 		}
 
-		ItemInfoBar selectObj = obj.GetComponent<ItemInfoBar> ();
+		ItemInfoBar selectObj = barObject.GetComponent<ItemInfoBar> ();
 
 		// Bars in off mode can't be selected, so clicking one leaves the current selection and the
 		// detail panel unchanged.
@@ -356,22 +356,22 @@ public class ElementUpgradeWindow : UiPanelControl
 		}
 		// The description is built in a coroutine, and the connect dialog opened above stays up
 		// until the callback has filled the panels and removes it.
-		StartCoroutine (ItemDescription.SetDescription (item, 0,  (arg1) => {
+		StartCoroutine (ItemDescription.SetDescription (item, 0,  (descInfo) => {
 			// アイテム情報を更新
-			m_ItemDescInfo = arg1;
+			m_ItemDescInfo = descInfo;
 			// Resetting the timer restarts the attribute display cycle that Update drives.
 			m_AttDeltaTime = 0.0f;
 
 			// アイテムの説明はスクロールするので、パネルをセット
-			m_ItemDescPanel.DescText = arg1.desc;
+			m_ItemDescPanel.DescText = descInfo.desc;
 
 			// 装備情報
-			m_DispItemBar.NameLabel.text = arg1.name;
-			m_DispItemBar.ParamLabel.text = arg1.param;
-			m_DispItemBar.ElementIconPath = arg1.attIconName;
+			m_DispItemBar.NameLabel.text = descInfo.name;
+			m_DispItemBar.ParamLabel.text = descInfo.param;
+			m_DispItemBar.ElementIconPath = descInfo.attIconName;
 
 			// 共通情報
-			m_DispItemBar.CommonParts.SetDescription (arg1);
+			m_DispItemBar.CommonParts.SetDescription (descInfo);
 			m_DispItemBar.SetItemIcon (ele);
 
 			// 通信ダイアログの削除
@@ -497,10 +497,10 @@ public class ElementUpgradeWindow : UiPanelControl
 			GetLeftFocusObjList().ToArray(), 
 			UIFocusableComponent.OperationMode.VERTICAL,
 			gameObject);
-		m_LeftFocusCom.onSubmitKeyAction = (GameObject obj) => {
+		m_LeftFocusCom.onSubmitKeyAction = (GameObject submitted) => {
 			// Submit on an item bar moves focus to the right group; the name check keeps the close
 			// button, which is also in this group, from doing so.
-			if (obj != null && obj.name == "ElementGranrItemBar") {
+			if (submitted != null && submitted.name == "ElementGranrItemBar") {
 				UIFocusManager.RequestFocus (m_RightFocusCom);
 			}
 		};

@@ -629,7 +629,7 @@ public class EquipChangeConformWindow : UiPanelControl
 		EquipPutOnResponsePacket resPacket = null;
 
 		// リクエスト・レスポンス
-		yield return NetManager.inst.ExchangePacket((obj) => { resPacket = obj; }, reqPacket);
+		yield return NetManager.inst.ExchangePacket((response) => { resPacket = response; }, reqPacket);
 
 		CommonUtilBase.DeleteConnectDialog();
 		if (resPacket.inResult == 16)
@@ -700,7 +700,7 @@ public class EquipChangeConformWindow : UiPanelControl
 		CommonUtilBase.CreateConnectDialog();
 
 		EquipTakeOffResponsePacket resPacket = null;
-		yield return NetManager.inst.ExchangePacket((obj) => { resPacket = obj; }, new EquipTakeOffRequestPacket(m_Item.itemUniqueNo));
+		yield return NetManager.inst.ExchangePacket((response) => { resPacket = response; }, new EquipTakeOffRequestPacket(m_Item.itemUniqueNo));
 
 		CommonUtilBase.DeleteConnectDialog();
 		if (resPacket.inResult == 16)
@@ -856,16 +856,16 @@ public class EquipChangeConformWindow : UiPanelControl
 		CommonUtilBase.CreateConnectDialog();
 		ctrl.AllowClick = false;
 		StartCoroutine(ItemDescription.SetDescription(in_Item, m_CompareItemNo,
-		(ItemDescription.ItemDescInfo arg1) =>
+		(ItemDescription.ItemDescInfo descInfo) =>
 		{
 			stringBuilder.Remove(0, stringBuilder.Length);
-			m_ItemDescPanel.DescText = stringBuilder.Append(GetElapsedTimeString()).Append(arg1.desc).ToString();
+			m_ItemDescPanel.DescText = stringBuilder.Append(GetElapsedTimeString()).Append(descInfo.desc).ToString();
 			stringBuilder.Remove(0, stringBuilder.Length);
-			m_ItemDescInfo = arg1;
+			m_ItemDescInfo = descInfo;
 			m_attDeltaTime = 0;
 
 			ItemElement checkedItemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(in_Item.itemNo);
-			m_DispBar.SetItemDescInfo(arg1, checkedItemElement);
+			m_DispBar.SetItemDescInfo(descInfo, checkedItemElement);
 
 			CommonUtilBase.DeleteConnectDialog();
 			isLoading = false;

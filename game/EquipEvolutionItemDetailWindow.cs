@@ -63,14 +63,14 @@ public class EquipEvolutionItemDetailWindow : UiPanelControl
 		// The basic info is set immediately. The name, element icon and rank parts are overwritten
 		// in the callback once the description is ready.
 		m_DispItemBar.SetItemInfo(item);
-		yield return CommonUtilBase.StartCoroutine(ItemDescription.SetDescription(item, 0, arg1 =>
+		yield return CommonUtilBase.StartCoroutine(ItemDescription.SetDescription(item, 0, descInfo =>
 		{
 			// The description info is kept in m_ItemDescInfo after the callback runs.
-			m_ItemDescInfo = arg1;
-			m_ItemDescPanel.DescText = arg1.desc;
-			m_DispItemBar.NameLabel.text = arg1.name;
-			m_DispItemBar.ElementIconPath = arg1.attIconName;
-			m_DispItemBar.CommonParts.SetDescription(arg1);
+			m_ItemDescInfo = descInfo;
+			m_ItemDescPanel.DescText = descInfo.desc;
+			m_DispItemBar.NameLabel.text = descInfo.name;
+			m_DispItemBar.ElementIconPath = descInfo.attIconName;
+			m_DispItemBar.CommonParts.SetDescription(descInfo);
 		}));
 	}
 
