@@ -143,8 +143,8 @@ public class ChannelSelectWindow : UiPanelControl
 		m_isBackKey = true;
 
 		// Bar clicks raised by the scroll panel all route to ClickChannelBar.
-		m_ScrollBarPanel.BarClickFunc = obj =>{
-			ClickChannelBar(obj);
+		m_ScrollBarPanel.BarClickFunc = barObject =>{
+			ClickChannelBar(barObject);
 		};
 		m_isAllFull = false;
 		this.windowMode = WindowMode.NORMAL;
@@ -263,8 +263,8 @@ public class ChannelSelectWindow : UiPanelControl
 			gameObject);
 		// Submit on a bar jumps focus to the login button, but only while that button is active,
 		// and in game not when no bar or the current channel is selected.
-		m_FocusCom.onSubmitKeyAction = obj => {
-			if(m_LoginButton.activeSelf && obj != null && obj.name == "ChannelSelectBar") {
+		m_FocusCom.onSubmitKeyAction = submitted => {
+			if(m_LoginButton.activeSelf && submitted != null && submitted.name == "ChannelSelectBar") {
 				if(IsInGame == true && (m_NowSelectBar == null || m_NowSelectBar.ChannelNo == NetManager.inst.channelNo)) {
 					return;
 				}
@@ -490,14 +490,14 @@ public class ChannelSelectWindow : UiPanelControl
 		}
 		
 		yield return NetManager.inst.StartAuth();
-		yield return CommonApi.GetMobfieldInfoStart(obj => {
+		yield return CommonApi.GetMobfieldInfoStart(mobfieldInfos => {
 			
 			int no = m_NowSelectBar.ChannelNo;
 
-			for(int i=0;i<obj.Length;i++){
+			for(int i=0;i<mobfieldInfos.Length;i++){
 				// Example: the selected channel 2 now reports 100 and not every channel was full,
 				// so isOK becomes false and login is refused.
-				if(no == obj[i].channel && 100 <= obj[i].connection_status_percent){
+				if(no == mobfieldInfos[i].channel && 100 <= mobfieldInfos[i].connection_status_percent){
 					if(!m_isAllFull){
 						isOK = false;
 					}
@@ -609,7 +609,7 @@ public class ChannelSelectWindow : UiPanelControl
 	#endregion Click Action
 
 	#region objectCreate
-	void CreateBar(MobfieldInfo[] obj, FieldElement field){
+	void CreateBar(MobfieldInfo[] mobfieldInfos, FieldElement field){
 		
 		DestroyBar();
 
@@ -617,7 +617,7 @@ public class ChannelSelectWindow : UiPanelControl
 		// An empty result becomes one placeholder channel 1 on the field from the RecoveryFieldNo
 		// constant, falling back to 10002, and the field used for the label is looked up again to
 		// match.
-		if(obj.Length == 0){
+		if(mobfieldInfos.Length == 0){
 			MobfieldInfo temp = new MobfieldInfo();
 			temp.channel = 1;
 
@@ -629,7 +629,7 @@ public class ChannelSelectWindow : UiPanelControl
 			field = GlobalResources.GLOBAL_RESOURCES.fieldData.find(temp.field_no);
 			fieldInfoList.Add(temp);
 		}else{
-		    fieldInfoList.AddRange(obj);
+		    fieldInfoList.AddRange(mobfieldInfos);
 		}
 		
 		// Channels are shown in ascending order; example: 3, 1, 2 becomes 1, 2, 3.
@@ -740,8 +740,8 @@ public class ChannelSelectWindow : UiPanelControl
 			yield return NetManager.inst.StartAuth();
 
 			MobfieldInfo[] mobFldInfos=null;
-			yield return CommonApi.GetMobfieldInfoStart(obj => {
-				mobFldInfos=obj;
+			yield return CommonApi.GetMobfieldInfoStart(mobfieldInfos => {
+				mobFldInfos=mobfieldInfos;
 			},fieldNo);
 
 			NetManager.inst.EndAuth();
@@ -806,14 +806,14 @@ public class ChannelSelectWindow : UiPanelControl
 		fieldNo = NetManager.inst.channelFieldNo;
 		FieldElement ele = GlobalResources.GLOBAL_RESOURCES.fieldData.find(fieldNo);
 
-		yield return CommonApi.GetMobfieldInfoStart(obj => {
+		yield return CommonApi.GetMobfieldInfoStart(mobfieldInfos => {
 			// The window may be destroyed while waiting on the request, so the callback stops
 			// before touching its bars.
 			if(!this)
 			{
 				return;
 			}
-			CreateBar(obj, ele);
+			CreateBar(mobfieldInfos, ele);
 		},fieldNo);
 
 		CommonUtilBase.SetActiveRecursively(m_LoginButton.gameObject, true);
