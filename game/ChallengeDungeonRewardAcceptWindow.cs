@@ -367,9 +367,9 @@ public class ChallengeDungeonRewardAcceptWindow : UiPanelControl
 
 		//通信開始
 		yield return CommonApi.ChallengeItemGainStart(
-			(arg1) =>
+			(gainResult) =>
 			{
-				result = arg1;
+				result = gainResult;
 			}, m_ToFloorNo, to_garage, m_RewardItem, (short)m_NowCount);
 
 		// Every branch shows an OK popup whose callback clears isExecuting, reports False and

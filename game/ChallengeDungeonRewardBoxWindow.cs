@@ -81,8 +81,8 @@ public class ChallengeDungeonRewardBoxWindow : UiPanelControl
 	protected virtual IEnumerator InfoUpdate()
 	{
 		yield return CommonApi.ChallengeItemListStart(
-			(arg1) => {
-				m_BoxItems = arg1.infoS[0].itemS;
+			(listResponse) => {
+				m_BoxItems = listResponse.infoS[0].itemS;
 			},
 			m_ToFloorNo
 		);
@@ -205,7 +205,7 @@ public class ChallengeDungeonRewardBoxWindow : UiPanelControl
 			++exec_cnt;
 
 			var s_res = ServerApiResult.RESULT_SUCCESS;
-			yield return CommonApi.ChallengeItemGainStart((arg1) => { s_res = arg1; }, m_ToFloorNo, false, m_BoxItems[i], (short)m_BoxItems[i].item_amount);
+			yield return CommonApi.ChallengeItemGainStart((gainResult) => { s_res = gainResult; }, m_ToFloorNo, false, m_BoxItems[i], (short)m_BoxItems[i].item_amount);
 
 			var ele = GlobalResources.GLOBAL_RESOURCES.itemData.find(m_BoxItems[i].item_no);
 			var text = string.Empty;

@@ -82,11 +82,10 @@ public class ChallengeDungeonRewardWindow : UiPanelControl
 
 	public static ChallengeDungeonRewardWindow Create(Action<GameConstants.WindowResult> in_result, int in_floor_no)
 	{
-		GameObject obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/ChallengeDungeon/ChallengeDungeonRewardWindow");
-		ChallengeDungeonRewardWindow component = obj.GetComponent<ChallengeDungeonRewardWindow>();
-		component.m_Result = in_result;
-		component.m_ToFloorNo = in_floor_no;
-		return component;
+		ChallengeDungeonRewardWindow window = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/ChallengeDungeon/ChallengeDungeonRewardWindow").GetComponent<ChallengeDungeonRewardWindow>();
+		window.m_Result = in_result;
+		window.m_ToFloorNo = in_floor_no;
+		return window;
 	}
 
 	protected override void Awake()
@@ -131,9 +130,9 @@ public class ChallengeDungeonRewardWindow : UiPanelControl
 		CommonUtilBase.CreateConnectDialog();
 		// Checks whether the player holds the appraisal item. The first matching bag entry wins,
 		// and its unique number is kept for the appraisal request.
-		yield return CommonApi.GetInventoryItemListStart(delegate(InventoryListResponsePacket obj)
+		yield return CommonApi.GetInventoryItemListStart(delegate(InventoryListResponsePacket inventory)
 		{
-			foreach (InventoryListResponsePacket.Bag bag in obj.inBag)
+			foreach (InventoryListResponsePacket.Bag bag in inventory.inBag)
 			{
 				if (bag.itemNo == m_JudgeItemNo)
 				{
@@ -152,10 +151,10 @@ public class ChallengeDungeonRewardWindow : UiPanelControl
 		CommonUtilBase.CreateConnectDialog();
 		// Old bars are removed first, so a reload after appraisal does not stack duplicates.
 		DeleteBar();
-		yield return CommonApi.ChallengeItemListStart(delegate(ChallengeItemListResponse arg1)
+		yield return CommonApi.ChallengeItemListStart(delegate(ChallengeItemListResponse listResponse)
 		{
 			// Only the first box in the response is used.
-			m_RewardBoxInfo = arg1.infoS[0];
+			m_RewardBoxInfo = listResponse.infoS[0];
 		}, m_ToFloorNo);
 		// An appraised box disables the appraise button and gives it its own label and the dimmed
 		// tint. An unappraised box restores the normal label and white.
