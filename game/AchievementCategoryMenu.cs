@@ -69,9 +69,7 @@ public class AchievementCategoryMenu : UiPanelControl
 	public static AchievementCategoryMenu Create()
 	{
 		//AchievementCategoryMenuPrefubを生成
-		GameObject obj = CommonApiBase.CreateUi("UI Root (2D)", "ui/Achievement/AchievementCategoryMenu");
-
-		return obj.GetComponent<AchievementCategoryMenu> ();
+		return CommonApiBase.CreateUi("UI Root (2D)", "ui/Achievement/AchievementCategoryMenu").GetComponent<AchievementCategoryMenu> ();
 	}
 
 	/// <summary> 全受取ボタンの色更新 </summary>
@@ -272,10 +270,10 @@ public class AchievementCategoryMenu : UiPanelControl
 	}
 	
 	/// <summary>バー押下時の処理</summary>
-	/// <param name="obj">押下されたバー</param>
-	private AchievementResult ClickBar(GameObject obj)
+	/// <param name="barObject">押下されたバー</param>
+	private AchievementResult ClickBar(GameObject barObject)
 	{
-		AchievementCategoryBar bar = obj.GetComponent<AchievementCategoryBar>();
+		AchievementCategoryBar bar = barObject.GetComponent<AchievementCategoryBar>();
 
 		// Every bar re-checks its background against the clicked name, so only the clicked bar
 		// shows as selected.

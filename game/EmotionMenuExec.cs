@@ -98,8 +98,7 @@ public class EmotionMenuExec : UiPanelControl
 	{
 		// The prefab's Awake runs inside this call, while m_Result is still null. m_Result is only
 		// read later from OnChildClick or OnBackKey.
-		GameObject obj = CreateUi("UI Root (2D)", "ui/EmotionWindow/EmotionMenuWindow");
-		EmotionMenuExec window = obj.GetComponent<EmotionMenuExec>();
+		EmotionMenuExec window = CreateUi("UI Root (2D)", "ui/EmotionWindow/EmotionMenuWindow").GetComponent<EmotionMenuExec>();
 		window.m_Result = result;
 
 		return window;
@@ -348,17 +347,17 @@ public class EmotionMenuExec : UiPanelControl
 
 		// FocusComponentの更新
 		if (m_FocusCom != null && 0 <= active_bar && this.bar_pagectrl_list != null) {
-			GameObject obj = this.m_BarList[active_bar].gameObject;
-			this.m_FocusCom.UpdateItemLinkElem(this.bar_pagectrl_list[0].gameObject, UIFocusableComponent.PadInputDir.DOWN, obj);
-			this.m_FocusCom.UpdateItemLinkElem(this.bar_pagectrl_list[1].gameObject, UIFocusableComponent.PadInputDir.DOWN, obj);
-			this.m_FocusCom.UpdateItemLinkElem(this.bar_pagectrl_list[2].gameObject, UIFocusableComponent.PadInputDir.DOWN, obj);
+			GameObject activeBarObject = this.m_BarList[active_bar].gameObject;
+			this.m_FocusCom.UpdateItemLinkElem(this.bar_pagectrl_list[0].gameObject, UIFocusableComponent.PadInputDir.DOWN, activeBarObject);
+			this.m_FocusCom.UpdateItemLinkElem(this.bar_pagectrl_list[1].gameObject, UIFocusableComponent.PadInputDir.DOWN, activeBarObject);
+			this.m_FocusCom.UpdateItemLinkElem(this.bar_pagectrl_list[2].gameObject, UIFocusableComponent.PadInputDir.DOWN, activeBarObject);
 		}
 	}
 
 	//バーをクリックした時の処理
-	private void ClickBar(GameObject obj, bool isButtonFocus)
+	private void ClickBar(GameObject barObject, bool isButtonFocus)
 	{
-		EmotionBar bar = obj.GetComponent<EmotionBar>();
+		EmotionBar bar = barObject.GetComponent<EmotionBar>();
 
 		//選択中のバーがnullでないならば
 		if (m_SelectBar != null)
