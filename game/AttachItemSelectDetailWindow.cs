@@ -74,10 +74,10 @@ public class AttachItemSelectDetailWindow : UiPanelControl
 			m_CountInput.NowCnt = Mathf.Min(m_Bag.itemCount, itemElem.maxStack);
 		}
 		// The attach button is shown only once the description has loaded.
-		StartCoroutine(ItemDescription.SetDescription(m_Bag, 0, (arg1) =>
+		StartCoroutine(ItemDescription.SetDescription(m_Bag, 0, (descInfo) =>
 		{
-			m_ItemDescPanel.DescText = arg1.desc;
-			m_DispItemBar.SetItemDescInfo(arg1, itemElem);
+			m_ItemDescPanel.DescText = descInfo.desc;
+			m_DispItemBar.SetItemDescInfo(descInfo, itemElem);
 			m_AttachButton.SetActive(true);
 			CommonUtilBase.DeleteConnectDialog();
 			m_isTask = false;

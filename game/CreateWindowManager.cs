@@ -319,8 +319,8 @@ public class CreateWindowManager : MonoBehaviour {
     {
         // The callback only keeps the bag array from the reply. The coroutine ends when the helper
         // coroutine finishes.
-        yield return CommonApi.GetInventoryItemListStart((InventoryListResponsePacket obj) => {
-            BagItems = obj.inBag;
+        yield return CommonApi.GetInventoryItemListStart((InventoryListResponsePacket inventory) => {
+            BagItems = inventory.inBag;
         });
     }
 
@@ -328,8 +328,8 @@ public class CreateWindowManager : MonoBehaviour {
     private IEnumerator GetWarehouse()
     {
         // Of the two callback arguments, only the first, the storage list, is kept.
-        yield return CommonApi.ListupGarageStart((arg1, arg2) => {
-            WarehouseItems = arg1;
+        yield return CommonApi.ListupGarageStart((bags, capacity) => {
+            WarehouseItems = bags;
         });
     }
 
@@ -538,7 +538,7 @@ public class CreateWindowManager : MonoBehaviour {
     public IEnumerator GetPlayerStatus()
     {
         // Replaces the status held by PlayerController.inst with the server's reply.
-        yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>(obj => { PlayerController.inst.playerStatus.UpdateStatus(obj); }, new ChrStatRequestPacket());
+        yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>(charaStatus => { PlayerController.inst.playerStatus.UpdateStatus(charaStatus); }, new ChrStatRequestPacket());
     }
 
     /// <summary>

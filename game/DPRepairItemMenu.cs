@@ -309,7 +309,7 @@ public class DPRepairItemMenu : UiPanelControl {
 		// generic server-error title and message.
 		ServerApiResult result = ServerApiResult.SUCCESS;
 		yield return CommonApi.HealAdventurePoint(
-			arg1 => result = arg1
+			apiResult => result = apiResult
 		   , m_ItemNo, 1, true);
 		CommonUtilBase.DeleteConnectDialog();
 

@@ -153,10 +153,10 @@ public class DungeonRepairMenu : MonoBehaviour
 
         // 修理アイテム所持チェック
         bool inBag = false;
-        yield return CommonApi.GetInventoryItemListStart((arg1) =>
+        yield return CommonApi.GetInventoryItemListStart((inventory) =>
         {
             // Only the inBag entries are searched.
-            foreach (var bag in arg1.inBag)
+            foreach (var bag in inventory.inBag)
             {
                 if (bag.itemNo == itemNo)
                 {

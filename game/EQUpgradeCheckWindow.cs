@@ -414,9 +414,9 @@ public class EQUpgradeCheckWindow : UiPanelControl
         // at the end of this coroutine.
         m_isBackKey = false;
 		var successCode = ItemBuildup2Respons.SUCCESS_CODE.NONE;
-        yield return CommonApi.BuildupItem2Start((arg1, arg2, code) =>
+        yield return CommonApi.BuildupItem2Start((apiResult, buildupValue, code) =>
 		{
-			ret = arg1;
+			ret = apiResult;
 			successCode = code;
 
 		}, mane.upgradeTargetItem.itemUniqueNo, settingItemID.ToArray(), settingItemCnt.ToArray());

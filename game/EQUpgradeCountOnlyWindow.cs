@@ -162,13 +162,13 @@ public class EQUpgradeCountOnlyWindow : UiPanelControl
 		yield return ItemDescription.SetDescription(
 			m_Item,
 			0,
-			arg1 =>
+			descInfo =>
 			{
 				var ele = GlobalResources.GLOBAL_RESOURCES.itemData.find(m_Item.itemNo);
-				m_ItemBarBase.SetItemDescInfo(arg1, ele);
+				m_ItemBarBase.SetItemDescInfo(descInfo, ele);
 
 				// exp_per is a percentage: 45 becomes a slider value of 0.45.
-				m_ExpBar.sliderValue = (float)(arg1.exp_per) / 100f;
+				m_ExpBar.sliderValue = (float)(descInfo.exp_per) / 100f;
 			},
 			false
 			);

@@ -168,17 +168,17 @@ public class EQUpgradeCountWindow : UiPanelControl
 			ItemDescription.SetDescription(
 				m_Item, 
 				0, 
-				arg1 =>
+				descInfo =>
 			{
-				m_ItemDescInfo = arg1;
+				m_ItemDescInfo = descInfo;
 				//説明テキスト設定
-				m_ItemDescPanel.DescText = arg1.desc;
+				m_ItemDescPanel.DescText = descInfo.desc;
 
 				var ele = GlobalResources.GLOBAL_RESOURCES.itemData.find(m_Item.itemNo);
-				m_DispItemBarBase.SetItemDescInfo(arg1, ele);
+				m_DispItemBarBase.SetItemDescInfo(descInfo, ele);
 
 				// exp_per is a percentage: 80 gives a slider value of 0.8.
-				m_ExpBar.sliderValue = (float)(arg1.exp_per) / 100f;
+				m_ExpBar.sliderValue = (float)(descInfo.exp_per) / 100f;
 			}
 			)
 			);
