@@ -95,10 +95,10 @@ public class EffectIconCondition : ICondition
         }
     }
 
-    public void SetRender(bool flag)
+    public void SetRender(bool enable)
     {
         if (m_condition_effect != null) {
-            CommonUtilBase.RenderChange(m_condition_effect.gameObject, flag);
+            CommonUtilBase.RenderChange(m_condition_effect.gameObject, enable);
         }
     }
 }
