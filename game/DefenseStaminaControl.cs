@@ -75,8 +75,7 @@ public class DefenseStaminaControl : MonoBehaviour {
   protected virtual void CreateWindow() {
     // Every listener added here must be removed in DestroyWindow before the window object is
     // destroyed.
-    var obj = CommonApi.CreateUi(GameSystemBase.UIRoot.gameObject, null, "ui/Defense/DefenseStaminaChargeWindow", true);
-    window = obj.GetComponent<DefenseStaminaChargeWindow>();
+    window = CommonApi.CreateUi(GameSystemBase.UIRoot.gameObject, null, "ui/Defense/DefenseStaminaChargeWindow", true).GetComponent<DefenseStaminaChargeWindow>();
     window.onClickSelect.AddListener(OnClickBar);
     window.onClickCharge.AddListener(OnClickCharge);
     window.onClickBack.AddListener(OnClickBack);
@@ -205,8 +204,7 @@ public class DefenseStaminaControl : MonoBehaviour {
 
     var isSelect = false;
     var selectItem = default(InventoryListResponsePacket.Bag?);
-    var obj = CommonApi.CreateUi(GameSystemBase.UIRoot.gameObject, null, "ui/Defense/DefenseStaminaItemSelectWindow", true);
-    var selectWindow = obj.GetComponent<DefenseStaminaItemSelectWindow>();
+    var selectWindow = CommonApi.CreateUi(GameSystemBase.UIRoot.gameObject, null, "ui/Defense/DefenseStaminaItemSelectWindow", true).GetComponent<DefenseStaminaItemSelectWindow>();
     selectWindow.Init(
       (result, item) => {
         isSelect = result;

@@ -47,9 +47,8 @@ public class EquipArousalItemSelectMenu : UiPanelControl
 
 	public static EquipArousalItemSelectMenu Create()
 	{
-		GameObject obj = CreateUi("UI Root (2D)", "ui/EquipArousalMenu/EquipArousalItemSelectMenu");
 		// Each Create overwrites the static instance.
-		m_Instance = obj.GetComponent<EquipArousalItemSelectMenu>();
+		m_Instance = CreateUi("UI Root (2D)", "ui/EquipArousalMenu/EquipArousalItemSelectMenu").GetComponent<EquipArousalItemSelectMenu>();
 		return m_Instance;
 	}
 
@@ -88,15 +87,15 @@ public class EquipArousalItemSelectMenu : UiPanelControl
 
 	private GameObject CreateBar(InventoryListResponsePacket.Bag item)
 	{
-		var obj = CommonApiBase.CreateUi("UI Root (2D)", "ui/EquipArousalMenu/EquipArousalSelectBar");
-		m_ScrollBarPanel.AddBar(obj, this);
-		ItemBarBase itembar = obj.GetComponent<ItemBarBase>();
+		var barObject = CommonApiBase.CreateUi("UI Root (2D)", "ui/EquipArousalMenu/EquipArousalSelectBar");
+		m_ScrollBarPanel.AddBar(barObject, this);
+		ItemBarBase itembar = barObject.GetComponent<ItemBarBase>();
 		itembar.SetItemInfoByItemNo(item, true);
 		// The suffix is the table size before adding. For example, the second item's bar ends in
 		// "_1", which keeps names unique as table keys.
-		obj.name += "_" + m_ItemBarTable.Count;
-		m_ItemBarTable.Add(obj.name, item);
-		return obj;
+		barObject.name += "_" + m_ItemBarTable.Count;
+		m_ItemBarTable.Add(barObject.name, item);
+		return barObject;
 	}
 
 }
