@@ -475,8 +475,8 @@ public class AchievementManager : MonoBehaviour
 			yield break;
 		}
 
-		AchievementInfo info = infoList.Find(delegate(AchievementInfo obj) {
-			return obj.element.achive_no == ele.achive_no;
+		AchievementInfo info = infoList.Find(delegate(AchievementInfo candidate) {
+			return candidate.element.achive_no == ele.achive_no;
 		});
 
         //アチーブメントメニュー表示

@@ -306,10 +306,10 @@ public class CharacterCreateWindowManager : MonoBehaviour
 
         // A colour id missing from the global colour list falls back to entry 0 instead of
         // failing.
-        int skinIdx = gr.charaSkinColorList.FindIndex((CharactorColorInfo obj) => { return obj.id == bodyColor_id; });
+        int skinIdx = gr.charaSkinColorList.FindIndex((CharactorColorInfo colorInfo) => { return colorInfo.id == bodyColor_id; });
         Color bodyColor = gr.charaSkinColorList[(skinIdx >= 0 ? skinIdx : 0)].color;
 
-        int hairColIdx = gr.charaHairColorList.FindIndex((CharactorColorInfo obj) => { return obj.id == hairColor_id; });
+        int hairColIdx = gr.charaHairColorList.FindIndex((CharactorColorInfo colorInfo) => { return colorInfo.id == hairColor_id; });
         Color hairColor = gr.charaHairColorList[(hairColIdx >= 0 ? hairColIdx : 0)].color;
 
         disp.face_id_org = face_id;
