@@ -188,12 +188,12 @@ public class ChallengeDungeonRewardWindow : UiPanelControl
 			{
 				continue;
 			}
-			GameObject gameObject = CommonApiBase.CreatePreUI(m_RewardBarPrefab, m_RewardBarGrid.transform);
-			if (!(gameObject != null))
+			GameObject barObject = CommonApiBase.CreatePreUI(m_RewardBarPrefab, m_RewardBarGrid.transform);
+			if (!(barObject != null))
 			{
 				continue;
 			}
-			ChallengeDungeonRewardItemBar component = gameObject.GetComponent<ChallengeDungeonRewardItemBar>();
+			ChallengeDungeonRewardItemBar rewardBar = barObject.GetComponent<ChallengeDungeonRewardItemBar>();
 			ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(catalogItemInfo.item_no);
 			string name = "???";
 			string spriteName = itemElement.iconPath;
@@ -227,8 +227,8 @@ public class ChallengeDungeonRewardWindow : UiPanelControl
 			{
 				spriteName = "collect_item";
 			}
-			component.SetData(name, spriteName, texCodeName);
-			m_RewardBarList.Add(gameObject);
+			rewardBar.SetData(name, spriteName, texCodeName);
+			m_RewardBarList.Add(barObject);
 		}
 		// The grid is laid out only after every bar exists; then the focus component gets the
 		// refreshed focus list.

@@ -136,10 +136,10 @@ public class CharacterSelectWindow : UiPanelControl
 
 	CharacterSelectBar CreateBar(int bar_no, ChrSelectBarType type)
 	{
-		GameObject obj = (GameObject)Instantiate(Resources.Load<GameObject>(kBarResourcePath));
-		obj.name = "CharacterSelectBar" + bar_no.ToString();
-		m_ScrollBarPanel.AddBar(obj, this);
-		CharacterSelectBar bar = obj.GetComponent<CharacterSelectBar>();
+		GameObject barObject = (GameObject)Instantiate(Resources.Load<GameObject>(kBarResourcePath));
+		barObject.name = "CharacterSelectBar" + bar_no.ToString();
+		m_ScrollBarPanel.AddBar(barObject, this);
+		CharacterSelectBar bar = barObject.GetComponent<CharacterSelectBar>();
 		bar.BarNo = bar_no;
 		bar.BarType = type;
 		m_BarList.Add(bar);
