@@ -27,8 +27,7 @@ namespace ChangeGender
 
 		public static ChangeGenderController Create(Action<bool> onClose, ItemElement itemEle, long itemUID)
 		{
-			GameObject gameObject = new GameObject();
-			ChangeGenderController changeGenderController = gameObject.AddComponent<ChangeGenderController>();
+			ChangeGenderController changeGenderController = new GameObject().AddComponent<ChangeGenderController>();
 			changeGenderController.OnClose = onClose;
 			changeGenderController.selectItemUID = itemUID;
 			changeGenderController.selectItemElement = itemEle;
