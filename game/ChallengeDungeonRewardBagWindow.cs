@@ -216,15 +216,15 @@ public class ChallengeDungeonRewardBagWindow : UiPanelControl
 
         // The connect dialog stays up until the lists and labels are rebuilt at the end.
         CommonUtilBase.CreateConnectDialog();
-        yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>(obj => this.m_EQListPacket = obj, new EquipListRequestPacket());
-        yield return CommonApi.GetInventoryItemListStart(obj =>
+        yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>(equipList => this.m_EQListPacket = equipList, new EquipListRequestPacket());
+        yield return CommonApi.GetInventoryItemListStart(inventory =>
         {
             // Every bag entry goes into the all-items list first; the loop below removes hidden
             // ones from it and copies the rest into their category lists.
-            m_ItemInfoList[0].AddRange(obj.inBag);
+            m_ItemInfoList[0].AddRange(inventory.inBag);
             // Uses the server's counts, so hidden equipped or locked items still count here, for
             // example "12/50".
-            m_FrameLabel.text = obj.inBagItemCount + "/" + obj.inBagFrameCount;
+            m_FrameLabel.text = inventory.inBagItemCount + "/" + inventory.inBagFrameCount;
         });
 
         for (int i = 0; i < m_ItemInfoList[0].Count; i++)
@@ -586,17 +586,17 @@ public class ChallengeDungeonRewardBagWindow : UiPanelControl
         list.AddRange(this.GetFocusObjList());
         list.AddRange(this.m_CDRewardBox.GetFocusObjList());
         this.m_FocusCom = UIFocusableComponent.CreateAndSetFocus(list.ToArray(), UIFocusableComponent.OperationMode.CURSOLE, this.gameObject);
-        this.m_FocusCom.onSubmitKeyAction = (obj) => 
+        this.m_FocusCom.onSubmitKeyAction = (submitted) => 
         {
-            if(obj != null && obj.name == "CategoryButton")
+            if(submitted != null && submitted.name == "CategoryButton")
             {
                 this.m_CatFocusCom.enabled = true;
             }
         };
         this.m_CatFocusCom = UIFocusableComponent.CreateAndSetFocus(this.GetCatFocusObjList().ToArray(), UIFocusableComponent.OperationMode.CURSOLE, this.gameObject);
-        this.m_CatFocusCom.onSubmitKeyAction = (obj) => 
+        this.m_CatFocusCom.onSubmitKeyAction = (submitted) => 
         {
-            if(obj != null)
+            if(submitted != null)
             {
                 this.m_CatFocusCom.enabled = false;
             }

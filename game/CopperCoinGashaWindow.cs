@@ -43,7 +43,7 @@ public class CopperCoinGashaWindow : UiPanelControl
 		base.Awake();
 		m_manager = GetComponentInParent<CopperCoinGashaManager>();
 		m_title_label.text = StringTable.GetStringTable((StringTable.TableData)4039);
-		m_gasha_scroll.BarClickFunc = obj => StartCoroutine(SelectTask(obj.GetComponent<CopperCoinGashaGashaBar>()));
+		m_gasha_scroll.BarClickFunc = barObject => StartCoroutine(SelectTask(barObject.GetComponent<CopperCoinGashaGashaBar>()));
 		inputEvent = Close;
 	}
 

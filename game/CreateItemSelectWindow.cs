@@ -45,7 +45,7 @@ public class CreateItemSelectWindow : UiPanelControl
 		base.Awake();
 		AddRedirectComponentToChild(m_BackButton);
 		AddRedirectComponentToChild(m_EnterButton);
-		m_RecipeList.BarClickFunc = obj => Select(m_Bars.IndexOf(obj.GetComponent<ItemBarBase>()));
+		m_RecipeList.BarClickFunc = barObject => Select(m_Bars.IndexOf(barObject.GetComponent<ItemBarBase>()));
 	}
 
 	void SetRecipes(List<ClientRecipesElement> recipes)

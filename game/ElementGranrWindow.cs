@@ -158,21 +158,21 @@ public class ElementGranrWindow : UiPanelControl
 		CommonUtilBase.CreateConnectDialog();
 		// Refreshes the stored player status first, because DetailUpdate and the change button
 		// later read its money.
-		yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>(obj =>
+		yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>(charaStatus =>
 		{
-			PlayerController.inst.playerStatus.UpdateStatus(obj);
-			m_PossessionMoneyLabel.text = CommonUtil.GetTextOfMoneyAmount(obj.inHaveMoney, false) + "G";
+			PlayerController.inst.playerStatus.UpdateStatus(charaStatus);
+			m_PossessionMoneyLabel.text = CommonUtil.GetTextOfMoneyAmount(charaStatus.inHaveMoney, false) + "G";
 		}, new ChrStatRequestPacket());
 
 		// Starts empty so the equip lookup below matches nothing if the inventory response is
 		// null; the inventory must arrive before the equip list because matching reads it.
 		InventoryListResponsePacket.Bag[] items = new InventoryListResponsePacket.Bag[0];
 		var usedItemList = new List<InventoryListResponsePacket.Bag>();
-		yield return NetManager.inst.ExchangePacketWithOwner<InventoryListResponsePacket>(obj =>
+		yield return NetManager.inst.ExchangePacketWithOwner<InventoryListResponsePacket>(inventory =>
 		{
-			if (obj != null)
+			if (inventory != null)
 			{
-				items = obj.inBag;
+				items = inventory.inBag;
 				for (int i = 0; i < items.Length; i++)
 				{
 					var item = GlobalResources.GLOBAL_RESOURCES.itemData.find(items[i].itemNo);
@@ -192,11 +192,11 @@ public class ElementGranrWindow : UiPanelControl
 		// entries have landed in the two dictionaries.
 		int cnt = 0;
 
-		yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>(obj =>
+		yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>(equipList =>
 		{
-			if (obj != null)
+			if (equipList != null)
 			{
-				foreach (var equip in obj.inEquipItemList)
+				foreach (var equip in equipList.inEquipItemList)
 				{
 					// Empty equip slots hold zero or less and are skipped.
 					if (equip <= 0)
@@ -592,21 +592,21 @@ public class ElementGranrWindow : UiPanelControl
 			GetLeftFocusObjList().ToArray(),
 			UIFocusableComponent.OperationMode.Normal,
 			this.gameObject);
-		m_LeftFocusCom.onSubmitKeyAction = (obj) =>
+		m_LeftFocusCom.onSubmitKeyAction = (submitted) =>
 		{
 			// バー選択時は右側へフォーカスを移す
-			if (obj != null && obj.name == "ElementGranrItemBar")
+			if (submitted != null && submitted.name == "ElementGranrItemBar")
 			{
 				UIFocusManager.RequestFocus(m_RightFocusCom);
 			}
 		};
 		// Moving the cursor onto a bar sends it OnClick, so the highlighted bar is selected as
 		// soon as the cursor reaches it.
-		m_LeftFocusCom.OnCursorMoveAction = (obj) =>
+		m_LeftFocusCom.OnCursorMoveAction = (focused) =>
 		{
-			if (obj != null && obj.name == "ElementGranrItemBar")
+			if (focused != null && focused.name == "ElementGranrItemBar")
 			{
-				obj.SendMessage("OnClick");
+				focused.SendMessage("OnClick");
 			}
 		};
 

@@ -297,10 +297,10 @@ public class EquipArousalSelectMenu : UiPanelControl
 
 		// Stays 0 if the equip list callback never runs.
 		long equip						= 0;
-		yield return CommonApi.GetEquipInfoListStart(obj =>
+		yield return CommonApi.GetEquipInfoListStart(equipList =>
 		{
 			// The equipped item list is indexed by the slot's enum value.
-			equip						= obj.inEquipItemList[(int)site];
+			equip						= equipList.inEquipItemList[(int)site];
 		});
 		var itemData					= EquipArousalManager.m_Instance.FindBagItem(equip);
 
