@@ -390,7 +390,7 @@ public class AttachItemSelectBagWindow : UiPanelControl
 			totalHold += itemElement.weight * bags[i].itemCount;
 			bags[i].itemElement = itemElement;
 			bags[i].index = i + 1;
-			if (itemElement.itemKind == 2 || itemElement.itemKind == 3)
+			if (itemElement.itemKind == (int)CommonItemKind.WEAPON || itemElement.itemKind == (int)CommonItemKind.CLOTH)
 			{
 				// Kinds 2 and 3 are checked against inEquipItemList and kinds 6 and 7 against
 				// avatarItemList. A match in either list hides the item.
@@ -399,7 +399,7 @@ public class AttachItemSelectBagWindow : UiPanelControl
 					continue;
 				}
 			}
-			else if ((itemElement.itemKind == 6 || itemElement.itemKind == 7) && Array.FindIndex(m_EQListPacket.avatarItemList, (long id) => bags[i].itemUniqueNo == id) >= 0)
+			else if ((itemElement.itemKind == (int)CommonItemKind.AVATAR || itemElement.itemKind == (int)CommonItemKind.COORDINATE) && Array.FindIndex(m_EQListPacket.avatarItemList, (long id) => bags[i].itemUniqueNo == id) >= 0)
 			{
 				continue;
 			}
@@ -545,7 +545,7 @@ public class AttachItemSelectBagWindow : UiPanelControl
 				}
 				m_BarList[i].SetLabel(itemElement.jpName, string.Empty);
 				m_BarList[i].SetRegisterMark(false, false, new Color32(byte.MaxValue, 0, 0, byte.MaxValue), new Color32(0, 0, 0, byte.MaxValue));
-				if (itemElement.itemKind == 2 || itemElement.itemKind == 3)
+				if (itemElement.itemKind == (int)CommonItemKind.WEAPON || itemElement.itemKind == (int)CommonItemKind.CLOTH)
 				{
 					// "E" in red means the item is in the equip list; otherwise "S" in blue marks
 					// a registered shortcut. Shortcuts are only looked up when the master's
@@ -560,7 +560,7 @@ public class AttachItemSelectBagWindow : UiPanelControl
 					{
 						m_BarList[i].SetEquipMark(isShortcut, "S", new Color32(0, 200, byte.MaxValue, byte.MaxValue), new Color32(0, 0, byte.MaxValue, byte.MaxValue));
 					}
-					if (itemElement.itemKind == 2)
+					if (itemElement.itemKind == (int)CommonItemKind.WEAPON)
 					{
 						// Kind 2 reads the weapon cache and kind 3 reads the cloth cache, except
 						// subkind 4, which shows no armor details.
@@ -571,7 +571,7 @@ public class AttachItemSelectBagWindow : UiPanelControl
 						m_BarList[i].SetArmorInfo(m_ClothUniqueInfoList[selectedList[listIndex].itemUniqueNo]);
 					}
 				}
-				else if (itemElement.itemKind == 6 || itemElement.itemKind == 7)
+				else if (itemElement.itemKind == (int)CommonItemKind.AVATAR || itemElement.itemKind == (int)CommonItemKind.COORDINATE)
 				{
 					bool isAvatarEquipped = Array.FindIndex(m_EQListPacket.avatarItemList, (long id) => selectedList[listIndex].itemUniqueNo == id) >= 0;
 					m_BarList[i].SetEquipMark(isAvatarEquipped, "E", new Color32(byte.MaxValue, 0, 0, byte.MaxValue), new Color32(0, 0, 0, byte.MaxValue));

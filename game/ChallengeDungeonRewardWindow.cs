@@ -200,7 +200,7 @@ public class ChallengeDungeonRewardWindow : UiPanelControl
 			// The frame is waku_blue for item kinds 6 and 7 and waku for all others, whether or
 			// not the box is appraised.
 			string texCodeName = "waku";
-			if (itemElement.itemKind == 6 || itemElement.itemKind == 7)
+			if (itemElement.itemKind == (int)CommonItemKind.AVATAR || itemElement.itemKind == (int)CommonItemKind.COORDINATE)
 			{
 				texCodeName = "waku_blue";
 			}

@@ -341,7 +341,7 @@ public class CharacterCreateWindowManager : MonoBehaviour
 
             // The first weapon of kind 2 or 6 goes to the right hand and every later one to the
             // left.
-            if (item.itemKind == 2 || item.itemKind == 6)
+            if (item.itemKind == (int)CommonItemKind.WEAPON || item.itemKind == (int)CommonItemKind.AVATAR)
             {
                 if (disp.rightweapon_id_org == 0)
                 {
@@ -356,7 +356,7 @@ public class CharacterCreateWindowManager : MonoBehaviour
 
             // Kind 3 fills head, tops, bottoms or, for subkind 52, the left hand. Other subkinds
             // are ignored.
-            if (item.itemKind == 3)
+            if (item.itemKind == (int)CommonItemKind.CLOTH)
             {
                 switch (item.itemsubKind)
                 {
@@ -379,7 +379,7 @@ public class CharacterCreateWindowManager : MonoBehaviour
             }
 
             // Kind 7 uses the same slot mapping, plus accessories and composite armour.
-            if (item.itemKind == 7)
+            if (item.itemKind == (int)CommonItemKind.COORDINATE)
             {
                 switch (item.itemsubKind)
                 {

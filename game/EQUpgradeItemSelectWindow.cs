@@ -1007,7 +1007,7 @@ public class EQUpgradeItemSelectWindow : UiPanelControl
 
 			if(mane.isEQItemCheck)
 			{
-				if(item.itemKind == 2)		//	武器フィルタ
+				if(item.itemKind == (int)CommonItemKind.WEAPON)		//	武器フィルタ
 				{
 					ItemInfoWeaponResponsePacket weaponBuf = mane.m_WeaponUniqueDict[all[listIndex].itemUniqueNo];
 
@@ -1017,7 +1017,7 @@ public class EQUpgradeItemSelectWindow : UiPanelControl
 						continue;
 					}
 				}
-				else if(item.itemKind == 3 && item.itemsubKind != 4)		//	防具フィルタ
+				else if(item.itemKind == (int)CommonItemKind.CLOTH && item.itemsubKind != (int)ItemElement.ClothingSubKind.ACCESSORY)		//	防具フィルタ
 				{
 					ItemInfoClothingResponsePacket clothBuf = mane.m_ClothUniqueDict[all[listIndex].itemUniqueNo];
 
@@ -1037,7 +1037,7 @@ public class EQUpgradeItemSelectWindow : UiPanelControl
 					continue;
 				}
 
-				if(item.itemKind == 2)
+				if(item.itemKind == (int)CommonItemKind.WEAPON)
 				{
 					ItemInfoWeaponResponsePacket weaponBuf = mane.m_WeaponUniqueDict[all[listIndex].itemUniqueNo];
 
@@ -1062,7 +1062,7 @@ public class EQUpgradeItemSelectWindow : UiPanelControl
 						continue;
 					}
 				}
-				else if(item.itemKind == 3)
+				else if(item.itemKind == (int)CommonItemKind.CLOTH)
 				{
 					ItemInfoClothingResponsePacket clothBuf = mane.m_ClothUniqueDict[all[listIndex].itemUniqueNo];
 

@@ -827,8 +827,8 @@ public class EquipChangeConformWindow : UiPanelControl
 			// Because && binds tighter than ||, OK is hidden and Cancel centred at x 0 in two
 			// cases: itemKind 2 in the weapon slot, or itemKind 3 with subKind 42. Otherwise OK
 			// reads as remove and both buttons keep their saved positions.
-			if (checkedItemElement.itemKind == 2 && currentSelectParts == EquipListResponsePacket.EquipParts.WEAPON
-				|| checkedItemElement.itemKind == 3 && checkedItemElement.itemsubKind == 42)
+			if (checkedItemElement.itemKind == (int)CommonItemKind.WEAPON && currentSelectParts == EquipListResponsePacket.EquipParts.WEAPON
+				|| checkedItemElement.itemKind == (int)CommonItemKind.CLOTH && checkedItemElement.itemsubKind == 42)
 			{
 				CommonUtilBase.SetActiveRecursively(m_OKButton, false);
 				m_CancelButton.transform.localPosition = new Vector3(0.0f, m_CancelButton.transform.localPosition.y, m_CancelButton.transform.localPosition.z);

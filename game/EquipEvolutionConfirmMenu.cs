@@ -169,7 +169,7 @@ public class EquipEvolutionConfirmMenu : UiPanelControl
 			m_MatDispBars[i].SetItemInfo(ele);
 			// Kind 2 goes through the weapon lookup and kind 3 through the cloth lookup. Any other
 			// kind keeps only what SetItemInfo set.
-			if (ele.itemKind == 2)
+			if (ele.itemKind == (int)CommonItemKind.WEAPON)
 			{
 				yield return CommonUtil.GetWeaponUniqueInfo(item, weaponInfo => {
 					m_MatDispBars[i].NameLabel.text = weaponInfo.name;
@@ -178,7 +178,7 @@ public class EquipEvolutionConfirmMenu : UiPanelControl
 					m_MatDispBars[i].CommonParts.SetInfoEx(weaponInfo);
 				});
 			}
-			else if (ele.itemKind == 3)
+			else if (ele.itemKind == (int)CommonItemKind.CLOTH)
 			{
 				yield return CommonUtil.GetClothUniqueInfo(item, clothInfo => {
 					m_MatDispBars[i].NameLabel.text = clothInfo.name;

@@ -175,7 +175,7 @@ public class EquipEvolutionMatSelectMenu : UiPanelControl
 						}
 						// Kind 2 is checked against GetWeaponInfo and kind 3 against GetClothInfo;
 						// items of any other kind are never listed.
-						if ( mat_item.itemKind == 2 ) 
+						if ( mat_item.itemKind == (int)CommonItemKind.WEAPON ) 
 						{
 							// compare with mat_item id; compare just the weapon code but not also the rarity
 							if ( ( SelectedAdditionalWeaponItems[select_index] [j].itemNo == item.itemNo ) &&
@@ -195,7 +195,7 @@ public class EquipEvolutionMatSelectMenu : UiPanelControl
 								}
 							}
 						} 
-						else if ( mat_item.itemKind == 3 ) 
+						else if ( mat_item.itemKind == (int)CommonItemKind.CLOTH ) 
 						{
 							if ( ( SelectedAdditionalWeaponItems[select_index] [j].itemNo == item.itemNo ) &&
 							     m_NowSelectItem.itemUniqueNo != item.itemUniqueNo) 
@@ -242,12 +242,12 @@ public class EquipEvolutionMatSelectMenu : UiPanelControl
 		            if ( _manager.CheckEquipItem( m_DispItemList[idx].itemUniqueNo ) )
 		            	bar.Emark.enabled = true;
 		            ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find( m_DispItemList[idx].itemNo );
-		            if ( itemElement.itemKind == 2 ) 
+		            if ( itemElement.itemKind == (int)CommonItemKind.WEAPON ) 
 					{
 							ItemInfoWeaponResponsePacket weaponInfo = _manager.GetWeaponInfo( m_DispItemList[idx].itemUniqueNo );
 							bar.SetWeaponUniqueInfo( m_DispItemList[idx], weaponInfo );
 					} 
-					else if ( itemElement.itemKind == 3 ) 
+					else if ( itemElement.itemKind == (int)CommonItemKind.CLOTH ) 
 					{
 							ItemInfoClothingResponsePacket clothInfo = _manager.GetClothInfo( m_DispItemList[idx].itemUniqueNo );
 							bar.SetClothUniqueInfo( m_DispItemList[idx], clothInfo );

@@ -519,7 +519,7 @@ public class EquipEvolutionMenu : UiPanelControl
 		// itemKind 2 reads slots, type and element from the weapon info, and itemKind 3 outside
 		// subkinds 4 and 42 reads slots and element from the cloth info. Any other item gets no
 		// slots, an empty icon name and type 0.
-		if (itemElement.itemKind == 2)
+		if (itemElement.itemKind == (int)CommonItemKind.WEAPON)
 		{
 			result.type = m_NowSelectBar.ItemInfo.uneven_reduce;
 			result.slotCap = m_NowSelectBar.WeaponUniqueInfo.slot_cap;
@@ -531,7 +531,7 @@ public class EquipEvolutionMenu : UiPanelControl
 			}
 			result.attIconName = GetElementSpriteName(itemElement, m_NowSelectBar.WeaponUniqueInfo.element_no);
 		}
-		else if (itemElement.itemKind == 3 && itemElement.itemsubKind != 4 && itemElement.itemsubKind != 42)
+		else if (itemElement.itemKind == (int)CommonItemKind.CLOTH && itemElement.itemsubKind != (int)ItemElement.ClothingSubKind.ACCESSORY && itemElement.itemsubKind != 42)
 		{
 			result.slotCap = m_NowSelectBar.ClothUniqueInfo.slot_cap;
 			result.slotCnt = m_NowSelectBar.ClothUniqueInfo.slot_cnt;
