@@ -255,19 +255,19 @@ namespace GachaResult
 
 		private void ChangeWindowStyle(bool isPreview)
 		{
-			RectTransform obj = uiBaseObj.transform as RectTransform;
+			RectTransform uiBaseRect = uiBaseObj.transform as RectTransform;
 			if (!isPreview)
 			{
-				obj.offsetMin = UI_NO_PREVIEW_OFFSET_MIN;
-				obj.offsetMax = UI_NO_PREVIEW_OFFSET_MAX;
+				uiBaseRect.offsetMin = UI_NO_PREVIEW_OFFSET_MIN;
+				uiBaseRect.offsetMax = UI_NO_PREVIEW_OFFSET_MAX;
 				buttonCanvas.UIBaseObjTrans.offsetMin = UI_NO_PREVIEW_OFFSET_MIN;
 				buttonCanvas.UIBaseObjTrans.offsetMax = UI_NO_PREVIEW_OFFSET_MAX;
 				buttonCanvas.resetButtonActive = false;
 			}
 			else
 			{
-				obj.offsetMin = new Vector2(0f, 0f);
-				obj.offsetMax = new Vector2(0f, 0f);
+				uiBaseRect.offsetMin = new Vector2(0f, 0f);
+				uiBaseRect.offsetMax = new Vector2(0f, 0f);
 				buttonCanvas.UIBaseObjTrans.offsetMin = new Vector2(0f, 0f);
 				buttonCanvas.UIBaseObjTrans.offsetMax = new Vector2(0f, 0f);
 				buttonCanvas.resetButtonActive = true;
@@ -418,15 +418,15 @@ namespace GachaResult
 			if (element.isEmotion)
 			{
 				EmotionElement emotionElement = GlobalResources.GLOBAL_RESOURCES.emotionData.findItem(element.itemNo);
-				int num = 0;
+				int emotionNo = 0;
 				if (emotionElement != null)
 				{
-					num = emotionElement.emotion_no;
+					emotionNo = emotionElement.emotion_no;
 				}
-				if (num != 0)
+				if (emotionNo != 0)
 				{
 					preview.AvatarViewer.PreviewStart();
-					preview.AvatarViewer.StartEmotion(num);
+					preview.AvatarViewer.StartEmotion(emotionNo);
 				}
 			}
 			else
@@ -454,38 +454,37 @@ namespace GachaResult
 			}
 			string text = string.Empty;
 			PetGetStatusEffectResponse.Info info = new PetGetStatusEffectResponse.Info();
-			string[] array = ele.script.Split(';');
+			string[] effects = ele.script.Split(';');
 			text += string.Format(" Lv {0} {1}%\n", 1, 0);
 			text += "\n";
-			if (array.Length == 0)
+			if (effects.Length == 0)
 			{
 				text += ele.pet_desc;
 				return text;
 			}
-			string[] array2 = array;
-			foreach (string text2 in array2)
+			foreach (string effect in effects)
 			{
-				string[] array3 = text2.Split(' ');
-				if (array3.Length <= 1)
+				string[] effectParts = effect.Split(' ');
+				if (effectParts.Length <= 1)
 				{
 					continue;
 				}
 				int result = 0;
-				if (array3[1].Contains("ST_PET_LV"))
+				if (effectParts[1].Contains("ST_PET_LV"))
 				{
-					array3[1] = array3[1].Replace("ST_PET_LV", 1.ToString());
-					result = GetCalcString(array3[1]);
+					effectParts[1] = effectParts[1].Replace("ST_PET_LV", 1.ToString());
+					result = GetCalcString(effectParts[1]);
 				}
-				else if (array3[1].Contains("ST_PET_RANK"))
+				else if (effectParts[1].Contains("ST_PET_RANK"))
 				{
-					array3[1] = array3[1].Replace("ST_PET_RANK", ele.rank.ToString());
-					result = GetCalcString(array3[1]);
+					effectParts[1] = effectParts[1].Replace("ST_PET_RANK", ele.rank.ToString());
+					result = GetCalcString(effectParts[1]);
 				}
-				else if (!int.TryParse(array3[1], out result))
+				else if (!int.TryParse(effectParts[1], out result))
 				{
 					continue;
 				}
-				switch (array3[0])
+				switch (effectParts[0])
 				{
 				case "upHp":
 					info.add_hp += result;
@@ -557,55 +556,55 @@ namespace GachaResult
 			{
 				if (text.Contains("+"))
 				{
-					string[] array = text.Split('+');
-					float num = 0f;
-					float num2 = 0f;
-					if (array.Length != 0 && float.TryParse(array[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num))
+					string[] operands = text.Split('+');
+					float left = 0f;
+					float right = 0f;
+					if (operands.Length != 0 && float.TryParse(operands[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out left))
 					{
 					}
-					if (array.Length > 1 && float.TryParse(array[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num2))
+					if (operands.Length > 1 && float.TryParse(operands[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out right))
 					{
 					}
-					return Mathf.FloorToInt(num + num2);
+					return Mathf.FloorToInt(left + right);
 				}
 				if (text.Contains("-"))
 				{
-					string[] array2 = text.Split('-');
-					float num3 = 0f;
-					float num4 = 0f;
-					if (array2.Length != 0 && float.TryParse(array2[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num3))
+					string[] operands = text.Split('-');
+					float left = 0f;
+					float right = 0f;
+					if (operands.Length != 0 && float.TryParse(operands[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out left))
 					{
 					}
-					if (array2.Length > 1 && float.TryParse(array2[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num4))
+					if (operands.Length > 1 && float.TryParse(operands[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out right))
 					{
 					}
-					return Mathf.FloorToInt(num3 - num4);
+					return Mathf.FloorToInt(left - right);
 				}
 				if (text.Contains("*"))
 				{
-					string[] array3 = text.Split('*');
-					float num5 = 0f;
-					float num6 = 0f;
-					if (array3.Length != 0 && float.TryParse(array3[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num5))
+					string[] operands = text.Split('*');
+					float left = 0f;
+					float right = 0f;
+					if (operands.Length != 0 && float.TryParse(operands[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out left))
 					{
 					}
-					if (array3.Length > 1 && float.TryParse(array3[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num6))
+					if (operands.Length > 1 && float.TryParse(operands[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out right))
 					{
 					}
-					return Mathf.FloorToInt(num5 * num6);
+					return Mathf.FloorToInt(left * right);
 				}
 				if (text.Contains("/"))
 				{
-					string[] array4 = text.Split('/');
-					float num7 = 0f;
-					float num8 = 0f;
-					if (array4.Length != 0 && float.TryParse(array4[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num7))
+					string[] operands = text.Split('/');
+					float left = 0f;
+					float right = 0f;
+					if (operands.Length != 0 && float.TryParse(operands[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out left))
 					{
 					}
-					if (array4.Length > 1 && float.TryParse(array4[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out num8))
+					if (operands.Length > 1 && float.TryParse(operands[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out right))
 					{
 					}
-					return Mathf.FloorToInt(num7 / num8);
+					return Mathf.FloorToInt(left / right);
 				}
 			}
 			catch
