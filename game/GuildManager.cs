@@ -251,9 +251,9 @@ public class GuildManager : MonoBehaviour
 
     public static IEnumerator CreateOkWindowTask(string title, string text)
     {//OK窓作成
-        GameObject obj = CreateOkWindow(title, text);
+        GameObject ui = CreateOkWindow(title, text);
         // A destroyed Unity object compares as false, so this loop ends when the dialog closes.
-        while (obj)
+        while (ui)
         {
             yield return null;
         }
@@ -261,10 +261,10 @@ public class GuildManager : MonoBehaviour
 
     public static IEnumerator CreateOkWindowTask(string title, string text, Vector3 pos)
     {//OK窓作成
-        GameObject obj = CreateOkWindow(title, text);
+        GameObject ui = CreateOkWindow(title, text);
         // Moves the dialog to the given position right after it is created.
-        obj.transform.localPosition = pos;
-        while (obj)
+        ui.transform.localPosition = pos;
+        while (ui)
         {
             yield return null;
         }
@@ -291,8 +291,8 @@ public class GuildManager : MonoBehaviour
 
     public static IEnumerator CreateOkWindow2Task(string title, string text1, string text2)
     {//OK2窓作成
-        GameObject obj = CreateOkWindow2(title, text1, text2);
-        while (obj)
+        GameObject ui = CreateOkWindow2(title, text1, text2);
+        while (ui)
         {
             yield return null;
         }
