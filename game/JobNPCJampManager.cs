@@ -152,11 +152,11 @@ public class JobNPCJampManager
 				SceneManager.invalidGamePlay = true;
 				//結果
 				bool res = false;
-				var yncomp = YesNoWindowWithCheckBox.Create((bool arg1, bool arg2) =>
+				var yncomp = YesNoWindowWithCheckBox.Create((bool isYes, bool isChecked) =>
 					{
-						res = arg1;
+						res = isYes;
 						//チェックボタンが押されていたら
-						if (arg2)
+						if (isChecked)
 						{
 							PlayerPrefs.SetInt("JobNPCJamp:" + ps.charaNo, 1);
 						}
