@@ -323,11 +323,11 @@ public class HairSalonMenu : UiPanelControl
         isBackKey = false;
 		//クエストクリア番号一覧取得
 		yield return CommonApi.QuestClearListStart (
-			( arg1 ) => {
+			( response ) => {
 				// On a failed reply the set stays empty and the lists are built without cleared
 				// quests.
-				if (arg1.result == ServerApiResult.AC_OK) {
-					foreach (QuestClearInfo wk_info in arg1.infoS) {
+				if (response.result == ServerApiResult.AC_OK) {
+					foreach (QuestClearInfo wk_info in response.infoS) {
 						m_QuestClearNoList.Add (wk_info.quest_id);
 					}
 				}
@@ -336,9 +336,9 @@ public class HairSalonMenu : UiPanelControl
 
 		//キャラステータス（所持G取得用）
 		yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket> (
-			(arg1) => { 
-				haveMoney = arg1.inHaveMoney;
-				m_HaveMoneyValLabel.text = string.Format( "{0:#,0}G", arg1.inHaveMoney );
+			(response) => { 
+				haveMoney = response.inHaveMoney;
+				m_HaveMoneyValLabel.text = string.Format( "{0:#,0}G", response.inHaveMoney );
 			},
 			new ChrStatRequestPacket () 
 		);
@@ -702,9 +702,9 @@ public class HairSalonMenu : UiPanelControl
 			ServerApiResult serverAPIResult = ServerApiResult.AC_ERROR;
 
             yield return CommonApi.HairSalonModify(
-            (arg1) =>
+            (result) =>
 			{
-				serverAPIResult = arg1;
+				serverAPIResult = result;
 			},
 			hair_type,
 			hair_color,
@@ -728,9 +728,9 @@ public class HairSalonMenu : UiPanelControl
 
 				//所持Gを再取得
 				yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket> (
-					(arg1) => { 
-					haveMoney = arg1.inHaveMoney;
-					m_HaveMoneyValLabel.text = string.Format( "{0:#,0}G", arg1.inHaveMoney );
+					(response) => { 
+					haveMoney = response.inHaveMoney;
+					m_HaveMoneyValLabel.text = string.Format( "{0:#,0}G", response.inHaveMoney );
 					}
 				, new ChrStatRequestPacket () );
 
@@ -772,9 +772,9 @@ public class HairSalonMenu : UiPanelControl
         yield break;
     }
 
-	private void ClickBar( GameObject obj )
+	private void ClickBar( GameObject barObject )
 	{
-		HairSalonBar bar = obj.GetComponent<HairSalonBar>();
+		HairSalonBar bar = barObject.GetComponent<HairSalonBar>();
 
 		// 選択が同じなら何もしない
 		if( bar == m_NowSelectBar ){ return; }
@@ -943,8 +943,8 @@ public class HairSalonMenu : UiPanelControl
 
 		bool inBag = false;
 		yield return CommonApi.GetInventoryItemListStart (
-			delegate(InventoryListResponsePacket arg1) {
-				foreach(InventoryListResponsePacket.Bag info in arg1.inBag){
+			delegate(InventoryListResponsePacket inventory) {
+				foreach(InventoryListResponsePacket.Bag info in inventory.inBag){
 					if(info.itemNo == itemNo){
 						inBag = true;
 						break;
@@ -1159,28 +1159,28 @@ public class HairSalonMenu : UiPanelControl
 		}
 
 		//必要個数があるかチェック
-		foreach( int num in wk_dic.Keys )
+		foreach( int itemNo in wk_dic.Keys )
 		{
 			int count = 0;
 			foreach( InventoryListResponsePacket.Bag item in m_ItemList )
 			{
-				if( item.itemNo == num )
+				if( item.itemNo == itemNo )
 				{
 					// Counts from bag and garage entries add up, so 1 in the bag plus 2 in the
 					// garage meet a need of 3.
 					count += item.itemCount;
 				}
 			}
-			bool haveItmeFlag = (wk_dic[ num ] <= count) ? true : false;
-			wkRes_dic.Add( num, haveItmeFlag );
+			bool haveItmeFlag = (wk_dic[ itemNo ] <= count) ? true : false;
+			wkRes_dic.Add( itemNo, haveItmeFlag );
 		}
 
 		//true/falseを判定
-		foreach( bool flag in wkRes_dic.Values )
+		foreach( bool haveItem in wkRes_dic.Values )
 		{
 			// Reports false as soon as one item is short, still passing the full result map; with
 			// no required items the map is empty and the result is true.
-			if( flag == false )
+			if( haveItem == false )
 			{ 
 				res( false, wkRes_dic );
 				return;
@@ -1339,15 +1339,15 @@ public class HairSalonMenu : UiPanelControl
 		// Two focus groups in row mode: the main screen controls and the category list. Submitting
 		// on the category button activates the category group.
 		m_FocusCom = UIFocusableComponent.CreateAndSetFocus( GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.Row, gameObject );
-		m_FocusCom.onSubmitKeyAction = ( GameObject obj ) => {
-			if( obj != null && obj.name == "SalonCategoryButton" )
+		m_FocusCom.onSubmitKeyAction = ( GameObject submitted ) => {
+			if( submitted != null && submitted.name == "SalonCategoryButton" )
 			{
 				m_CatFocus.gameObject.SetActive( true );
 			}
 		};
 
 		m_CatFocus = UIFocusableComponent.CreateAndSetFocus( GetFocusCatList().ToArray(), UIFocusableComponent.OperationMode.Row, gameObject );
-		m_CatFocus.onSubmitKeyAction = ( GameObject obj ) => {
+		m_CatFocus.onSubmitKeyAction = ( GameObject submitted ) => {
 			m_CatFocus.gameObject.SetActive( false );
 		};
 		// The category group starts inactive and becomes active only while the list is open.
