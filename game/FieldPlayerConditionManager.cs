@@ -330,12 +330,12 @@ public class FieldPlayerConditionManager
         AddCondition(condition);
     }
 
-    public void SetEffectRender(bool flag)
+    public void SetEffectRender(bool render)
     {
         for (int i = 0; i < conditions.Count; i++) {
             EffectIconCondition c = conditions[i] as EffectIconCondition;
             if (c != null) {
-                c.SetRender(flag);
+                c.SetRender(render);
             }
         }
     }

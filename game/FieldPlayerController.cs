@@ -1990,10 +1990,10 @@ public class FieldPlayerController : MonoBehaviour
     /// </summary>
     private bool b_is_cancel_start = false; //cc_pooling.csの使用用
 
-    public void SetEffectRender(bool flag)
+    public void SetEffectRender(bool render)
     {
-        if (m_condition_manager != null) m_condition_manager.SetEffectRender(flag);
-        if (skillContoroler != null) skillContoroler.SetEffectRender(flag);
+        if (m_condition_manager != null) m_condition_manager.SetEffectRender(render);
+        if (skillContoroler != null) skillContoroler.SetEffectRender(render);
     }
 
     /// <summary>
@@ -4247,11 +4247,11 @@ public class FieldPlayerController : MonoBehaviour
 		// Walk and run use the same monster speed.
 		ConstantData.runSpeed = ConstantData.walkSpeed = monster.status_mspd;
 
-		UnityEngine.Object obj = mobMane.loadResouce( monster.msh_name );
-		if( !obj ) {
+		UnityEngine.Object mobResource = mobMane.loadResouce( monster.msh_name );
+		if( !mobResource ) {
 			return false;
 		}
-		mobObject = (GameObject)Instantiate( obj );
+		mobObject = (GameObject)Instantiate( mobResource );
 		mobObject.transform.parent = transform;
 		mobObject.transform.localPosition = new Vector3();
 		mobObject.transform.localRotation = Quaternion.identity;
