@@ -62,15 +62,15 @@ public class InvokeSkillWithDirectionRequestPacket : RequestPacket<InvokeSkillWi
     public float y;
     public float z;
     public bool tgtPosSelected;
-    public float arg8;
-    public float arg9;
-    public float arg10;
+    public float directionX;
+    public float directionY;
+    public float directionZ;
 
     private InvokeSkillWithDirectionRequestPacket()
     {
     }
 
-    public InvokeSkillWithDirectionRequestPacket(int skillNo, float targetX, float targetY, float targetZ, float x, float y, float z, bool tgtPosSelected, float arg8, float arg9, float arg10)
+    public InvokeSkillWithDirectionRequestPacket(int skillNo, float targetX, float targetY, float targetZ, float x, float y, float z, bool tgtPosSelected, float directionX, float directionY, float directionZ)
     {
         this.skillNo = skillNo;
         this.targetX = targetX;
@@ -80,9 +80,9 @@ public class InvokeSkillWithDirectionRequestPacket : RequestPacket<InvokeSkillWi
         this.y = y;
         this.z = z;
         this.tgtPosSelected = tgtPosSelected;
-        this.arg8 = arg8;
-        this.arg9 = arg9;
-        this.arg10 = arg10;
+        this.directionX = directionX;
+        this.directionY = directionY;
+        this.directionZ = directionZ;
     }
 }
 
