@@ -143,8 +143,8 @@ namespace InspectionRanking
 		public override void OnChildClick(GameObject component)
 		{
 			ButtonCommandComponent button_command = component.GetComponent<ButtonCommandComponent>();
-			Collider component2 = component.GetComponent<Collider>();
-			if (button_command != null && component2 != null && component2.enabled)
+			Collider buttonCollider = component.GetComponent<Collider>();
+			if (button_command != null && buttonCollider != null && buttonCollider.enabled)
 			{
 				button_command.Execute();
 			}
@@ -172,27 +172,26 @@ namespace InspectionRanking
 			// An empty array leaves the list's existing entries untouched.
 			if (ranking_datas.Length > 0)
 			{
-				int num = ranking_datas.Length;
-				int num2 = 0;
-				for (int i = 0; i < num; i++)
+				int rowCount = ranking_datas.Length;
+				int rankedCount = 0;
+				for (int i = 0; i < rowCount; i++)
 				{
 					// The list is cut at the first entry with rank 0. For ranks 1, 2, 0, 5 the
 					// count becomes 2, so only the first two rows are shown.
 					if (ranking_datas[i].rank == 0)
 					{
-						num = num2;
+						rowCount = rankedCount;
 						break;
 					}
-					num2++;
+					rankedCount++;
 				}
-				object[] array = new object[num];
-				for (int j = 0; j < num; j++)
+				object[] metaDatas = new object[rowCount];
+				for (int j = 0; j < rowCount; j++)
 				{
 					InspectionRankingBoardOrderResponsePacket.RankingData rankingData = ranking_datas[j];
-					InspectionRankingBar.InspectionBarMetaData inspectionBarMetaData = new InspectionRankingBar.InspectionBarMetaData(ranking_datas[j].rank, ranking_datas[j].characterNo, ranking_datas[j].characterName, ranking_datas[j].inspection);
-					array[j] = inspectionBarMetaData;
+					metaDatas[j] = new InspectionRankingBar.InspectionBarMetaData(ranking_datas[j].rank, ranking_datas[j].characterNo, ranking_datas[j].characterName, ranking_datas[j].inspection);
 				}
-				this.m_ranking_list.meta_datas = array;
+				this.m_ranking_list.meta_datas = metaDatas;
 				this.UpdateFocus();
 			}
 		}
