@@ -129,9 +129,9 @@ public class GuildListExec : UiPanelControl
     {
         // Builds the window under the 2D UI root and keeps the callback that later receives Back
         // or Close when the window is destroyed.
-        GuildListExec obj = CommonApiBase.CreateUi("UI Root (2D)", "ui/GuildWindow/GuildListWindow").GetComponent<GuildListExec>();
-        obj.result = res;
-        return obj;
+        GuildListExec window = CommonApiBase.CreateUi("UI Root (2D)", "ui/GuildWindow/GuildListWindow").GetComponent<GuildListExec>();
+        window.result = res;
+        return window;
     }
 
     protected override void Awake()
@@ -373,15 +373,15 @@ public class GuildListExec : UiPanelControl
         int startNum = (numPage - 1) * MAX_BAR_COUNT;
 
         // 表示個数
-        int num = list.Count - startNum;
-        // For example, with 23 entries on page 3, startNum is 20 and num is 3, so indices 20 to 22
+        int barCount = list.Count - startNum;
+        // For example, with 23 entries on page 3, startNum is 20 and barCount is 3, so indices 20 to 22
         // are shown.
-        if (num > MAX_BAR_COUNT)
+        if (barCount > MAX_BAR_COUNT)
         {
-            num = MAX_BAR_COUNT;
+            barCount = MAX_BAR_COUNT;
         }
 
-        for (int i = startNum; i < startNum + num; i++)
+        for (int i = startNum; i < startNum + barCount; i++)
         {
             if (CreateBar(list[i]))
             {
