@@ -156,9 +156,9 @@ public class GuildGarageDepositExec : MonoBehaviour
         InventoryListResponsePacket m_inventoryListResPacket = null;
         // Suspends until the server's inventory reply arrives; the callback keeps the packet for
         // the reads below.
-        yield return CommonApi.GetInventoryItemListStart((obj) =>
+        yield return CommonApi.GetInventoryItemListStart((response) =>
         {
-            m_inventoryListResPacket = obj;
+            m_inventoryListResPacket = response;
         });
 
         // The frame label later reads items/frames from these two counts, e.g. "23/40".
@@ -242,13 +242,13 @@ public class GuildGarageDepositExec : MonoBehaviour
 
         int pageTop = (numPage - 1) * maxBarCount;
         int itemListRemain = in_itemInfoList.Count - pageTop;
-        int num = maxBarCount;
+        int barCount = maxBarCount;
         if (itemListRemain < maxBarCount)
         {
-            num = itemListRemain;
+            barCount = itemListRemain;
         }
         // Bar生成
-        for (int i = pageTop; i < pageTop + num; i++)
+        for (int i = pageTop; i < pageTop + barCount; i++)
         {
             GameObject clone = CreateBar(in_itemInfoList[i]);
             // A null bar (missing prefab) is skipped and not added to barList, so the next bar
@@ -428,9 +428,9 @@ public class GuildGarageDepositExec : MonoBehaviour
     IEnumerator EquipDataGet()
     {
         EquipListResponsePacket equipListResPacket = null;
-        yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>((obj) =>
+        yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>((response) =>
         {
-            equipListResPacket = obj;
+            equipListResPacket = response;
         }, new EquipListRequestPacket());
 
         m_equipElementData = new EquipElementData[equipListResPacket.inEquipItemList.Length];
@@ -596,17 +596,17 @@ public class GuildGarageDepositExec : MonoBehaviour
     /// </summary>
     public void SubmitTask()
     {
-        if (int.TryParse(m_pageInput.text, out int num))
+        if (int.TryParse(m_pageInput.text, out int inputPage))
         {
-            if (num > pageMax)
+            if (inputPage > pageMax)
             {
-                num = pageMax;
+                inputPage = pageMax;
             }
-            else if (num < 1)
+            else if (inputPage < 1)
             {
-                num = 1;
+                inputPage = 1;
             }
-            numPage = num;
+            numPage = inputPage;
             m_pageInput.text = numPage.ToString();
         }
         else

@@ -238,13 +238,13 @@ public class GuildGarageDrawerExec : MonoBehaviour
         // bars at y = 0 down to -400.
         int pageTop = (numPage - 1) * maxBarCount;
         int itemListRemain = in_itemInfoList.Count - pageTop;
-        int num = maxBarCount;
+        int barCount = maxBarCount;
         if (itemListRemain < maxBarCount)
         {
-            num = itemListRemain;
+            barCount = itemListRemain;
         }
         // Bar生成
-        for (int i = pageTop; i < pageTop + num; i++)
+        for (int i = pageTop; i < pageTop + barCount; i++)
         {
             GameObject clone = CreateBar(in_itemInfoList[i]);
             if (clone != null)
@@ -499,16 +499,16 @@ public class GuildGarageDrawerExec : MonoBehaviour
     /// </summary>
     public void SubmitTask()
     {
-        if (int.TryParse(m_pageInput.text, out int num))
+        if (int.TryParse(m_pageInput.text, out int inputPage))
         {
-            if (num > pageMax)
+            if (inputPage > pageMax)
             {
-                num = pageMax;
-            }else if (num < 1)
+                inputPage = pageMax;
+            }else if (inputPage < 1)
             {
-                num = 1;
+                inputPage = 1;
             }
-            numPage = num;
+            numPage = inputPage;
             m_pageInput.text = numPage.ToString();
         } else
         {
