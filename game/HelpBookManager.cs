@@ -138,15 +138,15 @@ public class HelpBookManager : MonoBehaviour
             // example, a released topic at index 4 with Help4 = 0 is saved as 1.
             for (int i = 0; i < helpBookData.Length; i++)
             {
-                int flag = isExist ? PlayerPrefs.GetInt("Help" + i.ToString()) : 0;
+                int stateValue = isExist ? PlayerPrefs.GetInt("Help" + i.ToString()) : 0;
 
-                if (helpBookData[i].released && flag == 0)
+                if (helpBookData[i].released && stateValue == 0)
                 {
-                    flag = 1;
+                    stateValue = 1;
                 }
 
-                helpStr += helpBookData[i].helpNo + ":" + flag + ",";
-                m_HelpFlagDict.Add(helpBookData[i].helpNo, (ReleaseState)flag);
+                helpStr += helpBookData[i].helpNo + ":" + stateValue + ",";
+                m_HelpFlagDict.Add(helpBookData[i].helpNo, (ReleaseState)stateValue);
                 // Old keys are removed once copied, so this step runs only while HelpBook is still
                 // empty.
                 if( isExist == true ) PlayerPrefs.DeleteKey("Help" + i.ToString());
@@ -162,19 +162,19 @@ public class HelpBookManager : MonoBehaviour
         else
         { // ヘルプに関するセーブデータ作成済み
 
-            string[] array = helpStr.Split(new char[]{','} );
-            foreach(var ary in array)
+            string[] pairs = helpStr.Split(new char[]{','} );
+            foreach(var pairText in pairs)
             {
                 // Empty pieces, such as the one after a trailing comma, are skipped.
-                if(ary == null || ary.Length <= 0)
+                if(pairText == null || pairText.Length <= 0)
                 {
                     continue;
                 }
 
-                var flag = ary.Split(new char[]{ ':' } );
+                var pair = pairText.Split(new char[]{ ':' } );
                 // Each piece needs a number and a state separated by a colon. A number that does
                 // not fit in a byte makes parsing throw.
-                m_HelpFlagDict.Add(byte.Parse(flag[0]), (ReleaseState)int.Parse(flag[1]));
+                m_HelpFlagDict.Add(byte.Parse(pair[0]), (ReleaseState)int.Parse(pair[1]));
             }
 
             // 設置されているかどうか
