@@ -161,42 +161,42 @@ public class EquipTypeEnhanceManager : MonoBehaviour {
     private IEnumerator Init(System.Action dst) {
 
         CommonUtil.CreateConnectDialog ();
-        yield return CommonApi.GetInventoryItemListStart ((InventoryListResponsePacket list) => {
-            m_BagItemList = list.inBag;
+        yield return CommonApi.GetInventoryItemListStart ((InventoryListResponsePacket inventory) => {
+            m_BagItemList = inventory.inBag;
         });
-        yield return CommonApi.ListupGarageStart ((InventoryListResponsePacket.Bag[] arg1, int arg2) => {
-            m_GarageItemList = arg1;
+        yield return CommonApi.ListupGarageStart ((InventoryListResponsePacket.Bag[] garageBags, int capacity) => {
+            m_GarageItemList = garageBags;
         });
-        yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket> ((ChrStatResponsePacket obj) =>
+        yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket> ((ChrStatResponsePacket status) =>
         {
-            m_MyMoney = obj.inHaveMoney;
+            m_MyMoney = status.inHaveMoney;
         }, new ChrStatRequestPacket());
         
-        yield return CommonUtil.GetEquipList((EquipListResponsePacket list) => {
-            m_EqListPacket = list;
+        yield return CommonUtil.GetEquipList((EquipListResponsePacket equipList) => {
+            m_EqListPacket = equipList;
         });
 
         m_equipItemList = new EquipItemInfo[m_EqListPacket.inEquipItemList.Length];
         for (int i = 0; i < m_equipItemList.Length; ++i) {
             // The outer loop waits for this nested routine, and the routine calls back before it
             // ends, so i still holds this slot's index inside the callback.
-            yield return GetEquipItemInfo ((EquipItemInfo obj) => {
-                obj.EquipParts = (EquipListResponsePacket.EquipParts)i;
-                m_equipItemList[i] = obj;
+            yield return GetEquipItemInfo ((EquipItemInfo itemInfo) => {
+                itemInfo.EquipParts = (EquipListResponsePacket.EquipParts)i;
+                m_equipItemList[i] = itemInfo;
             }, m_EqListPacket.inEquipItemList[i]);
         }
         CommonUtil.DeleteConnectDialog();
 
         // The null checks let ReInit reload the data without creating duplicate sub-menus.
         if (m_EnhanceItemSelectMenu == null){
-            m_EnhanceItemSelectMenu = EquipTypeEnhanceItemSelectMenu.Create((EquipListResponsePacket.EquipParts obj) => {
-                m_selectParts = obj;
+            m_EnhanceItemSelectMenu = EquipTypeEnhanceItemSelectMenu.Create((EquipListResponsePacket.EquipParts parts) => {
+                m_selectParts = parts;
             });
         }
 
         if (m_EnhanceTypeSelectMenu == null){
-            m_EnhanceTypeSelectMenu = EquipTypeEnhanceTypeSelectMenu.Create((ItemTypeEnhanceElement obj) => {
-                m_selectTypeEnhanceEle = obj;
+            m_EnhanceTypeSelectMenu = EquipTypeEnhanceTypeSelectMenu.Create((ItemTypeEnhanceElement typeEnhance) => {
+                m_selectTypeEnhanceEle = typeEnhance;
             });
         }
 
@@ -303,8 +303,8 @@ public class EquipTypeEnhanceManager : MonoBehaviour {
     /// Searches only the bag list, not storage; returns null when no entry has that unique number.
     /// </summary>
     public InventoryListResponsePacket.Bag? FindBagItemUnqNo(long uid) {
-        int idx = System.Array.FindIndex<InventoryListResponsePacket.Bag>(m_BagItemList, (InventoryListResponsePacket.Bag obj) => {
-            return obj.itemUniqueNo == uid;
+        int idx = System.Array.FindIndex<InventoryListResponsePacket.Bag>(m_BagItemList, (InventoryListResponsePacket.Bag bag) => {
+            return bag.itemUniqueNo == uid;
         });
         if (idx >= 0) {
             return m_BagItemList[idx];
