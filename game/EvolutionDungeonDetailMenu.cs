@@ -225,9 +225,9 @@ public class EvolutionDungeonDetailMenu : UiPanelControl {
 
         // Yields until the response arrives; dungeonPoint stays 0 if the callback never runs,
         // which leads to the not-enough-points branch.
-        yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>((ChrStatResponsePacket obj) =>
+        yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>((ChrStatResponsePacket status) =>
         {
-            dungeonPoint = obj.inAdventurePoint;
+            dungeonPoint = status.inAdventurePoint;
         }, new ChrStatRequestPacket());
 
         CommonUtilBase.DeleteConnectDialog();
@@ -287,7 +287,7 @@ public class EvolutionDungeonDetailMenu : UiPanelControl {
 
             // 連続フィールドなので, 1回しかroundしない
             yield return CommonApi.EvolutionDungeonMakeRoomStart(
-                (ServerApiResult arg1) => { result = arg1; },
+                (ServerApiResult apiResult) => { result = apiResult; },
                 m_DungeonInfo.field_no,
                 m_DungeonInfo.person_num,
                 m_DungeonInfo.limit_time,
@@ -360,7 +360,7 @@ public class EvolutionDungeonDetailMenu : UiPanelControl {
         // Only the first callback argument, a room number, is kept; the room info array is
         // ignored.
         yield return CommonApi.EvolutionDungeonListRoomStart(
-            (long arg1, PvpRoomInfo[] arg2) => { room = arg1; },
+            (long roomNo, PvpRoomInfo[] roomInfos) => { room = roomNo; },
             0
         );
         m_isBackKey = true;
