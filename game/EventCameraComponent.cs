@@ -277,36 +277,35 @@ public class EventCameraComponent : MonoBehaviour
 	public void EventStart()
 	{
 		this.eventStartTime = Time.fixedTime;
-		float num = 0f;
+		float topDepth = 0f;
 		// With a main camera, this camera sits one above it. Otherwise the search starts at 0 and
 		// skips UI-tagged cameras; if every other camera is below zero, this camera gets depth 1.
 		if (Camera.main != null)
 		{
-			num = Camera.main.depth;
-			this.eventCamera.depth = num + 1f;
+			topDepth = Camera.main.depth;
+			this.eventCamera.depth = topDepth + 1f;
 		}
 		else
 		{
-			Camera[] allCameras = Camera.allCameras;
-			foreach (Camera camera in allCameras)
+			foreach (Camera camera in Camera.allCameras)
 			{
-				if (num < camera.depth && camera.tag != "UI")
+				if (topDepth < camera.depth && camera.tag != "UI")
 				{
-					num = camera.depth;
+					topDepth = camera.depth;
 				}
 			}
 		}
-		this.eventCamera.depth = num + 1f;
+		this.eventCamera.depth = topDepth + 1f;
 		this.eventCamera.clearFlags = CameraClearFlags.Skybox;
 		// The UI camera's depth is saved and raised above this camera only if it is not already
 		// above it, so the UI stays visible over the cutscene.
-		Camera component = GameObject.Find("UI Root (2D)/Camera").GetComponent<Camera>();
-		if (component != null)
+		Camera uiCamera = GameObject.Find("UI Root (2D)/Camera").GetComponent<Camera>();
+		if (uiCamera != null)
 		{
-			this.uiCameraBeforeDepth = component.depth;
-			if (component.depth <= this.eventCamera.depth)
+			this.uiCameraBeforeDepth = uiCamera.depth;
+			if (uiCamera.depth <= this.eventCamera.depth)
 			{
-				component.depth = this.eventCamera.depth + 1f;
+				uiCamera.depth = this.eventCamera.depth + 1f;
 			}
 		}
 		this.isEventing = true;
@@ -317,10 +316,10 @@ public class EventCameraComponent : MonoBehaviour
 	{
 		// Drops back to depth -5 instead of the -10 set in Awake; the camera stays enabled.
 		this.eventCamera.depth = -5f;
-		Camera component = GameObject.Find("UI Root (2D)/Camera").GetComponent<Camera>();
-		if (component != null)
+		Camera uiCamera = GameObject.Find("UI Root (2D)/Camera").GetComponent<Camera>();
+		if (uiCamera != null)
 		{
-			component.depth = this.uiCameraBeforeDepth;
+			uiCamera.depth = this.uiCameraBeforeDepth;
 		}
 		this.isEventing = false;
 		this.isShaking = false;
