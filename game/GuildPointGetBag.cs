@@ -155,13 +155,13 @@ public class GuildPointGetBag : UiPanelControl
 	/// </summary>
 	public static GuildPointGetBag Create( Action<GuildManager.Result> res )
 	{
-		GuildPointGetBag obj = CommonApiBase.CreateUi
+		GuildPointGetBag window = CommonApiBase.CreateUi
 		(
 			"UI Root (2D)",
 			"ui/GuildWindow/GuildPointGetBagWindow"
 		).GetComponent<GuildPointGetBag>();
-		obj.m_Result = res;
-		return obj;
+		window.m_Result = res;
+		return window;
 	}
 
 	/// <summary>
@@ -254,7 +254,7 @@ public class GuildPointGetBag : UiPanelControl
 		// every item against it.
 		yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>
 		(
-			( obj ) => { m_EQListPacket = obj; },
+			( equipList ) => { m_EQListPacket = equipList; },
 			new EquipListRequestPacket()
 		);
 
@@ -264,9 +264,9 @@ public class GuildPointGetBag : UiPanelControl
 
 			yield return CommonApi.GetInventoryItemListStart
 			(
-				( obj ) =>
+				( inventory ) =>
 				{
-					m_ItemInfoList[ 0 ].AddRange( obj.inBag );
+					m_ItemInfoList[ 0 ].AddRange( inventory.inBag );
 				}
 			);
 		}
@@ -453,13 +453,13 @@ public class GuildPointGetBag : UiPanelControl
 		{
 			m_GuildPointGetDetail.gameObject.SetActive( true );
 		}
-		// Example: page 3 of 23 items gives start 20 and num 3, so the bars are built for items 20
+		// Example: page 3 of 23 items gives start 20 and barCount 3, so the bars are built for items 20
 		// to 22.
 		int start = ( m_NumPage - 1 )*MAX_BAR_COUNT;
-		int num = items.Count - start;
-		if( num > MAX_BAR_COUNT ) { num = MAX_BAR_COUNT; }
+		int barCount = items.Count - start;
+		if( barCount > MAX_BAR_COUNT ) { barCount = MAX_BAR_COUNT; }
 
-		for( int i = start; i < start + num; ++i )
+		for( int i = start; i < start + barCount; ++i )
 		{
 
 			GameObject prefab = CommonApiBase.CreatePreUI( m_BarPrefab, m_BarGrid.transform );
@@ -793,11 +793,11 @@ public class GuildPointGetBag : UiPanelControl
 	{
 		m_MainFocus = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.HORIZONTAL, this.gameObject);
 		// コンテクスト操作
-		m_MainFocus.onSubmitKeyAction = (obj) =>
+		m_MainFocus.onSubmitKeyAction = (submitted) =>
 		{
-			if (obj != null)
+			if (submitted != null)
 			{
-				switch( obj.name )
+				switch( submitted.name )
 				{
 				case "CategoryButton":	// カテゴリ選択
 					m_CatFocus.enabled = true;
