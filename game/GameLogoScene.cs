@@ -88,12 +88,12 @@ public class GameLogoScene : MonoBehaviour {
         yield return new WaitUntil(() => SoundManager.inst != null);
 
         AssetBundleManager.LoadResourceStart(
-            (arg1, arg2) =>
+            (assetPath, asset) =>
              {
                  // A null asset means the load failed, and then no title music plays.
-                 if (arg2 != null)
+                 if (asset != null)
                  {
-                     AudioSource audioSource = ((GameObject)arg2).GetComponent<AudioSource>();
+                     AudioSource audioSource = ((GameObject)asset).GetComponent<AudioSource>();
                      SoundManager.inst.PlayBgm(audioSource.clip, false);
                  }
              },

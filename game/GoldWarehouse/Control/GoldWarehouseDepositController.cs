@@ -115,13 +115,13 @@ namespace GoldWarehouse.Control {
             CommonUtilBase.CreateConnectDialog();
 
             //所持金を取得
-            yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>((arg1) => {
-                this.haveMoney = arg1.inHaveMoney;
+            yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>((status) => {
+                this.haveMoney = status.inHaveMoney;
             }, new ChrStatRequestPacket());
 
             //預入金額を取得
-            yield return CommonApi.BankGetStatusStart((obj) => {
-                this.depositMoney = obj.money;
+            yield return CommonApi.BankGetStatusStart((bankStatus) => {
+                this.depositMoney = bankStatus.money;
             });
 
             //預入コース処理
@@ -275,13 +275,13 @@ namespace GoldWarehouse.Control {
 
         private IEnumerator CreateSuccesssDialog() {
             //所持金を取得
-            yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>((arg1) => {
-                this.haveMoney = arg1.inHaveMoney;
+            yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>((status) => {
+                this.haveMoney = status.inHaveMoney;
             }, new ChrStatRequestPacket());
 
             // 預入金額を更新
-            yield return CommonApi.BankGetStatusStart((obj) => {
-                this.depositMoney = obj.money;
+            yield return CommonApi.BankGetStatusStart((bankStatus) => {
+                this.depositMoney = bankStatus.money;
             });
 
             GoldWarehouseResultWindow dialog = GoldWarehouseResultWindow.Create();
