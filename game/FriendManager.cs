@@ -97,8 +97,8 @@ public class FriendManager : MonoBehaviour
 
 		List<ApplyInfo> applyInfoList = ApplyList [(int)FriendManager.ApplyKind.Guild];
 		ApplyInfo guildMasterTrustApply = applyInfoList.Find (
-				(obj) => {
-					return obj.guildMasterTrust;
+				(apply) => {
+					return apply.guildMasterTrust;
 				}
 		);
 
@@ -200,8 +200,8 @@ public class FriendManager : MonoBehaviour
 
 		// GuildMasterTrustを持つの要素を削除
 		ApplyInfo guildMasterTrustApply = applyInfoList.Find (
-				(obj) => {
-					return obj.guildMasterTrust;
+				(apply) => {
+					return apply.guildMasterTrust;
 				}
 		);
 		applyInfoList.Remove (guildMasterTrustApply);
