@@ -133,10 +133,10 @@ public class EvolutionDungeonRecruitMenu : UiPanelControl {
     // ConnectingDialogBase.Inst is set.
     CommonUtilBase.CreateConnectDialog();
 
-    yield return CommonApi.PvpGetRoomDetailStart(arg1 => {
+    yield return CommonApi.PvpGetRoomDetailStart(roomDetail => {
       // A null reply leaves the panel unfilled, but the dialog is still removed below.
-      if(arg1 != null) {
-        SetRoomtInfo(arg1.Value, roomInfo);
+      if(roomDetail != null) {
+        SetRoomtInfo(roomDetail.Value, roomInfo);
       }
     }, roomInfo.room_uid);
 
@@ -269,9 +269,9 @@ public class EvolutionDungeonRecruitMenu : UiPanelControl {
     int dungeonPoint = 0;
     // Fetches the character's current dungeon points from inAdventurePoint before deciding between
     // joining and the shortage flow.
-    yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>(obj =>
+    yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>(status =>
     {
-      dungeonPoint = obj.inAdventurePoint;
+      dungeonPoint = status.inAdventurePoint;
     }, new ChrStatRequestPacket());
 
     // The join goes ahead only when the cost fits. For example, use_dp 10 with 8 points goes to
@@ -280,8 +280,8 @@ public class EvolutionDungeonRecruitMenu : UiPanelControl {
 
 
       PvpReserveResponsePacket response = null;
-      yield return CommonApi.PvpReserveStart(obj => {
-        response = obj;
+      yield return CommonApi.PvpReserveStart(reply => {
+        response = reply;
       }, m_RoomInfo.room_uid);
 
       CommonUtilBase.DeleteConnectDialog();
