@@ -182,9 +182,9 @@ public class EvolutionDungeonItemSelectMenu : UiPanelControl {
                     m_RightTitleLabel.text = itemName;
 
                     // The description is set asynchronously when the coroutine's callback runs.
-                    StartCoroutine(ItemDescription.SetDescription(m_NowSelectBar.Item, 0, (ItemDescription.ItemDescInfo arg1) =>
+                    StartCoroutine(ItemDescription.SetDescription(m_NowSelectBar.Item, 0, (ItemDescription.ItemDescInfo descInfo) =>
                     {
-                        m_DescLabel.text = arg1.desc;
+                        m_DescLabel.text = descInfo.desc;
                     }));
                 }
             }
@@ -225,13 +225,13 @@ public class EvolutionDungeonItemSelectMenu : UiPanelControl {
     /// <summary>
     /// 修理アイテムバークリック時
     /// </summary>
-    /// <param name="obj">アイテムバー</param>
-    private void ClickRepairItemBar(GameObject obj)
+    /// <param name="barObject">アイテムバー</param>
+    private void ClickRepairItemBar(GameObject barObject)
     {
         // The previous row is cleared before the clicked row is highlighted, so only one row looks
         // selected.
         m_NowSelectBar.NonSelect();
-        m_NowSelectBar = obj.GetComponent<EvolutionDungeonItemBar>();
+        m_NowSelectBar = barObject.GetComponent<EvolutionDungeonItemBar>();
         m_NowSelectBar.Select();
 
         ItemElement itemData = GlobalResources.GLOBAL_RESOURCES.itemData.find(m_NowSelectBar.Item.itemNo);
@@ -241,9 +241,9 @@ public class EvolutionDungeonItemSelectMenu : UiPanelControl {
         m_ItemNameLabel.text = itemName;
         m_RightTitleLabel.text = itemName;
 
-        StartCoroutine(ItemDescription.SetDescription(m_NowSelectBar.Item, 0, (ItemDescription.ItemDescInfo arg1) =>
+        StartCoroutine(ItemDescription.SetDescription(m_NowSelectBar.Item, 0, (ItemDescription.ItemDescInfo descInfo) =>
         {
-            m_DescLabel.text = arg1.desc;
+            m_DescLabel.text = descInfo.desc;
         }));
     }
 
@@ -355,9 +355,9 @@ public class EvolutionDungeonItemSelectMenu : UiPanelControl {
 
         // Item rows come first in focus order, followed by the back button, the drag object and
         // the select button.
-        foreach (var obj in m_ItemBarList)
+        foreach (var itemBar in m_ItemBarList)
         {
-            res.Add(obj.gameObject);
+            res.Add(itemBar.gameObject);
         }
 
         res.Add(m_BackButtonLabel.transform.parent.gameObject);
