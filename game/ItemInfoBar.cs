@@ -512,10 +512,9 @@ public class ItemInfoBar : MonoBehaviour
             return;
         }
         formerType %= 10;
-        GameObject obj = m_ItemIcon.itemSpriteObj;
         // The glow's size follows the icon: the sprite's local x scale times the icon root's local
         // x scale, e.g. 0.8 × 1.25 = 1.0.
-        m_BuffEffectObj = EffectManager.GetBurstLightObject(formerType, obj.transform.localScale.x * m_ItemIconRoot.transform.localScale.x);
+        m_BuffEffectObj = EffectManager.GetBurstLightObject(formerType, m_ItemIcon.itemSpriteObj.transform.localScale.x * m_ItemIconRoot.transform.localScale.x);
         if (m_BuffEffectObj != null)
         {
             m_BuffEffectObj.transform.parent = this.transform;
