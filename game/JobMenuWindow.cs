@@ -110,7 +110,7 @@ public class JobMenuWindow : UiPanelControl
 			//通信中画面作成
 			CommonUtilBase.CreateConnectDialog();
 			//結果返却用コールバック
-			System.Action<ServerApiResult> callback = (ServerApiResult arg1) => { apiResult = arg1; };
+			System.Action<ServerApiResult> callback = (ServerApiResult statusResetResult) => { apiResult = statusResetResult; };
 			//ステータスリセットAPIを呼ぶ
 			yield return CommonApi.BeginnerStatusResetStart(callback);
 			//通信中画面削除
@@ -166,9 +166,9 @@ public class JobMenuWindow : UiPanelControl
 			//通信中画面作成
 			CommonUtilBase.CreateConnectDialog();
 			//スキルリセットAPIを呼ぶ
-			yield return CommonApi.LerningSkillResetStart((obj) =>
+			yield return CommonApi.LerningSkillResetStart((skillResetResult) =>
 			{
-				resetResult = obj;
+				resetResult = skillResetResult;
 			}
 			);
 			//通信中画面削除

@@ -200,15 +200,15 @@ namespace GuildRoom
                 // Reloads the bag to find the stack of the selected item and its unique number.
                 var in_bag = false;
                 InventoryListResponsePacket.Bag item = new InventoryListResponsePacket.Bag();
-                yield return CommonApi.GetInventoryItemListStart((arg1) =>
+                yield return CommonApi.GetInventoryItemListStart((inventory) =>
                 {
-                    var index = System.Array.FindIndex(arg1.inBag, (bag) =>
+                    var index = System.Array.FindIndex(inventory.inBag, (bag) =>
                     {
                         return bag.itemNo == m_select_shortening_item;
                     });
                     if (index >= 0)
                     {
-                        item = arg1.inBag[index];
+                        item = inventory.inBag[index];
                         in_bag = true;
                     }
 
