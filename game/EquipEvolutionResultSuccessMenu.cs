@@ -83,7 +83,7 @@ public class EquipEvolutionResultSuccessMenu : UiPanelControl
 		EquipListResponsePacket resPacket = null;
 		yield return CommonUtil.GetEquipList((EquipListResponsePacket list) => { resPacket = list; });
 		InventoryListResponsePacket bagPacket = null;
-		yield return CommonApi.GetInventoryItemListStart((InventoryListResponsePacket arg1) => { bagPacket = arg1; });
+		yield return CommonApi.GetInventoryItemListStart((InventoryListResponsePacket inventory) => { bagPacket = inventory; });
 		yield return AvatarUtil.SetAvatarTask((FieldPlayerController)PlayerController.inst, resPacket, bagPacket.inBag);
 		CommonUtilBase.DeleteConnectDialog();
 		EquipEvolutionMenuManager.Inst.Close();

@@ -476,9 +476,9 @@ public class EvolutionRewardWindow : UiPanelControl
             //結果
             ServerApiResult s_res = ServerApiResult.NONE;
             //倉庫に異動させる
-            yield return CommonApi.MoveFromGarageStart((obj) =>
+            yield return CommonApi.MoveFromGarageStart((moveResult) =>
             {
-                s_res = obj;
+                s_res = moveResult;
             }, InventoryType.EVOLUTION_BAG, info.itemUniqueNo, info.itemCount);
             CommonUtilBase.DeleteConnectDialog();
             // The item master entry gives the name and the pet flag; pet lines leave out the

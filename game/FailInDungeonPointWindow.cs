@@ -299,7 +299,7 @@ public abstract class FailInDungeonPointWindow : UiPanelControl
     // Starts as ERROR, so the failure message is shown unless the callback reports SUCCESS.
     ServerApiResult result = ServerApiResult.ERROR;
     // Always asks for one unit of the stored item.
-    yield return CommonApi.HealAdventurePoint(arg1 => result = arg1, m_ItemNo, 1);
+    yield return CommonApi.HealAdventurePoint(healResult => result = healResult, m_ItemNo, 1);
 
     yield return UpdateTryState();
 

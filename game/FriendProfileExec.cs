@@ -452,8 +452,8 @@ public class FriendProfileExec : UiPanelControl
 		CommonUtilBase.CreateConnectDialog();
 
 		ServerApiResult res = ServerApiResult.FAIL;
-		yield return CommonApi.DelFriend( ( ServerApiResult obj ) => {
-			res = obj;
+		yield return CommonApi.DelFriend( ( ServerApiResult apiResult ) => {
+			res = apiResult;
 		}, m_playerNo );
 		
 		string title	= string.Empty;

@@ -466,9 +466,9 @@ public class GuildDedicatedMapMenu : UiPanelControl
 	{
 		CommonApi.MainTowerTransportStart
 		(
-			(ServerApiResult arg1) =>
+			(ServerApiResult transportResult) =>
 			{
-				if(ServerApiResult.StatusCode_UnLimitedEntry != arg1)
+				if(ServerApiResult.StatusCode_UnLimitedEntry != transportResult)
 				{
 					OkWindowExec.Create
 					(  

@@ -43,9 +43,9 @@ namespace GuildPushNotifications
 
             }, 0, false);
 
-            yield return CommonApi.SiegeGetAllianceInfo(delegate(AllianceData arg1)
+            yield return CommonApi.SiegeGetAllianceInfo(delegate(AllianceData alliance)
             {
-                m_alliance_no = arg1.alli_no;
+                m_alliance_no = alliance.alli_no;
             });
 
             if (0 < m_alliance_no)
