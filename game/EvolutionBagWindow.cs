@@ -145,11 +145,11 @@ public class EvolutionBagWindow : UiPanelControl
         // (2D)".
         const string ADDRESS = "ui/EvolutionDungeonController/EvolutionBagWindow";
 
-        GameObject obj = CommonApiBase.CreateUi("UI Root (2D)", ADDRESS);
-        EvolutionBagWindow item = obj.GetComponent<EvolutionBagWindow>();
+        GameObject windowObject = CommonApiBase.CreateUi("UI Root (2D)", ADDRESS);
+        EvolutionBagWindow window = windowObject.GetComponent<EvolutionBagWindow>();
         // Set right after creation, because every close path calls it without a null check.
-        item.m_Result = res;
-        return item;
+        window.m_Result = res;
+        return window;
     }
 
     /// <summary>
@@ -289,23 +289,23 @@ public class EvolutionBagWindow : UiPanelControl
 
         //先に装備品一覧を取得する
         yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>(
-            (EquipListResponsePacket obj) =>
+            (EquipListResponsePacket equipList) =>
             {
-                m_EQListPacket = obj; //格納
+                m_EQListPacket = equipList; //格納
             }
             , new EquipListRequestPacket());
         // Requested after the equipment list because the filter loop below looks items up in
         // m_EQListPacket.
         yield return CommonApi.GetInventoryItemListStart(
-            (InventoryListResponsePacket obj) =>
+            (InventoryListResponsePacket inventory) =>
             {
                 // All bag items go into list 0 first. The loop below removes the ones that must
                 // not be shown.
-                m_ItemInfoList[0].AddRange(obj.inBag);                          //バッグリストのアイテムを入れる
+                m_ItemInfoList[0].AddRange(inventory.inBag);                          //バッグリストのアイテムを入れる
 
                 // Shows the used count over the capacity as the server reports them, before any
                 // filtering.
-                m_FrameLabel.text = obj.inBagItemCount + "/" + obj.inBagFrameCount;
+                m_FrameLabel.text = inventory.inBagItemCount + "/" + inventory.inBagFrameCount;
 
             });
 
@@ -862,10 +862,10 @@ public class EvolutionBagWindow : UiPanelControl
         // Built in Awake, before any bars exist. Init and CreateExec later replace its parts with
         // the built bars.
         m_FocusCom = UIFocusableComponent.CreateAndSetFocus(items.ToArray(), UIFocusableComponent.OperationMode.DEFAULT, this.gameObject);
-        m_FocusCom.onSubmitKeyAction = (obj) =>
+        m_FocusCom.onSubmitKeyAction = (submitted) =>
         {
             //キーでフォーカス実行した時にカテゴリボタンをフォーカスさせないようにしてあげないと
-            if (obj != null && obj.name == "CategoryButton")
+            if (submitted != null && submitted.name == "CategoryButton")
             {
                 // Submitting on the category button hands key input to the category bars.
                 m_CatFocusCom.enabled = true;
@@ -877,9 +877,9 @@ public class EvolutionBagWindow : UiPanelControl
         m_CatFocusCom = UIFocusableComponent.CreateAndSetFocus(GetCatFocusObjList().ToArray(), UIFocusableComponent.OperationMode.DEFAULT, this.gameObject);
         //カテゴリのフォーカスオブジェクトは警告のみ
         //カテゴリが指定されたらカテゴリのフォーカスオブジェクトをフォーカス不可にしないと、次回から基本フォーカスされなくなるので
-        m_CatFocusCom.onSubmitKeyAction = (obj) =>
+        m_CatFocusCom.onSubmitKeyAction = (submitted) =>
         {
-            if (obj != null)
+            if (submitted != null)
             {
                 // After a category bar is submitted, this set turns itself off so the main set
                 // takes keys again.
