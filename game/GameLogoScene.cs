@@ -88,7 +88,7 @@ public class GameLogoScene : MonoBehaviour {
         yield return new WaitUntil(() => SoundManager.inst != null);
 
         AssetBundleManager.LoadResourceStart(
-            (assetPath, asset) =>
+            (error, asset) =>
              {
                  // A null asset means the load failed, and then no title music plays.
                  if (asset != null)
