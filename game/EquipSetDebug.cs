@@ -136,9 +136,9 @@ public class EquipSetDebug : MonoBehaviour{
 	System.Collections.IEnumerator Test_EquipSetLoadStart(int setNo){
 		List<InventoryListResponsePacket.Bag> bagList = new List<InventoryListResponsePacket.Bag>();
 		yield return CommonApi.GetInventoryItemListStart (
-			obj=>
+			inventory=>
 			{
-				foreach(InventoryListResponsePacket.Bag bobj in obj.inBag)
+				foreach(InventoryListResponsePacket.Bag bobj in inventory.inBag)
 				{
 					bagList.Add(bobj);
 				}
@@ -202,7 +202,7 @@ public class EquipSetDebug : MonoBehaviour{
 	/// when the master data has no such item.
 	/// </summary>
 	string GetItemName(List<InventoryListResponsePacket.Bag> bagList, long itemUID){
-		int imgObjIdx = bagList.FindIndex(obj=>obj.itemUniqueNo == itemUID);
+		int imgObjIdx = bagList.FindIndex(bag=>bag.itemUniqueNo == itemUID);
 		if(imgObjIdx >= 0 && itemUID > 0){
 			InventoryListResponsePacket.Bag item = bagList [imgObjIdx];
 			ItemElement eq = GlobalResources.GLOBAL_RESOURCES.itemData.find( item.itemNo );
@@ -235,16 +235,16 @@ public class EquipSetDebug : MonoBehaviour{
 
 		List<InventoryListResponsePacket.Bag> bagList = new List<InventoryListResponsePacket.Bag>();
 		yield return CommonApi.GetInventoryItemListStart (
-			obj=>
+			inventory=>
 			{
-				bagList.AddRange(obj.inBag);
+				bagList.AddRange(inventory.inBag);
 			}
 		);
 
 		var eqPacket = default(EquipListResponsePacket);
 		yield return NetManager.inst.ExchangePacket< EquipListResponsePacket >(
-			new Action< EquipListResponsePacket >( obj => {
-				eqPacket = obj;
+			new Action< EquipListResponsePacket >( equipList => {
+				eqPacket = equipList;
 			}
 			), new EquipListRequestPacket());
 		{

@@ -169,8 +169,8 @@ public class EvolutionItemCountWindow : UiPanelControl {
             CommonUtilBase.CreateConnectDialog();
             
             InventoryDumpResponsePacket resPacket = null;
-            yield return NetManager.inst.ExchangePacket<InventoryDumpResponsePacket>(obj => {
-                resPacket = obj;
+            yield return NetManager.inst.ExchangePacket<InventoryDumpResponsePacket>(dumpResult => {
+                resPacket = dumpResult;
             }, new InventoryDumpRequestPacket(m_Bag.itemUniqueNo, (short)m_NowCount));
 
             if(element.itemKind == 1)
@@ -227,7 +227,7 @@ public class EvolutionItemCountWindow : UiPanelControl {
         CommonUtilBase.CreateConnectDialog();
 
         ServerApiResult s_res = ServerApiResult.ERROR;
-        yield return CommonApi.MoveFromGarageStart((obj) => { s_res = obj; }, InventoryType.NORMAL, m_Bag.itemUniqueNo, m_NowCount);
+        yield return CommonApi.MoveFromGarageStart((moveResult) => { s_res = moveResult; }, InventoryType.NORMAL, m_Bag.itemUniqueNo, m_NowCount);
 
         CommonUtilBase.DeleteConnectDialog();
 

@@ -226,9 +226,9 @@ public class EvolutionRewardItemCountWindow : UiPanelControl
 	{
         CommonUtilBase.CreateConnectDialog();
         ServerApiResult s_res = ServerApiResult.SERVERAPI_FAIL;
-		yield return CommonApi.MoveFromGarageStart(delegate(ServerApiResult obj)
+		yield return CommonApi.MoveFromGarageStart(delegate(ServerApiResult moveResult)
 		{
-			s_res = obj;
+			s_res = moveResult;
 		}, InventoryType.Evolution_Item, m_Bag.itemUniqueNo, m_NowCount);
         CommonUtilBase.DeleteConnectDialog();
 		// The element is looked up again, so the message and the quest update below use the
