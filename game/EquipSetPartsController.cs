@@ -106,9 +106,9 @@ public class EquipSetPartsController : UiPanelControl
     }
 
     /// <summary>The tapped item goes to the change half: put on, or taken off when it is worn.</summary>
-    void OnBarClick(GameObject obj)
+    void OnBarClick(GameObject barObject)
     {
-        ItemBarBase bar = obj.GetComponent<ItemBarBase>();
+        ItemBarBase bar = barObject.GetComponent<ItemBarBase>();
         if (bar == null || !AllowClick)
         {
             return;

@@ -159,8 +159,7 @@ public class FriendMenuExec : UiPanelControl
 		// Instantiates the window prefab under the 2D UI root; Start then loads the data
 		// asynchronously.
 		var go = CommonApi.CreateUi ("UI Root (2D)", "ui/FriendWindow/FriendMenuWindow");
-		var obj = go.GetComponent<FriendMenuExec> ();
-		return obj;
+		return go.GetComponent<FriendMenuExec> ();
 	}
 
 	/// <summary>
@@ -284,15 +283,15 @@ public class FriendMenuExec : UiPanelControl
 	/// <summary>
 	/// バー選択時
 	/// </summary>
-	/// <param name="obj"></param>
-	void ClickBar(GameObject obj)
+	/// <param name="barObject"></param>
+	void ClickBar(GameObject barObject)
 	{
 		// 選択継続
-		if (obj == null) {
+		if (barObject == null) {
 			return;	
 		}
 
-		FriendBar bar = obj.GetComponent<FriendBar> ();
+		FriendBar bar = barObject.GetComponent<FriendBar> ();
 		if (bar == null) {
 			return;	
 		}

@@ -276,13 +276,13 @@ public class FriendSearchExec : UiPanelControl
 	}
 	
 	//ClickBar
-	private void ClickBar(GameObject obj)
+	private void ClickBar(GameObject barObject)
 	{
 		// Ignores clicks that are not on a FriendSearchBar.
-		if(obj == null)
+		if(barObject == null)
 			return;
 		
-		FriendSearchBar bar = obj.GetComponent<FriendSearchBar>();
+		FriendSearchBar bar = barObject.GetComponent<FriendSearchBar>();
 		
 		if(bar == null)
 			return;

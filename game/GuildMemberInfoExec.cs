@@ -38,8 +38,8 @@ public class GuildMemberInfoExec : UiPanelControl
 
 	public static GuildMemberInfoExec Create(Action<GuildManager.Result> res)
 	{
-		GameObject obj = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH,"ui/GuildWindow/GuildMemberInfoWindow");
-		GuildMemberInfoExec exec = obj.GetComponent<GuildMemberInfoExec>();
+		GameObject windowObject = CommonApi.CreateUi(GameConstants.UI_ROOT_PATH,"ui/GuildWindow/GuildMemberInfoWindow");
+		GuildMemberInfoExec exec = windowObject.GetComponent<GuildMemberInfoExec>();
 		exec.result = res;
 
 		return exec;
@@ -127,12 +127,12 @@ public class GuildMemberInfoExec : UiPanelControl
 
 		foreach(GuildMemberInfo i in m_Infos)
 		{
-			GameObject obj = CommonApi.CreatePreUI( m_barPrefab, Grid.transform );
-			if( obj != null )
+			GameObject barObject = CommonApi.CreatePreUI( m_barPrefab, Grid.transform );
+			if( barObject != null )
 			{
-				UIDragPanelContents contents = obj.AddComponent<UIDragPanelContents>();
+				UIDragPanelContents contents = barObject.AddComponent<UIDragPanelContents>();
 				contents.draggablePanel = draggablePanel;
-				GuildMemberBar bar = obj.GetComponent<GuildMemberBar>();
+				GuildMemberBar bar = barObject.GetComponent<GuildMemberBar>();
 				bar.SetInfo(this.gameObject, SELECT_METHOD_NAME, i, guildMenu.m_masterFlag, guildMenu.m_subMasterFlag );
 				m_memberList.Add(bar);
 			}
@@ -197,8 +197,8 @@ public class GuildMemberInfoExec : UiPanelControl
 		{
 			if (bar != null && bar.IsPermmisionChanged())
 			{
-				yield return bar.SendPermmision((ServerApiResult obj) => {
-					s_result = obj;
+				yield return bar.SendPermmision((ServerApiResult apiResult) => {
+					s_result = apiResult;
 				});
 
 				if (s_result != ServerApiResult.OK)

@@ -136,8 +136,8 @@ public class GuildPointGetDetail : UiPanelControl
 	//====================================================
 	public static GuildPointGetDetail Create(GuildPointGetBag in_point_bag)
 	{
-		GameObject obj = CommonApiBase.CreateUi("UI Root (2D)", "ui/GuildWindow/GuildPointGetDetailWindow");
-		GuildPointGetDetail detail = obj.GetComponent<GuildPointGetDetail>();
+		GameObject windowObject = CommonApiBase.CreateUi("UI Root (2D)", "ui/GuildWindow/GuildPointGetDetailWindow");
+		GuildPointGetDetail detail = windowObject.GetComponent<GuildPointGetDetail>();
 		
 		// SetInfo, SupplyTask and the cancel key all read this owner, so a panel must be made
 		// through Create to have one.

@@ -67,8 +67,8 @@ public class GuildPointGetSelect : UiPanelControl
 	//====================================================
 	public static GuildPointGetSelect Create(Action<bool, bool, bool, bool> res, Action<bool, bool, bool, bool> mul)
 	{
-		GameObject obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/GuildWindow/GuildPointGetSelectWindow");
-		GuildPointGetSelect setting = obj.GetComponent<GuildPointGetSelect>();
+		GameObject windowObject = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/GuildWindow/GuildPointGetSelectWindow");
+		GuildPointGetSelect setting = windowObject.GetComponent<GuildPointGetSelect>();
 		
 		setting.result = res;
 		setting.multiSale = mul;

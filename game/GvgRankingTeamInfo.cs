@@ -219,13 +219,13 @@ public class GvgRankingTeamInfo : UiPanelControl
         m_ScrollBarPanel.ScrollReset();
     }
 
-    private void ClickBar (GameObject obj)
+    private void ClickBar (GameObject barObject)
     {
-        if (obj == null)
+        if (barObject == null)
         {
             return;
         }
-        TimeAttackJoinPlayerBar bar = obj.GetComponent<TimeAttackJoinPlayerBar>();
+        TimeAttackJoinPlayerBar bar = barObject.GetComponent<TimeAttackJoinPlayerBar>();
         if (bar == null)
         {
             return;

@@ -216,10 +216,10 @@ public class GvgResultDetail : UiPanelControl
         int cnt = 0;
         for (int i = startPos; i < startPos + max; i++)
         {
-            GameObject obj = CommonApi.CreatePreUI(barPrefab, m_Grid.transform);
-            if (obj != null)
+            GameObject barObject = CommonApi.CreatePreUI(barPrefab, m_Grid.transform);
+            if (barObject != null)
             {
-                GvgResultBar bar = obj.GetComponent<GvgResultBar>();
+                GvgResultBar bar = barObject.GetComponent<GvgResultBar>();
 
                 var myTeamRank = teamRanks[i];
                 if (m_rankingGvGMode)
@@ -248,7 +248,7 @@ public class GvgResultDetail : UiPanelControl
                         bar.SetSelectColor();
                     }
                 }
-                barList.Add(obj);
+                barList.Add(barObject);
             }
         }
 

@@ -219,9 +219,9 @@ public class HelpBookExec : UiPanelControl
     m_ScrollBarPanel.ScrollReset();
   }
 
-  private void ClickBar(GameObject obj)
+  private void ClickBar(GameObject barObject)
   {
-    var helpItemBar = obj.GetComponent<HelpItemBar>();
+    var helpItemBar = barObject.GetComponent<HelpItemBar>();
 
     // Opening a NEW topic saves RELEASE to the device and updates the bar, which hides its NEW
     // label. Topics already at RELEASE are not saved again.
