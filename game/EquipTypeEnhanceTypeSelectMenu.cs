@@ -268,9 +268,9 @@ public class EquipTypeEnhanceTypeSelectMenu : UiPanelControl {
 		m_FocusCom = UIFocusableComponent.CreateAndSetFocus (GetFocusObjList(),  UIFocusableComponent.OperationMode.DIRECT_SELECT, this.gameObject);
         // Submitting on a real type bar jumps focus to the OK button; on the "none" bar focus
         // stays where it is.
-        m_FocusCom.onSubmitKeyAction = (GameObject obj) => {
-            if (obj != null) {
-                var select_bar = obj.GetComponent<EquipTypeEnhanceTypeSelectBar>();
+        m_FocusCom.onSubmitKeyAction = (GameObject submitted) => {
+            if (submitted != null) {
+                var select_bar = submitted.GetComponent<EquipTypeEnhanceTypeSelectBar>();
                 if (select_bar != null && select_bar.ItemTypeEnhanceElement != null) {
                     m_FocusCom.SelectObject(m_okButtonLabel.transform.parent.gameObject, false);
                 }

@@ -226,9 +226,9 @@ public class GuildStyleMenuExec : UiPanelControl
 		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(	this.GetFocusObjList().ToArray(), 
 																UIFocusableComponent.OperationMode.UP_DOWN_LINK,
 																gameObject );
-		m_FocusCom.onSubmitKeyAction = delegate(GameObject obj){
-			if (obj != null) {
-				switch (obj.name)
+		m_FocusCom.onSubmitKeyAction = delegate(GameObject submitted){
+			if (submitted != null) {
+				switch (submitted.name)
 				{
 				case "ArrowUpButton":
 					if (GuildStyleDetailExec.instance != null) {

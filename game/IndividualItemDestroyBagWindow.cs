@@ -218,9 +218,9 @@ public class IndividualItemDestroyBagWindow : UiPanelControl
 		// 装備リスト
 		EquipListRequestPacket equipReqPacket = new EquipListRequestPacket();
 		yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>(
-			(obj) =>
+			(equipList) =>
 			{
-				m_EQListPacket = obj;
+				m_EQListPacket = equipList;
 			},
 			equipReqPacket );
 
@@ -228,11 +228,11 @@ public class IndividualItemDestroyBagWindow : UiPanelControl
 		// フレーム枠最大数が取れる
 		InventoryListResponsePacket.Bag[] bags = new InventoryListResponsePacket.Bag[0];
 		yield return CommonApi.GetInventoryItemListStart(
-			(obj) =>
+			(inventory) =>
 			{
-				bags = obj.inBag;
-				m_Frame = obj.inBagItemCount;
-				m_FrameMaxCount = obj.inBagFrameCount;
+				bags = inventory.inBag;
+				m_Frame = inventory.inBagItemCount;
+				m_FrameMaxCount = inventory.inBagFrameCount;
 				m_FrameLabel.text = m_Frame + "/" + m_FrameMaxCount;
 			});
 
@@ -863,9 +863,9 @@ public class IndividualItemDestroyBagWindow : UiPanelControl
 	{
 		// フォーカスコンポーネント
 		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.VERTICAL, gameObject);
-		m_FocusCom.onSubmitKeyAction = (GameObject obj) =>
+		m_FocusCom.onSubmitKeyAction = (GameObject submitted) =>
 		{
-			if (obj != null && obj.name == "CategoryButton")
+			if (submitted != null && submitted.name == "CategoryButton")
 			{
 				m_CatFocusCom.enabled = true;
 			}
