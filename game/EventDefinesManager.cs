@@ -14,10 +14,10 @@ public class EventDefinesManager
     public void MainUIVisibleFunc(bool visible)
     {
         mainUIVisible = visible;
-        m_EventObjects.RemoveAll(obj => obj == null);
-        foreach (GameObject obj in m_EventObjects)
+        m_EventObjects.RemoveAll(eventObject => eventObject == null);
+        foreach (GameObject eventObject in m_EventObjects)
         {
-            obj.SetActive(visible);
+            eventObject.SetActive(visible);
         }
     }
 }

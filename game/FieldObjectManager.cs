@@ -9,38 +9,38 @@ public class FieldObjectManager
     readonly List<FieldObjectController> m_Objects = new List<FieldObjectController>();
     readonly Dictionary<int, bool> m_QuestStates = new Dictionary<int, bool>();
 
-    public void Register(FieldObjectController obj)
+    public void Register(FieldObjectController fieldObject)
     {
-        if (!m_Objects.Contains(obj))
+        if (!m_Objects.Contains(fieldObject))
         {
-            m_Objects.Add(obj);
+            m_Objects.Add(fieldObject);
             bool state;
-            if (obj.element != null && obj.element.quest_no != 0 && m_QuestStates.TryGetValue(obj.element.quest_no, out state))
+            if (fieldObject.element != null && fieldObject.element.quest_no != 0 && m_QuestStates.TryGetValue(fieldObject.element.quest_no, out state))
             {
-                obj.SetQuestState(state);
+                fieldObject.SetQuestState(state);
             }
         }
     }
 
-    public void Unregister(FieldObjectController obj)
+    public void Unregister(FieldObjectController fieldObject)
     {
-        m_Objects.Remove(obj);
+        m_Objects.Remove(fieldObject);
     }
 
     public void SetQuestState(int questNo, bool accepted)
     {
         m_QuestStates[questNo] = accepted;
-        foreach (FieldObjectController obj in m_Objects)
+        foreach (FieldObjectController fieldObject in m_Objects)
         {
-            if (obj != null && obj.element != null && obj.element.quest_no == questNo)
+            if (fieldObject != null && fieldObject.element != null && fieldObject.element.quest_no == questNo)
             {
-                obj.SetQuestState(accepted);
+                fieldObject.SetQuestState(accepted);
             }
         }
     }
 
     public void Update()
     {
-        m_Objects.RemoveAll(obj => obj == null);
+        m_Objects.RemoveAll(fieldObject => fieldObject == null);
     }
 }
