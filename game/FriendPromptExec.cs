@@ -307,7 +307,7 @@ public class FriendPromptExec : UiPanelControl
 			{
 				//通信
 				yield return CommonApi.AnswerPartyInviteStart(
-					(ServerApiResult obj) => result = obj
+					(ServerApiResult apiResult) => result = apiResult
 					,m_PlayerNo
 					,answer
 				);
@@ -402,7 +402,7 @@ public class FriendPromptExec : UiPanelControl
 					//まだ削除されてないのにYESを選択していた場合は削除扱い(フレンド人数オーバー時はYESを押しても削除されなかったため)
 					yield return CommonApi.AnswerApplicationFriend
 					(
-						(ServerApiResult obj)=> result = obj
+						(ServerApiResult apiResult)=> result = apiResult
 						,m_PlayerNo
 						,false
 					);
@@ -414,7 +414,7 @@ public class FriendPromptExec : UiPanelControl
 				{
 					yield return CommonApi.AnswerApplicationFriend
 					(
-						(ServerApiResult obj)=> result = obj
+						(ServerApiResult apiResult)=> result = apiResult
 						,m_PlayerNo
 						,YesOrNo
 					);

@@ -211,9 +211,9 @@ public class GuildAsyncRecruitExec : UiPanelControl
             CommonUtilBase.CreateConnectDialog();
 
             ServerApiResult s_result = ServerApiResult.INVALID;
-            yield return CommonApi.CancelGuildRecruitStart((ServerApiResult obj) =>
+            yield return CommonApi.CancelGuildRecruitStart((ServerApiResult apiResult) =>
             {
-                s_result = obj;
+                s_result = apiResult;
             });
 
             CommonUtilBase.DeleteConnectDialog();
@@ -247,9 +247,9 @@ public class GuildAsyncRecruitExec : UiPanelControl
                 message = GetAdjustedMessageText(messageInput);
 
                 CommonUtilBase.CreateConnectDialog();
-                yield return CommonApi.SetGuildRecruitStart((ServerApiResult obj) =>
+                yield return CommonApi.SetGuildRecruitStart((ServerApiResult apiResult) =>
                 {
-                    s_result = obj;
+                    s_result = apiResult;
                 }
                                                             , (byte)(MemberMaxCount - memberNum)
                                                             , minLv

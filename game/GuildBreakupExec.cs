@@ -82,9 +82,9 @@ public class GuildBreakupExec : UiPanelControl
 	{
 		CommonUtilBase.CreateConnectDialog();
 		ServerApiResult	s_result = ServerApiResult.ERROR;
-		yield return CommonApi.DeleteGuildStart( (obj) =>
+		yield return CommonApi.DeleteGuildStart( (apiResult) =>
 		{
-			s_result = obj;
+			s_result = apiResult;
 		});
 		CommonUtilBase.DeleteConnectDialog();
 

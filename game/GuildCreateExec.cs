@@ -159,9 +159,9 @@ public class GuildCreateExec : UiPanelControl
 		ServerApiResult	s_result = ServerApiResult.ERROR;
 		
 		CommonUtilBase.CreateConnectDialog();
-		yield return CommonApi.MakeGuildStart( (obj) =>
+		yield return CommonApi.MakeGuildStart( (apiResult) =>
 		{
-			s_result = obj;
+			s_result = apiResult;
 		}, m_name, createCost );
 		CommonUtilBase.DeleteConnectDialog();
 		

@@ -242,8 +242,8 @@ public class GuildDetailExec : UiPanelControl {
 			CommonUtil.CreateConnectDialog();
 			
 			yield return CommonApi.CancelGuildApplicationStart(
-				delegate( ServerApiResult obj ) {
-					s_result = obj;
+				delegate( ServerApiResult apiResult ) {
+					s_result = apiResult;
 				}
 			);
 			
@@ -278,8 +278,8 @@ public class GuildDetailExec : UiPanelControl {
 		ServerApiResult s_result = ServerApiResult.Error;
 		
 		yield return CommonApi.SetGuildApplicationStart(
-			delegate( ServerApiResult obj ) {
-					s_result = obj;
+			delegate( ServerApiResult apiResult ) {
+					s_result = apiResult;
 			}, m_guildInfo.guild_no
 		);
 		

@@ -203,8 +203,8 @@ public class GuildMemberBar : MonoBehaviour
 
 	public IEnumerator SendPermmision(System.Action<ServerApiResult> res)
 	{
-		yield return CommonApi.SetGuildPermmisionStart((ServerApiResult obj) => {
-			res(obj);
+		yield return CommonApi.SetGuildPermmisionStart((ServerApiResult apiResult) => {
+			res(apiResult);
 		}, m_info.charactor_no, joinFlag, false );
 	}
 
