@@ -275,9 +275,9 @@ public class GuildBoardMenu : UiPanelControl
         gameObjectList.Add(RecruitButtonObj);
         gameObjectList.Add(CloseButtonLabel.transform.parent.gameObject);
 
-        foreach (var obj in m_guildBarList)
+        foreach (var guildBar in m_guildBarList)
         {
-            gameObjectList.Add(obj);
+            gameObjectList.Add(guildBar);
         }
 
         return gameObjectList;

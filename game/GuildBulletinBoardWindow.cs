@@ -141,9 +141,9 @@ public class GuildBulletinBoardWindow : UiPanelControl
 		var row_count		= 50;
 		do
 		{
-			yield return( CommonApi.GuildMessageListStart( (obj,isNext) =>
+			yield return( CommonApi.GuildMessageListStart( (messages,isNext) =>
 			{
-				this.m_guildMessageS.AddRange( obj );
+				this.m_guildMessageS.AddRange( messages );
 				isLoop				= isNext;
 			}, limit_start, row_count ) );
 			limit_start		+= row_count;

@@ -175,21 +175,21 @@ public class GuildGuardianDeliverWindow : UiPanelControl
 		}
 		CommonUtilBase.CreateConnectDialog();
 		InventoryListResponsePacket inventoryPacket = null;
-		yield return CommonApi.GetInventoryItemListStart(delegate(InventoryListResponsePacket obj)
+		yield return CommonApi.GetInventoryItemListStart(delegate(InventoryListResponsePacket inventory)
 		{
-			inventoryPacket = obj;
+			inventoryPacket = inventory;
 		});
 		EquipListResponsePacket equipListPacket = null;
-		yield return NetManager.inst.ExchangePacket(delegate(EquipListResponsePacket obj)
+		yield return NetManager.inst.ExchangePacket(delegate(EquipListResponsePacket equipList)
 		{
-			equipListPacket = obj;
+			equipListPacket = equipList;
 		}, new EquipListRequestPacket());
 		// Starts as an empty array, so the storage loops simply run zero times if the callback
 		// never assigns it.
 		InventoryListResponsePacket.Bag[] garageItems = new InventoryListResponsePacket.Bag[0];
-		yield return CommonApi.ListupGarageStart(delegate(InventoryListResponsePacket.Bag[] obj, int cap)
+		yield return CommonApi.ListupGarageStart(delegate(InventoryListResponsePacket.Bag[] garageBags, int cap)
 		{
-			garageItems = obj;
+			garageItems = garageBags;
 		});
 		CommonUtilBase.DeleteConnectDialog();
 		if (m_IsFacilities)

@@ -245,7 +245,7 @@ public class GuildInfoExec : UiPanelControl
 		int limit_start = 0;
 		int row_count = 1;
 		yield return CommonApi.GuildMessageListStart(
-			(obj, isNext) => { eles = obj; },
+			(messages, isNext) => { eles = messages; },
 			limit_start, row_count);
 
 		if(eles.Length > 0)

@@ -415,7 +415,7 @@ public class GuildListExec : UiPanelControl
                 // Registered under its guild number so that guildInfoGetTask can set its member
                 // count later.
                 m_guildBarList.Add(in_info.guild_no, guildBar);
-                guildBar.SetInfo(this, (GuildRecruitListRespons.GuildRecruitInfo obj) => SelectExec(obj), in_info);
+                guildBar.SetInfo(this, (GuildRecruitListRespons.GuildRecruitInfo recruitInfo) => SelectExec(recruitInfo), in_info);
 
                 barList.Add(bar);
 
@@ -496,20 +496,20 @@ public class GuildListExec : UiPanelControl
             springPanel.enabled = false;
         }
 
-        int num = in_page;
+        int targetPage = in_page;
         // Pages wrap around. Stepping left from page 1 asks for 0 and lands on pageMax; stepping
         // right from pageMax lands on 1.
-        if (num < 1)
+        if (targetPage < 1)
         {
-            num = pageMax;
+            targetPage = pageMax;
         }
-        else if (num > pageMax)
+        else if (targetPage > pageMax)
         {
-            num = 1;
+            targetPage = 1;
         }
 
         // 移動先で表示を更新
-        numPage = num;
+        numPage = targetPage;
         LabelUpdate();
 
         // ページの移動位置を初期化する
@@ -612,19 +612,19 @@ public class GuildListExec : UiPanelControl
         // Policy 0 matches every guild. An empty keyword matches everything; otherwise the guild's
         // name or message must contain it under one of three culture-aware comparisons, each
         // ignoring only kana type, case or width.
-        m_searchInfoList = new List<GuildRecruitListRespons.GuildRecruitInfo>(m_guildInfoList.FindAll((GuildRecruitListRespons.GuildRecruitInfo obj) =>
+        m_searchInfoList = new List<GuildRecruitListRespons.GuildRecruitInfo>(m_guildInfoList.FindAll((GuildRecruitListRespons.GuildRecruitInfo recruitInfo) =>
         {
             bool visible = false;
-            if (policy == 0 || obj.policy == policy)
+            if (policy == 0 || recruitInfo.policy == policy)
             {
                 CompareInfo ci = CultureInfo.CurrentCulture.CompareInfo;
                 if (string.IsNullOrEmpty(keyword) ||
-                    ci.IndexOf(obj.name, keyword, CompareOptions.IgnoreKanaType) >= 0 ||
-                    ci.IndexOf(obj.name, keyword, CompareOptions.IgnoreCase) >= 0 ||
-                    ci.IndexOf(obj.name, keyword, CompareOptions.IgnoreWidth) >= 0 ||
-                    ci.IndexOf(obj.message, keyword, CompareOptions.IgnoreKanaType) >= 0 ||
-                    ci.IndexOf(obj.message, keyword, CompareOptions.IgnoreCase) >= 0 ||
-                    ci.IndexOf(obj.message, keyword, CompareOptions.IgnoreWidth) >= 0)
+                    ci.IndexOf(recruitInfo.name, keyword, CompareOptions.IgnoreKanaType) >= 0 ||
+                    ci.IndexOf(recruitInfo.name, keyword, CompareOptions.IgnoreCase) >= 0 ||
+                    ci.IndexOf(recruitInfo.name, keyword, CompareOptions.IgnoreWidth) >= 0 ||
+                    ci.IndexOf(recruitInfo.message, keyword, CompareOptions.IgnoreKanaType) >= 0 ||
+                    ci.IndexOf(recruitInfo.message, keyword, CompareOptions.IgnoreCase) >= 0 ||
+                    ci.IndexOf(recruitInfo.message, keyword, CompareOptions.IgnoreWidth) >= 0)
                 {
                     visible = true;
                 }
