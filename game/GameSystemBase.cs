@@ -101,16 +101,16 @@ public class GameSystemBase : MonoBehaviour
         {
             if (s_UIRoot == null)
             {
-                GameObject obj = GameObject.Find(GameConstants.UI_ROOT_PATH);
-                if (obj == null)
+                GameObject uiRootObject = GameObject.Find(GameConstants.UI_ROOT_PATH);
+                if (uiRootObject == null)
                 {
-                    obj = new GameObject(GameConstants.UI_ROOT_PATH);
-                    DontDestroyOnLoad(obj);
+                    uiRootObject = new GameObject(GameConstants.UI_ROOT_PATH);
+                    DontDestroyOnLoad(uiRootObject);
                 }
-                s_UIRoot = obj.GetComponent<UIRoot>();
+                s_UIRoot = uiRootObject.GetComponent<UIRoot>();
                 if (s_UIRoot == null)
                 {
-                    s_UIRoot = obj.AddComponent<UIRoot>();
+                    s_UIRoot = uiRootObject.AddComponent<UIRoot>();
                 }
             }
             return s_UIRoot;

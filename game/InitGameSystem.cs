@@ -384,8 +384,8 @@ public class InitGameSystem:MonoBehaviour
         // リソースローディング開始
         // Manifest を読み込んで AssetBundle の 情報を作る
         GameLogoScene.Instance.LoadingWindow.SetSubProgressView(true);
-        yield return CommonApi.InitAssetBundleManagerStart((obj)=>{
-            err_text = obj;
+        yield return CommonApi.InitAssetBundleManagerStart((error)=>{
+            err_text = error;
         }, ServerInfo.currentServerInfo.ResourceServerUrl);
 
         SubtaskCountUp();
@@ -400,8 +400,8 @@ public class InitGameSystem:MonoBehaviour
 
         // スプライトアトラスロード
         AtlasResourcesLoader atlas_loader = FindObjectOfType<AtlasResourcesLoader>();
-        Coroutine atlasLoadTask = StartCoroutine(atlas_loader.LoadSpriteAtlasTask((obj)=>{
-            err_text = obj;
+        Coroutine atlasLoadTask = StartCoroutine(atlas_loader.LoadSpriteAtlasTask((error)=>{
+            err_text = error;
         }));
 
         // カスタム版XlsDatRivisionInfo.txtのダウンロードを開始する
@@ -491,8 +491,8 @@ public class InitGameSystem:MonoBehaviour
         updateProgress();
 
         yield return SceneManager.uiSoundManager.LoadSystem2DSound();        // 2Dサウンド初期化.
-        yield return EffectManager.LoadSystemEffectStart ((obj)=>{
-            err_text = obj;
+        yield return EffectManager.LoadSystemEffectStart ((error)=>{
+            err_text = error;
         });      // エフェクト初期化.
         EffectManager.BackgroundLoadSystemEffectStart(obj => { });   // the other system effects (level up, achievement, ...), in the background
 
@@ -591,9 +591,9 @@ public class InitGameSystem:MonoBehaviour
         GameLogoScene.Instance.LoadingWindow.SetNetIndicatorView(false);
 
         // キャラ登録状態を取得する
-        yield return NetManager.inst.ExchangePacket<ChrListResponsePacket>(obj => {
-            CharacterSelectWindow.m_ChrListResPacket = obj;
-            charaCount = (int)obj.inChrNum;
+        yield return NetManager.inst.ExchangePacket<ChrListResponsePacket>(chrList => {
+            CharacterSelectWindow.m_ChrListResPacket = chrList;
+            charaCount = (int)chrList.inChrNum;
         }, new ChrListRequestPacket());
 
         yield return ServerVersionCheck();

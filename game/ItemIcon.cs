@@ -30,11 +30,11 @@ public class ItemIcon : MonoBehaviour
 
 	public static ItemIcon Create(Transform parent)
 	{
-		GameObject obj = (GameObject)Instantiate(Resources.Load<GameObject>(ResPath));
-		obj.transform.parent = parent;
-		obj.transform.localPosition = Vector3.zero;
-		obj.transform.localScale = Vector3.one;
-		return obj.GetComponent<ItemIcon>();
+		GameObject iconObject = (GameObject)Instantiate(Resources.Load<GameObject>(ResPath));
+		iconObject.transform.parent = parent;
+		iconObject.transform.localPosition = Vector3.zero;
+		iconObject.transform.localScale = Vector3.one;
+		return iconObject.GetComponent<ItemIcon>();
 	}
 
 	public void SetItemInfo(ItemElement element)

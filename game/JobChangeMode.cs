@@ -439,17 +439,17 @@ public class JobChangeMode : MonoBehaviour
 		var result = false;
 		this.visible = false;
 		
-		var obj = CreateFirstChangeConfirmDialog((res) =>
+		var dialog = CreateFirstChangeConfirmDialog((res) =>
 		{
 			result = res;
 		});
 		
-		while (obj  &&  obj.activeSelf)
+		while (dialog  &&  dialog.activeSelf)
 		{
 			yield return null;
 		}
 		
-		Destroy (obj);
+		Destroy (dialog);
 		
 		if (result)
 		{
@@ -547,17 +547,17 @@ public class JobChangeMode : MonoBehaviour
 		var result = false;
 		this.visible = false;
 
-		var obj = CreateRechangeConfirmDialog((res) =>
+		var dialog = CreateRechangeConfirmDialog((res) =>
 		{
 			result = res;
 		});
 		
-		while (obj  &&  obj.activeSelf)
+		while (dialog  &&  dialog.activeSelf)
 		{
 			yield return null;
 		}
 		
-		Destroy (obj);
+		Destroy (dialog);
 
 		if (result)
 		{
@@ -659,17 +659,17 @@ public class JobChangeMode : MonoBehaviour
 		var result = false;
 		this.visible = false;
 		
-		var obj = CreateSecondConfirmDialog((res) =>
+		var dialog = CreateSecondConfirmDialog((res) =>
 		                                    {
 			result = res;
 		});
 		
-		while (obj  &&  obj.activeSelf)
+		while (dialog  &&  dialog.activeSelf)
 		{
 			yield return null;
 		}
 		
-		Destroy (obj);
+		Destroy (dialog);
 		
 		if (result)
 		{

@@ -72,11 +72,11 @@ namespace GachaDirection
             GameObject videoPrefab = null;
             if (isExternalLoaded)
             {
-                yield return AssetBundleManager.LoadResourceStart((error, obj) =>
+                yield return AssetBundleManager.LoadResourceStart((error, asset) =>
                 {
-                    if (this && obj != null)
+                    if (this && asset != null)
                     {
-                        videoPrefab = (GameObject)obj;
+                        videoPrefab = (GameObject)asset;
                     }
                 }, path, AssetBundleManager.UnloadTiming.AppQuit, AssetBundleManager.LOAD_PRIORITY.HIGH);
             }
