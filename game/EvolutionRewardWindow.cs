@@ -167,7 +167,7 @@ public class EvolutionRewardWindow : UiPanelControl
         if (m_Bags.Length <= 0)
         {
             //空のウインドウを生成する
-            GameObject itemBar = (GameObject)CommonApiBase.CreatePreUI(m_BarPrefab, m_Grid.transform);
+            GameObject itemBar = CommonApiBase.CreatePreUI(m_BarPrefab, m_Grid.transform);
             // With no items, a single bar in off mode is shown instead of an empty grid.
             ItemInfoBar bar = itemBar.GetComponent<ItemInfoBar>();
             bar.SetOffMode();
@@ -217,7 +217,7 @@ public class EvolutionRewardWindow : UiPanelControl
         }
         for (int i = local_num; i < local_num + local_max; i++)
         {
-            GameObject itemBar = (GameObject)CommonApiBase.CreatePreUI(m_BarPrefab, m_Grid.transform);
+            GameObject itemBar = CommonApiBase.CreatePreUI(m_BarPrefab, m_Grid.transform);
             if (itemBar != null)
             {
                 //コンポーネントを取得

@@ -30,7 +30,7 @@ public class ItemIcon : MonoBehaviour
 
 	public static ItemIcon Create(Transform parent)
 	{
-		GameObject iconObject = (GameObject)Instantiate(Resources.Load<GameObject>(ResPath));
+		GameObject iconObject = Instantiate(Resources.Load<GameObject>(ResPath));
 		iconObject.transform.parent = parent;
 		iconObject.transform.localPosition = Vector3.zero;
 		iconObject.transform.localScale = Vector3.one;
