@@ -138,9 +138,9 @@ public class EquipSetDebug : MonoBehaviour{
 		yield return CommonApi.GetInventoryItemListStart (
 			inventory=>
 			{
-				foreach(InventoryListResponsePacket.Bag bobj in inventory.inBag)
+				foreach(InventoryListResponsePacket.Bag bag in inventory.inBag)
 				{
-					bagList.Add(bobj);
+					bagList.Add(bag);
 				}
 			}
 			);

@@ -77,7 +77,7 @@ namespace GuildRoom
 
             });
 
-            yield return CommonApi.ListupGarageStart((items, num) =>
+            yield return CommonApi.ListupGarageStart((items, capacity) =>
             {
                 m_mateiral_info.warehouse_items = new Key[items.Length];
 
