@@ -116,19 +116,19 @@ public class GuildGuardianDeliverWindow : UiPanelControl
 	/// </summary>
 	public static GuildGuardianDeliverWindow Create(GuildGuardianFacilityElement facilitiesElem, long facilitiesExp)
 	{
-		GuildGuardianDeliverWindow component = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/GuildWindow/GuildGuardianDeliverWindow").GetComponent<GuildGuardianDeliverWindow>();
-		component.m_FacilitiesElem = facilitiesElem;
-		component.m_FacilitiesExpLong = facilitiesExp;
-		component.m_IsFacilities = true;
-		return component;
+		GuildGuardianDeliverWindow window = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/GuildWindow/GuildGuardianDeliverWindow").GetComponent<GuildGuardianDeliverWindow>();
+		window.m_FacilitiesElem = facilitiesElem;
+		window.m_FacilitiesExpLong = facilitiesExp;
+		window.m_IsFacilities = true;
+		return window;
 	}
 
 	public static GuildGuardianDeliverWindow Create(GuildGuardianElement guardianElem)
 	{
-		GuildGuardianDeliverWindow component = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/GuildWindow/GuildGuardianDeliverWindow").GetComponent<GuildGuardianDeliverWindow>();
-		component.m_GuardianElem = guardianElem;
-		component.m_IsFacilities = false;
-		return component;
+		GuildGuardianDeliverWindow window = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/GuildWindow/GuildGuardianDeliverWindow").GetComponent<GuildGuardianDeliverWindow>();
+		window.m_GuardianElem = guardianElem;
+		window.m_IsFacilities = false;
+		return window;
 	}
 
 	/// <summary>

@@ -32,11 +32,11 @@ public class GuildGuardianRaiseConfirmWindow : UiPanelControl
 	public static GuildGuardianRaiseConfirmWindow Create(Action<bool> result, string title, string desc)
 	{
 		GameObject create = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/GuildWindow/GuildGuardianRaiseConfirmWindow");
-		GuildGuardianRaiseConfirmWindow component = create.GetComponent<GuildGuardianRaiseConfirmWindow>();
-		component.m_Result = result;
-		component.m_TitleLabel.text = title;
-		component.m_DescPanel.DescText = desc;
-		return component;
+		GuildGuardianRaiseConfirmWindow window = create.GetComponent<GuildGuardianRaiseConfirmWindow>();
+		window.m_Result = result;
+		window.m_TitleLabel.text = title;
+		window.m_DescPanel.DescText = desc;
+		return window;
 	}
 
 	protected override void Awake()

@@ -37,9 +37,9 @@ public class GuildGuardianRaiseLvUpWindow : UiPanelControl
 	public static GuildGuardianRaiseLvUpWindow Create(long uid)
 	{
 		GameObject create = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/GuildWindow/GuildGuardianRaiseLvUpWindow");
-		GuildGuardianRaiseLvUpWindow component = create.GetComponent<GuildGuardianRaiseLvUpWindow>();
-		component.m_UID = uid;
-		return component;
+		GuildGuardianRaiseLvUpWindow window = create.GetComponent<GuildGuardianRaiseLvUpWindow>();
+		window.m_UID = uid;
+		return window;
 	}
 
 	protected override void Awake()

@@ -66,9 +66,9 @@ public class GuildGuardianRaiseStatusUpWindow : StatusUpWindowBase
 	public static GuildGuardianRaiseStatusUpWindow Create(long uid)
 	{
 		GameObject create = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/GuildWindow/GuildGuardianRaiseStatusUpWindow");
-		GuildGuardianRaiseStatusUpWindow component = create.GetComponent<GuildGuardianRaiseStatusUpWindow>();
-		component.m_UID = uid;
-		return component;
+		GuildGuardianRaiseStatusUpWindow window = create.GetComponent<GuildGuardianRaiseStatusUpWindow>();
+		window.m_UID = uid;
+		return window;
 	}
 
 	protected override void Awake()
