@@ -159,9 +159,9 @@ public class PetBoxWindow : UiPanelControl
 	public static PetBoxWindow Create(Action<GameConstants.WindowResult> result, PetData[] datas, PetData? take_pet)
 	{
 		GameObject ui_panel = CommonApi.CreateUi("UI Root (2D)", "ui/PetWindow/PetBoxWindow");
-		PetBoxWindow component = ui_panel.GetComponent<PetBoxWindow>();
-		component.Init(result, datas, take_pet);
-		return component;
+		PetBoxWindow window = ui_panel.GetComponent<PetBoxWindow>();
+		window.Init(result, datas, take_pet);
+		return window;
 	}
 
 	private void Init(Action<GameConstants.WindowResult> result, PetData[] datas, PetData? take_pet)
@@ -236,10 +236,10 @@ public class PetBoxWindow : UiPanelControl
 		m_TakePetData = null;
 		SetRightWindowMode(m_SelectMode);
 		yield return BoxAmountUpdate();
-		yield return PetManageWindow.GetPetList(delegate(List<PetData> arg1, PetData? arg2)
+		yield return PetManageWindow.GetPetList(delegate(List<PetData> pets, PetData? takePet)
 		{
-			m_PetDatas = arg1.ToArray();
-			m_TakePetData = arg2;
+			m_PetDatas = pets.ToArray();
+			m_TakePetData = takePet;
 		});
 		m_BarPageCtrl.CalcMaxPage(m_PetDatas.Length, MAX_BAR_COUNT);
 		m_BarPageCtrl.NowPage = 1;
@@ -253,9 +253,9 @@ public class PetBoxWindow : UiPanelControl
 	/// </summary>
 	private IEnumerator BoxAmountUpdate()
 	{
-		yield return CommonApi.PetGetBoxAmountStart(delegate(int num, int max)
+		yield return CommonApi.PetGetBoxAmountStart(delegate(int amount, int max)
 		{
-			m_LeftTitleLabel.text = string.Format(StringTable.GetStringTable(3943), num, max);
+			m_LeftTitleLabel.text = string.Format(StringTable.GetStringTable(3943), amount, max);
 		});
 	}
 
@@ -267,14 +267,14 @@ public class PetBoxWindow : UiPanelControl
 	{
 		for (int i = 0; i < MAX_BAR_COUNT; i++)
 		{
-			PetBar component = CommonApi.CreatePreUI(m_BarPrefab, m_ScrollBarPanel.BarRoot.transform).GetComponent<PetBar>();
+			PetBar bar = CommonApi.CreatePreUI(m_BarPrefab, m_ScrollBarPanel.BarRoot.transform).GetComponent<PetBar>();
 			// Each bar gets a drag-contents component tied to the scroll panel, so dragging on a
 			// bar scrolls the list.
-			UIDragPanelContents uIDragPanelContents = component.gameObject.AddComponent<UIDragPanelContents>();
+			UIDragPanelContents uIDragPanelContents = bar.gameObject.AddComponent<UIDragPanelContents>();
 			uIDragPanelContents.draggablePanel = m_ScrollBarPanel.draggablePanel;
-			m_ScrollBarPanel.AddBar(component.gameObject);
-			component.gameObject.SetActive(false);
-			m_PetBarList.Add(component);
+			m_ScrollBarPanel.AddBar(bar.gameObject);
+			bar.gameObject.SetActive(false);
+			m_PetBarList.Add(bar);
 		}
 		m_ScrollBarPanel.BarRoot.Reposition();
 	}
@@ -285,14 +285,14 @@ public class PetBoxWindow : UiPanelControl
 	/// </summary>
 	private void UpdateBar()
 	{
-		int num = (m_BarPageCtrl.NowPage - 1) * MAX_BAR_COUNT;
+		int firstIndex = (m_BarPageCtrl.NowPage - 1) * MAX_BAR_COUNT;
 		for (int i = 0; i < MAX_BAR_COUNT; i++)
 		{
-			int num2 = num + i;
-			if (num2 < m_PetDatas.Length)
+			int index = firstIndex + i;
+			if (index < m_PetDatas.Length)
 			{
 				m_PetBarList[i].gameObject.SetActive(true);
-				m_PetBarList[i].PetData = m_PetDatas[num2];
+				m_PetBarList[i].PetData = m_PetDatas[index];
 				// With nothing selected, the first visible bar is clicked. StartCoroutine runs
 				// RightInfoUpdate up to its first yield, which already stores the selection and
 				// sets m_IsClick, so later bars neither match nor get clicked. If the selected pet
@@ -301,7 +301,7 @@ public class PetBoxWindow : UiPanelControl
 				{
 					ClickBar(m_PetBarList[i].gameObject);
 				}
-				else if (m_SelectPetData.Value.pet_uid == m_PetDatas[num2].pet_uid)
+				else if (m_SelectPetData.Value.pet_uid == m_PetDatas[index].pet_uid)
 				{
 					ClickBar(m_PetBarList[i].gameObject);
 				}
@@ -322,20 +322,20 @@ public class PetBoxWindow : UiPanelControl
 	/// Does nothing while another load or action is running, so a click during RightInfoUpdate
 	/// keeps the previous highlight and details.
 	/// </summary>
-	private void ClickBar(GameObject obj)
+	private void ClickBar(GameObject barObject)
 	{
-		if (!(obj == null) && !m_IsClick)
+		if (!(barObject == null) && !m_IsClick)
 		{
-			PetBar component = obj.GetComponent<PetBar>();
-			if (!(component == null))
+			PetBar bar = barObject.GetComponent<PetBar>();
+			if (!(bar == null))
 			{
 				if (m_SelectBar != null)
 				{
 					m_SelectBar.ChangeColor(false);
 				}
-				component.ChangeColor(true);
-				m_SelectBar = component;
-				StartCoroutine(RightInfoUpdate(component.PetData, component.Element));
+				bar.ChangeColor(true);
+				m_SelectBar = bar;
+				StartCoroutine(RightInfoUpdate(bar.PetData, bar.Element));
 			}
 		}
 	}
@@ -473,9 +473,9 @@ public class PetBoxWindow : UiPanelControl
 		CommonUtilBase.CreateConnectDialog();
 		bool isOk = false;
 		// Only a CHG_TAKE_PET result counts as success; any other result shows the failure text.
-		yield return CommonApi.PetChangeTakingStart(delegate(ServerApiResult arg1)
+		yield return CommonApi.PetChangeTakingStart(delegate(ServerApiResult result)
 		{
-			if (arg1 == ServerApiResult.CHG_TAKE_PET)
+			if (result == ServerApiResult.CHG_TAKE_PET)
 			{
 				isOk = true;
 			}
@@ -562,9 +562,9 @@ public class PetBoxWindow : UiPanelControl
 		CommonUtilBase.CreateConnectDialog();
 		string title = string.Empty;
 		string text = string.Empty;
-		yield return CommonApi.PetChangeTakingStart(delegate(ServerApiResult arg1)
+		yield return CommonApi.PetChangeTakingStart(delegate(ServerApiResult result)
 		{
-			if (arg1 == ServerApiResult.CHG_TAKE_PET)
+			if (result == ServerApiResult.CHG_TAKE_PET)
 			{
 				title = StringTable.GetStringTable(3953);
 				text = string.Format(StringTable.GetStringTable(3954), m_SelectPetEle.pet_name);
@@ -637,9 +637,9 @@ public class PetBoxWindow : UiPanelControl
 		else
 		{
 			CommonUtilBase.CreateConnectDialog();
-			yield return CommonApi.PetChangeLockStart(delegate(ServerApiResult arg1)
+			yield return CommonApi.PetChangeLockStart(delegate(ServerApiResult result)
 			{
-				if (arg1 == ServerApiResult.CHG_LOCK_PET)
+				if (result == ServerApiResult.CHG_LOCK_PET)
 				{
 					text = ((!lock_state) ? StringTable.GetStringTable(3963) : StringTable.GetStringTable(3961));
 				}
