@@ -66,8 +66,8 @@ public class PetEvolutionWindow : UiPanelControl {
 	private readonly Color32 BUTTON_OFF_COLOR = new Color32( 121, 121, 121, 255 );
 
 	public static PetEvolutionWindow Create( System.Action<GameConstants.WindowResult> result, PetData data, PetsElement ele ) {
-		var obj = CommonApi.CreateUi( "UI Root (2D)", "ui/PetWindow/PetEvolutionWindow" );
-		var window = obj.GetComponent<PetEvolutionWindow>();
+		var panel = CommonApi.CreateUi( "UI Root (2D)", "ui/PetWindow/PetEvolutionWindow" );
+		var window = panel.GetComponent<PetEvolutionWindow>();
 		window.Init( result, data, ele );
 		return window;
 	}
@@ -87,11 +87,11 @@ public class PetEvolutionWindow : UiPanelControl {
 	private IEnumerator Init() {
 		//アイテムリスト取得
 		CommonApi.CreateConnectDialog();
-		yield return CommonApi.GetInventoryItemListStart( ( obj ) => {
-			m_ItemBags = obj.inBag;
+		yield return CommonApi.GetInventoryItemListStart( ( resPacket ) => {
+			m_ItemBags = resPacket.inBag;
 		} );
-		yield return CommonApi.ListupGarageStart( ( arg1, arg2 ) => {
-			m_GarageItems = arg1;
+		yield return CommonApi.ListupGarageStart( ( bags, capacity ) => {
+			m_GarageItems = bags;
 		} );
 		yield return CommonApi.GetCharaStatusStart( ( resPacket ) => {
 			m_MoneyLabel.text = string.Format( "{0}G", resPacket.inHaveMoney );
@@ -186,22 +186,22 @@ public class PetEvolutionWindow : UiPanelControl {
 	/// is 5.
 	/// </summary>
 	private int GetPossessionNum( int item_no ) {
-		int num = 0;
+		int count = 0;
 		foreach( var it_item in m_ItemBags ) {
 			if( it_item.itemNo == item_no && it_item.locked == false ) {
-				num += it_item.itemCount;
+				count += it_item.itemCount;
 				break;
 			}
 		}
 
 		foreach( var it_item in m_GarageItems ) {
 			if( it_item.itemNo == item_no && it_item.locked == false ) {
-				num += it_item.itemCount;
+				count += it_item.itemCount;
 				break;
 			}
 		}
 
-		return num;
+		return count;
 	}
 
 	// ウィンドウタップ時のイベント
@@ -221,9 +221,9 @@ public class PetEvolutionWindow : UiPanelControl {
 				CommonApi.CreateConnectDialog();
 				// The connecting dialog is removed at the start of the callback, before any
 				// follow-up window opens.
-				yield return CommonApi.PetEvolveStart( ( arg1 ) => {
+				yield return CommonApi.PetEvolveStart( ( result ) => {
 					CommonApi.DeleteConnectDialog();
-					if( arg1 == ServerApiResult.UPDATE_SUCCESS ) {
+					if( result == ServerApiResult.UPDATE_SUCCESS ) {
 						PetStatusWindow state = null;
 						state = PetStatusWindow.Create( ( string arg ) => {
 							if( arg == "OkButton" ) {
@@ -257,7 +257,7 @@ public class PetEvolutionWindow : UiPanelControl {
 						// above to use and destroy.
 						gameObject.SetActive( false );
 					}
-					else if( arg1 == ServerApiResult.SHORTAGE ) {
+					else if( result == ServerApiResult.SHORTAGE ) {
 						var infoDialog = OkWindowExec.Create( ( res ) => {}, StringTable.GetStringTable( StringTable.TableData.PET_3035 ), StringTable.GetStringTable( StringTable.TableData.TUTORIAL_PET_3767 ) );
 					}
 					else {
