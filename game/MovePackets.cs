@@ -11,22 +11,22 @@ public class MoveDetailRequestPacket : RequestPacket<MoveDetailResponsePacket>
     public float x;
     public float y;
     public float z;
-    public float arg3;
-    public float arg4;
-    public float arg5;
+    public float rotationX;
+    public float rotationY;
+    public float rotationZ;
 
     private MoveDetailRequestPacket()
     {
     }
 
-    public MoveDetailRequestPacket(float x, float y, float z, float arg3, float arg4, float arg5)
+    public MoveDetailRequestPacket(float x, float y, float z, float rotationX, float rotationY, float rotationZ)
     {
         this.x = x;
         this.y = y;
         this.z = z;
-        this.arg3 = arg3;
-        this.arg4 = arg4;
-        this.arg5 = arg5;
+        this.rotationX = rotationX;
+        this.rotationY = rotationY;
+        this.rotationZ = rotationZ;
     }
 }
 

@@ -694,7 +694,7 @@ partial class GameState
     void Move(Session session, MoveDetailRequestPacket request, List<ResponsePacket> answers)
     {
         session.position = new UnityEngine.Vector3(request.x, request.y, request.z);
-        session.rotation = new UnityEngine.Vector3(request.arg3, request.arg4, request.arg5);
+        session.rotation = new UnityEngine.Vector3(request.rotationX, request.rotationY, request.rotationZ);
         foreach (var other in Neighbours(session))
         {
             other.Push(MoveOf(session));
