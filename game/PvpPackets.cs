@@ -331,7 +331,7 @@ public class PvpTotalRankingRequest : RequestPacket<PvpTotalRankingResponsePacke
     public PvpTotalRankingCorse corse;
     public int touNo;
     public int featureNo;
-    public bool arg3;
+    public bool lastWeek;
 
     private PvpTotalRankingRequest()
     {
@@ -355,12 +355,12 @@ public class PvpTotalRankingRequest : RequestPacket<PvpTotalRankingResponsePacke
         this.featureNo = featureNo;
     }
 
-    public PvpTotalRankingRequest(PvpTotalRankingCorse corse, int touNo, int featureNo, bool arg3)
+    public PvpTotalRankingRequest(PvpTotalRankingCorse corse, int touNo, int featureNo, bool lastWeek)
     {
         this.corse = corse;
         this.touNo = touNo;
         this.featureNo = featureNo;
-        this.arg3 = arg3;
+        this.lastWeek = lastWeek;
     }
 }
 
