@@ -113,16 +113,16 @@ public class LeagueGvRankingRequest : RequestPacket<LeagueGvRankingResponse>
 {
     public override PacketType packetType { get { return PacketType.LEAGUE_GV_RANKING; } }
     public int type;
-    public bool arg1;
+    public bool lastTerm;
 
     private LeagueGvRankingRequest()
     {
     }
 
-    public LeagueGvRankingRequest(int type, bool arg1)
+    public LeagueGvRankingRequest(int type, bool lastTerm)
     {
         this.type = type;
-        this.arg1 = arg1;
+        this.lastTerm = lastTerm;
     }
 }
 
@@ -183,17 +183,17 @@ public class LeaguePvRankingRequest : RequestPacket<LeaguePvRankingResponse>
 {
     public override PacketType packetType { get { return PacketType.LEAGUE_PV_RANKING; } }
     public int type;
-    public bool arg1;
+    public bool lastTerm;
     public int featureNo;
 
     private LeaguePvRankingRequest()
     {
     }
 
-    public LeaguePvRankingRequest(int type, bool arg1, int featureNo)
+    public LeaguePvRankingRequest(int type, bool lastTerm, int featureNo)
     {
         this.type = type;
-        this.arg1 = arg1;
+        this.lastTerm = lastTerm;
         this.featureNo = featureNo;
     }
 }
