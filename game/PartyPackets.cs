@@ -23,7 +23,7 @@ public class PartyApplyAutoResponse : ResponsePacket
 public class PartyChangeAcceptAllChannelRequest : RequestPacket
 {
     public override PacketType packetType { get { return PacketType.PARTY_CHANGE_ACCEPT_ALL_CHANNEL; } }
-    public bool arg0;
+    public bool recruit;
     public int amount;
     public int minLv;
     public int maxLv;
@@ -42,9 +42,9 @@ public class PartyChangeAcceptAllChannelRequest : RequestPacket
     {
     }
 
-    public PartyChangeAcceptAllChannelRequest(bool arg0, int amount, int minLv, int maxLv, string sendComment, string pass, int minInspection, int maxInspection, int filterNum, int[] featureNo)
+    public PartyChangeAcceptAllChannelRequest(bool recruit, int amount, int minLv, int maxLv, string sendComment, string pass, int minInspection, int maxInspection, int filterNum, int[] featureNo)
     {
-        this.arg0 = arg0;
+        this.recruit = recruit;
         this.amount = amount;
         this.minLv = minLv;
         this.maxLv = maxLv;
@@ -56,9 +56,9 @@ public class PartyChangeAcceptAllChannelRequest : RequestPacket
         this.featureNo = featureNo;
     }
 
-    public PartyChangeAcceptAllChannelRequest(bool arg0, int amount, int minLv, int maxLv, string sendComment, string password, int minInspection, int maxInspection, int featureFilterNum, int featureNo9)
+    public PartyChangeAcceptAllChannelRequest(bool recruit, int amount, int minLv, int maxLv, string sendComment, string password, int minInspection, int maxInspection, int featureFilterNum, int featureNo9)
     {
-        this.arg0 = arg0;
+        this.recruit = recruit;
         this.amount = amount;
         this.minLv = minLv;
         this.maxLv = maxLv;
@@ -70,9 +70,9 @@ public class PartyChangeAcceptAllChannelRequest : RequestPacket
         this.featureNo9 = featureNo9;
     }
 
-    public PartyChangeAcceptAllChannelRequest(bool arg0, PartyAcceptInfo in_PartyAcceptInfo)
+    public PartyChangeAcceptAllChannelRequest(bool recruit, PartyAcceptInfo in_PartyAcceptInfo)
     {
-        this.arg0 = arg0;
+        this.recruit = recruit;
         this.in_PartyAcceptInfo = in_PartyAcceptInfo;
     }
 }

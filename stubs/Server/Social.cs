@@ -395,7 +395,7 @@ partial class GameState
         Party party;
         bool has = parties.TryGetValue(c.partyId, out party);
         if (has && party.leaderNo != c.no) return;
-        if (!request.arg0)
+        if (!request.recruit)
         {
             if (!has) return;
             recruits.Remove(party.id);
