@@ -644,12 +644,12 @@ public class QuestFinishMenu : UiPanelControl
 		if (SceneManager.questProgressManager.progressQuestId < 0 &&
 			questAcceptInfo.Count > 0)
 		{
-			int num = System.Int32.MaxValue;
+			int lowestQuestId = System.Int32.MaxValue;
 			int order_num = 0;
 			QuestElement savePrgQuest = null;
 			for (int i = 0; i < questAcceptInfo.Count; ++i)
 			{
-				if (num > questAcceptInfo[i].quest_id)
+				if (lowestQuestId > questAcceptInfo[i].quest_id)
 				{
 					QuestElement _quest = GlobalResources.GLOBAL_RESOURCES.questData.find(questAcceptInfo[i].quest_id);
 
@@ -663,7 +663,7 @@ public class QuestFinishMenu : UiPanelControl
 						continue;
 					}
 					
-					num = questAcceptInfo[i].quest_id;
+					lowestQuestId = questAcceptInfo[i].quest_id;
 					order_num = i;
 
 					savePrgQuest = _quest;
