@@ -187,9 +187,9 @@ public class PartyMenuWindow : UiPanelControl
 
 		//▲
 
-		yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>((obj) =>
+		yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>((response) =>
 															 {
-																 PlayerController.inst.playerStatus.UpdateStatus(obj);
+																 PlayerController.inst.playerStatus.UpdateStatus(response);
 															 }, new ChrStatRequestPacket());
 
 		// 検寸値のパーティ条件設定値を取得
@@ -239,9 +239,9 @@ public class PartyMenuWindow : UiPanelControl
 		m_AcceptArray.Clear();
 
 		// 配列作成
-		yield return PartyManager.GetPartyAccepttAllChannel((array) =>
+		yield return PartyManager.GetPartyAccepttAllChannel((accepts) =>
 		{
-			m_AcceptArray.AddRange(array);
+			m_AcceptArray.AddRange(accepts);
 		});
 		m_AcceptArray.RemoveAll((info) =>
 		{
@@ -249,23 +249,23 @@ public class PartyMenuWindow : UiPanelControl
 						info.password == string.Empty :
 						info.password != string.Empty;
 		});
-		m_AcceptArray.Sort((arg1, arg2) =>
+		m_AcceptArray.Sort((left, right) =>
 		{
-			if (arg1.channel_no == NetManager.inst.channelNo && arg2.channel_no == NetManager.inst.channelNo)
+			if (left.channel_no == NetManager.inst.channelNo && right.channel_no == NetManager.inst.channelNo)
 			{
 				return 0;
 			}
-			else if (arg1.channel_no == NetManager.inst.channelNo)
+			else if (left.channel_no == NetManager.inst.channelNo)
 			{
 				return -1;
 			}
-			else if (arg2.channel_no == NetManager.inst.channelNo)
+			else if (right.channel_no == NetManager.inst.channelNo)
 			{
 				return 1;
 			}
 			else
 			{
-				return arg1.channel_no - arg2.channel_no;
+				return left.channel_no - right.channel_no;
 			}
 		});
 
@@ -340,9 +340,9 @@ public class PartyMenuWindow : UiPanelControl
 	///<summary>
 	/// パーティ募集中のバーをクリック
 	///</summary>
-	void ClickBar(GameObject obj)
+	void ClickBar(GameObject barObject)
 	{
-		var partyRecruitingBar = obj.GetComponent<PartyRecruitingBar>();
+		var partyRecruitingBar = barObject.GetComponent<PartyRecruitingBar>();
 
 		//画面を非表示にして
 		gameObject.SetActive(false);
