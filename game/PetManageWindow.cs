@@ -140,11 +140,11 @@ public class PetManageWindow : UiPanelControl {
 	/// </summary>
 	public static PetManageWindow Create(Action<GameConstants.WindowResult> result) {
 		// Delete invokes the callback stored here when the window closes.
-		PetManageWindow obj = CommonApi.CreateUi("UI Root (2D)", "ui/PetWindow/PetManageWindow")
+		PetManageWindow window = CommonApi.CreateUi("UI Root (2D)", "ui/PetWindow/PetManageWindow")
 			.GetComponent<PetManageWindow>();
 
-		obj.m_Result = result;
-		return obj;
+		window.m_Result = result;
+		return window;
 	}
 
 	protected override void Awake() {
@@ -222,9 +222,9 @@ public class PetManageWindow : UiPanelControl {
 
 		// Waits for the listing request. The list comes back with the taken monster, if there is
 		// one, at index 0.
-		yield return GetPetList((List<PetData> arg1, PetData? arg2) => {
-			m_PetDatas = arg1.ToArray();
-			m_TakePetData = arg2;
+		yield return GetPetList((List<PetData> pets, PetData? takePet) => {
+			m_PetDatas = pets.ToArray();
+			m_TakePetData = takePet;
 		});
 
 		// Started without waiting, so Init may finish before the manager's pet info is loaded.
@@ -615,8 +615,8 @@ public class PetManageWindow : UiPanelControl {
 		PetData? take_pet = null;
 
 		yield return CommonApi.PetListingStart(
-			delegate(PetData[] arg1) {
-				foreach (PetData pdata in arg1) {
+			delegate(PetData[] pets) {
+				foreach (PetData pdata in pets) {
 					// Entries with a pet_no or pet_uid of zero or less are dropped.
 					if (pdata.pet_no <= 0 || pdata.pet_uid <= 0) {
 						continue;
