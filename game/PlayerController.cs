@@ -682,8 +682,7 @@ public class PlayerController : FieldPlayerController
 
     public void AddEffectStock(EffectType in_effType)
     {
-        GameObject obj = playingEffObj[(int)in_effType];
-        if (obj != null || isEffectStock[(int)in_effType] == true )
+        if (playingEffObj[(int)in_effType] != null || isEffectStock[(int)in_effType] == true )
             return;
 
         isEffectStock[(int)in_effType] = true;
@@ -760,11 +759,11 @@ public class PlayerController : FieldPlayerController
 	}
 	void UpdateLvupEffect()
     {
-        GameObject obj = playingEffObj[(int)EffectType.LvUp];
-        if (obj != null)
+        GameObject lvUpEffect = playingEffObj[(int)EffectType.LvUp];
+        if (lvUpEffect != null)
         {
             Vector3 viewvec = -Camera.main.transform.forward;
-            obj.transform.forward = viewvec;
+            lvUpEffect.transform.forward = viewvec;
         }
     }
 
@@ -1325,8 +1324,7 @@ public class PlayerController : FieldPlayerController
                 DoIdling();
             }
             if (tgt.playerType == GameConstants.PlayerType.NPC) {
-                GameObject obj = tgt.gameObject;
-                NPCController npcCtrl = obj.GetComponent<NPCController>();
+                NPCController npcCtrl = tgt.gameObject.GetComponent<NPCController>();
                 npcCtrl.ExecNPCTap();
             }
             else if (tgt.playerType == GameConstants.PlayerType.EVENTSTAFF)
@@ -1492,8 +1490,8 @@ public class PlayerController : FieldPlayerController
                 return;
             }
 
-            GameObject obj = null;
-            obj = AssetBundleManager.LoadResourceCR(CommonUtilBase.GetMotionAssetBundlePath(me.prefab_path_anim_name), AssetBundleManager.UnloadTiming.FewSecondsLater, _obj =>  // モーションダウンロードの非同期処理.
+            GameObject motionObject = null;
+            motionObject = AssetBundleManager.LoadResourceCR(CommonUtilBase.GetMotionAssetBundlePath(me.prefab_path_anim_name), AssetBundleManager.UnloadTiming.FewSecondsLater, _obj =>  // モーションダウンロードの非同期処理.
 			{
                 if (_obj == null)
                     return;
@@ -1520,9 +1518,9 @@ public class PlayerController : FieldPlayerController
             }) as GameObject;
 
 
-            if (obj != null && _b_is_resource_sync)
+            if (motionObject != null && _b_is_resource_sync)
             {
-                AnimationClip clip = obj.GetComponent<Animation>().GetClip(CommonUtilBase.GetAnimationClipNameByAssetPath(me.prefab_path_anim_name));
+                AnimationClip clip = motionObject.GetComponent<Animation>().GetClip(CommonUtilBase.GetAnimationClipNameByAssetPath(me.prefab_path_anim_name));
 
                 if (charAnim != null)
                 {
