@@ -275,10 +275,10 @@ public class PvRoomWindowManager : MonoBehaviour
 		// the opening window has been chosen; that window's own Init coroutine may still be
 		// running.
 		yield return base.StartCoroutine(this.CreateWindow());
-		yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>(delegate(ChrStatResponsePacket obj)
+		yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>(delegate(ChrStatResponsePacket response)
 		{
-			this.m_MyPlayerLevel = obj.inBaseLv;
-			this.m_MyPlayerJob = obj.inJobNo;
+			this.m_MyPlayerLevel = response.inBaseLv;
+			this.m_MyPlayerJob = response.inJobNo;
 			this.m_jobInfo = GlobalResources.GLOBAL_RESOURCES.jobData.FindByJobID(this.m_MyPlayerJob);
 		}, new ChrStatRequestPacket());
 		CommonUtilBase.DeleteConnectDialog();
@@ -349,18 +349,18 @@ public class PvRoomWindowManager : MonoBehaviour
 		// Zero means no room ID came back; the callback overwrites it with the listing's first
 		// argument.
 		long joinTargetRoomID = 0L;
-		yield return CommonApi.PvpListRoomStart(delegate(long arg1, PvpRoomInfo[] arg2)
+		yield return CommonApi.PvpListRoomStart(delegate(long reserveMapUid, PvpRoomInfo[] rooms)
 		{
-			joinTargetRoomID = arg1;
+			joinTargetRoomID = reserveMapUid;
 		}, 0, PvRuleElement.TeamType.eALL, false);
 		// The second listing, with the last argument true, runs only when the first returned 0.
 		// For example, 0 on the first call and 12345 on the second opens the detail window for
 		// room 12345.
 		if (joinTargetRoomID == 0L)
 		{
-			yield return CommonApi.PvpListRoomStart(delegate(long arg1, PvpRoomInfo[] arg2)
+			yield return CommonApi.PvpListRoomStart(delegate(long reserveMapUid, PvpRoomInfo[] rooms)
 			{
-				joinTargetRoomID = arg1;
+				joinTargetRoomID = reserveMapUid;
 			}, 0, PvRuleElement.TeamType.eALL, true);
 		}
 		// Both branches set m_NowWindow, which every Open method needs before it can hide the
