@@ -135,10 +135,10 @@ public class JobWindowManager : MonoBehaviour
 			var prefab = Resources.Load(MANAGER_PATH);
 			if( prefab )
 			{
-				var obj = GameObject.Instantiate(prefab) as GameObject;
-				if( obj )
+				var managerObject = GameObject.Instantiate(prefab) as GameObject;
+				if( managerObject )
 				{
-					JobWindowManager jwm = obj.GetComponent<JobWindowManager>();
+					JobWindowManager jwm = managerObject.GetComponent<JobWindowManager>();
 					if(jwm)
 					{
 						jwm.npcElement = element;
@@ -388,8 +388,8 @@ public class JobWindowManager : MonoBehaviour
 	IEnumerator CheckSecondJobRelease(int needJEXP)
 	{
 		var confirmIsYes = false;
-		var confirmWindow = YesNoWindowWithFrame.Create((bool arg1) => {
-			confirmIsYes = arg1;
+		var confirmWindow = YesNoWindowWithFrame.Create((bool isYes) => {
+			confirmIsYes = isYes;
 		});
 		confirmWindow.SetModal();
 		confirmWindow.SetMsgLabel(
@@ -404,8 +404,8 @@ public class JobWindowManager : MonoBehaviour
 		}
 
 		ServerApiResult res = ServerApiResult.NG;
-		yield return CommonApi.LiberationJobStart((arg1) => {
-			res = arg1;
+		yield return CommonApi.LiberationJobStart((result) => {
+			res = result;
 		}, jobNo);
 
 		if (res == ServerApiResult.OK) {
@@ -455,8 +455,7 @@ public class JobWindowManager : MonoBehaviour
 	/// </summary>
 	void CreateJobMenuWindow()
 	{
-		var obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, JOBMENU_UI_PATH);
-		jobMenuWindow = obj.GetComponent<JobMenuWindow>();
+		jobMenuWindow = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, JOBMENU_UI_PATH).GetComponent<JobMenuWindow>();
 	}
 
 	/// <summary>
@@ -480,15 +479,13 @@ public class JobWindowManager : MonoBehaviour
 	/// </summary>
 	void CreateUnlockMenuWindow(JobElement element)
 	{
-		var obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, UNLOCKMENU_UI_PATH);
-		unlockWindow = obj.GetComponent<SecondJobChangeUnlockMenu>();
+		unlockWindow = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, UNLOCKMENU_UI_PATH).GetComponent<SecondJobChangeUnlockMenu>();
 		StartCoroutine(unlockWindow.Init(element));
 	}
 
 	void CreateSkillListWindow()
 	{
-		var obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, SKILLLISTMENU_UI_PATH);
-		skillListWindow = obj.GetComponent<SecondJobChangeSkillListMenu>();
+		skillListWindow = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, SKILLLISTMENU_UI_PATH).GetComponent<SecondJobChangeSkillListMenu>();
 	}
 
 	/// <summary>
@@ -549,9 +546,9 @@ public class JobWindowManager : MonoBehaviour
 		jobStrageList.Clear();
 
 		//ジョブストレージの情報を取得
-		yield return CommonApi.GetJobStrageList((arg1) =>	
+		yield return CommonApi.GetJobStrageList((infos) =>	
 		{
-			foreach (var info in arg1)
+			foreach (var info in infos)
 			{
 				jobStrageList.Add(info);
 			}
