@@ -131,16 +131,16 @@ public class MailMakeWindow : UiPanelControl
 	/// </summary>
 	public static MailMakeWindow Create(Action<MailMenuWindow.Result> res, string quote_text, string subject = "")
 	{
-		MailMakeWindow component = CommonApiBase.CreateUi("UI Root (2D)", "ui/MailWindow/MailMakeWindow").GetComponent<MailMakeWindow>();
-		component.SetInfo(res, quote_text, subject);
-		return component;
+		MailMakeWindow window = CommonApiBase.CreateUi("UI Root (2D)", "ui/MailWindow/MailMakeWindow").GetComponent<MailMakeWindow>();
+		window.SetInfo(res, quote_text, subject);
+		return window;
 	}
 
 	public static MailMakeWindow Create(Action<MailMenuWindow.Result> res, MailInfo? reply_mail)
 	{
-		MailMakeWindow component = CommonApiBase.CreateUi("UI Root (2D)", "ui/MailWindow/MailMakeWindow").GetComponent<MailMakeWindow>();
-		component.SetInfo(res, reply_mail);
-		return component;
+		MailMakeWindow window = CommonApiBase.CreateUi("UI Root (2D)", "ui/MailWindow/MailMakeWindow").GetComponent<MailMakeWindow>();
+		window.SetInfo(res, reply_mail);
+		return window;
 	}
 
 	protected override void Awake()
@@ -431,8 +431,7 @@ public class MailMakeWindow : UiPanelControl
 				// SetConserveMail returns whether the draft was stored; either way the window
 				// hides during the notice and reappears on OK, and OnEnable then clears the click
 				// guard.
-				bool flag = MailMenuWindow.SetConserveMail(MailMenuWindow.ConserveType.Conserve, m_SubjectInput.text, m_MessageInput.text, MailGroup.BLACK_COAT, true);
-				if (flag)
+				if (MailMenuWindow.SetConserveMail(MailMenuWindow.ConserveType.Conserve, m_SubjectInput.text, m_MessageInput.text, MailGroup.BLACK_COAT, true))
 				{
 					OkWindowExec.Create(delegate
 					{
@@ -578,14 +577,14 @@ public class MailMakeWindow : UiPanelControl
 		TextElementEnumerator textElementEnumerator = StringInfo.GetTextElementEnumerator(text);
 		while (textElementEnumerator.MoveNext())
 		{
-			string text2 = textElementEnumerator.GetTextElement();
-			if (char.IsSurrogate(text2[0]))
+			string textElement = textElementEnumerator.GetTextElement();
+			if (char.IsSurrogate(textElement[0]))
 			{
 				stringBuilder.Append(invalidChar);
 			}
 			else
 			{
-				stringBuilder.Append(text2);
+				stringBuilder.Append(textElement);
 			}
 		}
 		return stringBuilder.ToString();
