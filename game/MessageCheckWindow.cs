@@ -96,9 +96,9 @@ public class MessageCheckWindow : UiPanelControl {
 
 	public IEnumerator SetAffiliationInfo(){
 		int guild_No = 0;
-		yield return CommonApi.GetGuildInfoStart((arg1, arg2) =>{
+		yield return CommonApi.GetGuildInfoStart((guildInfo, members) =>{
 			//ギルド情報要求PKT	送信
-			guild_No = arg1.guild_no;
+			guild_No = guildInfo.guild_no;
 		});
 		if(guild_No <= 0){
 			m_UnUSE_Mask |= (int)chatType.Guild;
@@ -109,8 +109,8 @@ public class MessageCheckWindow : UiPanelControl {
 		}
 
 		int alliance_No = 0;
-		yield return CommonApi.SiegeGetAllianceInfo((arg1)=>{
-			alliance_No = arg1.alli_no;
+		yield return CommonApi.SiegeGetAllianceInfo((allianceInfo)=>{
+			alliance_No = allianceInfo.alli_no;
 		});
 		if(alliance_No <= 0){
 			m_UnUSE_Mask |= (int)chatType.Alliance;
@@ -234,22 +234,22 @@ public class MessageCheckWindow : UiPanelControl {
 		int bit = 1;
 		for (int i = 0; i < obj_num; i++) {
 			m_ChatTypeBar[i] = CommonApiBase.CreateUi(m_ChatTypeGrid.gameObject, pref).GetComponent<CategoryBar>();
-			CategoryBar obj = m_ChatTypeBar[i];
-			obj.CategoryNo = i;
-			obj.CategoryName = m_ChatTypeBarName[i];
-			obj.eventReceiver = gameObject;
-			obj.callWhenSelected = EVENT_METHOD_NAME;
-			obj.gameObject.GetComponent<UIButton>().enabled = false;
-			Vector3 scale = obj.BackGround.transform.localScale;
-			obj.BackGround.transform.localScale = new Vector3(180.0f, scale.y, scale.z);
-			Vector3 localPos = obj.transform.localPosition;
-			obj.transform.localPosition = new Vector3(localPos.x, localPos.y, 0);
-			obj.UILableColor = Color.black;
+			CategoryBar bar = m_ChatTypeBar[i];
+			bar.CategoryNo = i;
+			bar.CategoryName = m_ChatTypeBarName[i];
+			bar.eventReceiver = gameObject;
+			bar.callWhenSelected = EVENT_METHOD_NAME;
+			bar.gameObject.GetComponent<UIButton>().enabled = false;
+			Vector3 scale = bar.BackGround.transform.localScale;
+			bar.BackGround.transform.localScale = new Vector3(180.0f, scale.y, scale.z);
+			Vector3 localPos = bar.transform.localPosition;
+			bar.transform.localPosition = new Vector3(localPos.x, localPos.y, 0);
+			bar.UILableColor = Color.black;
 			if((m_UnUSE_Mask & bit) != 0){
-				obj.BackGround.color = Color.gray;
+				bar.BackGround.color = Color.gray;
 			} else {
-				obj.BackGround.color = Color.white;
-				focus_obj_list.Add(obj.gameObject);
+				bar.BackGround.color = Color.white;
+				focus_obj_list.Add(bar.gameObject);
 			}
 			bit = bit << 1;
 		}
