@@ -8,15 +8,15 @@ using UnityEngine;
 public class MissionBestRankingListRequest : RequestPacket<MissionBestRankingListResponsePacket>
 {
     public override PacketType packetType { get { return PacketType.MISSION_BEST_RANKING_LIST; } }
-    public int arg0;
+    public int rankingType;
 
     private MissionBestRankingListRequest()
     {
     }
 
-    public MissionBestRankingListRequest(int arg0)
+    public MissionBestRankingListRequest(int rankingType)
     {
-        this.arg0 = arg0;
+        this.rankingType = rankingType;
     }
 }
 
