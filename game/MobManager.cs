@@ -253,9 +253,9 @@ public class MobManager : MonoBehaviour, IEnumerable<FieldPlayerController>
     /// </summary>
     public IEnumerator<FieldPlayerController> GetEnumerator()
     {
-        foreach (FieldPlayerController obj in mobList)
+        foreach (FieldPlayerController mob in mobList)
         {
-            yield return obj;
+            yield return mob;
         }
     }
 
@@ -354,7 +354,7 @@ public class MobManager : MonoBehaviour, IEnumerable<FieldPlayerController>
                 mobResMap.Add(msh_name, null);
                 //リソース取得開始	
                 string err = null;
-                yield return AssetBundleManager.LoadResourceStart((arg1, arg2) => { err = arg1; loadObj = arg2; }, mobResPath);
+                yield return AssetBundleManager.LoadResourceStart((error, loaded) => { err = error; loadObj = loaded; }, mobResPath);
                 if (err == null && loadObj != null)
                 {
                     mobResMap[msh_name] = loadObj;

@@ -117,12 +117,12 @@ public class PetController : MonoBehaviour
 		}
 		string path = GameConstants.RESOURCE_PATH_PET + ele.model_path + GameConstants.RESOURCE_PATH_SLASH + ele.model_path + suffixString;
 		string err_text = string.Empty;
-		yield return AssetBundleManager.LoadResourceStart(delegate(string arg1, UnityEngine.Object arg2)
+		yield return AssetBundleManager.LoadResourceStart(delegate(string error, UnityEngine.Object loaded)
 		{
-			err_text = arg1;
-			if (arg2 != null && m_OwnerPlayer != null)
+			err_text = error;
+			if (loaded != null && m_OwnerPlayer != null)
 			{
-				m_Model = (Instantiate(arg2) as GameObject);
+				m_Model = (Instantiate(loaded) as GameObject);
 			}
 		}, path, AssetBundleManager.UnloadTiming.SceneLoad, AssetBundleManager.LOAD_PRIORITY.LOW);
 

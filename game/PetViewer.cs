@@ -161,9 +161,9 @@ public class PetViewer : UiPanelControl
 		
 		m_isLoadModel = true;
 		yield return AssetBundleManager.LoadResourceStart(
-		                                                  delegate(string arg1, UnityEngine.Object arg2) {
-			err_text = arg1;
-			resObj = arg2;
+		                                                  delegate(string error, UnityEngine.Object loaded) {
+			err_text = error;
+			resObj = loaded;
 		},
 		                                                  m_ModelPath,	// _path 動的ロード path
 		                                                  AssetBundleManager.UnloadTiming.SceneLoad,
