@@ -584,7 +584,7 @@ public class MyPageStatusEffectWindow : UiPanelControl
             // 戻りで復活できるようにMyPageCourseInfoを取得しておく
             DateTime nowTime = new DateTime();
             // Server time is the reference for converting course end dates into remaining seconds.
-            yield return CommonApi.GetServerTime((DateTime arg1 ) => { nowTime = arg1; });
+            yield return CommonApi.GetServerTime((DateTime serverTime ) => { nowTime = serverTime; });
             
             MyPageCourseInfo _courseInfo = new MyPageCourseInfo();
             // Started on GameSystem rather than this window, so the request is driven by that
@@ -878,8 +878,8 @@ public class MyPageStatusEffectWindow : UiPanelControl
 	public void SetVisible(bool enable)
 	{
 		// Plays each captured tween forward to show the window or backward to hide it.
-		foreach (UITweener obj in m_Tweens) {
-			if(obj != null) obj.Play(enable);
+		foreach (UITweener tween in m_Tweens) {
+			if(tween != null) tween.Play(enable);
 		}
 	}
 	// 効果バースクロールパネル設定
