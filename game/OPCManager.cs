@@ -529,27 +529,27 @@ public class OPCManager : MonoBehaviour, IEnumerable<FieldPlayerController>
         return false;
     }
 
-    public void BlackListRegist(int player_No, bool flag)
+    public void BlackListRegist(int player_No, bool isBlackList)
     {
         for (int i = 0; i < opcList.Count; i++)
         {
             FieldPlayerController opc = opcList[i];
             if (player_No == opc.fieldPlayer.playerNo)
             {
-                opc.IsBlackList = flag;
+                opc.IsBlackList = isBlackList;
                 break;
             }
         }
     }
 
-    public void SetBlackListEffectRender(bool flag)
+    public void SetBlackListEffectRender(bool render)
     {
         for (int i = 0; i < opcList.Count; i++)
         {
             FieldPlayerController opc = opcList[i];
             if (opc.IsBlackListResist)
             {
-                opc.SetEffectRender( flag );
+                opc.SetEffectRender( render );
             }
         }
     }
