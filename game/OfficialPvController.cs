@@ -222,17 +222,17 @@ public class OfficialPvController : DungeonControllerSuperClass
             CountUICreate();
         }
 
-        int num = GetCountTime();
+        int countTime = GetCountTime();
 
         //開始時間になったら
-        if (num < 0)
+        if (countTime < 0)
         {
             CountUIDelete();
             state = PvController.PvState.Stundby;
         }
         else if (countLabel != null)
         {
-            countLabel.text = DungeonControllerSuperClass.GetCountTimeMinutesText(num);
+            countLabel.text = DungeonControllerSuperClass.GetCountTimeMinutesText(countTime);
         }
     }
 
@@ -251,15 +251,15 @@ public class OfficialPvController : DungeonControllerSuperClass
         //カウントUI生成
         CountUICreate();
 
-        int num = GetCountTime();
+        int countTime = GetCountTime();
 
-        if (num < 0)
+        if (countTime < 0)
         {
             CountUIDelete();
         }
         else
         {
-            countLabel.text = DungeonControllerSuperClass.GetCountTimeMinutesText(num);
+            countLabel.text = DungeonControllerSuperClass.GetCountTimeMinutesText(countTime);
         }
     }
 
@@ -494,14 +494,14 @@ public class OfficialPvController : DungeonControllerSuperClass
     /// </summary>
     protected override IEnumerator ExitButtonExec(Action<bool> res)
     {
-        GameObject obj = GuildManager.CreateYesNoWindow(
+        GameObject yesNoWindow = GuildManager.CreateYesNoWindow(
             (flg) => { res(flg); }, StringTable.GetStringTable((StringTable.TableData)1096), StringTable.GetStringTable((StringTable.TableData)1097), GameConstants.UI_ROOT_PATH);
 
-        while (obj)
+        while (yesNoWindow)
         {
             if (!countObj)
             {
-                DestroyImmediate(obj);
+                DestroyImmediate(yesNoWindow);
                 break;
             }
 
