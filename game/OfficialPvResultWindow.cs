@@ -120,9 +120,9 @@ public class OfficialPvResultWindow : UiPanelControl
         }
         // Sorts from the highest score down; for example, scores 30 and 50 give a positive
         // comparison result, so 50 comes first.
-        list.Sort((PvpRoomTeamInfo item1, PvpRoomTeamInfo item2) =>
+        list.Sort((PvpRoomTeamInfo left, PvpRoomTeamInfo right) =>
         {
-            return item2.score - item1.score;
+            return right.score - left.score;
         });
 
         for (int i = 0; i < list.Count; i++)
