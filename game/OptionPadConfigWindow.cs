@@ -110,15 +110,15 @@ public class OptionPadConfigWindow : UiPanelControl
         a_pad_cfg_objects = new GameObject[a_pad_cfg_path.Length];
         foreach (string _path in a_pad_cfg_path)
         {
-            GameObject obj = CommonApiBase.CreateUi("UI Root (2D)", "ui/OptionWindow/PadConfig"+_path);
-            CommonUtilBase.SetActiveRecursively(obj, i==0);
+            GameObject padConfigObject = CommonApiBase.CreateUi("UI Root (2D)", "ui/OptionWindow/PadConfig"+_path);
+            CommonUtilBase.SetActiveRecursively(padConfigObject, i==0);
 
-            Vector3 tmp = obj.transform.localPosition;
+            Vector3 tmp = padConfigObject.transform.localPosition;
             tmp.z -= 5.0f;
-            obj.transform.localPosition = tmp;
+            padConfigObject.transform.localPosition = tmp;
 
-            obj.GetComponent<PadConfigPanel>().Owner = this;
-            a_pad_cfg_objects[i] = obj;
+            padConfigObject.GetComponent<PadConfigPanel>().Owner = this;
+            a_pad_cfg_objects[i] = padConfigObject;
             i++;
         }
         confirm_dlg_obj = CommonApiBase.CreateUi("UI Root (2D)", "ui/OptionWindow/PadConfigConfirm");
