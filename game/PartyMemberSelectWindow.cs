@@ -107,9 +107,9 @@ public class PartyMemberSelectWindow : UiPanelControl
 
 		bool yes_noFlag = false;
 
-		yield return GuildManager.CreateYesNoWindowTask((bool flag) =>
+		yield return GuildManager.CreateYesNoWindowTask((bool yes) =>
 												 {
-													yes_noFlag = flag;
+													yes_noFlag = yes;
 												 }
 		,StringTable.GetStringTable(StringTable.TableData.NG_RESOURCE_GUILD_014),
 						   string.Format(StringTable.GetStringTable(StringTable.TableData.NG_RESOURCE_GUILD_016),tgt_name) + 
@@ -205,9 +205,9 @@ public class PartyMemberSelectWindow : UiPanelControl
 		DestroyImmediate(gameObject);
 	}
 
-	void ChangeMyRoomButtonColor(bool flag)
+	void ChangeMyRoomButtonColor(bool hasMyRoom)
 	{
-		if (flag)
+		if (hasMyRoom)
 		{
 			MyRoomButtonLabel.text = StringTable.GetStringTable(StringTable.TableData.NG_RESOURCE_AFK_001);//マイ部屋に行く
 			MyRoomButtonLabel.color = Color.white;
