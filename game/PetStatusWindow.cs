@@ -387,9 +387,9 @@ public class PetStatusWindow : UiPanelControl
 		CommonUtilBase.CreateConnectDialog();
 		// Loads the player's pets and reinitialises the window with the first one whose pet_uid
 		// matches. If none matches, the window keeps showing the previous pet.
-		yield return PetManageWindow.GetPetList(new Action<List<PetData>, PetData?>((arg1, arg2) =>
+		yield return PetManageWindow.GetPetList(new Action<List<PetData>, PetData?>((pets, takePet) =>
 		{
-			foreach(PetData tempData in arg1)
+			foreach(PetData tempData in pets)
 			{
 				if(tempData.pet_uid == uid)
 				{

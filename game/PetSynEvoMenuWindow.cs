@@ -192,9 +192,9 @@ public class PetSynEvoMenuWindow : UiPanelControl
 		// Same filtering as Init, but applied to a freshly fetched pet list.
 		m_EvolutionList.Clear();
 
-		yield return PetManageWindow.GetPetList(new Action<List<PetData>, PetData?>((arg1, arg2) =>
+		yield return PetManageWindow.GetPetList(new Action<List<PetData>, PetData?>((pets, takePet) =>
 		{
-			foreach(PetData data in arg1)
+			foreach(PetData data in pets)
 			{
 				PetsElement ele = GlobalResources.GLOBAL_RESOURCES.petsData.find(data.pet_no);
 				if(ele == null)
@@ -281,15 +281,15 @@ public class PetSynEvoMenuWindow : UiPanelControl
 	/// <summary>
 	/// ペットバーのクリックイベント
 	/// </summary>
-	private void ClickBar(GameObject obj)
+	private void ClickBar(GameObject barObject)
 	{
 		// Ignores clicks that don't come from a PetBar.
-		if(obj == null)
+		if(barObject == null)
 		{
 			return;
 		}
 
-		PetBar selectBar = obj.GetComponent<PetBar>();
+		PetBar selectBar = barObject.GetComponent<PetBar>();
 		if(selectBar == null)
 		{
 			return;
@@ -388,11 +388,11 @@ public class PetSynEvoMenuWindow : UiPanelControl
 						}
 					}
 					PetSynthesisMenu menu = null;
-					menu = PetSynthesisMenu.Create(new Action<WindowResult>((arg1) =>
+					menu = PetSynthesisMenu.Create(new Action<WindowResult>((result) =>
 					{
 						// BACK closes only the synthesis menu and shows this list again. Any other
 						// result reports NONE and closes both.
-						if(arg1 == WindowResult.BACK)
+						if(result == WindowResult.BACK)
 						{
 							Destroy(menu.gameObject);
 							this.gameObject.SetActive(true);

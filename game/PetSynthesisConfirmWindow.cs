@@ -101,9 +101,9 @@ public class PetSynthesisConfirmWindow : UiPanelControl
                 // branch runs.
                 var apiRes = ServerApiResult.MelnozoApiGeneralError;
                 var isGreatSuccess = false;
-                yield return CommonApi.PetMixStart((arg1, critical_suc) =>
+                yield return CommonApi.PetMixStart((result, critical_suc) =>
                 {
-                    apiRes = arg1;
+                    apiRes = result;
                     isGreatSuccess = critical_suc;
                 }
                 , m_BasePetData.pet_uid, m_MatPetUidList.ToArray());
@@ -112,9 +112,9 @@ public class PetSynthesisConfirmWindow : UiPanelControl
                     // Falls back to the pre-merge data if the reloaded list has no pet with the
                     // base uid.
                     var after_pet = m_BasePetData;
-                    yield return CommonApi.PetListingStart((PetData[] arg1) =>
+                    yield return CommonApi.PetListingStart((PetData[] pets) =>
                     {
-                        foreach (var pet in arg1)
+                        foreach (var pet in pets)
                         {
                             if (m_BasePetData.pet_uid == pet.pet_uid)
                             {
