@@ -18,21 +18,21 @@ public class RankIconManager : MonoBehaviour
         UISprite[] objects = transform.GetComponentsInChildren<UISprite>(true);
 
         int StarIndex = ItemData.CalcRankIconIndex(rank);
-        int num = 0;
+        int starCount = 0;
         if (rank > 0)
         {
             // With 5 sprites, rank 7 shows 2 stars, rank 10 shows 5 and rank 0 shows none;
             // negative ranks change nothing.
-            num = (rank % objects.Length);
+            starCount = (rank % objects.Length);
 
-            num = (num == 0) ? objects.Length : num;
+            starCount = (starCount == 0) ? objects.Length : starCount;
         }
 
         for (int i = objects.Length - 1; i >= 0; i--)
         {
             objects[i].spriteName = ItemData.LankIconName[StarIndex];
 
-            objects[i].gameObject.SetActive((i + 1 <= num));
+            objects[i].gameObject.SetActive((i + 1 <= starCount));
         }
     }
 }
