@@ -40,8 +40,7 @@ namespace Reincarnation.Control {
         private int useItemNum;
 
         public static ReincarnationCostItemSelectController Create() {
-            GameObject obj = new GameObject(nameof(ReincarnationCostItemSelectController));
-            return obj.AddComponent<ReincarnationCostItemSelectController>();
+            return new GameObject(nameof(ReincarnationCostItemSelectController)).AddComponent<ReincarnationCostItemSelectController>();
         }
 
         void Awake() {
