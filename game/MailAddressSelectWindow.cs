@@ -250,14 +250,14 @@ public class MailAddressSelectWindow : UiPanelControl
 		
 		// Sorts a copy so m_FriendInfoArray keeps entry order, which the Entry case relies on by
 		// leaving the copy unsorted.
-		var enumerator = new List<FriendInfo>(m_FriendInfoArray);
+		var sorted = new List<FriendInfo>(m_FriendInfoArray);
 
 		switch (m_SelectCategory)
 		{
 			case Category.Entry:
 				break;
 			case Category.LastLogin:
-				enumerator.Sort((a, b) =>
+				sorted.Sort((a, b) =>
 				{
 					// Larger inLogined comes first, and ties put the larger login_date first.
 					int res = b.inLogined.CompareTo(a.inLogined);
@@ -269,7 +269,7 @@ public class MailAddressSelectWindow : UiPanelControl
 				});
 				break;
 			case Category.Name:
-				enumerator.Sort((a, b) =>
+				sorted.Sort((a, b) =>
 				{
 					// Ordinal comparison, so names are ordered by character code rather than by
 					// culture rules.
@@ -277,7 +277,7 @@ public class MailAddressSelectWindow : UiPanelControl
 				});
 				break;
 			case Category.Descend:
-				enumerator.Sort((a, b) =>
+				sorted.Sort((a, b) =>
 				{
 					// Higher levels first; Ascend below uses the same subtraction with the
 					// operands swapped.
@@ -285,13 +285,13 @@ public class MailAddressSelectWindow : UiPanelControl
 				});
 				break;
 			case Category.Ascend:
-				enumerator.Sort((a, b) =>
+				sorted.Sort((a, b) =>
 				{
 					return a.inLevel - b.inLevel;
 				});
 				break;
 			case Category.Job:
-				enumerator.Sort((a, b) =>
+				sorted.Sort((a, b) =>
 				{
 					return a.inJobNo - b.inJobNo;
 				});
@@ -303,7 +303,7 @@ public class MailAddressSelectWindow : UiPanelControl
 		// [1,2,0].
 		for (int i = 0; i < m_FriendInfoArray.Length; i++)
 		{
-			m_SortIndex[enumerator.IndexOf(m_FriendInfoArray[i])] = i;
+			m_SortIndex[sorted.IndexOf(m_FriendInfoArray[i])] = i;
 		}
 
 		// Any re-sort returns to the first page.
