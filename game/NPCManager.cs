@@ -246,8 +246,8 @@ public partial class NPCManager : MonoBehaviour {
 			UnityEngine.Object prefab = null;
 			if (!string.IsNullOrEmpty(npcEle.modelPath)) {
 				string modelPath = npcEle.modelPath + SceneManager.inst.LowSuffix_NPC;
-				yield return AssetBundleManager.LoadResourceStart((string arg1, UnityEngine.Object arg2) => {
-					prefab = arg2;
+				yield return AssetBundleManager.LoadResourceStart((string error, UnityEngine.Object loaded) => {
+					prefab = loaded;
 				}, modelPath,AssetBundleManager.UnloadTiming.SceneLoad,AssetBundleManager.LOAD_PRIORITY.HIGH );
                 if (!npcCtrl) {
                     yield break;
@@ -281,14 +281,14 @@ public partial class NPCManager : MonoBehaviour {
 	}
 
 	public IEnumerator<FieldPlayerController> GetEnumerator() {
-		foreach (FieldPlayerController obj in this.npcList) yield return obj;
+		foreach (FieldPlayerController npc in this.npcList) yield return npc;
 	}
 
 	public void Reset() {
 		for (int i = this.npcList.Count - 1; i >= 0; --i) {
-			NPCController obj = this.npcList[i];
-			if (obj != null) {
-				UnityEngine.Object.Destroy(obj.gameObject);
+			NPCController npc = this.npcList[i];
+			if (npc != null) {
+				UnityEngine.Object.Destroy(npc.gameObject);
 			}
 			this.npcList.RemoveAt(i);
 		}
@@ -350,9 +350,9 @@ public partial class NPCManager : MonoBehaviour {
 		}
 	}
 	public bool CreateFirstLoginMessage() {
-		foreach (var obj in npcList) {
-			if (obj.NpcElement.npcNo == 1) {
-				return obj.CreateFirstLoginMessage();
+		foreach (var npc in npcList) {
+			if (npc.NpcElement.npcNo == 1) {
+				return npc.CreateFirstLoginMessage();
 			}
 		}
 		return false;
