@@ -24,12 +24,10 @@ public class OKWindow : UiPanelControl
 
 	public static OKWindow Create()
 	{
-		var component = CommonApiBase.CreateUi("UI Root (2D)", "ui/PlayerTower/EditTowerMember/OKWindow");
+		var panel = CommonApiBase.CreateUi("UI Root (2D)", "ui/PlayerTower/EditTowerMember/OKWindow");
 		// The component is added at runtime, so on an active object Awake runs during AddComponent
 		// and finds the Message label and OK button by child name before Create returns.
-		var script = component.AddComponent<OKWindow>();
-
-		return script;
+		return panel.AddComponent<OKWindow>();
 	}
 
 	protected override void Awake()
