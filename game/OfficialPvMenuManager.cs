@@ -289,11 +289,11 @@ public class OfficialPvMenuManager : MonoBehaviour
           // is one, and the bracket window opens; otherwise the player watches.
           TournamentData? tournamentData = null;
           //予選トーナメント対戦表生成画面
-          yield return CommonApi.OTPvPGetNextBattleInfo(arg1 =>
+          yield return CommonApi.OTPvPGetNextBattleInfo(nextBattle =>
           {
-            if (arg1.round_no > 0)
+            if (nextBattle.round_no > 0)
             {
-              tournamentData = arg1;
+              tournamentData = nextBattle;
             }
             else
             {
