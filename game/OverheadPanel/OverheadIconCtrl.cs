@@ -378,7 +378,7 @@ namespace OverheadPanel
 		public static Coroutine UpdateSiegeFortInfo()
 		{
 			return CommonApi.FortInfoListingStart(
-				(arg1) => { m_FortInfoArray = arg1;});
+				(fortInfos) => { m_FortInfoArray = fortInfos;});
 		}
 
 		/// <summary>
