@@ -270,8 +270,7 @@ public class PetBoxWindow : UiPanelControl
 			PetBar bar = CommonApi.CreatePreUI(m_BarPrefab, m_ScrollBarPanel.BarRoot.transform).GetComponent<PetBar>();
 			// Each bar gets a drag-contents component tied to the scroll panel, so dragging on a
 			// bar scrolls the list.
-			UIDragPanelContents uIDragPanelContents = bar.gameObject.AddComponent<UIDragPanelContents>();
-			uIDragPanelContents.draggablePanel = m_ScrollBarPanel.draggablePanel;
+			bar.gameObject.AddComponent<UIDragPanelContents>().draggablePanel = m_ScrollBarPanel.draggablePanel;
 			m_ScrollBarPanel.AddBar(bar.gameObject);
 			bar.gameObject.SetActive(false);
 			m_PetBarList.Add(bar);
@@ -770,13 +769,12 @@ public class PetBoxWindow : UiPanelControl
 				// Synthesis candidates exclude locked pets, pets with a non-zero taking_mode, the
 				// selected pet itself and the pet currently taken. Example: five pets with one
 				// locked and one selected leave at most three candidates.
-				List<PetData> list2 = new List<PetData>();
-				PetData[] petDatas = m_PetDatas;
-				foreach (PetData petData2 in petDatas)
+				List<PetData> candidates = new List<PetData>();
+				foreach (PetData petData in m_PetDatas)
 				{
-					if (!petData2.lock_flg && petData2.taking_mode == 0 && petData2.pet_uid != m_SelectPetData.Value.pet_uid && (!m_TakePetData.HasValue || petData2.pet_uid != m_TakePetData.Value.pet_uid))
+					if (!petData.lock_flg && petData.taking_mode == 0 && petData.pet_uid != m_SelectPetData.Value.pet_uid && (!m_TakePetData.HasValue || petData.pet_uid != m_TakePetData.Value.pet_uid))
 					{
-						list2.Add(petData2);
+						candidates.Add(petData);
 					}
 				}
 				PetSynthesisMenu synthesisMenu = null;
@@ -796,7 +794,7 @@ public class PetBoxWindow : UiPanelControl
 						UnityEngine.Object.Destroy(synthesisMenu.gameObject);
 						UnityEngine.Object.Destroy(base.gameObject);
 					}
-				}, list2, m_SelectPetData.Value);
+				}, candidates, m_SelectPetData.Value);
 			}
 			else
 			{
