@@ -262,7 +262,7 @@ public class PetFoodChooseMenu : UiPanelControl
         InventoryListResponsePacket.Bag[] garageItems = { };
         // garageItems starts empty, so if the callback never assigns it, the filter loop runs zero
         // times and the garage shows nothing.
-        yield return CommonApi.ListupGarageStart((obj, cap) => { garageItems = obj; });
+        yield return CommonApi.ListupGarageStart((bags, cap) => { garageItems = bags; });
         // Item numbers this pet can eat. Only garage items are filtered by it; the bag list given
         // to Init is taken as already limited to food.
         var foodItemList =

@@ -190,11 +190,11 @@ public class PetGiftWindow : UiPanelControl {
 	/// バークリック処理
 	/// </summary>
 	/// <param name="obj">バー</param>
-	private void ClickBar(GameObject obj){
-		if(obj == null){
+	private void ClickBar(GameObject barObject){
+		if(barObject == null){
 			return;
 		}
-		PetBar bar = obj.GetComponent<PetBar>();
+		PetBar bar = barObject.GetComponent<PetBar>();
 		if(bar == null){
 			return;
 		}
@@ -259,9 +259,9 @@ public class PetGiftWindow : UiPanelControl {
 		// The callback removes the connect dialog and always ends in an OK popup. Closing that
 		// popup reports Cancel and destroys this window whether the claim succeeded or failed;
 		// only the message differs.
-		yield return CommonApi.PetDrawFromSpecialEventStart((arg1) => {
+		yield return CommonApi.PetDrawFromSpecialEventStart((result) => {
 			CommonUtilBase.DeleteConnectDialog();
-			if (arg1 == ServerApiResult.Success) {
+			if (result == ServerApiResult.Success) {
 				OkWindowExec.Create(
 					(res) => {
 						m_Result(GameConstants.WindowResult.Cancel);

@@ -62,11 +62,11 @@ public class PetSellConfirmMenu : UiPanelControl {
 	/// </summary>
 	public static PetSellConfirmMenu Create(Action<GameConstants.WindowResult>
 		callBack, List<PetData> sellList) {
-		PetSellConfirmMenu obj = 
+		PetSellConfirmMenu menu = 
 			CommonApi.CreateUi(GameConstants.UI_ROOT_PATH, "ui/PetWindow/PetSellConfirmMenu")
 			.GetComponent<PetSellConfirmMenu>();
-		obj.Init(callBack, sellList);
-		return obj;
+		menu.Init(callBack, sellList);
+		return menu;
 		
 	}
 	
