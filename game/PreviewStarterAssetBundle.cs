@@ -115,10 +115,10 @@ public class PreviewStarterAssetBundle : IPreviewStarter
 		// アセットロード完了までタスク停止
 		Object prefab = null;
 		yield return AssetBundleManager.LoadResourceStart(
-			(string arg1, Object arg2) =>
+			(string error, Object loaded) =>
 			{
 				//　アセット変数へのセット
-				prefab = arg2;
+				prefab = loaded;
 
 				//　ViewerPrefabが存在しない場合は、処理をしない
 				if(viewer == null)
