@@ -89,11 +89,11 @@ public class PvStartTimer : MonoBehaviour
 	private IEnumerator GetTime()
 	{
 		int time = -1;
-		yield return CommonApi.PvpGetRoomDetailStart(delegate(PvpRoomDetailInfo? obj)
+		yield return CommonApi.PvpGetRoomDetailStart(delegate(PvpRoomDetailInfo? detail)
 		{
-			if (obj != null)
+			if (detail != null)
 			{
-				time = obj.Value.waitTime_sec;
+				time = detail.Value.waitTime_sec;
 			}
 		}, this.m_RoomID);
 		// -1 means no room detail was returned, and the timer destroys itself.
@@ -111,18 +111,18 @@ public class PvStartTimer : MonoBehaviour
 	private IEnumerator CheckRoomInfo()
 	{
 		int time = 0;
-		yield return CommonApi.PvpGetRoomDetailStart(delegate(PvpRoomDetailInfo? obj)
+		yield return CommonApi.PvpGetRoomDetailStart(delegate(PvpRoomDetailInfo? detail)
 		{
-			if (obj != null)
+			if (detail != null)
 			{
-				time = obj.Value.waitTime_sec;
+				time = detail.Value.waitTime_sec;
 			}
 		}, this.m_RoomID);
 		yield return new WaitForSeconds(5f + (float)time);
 		bool isExist = false;
-		yield return CommonApi.PvpListRoomStart(delegate(long arg1, PvpRoomInfo[] arg2)
+		yield return CommonApi.PvpListRoomStart(delegate(long reserveMapUid, PvpRoomInfo[] rooms)
 		{
-			foreach (PvpRoomInfo pvpRoomInfo in arg2)
+			foreach (PvpRoomInfo pvpRoomInfo in rooms)
 			{
 				if (pvpRoomInfo.room_uid == this.m_RoomID)
 				{
