@@ -39,7 +39,7 @@ public class JobSkillSelectPanel : MonoBehaviour
 		GameObject prefab = Resources.Load<GameObject>(kBarResourcePath);
 		foreach (SkillTreeNodeElement skill in skills)
 		{
-			GameObject obj = (GameObject)Instantiate(prefab);
+			GameObject obj = Instantiate(prefab);
 			obj.transform.parent = m_Grid.transform;
 			obj.transform.localScale = Vector3.one;
 			JobChangeSkillIconBar bar = obj.GetComponent<JobChangeSkillIconBar>();

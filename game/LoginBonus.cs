@@ -224,7 +224,7 @@ public class LoginBonus : UiPanelControl {
 		m_BarPageCtrl.NowPage = _page;
 
 		// 2周目以降の表示日数オフセット
-		int addFinalDay = m_Is2ndCycle ? (int)Mathf.FloorToInt((float)((m_RawTotalLoginGainCnt-1) / LoginBonusUtil.GetFinalDay())) : 0;
+		int addFinalDay = m_Is2ndCycle ? Mathf.FloorToInt((float)((m_RawTotalLoginGainCnt-1) / LoginBonusUtil.GetFinalDay())) : 0;
 
 		for( int i = 0; i < m_Chips.Length; i++ ) {
 

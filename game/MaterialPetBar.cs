@@ -73,7 +73,7 @@ public class MaterialPetBar : MonoBehaviour
                 // and thousands separators. For example, material_exp 100, st_exp 50 and total_exp
                 // 250 give 100 + 300/3 = "200 Exp". When no level row is found, only material_exp
                 // is shown.
-                m_ExpLabel.text = string.Format("{0:#,0} Exp", m_Element.material_exp + ((int)(retExp / 3)));
+                m_ExpLabel.text = string.Format("{0:#,0} Exp", m_Element.material_exp + (retExp / 3));
 
                 int iconIndex = ItemData.CalcRankIconIndex(m_Element.rank);
                 // The number of stars shown is the rank minus the ranks covered by earlier icon

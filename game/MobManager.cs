@@ -104,7 +104,7 @@ public class MobManager : MonoBehaviour, IEnumerable<FieldPlayerController>
         {
             originFieldPlayer = CreatePrototype();
         }
-        GameObject go = Instantiate(originFieldPlayer) as GameObject;
+        GameObject go = Instantiate(originFieldPlayer);
         go.name = "Mob" + seatId;
         go.SetActive(true);
 

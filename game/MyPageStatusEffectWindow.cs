@@ -605,7 +605,7 @@ public class MyPageStatusEffectWindow : UiPanelControl
                         // Remaining seconds until the course ends. For example, an end two hours
                         // after server time gives 7200, and an end date in the past gives a
                         // negative value.
-                        int buffoCourseTime = ( int )(( DateTime )( _courseInfo.TimeLimit_Normal300 ) - nowTime).TotalSeconds;
+                        int buffoCourseTime = ( int )(_courseInfo.TimeLimit_Normal300 - nowTime).TotalSeconds;
                         
                         // The packet's remaining time is time_abs_end - time_abs_use. The override
                         // happens only when the course info gives more time. For example, 5000 -
@@ -637,7 +637,7 @@ public class MyPageStatusEffectWindow : UiPanelControl
                     course500.id = buffIdCourse500;
                     if ( _courseInfo.TimeLimit_Normal500 != null )
                     {
-                        int buffoCourseTime = ( int )(( DateTime )( _courseInfo.TimeLimit_Normal500 ) - nowTime).TotalSeconds;
+                        int buffoCourseTime = ( int )(_courseInfo.TimeLimit_Normal500 - nowTime).TotalSeconds;
                         if ( 
                             // ボーナス時間が現在の残り時間よりも増えている場合に対応するため
                             buffoCourseTime > ( course500.time_abs_end - course500.time_abs_use )
@@ -660,7 +660,7 @@ public class MyPageStatusEffectWindow : UiPanelControl
                     course700.id = buffIdCourse700;
                     if ( _courseInfo.TimeLimit_Normal700 != null )
                     {
-                        int buffoCourseTime = ( int )(( DateTime )( _courseInfo.TimeLimit_Normal700 ) - nowTime).TotalSeconds;
+                        int buffoCourseTime = ( int )(_courseInfo.TimeLimit_Normal700 - nowTime).TotalSeconds;
                         if ( 
                             // ボーナス時間が現在の残り時間よりも増えている場合に対応するため
                             buffoCourseTime > ( course700.time_abs_end - course700.time_abs_use )

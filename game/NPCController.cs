@@ -77,7 +77,7 @@ public class NPCController : FieldPlayerController
         {
             return;
         }
-        m_EffectObj = Instantiate(prefab) as GameObject;
+        m_EffectObj = Instantiate(prefab);
         m_EffectObj.transform.SetParent(transform, false);
     }
 

@@ -60,7 +60,7 @@ public class NameInputWindow : UiPanelControl
     private bool m_okResultValue = true;
 
     public static NameInputWindow Create (bool defaultOkValue = true) {
-        var uiGO = (GameObject)CommonApiBase.CreateUi("UI Root (2D)", "ui/CharacterCreateWindow/NameInputWindow");
+        var uiGO = CommonApiBase.CreateUi("UI Root (2D)", "ui/CharacterCreateWindow/NameInputWindow");
         var script = uiGO.GetComponent<NameInputWindow>();
         script.m_okResultValue = defaultOkValue;
         return script;

@@ -158,7 +158,7 @@ public class NotifyLoginTotalWindow : UiPanelControl {
 
 			// Wraps the book day back into one cycle. For example, with a final day of 28, day 28
 			// gives 0, which maps back to 28.
-			int day = (int)bookLoginDay % totalFinalDay;
+			int day = bookLoginDay % totalFinalDay;
 			if (day == 0)
 			{
 				day = totalFinalDay;

@@ -323,7 +323,7 @@ public class OPCManager : MonoBehaviour, IEnumerable<FieldPlayerController>
     /// <param name="opcObj"></param>
     public void Remove(FieldPlayerController opcObj)
     {
-        FieldPlayerController fpc = opcObj as FieldPlayerController;
+        FieldPlayerController fpc = opcObj;
         RemoveAvatarInfoTemp(fpc.seatId);
 
         opcList.Remove(opcObj);

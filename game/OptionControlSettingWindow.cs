@@ -371,7 +371,7 @@ public class OptionControlSettingWindow : UiPanelControl
 	{
 		// スリープ設定をオン/オフ
 		this.m_Setting.isSleepStop = !this.m_Setting.isSleepStop;
-		UnityEngine.Screen.sleepTimeout = this.m_Setting.isSleepStop ? (int)UnityEngine.SleepTimeout.NeverSleep : (int)UnityEngine.SleepTimeout.SystemSetting;
+		UnityEngine.Screen.sleepTimeout = this.m_Setting.isSleepStop ? UnityEngine.SleepTimeout.NeverSleep : UnityEngine.SleepTimeout.SystemSetting;
 
 		m_SleepEnableButtonLabel.text = StringTable.GetStringTable(this.m_Setting.isSleepStop ? StringTable.TableData.MTBL_OPTION_CONTROL_SLEEP_ON : StringTable.TableData.MTBL_OPTION_CONTROL_SLEEP_OFF);
 	}

@@ -140,7 +140,7 @@ public class OptionMiniMapSettingWindow : UiPanelControl
     /* ------------------------------------------------------------------------- */
     private void ClickMapScale()
     {
-        m_Setting.m_Scale = (int)(m_Setting.m_Scale + 1) % MAX_SCALE;
+        m_Setting.m_Scale = (m_Setting.m_Scale + 1) % MAX_SCALE;
         if (m_Setting.m_Scale == 0) {
             m_Setting.m_Scale = 1;
         }
@@ -154,7 +154,7 @@ public class OptionMiniMapSettingWindow : UiPanelControl
     /* ------------------------------------------------------------------------- */
     private void ClickDrawAlpha()
     {
-        m_Setting.m_DispAlpha = ((int)m_Setting.m_DispAlpha + 1) % MAX_ALPHA;
+        m_Setting.m_DispAlpha = (m_Setting.m_DispAlpha + 1) % MAX_ALPHA;
         if(m_Setting.m_DispAlpha == 0)
         {
             m_Setting.m_DispAlpha = 1;

@@ -155,7 +155,7 @@ public abstract class Packet
         if (t.IsEnum) t = Enum.GetUnderlyingType(t);
         if (t == typeof(bool)) w.Write((bool)v);
         else if (t == typeof(byte)) w.Write((byte)v);
-        else if (t == typeof(sbyte)) w.Write((sbyte)Convert.ToSByte(v));
+        else if (t == typeof(sbyte)) w.Write(Convert.ToSByte(v));
         else if (t == typeof(short)) w.Write(Convert.ToInt16(v));
         else if (t == typeof(ushort)) w.Write(Convert.ToUInt16(v));
         else if (t == typeof(int)) w.Write(Convert.ToInt32(v));

@@ -35,8 +35,8 @@ public class PadConfigConfirm : MonoBehaviour
 		//前に出す対象のオブジェクトの取得
 		explainText = transform.Find("explainLabel").GetComponent<UILabel>();
 		buttonName = transform.Find("buttonNameLabel").GetComponent<UILabel>();
-		curText = transform.Find("curTextLabel").GetComponent<UILabel>() as UILabel;
-		titleText = transform.Find("TitleLabel").GetComponent<UILabel>() as UILabel;
+		curText = transform.Find("curTextLabel").GetComponent<UILabel>();
+		titleText = transform.Find("TitleLabel").GetComponent<UILabel>();
 		
 		explainText.text = string.Empty;
 		buttonName.text = string.Empty;

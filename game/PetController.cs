@@ -70,7 +70,7 @@ public class PetController : MonoBehaviour
 			originPetObj.SetActive(false);
 			originPetCtrl.enabled = false;
 		}
-		GameObject petObj = UnityEngine.Object.Instantiate(originPetObj) as GameObject;
+		GameObject petObj = UnityEngine.Object.Instantiate(originPetObj);
 		petObj.name = "Pet" + owner.seatId;
 		PetController petCrtl = petObj.GetComponent<PetController>();
 		petObj.SetActive(true);

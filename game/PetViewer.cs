@@ -193,7 +193,7 @@ public class PetViewer : UiPanelControl
 			
 			PreviewSettingElement preview_element = GlobalResources.GLOBAL_RESOURCES.previewSettingData.Find( petsElement.preview_setting );
 			this.m_Camera.transform.localPosition = preview_element.camera_position;
-			this.DefalutViewpotSize = (float)preview_element.view_size * 0.01f;
+			this.DefalutViewpotSize = preview_element.view_size * 0.01f;
 			
 			this.m_ZoomInLimit = this.DefalutViewpotSize * PetViewer.ZOOMIN_COEFFICIENT;
 			this.m_ZoomOutLimit = this.DefalutViewpotSize * PetViewer.ZOOMOUT_COEFFICIENT;

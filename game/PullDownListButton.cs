@@ -65,7 +65,7 @@ public class PullDownListButton : UiPanelControl
 		GameObject prefab = Resources.Load<GameObject>(kBarResourcePath);
 		foreach (string label in labels)
 		{
-			GameObject bar = (GameObject)Instantiate(prefab);
+			GameObject bar = Instantiate(prefab);
 			bar.name = label;
 			bar.transform.parent = m_ListRoot.transform;
 			bar.transform.localScale = Vector3.one;
