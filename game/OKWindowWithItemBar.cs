@@ -77,8 +77,7 @@ public class OKWindowWithItemBar : UiPanelControl
     {
         // Returns the dialog unconfigured; texts, bar contents and modality are all left to the
         // caller.
-        OKWindowWithItemBar result = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/Common/OKWindowWithItemBar").GetComponent<OKWindowWithItemBar>();
-        return result;
+        return CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/Common/OKWindowWithItemBar").GetComponent<OKWindowWithItemBar>();
     }
 
     protected override void Awake()

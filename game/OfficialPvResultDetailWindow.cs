@@ -32,8 +32,7 @@ public class OfficialPvResultDetailWindow : UiPanelControl
     public static OfficialPvResultDetailWindow Create()
     {
         var prefab = CommonApiBase.CreateUi("UI Root (2D)", "ui/OfficialPvWindow/OfficialPvResultDetailWindow");
-        var self = prefab.GetComponent<OfficialPvResultDetailWindow>();
-        return self;
+        return prefab.GetComponent<OfficialPvResultDetailWindow>();
     }
 
     protected override void Awake()

@@ -195,8 +195,7 @@ public class PluginUtil {
 	public static string GetVersionName()
 	{
 		AndroidJavaClass _jc = new AndroidJavaClass ("com.garnorex.avabel.UnityAndroidUtil");
-		string app = _jc.CallStatic<string>("getVersionName");
-		return app;
+		return _jc.CallStatic<string>("getVersionName");
   }
 
   /// <summary>
@@ -205,8 +204,7 @@ public class PluginUtil {
   /// <returns>"1.0.2"</returns>
   public static string GetAppVersionName() {
     AndroidJavaClass _jc = new AndroidJavaClass("com.garnorex.avabel.UnityAndroidUtil");
-    string app = _jc.CallStatic<string>("getVersionName");
-    return app;
+    return _jc.CallStatic<string>("getVersionName");
   }
 
   /// <summary>

@@ -68,8 +68,7 @@ public class QuestFinishMenu : UiPanelControl
     public static QuestFinishMenu Create()
     {
         GameObject go = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/QuestWindow/QuestFinishWindow");
-        QuestFinishMenu ret = go.GetComponent<QuestFinishMenu>();
-        return ret;
+        return go.GetComponent<QuestFinishMenu>();
     }
     #endregion
 

@@ -67,8 +67,7 @@ namespace RecyclePoint
         public static GameObject Create()
         {
             // プレハブ読込
-            GameObject objRes = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/RecyclePoint/RecyclePointTopMenu");
-            return objRes;
+            return CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/RecyclePoint/RecyclePointTopMenu");
         }
 
         /// <summary>
