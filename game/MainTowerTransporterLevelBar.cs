@@ -32,16 +32,16 @@ public class MainTowerTransporterLevelBar : MonoBehaviour
 		set
 		{
 			isSelected = value;
-			UISlicedSprite component = m_Back.GetComponent<UISlicedSprite>();
+			UISlicedSprite backSprite = m_Back.GetComponent<UISlicedSprite>();
 			if (value)
 			{
-				component.spriteName = "windowFrameWhite";
-				component.color = m_SelectColor;
+				backSprite.spriteName = "windowFrameWhite";
+				backSprite.color = m_SelectColor;
 			}
 			else
 			{
-				component.spriteName = "windowFrameBlack";
-				component.color = Color.white;
+				backSprite.spriteName = "windowFrameBlack";
+				backSprite.color = Color.white;
 			}
 		}
 	}

@@ -44,7 +44,7 @@ public class NameInputWindow : UiPanelControl
     /// The default callback does nothing, so pressing a button before OnPushButtonFunc is set
     /// doesn't throw.
     /// </summary>
-    private Action<bool, string> m_onPushButton = (bool arg1, string arg2) =>
+    private Action<bool, string> m_onPushButton = (bool isOk, string inputText) =>
     {
         // do nothing
     };

@@ -80,15 +80,15 @@ public class OfficialPvInSessionWindow : UiPanelControl
     private void SetHelpBookElement()
     {
         // ヘルプブック紐づける
-        ContentInviteElement? component = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.OfficialPvInSessionWindow);
+        ContentInviteElement? inviteElement = GlobalResources.GLOBAL_RESOURCES.contentInviteData.Find(UiWindowNameEnum.OfficialPvInSessionWindow);
         // The button stays visible only when an invite entry exists, is enabled, and its
         // help_book_id resolves to a help book; a miss at any step leaves m_helpBookElement null.
-        if (component != null)
+        if (inviteElement != null)
         {
-            if (component.Value.isEnable)
+            if (inviteElement.Value.isEnable)
             {
                 // ヘルプブックを有効
-                m_helpBookElement = GlobalResources.GLOBAL_RESOURCES.helpBookData.find(component.Value.help_book_id);
+                m_helpBookElement = GlobalResources.GLOBAL_RESOURCES.helpBookData.find(inviteElement.Value.help_book_id);
             }
         }
         // ヘルプブックのエレメントが未設定ならボタン非表示

@@ -86,15 +86,15 @@ public class PetFoodUseConfirmMenu : UiPanelControl {
 	/// <returns>ペットエサ使用確認メニューのGameObject</returns>
 	public static PetFoodUseConfirmMenu Create(System.Action<GameConstants.WindowResult> callBack, PetFoodUseConfirmMenu.Mode mode, List<InventoryListResponsePacket.Bag> useItemList, PetData petData, int exp) {
 		GameObject obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/PetWindow/PetFoodUseConfirmMenu");
-		PetFoodUseConfirmMenu component = obj.GetComponent<PetFoodUseConfirmMenu>();
-		component.CallBack = callBack;
-		component.MenuMode = mode;
-		component.m_UseItemList = useItemList;
+		PetFoodUseConfirmMenu menu = obj.GetComponent<PetFoodUseConfirmMenu>();
+		menu.CallBack = callBack;
+		menu.MenuMode = mode;
+		menu.m_UseItemList = useItemList;
 		// Init must follow the assignments above, because SetText branches on MenuMode and
 		// CreateList iterates m_UseItemList.
-		component.Init(petData, exp);
+		menu.Init(petData, exp);
 
-		return component;
+		return menu;
 	}
 
 	/// <summary>
