@@ -62,7 +62,7 @@ public class PvStartTimer : MonoBehaviour
 				InformTextWindow.ShowText(this.m_TextDict[0], true);
 				this.m_isMsg = true;
 			}
-			if (10f <= this.m_GetTimeCnt)
+			if (ADJUST_TIME <= this.m_GetTimeCnt)
 			{
 				base.StartCoroutine(this.GetTime());
 				this.m_GetTimeCnt = 0f;
