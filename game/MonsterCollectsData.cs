@@ -4,5 +4,5 @@ using System.Linq;
 
 public class MonsterCollectsData : DatTable<MonsterCollectsElement>
 {
-    public MonsterCollectsElement find(int a0) { return FindRow(a0); }
+    public MonsterCollectsElement find(int monster_no) { return FindRow(monster_no); }
 }

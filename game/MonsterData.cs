@@ -4,5 +4,5 @@ using System.Linq;
 
 public class MonsterData : DatTable<Monster>
 {
-    public Monster find(int a0) { return Array.Find(elements, m => m.monster_no == a0); }
+    public Monster find(int monster_no) { return Array.Find(elements, m => m.monster_no == monster_no); }
 }

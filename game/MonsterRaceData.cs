@@ -4,5 +4,5 @@ using System.Linq;
 
 public class MonsterRaceData : DatTable<MonsterRaceElement>
 {
-    public MonsterRaceElement find(byte a0) { return FindRow(a0); }
+    public MonsterRaceElement find(byte race_id) { return FindRow(race_id); }
 }

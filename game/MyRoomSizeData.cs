@@ -4,5 +4,5 @@ using System.Linq;
 
 public class MyRoomSizeData : DatTable<MyRoomSizeElement>
 {
-    public MyRoomSizeElement Find(int a0) { return FindRow(a0); }
+    public MyRoomSizeElement Find(int size_id) { return FindRow(size_id); }
 }

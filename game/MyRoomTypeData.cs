@@ -4,5 +4,5 @@ using System.Linq;
 
 public class MyRoomTypeData : DatTable<MyRoomTypeElement>
 {
-    public MyRoomTypeElement Find(int a0) { return FindRow(a0); }
+    public MyRoomTypeElement Find(int room_id) { return FindRow(room_id); }
 }

@@ -4,5 +4,5 @@ using System.Linq;
 
 public class NPCData : DatTable<NPCElement>
 {
-    public NPCElement find(int a0) { return FindRow(a0); }
+    public NPCElement find(int npc_no) { return FindRow(npc_no); }
 }

@@ -4,7 +4,7 @@ using System.Linq;
 
 public class OfficialPvData : DatTable<OfficialPvElement>
 {
-    public OfficialPvElement find(int a0) { return FindRow(a0); }
+    public OfficialPvElement find(int tournament_no) { return FindRow(tournament_no); }
     /// <summary>The tournaments running at a time whose entries one of the shops takes.</summary>
     public OfficialPvElement[] GetTournamentsBeingHeld(DateTime now, int[] shopNos)
     {

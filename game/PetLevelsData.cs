@@ -4,5 +4,5 @@ using System.Linq;
 
 public class PetLevelsData : DatTable<PetLevelsElement>
 {
-    public PetLevelsElement find(object a0, short a1) { return FindRow(a0, a1); }
+    public PetLevelsElement find(object exp_table_no, short level) { return FindRow(exp_table_no, level); }
 }

@@ -5,6 +5,6 @@ using System.Linq;
 public class PetsData : DatTable<PetsElement>
 {
     /// <summary>The pet a pet evolves into: the next pet number, one rank higher (null: it evolves no further).</summary>
-    public PetsElement FindNextRankPet(PetsElement a0) { return elements.FirstOrDefault(e => e.pet_no == a0.pet_no + 1 && e.rank == a0.rank + 1); }
-    public PetsElement find(int a0) { return FindRow(a0); }
+    public PetsElement FindNextRankPet(PetsElement pet) { return elements.FirstOrDefault(e => e.pet_no == pet.pet_no + 1 && e.rank == pet.rank + 1); }
+    public PetsElement find(int pet_no) { return FindRow(pet_no); }
 }

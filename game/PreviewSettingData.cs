@@ -4,5 +4,5 @@ using System.Linq;
 
 public class PreviewSettingData : DatTable<PreviewSettingElement>
 {
-    public PreviewSettingElement Find(object a0) { return FindRow(a0); }
+    public PreviewSettingElement Find(object preview_setting) { return FindRow(preview_setting); }
 }

@@ -4,5 +4,5 @@ using System.Linq;
 
 public class PvRuleData : DatTable<PvRuleElement>
 {
-    public List<PvRuleElement> findShopNoList(int a0) { return FindRows(a0); }
+    public List<PvRuleElement> findShopNoList(int shop_no) { return FindRows(shop_no); }
 }

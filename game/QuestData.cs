@@ -4,5 +4,5 @@ using System.Linq;
 
 public class QuestData : DatTable<QuestElement>
 {
-    public QuestElement find(int a0) { return FindRow(a0); }
+    public QuestElement find(int quest_id) { return FindRow(quest_id); }
 }

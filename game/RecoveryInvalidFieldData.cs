@@ -4,5 +4,5 @@ using System.Linq;
 
 public class RecoveryInvalidFieldData : DatTable<RecoveryInvalidFieldElement>
 {
-    public RecoveryInvalidFieldElement find(int a0) { return FindRow(a0); }
+    public RecoveryInvalidFieldElement find(int field_no) { return FindRow(field_no); }
 }
