@@ -465,8 +465,7 @@ public class PvRoomWindowManager : MonoBehaviour
 	/// </summary>
 	public void TimeManagerCreate(int time, long id)
 	{
-		UnityEngine.Object original = Resources.Load("ui/PvRoomCreate/PvStartTimer");
-		UnityEngine.Object.Instantiate(original);
+		UnityEngine.Object.Instantiate(Resources.Load("ui/PvRoomCreate/PvStartTimer"));
 		PvStartTimer.inst.Init(time, id);
 	}
 
