@@ -294,9 +294,9 @@ public class ShopBoxWindow : UiPanelControl
 		{
 			item.Clear();
 		}
-		yield return CommonApi.GetInventoryItemListStart(delegate(InventoryListResponsePacket obj)
+		yield return CommonApi.GetInventoryItemListStart(delegate(InventoryListResponsePacket inventory)
 		{
-			m_Detail.Bags = obj.inBag;
+			m_Detail.Bags = inventory.inBag;
 		});
 		MailInfo[] mailInfos = new MailInfo[0];
 		yield return CommonApi.MailLoadListStart(delegate(MailInfo[] dst, bool isRestExist)
@@ -337,21 +337,21 @@ public class ShopBoxWindow : UiPanelControl
 		{
 			// Newest first: a later timestamp sorts earlier, and equal timestamps put the higher
 			// mail id first.
-			newArrivals.Sort((ShopBoxItemInfo obj1, ShopBoxItemInfo obj2) => (obj1.timeStamp < obj2.timeStamp) ? 1 : ((obj1.timeStamp == obj2.timeStamp) ? ((obj1.mail_id < obj2.mail_id) ? 1 : ((obj1.mail_id <= obj2.mail_id) ? 0 : (-1))) : (-1)));
+			newArrivals.Sort((ShopBoxItemInfo first, ShopBoxItemInfo second) => (first.timeStamp < second.timeStamp) ? 1 : ((first.timeStamp == second.timeStamp) ? ((first.mail_id < second.mail_id) ? 1 : ((first.mail_id <= second.mail_id) ? 0 : (-1))) : (-1)));
 			if (m_useNewFilterSort)
 			{
-				int num = 1;
+				int arrivalIndex = 1;
 				for (int i = 0; i < newArrivals.Count; i++)
 				{
 					ShopBoxItemInfo value = newArrivals[i];
-					value.index = num;
+					value.index = arrivalIndex;
 					newArrivals[i] = value;
-					num++;
+					arrivalIndex++;
 				}
 			}
-			foreach (ShopBoxItemInfo item2 in newArrivals)
+			foreach (ShopBoxItemInfo newArrival in newArrivals)
 			{
-				ListCategory(item2);
+				ListCategory(newArrival);
 			}
 		}
 		isUpdatingInfo = false;
@@ -447,42 +447,42 @@ public class ShopBoxWindow : UiPanelControl
 		{
 			m_Detail.gameObject.SetActive(true);
 		}
-		int num = (m_BarPageCtrl.NowPage - 1) * MAX_BAR_COUNT;
-		bool flag = false;
-		bool detailVisible = false;
+		int pageStart = (m_BarPageCtrl.NowPage - 1) * MAX_BAR_COUNT;
+		bool selectionOnPage = false;
+		bool detailHidden = false;
 		for (int i = 0; i < MAX_BAR_COUNT; i++)
 		{
-			int num2 = num + i;
-			if (num2 < list.Count)
+			int listIndex = pageStart + i;
+			if (listIndex < list.Count)
 			{
 				m_BarList[i].gameObject.SetActive(true);
-				m_BarList[i].ShopItemInfo = list[num2];
+				m_BarList[i].ShopItemInfo = list[listIndex];
 				// With nothing selected the first filled bar is clicked, which sets the selection,
 				// so later bars fail the id check and are drawn unselected. A selected entry found
 				// on this page is clicked again to refresh the detail panel.
-				if (!m_SelectItemInfo.HasValue || m_SelectItemInfo.Value.id == list[num2].id)
+				if (!m_SelectItemInfo.HasValue || m_SelectItemInfo.Value.id == list[listIndex].id)
 				{
 					ClickBar(m_BarList[i].gameObject);
-					flag = true;
+					selectionOnPage = true;
 				}
 				else
 				{
 					m_BarList[i].ChangeColor(false);
 				}
 			}
-			else if (num2 == 0)
+			else if (listIndex == 0)
 			{
 				m_BarList[i].gameObject.SetActive(true);
 				m_BarList[i].SetOffMode();
 				m_Detail.gameObject.SetActive(false);
-				detailVisible = true;
+				detailHidden = true;
 			}
 			else
 			{
 				m_BarList[i].gameObject.SetActive(false);
 			}
 		}
-		bool flag2 = false;
+		bool showNotice = false;
 		// The notice bar shows on the last page when the ALL list holds more than the paging cap
 		// or the server reported more mail; it uses the ALL count whatever category is shown.
 		if (m_BarPageCtrl.NowPage == m_BarPageCtrl.MaxPage)
@@ -490,14 +490,14 @@ public class ShopBoxWindow : UiPanelControl
 			int count = m_ItemDic[ItemKind.ALL].Count;
 			if (count > MAX_BAR_COUNT * MAX_PAGE_COUNT)
 			{
-				flag2 = true;
+				showNotice = true;
 			}
 			else if (MAX_BAR_COUNT * MAX_PAGE_COUNT >= count && m_isRestExist)
 			{
-				flag2 = true;
+				showNotice = true;
 			}
 		}
-		if (flag2)
+		if (showNotice)
 		{
 			m_BarList[MAX_BAR_COUNT].gameObject.SetActive(true);
 		}
@@ -507,34 +507,34 @@ public class ShopBoxWindow : UiPanelControl
 		}
 		// If the selected entry is not on this page, the first bar takes the selection; ClickBar
 		// ignores it when it is in off mode.
-		if (m_SelectItemInfo.HasValue && !flag && m_BarList[0].gameObject.activeInHierarchy)
+		if (m_SelectItemInfo.HasValue && !selectionOnPage && m_BarList[0].gameObject.activeInHierarchy)
 		{
 			ClickBar(m_BarList[0].gameObject);
 		}
 		m_ScrollBarPanel.ScrollReset();
-		// The flag is true only when the detail panel was hidden for an empty list.
-		update_button_link(detailVisible);
+		// True only when the detail panel was hidden for an empty list.
+		update_button_link(detailHidden);
 	}
 
 	/// <summary>
 	/// Ignores null objects, objects without a bar and off-mode bars; otherwise moves the highlight
 	/// to this bar, stores it as the selection and shows it in the detail panel.
 	/// </summary>
-	private void ClickBar(GameObject obj)
+	private void ClickBar(GameObject barObject)
 	{
-		if (!(obj == null))
+		if (!(barObject == null))
 		{
-			ShopBoxItemBar component = obj.GetComponent<ShopBoxItemBar>();
-			if (!(component == null) && !component.IsOffMode)
+			ShopBoxItemBar bar = barObject.GetComponent<ShopBoxItemBar>();
+			if (!(bar == null) && !bar.IsOffMode)
 			{
-				ShopBoxItemInfo shopItemInfo = component.ShopItemInfo;
+				ShopBoxItemInfo shopItemInfo = bar.ShopItemInfo;
 				if (m_SelectBar != null)
 				{
 					m_SelectBar.ChangeColor(false);
 				}
-				component.ChangeColor(true);
+				bar.ChangeColor(true);
 				m_SelectItemInfo = shopItemInfo;
-				m_SelectBar = component;
+				m_SelectBar = bar;
 				m_Detail.SetInfo(shopItemInfo);
 			}
 		}
@@ -583,9 +583,9 @@ public class ShopBoxWindow : UiPanelControl
 		}
 		SortFilterUtil.ExecFilterSort(ref list, m_sortFilterSettings);
 		m_filteredList.Clear();
-		foreach (SortFilterUtil.SortItemInfo item2 in list)
+		foreach (SortFilterUtil.SortItemInfo sortItem in list)
 		{
-			ShopBoxItemInfo? shopBoxItemInfo = item2.metaData as ShopBoxItemInfo?;
+			ShopBoxItemInfo? shopBoxItemInfo = sortItem.metaData as ShopBoxItemInfo?;
 			if (shopBoxItemInfo.HasValue)
 			{
 				m_filteredList.Add(shopBoxItemInfo.Value);
@@ -702,15 +702,15 @@ public class ShopBoxWindow : UiPanelControl
 		// by default and the rest rely on explicit links.
 		m_FocusCom.defaultMoveIgnoreCond = delegate(GameObject _selobj)
 		{
-			int num = focusList.IndexOf(_selobj);
-			return num < bar_list_count_start || bar_list_count_end <= num;
+			int focusIndex = focusList.IndexOf(_selobj);
+			return focusIndex < bar_list_count_start || bar_list_count_end <= focusIndex;
 		};
 		m_FocusCom.onSubmitKeyAction = delegate(GameObject _submit_obj)
 		{
-			int num = focusList.IndexOf(_submit_obj);
+			int focusIndex = focusList.IndexOf(_submit_obj);
 			// Submitting on a bar, except the last pool slot (the notice bar), moves focus to the
 			// claim button when that button is active.
-			if (null != _submit_obj && bar_list_count_start <= num && num < bar_list_count_end - 1 && null != receipt_button && receipt_button.activeInHierarchy)
+			if (null != _submit_obj && bar_list_count_start <= focusIndex && focusIndex < bar_list_count_end - 1 && null != receipt_button && receipt_button.activeInHierarchy)
 			{
 				m_FocusCom.SelectObjectWithCheck(receipt_button);
 			}
@@ -726,52 +726,52 @@ public class ShopBoxWindow : UiPanelControl
 	private void update_button_link(bool _b_dis_detail)
 	{
 		m_FocusCom.ResetItemLinkElem();
-		GameObject gameObject = null;
-		GameObject gameObject2 = null;
+		GameObject firstBar = null;
+		GameObject lastBar = null;
 		foreach (ShopBoxItemBar barList in m_BarList)
 		{
 			if (!(null == barList) && !(null == barList.gameObject) && barList.gameObject.activeInHierarchy)
 			{
-				if (null == gameObject)
+				if (null == firstBar)
 				{
-					gameObject = (gameObject2 = barList.gameObject);
+					firstBar = (lastBar = barList.gameObject);
 				}
 				else
 				{
-					gameObject2 = barList.gameObject;
+					lastBar = barList.gameObject;
 				}
 			}
 		}
-		GameObject gameObject3 = m_CloseButtonLabel.transform.parent.gameObject;
+		GameObject closeButton = m_CloseButtonLabel.transform.parent.gameObject;
 		// The claim button is taken as the last focus object of the detail panel; detailList[1] to
 		// [3] are its other buttons.
 		receipt_button = detailList[detailList.Count - 1];
-		m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(pageCtrlList[0], gameObject2, gameObject3, pageCtrlList[1], null));
-		m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(pageCtrlList[1], gameObject2, gameObject3, pageCtrlList[2], pageCtrlList[0]));
-		m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(pageCtrlList[2], gameObject, gameObject3, null, pageCtrlList[1]));
-		m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(gameObject3, pageCtrlList[0], focusList[0], receipt_button, null));
-		m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(focusList[0], gameObject3, gameObject, receipt_button, null));
-		if (gameObject2 == gameObject)
+		m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(pageCtrlList[0], lastBar, closeButton, pageCtrlList[1], null));
+		m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(pageCtrlList[1], lastBar, closeButton, pageCtrlList[2], pageCtrlList[0]));
+		m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(pageCtrlList[2], firstBar, closeButton, null, pageCtrlList[1]));
+		m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(closeButton, pageCtrlList[0], focusList[0], receipt_button, null));
+		m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(focusList[0], closeButton, firstBar, receipt_button, null));
+		if (lastBar == firstBar)
 		{
-			m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(gameObject, focusList[0], pageCtrlList[0], null, null));
+			m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(firstBar, focusList[0], pageCtrlList[0], null, null));
 		}
 		else
 		{
-			m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(gameObject, focusList[0], null, null, null));
-			m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(gameObject2, null, pageCtrlList[0], null, null));
+			m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(firstBar, focusList[0], null, null, null));
+			m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(lastBar, null, pageCtrlList[0], null, null));
 		}
-		GameObject gameObject4 = detailList[1];
-		GameObject gameObject5 = detailList[2];
-		GameObject gameObject6 = detailList[3];
+		GameObject countUpArrow = detailList[1];
+		GameObject countInput = detailList[2];
+		GameObject countDownArrow = detailList[3];
 		if (null != receipt_button && receipt_button.activeInHierarchy)
 		{
-			m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(receipt_button, gameObject5, null, null, gameObject3));
+			m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(receipt_button, countInput, null, null, closeButton));
 		}
-		if (null != gameObject4)
+		if (null != countUpArrow)
 		{
-			m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(gameObject4, null, receipt_button, gameObject5, null));
-			m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(gameObject5, null, receipt_button, gameObject6, gameObject4));
-			m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(gameObject6, null, receipt_button, null, gameObject5));
+			m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(countUpArrow, null, receipt_button, countInput, null));
+			m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(countInput, null, receipt_button, countDownArrow, countUpArrow));
+			m_FocusCom.AddItemLinkElem(new UIFocusableItemLinkElem(countDownArrow, null, receipt_button, null, countInput));
 		}
 		else if (_b_dis_detail)
 		{
