@@ -305,8 +305,7 @@ public class ShopBoxWindow : UiPanelControl
 			m_isRestExist = isRestExist;
 		}, MailGroup.GIFT);
 		List<ShopBoxItemInfo> newArrivals = new List<ShopBoxItemInfo>();
-		MailInfo[] array = mailInfos;
-		foreach (MailInfo mailInfo in array)
+		foreach (MailInfo mailInfo in mailInfos)
 		{
 			// Mails with no attached item or a zero count are skipped, as are item numbers not
 			// found in the item table.
