@@ -222,9 +222,9 @@ namespace ShopLineup {
 			int elementCount = prizes.Length;
 			if (barCount < elementCount) {
 				for (int index = 0; index < elementCount - barCount; index ++) {
-					var obj	= Instantiate(protoItemBar);
-					obj.transform.SetParent(itemBarParent.transform, false);
-					itemBarList.Add(obj);
+					var itemBar	= Instantiate(protoItemBar);
+					itemBar.transform.SetParent(itemBarParent.transform, false);
+					itemBarList.Add(itemBar);
 				}
 			}
 			else if (barCount > elementCount) {
