@@ -112,18 +112,18 @@ public class WvWObjectAddStatus2Request : RequestPacket<WvWObjectAddStatus2Respo
     public override PacketType packetType { get { return PacketType.WVW_OBJECT_ADD_STATUS2; } }
     public int wvw_ctrl_object_id;
     public int add_crystal;
-    public int arg2;
+    public int level;
     public bool arg3;
 
     private WvWObjectAddStatus2Request()
     {
     }
 
-    public WvWObjectAddStatus2Request(int wvw_ctrl_object_id, int add_crystal, int arg2, bool arg3)
+    public WvWObjectAddStatus2Request(int wvw_ctrl_object_id, int add_crystal, int level, bool arg3)
     {
         this.wvw_ctrl_object_id = wvw_ctrl_object_id;
         this.add_crystal = add_crystal;
-        this.arg2 = arg2;
+        this.level = level;
         this.arg3 = arg3;
     }
 }
@@ -222,17 +222,17 @@ public class WvWSpecialSummonRequest : RequestPacket<WvWSpecialSummonResponse>
     public override PacketType packetType { get { return PacketType.WVW_SPECIAL_SUMMON; } }
     public int wvw_ctrl_object_id;
     public int add_crystal;
-    public int arg2;
+    public int level;
 
     private WvWSpecialSummonRequest()
     {
     }
 
-    public WvWSpecialSummonRequest(int wvw_ctrl_object_id, int add_crystal, int arg2)
+    public WvWSpecialSummonRequest(int wvw_ctrl_object_id, int add_crystal, int level)
     {
         this.wvw_ctrl_object_id = wvw_ctrl_object_id;
         this.add_crystal = add_crystal;
-        this.arg2 = arg2;
+        this.level = level;
     }
 }
 
