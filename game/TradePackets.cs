@@ -34,16 +34,16 @@ public class TradeExchangeRequest : RequestPacket<TradeExchangeResponse>
 {
     public override PacketType packetType { get { return PacketType.TRADE_EXCHANGE; } }
     public long display_no;
-    public long arg1;
+    public long exchange_display_no;
 
     private TradeExchangeRequest()
     {
     }
 
-    public TradeExchangeRequest(long display_no, long arg1)
+    public TradeExchangeRequest(long display_no, long exchange_display_no)
     {
         this.display_no = display_no;
-        this.arg1 = arg1;
+        this.exchange_display_no = exchange_display_no;
     }
 }
 

@@ -77,13 +77,13 @@ partial class GameState
         answers.Add(response);
         var offer = tradeOffers.Find(o => o.no == request.display_no);
         if (offer == null) return;
-        if (request.arg1 == request.display_no)
+        if (request.exchange_display_no == request.display_no)
         {
             if (offer.ownerNo != me && offer.pairNo == 0 && !offer.ended) offer.pairNo = offer.no;
             response.result = ServerApiResult.SUCCESS;
             return;
         }
-        var partner = tradeOffers.Find(o => o.no == request.arg1);
+        var partner = tradeOffers.Find(o => o.no == request.exchange_display_no);
         if (offer.ownerNo != me || offer.ended || partner == null || offer.pairNo != partner.no || partner.ended && !partner.agreed) return;
         offer.agreed = partner.agreed = true;
         response.result = ServerApiResult.SUCCESS;
