@@ -8,17 +8,17 @@ using UnityEngine;
 public class TutorialSpecialRequest : RequestPacket<TutorialSpecialResponsePacket>
 {
     public override PacketType packetType { get { return PacketType.TUTORIAL_SPECIAL; } }
-    public string arg0;
-    public string arg1;
+    public string command;
+    public string args;
 
     private TutorialSpecialRequest()
     {
     }
 
-    public TutorialSpecialRequest(string arg0, string arg1)
+    public TutorialSpecialRequest(string command, string args)
     {
-        this.arg0 = arg0;
-        this.arg1 = arg1;
+        this.command = command;
+        this.args = args;
     }
 }
 

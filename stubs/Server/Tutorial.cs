@@ -19,8 +19,8 @@ partial class GameState
 
     void On(Session session, TutorialSpecialRequest request, List<ResponsePacket> answers)
     {
-        var args = (request.arg1 ?? string.Empty).Split(' ');
-        var monster = request.arg0 == "PopMob" && session.character != null ? Table<MonsterData>().find(int.Parse(args[0], CultureInfo.InvariantCulture)) : null;
+        var args = (request.args ?? string.Empty).Split(' ');
+        var monster = request.command == "PopMob" && session.character != null ? Table<MonsterData>().find(int.Parse(args[0], CultureInfo.InvariantCulture)) : null;
         if (monster != null)
         {
             var mobs = MobsOf(session.character);
