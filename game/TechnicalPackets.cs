@@ -8,16 +8,16 @@ using UnityEngine;
 public class TechnicalBattleBestRankingListRequest : RequestPacket<TechnicalBattleBestRankingListResponsePacket>
 {
     public override PacketType packetType { get { return PacketType.TECHNICAL_BATTLE_BEST_RANKING_LIST; } }
-    public int arg0;
+    public int ranking_kind;
     public bool isLastWeek;
 
     private TechnicalBattleBestRankingListRequest()
     {
     }
 
-    public TechnicalBattleBestRankingListRequest(int arg0, bool isLastWeek)
+    public TechnicalBattleBestRankingListRequest(int ranking_kind, bool isLastWeek)
     {
-        this.arg0 = arg0;
+        this.ranking_kind = ranking_kind;
         this.isLastWeek = isLastWeek;
     }
 }
