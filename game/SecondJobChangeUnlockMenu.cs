@@ -213,16 +213,16 @@ public class SecondJobChangeUnlockMenu : UiPanelControl{
 
 		// Storage items are kept unless locked; equipped items are not checked here, since only
 		// the bag request below is filtered against equipment.
-		yield return CommonApi.ListupGarageStart((InventoryListResponsePacket.Bag[] arg1, int arg2) => {
-			foreach(InventoryListResponsePacket.Bag wkBag in arg1) {
+		yield return CommonApi.ListupGarageStart((InventoryListResponsePacket.Bag[] garageBags, int capacity) => {
+			foreach(InventoryListResponsePacket.Bag wkBag in garageBags) {
 				if(!wkBag.locked) {
 					m_MyItemList.Add(wkBag);
 				}
 			}
 		});
 
-		yield return CommonApi.GetInventoryItemListStart((InventoryListResponsePacket arg1) => {
-			foreach(var wkBag in arg1.inBag) {
+		yield return CommonApi.GetInventoryItemListStart((InventoryListResponsePacket inventory) => {
+			foreach(var wkBag in inventory.inBag) {
 				if(!CheckEquipItem(wkBag.itemUniqueNo) && !wkBag.locked) {
 					m_MyItemList.Add(wkBag);
 				}
@@ -234,8 +234,8 @@ public class SecondJobChangeUnlockMenu : UiPanelControl{
 	/// 仲間装備取得
 	/// </summary>
 	public IEnumerator GetEquipInfo() {
-		yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>((EquipListResponsePacket obj) => {
-			m_EquipItem = obj;
+		yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>((EquipListResponsePacket equipList) => {
+			m_EquipItem = equipList;
 		}, new EquipListRequestPacket());
 	}
 
@@ -362,12 +362,12 @@ public class SecondJobChangeUnlockMenu : UiPanelControl{
 		// takes the failure message path.
 		ServerApiResult result = ServerApiResult.OK;
 		if(isStone) {
-			yield return CommonApi.LiberationJobStoneStart(arg1 => {
-				result = arg1;
+			yield return CommonApi.LiberationJobStoneStart(unlockResult => {
+				result = unlockResult;
 			}, m_JobInfo.id);
 		} else {
-			yield return CommonApi.LiberationJobStart(arg1 => {
-				result = arg1;
+			yield return CommonApi.LiberationJobStart(unlockResult => {
+				result = unlockResult;
 			}, m_JobInfo.id);
 		}
 
@@ -497,8 +497,8 @@ public class SecondJobChangeUnlockMenu : UiPanelControl{
 		bool inBag = false;
 
 		// Any bag entry with a matching item number counts, whatever its stack size or lock state.
-		yield return CommonApi.GetInventoryItemListStart((InventoryListResponsePacket arg1) => {
-			foreach(var bag in arg1.inBag) {
+		yield return CommonApi.GetInventoryItemListStart((InventoryListResponsePacket inventory) => {
+			foreach(var bag in inventory.inBag) {
 				if(bag.itemNo == itemNo) {
 					inBag = true;
 					break;
@@ -536,10 +536,10 @@ public class SecondJobChangeUnlockMenu : UiPanelControl{
 		//通信前接続中ダイアログを表示
 		CommonUtilBase.CreateConnectDialog();
 		ServerApiResult result = ServerApiResult.OK;
-		int param1 = 0;
-		yield return CommonApi.JobChangeStart((ServerApiResult arg1, int arg2) => {
-			result = arg1;
-			param1 = arg2;
+		int takeOff = 0;
+		yield return CommonApi.JobChangeStart((ServerApiResult changeResult, int takeOffId) => {
+			result = changeResult;
+			takeOff = takeOffId;
 		}, m_JobInfo.id);
 
 		//通信完了後接続中ダイアログを終了

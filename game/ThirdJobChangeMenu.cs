@@ -165,8 +165,8 @@ public class ThirdJobChangeMenu : UiPanelControl
 		ThirdJobChangeMenuManager.Inst.ChangeSkillListMenu(m_NowSelectBar);
 	}
 
-	void ClickThirdJobChangeBar(GameObject obj){
-		ThirdJobChangeMenuBar bar = obj.GetComponent<ThirdJobChangeMenuBar>();
+	void ClickThirdJobChangeBar(GameObject barObject){
+		ThirdJobChangeMenuBar bar = barObject.GetComponent<ThirdJobChangeMenuBar>();
 		if(bar == m_NowSelectBar || bar.JobState == ThirdJobChangeMenuBar.ThirdJobState.Hide)
 			return;
 
@@ -316,9 +316,9 @@ public class ThirdJobChangeMenu : UiPanelControl
 		CommonUtilBase.CreateConnectDialog();
 		ServerApiResult res = ServerApiResult.ERROR;
 		int takeOff = 0;
-		yield return CommonApi.JobChangeStart(delegate(ServerApiResult arg1, int arg2) {
-			res = arg1;
-			takeOff = arg2;
+		yield return CommonApi.JobChangeStart(delegate(ServerApiResult changeResult, int takeOffId) {
+			res = changeResult;
+			takeOff = takeOffId;
 		}, m_NowSelectBar.JobInfo.id);
 		CommonUtilBase.DeleteConnectDialog();
 
@@ -365,14 +365,14 @@ public class ThirdJobChangeMenu : UiPanelControl
 	{
 		EquipListResponsePacket eqResPacket = null;
 		yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>
-			(delegate(EquipListResponsePacket obj)
+			(delegate(EquipListResponsePacket equipList)
 			 {
-				 eqResPacket = obj;
+				 eqResPacket = equipList;
 			 }
 			 , new EquipListRequestPacket());
 		InventoryListResponsePacket.Bag[] items = null;
-		yield return CommonApi.GetInventoryItemListStart(delegate(InventoryListResponsePacket arg1) {
-			items = arg1.inBag;
+		yield return CommonApi.GetInventoryItemListStart(delegate(InventoryListResponsePacket inventory) {
+			items = inventory.inBag;
 		});
 
 		yield return ThirdJobChangeMenuManager.Inst.StartCoroutine(AvatarUtil.SetAvatarTask(PlayerController.inst, eqResPacket, items ) );

@@ -350,11 +350,11 @@ public class ThirdJobChangeMenuManager : MonoBehaviour
     /// <returns></returns>
     public IEnumerator GetCharcterStatus()
     {
-        yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>((obj) =>
+        yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>((status) =>
         {
-            m_NowJobEXP = obj.inJobNowExp;
-            m_NowJobNo = obj.inJobNo;
-            m_NowLevel = obj.inBaseLv;
+            m_NowJobEXP = status.inJobNowExp;
+            m_NowJobNo = status.inJobNo;
+            m_NowLevel = status.inBaseLv;
         }, new ChrStatRequestPacket());
     }
 
@@ -366,9 +366,9 @@ public class ThirdJobChangeMenuManager : MonoBehaviour
     {
         m_JobStrageInfo.Clear();
         yield return CommonApi.GetJobStrageList(
-            (arg1) =>
+            (jobStrages) =>
             {
-                foreach (var j in arg1)
+                foreach (var j in jobStrages)
                 {
                     m_JobStrageInfo.Add(j);
                 }
@@ -392,9 +392,9 @@ public class ThirdJobChangeMenuManager : MonoBehaviour
     {
         m_LearningSkillList.Clear();
         yield return CommonApi.LerningSkillLoadListStart(
-            (arg1) =>
+            (learningSkills) =>
             {
-                foreach (var s in arg1)
+                foreach (var s in learningSkills)
                 {
                     m_LearningSkillList.Add(s);
                 }
@@ -407,9 +407,9 @@ public class ThirdJobChangeMenuManager : MonoBehaviour
     /// <returns></returns>
     public IEnumerator GetEquipInfo()
     {
-        yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>((obj) =>
+        yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>((equipList) =>
         {
-            m_EquipItem = obj;
+            m_EquipItem = equipList;
         }, new EquipListRequestPacket());
     }
 
@@ -423,9 +423,9 @@ public class ThirdJobChangeMenuManager : MonoBehaviour
 
         //宝物庫アイテム
         yield return CommonApi.ListupGarageStart(
-            (arg1, arg2) =>
+            (garageBags, capacity) =>
             {
-                foreach (var item in arg1)
+                foreach (var item in garageBags)
                 {
                     if (item.locked != true)
                     {
@@ -436,9 +436,9 @@ public class ThirdJobChangeMenuManager : MonoBehaviour
 
         //所持品アイテム
         yield return CommonApi.GetInventoryItemListStart(
-            (arg1) =>
+            (inventory) =>
             {
-                foreach (var item in arg1.inBag)
+                foreach (var item in inventory.inBag)
                 {
                     if (CheckEquipItem(item.itemUniqueNo) == false && item.locked != true)
                     {
@@ -615,9 +615,9 @@ public class ThirdJobChangeMenuManager : MonoBehaviour
     private IEnumerator LearningBonusSkill()
     {
         ReinCarnationLearningBonusSkillResponsePacket response = null;
-        yield return CommonApi.ReincarnationBonusSkillLearningStart((obj) =>
+        yield return CommonApi.ReincarnationBonusSkillLearningStart((learnResponse) =>
         {
-            response = obj;
+            response = learnResponse;
         });
         if(response.result == ServerApiResult.SUCCESS)
         {

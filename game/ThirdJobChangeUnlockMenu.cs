@@ -198,9 +198,9 @@ public class ThirdJobChangeUnlockMenu : UiPanelControl
         m_isBackKey = false;
         CommonUtilBase.CreateConnectDialog();
         ServerApiResult res = ServerApiResult.UNKNOWN_ERROR;
-        yield return CommonApi.LiberationJobStart((ServerApiResult arg1) =>
+        yield return CommonApi.LiberationJobStart((ServerApiResult unlockResult) =>
         {
-            res = arg1;
+            res = unlockResult;
         }, m_JobInfo.id);
         CommonUtilBase.DeleteConnectDialog();
         if (res == ServerApiResult.SUCCESS)
@@ -234,10 +234,10 @@ public class ThirdJobChangeUnlockMenu : UiPanelControl
         CommonUtilBase.CreateConnectDialog();
         var res = ServerApiResult.UNKNOWN_ERROR;
         var takeOff = 0;
-        yield return CommonApi.JobChangeStart((ServerApiResult arg1, int arg2) =>
+        yield return CommonApi.JobChangeStart((ServerApiResult changeResult, int takeOffId) =>
         {
-            res = arg1;
-            takeOff = arg2;
+            res = changeResult;
+            takeOff = takeOffId;
         }, m_JobInfo.id);
         CommonUtilBase.DeleteConnectDialog();
 
