@@ -648,20 +648,20 @@ public class ShopSellItemCountWindow : UiPanelControl
                         break;
                     }
                 }
-                int num;
-                if (!int.TryParse(_message, out num))
+                int inputCount;
+                if (!int.TryParse(_message, out inputCount))
                 {
-                    num = m_CountMax;
+                    inputCount = m_CountMax;
                 }
-                if (num <= 0)
+                if (inputCount <= 0)
                 {
-                    num = 1;
+                    inputCount = 1;
                 }
-                else if (num > m_CountMax)
+                else if (inputCount > m_CountMax)
                 {
-                    num = m_CountMax;
+                    inputCount = m_CountMax;
                 }
-                m_Count = num;
+                m_Count = inputCount;
             }
             m_ItemCountLabel.text = m_Count.ToString();
             m_IsPressUp = false;
@@ -683,9 +683,9 @@ public class ShopSellItemCountWindow : UiPanelControl
         m_EquipPacket = m_Manager.EquipListPacket;
 
         // 現在の装備からひっぱり
-        yield return CommonApi.GetInventoryItemListStart((InventoryListResponsePacket obj) =>
+        yield return CommonApi.GetInventoryItemListStart((InventoryListResponsePacket inventory) =>
             {
-                m_BagPacket = obj;
+                m_BagPacket = inventory;
             });
 
         // 倉庫から引っ張り
@@ -955,14 +955,14 @@ public class ShopSellItemCountWindow : UiPanelControl
             itemInfo.uneven_reduce = m_ItemType;
         }
 
-        StartCoroutine(ItemDescription.SetDescription(itemInfo, 0, (ItemDescription.ItemDescInfo arg1) =>
+        StartCoroutine(ItemDescription.SetDescription(itemInfo, 0, (ItemDescription.ItemDescInfo descInfo) =>
         {
-            m_DescLabel.text = arg1.desc;
+            m_DescLabel.text = descInfo.desc;
 
             ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(itemInfo.itemNo);
 
             // アイテム名と個数をセットする
-            m_DispItemBar.SetItemDescInfo(arg1, itemElement);
+            m_DispItemBar.SetItemDescInfo(descInfo, itemElement);
         }));
 
         m_ScrollBar.scrollValue = 0.00f;
