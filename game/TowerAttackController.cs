@@ -625,9 +625,9 @@ public class TowerAttackController : DungeonControllerSuperClass
                 StringTable.GetStringTable(StringTable.TableData.SIEGE_DIED_BY_MONSTER),
                 StringTable.GetStringTable(StringTable.TableData.SIEGE_REVIVE_REQUEST),
                 StringTable.GetStringTable(StringTable.TableData.BTN_YES),
-                    (arg1) =>
+                    (pressedYes) =>
                     {
-                        res = arg1;
+                        res = pressedYes;
                     });
 
                 while (m_CountUI)
@@ -652,9 +652,9 @@ public class TowerAttackController : DungeonControllerSuperClass
             m_CountUI = CountDownUI.Create(time, StringTable.GetStringTable(StringTable.TableData.SIEGE_REVIVE_ASK_ON),
                 StringTable.GetStringTable(StringTable.TableData.SIEGE_WANT_TO_REVIVE),
                 StringTable.GetStringTable(StringTable.TableData.BTN_YES),
-                (arg1) =>
+                (pressedYes) =>
                 {
-                    res = arg1;
+                    res = pressedYes;
                 });
 
             while (m_CountUI)
@@ -674,7 +674,7 @@ public class TowerAttackController : DungeonControllerSuperClass
                     }
                 }
 
-                yield return CommonApi.FortRepairStart((arg1) =>
+                yield return CommonApi.FortRepairStart((repairResult) =>
                 {
                 }, ele.id);
             }
@@ -721,9 +721,9 @@ public class TowerAttackController : DungeonControllerSuperClass
         siegeRegeEle.directionY = siEle.rot;
 
         StartCoroutine(
-        SceneManager.npcManager.AddNPCTaskSiegeObj( (arg1) =>
+        SceneManager.npcManager.AddNPCTaskSiegeObj( (siegeObject) =>
         {
-            m_ReviveObject = arg1;
+            m_ReviveObject = siegeObject;
 
             m_ReviveObject.transform.position = new Vector3(siEle.pos.x, siEle.pos.y, siEle.pos.z);
 
@@ -901,16 +901,16 @@ public class TowerAttackController : DungeonControllerSuperClass
     /// <param name="res">演出の結果を受け取るメソッドを指示します。</param>
     protected override IEnumerator ExitButtonExec(Action<bool> res)
     {
-        var obj = GuildManager.CreateYesNoWindow((flag) =>
+        var exitWindow = GuildManager.CreateYesNoWindow((isYes) =>
         {
-            res(flag);
+            res(isYes);
         }, StringTable.GetStringTable(StringTable.TableData.SIEGE_EXIT_NOTICE), StringTable.GetStringTable(StringTable.TableData.SIEGE_MOVE_QUESTION), GameConstants.UI_ROOT_PATH);
 
-        while (obj)
+        while (exitWindow)
         {
             if (!countObj)
             {
-                DestroyImmediate(obj);
+                DestroyImmediate(exitWindow);
                 break;
             }
             yield return null;
