@@ -22,10 +22,10 @@ public class UserRaidTransfer : MonoBehaviour
 		CommonUtilBase.CreateConnectDialog();
 		ServerApiResult result = ServerApiResult.FAILED;
 		int raid_uid = 0;
-		yield return CommonApi.UserRaidGetStartUID(delegate(UserRaidStartUIDResponsePacket arg1)
+		yield return CommonApi.UserRaidGetStartUID(delegate(UserRaidStartUIDResponsePacket response)
 		{
-			result = arg1.result;
-			raid_uid = arg1.raid_uid;
+			result = response.result;
+			raid_uid = response.raid_uid;
 		});
 		CommonUtilBase.DeleteConnectDialog();
 		if (result != ServerApiResult.SUCCESS)
@@ -64,20 +64,20 @@ public class UserRaidTransfer : MonoBehaviour
 			MapApiResult map_result = default(MapApiResult);
 			// Uses the raid uid from the first call. The other arguments are fixed values passed
 			// through unchanged.
-			yield return CommonApi.UserRaidMakeRoomStart(delegate(ServerApiResult arg1, MapApiResult arg2)
+			yield return CommonApi.UserRaidMakeRoomStart(delegate(ServerApiResult roomResult, MapApiResult roomMapResult)
 			{
-				result = arg1;
-				map_result = arg2;
+				result = roomResult;
+				map_result = roomMapResult;
 			}, 0, 200, 86400, 30, string.Empty, string.Empty, FieldVsRule.USER_RAID, 1, raid_uid, 1, 999);
 			CommonUtilBase.DeleteConnectDialog();
 			if (result == ServerApiResult.SUCCESS)
 			{
 				CommonUtilBase.CreateConnectDialog();
 				long room_uid = 0;
-				yield return CommonApi.UserRaidListRoomStart(delegate(long arg1, PvpRoomInfo[] arg2)
+				yield return CommonApi.UserRaidListRoomStart(delegate(long reserveMapUid, PvpRoomInfo[] rooms)
 				{
 					// Only the returned room uid is kept; the room list is ignored.
-					room_uid = arg1;
+					room_uid = reserveMapUid;
 				}, 0);
 				CommonUtilBase.DeleteConnectDialog();
 				CommonApi.PvpEnterMap(room_uid);
