@@ -284,7 +284,7 @@ public class TotalPointRankingEventDebug : MonoBehaviour
 		var ele = GlobalResources.GLOBAL_RESOURCES.totalPointRankingEventRoomData.find(id);
 		if (ele == null) yield break;
 		yield return CommonApi.TotalPointRankingEventMakeRoomStart(
-				(arg1, arg2) => { result = arg1; result_as_mapapi = arg2; }
+				(roomResult, roomMapResult) => { result = roomResult; result_as_mapapi = roomMapResult; }
 				, 0
 				, 1
 				, ele.limitTimeSec // イベント情報を使用
@@ -302,7 +302,7 @@ public class TotalPointRankingEventDebug : MonoBehaviour
 			CommonUtilBase.CreateConnectDialog();
 			long room_uid = 0;
 			yield return CommonApi.TotalPointRankingEventListRoomStart(
-					(arg1, arg2) => { room_uid = arg1; }
+					(reserveMapUid, rooms) => { room_uid = reserveMapUid; }
 					, 0
 				);
 			CommonUtilBase.DeleteConnectDialog();

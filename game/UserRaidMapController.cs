@@ -271,17 +271,17 @@ public class UserRaidMapController : DungeonControllerSuperClass
 
 	protected override IEnumerator StartButtonExec(System.Action<bool> _res)
 	{
-		GameObject _obj = GuildManager.CreateYesNoWindow(delegate(bool flag)
+		GameObject startWindow = GuildManager.CreateYesNoWindow(delegate(bool isYes)
 		{
-			_res(flag);
+			_res(isYes);
 		}, StringTable.GetStringTable(StringTable.TableData.XME_COMMON_SYSTEM_OK), StringTable.GetStringTable(StringTable.TableData.XME_COMMON_SYSTEM_RAID_START), GameConstants.UI_ROOT_PATH);
 		// Polls the yes/no window each frame and destroys it once the countdown object is gone, so
 		// the start prompt does not outlive the wait.
-		while ((bool)_obj)
+		while ((bool)startWindow)
 		{
 			if (!countObj)
 			{
-				Object.DestroyImmediate(_obj);
+				Object.DestroyImmediate(startWindow);
 				break;
 			}
 			yield return null;
@@ -290,17 +290,17 @@ public class UserRaidMapController : DungeonControllerSuperClass
 
 	protected override IEnumerator ExitButtonExec(System.Action<bool> _res)
 	{
-		GameObject _obj = GuildManager.CreateYesNoWindow(delegate(bool flag)
+		GameObject exitWindow = GuildManager.CreateYesNoWindow(delegate(bool isYes)
 		{
-			_res(flag);
+			_res(isYes);
 		}, StringTable.GetStringTable(StringTable.TableData.XME_COMMON_SYSTEM_EXIT), StringTable.GetStringTable(StringTable.TableData.XME_COMMON_SYSTEM_QUEST_EXIT), GameConstants.UI_ROOT_PATH);
-		while ((bool)_obj)
+		while ((bool)exitWindow)
 		{
 			// Same as the start prompt, but the exit prompt is kept in Stundby even when no
 			// countdown exists.
 			if (!countObj && state != PvState.Stundby)
 			{
-				Object.DestroyImmediate(_obj);
+				Object.DestroyImmediate(exitWindow);
 				break;
 			}
 			yield return null;
@@ -336,12 +336,12 @@ public class UserRaidMapController : DungeonControllerSuperClass
 			if (element != null)
 			{
 				element.directionY = _element.reward_rot;
-				CommonUtilBase.StartCoroutine(SceneManager.npcManager.AddNPCTask(delegate(FieldPlayerController arg1)
+				CommonUtilBase.StartCoroutine(SceneManager.npcManager.AddNPCTask(delegate(FieldPlayerController rewardNpc)
 				{
 					// The spawned NPC is placed at the raid's reward position, and the room's
 					// any_master_id is stored on it.
-					arg1.transform.position = new Vector3(_element.reward_pos.x, _element.reward_pos.y, _element.reward_pos.z);
-					arg1.userRaidUID = myRoomDetailInfo.any_master_id;
+					rewardNpc.transform.position = new Vector3(_element.reward_pos.x, _element.reward_pos.y, _element.reward_pos.z);
+					rewardNpc.userRaidUID = myRoomDetailInfo.any_master_id;
 				}, element));
 			}
 		}

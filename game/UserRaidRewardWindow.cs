@@ -104,11 +104,11 @@ public class UserRaidRewardWindow : UiPanelControl
 		CommonUtilBase.CreateConnectDialog();
 		m_comm_result = ServerApiResult.FAILED; 
 		UserRaidRewardInfo _reward_info = new UserRaidRewardInfo();
-		yield return CommonApi.UserRaidRewardStart((UserRaidRewardResponsePacket arg1) =>
+		yield return CommonApi.UserRaidRewardStart((UserRaidRewardResponsePacket response) =>
 		{
-			m_comm_result = arg1.result; 
+			m_comm_result = response.result; 
             // If the callback never runs, _reward_info keeps the empty instance created above.
-            _reward_info = arg1.reward_info;
+            _reward_info = response.reward_info;
 		}, m_raid_uid);
 
 		if (m_comm_result == ServerApiResult.SUCCESS)
