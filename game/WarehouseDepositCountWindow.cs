@@ -220,12 +220,12 @@ public class WarehouseDepositCountWindow : UiPanelControl
         // The description arrives through a callback, so the panel text and item bar update only
         // when it fires. The coroutine runs on this component and stops if the window is
         // deactivated before then.
-        StartCoroutine(ItemDescription.SetDescription(m_Item, 0, (ItemDescription.ItemDescInfo arg1) => {
+        StartCoroutine(ItemDescription.SetDescription(m_Item, 0, (ItemDescription.ItemDescInfo descInfo) => {
 
-            m_ItemDescInfo = arg1;
+            m_ItemDescInfo = descInfo;
             m_attDeltaTime = 0.0f;
-            m_ItemDescPanel.DescText = arg1.desc;
-            m_DispItemBar.SetItemDescInfo(arg1, m_ItemInfo);
+            m_ItemDescPanel.DescText = descInfo.desc;
+            m_DispItemBar.SetItemDescInfo(descInfo, m_ItemInfo);
         }));
     }
 

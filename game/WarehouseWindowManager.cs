@@ -437,16 +437,16 @@ public class WarehouseWindowManager : MonoBehaviour
 
 		CommonUtilBase.CreateConnectDialog();
 
-		yield return CommonApi.MoveToGarageStart((ServerApiResult obj) =>
+		yield return CommonApi.MoveToGarageStart((ServerApiResult moveResult) =>
 												{
-													resultApi = obj;
+													resultApi = moveResult;
 												}, item.itemUniqueNo, itemCount);
 
 		CommonUtilBase.DeleteConnectDialog();
 
 		//OKボタン付きのダイアログの作成。終了で破棄
-		GameObject obj2 = CommonApiBase.CreateUi("UI Root (2D)", "ui/PlayerTower/EditTowerMember/OKWindow");
-		OKWindow okw = obj2.AddComponent<OKWindow>();
+		GameObject okWindow = CommonApiBase.CreateUi("UI Root (2D)", "ui/PlayerTower/EditTowerMember/OKWindow");
+		OKWindow okw = okWindow.AddComponent<OKWindow>();
 		okw.SetModal();
 
 		// STACK_IS_ZERO and unlisted results show the failure text, and GARAGE_OVER shows the
@@ -500,7 +500,7 @@ public class WarehouseWindowManager : MonoBehaviour
 		while (true)
 		{
 			
-			if (!obj2.activeSelf)
+			if (!okWindow.activeSelf)
 			{
 				break;
 			}
@@ -509,7 +509,7 @@ public class WarehouseWindowManager : MonoBehaviour
 		}
 
 		// DestroyImmediate removes the dialog before the list reload starts.
-		DestroyImmediate(obj2);
+		DestroyImmediate(okWindow);
 
 
 		// Started on GameSystem.inst, so the reload coroutine runs on that object rather than on
@@ -528,17 +528,17 @@ public class WarehouseWindowManager : MonoBehaviour
 
 		CommonUtilBase.CreateConnectDialog();
 
-		yield return CommonApi.MoveFromGarageStart((ServerApiResult obj) =>
+		yield return CommonApi.MoveFromGarageStart((ServerApiResult moveResult) =>
 													{
-														resultApi = obj;
+														resultApi = moveResult;
 													}, item.itemUniqueNo, itemCount);
 
 
 		CommonUtilBase.DeleteConnectDialog();
 
 		//OKボタン付きのダイアログの作成。終了で破棄
-		GameObject obj = CommonApiBase.CreateUi("UI Root (2D)", "ui/PlayerTower/EditTowerMember/OKWindow");
-		OKWindow okw = obj.AddComponent<OKWindow>();
+		GameObject okWindow = CommonApiBase.CreateUi("UI Root (2D)", "ui/PlayerTower/EditTowerMember/OKWindow");
+		OKWindow okw = okWindow.AddComponent<OKWindow>();
 		okw.SetModal();
 
 		switch (resultApi)
@@ -590,7 +590,7 @@ public class WarehouseWindowManager : MonoBehaviour
 		while (true)
 		{
 			
-			if (!obj.activeSelf)
+			if (!okWindow.activeSelf)
 			{
 				break;
 			}
@@ -598,7 +598,7 @@ public class WarehouseWindowManager : MonoBehaviour
 			yield return null;
 		}
 
-		DestroyImmediate(obj);
+		DestroyImmediate(okWindow);
 		GameSystem.inst.StartCoroutine(ChangeToMain(true));
 		yield break;
 	}
