@@ -780,7 +780,7 @@ public class SkillDetailWindow : UiPanelControl
         // 満たされていない修得条件あり → エラーダイアログ表示
         if (!string.IsNullOrEmpty(leanErrorText))
         {
-            OkWindowExec.Create(arg1 =>
+            OkWindowExec.Create(isOk =>
             {
                 m_SkillMenuWindow.gameObject.SetActive(true);
                 transform.gameObject.SetActive(true);
@@ -789,9 +789,9 @@ public class SkillDetailWindow : UiPanelControl
         }
         // 満たされている修得条件 → 習得確認ダイアログ表示処理
         bool leanConfirmationResult = false;
-        YesNoExec leanConfirmationWindow = YesNoExec.Create((arg1) =>
+        YesNoExec leanConfirmationWindow = YesNoExec.Create((isYes) =>
         {
-            leanConfirmationResult = arg1;
+            leanConfirmationResult = isYes;
         },
         StringTable.GetStringTable(StringTable.TableData.SKILL_DIALOG_WINDOW_TITLE),
         StringTable.GetStringTable(StringTable.TableData.SKILL_DETAIL_WINDOW_TO_SKILL_ADD_CONFIRMATION) + string.Format(StringTable.GetStringTable(StringTable.TableData.SKILL_DETAIL_WINDOW_TO_SKILL_ADD_SPECIFY_SKILL), m_SelectSkill.japanese_name, m_SelectSkill.skill_level));
@@ -816,7 +816,7 @@ public class SkillDetailWindow : UiPanelControl
         CommonUtilBase.DeleteConnectDialog();
         if (skillUpdateResult != true)
         {
-            OkWindowExec.Create(arg2 =>
+            OkWindowExec.Create(isOk =>
             {
                 m_SkillMenuWindow.gameObject.SetActive(true);
                 transform.gameObject.SetActive(true);
@@ -833,7 +833,7 @@ public class SkillDetailWindow : UiPanelControl
         if (!m_SelectSkill.IsActiveSkill) // 選択したスキルがアクティブスキルかどうか判定して分岐
         {
             // 通常スキル習得時 → 画面戻し
-            OkWindowExec.Create(arg2 =>
+            OkWindowExec.Create(isOk =>
             {
                 m_SkillMenuWindow.gameObject.SetActive(true);
                 transform.gameObject.SetActive(true);
@@ -843,9 +843,9 @@ public class SkillDetailWindow : UiPanelControl
 
         // 習得したアクティブスキルを、ショートカットに登録するかどうかを確認するメッセージボックスを表示する
         bool isSetShortcut = false;
-        YesNoExec setShortcutConfirmationResult = YesNoExec.Create((arg1) =>
+        YesNoExec setShortcutConfirmationResult = YesNoExec.Create((isYes) =>
         {
-            isSetShortcut = arg1;
+            isSetShortcut = isYes;
         },
        StringTable.GetStringTable(StringTable.TableData.SHORTCUT_DIALOG_WINDOW_TITLE),
        StringTable.GetStringTable(StringTable.TableData.SHORTCUT_DIALOG_WINDOW_CONTENTS));

@@ -157,7 +157,7 @@ public class SkillLevelUpWindow : UiPanelControl
 		if (limit != string.Empty) {
 			if(OnOffEvent != null) OnOffEvent (false);
 			gameObject.SetActive (false);
-			OkWindowExec.Create ((bool arg1) => {
+			OkWindowExec.Create ((bool isOk) => {
 				gameObject.SetActive(true);
 				if(OnOffEvent != null) OnOffEvent (true);
 				isClickEnable = false;
@@ -168,8 +168,8 @@ public class SkillLevelUpWindow : UiPanelControl
 
 		} else {
 			bool? yes_no = null;
-			YesNoExec.Create ((bool arg1) => {
-				yes_no = arg1;
+			YesNoExec.Create ((bool isYes) => {
+				yes_no = isYes;
 				return;
 			}, StringTable.GetStringTable((int)StringTable.IngameString.DashSkillPoint)
 			, StringTable.GetStringTable((int)StringTable.IngameString.ConfirmLearnText) + string.Format(StringTable.GetStringTable(140),m_SelectSkill.japanese_name,m_SelectSkill.skill_level));
@@ -238,14 +238,14 @@ public class SkillLevelUpWindow : UiPanelControl
 				}
 
 				CommonUtilBase.DeleteConnectDialog();
-				OkWindowExec.Create((bool arg2) => {
+				OkWindowExec.Create((bool isOk) => {
 					m_Result(GameConstants.WindowResult.OK);
 					Destroy(gameObject);
 				},StringTable.GetStringTable((int)StringTable.IngameString.DashSkillPoint)
 				, StringTable.GetStringTable((int)StringTable.IngameString.SuccessSkill));
 			} else {
 				CommonUtilBase.DeleteConnectDialog();
-				OkWindowExec.Create((bool arg2) => {
+				OkWindowExec.Create((bool isOk) => {
 
 					Close();
 			},StringTable.GetStringTable((int)StringTable.IngameString.DashSkillPoint)
