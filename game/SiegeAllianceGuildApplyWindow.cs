@@ -135,23 +135,23 @@ public class SiegeAllianceGuildApplyWindow : UiPanelControl
 		// Cleared so that the first bar created below counts as the default selection.
 		m_SelectAllianceData = null;
 
-		yield return CommonApi.SiegeGetAppList((AllianceData[] arg1) =>
+		yield return CommonApi.SiegeGetAppList((AllianceData[] allianceList) =>
 		{
-			m_AllianceData = arg1;
+			m_AllianceData = allianceList;
 		});
 
 		// m_AllianceData is assigned only inside the callback above, so this loop needs
 		// SiegeGetAppList to have called it before the yield returns.
 		for (int i = 0; i < m_AllianceData.Length; i++)
 		{
-			var obj = CommonApiBase.CreateUi(m_GuildScrollBarPanel.BarRoot.gameObject, m_GuildBarPrefab);
-			if (obj != null)
+			var barObject = CommonApiBase.CreateUi(m_GuildScrollBarPanel.BarRoot.gameObject, m_GuildBarPrefab);
+			if (barObject != null)
 			{
-				var bar = obj.GetComponent<SiegeAllianceGuildBar>();
-				var content = obj.gameObject.AddComponent<UIDragPanelContents>();
+				var bar = barObject.GetComponent<SiegeAllianceGuildBar>();
+				var content = barObject.gameObject.AddComponent<UIDragPanelContents>();
 				content.draggablePanel = m_GuildScrollBarPanel.draggablePanel;
 
-				obj.transform.SetLocalPosZ(0f);
+				barObject.transform.SetLocalPosZ(0f);
 				bar.SetInfo(m_AllianceData[i]);
 				// Clears the request count that SetInfo just wrote, leaving the count label blank
 				// on this screen.
@@ -160,11 +160,11 @@ public class SiegeAllianceGuildApplyWindow : UiPanelControl
 				// ClickGuildBar starts SelectExecTask, which sets m_SelectAllianceData before its
 				// first yield, so only the first created bar is selected; its member fetch runs
 				// alongside the rest of this loop.
-				m_GuildScrollBarPanel.AddBar(obj);
+				m_GuildScrollBarPanel.AddBar(barObject);
 
 				// 選択中のギルドは1つ目をデフォルトにする
 				if (m_SelectAllianceData == null)
-					ClickGuildBar(obj);
+					ClickGuildBar(barObject);
 			}
 		}
 		m_GuildScrollBarPanel.ScrollReset();
@@ -215,12 +215,12 @@ public class SiegeAllianceGuildApplyWindow : UiPanelControl
 		m_MemberScrollBarPanel.ScrollReset();
 	}
 
-	private void ClickGuildBar(GameObject obj)
+	private void ClickGuildBar(GameObject barObject)
 	{
-		if (obj == null)
+		if (barObject == null)
 			return;
 
-		var bar = obj.GetComponent<SiegeAllianceGuildBar>();
+		var bar = barObject.GetComponent<SiegeAllianceGuildBar>();
 		if (bar == null)
 			return;
 
@@ -261,12 +261,12 @@ public class SiegeAllianceGuildApplyWindow : UiPanelControl
 			CommonUtilBase.CreateConnectDialog();
 
 			var guildNo = m_SelectAllianceData.Value.guild_no;
-			yield return CommonApi.GetGuildInfoStart((GuildInfo arg1, GuildMemberInfo[] arg2) =>
+			yield return CommonApi.GetGuildInfoStart((GuildInfo info, GuildMemberInfo[] members) =>
 			{
 				// Stored under the guild number, so later clicks on this guild take the cached
 				// branch.
 				if (!m_SelectedGuildMemInfos.ContainsKey(guildNo))
-					m_SelectedGuildMemInfos.Add(guildNo, arg2);
+					m_SelectedGuildMemInfos.Add(guildNo, members);
 			}, guildNo, true, false, false);
 
 			CommonUtilBase.DeleteConnectDialog();

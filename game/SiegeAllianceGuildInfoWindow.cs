@@ -101,10 +101,10 @@ public class SiegeAllianceGuildInfoWindow : UiPanelControl
 		CommonUtilBase.CreateConnectDialog();
 
 		// ギルド情報、メンバー情報
-		yield return CommonApi.GetGuildInfoStart((GuildInfo arg1, GuildMemberInfo[] arg2) =>
+		yield return CommonApi.GetGuildInfoStart((GuildInfo info, GuildMemberInfo[] members) =>
 		{
-			m_GuildInfo = arg1;
-			m_GuildMemberInfo = arg2;
+			m_GuildInfo = info;
+			m_GuildMemberInfo = members;
 		}, m_GuildNo, true, false, false);
 
 		// Needs the callback to have run before the yield returns; m_GuildInfo and
