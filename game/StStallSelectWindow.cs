@@ -174,12 +174,12 @@ public class StStallSelectWindow : UiPanelControl
 		// myItemAry is filled in the listing request's callback, and the connect dialog covers the
 		// wait.
 		CommonUtilBase.CreateConnectDialog();
-		yield return CommonApi.AuctionDisplayListByOwnStart((AuctionDisplayInfo[] obj) =>
+		yield return CommonApi.AuctionDisplayListByOwnStart((AuctionDisplayInfo[] ownDisplays) =>
 		{
 			myItemAry = new List<AuctionDisplayInfo>();
-			for (int i = 0; i < obj.Length; i++)
+			for (int i = 0; i < ownDisplays.Length; i++)
 			{
-				myItemAry.Add(obj[i]);
+				myItemAry.Add(ownDisplays[i]);
 			}
 		});
 		CommonUtilBase.DeleteConnectDialog();
@@ -238,7 +238,7 @@ public class StStallSelectWindow : UiPanelControl
 		// result starts as NotFoundUserDataError, so if the callback never sets it, the listing is
 		// skipped like a not-found one. This first attempt passes false, and the retry passes true
 		// before the garage popup is shown.
-		yield return CommonApi.AuctionWithdrawalStart( (ServerApiResult arg1, int arg2) => { result = arg1; }, in_Item.display_no, false);
+		yield return CommonApi.AuctionWithdrawalStart( (ServerApiResult withdrawResult, int gainMoney) => { result = withdrawResult; }, in_Item.display_no, false);
 		if (result == ServerApiResult.True)
 		{
 			returnItem = CommonApiBase.CreateUi("UI Root (2D)", "ui/StreetStall/StStallReturnItem");
@@ -287,7 +287,7 @@ public class StStallSelectWindow : UiPanelControl
 		else
 		{
 			//MYCASTLEの回収を試す
-			yield return CommonApi.AuctionWithdrawalStart( (ServerApiResult arg1, int arg2) => { result = arg1; }, in_Item.display_no, true);
+			yield return CommonApi.AuctionWithdrawalStart( (ServerApiResult withdrawResult, int gainMoney) => { result = withdrawResult; }, in_Item.display_no, true);
 			//返却できたなら返却ウィンドウを開く
 			if (result == ServerApiResult.True)
 			{
