@@ -331,9 +331,9 @@ public class SyvoDexDepositWindow : UiPanelControl
 
         CommonUtilBase.CreateConnectDialog();
         m_isUpdateInfo = true;
-        yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>((obj) =>
+        yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>((status) =>
         {
-            PlayerController.inst.playerStatus.UpdateStatus(obj);
+            PlayerController.inst.playerStatus.UpdateStatus(status);
         }, new ChrStatRequestPacket());
 
         ReloadList();
@@ -582,12 +582,12 @@ public class SyvoDexDepositWindow : UiPanelControl
     /// is refused while the manager is busy, while a button task runs, for off-mode bars and for
     /// items with no master data.
     /// </summary>
-    private void ClickBar(GameObject obj)
+    private void ClickBar(GameObject barObject)
     {
         //待機中は動作しない
         if (manager.IsWait || isTaskRun) { return; }
 
-        ItemInfoBar selectObj = obj.GetComponent<ItemInfoBar>();
+        ItemInfoBar selectObj = barObject.GetComponent<ItemInfoBar>();
 
         if (selectObj == null || selectObj.IsOffMode == true) { return; }
         //アイテムマスターにデータがない時
@@ -944,11 +944,11 @@ public class SyvoDexDepositWindow : UiPanelControl
         // The focus order comes from GetFocusObjList, which must run before update_button_link
         // because that method reads a_page_ctrl.
         m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.VERTICALITY, this.gameObject);
-        m_FocusCom.onSubmitKeyAction = (obj) =>
+        m_FocusCom.onSubmitKeyAction = (submitObject) =>
         {
             // Pressing submit on an item bar hands focus to the detail group and starts it on the
             // second entry of item_detail_list.
-            if (obj != null && obj.name == "ItemBar")
+            if (submitObject != null && submitObject.name == "ItemBar")
             {
                 m_DetailFocusCom.enabled = true;
                 m_DetailFocusCom.SelectReset();
@@ -996,19 +996,19 @@ public class SyvoDexDepositWindow : UiPanelControl
         m_FocusCom.ResetItemLinkElem();
         GameObject top_bar = null;
         GameObject end_bar = null;
-        foreach (ItemInfoBar obj in m_BarList)
+        foreach (ItemInfoBar bar in m_BarList)
         {
             // Walks the pool in order. Because the active bars are always a leading run, end_bar
             // ends up as the last visible bar.
-            if (null != obj && null != obj.gameObject && obj.gameObject.activeInHierarchy)
+            if (null != bar && null != bar.gameObject && bar.gameObject.activeInHierarchy)
             {
                 if (null == top_bar)
                 {
-                    top_bar = end_bar = obj.gameObject;
+                    top_bar = end_bar = bar.gameObject;
                 }
                 else
                 {
-                    end_bar = obj.gameObject;
+                    end_bar = bar.gameObject;
                 }
             }
         }
@@ -1035,9 +1035,9 @@ public class SyvoDexDepositWindow : UiPanelControl
 
         // アイテム一覧
         bar_list_count_start = objList.Count;
-        foreach (ItemInfoBar obj in m_BarList)
+        foreach (ItemInfoBar bar in m_BarList)
         {
-            objList.Add(obj.gameObject);
+            objList.Add(bar.gameObject);
         }
         bar_list_count_end = objList.Count;
 
