@@ -114,8 +114,8 @@ public class ReincarnationConfirmationWindow : UiPanelControl {
     public IEnumerator CanDoReincarnation(Action<bool> canRein) {
         // Waits for the status response and stores it in the player status before reporting; the
         // callback always receives true.
-        yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>(obj => {
-            PlayerController.inst.playerStatus.UpdateStatus(obj);
+        yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>(status => {
+            PlayerController.inst.playerStatus.UpdateStatus(status);
         }, new ChrStatRequestPacket());
         canRein(true);
         yield break;
@@ -128,20 +128,20 @@ public class ReincarnationConfirmationWindow : UiPanelControl {
         var status = PlayerController.inst.playerStatus;
         Bag? bagCostItem = null;
         // Only the first matching stack in the bag is taken.
-        yield return CommonApi.GetInventoryItemListStart(obj => {
-            var index = Array.FindIndex(obj.inBag, item => m_costItemEle != null && item.itemNo == m_costItemEle.itemNo);
+        yield return CommonApi.GetInventoryItemListStart(inventory => {
+            var index = Array.FindIndex(inventory.inBag, item => m_costItemEle != null && item.itemNo == m_costItemEle.itemNo);
             if (index >= 0) {
-                bagCostItem = obj.inBag[index];
+                bagCostItem = inventory.inBag[index];
             }
         }
         );
 
         Bag? garageCostItem = null;
         // Only the first matching stack in the garage list is taken.
-        yield return CommonApi.ListupGarageStart((arg1, arg2) => {
-            var index = Array.FindIndex(arg1, item => m_costItemEle != null && item.itemNo == m_costItemEle.itemNo);
+        yield return CommonApi.ListupGarageStart((garageBags, capacity) => {
+            var index = Array.FindIndex(garageBags, item => m_costItemEle != null && item.itemNo == m_costItemEle.itemNo);
             if (index >= 0) {
-                garageCostItem = arg1[index];
+                garageCostItem = garageBags[index];
             }
         });
 

@@ -39,8 +39,8 @@ public class ChallengeDungeonRewardManager : MonoBehaviour
 	{
 		if (inst != null) { return inst; }
 
-		var obj = new GameObject("ChallengeDungeonRewardManager");
-		var mng = obj.AddComponent<ChallengeDungeonRewardManager>();
+		var managerObject = new GameObject("ChallengeDungeonRewardManager");
+		var mng = managerObject.AddComponent<ChallengeDungeonRewardManager>();
 
 		mng.m_CDungeonNo = in_dungeon_no;
 		mng.m_CDFloorElements = GlobalResources.GLOBAL_RESOURCES.challeDungeonFloorData.Find(in_dungeon_no);
@@ -103,9 +103,9 @@ public class ChallengeDungeonRewardManager : MonoBehaviour
 	public IEnumerator RewardInfoUpdate()
 	{
 		yield return CommonApi.ChallengeItemListStart(
-			(arg1) => {
-				if (arg1 == null || arg1.infoS == null) { return; }
-				m_RewardInfos = arg1.infoS;
+			(response) => {
+				if (response == null || response.infoS == null) { return; }
+				m_RewardInfos = response.infoS;
 			}
 		);
 		yield return StartCoroutine(CreateRewardBoxNpc());
