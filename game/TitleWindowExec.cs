@@ -161,15 +161,15 @@ public class TitleWindowExec : UiPanelControl
 
 		yield return AssetBundleManager.LoadResourceStart(
 			//load end
-			(string error, UnityEngine.Object obj) =>
+			(string error, UnityEngine.Object asset) =>
 			{
 				if(!string.IsNullOrEmpty(error))
 				{
 					return;
 				}
-				if( obj != null )
+				if( asset != null )
 				{
-					mapObj		= (UnityEngine.GameObject)UnityEngine.Object.Instantiate(obj);
+					mapObj		= (UnityEngine.GameObject)UnityEngine.Object.Instantiate(asset);
 					mapObj.name = "map_tbg3_prefab";
 				}
 			},
@@ -204,11 +204,11 @@ public class TitleWindowExec : UiPanelControl
 		NetManager.inst.last_connect_port = 0;
 
 		//ブラウザ帰還時に報酬を受け取ったかどうかの確認
-		yield return NetManager.inst.ExchangePacket<FacebookGainCheckResponse>((obj) =>
+		yield return NetManager.inst.ExchangePacket<FacebookGainCheckResponse>((gainCheck) =>
 		{
-			NetManager.inst.isFacebookGain = obj.facebook;
-			ReviewReminder.isReceivedReward = Application.platform == RuntimePlatform.IPhonePlayer ? obj.ios_review
-				: Application.platform == RuntimePlatform.Android ? obj.google_review : false;
+			NetManager.inst.isFacebookGain = gainCheck.facebook;
+			ReviewReminder.isReceivedReward = Application.platform == RuntimePlatform.IPhonePlayer ? gainCheck.ios_review
+				: Application.platform == RuntimePlatform.Android ? gainCheck.google_review : false;
 		}, new FacebookGainCheckRequest());
 
 		//バージョンチェック
@@ -243,14 +243,14 @@ public class TitleWindowExec : UiPanelControl
 
 		List<GameObject> objList = new List<GameObject>();
 
-		foreach (GameObject obj in MenuListL.GetButtons())
+		foreach (GameObject button in MenuListL.GetButtons())
 		{
-			objList.Add(obj);
+			objList.Add(button);
 		}
 
-		foreach (GameObject obj in MenuListR.GetButtons())
+		foreach (GameObject button in MenuListR.GetButtons())
 		{
-			objList.Add(obj);
+			objList.Add(button);
 		}
 
 		// 左メニュー、右メニューにフォーカスの設定を行う.
@@ -457,10 +457,10 @@ public class TitleWindowExec : UiPanelControl
 		//キャラリスト取得
 		yield return NetManager.inst.ExchangePacket<ChrListResponsePacket>
 		(
-			(obj) =>
+			(chrList) =>
 			{
-				CharacterSelectWindow.m_ChrListResPacket = obj;
-				chaCount = obj.inChrNum;
+				CharacterSelectWindow.m_ChrListResPacket = chrList;
+				chaCount = chrList.inChrNum;
 			},
 			new ChrListRequestPacket()
 		);
@@ -468,9 +468,9 @@ public class TitleWindowExec : UiPanelControl
 		//鯖情報取得
 		yield return NetManager.inst.ExchangePacket<WvWGetServerInfoResponsePacket>
 		(
-			(obj) =>
+			(serverInfo) =>
 			{
-				GameConstants.SetCustomWvWServerNo(obj.group_no);
+				GameConstants.SetCustomWvWServerNo(serverInfo.group_no);
 			},
 			new WvWGetServerInfoRequestPacket()
 		);
@@ -808,10 +808,10 @@ public class TitleWindowExec : UiPanelControl
 		bool yes_noFlag = false;
 
 		yield return GuildManager.CreateYesNoWindowTask(
-			(flag)
+			(isYes)
 				=>
 			{
-				yes_noFlag = flag;
+				yes_noFlag = isYes;
 			},
 			StringTable.GetStringTable(StringTable.TableData.START_GAMESTART),
 			StringTable.GetStringTable(StringTable.TableData.START_GAMEEND)
