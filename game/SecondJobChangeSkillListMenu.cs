@@ -178,9 +178,9 @@ public class SecondJobChangeSkillListMenu : UiPanelControl
 		// Sends the highest learned level of the selected skill, not the tree node's own record;
 		// the OK button is only shown when such a record exists.
 		int redistSkillNo = GetSkillLearningMaxLevel( m_NowSelectBar.SkillNode.skillItem.skill_item_no ).skill_item_no;
-		yield return CommonApi.ModifyJobStrageInfo(( ServerApiResult arg1 ) => 
+		yield return CommonApi.ModifyJobStrageInfo(( ServerApiResult modifyResult ) => 
 		{ 
-			res = arg1; 
+			res = modifyResult; 
 		},
 			m_JobInfo.id,
 			redistSkillNo
@@ -305,14 +305,14 @@ public class SecondJobChangeSkillListMenu : UiPanelControl
 	/// <summary>
 	/// バー押下処理
 	/// </summary>
-	void ClickBar( GameObject obj )
+	void ClickBar( GameObject barObject )
 	{
 		// Clicking the bar that is already selected changes nothing.
-		if( obj == m_NowSelectBar.gameObject )
+		if( barObject == m_NowSelectBar.gameObject )
 		{
 			return;
 		}
-		SecondJobChangeSkillBar selectBar = obj.GetComponent<SecondJobChangeSkillBar>();
+		SecondJobChangeSkillBar selectBar = barObject.GetComponent<SecondJobChangeSkillBar>();
 		selectBar.Select();
 		m_NowSelectBar.NonSelect();
 		m_NowSelectBar = selectBar;

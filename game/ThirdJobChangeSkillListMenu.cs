@@ -197,9 +197,9 @@ public class ThirdJobChangeSkillListMenu : UiPanelControl
         ServerApiResult res = ServerApiResult.ERROR;
         int redistSkillNo = GetSkillLearningMaxLevel(m_NowSelectBar.SkillNode.skillItem.skill_item_no).skill_item_no;
         yield return CommonApi.ModifyJobStrageInfo(
-            (arg1) => 
+            (modifyResult) => 
             {
-                res = arg1;
+                res = modifyResult;
             },
             m_JobInfo.id,
             redistSkillNo);
@@ -244,14 +244,14 @@ public class ThirdJobChangeSkillListMenu : UiPanelControl
     /// <summary>
     /// バークリック時
     /// </summary>
-    /// <param name="obj"></param>
-    private void ClickBar(GameObject obj)
+    /// <param name="barObject"></param>
+    private void ClickBar(GameObject barObject)
     {
-        if (obj == m_NowSelectBar.gameObject)
+        if (barObject == m_NowSelectBar.gameObject)
         {
             return;
         }
-        var nomalSkillBar = obj.GetComponent<ThirdJobChangeSkillBar>();
+        var nomalSkillBar = barObject.GetComponent<ThirdJobChangeSkillBar>();
         nomalSkillBar.Select();
         m_NowSelectBar.NonSelect();
         m_NowSelectBar = nomalSkillBar;
