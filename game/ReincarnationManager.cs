@@ -36,12 +36,12 @@ public class ReincarnationManager : MonoBehaviour {
     /// 生成
     /// </summary>
     public static GameObject Create() {
-        GameObject obj;
+        GameObject managerObject;
 
-        obj = new GameObject("ReincarnationManager");
-        ReincarnationManager rein = obj.AddComponent<ReincarnationManager>();
+        managerObject = new GameObject("ReincarnationManager");
+        ReincarnationManager rein = managerObject.AddComponent<ReincarnationManager>();
 
-        return obj;
+        return managerObject;
     }
 
     /// <summary>
@@ -161,8 +161,8 @@ public class ReincarnationManager : MonoBehaviour {
         var packetResult = ServerApiResult.Error;
 
         // The count is clamped to the short range. Example: 40,000 is sent as 32,767.
-        yield return CommonApi.ReincarnationExecStart(obj => {
-            packetResult = obj.result;
+        yield return CommonApi.ReincarnationExecStart(response => {
+            packetResult = response.result;
         }, (short)Mathf.Min(useCostItemNum, short.MaxValue)
         );
         if (packetResult == ServerApiResult.Success) {
@@ -172,12 +172,12 @@ public class ReincarnationManager : MonoBehaviour {
             InventoryListResponsePacket.Bag[] bagList = new InventoryListResponsePacket.Bag[] { };
             // The bag list and the equipment response are both fetched before the avatar is
             // rebuilt, because SetAvatarTask takes both.
-            yield return CommonApi.GetInventoryItemListStart(arg1 => { bagList = arg1.inBag; });
+            yield return CommonApi.GetInventoryItemListStart(inventory => { bagList = inventory.inBag; });
 
             // 見た目を初期化する
             EquipListResponsePacket eqPacket = null;
-            yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>(obj => {
-                eqPacket = obj;
+            yield return NetManager.inst.ExchangePacket<EquipListResponsePacket>(equipList => {
+                eqPacket = equipList;
             }, new EquipListRequestPacket());
             yield return ShortCutManager.m_inst.ShortcutSkillLearningCheck();
             yield return GameSystem.inst.StartCoroutine(AvatarUtil.SetAvatarTask(PlayerController.inst, eqPacket, bagList));

@@ -39,11 +39,11 @@ public class RevivalItemUseDialog : ReturnHomePointDialog
 
     public static RevivalItemUseDialog Create(Action<NetManager.ReturnType> in_action, InventoryListResponsePacket.Bag[] in_revivalItems, InventoryListResponsePacket.Bag in_defaultSelectBag)
     {
-        var obj = UGUI.UIUtil.CreatePanelUI<RevivalItemUseDialog>(
+        var dialog = UGUI.UIUtil.CreatePanelUI<RevivalItemUseDialog>(
             "UGUI/ReturnHomePointDialog/RevivalItemUseDialog", UGUI.CanvasManager.Layer.High);
-        obj.Init(in_action, in_revivalItems, in_defaultSelectBag);
+        dialog.Init(in_action, in_revivalItems, in_defaultSelectBag);
 
-        return obj;
+        return dialog;
     }
 
     private void Init(Action<NetManager.ReturnType> in_action, InventoryListResponsePacket.Bag[] in_revivalItems, InventoryListResponsePacket.Bag in_defaultSelectBag)
@@ -201,9 +201,9 @@ public class RevivalItemUseDialog : ReturnHomePointDialog
         // アイテムの使用を行う
         InventoryUseResponsePacket.Result Result = InventoryUseResponsePacket.Result.SUCCESS;
         yield return NetManager.inst.ExchangePacket<InventoryUseResponsePacket>(
-            (InventoryUseResponsePacket obj) =>
+            (InventoryUseResponsePacket response) =>
             {
-                Result = obj.inResult;
+                Result = response.inResult;
             },
             new InventoryUseRequestPacket(m_SelectItem.itemUniqueNo, true));
 

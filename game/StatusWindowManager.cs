@@ -159,8 +159,8 @@ public class StatusWindowManager : MonoBehaviour {
     /// </summary>
     public static StatusWindowManager Create(bool noWindowMode = false)
     {
-        var obj = Instantiate(Resources.Load("ui/StatusWindow/StatusWindowManager")) as GameObject;
-        var com = obj.GetComponent<StatusWindowManager>();
+        var managerObject = Instantiate(Resources.Load("ui/StatusWindow/StatusWindowManager")) as GameObject;
+        var com = managerObject.GetComponent<StatusWindowManager>();
 
         com.isNoWindowMode = noWindowMode;
 
