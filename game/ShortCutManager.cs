@@ -1343,7 +1343,7 @@ public class ShortCutManager : MonoBehaviour
 		{
 			if (myCharaShortcut.shortcutData[counter] is not ItemShortcutData iData) { continue; }
 
-			int idx = Array.FindIndex(bags, obj => iData.itemUniqueID == obj.itemUniqueNo);
+			int idx = Array.FindIndex(bags, bag => iData.itemUniqueID == bag.itemUniqueNo);
 			// 所持してるかどうか
 			if (idx >= 0)
 			{
@@ -2300,8 +2300,8 @@ public class ShortCutManager : MonoBehaviour
 
 		if (NetManager.inst.isTitleLogin || _jobchange)
 		{
-			yield return CommonApi.GetJobStrageList((arg1) => {
-				jobStrageInfos = arg1;
+			yield return CommonApi.GetJobStrageList((jobStrages) => {
+				jobStrageInfos = jobStrages;
 			});
 		}
 

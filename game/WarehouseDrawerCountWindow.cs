@@ -230,9 +230,9 @@ public class WarehouseDrawerCountWindow : UiPanelControl
 
 		/// ロック切り替え
 		ServerApiResult res = ServerApiResult.ERROR;
-		yield return CommonApi.ItemLockStart((ServerApiResult arg1) =>
+		yield return CommonApi.ItemLockStart((ServerApiResult lockResult) =>
 		{
-			res = arg1;
+			res = lockResult;
 		},
 		m_Item.itemUniqueNo, !m_Item.locked);
 
