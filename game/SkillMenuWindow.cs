@@ -53,9 +53,9 @@ public class SkillMenuWindow : UiPanelControl
 	public static SkillMenuWindow Create( System.Action<GameConstants.WindowResult> result )
 	{
 		string path = "ui/SkillWindow/SkillMenuWindow";
-		GameObject obj = CommonApiBase.CreateUi( "UI Root (2D)", path );
+		GameObject windowObject = CommonApiBase.CreateUi( "UI Root (2D)", path );
 
-		SkillMenuWindow skillMenuWindow = obj.GetComponent<SkillMenuWindow>();
+		SkillMenuWindow skillMenuWindow = windowObject.GetComponent<SkillMenuWindow>();
 		skillMenuWindow.m_Result = result;
 		return skillMenuWindow;
 
@@ -436,12 +436,12 @@ public class SkillMenuWindow : UiPanelControl
 		if( m_BarPrefab == null )
 			return;
 
-		GameObject obj = CommonApiBase.CreateUi( m_ScrollBarPanel.BarRoot.gameObject, m_BarPrefab, true );
-		if( obj != null )
+		GameObject barObject = CommonApiBase.CreateUi( m_ScrollBarPanel.BarRoot.gameObject, m_BarPrefab, true );
+		if( barObject != null )
 		{
-			m_ScrollBarPanel.AddBar( obj );
+			m_ScrollBarPanel.AddBar( barObject );
 
-			SkillItemBar	itemBar		= obj.GetComponent<SkillItemBar>();
+			SkillItemBar	itemBar		= barObject.GetComponent<SkillItemBar>();
 			BarUpdate( ele, itemBar, isMaster, isTreeLearn );
 
 			m_BarList.Add( itemBar );
@@ -449,7 +449,7 @@ public class SkillMenuWindow : UiPanelControl
 			if( m_SelectSkill == null || m_SkillDetailWindow.SelectSkill == null ||
 			    m_SkillDetailWindow.SelectSkill == ele )
 			{
-				ClickBar( obj );
+				ClickBar( barObject );
 			}
 		}
 	}
@@ -467,9 +467,9 @@ public class SkillMenuWindow : UiPanelControl
 		}
 	}
 
-	void ClickBar( GameObject obj )
+	void ClickBar( GameObject barObject )
 	{
-		SkillItemBar itemBar		= obj.GetComponent<SkillItemBar>();
+		SkillItemBar itemBar		= barObject.GetComponent<SkillItemBar>();
 		if( m_SelectSkillBar != null )
 			m_SelectSkillBar.ChangeColor( false );
 		
@@ -618,7 +618,7 @@ public class SkillMenuWindow : UiPanelControl
 		}
 		m_SkillDetailWindow.gameObject.SetActive(false);
 		this.gameObject.SetActive(false);
-		HelpContentExec obj = HelpContentExec.Create((res) =>
+		HelpContentExec helpWindow = HelpContentExec.Create((res) =>
 		{
 			m_SkillDetailWindow.gameObject.SetActive(true);
 			this.gameObject.SetActive(true);
@@ -641,11 +641,11 @@ public class SkillMenuWindow : UiPanelControl
 	void SetFocus()
 	{
 		m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.CursorMove, gameObject);
-		m_FocusCom.onSubmitKeyAction = (obj) =>
+		m_FocusCom.onSubmitKeyAction = (submitObject) =>
 		{
-			if(obj != null)
+			if(submitObject != null)
 			{
-				if (obj.name == "SkillBar")
+				if (submitObject.name == "SkillBar")
 				{
 					if (m_SkillDetailWindow != null)
 					{
