@@ -538,12 +538,12 @@ public class SceneManager : MonoBehaviour
             in_mapName = in_mapName + " ch" + NetManager.inst.channelNo;
         }
 
-        GameObject obj = UGUI.UIUtil.CreateUI("UGUI/MapNamePlate/MapNamePlate", Layer.PLATE);
-        obj.GetComponentInChildren<UnityEngine.UI.Text>().text = UGUI.UIUtil.GetModifiedMessage(in_mapName);
+        GameObject namePlate = UGUI.UIUtil.CreateUI("UGUI/MapNamePlate/MapNamePlate", Layer.PLATE);
+        namePlate.GetComponentInChildren<UnityEngine.UI.Text>().text = UGUI.UIUtil.GetModifiedMessage(in_mapName);
 
-        uTools.Tweener plateTween = obj.GetComponent<uTools.Tweener>();
+        uTools.Tweener plateTween = namePlate.GetComponent<uTools.Tweener>();
         plateTween.PlayForward();
-        Destroy(obj, plateTween.delay + plateTween.duration);
+        Destroy(namePlate, plateTween.delay + plateTween.duration);
     }
 
     //持ち物いっぱいメッセージ
