@@ -165,10 +165,10 @@ namespace UGUI
                 GameObject prefab = Resources.Load<GameObject>(SkillButtonResourcePath);
                 while (buttons.Count < controllers.Length)
                 {
-                    GameObject obj = (GameObject)Instantiate(prefab);
-                    obj.name = "SkillTouchButton" + (buttons.Count + 1);
-                    obj.transform.SetParent(_skill.transform, false);
-                    buttons.Add(obj.GetComponent<SkillTouchButton>());
+                    GameObject buttonObject = Instantiate(prefab);
+                    buttonObject.name = "SkillTouchButton" + (buttons.Count + 1);
+                    buttonObject.transform.SetParent(_skill.transform, false);
+                    buttons.Add(buttonObject.GetComponent<SkillTouchButton>());
                 }
                 _skillButtons = buttons.ToArray();
             }
@@ -206,10 +206,10 @@ namespace UGUI
             GameObject prefab = Resources.Load<GameObject>(FixedChatBarResourcePath);
             while (_fixedChatBars.Count < messages.Length)
             {
-                GameObject obj = (GameObject)Instantiate(prefab);
-                obj.name = "FixedChatBar" + (_fixedChatBars.Count + 1);
-                obj.transform.SetParent(_chat.transform, false);
-                FixedChatBar bar = obj.GetComponent<FixedChatBar>();
+                GameObject barObject = Instantiate(prefab);
+                barObject.name = "FixedChatBar" + (_fixedChatBars.Count + 1);
+                barObject.transform.SetParent(_chat.transform, false);
+                FixedChatBar bar = barObject.GetComponent<FixedChatBar>();
                 int index = _fixedChatBars.Count;
                 bar.onClick.AddListener(b => _fixedChatManager.Remark(b.FixedString, GameSystem.inst.fixedChatMessageList.datas[index].stampId));
                 _fixedChatBars.Add(bar);
