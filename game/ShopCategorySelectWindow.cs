@@ -87,7 +87,7 @@ public class ShopCategorySelectWindow : UiPanelControl
         GameObject barObj = CommonApiBase.CreateUi("UI Root (2D)/ShopCategorySelectWindow/BarDisp/Target", "ui/ShopWindow/ShopCategoryBar", true);
         // 終了
         DestroyImmediate(barObj);
-        m_ScrollPanel.BarClickFunc = (GameObject obj) => { ClickBar(obj); };
+        m_ScrollPanel.BarClickFunc = (GameObject bar) => { ClickBar(bar); };
         SetFocus();
     }
     /// <summary>
@@ -130,14 +130,14 @@ public class ShopCategorySelectWindow : UiPanelControl
 	/// <summary>
 	/// バーをクリックしたとき.
 	/// </summary>
-	private void ClickBar(GameObject obj)
+	private void ClickBar(GameObject barObject)
 	{
 		// 今まで選択されていたにSelectを外して
 		m_SelectBar.GetComponent<ShopCategoryBar>().NonSelect();
 		// いま選ばれたのにSelect入れて
-		obj.GetComponent<ShopCategoryBar>().Select();
+		barObject.GetComponent<ShopCategoryBar>().Select();
 
-        m_SelectBar = obj;
+        m_SelectBar = barObject;
 	}
 
 	/// <summary>
@@ -198,9 +198,9 @@ public class ShopCategorySelectWindow : UiPanelControl
     private void SetFocus()
     {
         m_FocusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.KEY_AND_TOUCH, gameObject);
-        m_FocusCom.onSubmitKeyAction = (GameObject obj) => {
-            if( obj != null ){
-                switch (obj.name) {
+        m_FocusCom.onSubmitKeyAction = (GameObject submitObject) => {
+            if( submitObject != null ){
+                switch (submitObject.name) {
                 case "ShopCategoryBar":
                     // 決定ボタンにフォーカスを移す
                     m_FocusCom.SelectObject( m_DecideLabel.transform.parent.gameObject, false );

@@ -147,9 +147,9 @@ public class ShopWindowManager : MonoBehaviour
     public static ShopWindowManager Create(NPCType npcType, int[] shopNoS)
     {
         UnityEngine.Object prefab = Resources.Load(PREFAB_PATH);
-        GameObject obj = (GameObject)Instantiate(prefab);
-        obj.name = prefab.name;
-        ShopWindowManager manager = obj.GetComponent<ShopWindowManager>();
+        GameObject managerObject = (GameObject)Instantiate(prefab);
+        managerObject.name = prefab.name;
+        ShopWindowManager manager = managerObject.GetComponent<ShopWindowManager>();
         manager.NpcType = npcType;
         manager.m_ShopNoS = shopNoS ?? new int[0];
         manager.StartCoroutine(manager.ShopTask());
@@ -374,8 +374,8 @@ public class ShopWindowManager : MonoBehaviour
         yield return LoadItemsTask();
         CommonUtilBase.DeleteConnectDialog();
 
-        GameObject obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, SELL_WINDOW_PATH);
-        ShopSellSelectWindow window = obj != null ? obj.GetComponent<ShopSellSelectWindow>() : null;
+        GameObject windowObject = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, SELL_WINDOW_PATH);
+        ShopSellSelectWindow window = windowObject != null ? windowObject.GetComponent<ShopSellSelectWindow>() : null;
         if (window == null)
         {
             yield break;
@@ -387,6 +387,6 @@ public class ShopWindowManager : MonoBehaviour
             yield return null;
         }
         window.End();
-        Destroy(obj);
+        Destroy(windowObject);
     }
 }

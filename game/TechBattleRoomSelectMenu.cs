@@ -178,9 +178,9 @@ public class TechBattleRoomSelectMenu : UiPanelControl
 			this.UpdateBar();
 		};
 
-		m_BarPanel.BarClickFunc = (obj) =>
+		m_BarPanel.BarClickFunc = (bar) =>
 		{
-			this.BarClick(obj);
+			this.BarClick(bar);
 		};
 
 		m_RoomList = new List<PvpRoomInfo>();
@@ -630,14 +630,14 @@ public class TechBattleRoomSelectMenu : UiPanelControl
 	/// <summary>
 	/// バーがクリックされたときの処理
 	/// </summary>
-	/// <param name="obj">クリックされたオブジェクト</param>
-	private void BarClick(GameObject obj)
+	/// <param name="barObject">クリックされたオブジェクト</param>
+	private void BarClick(GameObject barObject)
 	{
 		// Only bars that carry room info open the detail menu, so the empty placeholder bar does
 		// nothing.
-		if (obj.GetComponent<TechBattleRoomBar>().RoomInfo != null)
+		if (barObject.GetComponent<TechBattleRoomBar>().RoomInfo != null)
 		{
-			PvpRoomInfo roomInfo = obj.GetComponent<TechBattleRoomBar>().RoomInfo.Value;
+			PvpRoomInfo roomInfo = barObject.GetComponent<TechBattleRoomBar>().RoomInfo.Value;
 			var detailMenu = TechBattleRoomDetailMenu.Create((res) =>
 			{
 			}, roomInfo);
