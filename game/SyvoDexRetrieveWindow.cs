@@ -227,11 +227,11 @@ public class SyvoDexRetrieveWindow : UiPanelControl
 		isUpdateInfo = true;
 
 		//サーバからの情報を取得
-		yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>((ChrStatResponsePacket obj) =>
+		yield return NetManager.inst.ExchangePacket<ChrStatResponsePacket>((ChrStatResponsePacket status) =>
 			{
 				// The player's status is refreshed from the server before the market list is read
 				// from the manager.
-				PlayerController.inst.playerStatus.UpdateStatus(obj);
+				PlayerController.inst.playerStatus.UpdateStatus(status);
 			}, new ChrStatRequestPacket());
 
 		selectList = manager.GetSyvoDexData();
@@ -398,13 +398,13 @@ public class SyvoDexRetrieveWindow : UiPanelControl
     /// <summary>
     /// バーを押した時の処理
     /// </summary>
-    /// <param name="obj">クリックされたバー</param>
-    void ClickBar(GameObject obj)
+    /// <param name="barObject">クリックされたバー</param>
+    void ClickBar(GameObject barObject)
     {
 		// Clicks are ignored while the manager is waiting or a button task is running.
 		if (manager.IsWait || isTaskRun) { return; }
 
-        SyvoDexInfoBar clickBar = obj.GetComponent<SyvoDexInfoBar>();
+        SyvoDexInfoBar clickBar = barObject.GetComponent<SyvoDexInfoBar>();
 
 		//アイテムがない場合は処理を中止する
         if (clickBar == null || clickBar.IsOffMode) { return; }
@@ -500,9 +500,9 @@ public class SyvoDexRetrieveWindow : UiPanelControl
 		this.focusCom = UIFocusableComponent.CreateAndSetFocus(GetFocusObjList().ToArray(),
 			UIFocusableComponent.OperationMode.ENABLE_BUTTON, this.gameObject);
 		// Submitting on an item bar turns on the detail focus and moves it to itemDetailList[1].
-		this.focusCom.onSubmitKeyAction = delegate (GameObject obj)
+		this.focusCom.onSubmitKeyAction = delegate (GameObject submitObject)
 		{
-			if (obj != null && obj.name == "ItemBar")
+			if (submitObject != null && submitObject.name == "ItemBar")
 			{
 				this.detailFocusCom.enabled = true;
 				this.detailFocusCom.SelectReset();

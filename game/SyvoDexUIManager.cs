@@ -312,16 +312,16 @@ public class SyvoDexUIManager : MonoBehaviour
         if ( isInventoryIsBag )
         {
             // true reads the inventory bag, false reads storage through the garage listing.
-            yield return CommonApi.GetInventoryItemListStart( ( InventoryListResponsePacket obj ) =>
+            yield return CommonApi.GetInventoryItemListStart( ( InventoryListResponsePacket inventory ) =>
             {
-                bags = obj.inBag;
+                bags = inventory.inBag;
             } );
         }
         else
         {
-            yield return CommonApi.ListupSyvoDexItemGarageStart( ( GarageListResponsePacket obj ) =>
+            yield return CommonApi.ListupSyvoDexItemGarageStart( ( GarageListResponsePacket garage ) =>
             {
-                bags = obj.dataS;
+                bags = garage.dataS;
             } );
         }
 
