@@ -61,12 +61,12 @@ public class ScrollBarList<T> where T : Component
 
 	T CreateBar(string res_path)
 	{
-		GameObject obj = CommonApiBase.CreateUi(BarRoot.gameObject, BarRoot.name, res_path, true);
-		if (obj == null)
+		GameObject barObject = CommonApiBase.CreateUi(BarRoot.gameObject, BarRoot.name, res_path, true);
+		if (barObject == null)
 		{
 			return null;
 		}
-		T bar = obj.GetComponent<T>();
+		T bar = barObject.GetComponent<T>();
 		AddBar(bar);
 		return bar;
 	}
@@ -213,7 +213,7 @@ public class ScrollBarList<T> where T : Component
 	/// <summary>端のバーにカーソルが来たら一行スクロールする</summary>
 	public void SetFocusMoveAction(UIFocusableComponent focus)
 	{
-		focus.OnCursorMoveAction += obj =>
+		focus.OnCursorMoveAction += focused =>
 		{
 			int over = m_info.spaceCount - m_list.Count;
 			if (over <= 0 || m_list.Count == 0 || m_info.ScrollBar == null)
@@ -221,11 +221,11 @@ public class ScrollBarList<T> where T : Component
 				return;
 			}
 			int top = topIndex;
-			if (obj == m_list[0].gameObject && top > 0)
+			if (focused == m_list[0].gameObject && top > 0)
 			{
 				--top;
 			}
-			else if (obj == m_list[m_list.Count - 1].gameObject && top < over)
+			else if (focused == m_list[m_list.Count - 1].gameObject && top < over)
 			{
 				++top;
 			}
