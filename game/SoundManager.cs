@@ -18,9 +18,9 @@ public class SoundManager : MonoBehaviour
         {
             if (s_Inst == null)
             {
-                GameObject obj = new GameObject("SoundManager");
-                DontDestroyOnLoad(obj);
-                s_Inst = obj.AddComponent<SoundManager>();
+                GameObject managerObject = new GameObject("SoundManager");
+                DontDestroyOnLoad(managerObject);
+                s_Inst = managerObject.AddComponent<SoundManager>();
             }
             return s_Inst;
         }

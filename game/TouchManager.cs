@@ -21,9 +21,9 @@ public class TouchManager : MonoBehaviour
         {
             if (s_Inst == null)
             {
-                GameObject obj = new GameObject("TouchManager");
-                DontDestroyOnLoad(obj);
-                s_Inst = obj.AddComponent<TouchManager>();
+                GameObject managerObject = new GameObject("TouchManager");
+                DontDestroyOnLoad(managerObject);
+                s_Inst = managerObject.AddComponent<TouchManager>();
             }
             return s_Inst;
         }

@@ -48,9 +48,9 @@ public class TutorialFlowManager : MonoBehaviour
     {
         if (!instance)
         {
-            GameObject obj = new GameObject();
-            obj.name = "TutorialFlowManager";
-            instance = obj.AddComponent<TutorialFlowManager>();
+            GameObject managerObject = new GameObject();
+            managerObject.name = "TutorialFlowManager";
+            instance = managerObject.AddComponent<TutorialFlowManager>();
         }
 
         return instance;

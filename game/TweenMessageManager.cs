@@ -20,9 +20,9 @@ public class TweenMessageManager : MonoBehaviour
         {
             if (s_Instance == null)
             {
-                GameObject obj = new GameObject("TweenMessageManager");
-                DontDestroyOnLoad(obj);
-                s_Instance = obj.AddComponent<TweenMessageManager>();
+                GameObject managerObject = new GameObject("TweenMessageManager");
+                DontDestroyOnLoad(managerObject);
+                s_Instance = managerObject.AddComponent<TweenMessageManager>();
             }
             return s_Instance;
         }

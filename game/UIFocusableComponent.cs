@@ -202,12 +202,12 @@ public class UIFocusableComponent : MonoBehaviour
 
 	public static UIFocusableComponent Create(GameObject[] objects, OperationMode mode, GameObject parent)
 	{
-		GameObject obj = new GameObject("UIFocusableComponent");
+		GameObject focusObject = new GameObject("UIFocusableComponent");
 		if (parent != null)
 		{
-			obj.transform.parent = parent.transform;
+			focusObject.transform.parent = parent.transform;
 		}
-		UIFocusableComponent component = obj.AddComponent<UIFocusableComponent>();
+		UIFocusableComponent component = focusObject.AddComponent<UIFocusableComponent>();
 		component.m_mode = mode;
 		component.SetParts(new List<GameObject>(objects), true);
 		return component;

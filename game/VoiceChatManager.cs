@@ -51,9 +51,9 @@ public class VoiceChatManager : MonoBehaviour
         {
             return;
         }
-        GameObject obj = new GameObject("VoiceChatManager");
-        DontDestroyOnLoad(obj);
-        Instance = obj.AddComponent<VoiceChatManager>();
+        GameObject managerObject = new GameObject("VoiceChatManager");
+        DontDestroyOnLoad(managerObject);
+        Instance = managerObject.AddComponent<VoiceChatManager>();
     }
 
     public static void Kill()

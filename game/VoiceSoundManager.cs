@@ -18,9 +18,9 @@ public class VoiceSoundManager : MonoBehaviour
         {
             if (s_Instance == null)
             {
-                GameObject obj = new GameObject("VoiceSoundManager");
-                DontDestroyOnLoad(obj);
-                s_Instance = obj.AddComponent<VoiceSoundManager>();
+                GameObject managerObject = new GameObject("VoiceSoundManager");
+                DontDestroyOnLoad(managerObject);
+                s_Instance = managerObject.AddComponent<VoiceSoundManager>();
             }
             return s_Instance;
         }

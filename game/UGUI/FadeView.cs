@@ -19,14 +19,14 @@ namespace UGUI
             {
                 if (s_Instance == null)
                 {
-                    GameObject obj = new GameObject("FadeView", typeof(RectTransform));
-                    DontDestroyOnLoad(obj);
-                    obj.transform.SetParent(CanvasManager.instance.GetLayer(CanvasManager.Layer.Fade), false);
-                    RectTransform rt = obj.GetComponent<RectTransform>();
+                    GameObject managerObject = new GameObject("FadeView", typeof(RectTransform));
+                    DontDestroyOnLoad(managerObject);
+                    managerObject.transform.SetParent(CanvasManager.instance.GetLayer(CanvasManager.Layer.Fade), false);
+                    RectTransform rt = managerObject.GetComponent<RectTransform>();
                     rt.anchorMin = Vector2.zero;
                     rt.anchorMax = Vector2.one;
                     rt.sizeDelta = Vector2.zero;
-                    s_Instance = obj.AddComponent<FadeView>();
+                    s_Instance = managerObject.AddComponent<FadeView>();
                 }
                 return s_Instance;
             }

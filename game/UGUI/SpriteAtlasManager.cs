@@ -25,9 +25,9 @@ namespace UGUI
             {
                 if (s_Instance == null)
                 {
-                    GameObject obj = new GameObject("SpriteAtlasManager");
-                    DontDestroyOnLoad(obj);
-                    s_Instance = obj.AddComponent<SpriteAtlasManager>();
+                    GameObject managerObject = new GameObject("SpriteAtlasManager");
+                    DontDestroyOnLoad(managerObject);
+                    s_Instance = managerObject.AddComponent<SpriteAtlasManager>();
                 }
                 return s_Instance;
             }

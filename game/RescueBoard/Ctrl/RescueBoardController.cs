@@ -23,9 +23,9 @@ namespace RescueBoard.Ctrl {
 		/// 作成処理
 		/// </summary>
 		public static RescueBoardController Create(System.Action onClose) {
-			var obj = new GameObject();
+			var controllerObject = new GameObject();
 
-			var ctrl = obj.AddComponent<RescueBoardController>();
+			var ctrl = controllerObject.AddComponent<RescueBoardController>();
 			ctrl.OnClose = onClose;
 			return ctrl;
 		}
@@ -207,8 +207,8 @@ namespace RescueBoard.Ctrl {
 			this.boardWindow.ScrollBarPanel.ScrollReset();
 		}
 
-		void OnBarClick(GameObject obj) {
-			var bar = obj.GetComponent<RescueInfoBar>();
+		void OnBarClick(GameObject barObject) {
+			var bar = barObject.GetComponent<RescueInfoBar>();
 			this.StartCoroutine(this.CheckDoRescue(bar));
 		}
 
