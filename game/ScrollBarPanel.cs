@@ -44,10 +44,10 @@ public class ScrollBarPanel : UiPanelControl
 		List<T> bars = new List<T>();
 		for (int i = 0; i < count; ++i)
 		{
-			GameObject obj = (GameObject)Instantiate(prefab);
-			obj.name = prefab.name;
-			T bar = obj.GetComponent<T>();
-			AddBar(obj, owner);
+			GameObject barObject = Instantiate(prefab);
+			barObject.name = prefab.name;
+			T bar = barObject.GetComponent<T>();
+			AddBar(barObject, owner);
 			if (set_func != null)
 			{
 				set_func(bar, i);
