@@ -149,8 +149,8 @@ public class SkillBranchWindow : UiPanelControl {
     //========================================================================
     // 対象のスキルブーを選択したときの処理
     //========================================================================
-    private void ClickBar(GameObject obj) {
-        SkillItemBar bar = obj.GetComponent<SkillItemBar>();
+    private void ClickBar(GameObject barObject) {
+        SkillItemBar bar = barObject.GetComponent<SkillItemBar>();
         if(m_SelectSkillBar != null)
         {
             m_SelectSkillBar.ChangeColor(false);
@@ -197,8 +197,8 @@ public class SkillBranchWindow : UiPanelControl {
         // 強制フォーカス
         m_FocusCom = UIFocusableComponent.CreateAndSetFocus(this.GetFocusObjList().ToArray(),
             UIFocusableComponent.OperationMode.DIRECTED_STEPS, this.gameObject);
-        m_FocusCom.onSubmitKeyAction = (obj) => {
-            if (obj != null && obj.name == "SkillBar") {
+        m_FocusCom.onSubmitKeyAction = (submitObject) => {
+            if (submitObject != null && submitObject.name == "SkillBar") {
                 m_SkillDetailWindow.ReqFocus();
             }
         };

@@ -88,17 +88,17 @@ public class TutorialControlManager : MonoBehaviour
             Destroy(skipwindow);
             if (!isListen)
             {
-                GameObject obj = CommonApiBase.CreateUi("UI Root (2D)", "ui/JobWindow/YesNoWindow");
-                YesNoWindow window = obj.AddComponent<YesNoWindow>();
+                GameObject windowObject = CommonApiBase.CreateUi("UI Root (2D)", "ui/JobWindow/YesNoWindow");
+                YesNoWindow window = windowObject.AddComponent<YesNoWindow>();
                 window.SetModal();
                 window.SetButtonText("はい", "いいえ");
                 window.SetText("エントランスへ移動", "本当によろしいですか？");
-                while (obj.activeSelf)
+                while (windowObject.activeSelf)
                 {
                     yield return null;
                 }
                 bool result = window.m_result;
-                Destroy(obj);
+                Destroy(windowObject);
 
                 if (result)
                 {

@@ -38,11 +38,11 @@ public class YesNoWindow : UiPanelControl
 
 	public static YesNoWindow Create(Action<bool> res)
 	{
-		GameObject obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, kResourcePath);
-		YesNoWindow window = obj.GetComponent<YesNoWindow>();
+		GameObject windowObject = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, kResourcePath);
+		YesNoWindow window = windowObject.GetComponent<YesNoWindow>();
 		if (window == null)
 		{
-			window = obj.AddComponent<YesNoWindow>();
+			window = windowObject.AddComponent<YesNoWindow>();
 		}
 		window.ResFunc = res;
 		return window;

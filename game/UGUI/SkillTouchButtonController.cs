@@ -665,14 +665,14 @@ namespace UGUI
 				int itemNo	= 0;
 				int leftItemNo	= 0;
 				uid		= m_eqListPacket.inEquipItemList[0];
-				index	= Array.FindIndex(m_eqListbags, new Predicate<InventoryListResponsePacket.Bag>((InventoryListResponsePacket.Bag obj) => { return uid == obj.itemUniqueNo; }));
+				index	= Array.FindIndex(m_eqListbags, new Predicate<InventoryListResponsePacket.Bag>((InventoryListResponsePacket.Bag bag) => { return uid == bag.itemUniqueNo; }));
 				if(0 <= index)
 				{
 					itemNo	= m_eqListbags[index].itemNo;
 				}
 
 				uid		= m_eqListPacket.inEquipItemList[1];
-				index	= Array.FindIndex(m_eqListbags, new Predicate<InventoryListResponsePacket.Bag>((InventoryListResponsePacket.Bag obj) => { return uid == obj.itemUniqueNo; }));
+				index	= Array.FindIndex(m_eqListbags, new Predicate<InventoryListResponsePacket.Bag>((InventoryListResponsePacket.Bag bag) => { return uid == bag.itemUniqueNo; }));
 				if(0 <= index)
 				{
 					leftItemNo	= m_eqListbags[index].itemNo;
@@ -856,9 +856,9 @@ namespace UGUI
 			{
 				SkillTreeNodeElement element =
 					GlobalResources.GLOBAL_RESOURCES.skillTreeNodeList.Find(
-						delegate(SkillTreeNodeElement obj)
+						delegate(SkillTreeNodeElement node)
                          {
-							return skillItemElement.skill_item_no == obj.skillItem.skill_item_no;
+							return skillItemElement.skill_item_no == node.skillItem.skill_item_no;
 						});
 
 				if(element != null)
