@@ -1650,10 +1650,10 @@ public class ShopSellSelectWindow : UiPanelControl
         SwitchItemInfoDetail(m_ItemInfoStatusFlag ^ isDetail);
     }
 
-    private void SwitchItemInfoDetail(bool flag)
+    private void SwitchItemInfoDetail(bool showStatusDetail)
     {
         // Applied to every left bar and every right bar so both sides share one display mode.
-        m_ItemInfoStatusFlag = flag;
+        m_ItemInfoStatusFlag = showStatusDetail;
         if (m_ItemInfoStatusFlag)
         {
             m_EquipInfoLabel.text = StringTable.GetStringTable(StringTable.TableData.SHNO_SELLSELECT_ITEMINFO); //アイテム情報に戻る
