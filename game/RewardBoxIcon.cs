@@ -45,8 +45,8 @@ public class RewardBoxIcon : MonoBehaviour {
 			return null;
 		}
 
-		GameObject obj = (GameObject)Resources.Load( "ui/MenuIcon/RewardBoxIcon" );
-		GameObject setObj = GameObject.Instantiate( obj );
+		GameObject prefab = (GameObject)Resources.Load( "ui/MenuIcon/RewardBoxIcon" );
+		GameObject setObj = GameObject.Instantiate( prefab );
 		RewardBoxIcon icon = setObj.GetComponent<RewardBoxIcon>();
 		Vector3 objScale = icon.iconSprite.transform.localScale;
 		setObj.transform.SetParent( UIManager.AnchorCenter.transform, false );

@@ -122,26 +122,26 @@ public class SlotItemCheckExec : UiPanelControl
 		// アイコンを取得
 		for (int i = 0; i < m_rankIconRoot.transform.childCount; ++i)
 		{
-			GameObject obj = m_rankIconRoot.transform.GetChild(i).gameObject;
-			if (obj.name.Contains("_RankStar"))
+			GameObject child = m_rankIconRoot.transform.GetChild(i).gameObject;
+			if (child.name.Contains("_RankStar"))
 			{
-				UISprite sprite = obj.GetComponent<UISprite>();
+				UISprite sprite = child.GetComponent<UISprite>();
 				m_rankIconList.Add(sprite);
 				sprite.enabled = false;
 			}
-			obj.SetActive(false);
+			child.SetActive(false);
 		}
 
 		for (int i = 0; i < m_slotIconRoot.transform.childCount; ++i)
 		{
-			GameObject obj = m_slotIconRoot.transform.GetChild(i).gameObject;
-			if (obj.name.Contains("_SlotIcon"))
+			GameObject child = m_slotIconRoot.transform.GetChild(i).gameObject;
+			if (child.name.Contains("_SlotIcon"))
 			{
-				UISprite sprite = obj.GetComponent<UISprite>();
-				m_slotIconList.Add(obj.GetComponent<UISprite>());
+				UISprite sprite = child.GetComponent<UISprite>();
+				m_slotIconList.Add(child.GetComponent<UISprite>());
 				sprite.enabled = false;
 			}
-			obj.SetActive(false);
+			child.SetActive(false);
 		}
 		m_slashLabel.gameObject.SetActive(false);
 

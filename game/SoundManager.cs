@@ -123,20 +123,20 @@ public class SoundManager : MonoBehaviour
         {
             return null;
         }
-        GameObject obj = new GameObject(path);
-        obj.transform.parent = transform;
-        obj.transform.position = position;
-        obj.AddComponent<SoundController>().Setup(clip, delay, loop);
-        return obj;
+        GameObject soundObject = new GameObject(path);
+        soundObject.transform.parent = transform;
+        soundObject.transform.position = position;
+        soundObject.AddComponent<SoundController>().Setup(clip, delay, loop);
+        return soundObject;
     }
 
     /// <summary>As AddSound, once; onCreated gets the sound's controller.</summary>
     public void AddSound(Action<SoundController> onCreated, string path, Vector3 position, float delay)
     {
-        GameObject obj = AddSound(path, position, delay, false);
-        if (obj != null && onCreated != null)
+        GameObject soundObject = AddSound(path, position, delay, false);
+        if (soundObject != null && onCreated != null)
         {
-            onCreated(obj.GetComponent<SoundController>());
+            onCreated(soundObject.GetComponent<SoundController>());
         }
     }
 }

@@ -30,9 +30,9 @@ namespace UGUI
         /// <summary>A new object of component T on the life bar layer.</summary>
         internal static T CreateLayerObject<T>(string name) where T : Component
         {
-            var obj = new GameObject(name, typeof(RectTransform));
-            obj.transform.SetParent(CanvasManager.instance.GetLayer(CanvasManager.Layer.LifeBar), false);
-            return obj.AddComponent<T>();
+            var layerObject = new GameObject(name, typeof(RectTransform));
+            layerObject.transform.SetParent(CanvasManager.instance.GetLayer(CanvasManager.Layer.LifeBar), false);
+            return layerObject.AddComponent<T>();
         }
 
         public void AddDamageDisp(HitSkillResponsePacket res, FieldPlayerController target, bool isMe)
@@ -43,12 +43,12 @@ namespace UGUI
         /// <summary>Shows text over target's head under root for a second.</summary>
         internal static void Pop(Transform root, FieldPlayerController target, string text, Color color)
         {
-            var obj = new GameObject("Popup", typeof(RectTransform));
-            obj.transform.SetParent(root, false);
-            Text label = obj.AddComponent<Text>();
+            var popupObject = new GameObject("Popup", typeof(RectTransform));
+            popupObject.transform.SetParent(root, false);
+            Text label = popupObject.AddComponent<Text>();
             label.text = text;
             label.color = color;
-            obj.AddComponent<Popup>().target = target;
+            popupObject.AddComponent<Popup>().target = target;
         }
 
         class Popup : MonoBehaviour

@@ -50,9 +50,9 @@ namespace UGUI
 			// モデル作成開始
 			UnityEngine.Object prefab = null;
 			yield return AssetBundleManager.LoadResourceStart(
-				(err, obj) =>
+				(err, asset) =>
 				{
-					prefab = obj;
+					prefab = asset;
 					if(!viewer)
 					{
 						prefab	=	null;

@@ -134,8 +134,8 @@ namespace Reincarnation.UI {
         public static ReincarnationCostItemSelectWindow Create() {
             // Loads the prefab under the UI root and returns its component; the caller then fills
             // in the labels and events.
-            GameObject obj = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/ReincarnationWindow/ReincarnationCostItemSelectWindow", true);
-            return obj.GetComponent<ReincarnationCostItemSelectWindow>();
+            GameObject windowObject = CommonApiBase.CreateUi(GameConstants.UI_ROOT_PATH, "ui/ReincarnationWindow/ReincarnationCostItemSelectWindow", true);
+            return windowObject.GetComponent<ReincarnationCostItemSelectWindow>();
         }
 
         protected override void Awake() {
