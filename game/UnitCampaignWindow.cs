@@ -183,7 +183,7 @@ public class UnitCampaignWindow : UiPanelControl {
         // so it keeps its prefab-local layout under the grid.
         var barObj = (GameObject)Resources.Load("ui/UnitCampaign/UnitCampaignBar");
         for (var i = 0; i < createCount; i ++) {
-            var barObjIns = (GameObject)Instantiate(barObj);
+            var barObjIns = Instantiate(barObj);
             barObjIns.transform.SetParent(this.barRoot.transform, false);
             var bar = barObjIns.GetComponent<UnitCampaignBar>();
             bar.onClick = this.onClickBar;
