@@ -129,9 +129,9 @@ namespace UGUI
 			UnityEngine.Object resObj = null;
 			this.isLoadModel = true;
 			yield return AssetBundleManager.LoadResourceStart(
-				( err, obj ) => {
+				( err, asset ) => {
 					err_text = err;
-					resObj = obj;
+					resObj = asset;
 				},
 				modelPath,
 				AssetBundleManager.UnloadTiming.SceneLoad,
