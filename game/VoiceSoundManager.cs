@@ -60,11 +60,11 @@ public class VoiceSoundManager : MonoBehaviour
         if (!m_Clips.TryGetValue(path, out clip))
         {
             bool done = false;
-            AssetBundleManager.LoadResourceStart((name, obj) =>
+            AssetBundleManager.LoadResourceStart((error, asset) =>
             {
-                GameObject go = obj as GameObject;
+                GameObject go = asset as GameObject;
                 AudioSource src = go != null ? go.GetComponent<AudioSource>() : null;
-                clip = src != null ? src.clip : obj as AudioClip;
+                clip = src != null ? src.clip : asset as AudioClip;
                 done = true;
             }, path);
             while (!done)
