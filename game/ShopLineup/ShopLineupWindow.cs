@@ -1012,14 +1012,14 @@ namespace ShopLineup {
                 // 足し算
                 if (text.Contains("+")) {
 
-                    var temp        = text.Split('+');
+                    var operands    = text.Split('+');
                     float x         = 0;
                     float y         = 0;
 
-                    if (temp.Length > 0 && Single.TryParse(temp[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out x)) {
+                    if (operands.Length > 0 && Single.TryParse(operands[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out x)) {
 
                     }
-                    if (temp.Length > 1 && Single.TryParse(temp[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out y)) {
+                    if (operands.Length > 1 && Single.TryParse(operands[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out y)) {
 
                     }
                     return Mathf.FloorToInt(x + y);
@@ -1027,14 +1027,14 @@ namespace ShopLineup {
                 // 引き算
                 else if (text.Contains("-")) {
 
-                    var temp        = text.Split('-');
+                    var operands    = text.Split('-');
                     float x         = 0;
                     float y         = 0;
 
-                    if (temp.Length > 0 && Single.TryParse(temp[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out x)) {
+                    if (operands.Length > 0 && Single.TryParse(operands[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out x)) {
 
                     }
-                    if (temp.Length > 1 && Single.TryParse(temp[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out y)) {
+                    if (operands.Length > 1 && Single.TryParse(operands[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out y)) {
 
                     }
                     return Mathf.FloorToInt(x - y);
@@ -1042,14 +1042,14 @@ namespace ShopLineup {
                 // 掛け算
                 else if (text.Contains("*")) {
 
-                    var temp        = text.Split('*');
+                    var operands    = text.Split('*');
                     float x         = 0;
                     float y         = 0;
 
-                    if (temp.Length > 0 && Single.TryParse(temp[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out x)) {
+                    if (operands.Length > 0 && Single.TryParse(operands[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out x)) {
 
                     }
-                    if (temp.Length > 1 && Single.TryParse(temp[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out y)) {
+                    if (operands.Length > 1 && Single.TryParse(operands[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out y)) {
 
                     }
                     return Mathf.FloorToInt(x * y);
@@ -1057,14 +1057,14 @@ namespace ShopLineup {
                 // 割り算
                 else if (text.Contains("/")) {
 
-                    var temp        = text.Split('/');
+                    var operands    = text.Split('/');
                     float x         = 0;
                     float y         = 0;
 
-                    if (temp.Length > 0 && Single.TryParse(temp[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out x)) {
+                    if (operands.Length > 0 && Single.TryParse(operands[0], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out x)) {
 
                     }
-                    if (temp.Length > 1 && Single.TryParse(temp[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out y)) {
+                    if (operands.Length > 1 && Single.TryParse(operands[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out y)) {
 
                     }
                     return Mathf.FloorToInt(x / y);
@@ -1083,16 +1083,16 @@ namespace ShopLineup {
 
             foreach (PaidShop.GachaPrize prize in info.gacha_prize) {
                 if (dictionary.ContainsKey(prize.product_id)) {
-                    BoxGachaChunk tmp = dictionary[prize.product_id];
-                    tmp.cnt++;
-                    tmp.prize.stack += prize.stack;
-                    dictionary[prize.product_id] = tmp;
+                    BoxGachaChunk chunk = dictionary[prize.product_id];
+                    chunk.cnt++;
+                    chunk.prize.stack += prize.stack;
+                    dictionary[prize.product_id] = chunk;
                 }
                 else {
-                    BoxGachaChunk tmp = new BoxGachaChunk();
-                    tmp.cnt = 1;
-                    tmp.prize = prize;
-                    dictionary.Add(prize.product_id, tmp);
+                    BoxGachaChunk chunk = new BoxGachaChunk();
+                    chunk.cnt = 1;
+                    chunk.prize = prize;
+                    dictionary.Add(prize.product_id, chunk);
                 }
             }
 
