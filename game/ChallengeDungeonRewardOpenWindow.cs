@@ -98,12 +98,12 @@ public class ChallengeDungeonRewardOpenWindow : UiPanelControl
 		CommonUtilBase.CreateConnectDialog();
 		// This exchange must finish first, because the fee comparison below reads the m_HaveMoney
 		// value set in this callback.
-		yield return NetManager.inst.ExchangePacket(new Action<ChrStatResponsePacket>(delegate(ChrStatResponsePacket charaStatus)
+		yield return NetManager.inst.ExchangePacket(delegate(ChrStatResponsePacket charaStatus)
 		{
 			PlayerController.inst.playerStatus.UpdateStatus(charaStatus);
 			m_HaveMoney = charaStatus.inHaveMoney;
 			m_PossessionLabel.text = m_HaveMoney + "G";
-		}), new ChrStatRequestPacket());
+		}, new ChrStatRequestPacket());
 		yield return ChallengeDungeonRewardManager.inst.RewardInfoUpdate();
 		ChallengeItemListResponse.BoxInfo[] rewardInfos = ChallengeDungeonRewardManager.inst.RewardInfos;
 		m_CDElement = GlobalResources.GLOBAL_RESOURCES.challeDungeonData.Find(ChallengeDungeonRewardManager.inst.CDungeonNo);
@@ -189,7 +189,7 @@ public class ChallengeDungeonRewardOpenWindow : UiPanelControl
 		}
 		else
 		{
-			OkWindowExec okw2 = OkWindowExec.Create(delegate(bool res)
+			OkWindowExec okw = OkWindowExec.Create(delegate(bool res)
 			{
 				if (m_Result != null)
 				{

@@ -280,17 +280,17 @@ public class CreateWepTypeSelectWindow : UiPanelControl
         // notice.
         int possessionNum = CreateWindowManager.m_inst.GetPossessionNum(
             GlobalResources.GLOBAL_RESOURCES.wepTypeData.changeItemNo);
-        ItemElement ele2 = GlobalResources.GLOBAL_RESOURCES.itemData.find(GlobalResources.GLOBAL_RESOURCES.wepTypeData.changeItemNo);
+        ItemElement changeItemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find(GlobalResources.GLOBAL_RESOURCES.wepTypeData.changeItemNo);
         m_isLowCostItem = (possessionNum < GlobalResources.GLOBAL_RESOURCES.wepTypeData.changecost);
         if (m_isLowCostItem)
         {
             m_MatDispPanel.CountLabel.text = "[FF0000]" + possessionNum.ToString() + "[FFFFFF]";
-            m_MatDispPanel.DescText = "[FF0000]" + ele2.jpName + "x" + GlobalResources.GLOBAL_RESOURCES.wepTypeData.changecost + "[FFFFFF]";
+            m_MatDispPanel.DescText = "[FF0000]" + changeItemElement.jpName + "x" + GlobalResources.GLOBAL_RESOURCES.wepTypeData.changecost + "[FFFFFF]";
         }
         else
         {
             m_MatDispPanel.CountLabel.text = "[FFFFFF]" + possessionNum.ToString() + "[FFFFFF]";
-            m_MatDispPanel.DescText = "[FFFFFF]" + ele2.jpName + "x" + GlobalResources.GLOBAL_RESOURCES.wepTypeData.changecost + "[FFFFFF]";
+            m_MatDispPanel.DescText = "[FFFFFF]" + changeItemElement.jpName + "x" + GlobalResources.GLOBAL_RESOURCES.wepTypeData.changecost + "[FFFFFF]";
         }
     }
 
