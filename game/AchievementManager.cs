@@ -360,8 +360,7 @@ public class AchievementManager : MonoBehaviour
             // are removed at the end.
             AchievementInfoList.Add(categoryName, new List<AchievementInfo>());
         }
-		AchievementElement[] eles = GlobalResources.GLOBAL_RESOURCES.achievementData.elements;
-		foreach (AchievementElement ele in eles)
+		foreach (AchievementElement ele in GlobalResources.GLOBAL_RESOURCES.achievementData.elements)
 		{
 			AchievementInfo info = new AchievementInfo ();
 			info.element = ele;

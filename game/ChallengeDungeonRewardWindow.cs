@@ -179,8 +179,7 @@ public class ChallengeDungeonRewardWindow : UiPanelControl
 
 	private void CreateRewardBar(bool in_isJudged)
 	{
-		CatalogItemInfo[] itemS = m_RewardBoxInfo.itemS;
-		foreach (CatalogItemInfo catalogItemInfo in itemS)
+		foreach (CatalogItemInfo catalogItemInfo in m_RewardBoxInfo.itemS)
 		{
 			// Entries whose item number or amount is zero or negative are skipped, so empty slots
 			// get no bar.
