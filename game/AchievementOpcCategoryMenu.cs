@@ -192,10 +192,10 @@ public class AchievementOpcCategoryMenu : UiPanelControl
 		SetFocus();
 	}
 
-	private void ClickBar(GameObject obj)
+	private void ClickBar(GameObject barObject)
 	{
 		AchievementCategoryBar categoryBar =
-			obj.GetComponent<AchievementCategoryBar>();
+			barObject.GetComponent<AchievementCategoryBar>();
 
 		// Storing the chosen name lets every bar recolor itself against it, so only the clicked
 		// category shows as selected.

@@ -267,11 +267,11 @@ public class AchievementResult : UiPanelControl
 		UpdateLinks();
 	}
 
-	private void ClickBar(GameObject obj)
+	private void ClickBar(GameObject barObject)
 	{
 		// The previous highlight is cleared before the new bar is marked, so only one bar shows as
 		// selected.
-		AchievementBar achieveBar = obj.GetComponent<AchievementBar>();
+		AchievementBar achieveBar = barObject.GetComponent<AchievementBar>();
 		if (m_SelectBar != null)
 		{
 			m_SelectBar.ChangeColor(false);

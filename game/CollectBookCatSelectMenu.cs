@@ -126,9 +126,9 @@ public class CollectBookCatSelectMenu : UiPanelControl {
 		CollectBookMenuManager.Inst.StartCoroutine( m_Mane.ChangeMainMenu() );
 	}
 
-	private void ClickBar( GameObject obj )
+	private void ClickBar( GameObject barObject )
 	{
-		NameBar nameBar = obj.GetComponent<NameBar>();
+		NameBar nameBar = barObject.GetComponent<NameBar>();
 		
 		int ItemNum = m_Mane.GetRegistItemNum( m_SelectCat, nameBar.ExAttr1 );
 

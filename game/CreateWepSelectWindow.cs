@@ -38,9 +38,9 @@ public class CreateWepSelectWindow : UiPanelControl
 		m_ItemList.CreateAndSetBar<ItemBarBase>((bar, i) => bar.SetItem(m_Weapons[i]), null, m_Weapons.Count, ItemBarBase.ResPath, m_ItemList);
 	}
 
-	void OnBarClick(GameObject obj)
+	void OnBarClick(GameObject barObject)
 	{
-		ItemBarBase bar = obj.GetComponent<ItemBarBase>();
+		ItemBarBase bar = barObject.GetComponent<ItemBarBase>();
 		if (bar != null)
 		{
 			CreateWepTypeManager.inst.ChangeTypeSelect(bar.ItemInfo, false);

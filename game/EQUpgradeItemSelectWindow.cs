@@ -507,9 +507,9 @@ public class EQUpgradeItemSelectWindow : UiPanelControl
 	/// <summary>
 	/// バッグのバーをクリックしたとき
 	/// </summary>
-	/// <param name="obj"></param>
+	/// <param name="barObject"></param>
 	/// <returns></returns>
-	private IEnumerator ClickBagBar(GameObject obj)
+	private IEnumerator ClickBagBar(GameObject barObject)
 	{
 		//	最大数　最大経験値　数オーバーしたら出来ない
 
@@ -518,7 +518,7 @@ public class EQUpgradeItemSelectWindow : UiPanelControl
 
 		EQUpgradeWindowManager mane = EQUpgradeWindowManager.inst;
 
-		EQUpgradeItemBar bar = obj.GetComponent<EQUpgradeItemBar>();
+		EQUpgradeItemBar bar = barObject.GetComponent<EQUpgradeItemBar>();
 
 		if(bar.IsEquip)
 		{

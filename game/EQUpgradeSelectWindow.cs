@@ -54,9 +54,9 @@ public class EQUpgradeSelectWindow : UiPanelControl
 		}, null, m_Items.Count, ItemBarBase.ResPath, m_ItemList);
 	}
 
-	void OnBarClick(GameObject obj)
+	void OnBarClick(GameObject barObject)
 	{
-		ItemBarBase bar = obj.GetComponent<ItemBarBase>();
+		ItemBarBase bar = barObject.GetComponent<ItemBarBase>();
 		if (bar == null || manager == null)
 		{
 			return;

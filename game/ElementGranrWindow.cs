@@ -316,11 +316,11 @@ public class ElementGranrWindow : UiPanelControl
 		CommonUtilBase.DeleteConnectDialog();
 	}
 
-	private void SelectExec(GameObject obj)
+	private void SelectExec(GameObject barObject)
 	{
 		// Objects without a bar, bars in off mode and a click on the already selected equip are
 		// ignored, so a re-click does not rebuild the detail panel.
-		var bar = obj.GetComponent<ItemInfoBar>();
+		var bar = barObject.GetComponent<ItemInfoBar>();
 		// 未開通バーなら何もしない
 		if (bar == null || bar.IsOffMode || (m_SelectItem != null && m_SelectItem.Value.itemUniqueNo == bar.Bag.itemUniqueNo))
 		{
