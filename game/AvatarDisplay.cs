@@ -141,41 +141,41 @@ public class AvatarDisplay : ICloneable
 		SetEquipItemFromId(EquipSite.Accessory4);
 
 		int faceIndex = GlobalResources.GLOBAL_RESOURCES.charaFaceTypeList.FindIndex(
-							delegate(CharactorPartsInfo obj)
+							delegate(CharactorPartsInfo part)
 							{
-								return (obj.id == face_id_org);
+								return (part.id == face_id_org);
 							});
 		if(faceIndex < 0)
 			faceIndex = GlobalResources.GLOBAL_RESOURCES.charaFaceTypeList.FindIndex(
-								delegate(CharactorPartsInfo obj)
+								delegate(CharactorPartsInfo part)
 								{
-									return (obj.id == AvatarUtilBase.GetDefaultFaceId(sex_no));
+									return (part.id == AvatarUtilBase.GetDefaultFaceId(sex_no));
 								});
 		if(faceIndex >= 0)
 			face_id = GlobalResources.GLOBAL_RESOURCES.charaFaceTypeList[faceIndex].resourceId;
 		int hairModelIndex = GlobalResources.GLOBAL_RESOURCES.charaHairTypeList.FindIndex(
-								delegate(CharactorPartsInfo obj)
+								delegate(CharactorPartsInfo part)
 								{
-									return (obj.id == hair_id_org);
+									return (part.id == hair_id_org);
 								});
 		if(hairModelIndex < 0)
 			hairModelIndex = GlobalResources.GLOBAL_RESOURCES.charaHairTypeList.FindIndex(
-								delegate(CharactorPartsInfo obj)
+								delegate(CharactorPartsInfo part)
 								{
-									return (obj.id == AvatarUtilBase.GetDefaultHairId(sex_no));
+									return (part.id == AvatarUtilBase.GetDefaultHairId(sex_no));
 								});
 		if(hairModelIndex >= 0)
 			hair_id = GlobalResources.GLOBAL_RESOURCES.charaHairTypeList[hairModelIndex].resourceId;
 		int skinColorIndex = GlobalResources.GLOBAL_RESOURCES.charaSkinColorList.FindIndex(
-								delegate(CharactorColorInfo obj)
+								delegate(CharactorColorInfo colorInfo)
 								{
-									return (obj.id == body_color_id_org);
+									return (colorInfo.id == body_color_id_org);
 								});
 		body_color = GlobalResources.GLOBAL_RESOURCES.charaSkinColorList[((skinColorIndex >= 0)? skinColorIndex: 0)].color;
 		int hairColorIndex = GlobalResources.GLOBAL_RESOURCES.charaHairColorList.FindIndex(
-								delegate(CharactorColorInfo obj)
+								delegate(CharactorColorInfo colorInfo)
 								{
-									return (obj.id == hair_color_id_org);
+									return (colorInfo.id == hair_color_id_org);
 								});
 		hair_color = GlobalResources.GLOBAL_RESOURCES.charaHairColorList[((hairColorIndex >= 0)? hairColorIndex: 0)].color;
 	}

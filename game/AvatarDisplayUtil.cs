@@ -240,9 +240,9 @@ public class AvatarDisplayUtil
 		int			index;
 
 		index = GlobalResources.GLOBAL_RESOURCES.charaHairTypeList.FindIndex(
-				delegate(CharactorPartsInfo  obj)
+				delegate(CharactorPartsInfo  part)
 				{
-					return (obj.id == hairtypeNo);
+					return (part.id == hairtypeNo);
 				});
 		if(index >= 0)
 			hairmodelid = GlobalResources.GLOBAL_RESOURCES.charaHairTypeList[index].resourceId;
@@ -260,9 +260,9 @@ public class AvatarDisplayUtil
 		int			index;
 
 		index = GlobalResources.GLOBAL_RESOURCES.charaFaceTypeList.FindIndex(
-				delegate(CharactorPartsInfo  obj)
+				delegate(CharactorPartsInfo  part)
 				{
-					return (obj.id == facetypeNo);
+					return (part.id == facetypeNo);
 				});
 		if(index >= 0)
 			facemodelid = GlobalResources.GLOBAL_RESOURCES.charaFaceTypeList[index].resourceId;
