@@ -370,9 +370,9 @@ public class DetailChatExec : UiPanelControl
     private void SetFocus()
     {
         m_FocusCom = UIFocusableComponent.CreateAndSetFocus(this.GetFocusObjList().ToArray(), UIFocusableComponent.OperationMode.FORMAL, gameObject);
-        m_FocusCom.onSubmitKeyAction = delegate (GameObject obj)
+        m_FocusCom.onSubmitKeyAction = delegate (GameObject submitted)
         {
-            if (obj != null && obj.name == "DispListButton")
+            if (submitted != null && submitted.name == "DispListButton")
             {
                 this.m_CatFocus.enabled = true;
             }

@@ -366,15 +366,15 @@ public class EquipEvolutionMatSelectMenu : UiPanelControl
 		{
 			// The description loads in a coroutine; its callback fills the right title with the
 			// item's jpName, the display bar and the description text.
-			StartCoroutine(ItemDescription.SetDescription( m_NowSelectBar.ItemInfo, 0, (ItemDescription.ItemDescInfo obj)=>
+			StartCoroutine(ItemDescription.SetDescription( m_NowSelectBar.ItemInfo, 0, (ItemDescription.ItemDescInfo descInfo)=>
 		    {
 			            ItemElement itemElement = GlobalResources.GLOBAL_RESOURCES.itemData.find( m_NowSelectBar.ItemInfo.itemNo );
 			            
 			            m_RightTitleLabel.text = itemElement.jpName;
 			            
-			            m_DispItemBar.SetItemDescInfo( obj, itemElement );
+			            m_DispItemBar.SetItemDescInfo( descInfo, itemElement );
 			           
-			            m_ItemDesc.DescText = obj.desc;
+			            m_ItemDesc.DescText = descInfo.desc;
 		    } ));
 		}
 		
