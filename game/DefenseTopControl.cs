@@ -71,8 +71,7 @@ public class DefenseTopControl : MonoBehaviour {
   #region private
 
   protected virtual void CreateWindow() {
-    var obj = CommonApi.CreateUi(GameSystemBase.UIRoot.gameObject, null, "ui/Defense/DefenseTopWindow", true);
-    window = obj.GetComponent<DefenseTopWindow>();
+    window = CommonApi.CreateUi(GameSystemBase.UIRoot.gameObject, null, "ui/Defense/DefenseTopWindow", true).GetComponent<DefenseTopWindow>();
     window.onClickCreate.AddListener(OnClickCreateRoomButton);
     window.onClickRoom.AddListener(OnClickJoinRoomBar);
     window.onClickUpdate.AddListener(OnClickUpdateButton);

@@ -56,8 +56,7 @@ public class EquipArousalSelectMenu : UiPanelControl
 	/// </summary>
 	public static EquipArousalSelectMenu Create()
 	{
-		GameObject obj				= CommonApiBase.CreateUi("UI Root (2D)", "ui/EquipArousalMenu/EquipArousalSelectMenu");
-		m_Instance					= obj.GetComponent<EquipArousalSelectMenu>();
+		m_Instance					= CommonApiBase.CreateUi("UI Root (2D)", "ui/EquipArousalMenu/EquipArousalSelectMenu").GetComponent<EquipArousalSelectMenu>();
 
 		return m_Instance;
 	}
