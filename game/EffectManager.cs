@@ -149,10 +149,10 @@ public class EffectManager : MonoBehaviour
 
 	public GameObject MakeEffect(EffectElement hitEff, Vector3 pos, Quaternion rotation, float stayTime, float startTime, float speed, GameObject target, AvatarUtilBase.GraphicsQualityType quality)
 	{
-		var obj = GetEffectObject(hitEff, ref pos, ref rotation, stayTime, startTime, speed, target, quality);
-		if(obj != null){
-			this.AddEffect(obj);
-			return obj.gameObject;
+		var effect = GetEffectObject(hitEff, ref pos, ref rotation, stayTime, startTime, speed, target, quality);
+		if(effect != null){
+			this.AddEffect(effect);
+			return effect.gameObject;
 		}
 
 		return null;
@@ -166,11 +166,11 @@ public class EffectManager : MonoBehaviour
 
 	public GameObject MakeEffect(EffectElement hitEff, Vector3 pos, Quaternion rotation, float stayTime, float startTime, float speed, GameObject target, FieldPlayerController targetController)
 	{
-		var obj = GetEffectObject(hitEff, pos, rotation, stayTime, startTime, speed, target);
-		if(obj != null){
-			obj.SetTargetController(targetController);
-			this.AddEffect(obj);
-			return obj.gameObject;
+		var effect = GetEffectObject(hitEff, pos, rotation, stayTime, startTime, speed, target);
+		if(effect != null){
+			effect.SetTargetController(targetController);
+			this.AddEffect(effect);
+			return effect.gameObject;
 		}
 
 		return null;
@@ -183,40 +183,40 @@ public class EffectManager : MonoBehaviour
 		if(targetController!=null){
 			quality = SceneManager.inst.GetEffectQualityType(targetController.fieldPlayer.playerNo);
 		}
-		var obj = GetEffectObject(effEle, ref pos, ref rotation, stayTime, startTime, speed, target, quality);
-		if(obj != null){
+		var effect = GetEffectObject(effEle, ref pos, ref rotation, stayTime, startTime, speed, target, quality);
+		if(effect != null){
 			// controllerをセットしてから最初のUpdateよりも早くLightColorを設定する。
-			obj.SetTargetController(targetController, true);
-			this.AddEffect(obj);
+			effect.SetTargetController(targetController, true);
+			this.AddEffect(effect);
 		}
-		return obj;
+		return effect;
 	}
 
 	void Update()
 	{
 		for(int i = effList.Count -1;i >= 0;i -- ) 
 		{
-			EffectController obj = effList[i];
-			if(obj == null || !obj){
+			EffectController effect = effList[i];
+			if(effect == null || !effect){
 				effList.RemoveAt(i);
 				continue;
 			}
 
-			if(obj != null){
-				if(Time.time >= obj.stayStartTime+obj.startTime){
-					obj.Show();
+			if(effect != null){
+				if(Time.time >= effect.stayStartTime+effect.startTime){
+					effect.Show();
 				}
 				
-				if(obj.autoDestroy == false){
+				if(effect.autoDestroy == false){
 					continue;
 				}
-				if(Time.time > obj.stayStartTime+obj.startTime+obj.stayTime){
-					effList.Remove(obj);
-					var sound = obj.transform.Find("Sound");
+				if(Time.time > effect.stayStartTime+effect.startTime+effect.stayTime){
+					effList.Remove(effect);
+					var sound = effect.transform.Find("Sound");
 					if(sound != null){
 						sound.parent = null;
 					}
-					GameObject.Destroy(obj.gameObject);
+					GameObject.Destroy(effect.gameObject);
 				}
 			}
 		}
@@ -234,10 +234,10 @@ public class EffectManager : MonoBehaviour
 	public void Reset(){
 		for(int i = effList.Count -1;i >= 0;i -- ) 
 		{
-			EffectController obj = effList[i];
+			EffectController effect = effList[i];
 			effList.RemoveAt(i);
-			if(obj != null){
-				Destroy(obj.gameObject);
+			if(effect != null){
+				Destroy(effect.gameObject);
 			}
 		} 
 		foreach(var item in residentEffectPrehabTable.GetEnumerable()){
@@ -655,12 +655,12 @@ public class EffectManager : MonoBehaviour
 
 				if(prefab != null){
 
-					GameObject obj = (GameObject)Instantiate(prefab);
-					EffectController aCtrl = obj.AddComponent<EffectController>();
+					GameObject effectObject = (GameObject)Instantiate(prefab);
+					EffectController aCtrl = effectObject.AddComponent<EffectController>();
 					aCtrl.stayTime = stay_time;
 					aCtrl.startTime = start_time;
 
-					obj.SetActive(false);
+					effectObject.SetActive(false);
 
 					inst.AddEffect(aCtrl);
 
@@ -1188,10 +1188,9 @@ public class EffectManager : MonoBehaviour
 	public GameObject GetEffectObject(string path)
 	{
 		string resource_path = GameConstants.RESOURCE_PATH_EFFECT + path;
-		Object obj = EffectManager.inst.LoadEffectPrehabTry( resource_path );
-		if(obj != null) {
-			GameObject eObject = (GameObject)Instantiate(obj);
-			return eObject;
+		Object prefab = EffectManager.inst.LoadEffectPrehabTry( resource_path );
+		if(prefab != null) {
+			return (GameObject)Instantiate(prefab);
 		}else{
 			return null;
 		}
@@ -1341,12 +1340,12 @@ public class EffectManager : MonoBehaviour
 	//スキルバーストエフェクトのカスタマイズ
 	public static GameObject GetBurstLightObject(byte element_type, float tex_size=100.0f)
 	{
-		var obj = GetBurstLightObject();
-		if(obj == null) {
+		var burstLight = GetBurstLightObject();
+		if(burstLight == null) {
 			return null;
 		}
 
-		foreach( Transform item in obj.transform ){
+		foreach( Transform item in burstLight.transform ){
 
 			var particle_system = item.gameObject.GetComponent< ParticleSystem >();
         	particle_system.startColor = ElementBurstColors[ element_type ];
@@ -1359,7 +1358,7 @@ public class EffectManager : MonoBehaviour
 			particle_system.Play();
 		}
 
-		return obj;
+		return burstLight;
 	}
 
 	/// <summary>
