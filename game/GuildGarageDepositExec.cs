@@ -286,8 +286,8 @@ public class GuildGarageDepositExec : MonoBehaviour
 
                 // 装備中アイテムマーク処理
                 // 武具
-                if(in_itemInfo.m_itemKind == (int)ItemElement.ITEM_KIND.KIND_WEAPON ||
-                    in_itemInfo.m_itemKind == (int)ItemElement.ITEM_KIND.KIND_CLOTHING)
+                if(in_itemInfo.m_itemKind == (int)CommonItemKind.WEAPON ||
+                    in_itemInfo.m_itemKind == (int)CommonItemKind.CLOTH)
                 {
                     // 装備アイテム保持辞書に装備中の装備Uniqueがあれば値の情報を更新
                     if (!m_equipBarList.ContainsKey(in_itemInfo.m_itemUniqueID))
@@ -364,8 +364,8 @@ public class GuildGarageDepositExec : MonoBehaviour
             m_itemList[1].Add(in_itemInfo);
         }
         // 武具
-        else if (in_itemInfo.m_itemKind == (int)ItemElement.ITEM_KIND.KIND_WEAPON ||
-            in_itemInfo.m_itemKind == (int)ItemElement.ITEM_KIND.KIND_CLOTHING)
+        else if (in_itemInfo.m_itemKind == (int)CommonItemKind.WEAPON ||
+            in_itemInfo.m_itemKind == (int)CommonItemKind.CLOTH)
         {
             m_itemList[2].Add(in_itemInfo);
         }
@@ -472,7 +472,7 @@ public class GuildGarageDepositExec : MonoBehaviour
     {
         ItemInfo itemInfo = in_info;
         #region 装備 Unique情報の獲得
-        if (itemInfo.m_itemKind == (int)ItemElement.ITEM_KIND.KIND_WEAPON)
+        if (itemInfo.m_itemKind == (int)CommonItemKind.WEAPON)
         {
             ItemInfoWeaponResponsePacket weaponResPacket = null;
 
@@ -504,7 +504,7 @@ public class GuildGarageDepositExec : MonoBehaviour
                 itemInfo.m_itemName = element.jpName + " Lv" + weaponResPacket.inUpgradeCount.ToString();
             }
         }
-        else if (itemInfo.m_itemKind == (int)ItemElement.ITEM_KIND.KIND_CLOTHING)
+        else if (itemInfo.m_itemKind == (int)CommonItemKind.CLOTH)
         {
             ItemInfoClothingResponsePacket clothingResPacket = null;
 

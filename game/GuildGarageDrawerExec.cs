@@ -278,8 +278,8 @@ public class GuildGarageDrawerExec : MonoBehaviour
 
                 // 装備中アイテムマーク処理
                 // 武具
-                if(in_itemInfo.m_itemKind == (int)ItemElement.ITEM_KIND.KIND_WEAPON ||
-                    in_itemInfo.m_itemKind == (int)ItemElement.ITEM_KIND.KIND_CLOTHING)
+                if(in_itemInfo.m_itemKind == (int)CommonItemKind.WEAPON ||
+                    in_itemInfo.m_itemKind == (int)CommonItemKind.CLOTH)
                 {
                     m_equipBarList.Add(in_itemInfo.m_itemUniqueID, bar);
                 }
@@ -316,8 +316,8 @@ public class GuildGarageDrawerExec : MonoBehaviour
             m_itemList[1].Add(in_itemInfo);
         }
         // 武具
-        else if (in_itemInfo.m_itemKind == (int)ItemElement.ITEM_KIND.KIND_WEAPON ||
-            in_itemInfo.m_itemKind == (int)ItemElement.ITEM_KIND.KIND_CLOTHING)
+        else if (in_itemInfo.m_itemKind == (int)CommonItemKind.WEAPON ||
+            in_itemInfo.m_itemKind == (int)CommonItemKind.CLOTH)
         {
             m_itemList[2].Add(in_itemInfo);
         }
@@ -380,7 +380,7 @@ public class GuildGarageDrawerExec : MonoBehaviour
     {
         ItemInfo itemInfo = in_info;
         #region 装備 Unique情報の獲得
-        if (itemInfo.m_itemKind == (int)ItemElement.ITEM_KIND.KIND_WEAPON)
+        if (itemInfo.m_itemKind == (int)CommonItemKind.WEAPON)
         {
             ItemInfoWeaponResponsePacket weaponResPacket = null;
 
@@ -408,7 +408,7 @@ public class GuildGarageDrawerExec : MonoBehaviour
                 itemInfo.m_itemName = element.jpName + " Lv" + weaponResPacket.inUpgradeCount.ToString();
             }
         }
-        else if (itemInfo.m_itemKind == (int)ItemElement.ITEM_KIND.KIND_CLOTHING)
+        else if (itemInfo.m_itemKind == (int)CommonItemKind.CLOTH)
         {
             ItemInfoClothingResponsePacket clothingResPacket = null;
 

@@ -292,7 +292,7 @@ public class GuildPointGetBag : UiPanelControl
 			weight += element.weight*m_ItemInfoList[ 0 ][ i ].itemCount;
 
 			// 装備中武器削除
-			if( element.itemKind == (int)ItemElement.ITEM_KIND.KIND_WEAPON || element.itemKind == (int)ItemElement.ITEM_KIND.KIND_CLOTHING )
+			if( element.itemKind == (int)CommonItemKind.WEAPON || element.itemKind == (int)CommonItemKind.CLOTH )
 			{
 				if
 				(
@@ -475,7 +475,7 @@ public class GuildPointGetBag : UiPanelControl
 				itemInfoBar.SetBag					( items[ i ] );
 				itemInfoBar.SetEventReceiver		( this.gameObject, SELECT_METHOD_NAME );
 
-				if( element.itemKind == (int)ItemElement.ITEM_KIND.KIND_WEAPON || element.itemKind == (int)ItemElement.ITEM_KIND.KIND_CLOTHING ) // 武器、防具
+				if( element.itemKind == (int)CommonItemKind.WEAPON || element.itemKind == (int)CommonItemKind.CLOTH ) // 武器、防具
 				{
 					bool isEquip = Array.FindIndex
 					(
@@ -484,7 +484,7 @@ public class GuildPointGetBag : UiPanelControl
 					) >= 0;
 					itemInfoBar.SetEquipMark( isEquip, "E", new Color32( 0xff, 0x00, 0x00, 0xff ), new Color32( 0x00, 0x00, 0x00, 0xff ) );
 
-					if( element.itemKind == (int)ItemElement.ITEM_KIND.KIND_WEAPON )
+					if( element.itemKind == (int)CommonItemKind.WEAPON )
 					{
 						// The key is known to exist because Init waited for every weapon and
 						// armour entry before calling this.

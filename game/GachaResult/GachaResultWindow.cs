@@ -290,7 +290,7 @@ namespace GachaResult
 
 		private PREVIEW_TYPE GetPreviewType(ItemElement itemElement, PetsElement petElement)
 		{
-			if ((petElement == null && itemElement.itemKind == 1 && !itemElement.isEmotion) || (itemElement.itemKind == 4 && !itemElement.isFurniture) || itemElement.itemKind == 5 || itemElement.itemKind == 0 || (itemElement.itemKind == (int)ItemElement.ITEM_KIND.KIND_CLOTHING && (itemElement.itemsubKind == (int)ItemElement.ClothingSubKind.ACCESSORY || itemElement.itemsubKind == 42)))
+			if ((petElement == null && itemElement.itemKind == 1 && !itemElement.isEmotion) || (itemElement.itemKind == 4 && !itemElement.isFurniture) || itemElement.itemKind == 5 || itemElement.itemKind == 0 || (itemElement.itemKind == (int)CommonItemKind.CLOTH && (itemElement.itemsubKind == (int)ItemElement.ClothingSubKind.ACCESSORY || itemElement.itemsubKind == 42)))
 			{
 				return PREVIEW_TYPE.NO_PREVIEW;
 			}
