@@ -274,7 +274,7 @@ public class UserRaidRewardWindow : UiPanelControl
 		string _itemName = string.Empty;
 		// Lets the first item in the second list skip the leading newline that separates later
 		// entries.
-		bool bFlag = true;
+		bool isFirstNotSent = true;
 		for (int k = 0; k < reward_info.item_infoS.Length; k++)
 		{
 			ItemElement element = GlobalResources.GLOBAL_RESOURCES.itemData.find(reward_info.item_infoS[k].id);
@@ -283,8 +283,8 @@ public class UserRaidRewardWindow : UiPanelControl
 				_result += string.Format("{0}x{1}\n", element.jpName, reward_info.item_infoS[k].num);
 				if (!reward_info.item_infoS[k].send_bag)
 				{
-					_itemName = _itemName + (bFlag ? string.Empty : "\n") + string.Format(" {0}x{1}", element.jpName, reward_info.item_infoS[k].num);
-					bFlag = false;
+					_itemName = _itemName + (isFirstNotSent ? string.Empty : "\n") + string.Format(" {0}x{1}", element.jpName, reward_info.item_infoS[k].num);
+					isFirstNotSent = false;
 				}
 			}
 		}
