@@ -9,8 +9,7 @@ using System.Collections;
 public class HairSalonDialog : MonoBehaviour {
     public static HairSalonDialog Create()
     {
-        HairSalonDialog obj = new GameObject("hairSalonDialog").AddComponent<HairSalonDialog>();
-        return obj;
+        return new GameObject("hairSalonDialog").AddComponent<HairSalonDialog>();
     }
 
     private IEnumerator Start()

@@ -15,8 +15,7 @@ namespace UGUI
 			var prefab = Resources.Load(kResourcePath);
 			if (prefab)
 			{
-				var home = (Instantiate(prefab) as GameObject).GetComponent<FurnitureViewer>();
-				return home;
+				return (Instantiate(prefab) as GameObject).GetComponent<FurnitureViewer>();
 			}
 
 			return null;

@@ -34,8 +34,7 @@ namespace UGUI
         /// </summary>
         public static GameLogoPanel Create()
         {
-            var ret = UIUtil.CreatePanelUI<GameLogoPanel>("UGUI/GameLogo/GameLogoPanel", CanvasManager.Layer.CAMERA_TOP);
-            return ret;
+            return UIUtil.CreatePanelUI<GameLogoPanel>("UGUI/GameLogo/GameLogoPanel", CanvasManager.Layer.CAMERA_TOP);
         }
 
         private void Awake()

@@ -74,8 +74,7 @@ namespace UGUI
                 return null;
             }
 
-            var ret = size == null ? furniture.resource_path : size.GetResourcePath(furniture);
-            return ret;
+            return size == null ? furniture.resource_path : size.GetResourcePath(furniture);
         }
 
         public string title_text
