@@ -343,8 +343,7 @@ public class SecondJobChangeSkillListMenu : UiPanelControl
 	void CreateBar()
 	{
 		BarDestroy();
-		List<SkillTreeNodeElement> list = GetDispSkillList();
-		foreach( SkillTreeNodeElement skillNode in list )
+		foreach( SkillTreeNodeElement skillNode in GetDispSkillList() )
 		{
 			// Nodes without a skill item are skipped, and nodes flagged condition_display 1 appear
 			// only once some level of them is learned.

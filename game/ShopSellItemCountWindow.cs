@@ -978,8 +978,7 @@ public class ShopSellItemCountWindow : UiPanelControl
         int textCount = Enum.GetNames(typeof(TEXT_KEY)).Length;
         for (int textKey = 0; textKey < textCount; ++textKey)
         {
-            string text = "aa";
-            m_TextDict.Add(textKey, text);
+            m_TextDict.Add(textKey, "aa");
         }
 
         m_TextDict[(int)TEXT_KEY.SELECT_TITLE]    = StringTable.GetStringTable(StringTable.TableData.TEXT_SEL_SELECT_TITLE);

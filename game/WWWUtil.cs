@@ -217,8 +217,7 @@ public class WWWUtil
 			}
 
 			{
-				string tmp = www.error ?? (isTimeout ? "TimeoutWWW" : "WWWError");
-				error_text = tmp;
+				error_text = www.error ?? (isTimeout ? "TimeoutWWW" : "WWWError");
 			}
 			error_text = error_text.Trim();
 			needRetry = true;

@@ -235,8 +235,7 @@ public class WarehouseWindowManager : MonoBehaviour
 		// writes below replace them. A key not reassigned below keeps the initial string.
 		for (int i = 0; i < cnt; i++)
 		{
-			string tmp = "aa";
-			m_TextDict.Add(i, tmp);
+			m_TextDict.Add(i, "aa");
 		}
 
 		//--メイン部分
