@@ -73,7 +73,7 @@ public class TradeEstablishedWindow : UiPanelControl
     /// <summary>
     /// Tint passed to TradeItemBar.ButtonOffMode for rows that have no usable item.
     /// </summary>
-    private readonly Color32 OFF_BUTTON_COLOR = new Color32((byte)121, (byte)121, (byte)121, (byte)255);
+    private readonly Color32 OFF_BUTTON_COLOR = new Color32(121, 121, 121, 255);
 
     // ウィンドウを生成する.
     public static TradeEstablishedWindow Create(System.Action<GameConstants.WindowResult> res, TradeListResponse.TradeDisplayInfo info, TradeListResponse.TradeDisplayInfo req_info, string partnerName, int partnerPlayerNo)

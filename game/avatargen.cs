@@ -316,7 +316,7 @@ private static System.Collections.IEnumerator AvatarGenerateTask(System.Action<G
 	// 帽子などで頭が隠れない場合、かつ、髪留め系を選択している場合に髪型アセットバンドルモデルを生成.
 	if(!isContainHead){
 		ItemElement helmet_item = null;
-		byte isHairDisp = (byte)1;
+		byte isHairDisp = 1;
 
 		if(toolType == 0 || toolType == 3){
 			isHairDisp = (helmet_item = GlobalResources.GLOBAL_RESOURCES.itemData.find(ava.head_id_org)) != null 
