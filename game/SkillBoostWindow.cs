@@ -73,7 +73,7 @@ public class SkillBoostWindow : UiPanelControl {
             // サーバー処理
             SkillBoostUseResponsePacket res_packet = null;
             yield return NetManager.inst.ExchangePacket(
-                (SkillBoostUseResponsePacket obj) => { res_packet = obj; },
+                (SkillBoostUseResponsePacket useResponse) => { res_packet = useResponse; },
                 new SkillBoostUseRequestPacket(m_SelectSkill.skill_item_no));
 
             // スキル名を取得

@@ -26,7 +26,7 @@ public class TutorialBattleRetryManager : MonoBehaviour
 
                 while (result == ServerApiResult.CONNECT_ERROR)
                 {
-                    yield return CommonApi.CallTutorialSpecialPopMobStart(obj => result = obj,
+                    yield return CommonApi.CallTutorialSpecialPopMobStart(popResult => result = popResult,
                         TutorialManager.inst.TUTORIAL_NORMAL_MONSTER,
                         TutorialManager.inst.TUTORIAL_MONSTER_LEVEL,
                         new Vector3(0f, 0f, (float)TutorialManager.inst.TUTORIAL_MONSTER_DISTANCE)
@@ -40,7 +40,7 @@ public class TutorialBattleRetryManager : MonoBehaviour
 
                 while (result == ServerApiResult.CONNECT_ERROR)
                 {
-                    yield return CommonApi.CallTutorialSpecialPopMobStart(obj => result = obj,
+                    yield return CommonApi.CallTutorialSpecialPopMobStart(popResult => result = popResult,
                         TutorialManager.inst.TUTORIAL_EASY_MONSTER,
                         TutorialManager.inst.TUTORIAL_MONSTER_LEVEL,
                         new Vector3(0f, 0f, (float)TutorialManager.inst.TUTORIAL_MONSTER_DISTANCE)

@@ -32,7 +32,7 @@ public class TutorialExitTransfer : MonoBehaviour
             int entranceNo = 0;
             GetTutorialAfterHomeInfo(ref fieldNo, ref entranceNo);
 
-            yield return CommonApi.ChangeHomeStart(obj => result = obj,
+            yield return CommonApi.ChangeHomeStart(changeResult => result = changeResult,
                                                    fieldNo,
                                                    entranceNo);
 

@@ -200,7 +200,7 @@ public class UpgradeUISelectMenu : UiPanelControl
 	// 解放チェック
 	private IEnumerator CheckEquipArousalRelease( Action dst ) {
 		ChrStatResponsePacket chrStatPacket = null;
-		yield return NetManager.inst.ExchangePacket( ( ChrStatResponsePacket obj ) => { chrStatPacket = obj; }, new ChrStatRequestPacket() );
+		yield return NetManager.inst.ExchangePacket( ( ChrStatResponsePacket status ) => { chrStatPacket = status; }, new ChrStatRequestPacket() );
 
 		// 解放レベル
 		var constEle = GlobalResources.GLOBAL_RESOURCES.constData.Find( "EquipArousalReleaseLebel" );

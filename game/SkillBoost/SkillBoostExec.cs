@@ -82,9 +82,9 @@ namespace SkillBoost
             // スキルブースト悲愛の処理を受け取る
             CommonUtilBase.CreateConnectDialog();
             BoostAllSkillResponsePacket response = null;
-            yield return CommonUtilBase.StartCoroutine(TransferUseSkillBoost(obj =>
+            yield return CommonUtilBase.StartCoroutine(TransferUseSkillBoost(boostResponse =>
             {
-                response = obj;
+                response = boostResponse;
             }, (byte)skillBoostTableIdx));
             CommonUtilBase.DeleteConnectDialog();
 
