@@ -41,15 +41,15 @@ public class DeleteChrListResponse : ResponsePacket
 public class DeleteSendFriendMailRequestPacket : RequestPacket<DeleteSendFriendMailResponsePacket>
 {
     public override PacketType packetType { get { return PacketType.DELETE_SEND_FRIEND_MAIL; } }
-    public int[] arg0;
+    public int[] ids;
 
     private DeleteSendFriendMailRequestPacket()
     {
     }
 
-    public DeleteSendFriendMailRequestPacket(int[] arg0)
+    public DeleteSendFriendMailRequestPacket(int[] ids)
     {
-        this.arg0 = arg0;
+        this.ids = ids;
     }
 }
 
@@ -62,15 +62,15 @@ public class DeleteSendFriendMailResponsePacket : ResponsePacket
 public class DeleteSendGuildMailRequestPacket : RequestPacket<DeleteSendGuildMailResponsePacket>
 {
     public override PacketType packetType { get { return PacketType.DELETE_SEND_GUILD_MAIL; } }
-    public int[] arg0;
+    public int[] ids;
 
     private DeleteSendGuildMailRequestPacket()
     {
     }
 
-    public DeleteSendGuildMailRequestPacket(int[] arg0)
+    public DeleteSendGuildMailRequestPacket(int[] ids)
     {
-        this.arg0 = arg0;
+        this.ids = ids;
     }
 }
 

@@ -204,14 +204,14 @@ partial class GameState
     void On(Session session, DeleteSendFriendMailRequestPacket request, List<ResponsePacket> answers)
     {
         var result = ServerApiResult.SUCCESS;
-        foreach (var id in request.arg0) if (DeleteMail(session.character, id) != ServerApiResult.SUCCESS) result = ServerApiResult.NOT_FOUND;
+        foreach (var id in request.ids) if (DeleteMail(session.character, id) != ServerApiResult.SUCCESS) result = ServerApiResult.NOT_FOUND;
         answers.Add(new DeleteSendFriendMailResponsePacket { Result = result });
     }
 
     void On(Session session, DeleteSendGuildMailRequestPacket request, List<ResponsePacket> answers)
     {
         var result = ServerApiResult.SUCCESS;
-        foreach (var id in request.arg0) if (DeleteMail(session.character, id) != ServerApiResult.SUCCESS) result = ServerApiResult.NOT_FOUND;
+        foreach (var id in request.ids) if (DeleteMail(session.character, id) != ServerApiResult.SUCCESS) result = ServerApiResult.NOT_FOUND;
         answers.Add(new DeleteSendGuildMailResponsePacket { Result = result });
     }
     /// <summary>The characters in sight: the others standing in the asker's field and channel.</summary>
