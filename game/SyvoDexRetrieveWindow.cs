@@ -234,19 +234,7 @@ public class SyvoDexRetrieveWindow : UiPanelControl
 				PlayerController.inst.playerStatus.UpdateStatus(status);
 			}, new ChrStatRequestPacket());
 
-		selectList = manager.GetSyvoDexData();
-
-		//ページ情報の読み込み
-		barPageCtrl.CalcMaxPage(selectList.Count, MAX_BAR_COUNT);
-
-		//ページの最大値が変わってしまっている場合は、補正する
-		if (barPageCtrl.NowPage > barPageCtrl.MaxPage)
-		{
-			// If the list shrank so that the current page no longer exists, the page is moved back
-			// to the new last page. For example, 20 entries on page 3 gives a max page of 2, so
-			// the page becomes 2.
-			barPageCtrl.NowPage = barPageCtrl.MaxPage;
-		}
+		ReloadList();
 
 		// 選択バー情報を初期化する
 		if (selectBar != null)
@@ -263,6 +251,26 @@ public class SyvoDexRetrieveWindow : UiPanelControl
 		isUpdateInfo = false;
 
 		CommonUtilBase.DeleteConnectDialog();
+	}
+
+	/// <summary>
+	/// Reads the list again from the manager and recomputes the pages, clamping the page.
+	/// </summary>
+	void ReloadList()
+	{
+		selectList = manager.GetSyvoDexData();
+
+		//ページ情報の読み込み
+		barPageCtrl.CalcMaxPage(selectList.Count, MAX_BAR_COUNT);
+
+		//ページの最大値が変わってしまっている場合は、補正する
+		if (barPageCtrl.NowPage > barPageCtrl.MaxPage)
+		{
+			// If the list shrank so that the current page no longer exists, the page is moved back
+			// to the new last page. For example, 20 entries on page 3 gives a max page of 2, so
+			// the page becomes 2.
+			barPageCtrl.NowPage = barPageCtrl.MaxPage;
+		}
 	}
 
    
@@ -647,13 +655,7 @@ public class SyvoDexRetrieveWindow : UiPanelControl
 					StartCoroutine(manager.ItemRetrieveTask(selectBag.Value.serialCode, () =>
 					{
 						//情報更新だけ
-						selectList = manager.GetSyvoDexData();
-						barPageCtrl.CalcMaxPage(selectList.Count, MAX_BAR_COUNT);
-						//ページの最大値が変わってしまっている場合は、補正する
-						if (barPageCtrl.NowPage > barPageCtrl.MaxPage)
-						{
-							barPageCtrl.NowPage = barPageCtrl.MaxPage;
-						}
+						ReloadList();
 						UpdateBar();
 					}));
 				}
