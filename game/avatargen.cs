@@ -592,9 +592,9 @@ public static System.Collections.IEnumerator AvatarMerge(System.Action<GameObjec
 		{
 			SkinnedMeshRenderer smr = sourceSmr[i];
 
+			int numBone = smr.sharedMesh.bindposes.Length;
 			for (int s = 0; s < smr.sharedMesh.subMeshCount; s++)
 			{
-				int numBone = smr.sharedMesh.bindposes.Length;
 				for (int b = 0; b < numBone; ++b) {
 					var boneIndex = 0;
 
