@@ -370,7 +370,7 @@ public partial class NetManager : MonoBehaviour
 		mobMob.SetAttackSpeedBuf(res.attackSpeed - 1f, float.MaxValue);
 		mobMob.SetCastSpeedBuf(res.castSpeed - 1f, float.MaxValue);
 		mobMob.stHpRate = res.hp_rate_100 ?? mobMob.stHpRate;
-		mobMob.fieldPlayer.teamType = res.teamType ?? res.teamType.Value;
+		mobMob.fieldPlayer.teamType = res.teamType ?? mobMob.fieldPlayer.teamType;
 		mobMob.IgnoreRangeDisp = ignoreRange;
 		if(res.level.HasValue && 0 < res.level)
 		{
@@ -465,7 +465,7 @@ public partial class NetManager : MonoBehaviour
 		opcOpc.jobNo = res.inProfession;
 		opcOpc.guildName = res.guild_name;
 		opcOpc.stHpRate = res.hp_rate_100 ?? opcOpc.stHpRate;
-		opcOpc.fieldPlayer.teamType = res.teamType ?? res.teamType.Value;
+		opcOpc.fieldPlayer.teamType = res.teamType ?? opcOpc.fieldPlayer.teamType;
 		opcOpc.EventstaffType = res.eventstaff_type;
 		opcOpc.ReincarnationCount = res.reincarnationCount;
 		opcOpc.SetServerStatus_moveSpeed(res.move_speed_rate);

@@ -79,6 +79,14 @@ public class FieldTests
             Frames(30);
         }
         Assert.True(slime.IsDead);
+        // a monster that Hawk summons, told of without a team type, stands with its overhead panel
+        var session = ((System.Collections.IEnumerable)GameStart.Field(GameStart.State, "sessions")).Cast<object>()
+            .Single(s => GameStart.Field(s, "character") != null && (string)GameStart.Field(GameStart.Field(s, "character"), "name") == "Hawk");
+        var summoned = new MobInfoResponsePacket { inSeatNumber = 50, inMonsterNumber = slime.monster.monster_no, playerSummonerSeatNo = (SeatNo)GameStart.Field(session, "seatNo"), hp_rate_100 = 100, moveSpeed = 1f, attackSpeed = 1f, castSpeed = 1f };
+        session.GetType().GetMethod("Push").Invoke(session, new object[] { summoned });
+        FieldPlayerController mob = null;
+        GameStart.Until(() => (mob = SceneManager.mobManager.GetMobBySeatId(50)) != null, 300, "the summoned monster");
+        Assert.NotNull(mob.overheadPanel);
     }
 
     /// <summary>Walks by the stick a few frames at a time until the server has moved the character to field,
