@@ -213,7 +213,7 @@ public class SceneManager : MonoBehaviour
         GraphicsQualityDetailAccess.DetailElements elements = GQAccess_Current;
 
         //自プレイヤーの場合
-        if (player_no == PlayerController.inst.fieldPlayer.playerNo)
+        if (PlayerController.inst != null && player_no == PlayerController.inst.fieldPlayer.playerNo)
         {
             return elements.player == GraphicsQualityDetailAccess.DETAIL_CATEGORY.HIGHEST ? AvatarUtilBase.GraphicsQualityType.HIGH : AvatarUtilBase.GraphicsQualityType.MIDDLE;
         }
