@@ -37,7 +37,7 @@ public class LoginBonusDispExec : MonoBehaviour {
 		return exec;
 	}
 	private IEnumerator Start () {
-		if (!isComeBackChecked && comebacks != null)
+		if (isComeBackChecked && comebacks != null)
 		{
 			int i = 0;
 			while (i < comebacks.Length)

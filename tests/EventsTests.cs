@@ -45,6 +45,31 @@ public class EventsTests
         }
     }
 
+    /// <summary>A character back after a week away gets the login bonus icon, which shows the server's welcome.</summary>
+    [Fact]
+    public void CharacterBackAfterAWeekIsWelcomedByTheLoginBonusIcon()
+    {
+        GameStart.ToTitle("Wenna");
+        var state = GameStart.State;
+        var chara = GameStart.Characters.Cast<object>().Single();
+        var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+        var records = state.GetType().GetMethod("RecordsOf", flags).Invoke(state, new[] { chara });
+        records.GetType().GetField("tutorialCleared").SetValue(records, true);
+        var login = state.GetType().GetMethod("LoginOf", flags).Invoke(state, new[] { chara });
+        login.GetType().GetField("lastDay").SetValue(login, ((System.DateTime)state.GetType().GetField("today").GetValue(state)).AddDays(-10));
+        GameStart.Tap("UGUI(Clone)/_preNGUICanvas/WebView/PaidShopWebViewWindow/_closeButton");
+        GameStart.Tap("SceneTitle/GameStartButton");
+        GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/CharacterSelectWindow/m_LoginButton") != null && GameStart.Screen().Contains("Wenna"), 1200, "Wenna to log in");
+        GameStart.Tap("UI Root (2D)/CharacterSelectWindow/m_LoginButton");
+        GameStart.Tap("UI Root (2D)/ChannelSelectWindow/OKButton");
+        GameStart.Until(() => EngineLoop.FindActive(Icons + "LoginBonus") != null && GameSystem.inst.loginBonusReceive.comebacks != null, 3000, "the login bonus icon");
+        GameStart.Tap(Icons + "LoginBonus");
+        GameStart.Until(() => GameStart.Screen().Contains("Welcome back, Wenna! It has been 10 days."), 300, "the welcome");
+        GameStart.Tap("OkDialog/_button");
+        GameStart.Until(() => Object.FindObjectOfType<LoginBonusDispExec>() == null, 300, "the welcome shown");
+        Assert.Null(EngineLoop.FindActive(Icons + "LoginBonus"));
+    }
+
     /// <summary>The login bonus's mark on the menu icons stays while its icon does, though a normal icon that still
     /// tells of news goes.</summary>
     [Fact]
