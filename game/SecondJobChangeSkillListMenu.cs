@@ -100,6 +100,20 @@ public class SecondJobChangeSkillListMenu : UiPanelControl
 		// bar list is filled.
 		m_FocusCom.SetParts( GetFocsuObjList(), true );
 
+		// The learned skills come from the server; once they are in, the bars are built again with
+		// them, unless the window has been closed meanwhile.
+		CommonApi.LerningSkillLoadListStart( ( learningSkills ) =>
+		{
+			if( this == null )
+			{
+				return;
+			}
+			m_LearningSkillList.Clear();
+			m_LearningSkillList.AddRange( learningSkills );
+			CreateBar();
+			m_FocusCom.SetParts( GetFocsuObjList(), true );
+		}, true );
+
 		// The back key is ignored until Init has run.
 		m_isBackKey = true;
 	}
