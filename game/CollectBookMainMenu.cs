@@ -563,13 +563,8 @@ public class CollectBookMainMenu : UiPanelControl
 				if (bookMarkItemNo == list[i].itemNo)
 				{
 					// Pages hold ten items and start at 1: for index 23, page is 23 / 10 + 1 = 3
-					// and pageIdx is 23 - 20 = 3. For a nonzero multiple of ten, such as 20, the
-					// decrement keeps page at 2, and pageIdx becomes 20 - 10 = 10.
+					// and pageIdx is 23 - 20 = 3; index 20, the first of page 3, gives pageIdx 0.
 					page = i / 10 + 1;
-					if (i != 0 && i % 10 == 0)
-					{
-						page--;
-					}
 					pageIdx = i - (page - 1) * 10;
 					break;
 				}

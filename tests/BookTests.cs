@@ -20,7 +20,7 @@ public class BookTests
     }
 
     /// <summary>The book lists its categories with what the character has held, a category its sub-categories;
-    /// a category with nothing registered does not open; the book's setting is kept by the server.</summary>
+    /// a category with nothing registered does not open; the book's setting is kept by the server; the bookmark opens its item's page.</summary>
     [Fact]
     public void CollectBookListsRegisteredItemsByCategoryAndKeepsItsSetting()
     {
@@ -46,6 +46,15 @@ public class BookTests
         GameStart.Until(() => CollectBookMenuManager.Inst == null, 300, "the book closed");
         var books = (System.Collections.IDictionary)GameStart.Field(GameStart.State, "collectBooks");
         Assert.Equal(CollectBookPermissionGetResponse.AccessPermission.CLOSE, GameStart.Field(books[GameStart.Field(GameStart.Characters[0], "no")], "permission"));
+
+        // the bookmark opens its item's list at the item: the eleventh of a list is the first of page 2
+        PlayerPrefs.SetInt(CollectBookMainMenu.BOOKMARK_OPEN_FLAG_KEY, 1);
+        PlayerPrefs.SetInt("CollectBookBookMarkItemNo", 1001);
+        GameStart.Tap(Menu + "OnCollectBook");
+        GameStart.Until(() => EngineLoop.FindActive("CollectBookMainMenu/m_BookMarkButton") != null, 600, "the bookmark");
+        CollectBookMenuManager.Inst.AssortItemDic["Weapon"]["Sword"].InsertRange(0, Enumerable.Range(0, 10).Select(n => new CollectBookUI.CollectBookItemInfo()));
+        GameStart.Tap("CollectBookMainMenu/BookMarkButton");
+        Assert.Equal((2, 0), (CollectBookMenuManager.Inst.RegistListPage, CollectBookMenuManager.Inst.RegistListPageIndex));
     }
 
     /// <summary>The labels of the rows that a mob book window lists.</summary>
