@@ -4,9 +4,10 @@ using System.Linq;
 
 public class DefaultValueData
 {
+    /// <summary>The item table's kinds (ItemElement.itemKind) of weapons and armour.</summary>
     public enum ITEM_TYPE
     {
-        ARMOR,
-        WEAPON
+        ARMOR = 3,
+        WEAPON = 2
     }
 }

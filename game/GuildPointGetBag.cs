@@ -59,6 +59,11 @@ public class GuildPointGetBag : UiPanelControl
 	/// the others hold one item kind each as filed by Init's switch.
 	/// </summary>
 	List<List<InventoryListResponsePacket.Bag>> m_ItemInfoList;
+	/// <summary>
+	/// The equipped weapons (index 2) and armour (index 3) that Init keeps out of m_ItemInfoList,
+	/// with their detail fetched, for the detail window's comparison with what is worn.
+	/// </summary>
+	List<List<InventoryListResponsePacket.Bag>> m_EquipItemList;
 	[SerializeField]
 	UIGrid m_CategoryGrid;
 	[SerializeField]
@@ -111,12 +116,12 @@ public class GuildPointGetBag : UiPanelControl
 	public CommonUtilBase.ClothUniqueInfos GetClothUniqueInfo( long id ) { return m_ClothUniqueInfoList[id]; }
 
 	/// <summary>
-	/// Scans the weapon list for the first item whose unique number appears anywhere in the equip
-	/// list, returning null when none does.
+	/// Scans the equipped weapons for the first item whose unique number appears anywhere in the
+	/// equip list, returning null when none does.
 	/// </summary>
 	public Nullable<InventoryListResponsePacket.Bag> GetEquipWeaponInfo()
 	{
-		foreach( var item in m_ItemInfoList[ 2 ] )
+		foreach( var item in m_EquipItemList[ 2 ] )
 		{
 			if( IsWeaponEquip( item.itemUniqueNo ) )
 			{
@@ -127,11 +132,11 @@ public class GuildPointGetBag : UiPanelControl
 	}
 	/// <summary>
 	/// The equip list is indexed by the site's enum value, so the slot for that site is compared
-	/// against each item in the armour list.
+	/// against each equipped armour.
 	/// </summary>
 	public Nullable<InventoryListResponsePacket.Bag> GetEquipArmorInfo( EquipSite site )
 	{
-		foreach( var item in m_ItemInfoList[ 3 ] )
+		foreach( var item in m_EquipItemList[ 3 ] )
 		{
 			if( m_EQListPacket.inEquipItemList[ ( int )site ] == item.itemUniqueNo )
 			{
@@ -176,9 +181,11 @@ public class GuildPointGetBag : UiPanelControl
 		m_BarPrefab	= ( GameObject )Resources.Load( "ui/GuildWindow/GuildItemBar" );
 
 		m_ItemInfoList = new List<List<InventoryListResponsePacket.Bag>>();
+		m_EquipItemList = new List<List<InventoryListResponsePacket.Bag>>();
 		for(int i = 0; i < m_CategoryNames.Length; ++i)
 		{
 			m_ItemInfoList.Add(new List<InventoryListResponsePacket.Bag>());
+			m_EquipItemList.Add(new List<InventoryListResponsePacket.Bag>());
 		}
 		m_CategoryBarArray = new CategoryBar[m_CategoryNames.Length];
 
@@ -225,6 +232,7 @@ public class GuildPointGetBag : UiPanelControl
 		for( int i = 0; i < m_CategoryNames.Length; ++i )
 		{
 			m_ItemInfoList[ i ].Clear();
+			m_EquipItemList[ i ].Clear();
 		}
 
 		m_WeaponUniqueInfoList.Clear();
@@ -303,6 +311,16 @@ public class GuildPointGetBag : UiPanelControl
 					) >= 0
 				)
 				{
+					// Kept aside with its detail, which the wait loop below counts as well.
+					m_EquipItemList[ element.itemKind ].Add( m_ItemInfoList[ 0 ][ i ] );
+					if( element.itemKind == (int)CommonItemKind.WEAPON )
+					{
+						StartCoroutine( CommonUtil.GetWeaponUniqueInfo( m_ItemInfoList[ 0 ][ i ], ( CommonUtilBase.WeaponUniqueInfos weapon ) => { m_WeaponUniqueInfoList.Add( weapon.wepPacket.inUniqueNo, weapon ); } ) );
+					}
+					else
+					{
+						StartCoroutine( CommonUtil.GetClothUniqueInfo( m_ItemInfoList[ 0 ][ i ], ( CommonUtilBase.ClothUniqueInfos cloth ) => { m_ClothUniqueInfoList.Add( cloth.clothPacket.inUniqueNo, cloth ); } ) );
+					}
 					// Removing shifts the next item into slot i, so i is stepped back to avoid
 					// skipping it.
 					m_ItemInfoList[ 0 ].Remove( m_ItemInfoList[ 0 ][ i ] );
@@ -393,9 +411,9 @@ public class GuildPointGetBag : UiPanelControl
 
 		m_WeightLabel.GetComponent<UILabel>().text = weight + "/" + PlayerController.inst.playerStatus.maxWeight;
 
-		// Waits frame by frame until one detail entry exists for every weapon and armour item, so
-		// CreateExec's direct dictionary lookups find their keys.
-		int waitAllNum = m_ItemInfoList[ 2 ].Count + m_ItemInfoList[ 3 ].Count;
+		// Waits frame by frame until one detail entry exists for every weapon and armour item, listed
+		// or equipped, so CreateExec's and the detail window's direct dictionary lookups find their keys.
+		int waitAllNum = m_ItemInfoList[ 2 ].Count + m_ItemInfoList[ 3 ].Count + m_EquipItemList[ 2 ].Count + m_EquipItemList[ 3 ].Count;
 		while( waitAllNum != m_WeaponUniqueInfoList.Count + m_ClothUniqueInfoList.Count )
 		{
 			yield return null;

@@ -304,6 +304,25 @@ public class GuildTests
         Assert.Equal(1, GameStart.BagCount(30001));
         GameStart.Tap("UI Root (2D)/GuildPointGetBagWindow/CloseButton");
         GameStart.Until(() => EngineLoop.FindActive("UI Root (2D)/GuildPointGetBagWindow") == null && UIManager.MainUIVisible, 100, "closed");
+
+        // a weapon's detail sets the worn weapon's values beside its own
+        var wooden = GlobalResources.GLOBAL_RESOURCES.itemData.find(1001);
+        EquipmentTests.Give(20001, 1);
+        EquipmentTests.Give(1001, 1);
+        EquipmentTests.Exchange(new EquipPutOnRequestPacket(EquipmentTests.Bag.Single(b => b.itemNo == 20001).itemUniqueNo, 3, false));
+        wooden.paymentValue = 10;
+        try
+        {
+            GameStart.TapNpc("GuildTreasurer");
+            GameStart.Tap("UI Root (2D)/OkWindow/Button");
+            GameStart.Tap("UI Root (2D)/GuildPointGetBagWindow/m_BarGrid/GuildItemBar#2");
+            GameStart.Until(() => GameStart.Screen().Contains("Wooden Sword") && !ConnectingDialogBase.IsExist, 300, "the sword's detail");
+            Assert.Contains("(Iron Sword", EngineLoop.FindActive("UI Root (2D)/GuildPointGetDetailWindow/m_ItemEffectLabel").GetComponentInChildren<UILabel>().text);
+        }
+        finally
+        {
+            wooden.paymentValue = 0;
+        }
     }
 
     /// <summary>Taps a button of a guardian window (the path's window, of the class of its name) once it takes a
