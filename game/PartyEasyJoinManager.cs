@@ -19,6 +19,10 @@ public class PartyEasyJoinManager : MonoBehaviour
     string message;
     switch (result)
     {
+      case ServerApiResult.SUCCESS:
+        title = StringTable.GetStringTable(947U);
+        message = StringTable.GetStringTable(1013U);
+        break;
       case ServerApiResult.SERVER_API_RESULT_NOT_HAVE_DATA:
         title = StringTable.GetStringTable(570U);
         message = PartyManager.inst.leaderInfo == null ? StringTable.GetStringTable(571U) : string.Format(StringTable.GetStringTable(622U), PartyManager.inst.leaderInfo.Value.name);

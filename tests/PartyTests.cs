@@ -5,8 +5,8 @@ using Xunit;
 
 // Party. A friend invited from its profile joins, the party's member bars show both, and the leader
 // expels it; an invitation from another player comes through the Apply icon and the invited one leaves again;
-// a recruiting party is listed and joined, the quick join needs one and no party, and a party recruited from the
-// menu is found by another's quick join.
+// a recruiting party is listed and joined, the quick join needs one and no party and joins an open one, and a party
+// recruited from the menu is found by another's quick join.
 public class PartyTests
 {
     const string Root = "UI Root (2D)/";
@@ -104,6 +104,20 @@ public class PartyTests
 
             Social.OpenMenu("OnPartyJoin");
             GameStart.Until(() => GameStart.Screen().Contains("You are already in a party."), 300, "quick join in a party");
+        }
+    }
+
+    [Fact]
+    public void QuickJoinJoinsAnOpenRecruitingParty()
+    {
+        GameStart.ToField("Oddny");
+        using (var pelle = Social.Nearby("Pelle"))
+        {
+            pelle.Send(new PartyChangeAcceptAllChannelRequest(true, 3, 1, 99, "Open hunt", string.Empty, 1, 99999, 0, new int[0]));
+            pelle.Exchange<PartyListAcceptAllChannelResponse>(new PartyListAcceptAllChannelRequest());
+            Social.OpenMenu("OnPartyJoin");
+            GameStart.Until(() => GameStart.Screen().Contains("You joined the party."), 300, "quick join's confirmation");
+            pelle.Receive<CommandPacket>(c => c.command == "notify_party_join" && c.all_args == "Oddny");
         }
     }
 
