@@ -163,9 +163,9 @@ public class PetSellConfirmMenu : UiPanelControl {
 		CommonUtil.DeleteConnectDialog();
 		var title = StringTable.GetStringTable(StringTable.TableData.PET_SELL_COMPLETE);
 		var msg = StringTable.GetStringTable(StringTable.TableData.S_1352_176);
-		// PET_SELL_SHOULD_HAVE_PET keeps the completion title. OLD_DATA and every other value
+		// SUCCESS and PET_SELL_SHOULD_HAVE_PET keep the completion title. OLD_DATA and every other value
 		// switch to the failed title, each with its own message.
-		if (result == ServerApiResult.PET_SELL_SHOULD_HAVE_PET) {
+		if (result == ServerApiResult.SUCCESS || result == ServerApiResult.PET_SELL_SHOULD_HAVE_PET) {
 			msg = StringTable.GetStringTable(StringTable.TableData.S_1352_176);
 		} else if (result == ServerApiResult.OLD_DATA) {
 			title = StringTable.GetStringTable(StringTable.TableData.COMMON_RESULT_FAILED);

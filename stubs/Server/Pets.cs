@@ -232,7 +232,6 @@ partial class GameState
         var sold = pets.FindAll(p => Array.IndexOf(uids, p.pet_uid) >= 0);
         if (sold.Count == 0 || sold.Count != uids.Length || sold.Count >= pets.Count || sold.Exists(p => p.lock_flg || p.taking_mode != 0)) return;
         pets.RemoveAll(p => Array.IndexOf(uids, p.pet_uid) >= 0);
-        // the sale's answer that the sell window reports as done
-        response.result = ServerApiResult.PET_SELL_SHOULD_HAVE_PET;
+        response.result = ServerApiResult.SUCCESS;
     }
 }
