@@ -61,6 +61,7 @@ public class ReliefMoveMapRequestPacket : RequestPacket<ReliefMoveMapResponsePac
 public class ReliefMoveMapResponsePacket : ResponsePacket
 {
     public override PacketType packetType { get { return PacketType.RELIEF_MOVE_MAP; } }
+    public ServerApiResult result;
 }
 
 public class ReliefSetingsRequestPacket : RequestPacket<ReliefSetingsResponsePacket>

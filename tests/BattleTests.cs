@@ -275,6 +275,16 @@ public class BattleTests
         Assert.Equal(0, shown());
         GameStart.Tap("RescueBoardWindow(Clone)/UpdateButton");
         Assert.Equal(0, shown());
+        // a room put on the board by hand (the server stand-in lists none): its bar's yes joins the rescue and the board comes back
+        var board = Object.FindObjectOfType<RescueBoard.Ctrl.RescueBoardController>();
+        var rooms = (System.Collections.Generic.List<ReliefListResponsePacket.ReliefInfo>)GameStart.Field(board, "rescuePacketList");
+        rooms.Add(new ReliefListResponsePacket.ReliefInfo { questNo = 1001, currentJoin = 1, maxJoin = 4, createCharacterNo = Social.Me });
+        GameStart.Run(board, (IEnumerator)board.GetType().GetMethod("UpdateBarList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(board, null));
+        GameStart.Tap("RescueBoardWindow(Clone)/scrollBarPanel/m_BarRoot/RescueInfoBar");
+        GameStart.Tap("UI Root (2D)/YesNoWindowWithButton/m_RightButtonLabel");
+        GameStart.Until(() => GameStart.Screen().Contains("You joined the rescue."), 300, "the rescue joined");
+        GameStart.Tap("UI Root (2D)/OkWindow/Button");
+        GameStart.Until(() => EngineLoop.FindActive("RescueBoardWindow(Clone)") != null, 100, "the board back");
         GameStart.Tap("RescueBoardWindow(Clone)/CloseButton");
         GameStart.Until(() => UIManager.MainUIVisible, 100, "the main UI back");
         Assert.Null(EngineLoop.FindActive("RescueBoardWindow(Clone)"));

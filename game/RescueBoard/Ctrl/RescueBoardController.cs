@@ -267,6 +267,7 @@ namespace RescueBoard.Ctrl {
 			yield return
 				NetManager.inst.ExchangePacket<ReliefMoveMapResponsePacket>(
 					(response)=> {
+						apiResult = response.result;
 					}, 
 					new ReliefMoveMapRequestPacket(info.crossFieldNo,info.baseFieldNo,info.portNo, info.room_uid), 10f);
 			if (apiResult == ServerApiResult.e_reliefmoveMapPlayerBusy) {
