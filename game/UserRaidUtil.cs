@@ -58,7 +58,7 @@ public sealed class UserRaidUtil
 			CommonUtilBase.CreateConnectDialog();
 			yield return CommonApi.UserRaidAcceptStart((res) =>
 			{
-				_ret = res.result == ServerApiResult.SERVER_API_RESULT_USER_RAID_ALREADY_ENTRY;
+				_ret = res.result == ServerApiResult.SUCCESS || res.result == ServerApiResult.SERVER_API_RESULT_USER_RAID_ALREADY_ENTRY;
 			}, 
 			raid_uid);
 			CommonUtilBase.DeleteConnectDialog();
