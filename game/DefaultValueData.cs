@@ -7,7 +7,7 @@ public class DefaultValueData
     /// <summary>The item table's kinds (ItemElement.itemKind) of weapons and armour.</summary>
     public enum ITEM_TYPE
     {
-        ARMOR = 3,
-        WEAPON = 2
+        ARMOR = (int)CommonItemKind.CLOTH,
+        WEAPON = (int)CommonItemKind.WEAPON
     }
 }
